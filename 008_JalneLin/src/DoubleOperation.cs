@@ -1,0 +1,4 @@
+/// <summary>
+/// A unary operation on a double.
+/// </summary>
+internal delegate double DoubleOperation(double p0);

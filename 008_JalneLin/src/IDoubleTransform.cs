@@ -1,0 +1,7 @@
+/// <summary>
+/// Maps a single double to a chainage range.
+/// </summary>
+internal interface IDoubleTransform
+{
+	FunctionalChainageRange Transform(double p0);
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+
+using ASTA = AlneLor.Data.Automation.General.Typen.ASTA;
+using SLTA = AlneLor.Data.Automation.Standard.Typen.SLTA;
+using Externer_Zugriff;
+using SGGEN = AlneLor.Data.Helper;
+using SGAUT = AlneLor.Data.Automation;
+using AlneLor.Data.Config;
+using AlneLor.Data.Common.Geodaten;
+using SCG = System.Collections.Generic;
+
+namespace AlneLor.Data.Common.Misc
+{
+	public class ReferenceTrackPatcher
+	{
+		public static void ReferenceTrackFillRefpoints(DataFactory df, List<ReferenceTrack> referenceList)
+		{
+			foreach (ReferenceTrack track in referenceList)
+			{
+				ReferenceTrackFillRefpoints(df, track);
+			}
+		}
+
+		public static void ReferenceTrackFillRefpoints(DataFactory df, ReferenceTrack referenceTrack)
+		{
+			if (df != null)
+			{
+				if (referenceTrack != null)
+				{
+					if (referenceTrack.RefpointList == null)
+					{
+						var refpList = df.GeoData.CreateRefPointList();
+						refpList.Init(referenceTrack.Name + "-Referenzpunkte");
+						referenceTrack.RefpointList = refpList;
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,5 @@
+namespace AlneLor.Data.Cylenix
+{ }
+
+namespace AlneLor.Data.Cylenix.Access
+{ }

@@ -1,0 +1,10 @@
+using AlneLor.Data.Common;
+
+namespace AlneLor.Interfaces.Common {
+    /// <summary>
+    /// Read-only counterpart of IRefPointList.
+    /// </summary>
+    public interface IRefPointListProvider {
+        RefPointList RefpointList { get; }
+    }
+}

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using AlneLor.Data.Transformation;
+
+/// <summary>
+/// Factory backed by the database. Each object it creates receives the same schema and the same
+/// checkData flag that were passed to this instance.
+/// </summary>
+internal class DbTrafoData : TrafoData
+{
+    private DatabaseContext _dbSchema;
+    private bool _checkData;
+
+    public DbTrafoData(DatabaseContext dbSchema, bool checkData)
+    {
+        _dbSchema = dbSchema;
+        _checkData = checkData;
+    }
+
+    public override TrafoJob CreateTrafoJob()
+    {
+        return new TrafoJobRecord(_dbSchema, _checkData);
+    }
+
+    public override TrafoMeasurePoint CreateTrafoMeasurePoint()
+    {
+        return new StoredMeasurePoint(_dbSchema, _checkData);
+    }
+
+    public override TrafoResultPoint CreateTrafoResultPoint()
+    {
+        return new TrackPoint(_dbSchema, _checkData);
+    }
+
+    /// <summary>
+    /// Returns every row of Job as a record, in the order the reader yields them. An empty table
+    /// gives an empty list, not null.
+    /// </summary>
+    public override List<TrafoJob> GetTrafoJobList()
+    {
+        List<TrafoJob> objList = new List<TrafoJob>();
+
+        System.Data.Common.DbCommand dbCommand = _dbSchema.DbManager.Open(true);
+        try
+        {
+            dbCommand.CommandText =
+                "SELECT " + TrafoJobRecord.SelectPrefix() +
+                " FROM Job;";
+
+            using (System.Data.Common.DbDataReader dbDataReader = dbCommand.ExecuteReader())
+            {
+                while (dbDataReader.Read())
+                {
+                    objList.Add(TrafoJobRecord.FromReader(dbDataReader, _dbSchema, _checkData));
+                }
+            }
+        }
+        catch (System.Exception)
+        {
+            // Before closing, the manager is flagged for rollback so the failed read does not
+            // commit. The exception is then rethrown unchanged.
+            _dbSchema.DbManager.RollBack = true;
+            _dbSchema.DbManager.Close();
+            throw;
+        }
+        finally
+        {
+            // The command is disposed on both the success and the failure path. The connection is
+            // closed separately, once on each path, so it is never closed twice.
+            dbCommand?.Dispose();
+        }
+        // The close happens only after the reader has been disposed and the loop has finished, so
+        // every row has been read before the connection goes away.
+        _dbSchema.DbManager.Close();
+
+        return objList;
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Read-only description text.
+/// </summary>
+internal interface IDescribed
+{
+    /// <summary>
+    /// Description
+    /// </summary>
+    string Description { get; }
+}

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Web;
+using System.Xml;
+using AlneLor.Data;
+using AlneLor.Data.Basic;
+using AlneLor.Data.Cylenix;
+using AlneLor.Data.TrackSurvey;
+using AlneLor.Data.TrackSurvey.Types;
+
+internal class IdNameLoader
+{
+	/// <summary>
+	/// Maps each record's id text to its VertexXml text. Records with no VertexXml are left out and
+	/// a later duplicate id replaces an earlier one.
+	/// </summary>
+	public static Dictionary<string, string>	LoadNameLookup( XmlDocument doc )
+	{
+		var nodes = doc.DocumentElement.SelectNodes( "table/data/record" );
+		var dic		= new Dictionary<string, string>();
+		foreach( XmlElement node in nodes )
+		{
+			IdNameEntry attr	= GetInfo( node );
+
+			if( attr.Value == null ) continue;
+			dic[ attr.Key ]		= attr.Value;
+		}
+		return dic;
+	}
+
+	public static Dictionary<StrID, string>	LoadIdNames( DataFactory df, XmlDocument doc )
+	{
+		var nodes = doc.DocumentElement.SelectNodes( "table/data/record" );
+		var dic		= new Dictionary<StrID, string>();
+		foreach( XmlElement node in nodes )
+		{
+			IdNameEntry attr	= GetInfo( node );
+
+			// Unlike the name lookup, every record is kept here, even one whose id text is null.
+			dic[ attr.Id ]	= attr.Key;
+		}
+		return dic;
+	}
+
+	private class IdNameEntry
+	{
+		public StrID		Id;
+		public string		Key;
+		public string		Value;
+	}
+
+	private static IdNameEntry	GetInfo( XmlElement node )
+	{
+		var attr				= new IdNameEntry();
+		attr.Id					= (StrID)node.GetAttribute( "oid" );
+		attr.Key				= XmlValueReader.GetString( node[ "id" ] );
+		attr.Value				= XmlValueReader.GetString( node[ "VertexXml" ] );
+		return attr;
+	}
+}

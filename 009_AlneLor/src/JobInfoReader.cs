@@ -1,0 +1,23 @@
+using System.Xml;
+using AlneLor.Data.Cylenix.Import.JobXml;
+
+static class JobInfoReader
+{
+    public static JobInfo ReadJobInfo(XmlDocument xml)
+    {
+        string jobNameKey = StringTable.Get(110749);
+        // This uses the same key as the job name, so the product is read from the same child
+        // element.
+        string productKey = StringTable.Get(110749);
+        string timestampKey = StringTable.Get(110741);
+
+        // Throws if the document has no job-info element, since the result is cast and
+        // dereferenced without a check.
+        var root = (XmlElement)xml.DocumentElement!.SelectSingleNode(StringTable.Get(110763))!;
+        string jobName = XmlValues.GetChildText(root, jobNameKey);
+        string product = XmlValues.GetChildText(root, productKey);
+        string timestamp = XmlValues.GetChildText(root, timestampKey);
+
+        return new JobInfo(jobName, product, XmlValues.ParseTimestamp(timestamp));
+    }
+}

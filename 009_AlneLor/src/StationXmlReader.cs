@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Xml;
+
+using AlneLor;
+using AlneLor.Data;
+using AlneLor.Data.Basic;
+using AlneLor.Data.Cylenix;
+using AlneLor.Data.Cylenix.Import.JobXml;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
+
+using AlneLor.Data.CylenixRec;
+
+/// <summary>
+/// Reads station setups from the job document and builds one Station for each, taking its position
+/// from the matching instrument type entry.
+/// </summary>
+internal class StationXmlReader
+{
+    public class StationParseResult
+    {
+        public Station Station;
+        public string Key;
+    }
+
+    private readonly DataFactory dataFactory;
+    private readonly AlneLor.Data.CylenixRec.Job job;
+    private readonly Dictionary<StrName, XmlElement> instrumentTypes = new Dictionary<StrName, XmlElement>();
+    private readonly List<Station> stations = new List<Station>();
+    private readonly List<string> messages = new List<string>();
+    private Dictionary<StrID, Target> targets = new Dictionary<StrID, Target>();
+
+    /// <summary>
+    /// mapTargets is not checked for null, unlike the other arguments.
+    /// </summary>
+    public StationXmlReader(DataFactory datafactory, AlneLor.Data.CylenixRec.Job job, Dictionary<StrName, XmlElement> dicInstrumentTypes, Dictionary<StrID, Target> mapTargets)
+    {
+        this.dataFactory = datafactory ?? throw new ArgumentNullException("datafactory");
+        this.job = job ?? throw new ArgumentNullException("job");
+        this.instrumentTypes = dicInstrumentTypes ?? throw new ArgumentNullException("dicInstrumentTypes");
+        this.targets = mapTargets;
+    }
+
+    public List<Station> Stations
+    {
+        get
+        {
+            return this.stations;
+        }
+    }
+
+    public List<string> Messages
+    {
+        get
+        {
+            return this.messages;
+        }
+    }
+
+    public Dictionary<StrID, BasicStationSetup> ReadStationSetups(XmlDocument doc)
+    {
+        // Only setups at set/emdmBasicStationCfg/emdmBasicStationSetup under the document root are
+        // read.
+        XmlNodeList xmlNodeList = doc.DocumentElement.SelectNodes("set/emdmBasicStationCfg/emdmBasicStationSetup");
+        Dictionary<StrID, BasicStationSetup> dictionary = new Dictionary<StrID, BasicStationSetup>();
+        foreach (XmlElement xmlElement in xmlNodeList)
+        {
+            StationParseResult result = this.ParseStation(xmlElement);
+            if (result == null)
+            {
+                continue;
+            }
+            Station station = result.Station;
+            StrID strID = (StrID)result.Key;
+            if (station != null)
+            {
+                this.stations.Add(station);
+            }
+            // The entry is keyed by IDName, so a duplicate IDName replaces the earlier station in
+            // the dictionary while both stay in Stations.
+            dictionary[strID] = (BasicStationSetup)station;
+        }
+        return dictionary;
+    }
+
+    private StationParseResult ParseStation(XmlElement xmlElement)
+    {
+        string attribute = xmlElement.GetAttribute("IDName");
+        string attribute2 = xmlElement.GetAttribute("ID");
+        StrName strName = (StrName)XmlValues.kcy(xmlElement["InstrumentType"]);
+        string name = "";
+        double num = 1.0;
+        double num2 = 0.0;
+        Target target = XmlValues.kdj(this.targets, xmlElement, "targetXYZID");
+        if (target != null)
+        {
+            num2 = target.Height;
+        }
+        ScaleFactorType scaleFactorType = ScaleFactorType.FIXED;
+        StrName strName2 = strName;
+        // Resection type is always built from the value 4 and cast to the enum.
+        int num3 = 4;
+        Weather weather = null;
+        BasicPoint coordinateXYZ = this.GetInstrumentPosition(strName2);
+        double num4 = 0.0;
+        double num5 = 1.0;
+        bool isPolar = false;
+        double num6 = 0.0;
+        double num7 = 0.0;
+        double num8 = 0.0;
+        double num9 = 0.0;
+        // Coordinates stay at zero when the instrument position is undefined; the elevation is
+        // passed twice.
+        if (coordinateXYZ != null && coordinateXYZ.IsDefined())
+        {
+            num6 = coordinateXYZ.East;
+            num7 = coordinateXYZ.North;
+            num8 = coordinateXYZ.Elevation;
+            num9 = coordinateXYZ.Elevation;
+        }
+        bool isAreaBsl = false;
+        // The date is read from the ID attribute.
+        DateTime date = XmlValues.kdq(attribute2);
+        ResectionType resectionType = (ResectionType)num3;
+        Station station = this.dataFactory.CylenixRecData.MeasureData.CreateStation();
+        station.Init(this.job, (string)strName2, name, date, num2, resectionType, isPolar, scaleFactorType, num, num5, num4, num6, num7, num8, num9, weather, isAreaBsl);
+        return new StationParseResult
+        {
+            Station = station,
+            Key = attribute
+        };
+    }
+
+    /// <summary>
+    /// Always returns a point, even if the instrument type is unknown, named after the type, so
+    /// callers check IsDefined rather than null.
+    /// </summary>
+    private BasicPoint GetInstrumentPosition(StrName strInstrumentTypeName)
+    {
+        XmlElement xmlElement = this.FindInstrumentType(strInstrumentTypeName);
+        BasicPoint basicPoint = new BasicPoint();
+        XmlElement xmlElement2 = xmlElement;
+        if (xmlElement2 != null)
+        {
+            // coordinateXYZ is tried first; emdmECSUserCoordinateXYZ is the fallback when it is
+            // undefined.
+            basicPoint = XmlValues.kdc(xmlElement, "coordinateXYZ");
+            if (!basicPoint.IsDefined())
+            {
+                basicPoint = XmlValues.kdc(xmlElement, "emdmECSUserCoordinateXYZ");
+            }
+        }
+        basicPoint.Name = (string)strInstrumentTypeName;
+        return basicPoint;
+    }
+
+    private XmlElement FindInstrumentType(StrName strInstrumentTypeName)
+    {
+        XmlElement result;
+        if (this.instrumentTypes.TryGetValue(strInstrumentTypeName, out result))
+        {
+            return result;
+        }
+        return null;
+    }
+}

@@ -1,0 +1,13 @@
+namespace IxmeTix.Device
+{
+    /// <summary>
+    /// Internal placeholder, not visible outside the assembly.
+    /// </summary>
+    class CMeasure
+    {
+        public CMeasure()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,102 @@
+namespace IxmeTix
+{
+    public enum EnumUsedOS { Win32 = 0, WindowsCE = 1 };
+    /// <summary>
+    /// Result codes for instrument and alignment operations. Values are not unique: TRUE shares 1
+    /// with UNDEFINED, and FALSE shares 0 with OK, so comparing by value cannot tell these apart.
+    /// </summary>
+    public enum RETURNCODE
+    {
+        OK = 0,
+        UNDEFINED = 1,
+        IVPARAM = 2,
+        IVRESULT = 3,
+        FATAL = 4,
+        NOT_IMPL = 5,
+        TIME_OUT = 6,
+        SET_INCOMPL = 7,
+        ABORT = 8,
+        NOMEMORY = 9,
+        NOTINIT = 10,
+        NA = 11,
+        RC_HWFAILURE = 12,
+        RECEIVE_FAILURE = 13,
+        NONE = 14,
+        RC_BUSY = 15,
+        COMPORT_OPEN_NOT_POSSIBLE = 16,
+        TIMEOUT_COULD_NOT_BE_CHANGED = 17,
+        BUFFER_COULD_NOT_BE_CLEARED=18,
+        SENDING_NOT_POSSIBLE = 19,
+        STRING_DECOMPOSITION_NOT_POSSIBLE = 20,
+        DIVISION_TO_TOKENS_NOT_POSSIBLE = 21,
+        TACYMETER_NOT_ABLE_TO_EXECUTE = 22,
+        ACCESS_ON_TACHYMETER_NOT_POSSIBLE = 23,
+        EDM_MODE_NOT_SUPPORTED = 24,
+        SETTING_EDM_MODE_FAILED = 25,
+        GETTING_ATR_STATUS_FAILED = 26, 
+        LOCK_IN_FAILED = 27,
+        GETTING_EDM_MODE_FAILED = 28,
+        DOING_MEASUREMENT_NOT_POSSIBLE = 29,
+        NOT_ABLE_DOING_FINEADJUST = 30,
+        MEASPROG_AND_MEASMODE_INCOMPATIBEL = 31,
+        NO_MEASURMENTPROGRAMM_ELECTED = 32,
+        GETTING_MEASUREMENTDATA_FAILED = 33,
+        USED_SENSOR_NOT_IMPLEMENTED = 34,
+        NOT_ABLE_TO_POSITION_TACHYMETER = 35,
+        SETTING_POSITIONCOORDINATES_FAILED = 36,
+        GETTING_POSITIONCOORDINATES_FAILED = 37,
+        SETTING_ORIENTATION_FAILED = 38,
+        SETTING_PRISM_CORR_FAILED = 39,
+        GETTING_PRISM_CORR_FAILED = 40,
+        STOP_MEASUREMENT_NOT_POSSIBLE = 41,
+        GETTING_STATUS_FAILED = 42,
+        START_MEASUREMENT_FAILED = 43,
+        GAUGE_COULD_NOT_BE_CALCULATED = 44,
+        CAMBER_COULD_NOT_BE_CALCULATED = 45,
+        TRANSFORMATION_TO_ALIGNEMENT_FAILED = 46,
+        ALIGNEMENT_SIDE_OF_PRISM_COULD_NOT_BE_ASCERTAINED=47,
+        RELATIONRAIL_COULD_NOT_BE_ASCERTAINED=48,
+        NOMINL_GRADIENT_COULD_NOT_BE_CALCULATED = 49,
+        TRANSFORMATION_TO_CHAINAGE_FAILED = 50,
+        /// <summary>
+        /// The negative values NEG99 and Point_In_Area_Of_Direction_Buckling lie outside the normal
+        /// positive error range, so checks written as "code &gt; 0 means error" miss them.
+        /// </summary>
+        NEG99 = -99,
+        TRUE = 1,
+        FALSE = 0,
+        SETTING_MEASUREMENT_MODE_FAILED = 51,
+        MORE_THAN_ONE_VERSION_OF_SURVEYCONTROLER_AVAILAIBLE = 52,
+        MEASUREMENT_COULD_NOT_BE_DONE = 53,
+        LOADING_FILE_FAILED=54,
+        MEASUREMENT_COULD_NOT_BE_STOPED = 55,
+        CLOSE_COM_PORT_FAILED = 56,
+        NO_FILE_FOUND = 57,
+        FILE_OPENED_FAILED = 58,
+        COMPENSATOR_OUT_OF_RANGE = 59,
+        SLOPE_DISTANCE_NOT_AVAILABLE=60,
+        HORIZONTALANGLE_NOT_AVAILABLE=61,
+        VERTICALANGLE_NOT_AVAILABLE=62,
+        PRISM_COULD_NOT_BE_FOUND=63,
+        CREATING_FILE_FAILED=64,
+        CONVERTION_NOT_POSSIBLE=65,
+        TARGET_NOT_FOUND = 66,
+        READING_HORIZONTAL_ALAIGNMENT_FAILED = 67,
+        READING_VERTICAL_ALAIGNMENT_FAILED = 68,
+        READING_CANT_ALAIGNMENT_FAILED = 69,
+        HORIZONTALL_ALAIGNMENT_POINT_OUTSIDE = 70,
+        VERTICAL_ALAIGNMENT_POINT_OUTSIDE = 71,
+        CANT_ALAIGNMENT_POINT_OUTSIDE = 72,
+        INCLINE_COULD_NOT_BE_CALCULATED = 73,
+        EXCESS_LENGTH_OF_AXIS = 74,
+        Point_In_Area_Of_Direction_Buckling = -75,
+        /// <summary>
+        /// File-related codes start at 1000, apart from the general range 0-74.
+        /// </summary>
+        FILE_NOT_FOUND = 1000,
+        LINE_MISSMATCH = 1001,
+        ELEMENT_MISSMATCH = 1002,
+        DIR_NOT_FOUND = 1003,
+        FILE_READ_ERROR = 1004
+    }
+}

@@ -1,0 +1,15 @@
+namespace IxmeTix.Tools
+{
+    /// <summary>
+    /// Public placeholder with no members.
+    /// </summary>
+    public class CErrorLog
+    {
+
+        public CErrorLog()
+        {
+            
+        }
+
+    }
+}

@@ -1,0 +1,14 @@
+namespace IxmeTix.Tools
+{
+    /// <summary>
+    /// Public placeholder with no members.
+    /// </summary>
+    public class CMMI
+    {
+
+        public CMMI()
+        {
+            
+        }
+    }
+}

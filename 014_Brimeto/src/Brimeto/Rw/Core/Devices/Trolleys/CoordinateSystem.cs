@@ -1,0 +1,18 @@
+namespace Brimeto.Rw.Core.Devices.Trolleys
+{
+   /// <summary>
+   /// Reference frames for trolley conversions: canted or perpendicular, relative to trolley,
+   /// movement or chainage, or world coordinates.
+   /// </summary>
+   public enum CoordinateSystem
+   {
+      Unknown = 0,
+      CantedTrolley = 1,
+      CantedMovement = 2,
+      CantedChainage = 3,
+      PerpendicularTrolley = 4,
+      PerpendicularMovement = 5,
+      PerpendicularChainage = 6,
+      Worldcoordinates = 7,
+   }
+}

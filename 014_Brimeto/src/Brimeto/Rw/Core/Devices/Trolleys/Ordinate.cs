@@ -1,0 +1,11 @@
+namespace Brimeto.Rw.Core.Devices.Trolleys
+{
+   /// <summary>
+   /// Vertical reference for trolley conversions; only TrackTop is defined besides Unknown.
+   /// </summary>
+   public enum Ordinate
+   {
+      Unknown = 0,
+      TrackTop = 1,
+   }
+}

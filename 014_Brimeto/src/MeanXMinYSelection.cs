@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using Brimeto.Rw.Core.ClearanceProfiles.Dynamic.PointSelection;
+using Brimeto.Rw.Core.VectorMath;
+
+/// <summary>
+/// Averages X over the vertex and all points, and takes the lowest Y.
+/// </summary>
+internal sealed class MeanXMinYSelection : IPointSelectionStrategy
+{
+    public Point2D Select(IEnumerable<Point2D> points, Point2D point)
+    {
+        var x = point.X;
+
+        var y = point.Y;
+
+        var i = 1;
+
+        foreach (var p in points)
+        {
+            // Incremental mean: after n values, x is their average, starting with the vertex as
+            // the first.
+            x += (p.X - x) / ++i;
+
+            y = Math.Min(y, p.Y);
+        }
+
+        return new(x, y);
+    }
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// Selects one of three inputs during a merge of alignment files.
+/// </summary>
+internal enum MergeChoice
+{
+   First,
+   Second,
+   Third,
+}
+
+
+/// <summary>
+/// Mutable value pair of two ints; as a struct it is copied on assignment.
+/// </summary>
+internal struct IntPair
+{
+   public int First;
+   public int Second;
+}

@@ -1,0 +1,8 @@
+namespace Brimeto.Rw.IO.CsvFiles.CylenixRecJobFiles;
+
+public enum PrismAdapter
+{
+    Left,
+    Center,
+    Right
+}

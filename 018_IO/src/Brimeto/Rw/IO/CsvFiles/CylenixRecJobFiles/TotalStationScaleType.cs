@@ -1,0 +1,7 @@
+namespace Brimeto.Rw.IO.CsvFiles.CylenixRecJobFiles;
+
+public enum TotalStationScaleType
+{
+    Free,
+    Fixed
+}

@@ -1,0 +1,7 @@
+namespace Brimeto.Rw.IO.CsvFiles.Generic;
+
+public enum DoubleExportColumnSpecialNumberFormatting
+{
+    Default,
+    OmitNanAndInfinity
+}

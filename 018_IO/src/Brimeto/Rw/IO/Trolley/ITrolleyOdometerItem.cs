@@ -1,0 +1,8 @@
+namespace Brimeto.Rw.IO.Trolley;
+
+public interface ITrolleyOdometerItem : ITrolleyItem
+{
+    double Odometer { get; }
+
+    double ComputeVelocity(ITrolleyOdometerItem other);
+}

@@ -1,0 +1,6 @@
+internal struct IndexPair
+{
+    public int First;
+
+    public int Second;
+}

@@ -1,0 +1,5 @@
+internal struct IndexPair
+{
+    public int Start;
+    public int End;
+}

@@ -1,0 +1,25 @@
+using Brimeto.GeodeticXWrapper;
+
+namespace Brimeto.Rw.WELTAREL.Exceptions
+{
+    public sealed class GeodeticTransformerException : Exception
+    {
+        /// <summary>
+        /// Returns quietly on geoSuccess and throws carrying the code for any other value.
+        /// </summary>
+        public static void ThrowIfNotSuccess(geoErrorCode code)
+        {
+            if (code == geoErrorCode.geoSuccess)
+                return;
+
+            throw new GeodeticTransformerException(code);
+        }
+
+        public GeodeticTransformerException(geoErrorCode errorCode) : base(errorCode.ToString())
+        {
+            ErrorCode = errorCode;
+        }
+
+        public geoErrorCode ErrorCode { get; }
+    }
+}
