@@ -6,7 +6,7 @@ using AlneLor.Conversions;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Calibration;
 using AlneLor.Data.Helper;
-using AlneLor.TalvoDor;
+using Constants = AlneLor.TalvoDor.Constants;
 
 
 /// <summary>

@@ -1,5 +1,5 @@
 using System.Xml;
-using AlneLor.Constants;
+using AlneLor.TalvoDor.Constants;
 using Format = System.Format;
 
 /// <summary>

@@ -12,7 +12,7 @@ using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Ado;
 using AlneLor.Data.TrackSurvey.Ado.Tables;
 using AlneLor.Data.TrackSurvey.Enums;
-using AlneLor.TalvoDor;
+using Constants = AlneLor.TalvoDor.Constants;
 
 /// <summary>
 /// Setup with a total station tachymeter or a gps rover.

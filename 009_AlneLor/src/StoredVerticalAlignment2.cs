@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using AlneLor;
-using AlneLor.TalvoDor;
+using Constants = AlneLor.TalvoDor.Constants;
 using AlneLor.Data.Common;
 using AlneLor.Data.Undo.Ado;
 

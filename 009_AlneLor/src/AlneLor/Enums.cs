@@ -37,7 +37,13 @@ namespace AlneLor
 
         UNDEFINED = 0,
 
-        OK = 1
+        OK = 1,
+
+        Normal = OK,
+
+        Warning = WARNING,
+
+        Unacceptable = ERROR
     }
 
     /// <summary>
@@ -465,7 +471,9 @@ namespace AlneLor
         /// <summary>
         /// Brimeto (passive) Multitrack.
         /// </summary>
-        BrimetoMultitrackPassive = 101
+        BrimetoMultitrackPassive = 101,
+
+        BrimetoSlimPrism = 2
     }
     
     /// <summary>
@@ -1256,7 +1264,9 @@ namespace AlneLor
 
         BLOSS_1F = 13,
 
-        WIENER_BOGEN = 14
+        WIENER_BOGEN = 14,
+
+        Const = 1
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 
-using AlneLor.TalvoDor;
-using AlneLor.TalvoDor.Systems;
+using Constants = AlneLor.TalvoDor.Constants;
 
 namespace AlneLor.Data.Basic
 {
@@ -19,6 +18,11 @@ namespace AlneLor.Data.Basic
         /// chainage scale between points
         /// </summary>
         public double ChainageScale = 1;
+
+        /// <summary>
+        /// start point with its chainage
+        /// </summary>
+        public new AlignmentPoint StartPoint { get { return (AlignmentPoint)p1; } }
 
         #region constructors
 

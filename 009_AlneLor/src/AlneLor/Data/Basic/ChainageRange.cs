@@ -1,4 +1,4 @@
-using AlneLor.TalvoDor;
+using Constants = AlneLor.TalvoDor.Constants;
 
 namespace AlneLor.Data.Basic
 {

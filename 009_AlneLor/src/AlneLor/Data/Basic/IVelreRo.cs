@@ -1,5 +1,3 @@
-using RenlaRex.Data.SphericHelpers;
-using RenlaRex.TalvoDor;
 
 namespace AlneLor.Data.Basic
 {

@@ -1,5 +1,4 @@
 using System;
-using AlneLor.Constants;
 using AlneLor.TalvoDor.Constants;
 
 namespace AlneLor.Data.Common

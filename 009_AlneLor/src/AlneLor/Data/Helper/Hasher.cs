@@ -67,13 +67,13 @@ namespace AlneLor.Data.Helper
         }
 
         //---------------
-        public static String CalcHashString(Alignment alignment, Boolean withRefPoints)
+        public static String CalcHashString(Common.Alignment alignment, Boolean withRefPoints)
         {
             return ByteArrayToString(CalcHash(alignment, withRefPoints));
         }
 
         //---------------
-        public static byte[] CalcHash(Alignment alignment, Boolean withRefPoints)
+        public static byte[] CalcHash(Common.Alignment alignment, Boolean withRefPoints)
         {
             // MD5 is sufficent as the hash just is to validate if
             // the alignment really has been changed

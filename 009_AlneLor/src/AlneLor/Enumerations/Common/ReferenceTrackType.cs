@@ -16,6 +16,11 @@ namespace AlneLor.Enumerations.Common {
         /// <summary>
         /// Defines a monitoring track
         /// </summary>
-        MonitoringChild = 2
+        MonitoringChild = 2,
+
+        /// <summary>
+        /// A reference track that is not shown
+        /// </summary>
+        HiddenReference = 3
     }
 }

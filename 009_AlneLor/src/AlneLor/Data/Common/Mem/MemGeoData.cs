@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AlneLor.Data.Common.GVP;
-using AlneLor.Data.Common.Position;
-using AlneLor.Data.Common.Sp;
 
 namespace AlneLor.Data.Common.Mem {
 	/// <summary>

@@ -8,7 +8,7 @@ namespace AlneLor.Data.Common.Mem
     /// In-memory reference point list backed by a plain List; order is insertion order and names
     /// may repeat.
     /// </summary>
-    public class MemRefPointList : Data.RefPointList
+    public class MemRefPointList : Common.RefPointList
     {
         private string name = null;
         private List<RefPoint> rpList = new List<RefPoint>();
@@ -24,7 +24,7 @@ namespace AlneLor.Data.Common.Mem
         {
             this.Name = deepClone.Name;
             this.FromGVP = deepClone.FromGVP;
-            foreach (Data.RefPoint refPoint in deepClone.Elements)
+            foreach (Common.RefPoint refPoint in deepClone.Elements)
             {
                 Data.Common.Mem.MemRefPoint memRefPoint = new Data.Common.Mem.MemRefPoint();
                 // Each new MemRefPoint adds itself to this list during Init, so the loop needs no

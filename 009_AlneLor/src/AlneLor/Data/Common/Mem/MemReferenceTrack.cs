@@ -8,10 +8,10 @@ namespace AlneLor.Data.Common.Mem
     /// </summary>
     public class MemReferenceTrack : ReferenceTrack
     {
-        private Data.Alignment alignm = null;
-        private Data.SplineTrack refTrack = null;
+        private Common.Alignment alignm = null;
+        private Common.SplineTrack refTrack = null;
         private string alignmentHash = null;
-        private Data.RefPointList refList = null;
+        private Common.RefPointList refList = null;
         private string guid = null;
         private string description = null;
         private JalneLinTrackType referenceSystem;

@@ -21,7 +21,7 @@ namespace AlneLor.Data.Common.Mem
         public override void Init(SpeedList speedList)
         {
             this.Name = speedList.Name;
-            foreach (Data.SpeedElement elem in speedList.GetElements())
+            foreach (Common.SpeedElement elem in speedList.GetElements())
             {
                 Data.Common.Mem.MemSpeedElement memElm = new Data.Common.Mem.MemSpeedElement();
                 // Each MemSpeedElement appends itself through AddElement during Init, which fills

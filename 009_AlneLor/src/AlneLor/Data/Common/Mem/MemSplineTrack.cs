@@ -5,7 +5,7 @@ namespace AlneLor.Data.Common.Mem
     /// <summary>
     /// In-memory spline track; the track geometry stays as an opaque byte array.
     /// </summary>
-    public class MemSplineTrack : Data.SplineTrack
+    public class MemSplineTrack : Common.SplineTrack
     {
         private byte[] rawData;
         private string name;

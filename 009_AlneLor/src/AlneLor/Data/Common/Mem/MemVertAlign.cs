@@ -28,7 +28,7 @@ namespace AlneLor.Data.Common.Mem
             this.Name = deepClone.Name;
             this.CheckedOk = deepClone.CheckedOk;
             this.FromGVP = deepClone.FromGVP;
-            foreach(Data.VerticalAlignmentElement verticalAlignmentElement in deepClone.Elements)
+            foreach(Common.VerticalAlignmentElement verticalAlignmentElement in deepClone.Elements)
             {
                 MemVertAlignElement memElement = new MemVertAlignElement();
                 // Each MemVertAlignElement appends itself to this alignment during Init, so no

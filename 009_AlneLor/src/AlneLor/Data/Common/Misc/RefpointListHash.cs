@@ -1,5 +1,4 @@
 using AlneLor.Data.Helper;
-using System.Text.Json;
 
 namespace AlneLor.Data.Common.Misc
 {

@@ -1,5 +1,4 @@
 using AlneLor.Data.Common.ProjectInfo;
-using AlneLor.Data.ProjectSettings;
 using System.Data.Common;
 using System.Data.SQLite;
 

@@ -1,6 +1,5 @@
 using AlneLor.Data.Basic;
 using AlneLor.Data.Common.ProjectInfo;
-using AlneLor.Data.ProjectSettings;
 using System;
 using System.Data.Common;
 using System.Data.SQLite;

@@ -1,4 +1,3 @@
-using AlneLor.Data.ProjectSettings;
 using System.Data.Common;
 using System.Data.SQLite;
 

@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 using AlneLor;
-using AlneLor.TalvoDor;
+using Constants = AlneLor.TalvoDor.Constants;
 
 namespace AlneLor.Data.Cylenix.Calibration
 {

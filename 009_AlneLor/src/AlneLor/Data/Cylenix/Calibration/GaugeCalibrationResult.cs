@@ -1,7 +1,7 @@
 #nullable enable
 
 using System;
-using AlneLor.TalvoDor;
+using Constants = AlneLor.TalvoDor.Constants;
 
 namespace AlneLor.Data.Cylenix.Calibration;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AlneLor.Constants;
 using AlneLor.Data.Cylenix.Import.JobXml.Misc;
 using AlneLor.TalvoDor.Constants;
 

@@ -1,0 +1,7 @@
+namespace AlneLor.BralaTia {
+    /// <summary>
+    /// The element a calculation provider holds at a position.
+    /// </summary>
+    public class CalculationElement {
+    }
+}
