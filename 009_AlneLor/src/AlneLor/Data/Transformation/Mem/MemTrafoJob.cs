@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using AlneLor.Data.Common;
+using AlneLor.Data.Common.Mem;
 
 namespace AlneLor.Data.Transformation.Mem
 {
@@ -209,6 +210,51 @@ namespace AlneLor.Data.Transformation.Mem
             // Clears only the computed points, so the measured points stay available for a new
             // calculation.
             resultPoints.Clear();
+        }
+        /// <summary>
+        /// Takes the values of another job; with deepCopy the spline track, the reference point
+        /// lists and all measure and result points are copied, otherwise the tracks and lists are
+        /// shared and no points are taken. The reference track is always shared.
+        /// </summary>
+        public override void Init(TrafoJob trafojob, bool deepCopy)
+        {
+            if (trafojob == null)
+                return;
+            SplineTrack splineTrack = trafojob.MeasurementSplineTrack;
+            RefPointList pointList = trafojob.ReferencePointList;
+            RefPointList chainageList = trafojob.ReferencePointsChainage;
+            if (deepCopy)
+            {
+                if (splineTrack != null) splineTrack = new MemSplineTrack(splineTrack);
+                if (pointList != null) pointList = new MemRefPointList(pointList);
+                if (chainageList != null) chainageList = new MemRefPointList(chainageList);
+            }
+            Init(trafojob.Name, splineTrack, trafojob.ReferenceTrack, pointList, chainageList, trafojob.RasterWidth, trafojob.StartChainage, trafojob.EndChainage, trafojob.RailHeadWidth,
+                trafojob.GridInterpolationMethod, trafojob.UseBackEdgeToBackEdgeCalculation, trafojob.UseHRefMeasData, trafojob.Guid, trafojob.Timestamp);
+            if (deepCopy)
+            {
+                foreach (TrafoMeasurePoint measurePoint in trafojob.TrafoMeasurePointList)
+                    new MemTrafoMeasurePoint().Init(this, measurePoint);
+                foreach (TrafoResultPoint resultPoint in trafojob.TrafoResultPointList)
+                    new MemTrafoResultPoint().Init(this, resultPoint);
+            }
+        }
+
+        /// <summary>
+        /// Nothing is stored, so deleting only drops the points of the job.
+        /// </summary>
+        public override void Delete()
+        {
+            ClearMeasurePoints();
+            ClearResultPoints();
+        }
+
+        /// <summary>
+        /// Removes the measure points with the timestamp and point type of the given point.
+        /// </summary>
+        public override void DeleteMeasurePoint(TrafoResultPoint trafoResultPoint)
+        {
+            measurePoints.RemoveAll(p => p.Timestamp == trafoResultPoint.Timestamp && p.PointType == trafoResultPoint.PointType);
         }
     }
 }
