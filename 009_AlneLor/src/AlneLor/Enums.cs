@@ -105,7 +105,13 @@ namespace AlneLor
         /// <summary>
         /// used for import of any project
         /// </summary>
-        COMMON = 8
+        COMMON = 8,
+
+        Audit = 9,
+
+        GEONAV = 10,
+
+        TRACK = 11
     }
 
     /// <summary>
@@ -167,7 +173,9 @@ namespace AlneLor
         /// <summary>
         /// overlay file access error
         /// </summary>
-        NOWRITEACCESS
+        NOWRITEACCESS,
+
+        OK = NONE
     }
 
     /// <summary>

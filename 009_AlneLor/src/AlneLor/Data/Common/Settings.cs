@@ -7,6 +7,18 @@ namespace AlneLor.Data.Common
     /// </summary>
     public abstract class Settings
     {
+        /// <summary>
+        /// Keys of the settings every project holds.
+        /// </summary>
+        public const string CURRENT_VERSION = "currentversion";
+        public const string ORIGINAL_VERSION = "originalversion";
+        public const string DATETIME_CREATED = "datetimecreated";
+        public const string DATETIME_MODIFIED = "datetimemodified";
+        public const string NAME = "name";
+        public const string DESCRIPTION = "description";
+        public const string PROJECT_TYPE = "projecttype";
+        public const string PROJECT_ID = "projectid";
+
         public abstract void Init(Settings settings);
 
         public abstract string Version { get; }

@@ -1,4 +1,4 @@
-#if NETSTANDARD2_0_OR_GREATER
+#if NETSTANDARD2_0_OR_GREATER || NETFRAMEWORK
 #pragma warning disable SA1305
 #pragma warning disable SA1401
 #pragma warning disable SA1649
