@@ -100,7 +100,7 @@ namespace MDBImport.IO.Import
 
 
             // Datei im PruefungSin-Format auf Temp-Verzeichnis schreiben
-            reader.WriteToFile(tmpFile, "", dlg.SelectedCoordSystem, dlg.SelectedHeightSystem);
+            success = reader.WriteToFile(tmpFile, "", dlg.SelectedCoordSystem, dlg.SelectedHeightSystem);
 
             if (!success)
             {
