@@ -1,6 +1,6 @@
 namespace OBVALIA
 {
-    using MigraDoc.DocumentObjectModel;
+    using MigraDocCore.DocumentObjectModel;
 
     internal class GraphicalReportGenerator : IReportGenerator
     {

@@ -1,7 +1,7 @@
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.DocumentObjectModel.Shapes.Charts;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Shapes.Charts;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -333,11 +333,11 @@ namespace OBVALIA
             Chart chart = new Chart(ChartType.Line);
             chart.Width = Unit.FromCentimeter(16.5);
             chart.Height = Unit.FromMillimeter(100);
-            chart.FillFormat.Color = Color.FromRgb(212, 217, 219);
+            chart.FillFormat.Color = new Color(212, 217, 219);
             chart.Format.Font.Size = Unit.FromPoint(6);
 
             chart.LineFormat.Width = Unit.FromMillimeter(0.1);
-            chart.LineFormat.Color = Color.FromRgb(100, 100, 100);
+            chart.LineFormat.Color = new Color(100, 100, 100);
 
             chart.DisplayBlanksAs = BlankType.NotPlotted;
 
@@ -351,9 +351,9 @@ namespace OBVALIA
             chart.XAxis.MinorTickMark = TickMarkType.Outside;
             chart.XAxis.HasMajorGridlines = true;
             chart.XAxis.HasMinorGridlines = false;
-            chart.XAxis.MajorGridlines.LineFormat.Color = Color.FromRgb(250, 250, 250);
-            chart.XAxis.MinorGridlines.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.Transparent;
-            chart.XAxis.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+            chart.XAxis.MajorGridlines.LineFormat.Color = new Color(250, 250, 250);
+            chart.XAxis.MinorGridlines.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.Transparent;
+            chart.XAxis.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
 
             chart.YAxis.MajorTickMark = TickMarkType.Outside;
 
@@ -392,15 +392,15 @@ namespace OBVALIA
             chart.YAxis.HasMajorGridlines = true;
             chart.YAxis.HasMinorGridlines = false;
             chart.YAxis.MajorGridlines.LineFormat.Width = 0.1;
-            chart.YAxis.MajorGridlines.LineFormat.Color = Color.FromRgb(211, 211, 211);
-            chart.YAxis.LineFormat.Color = Color.FromRgb(10, 10, 10);
+            chart.YAxis.MajorGridlines.LineFormat.Color = new Color(211, 211, 211);
+            chart.YAxis.LineFormat.Color = new Color(10, 10, 10);
 
             // Set up the chart's plot area.
-            chart.PlotArea.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.Gray;
+            chart.PlotArea.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.Gray;
             chart.PlotArea.LineFormat.Width = Unit.FromMillimeter(0.1);
             chart.PlotArea.LineFormat.Visible = true;
             chart.PlotArea.LineFormat.DashStyle = DashStyle.Solid;
-            chart.PlotArea.FillFormat.Color = MigraDoc.DocumentObjectModel.Colors.White;
+            chart.PlotArea.FillFormat.Color = MigraDocCore.DocumentObjectModel.Colors.White;
 
             return chart;
         }
@@ -408,17 +408,17 @@ namespace OBVALIA
         private void AddSeriesWithConstantThreshold(Chart chart, double[] values, int lowerThreshold, int upperThreshold, bool chainageGreaterThanKm)
         {
             Series seriesTask = chart.SeriesCollection.AddSeries();
-            seriesTask.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.DarkGreen;
+            seriesTask.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.DarkGreen;
             seriesTask.MarkerStyle = MarkerStyle.None;
             seriesTask.LineFormat.Width = 0.5;
 
             Series lowerThresholdSeries = chart.SeriesCollection.AddSeries();
-            lowerThresholdSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Color.FromRgb(252, 3, 0);
+            lowerThresholdSeries.LineFormat.Color = new MigraDocCore.DocumentObjectModel.Color(252, 3, 0);
             lowerThresholdSeries.MarkerStyle = MarkerStyle.None;
             lowerThresholdSeries.LineFormat.Width = 0.5;
 
             Series upperThresholdSeries = chart.SeriesCollection.AddSeries();
-            upperThresholdSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Color.FromRgb(252, 3, 0);
+            upperThresholdSeries.LineFormat.Color = new MigraDocCore.DocumentObjectModel.Color(252, 3, 0);
             upperThresholdSeries.MarkerStyle = MarkerStyle.None;
             upperThresholdSeries.LineFormat.Width = 0.5;
 
@@ -467,12 +467,12 @@ namespace OBVALIA
             double[] designedCant = values.Select((elem) => (double)elem.DesignedCant.Value * 1000).ToArray();
 
             Series designedCantSeries = chart.SeriesCollection.AddSeries();
-            designedCantSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.DarkBlue;
+            designedCantSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.DarkBlue;
             designedCantSeries.MarkerStyle = MarkerStyle.None;
             designedCantSeries.LineFormat.Width = 0.5;
 
             Series measuredCantSeries = chart.SeriesCollection.AddSeries();
-            measuredCantSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.DarkGreen;
+            measuredCantSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.DarkGreen;
             measuredCantSeries.MarkerStyle = MarkerStyle.None;
             measuredCantSeries.LineFormat.Width = 0.5;
 
@@ -485,12 +485,12 @@ namespace OBVALIA
                 if (upperThreshold != 0 && lowerThreshold != 0)
                 {
                     Series upperThresholdSeries = chart.SeriesCollection.AddSeries();
-                    upperThresholdSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.Red;
+                    upperThresholdSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.Red;
                     upperThresholdSeries.MarkerStyle = MarkerStyle.None;
                     upperThresholdSeries.LineFormat.Width = 0.5;
 
                     Series lowerThresholdSeries = chart.SeriesCollection.AddSeries();
-                    lowerThresholdSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.Red;
+                    lowerThresholdSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.Red;
                     lowerThresholdSeries.MarkerStyle = MarkerStyle.None;
                     lowerThresholdSeries.LineFormat.Width = 0.5;
 
@@ -521,12 +521,12 @@ namespace OBVALIA
                 if (upperThreshold != 0 && lowerThreshold != 0)
                 {
                     Series upperThresholdSeries = chart.SeriesCollection.AddSeries();
-                    upperThresholdSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.Red;
+                    upperThresholdSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.Red;
                     upperThresholdSeries.MarkerStyle = MarkerStyle.None;
                     upperThresholdSeries.LineFormat.Width = 0.5;
 
                     Series lowerThresholdSeries = chart.SeriesCollection.AddSeries();
-                    lowerThresholdSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.Red;
+                    lowerThresholdSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.Red;
                     lowerThresholdSeries.MarkerStyle = MarkerStyle.None;
                     lowerThresholdSeries.LineFormat.Width = 0.5;
 
@@ -573,22 +573,22 @@ namespace OBVALIA
         private void AddSeriesForVersineDeviation(Chart chart, double[] designedVersine, double[] measuredVersine, int lowerThreshold, int upperThreshold, bool chainageGreaterThanKm)
         {
             Series designedVersineSeries = chart.SeriesCollection.AddSeries();
-            designedVersineSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.DarkBlue;
+            designedVersineSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.DarkBlue;
             designedVersineSeries.MarkerStyle = MarkerStyle.None;
             designedVersineSeries.LineFormat.Width = 0.5;
 
             Series upperThresholdSeries = chart.SeriesCollection.AddSeries();
-            upperThresholdSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.Red;
+            upperThresholdSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.Red;
             upperThresholdSeries.MarkerStyle = MarkerStyle.None;
             upperThresholdSeries.LineFormat.Width = 0.5;
 
             Series lowerThresholdSeries = chart.SeriesCollection.AddSeries();
-            lowerThresholdSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.Red;
+            lowerThresholdSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.Red;
             lowerThresholdSeries.MarkerStyle = MarkerStyle.None;
             lowerThresholdSeries.LineFormat.Width = 0.5;
 
             Series measuredVersineSeries = chart.SeriesCollection.AddSeries();
-            measuredVersineSeries.LineFormat.Color = MigraDoc.DocumentObjectModel.Colors.DarkGreen;
+            measuredVersineSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.DarkGreen;
             measuredVersineSeries.MarkerStyle = MarkerStyle.None;
             measuredVersineSeries.LineFormat.Width = 0.5;
 

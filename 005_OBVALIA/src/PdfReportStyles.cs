@@ -1,7 +1,7 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Shapes.Charts;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Shapes.Charts;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace OBVALIA
 {
@@ -27,7 +27,7 @@ namespace OBVALIA
             style.ParagraphFormat.PageBreakBefore = true;
             style.ParagraphFormat.SpaceAfter = 10;
             style.ParagraphFormat.KeepWithNext = true;
-            style.ParagraphFormat.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
+            style.ParagraphFormat.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
 
             style = document.Styles["Heading2"];
             style.Font.Size = 12;

@@ -1,13 +1,13 @@
 using System;
 using System.Linq;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace OBVALIA
 {
     using OBVALIA;
-    using MigraDoc.DocumentObjectModel;
-    using MigraDoc.DocumentObjectModel.Tables;
+    using MigraDocCore.DocumentObjectModel;
+    using MigraDocCore.DocumentObjectModel.Tables;
 
     /// <summary>
     /// Writes the tolerance summary and one table row per record; measured values arrive in metres
@@ -98,8 +98,8 @@ namespace OBVALIA
 
             row.Borders.Width = 0.7;
             row2.Borders.Width = 0.7;
-            row.Shading.Color = Color.FromRgb(192, 192, 192);
-            row2.Shading.Color = Color.FromRgb(192, 192, 192);
+            row.Shading.Color = new Color(192, 192, 192);
+            row2.Shading.Color = new Color(192, 192, 192);
             // Both header rows repeat at the top of every page the table spans.
             row.HeadingFormat = true;
             row2.HeadingFormat = true;
@@ -144,7 +144,7 @@ namespace OBVALIA
                 // row and then falls on every other row.
                 if (row3.Index % 2 == 0)
                 {
-                    row3.Shading.Color = Color.FromRgb(236, 236, 236);
+                    row3.Shading.Color = new Color(236, 236, 236);
                 }
 
                 row3.Format.Font.Size = 8;

@@ -236,9 +236,9 @@ namespace OBVALIA
                     var minDiff = speedValueDictionary.Keys.Min(n => Math.Abs(speed - n));
                     var closest = speedValueDictionary.Keys.First(n => Math.Abs(speed - n) == minDiff);
                     if (closest > speed)
-                        speedValueDictionary.Keys.OrderByDescending(i => i).SkipWhile(x => x != closest).Skip(1).FirstOrDefault();
+                        thresholdElement = speedValueDictionary[speedValueDictionary.Keys.OrderByDescending(i => i).SkipWhile(x => x != closest).Skip(1).FirstOrDefault()];
                     else
-                        speedValueDictionary.Keys.OrderBy(i => i).SkipWhile(x => x != closest).Skip(1).FirstOrDefault();
+                        thresholdElement = speedValueDictionary[speedValueDictionary.Keys.OrderBy(i => i).SkipWhile(x => x != closest).Skip(1).FirstOrDefault()];
                 }
             }
             return thresholdElement;
