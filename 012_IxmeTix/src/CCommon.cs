@@ -6,6 +6,12 @@ namespace IxmeTix
 	public class CCommon
 	{
 	    /// <summary>
+	    /// Arten der Kurvenelemente, wie CTrasse sie als art führt (Klothoide 2, Sinusoide 5,
+	    /// kubische Parabel 8, Parameterklothoide 10).
+	    /// </summary>
+	    public enum ART_KURVELE { ART_ClotN = 2, ART_Sin = 5, ART_CubS = 8, ART_ClotP = 10 }
+
+	    /// <summary>
 	    /// Toleranz für Stationswerte. Soll einen'Fast-Gleichzeitigkeits'-Komperatorwert Darstellen,
 	    /// um Differenzen die sich aus der rundung und der Speicherung in double ergeben auzugleichen.
 	    /// 

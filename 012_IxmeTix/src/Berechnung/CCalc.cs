@@ -142,7 +142,7 @@ namespace IxmeTix.Berechnung
                     Ergebnis[i].t_ik = t_ik[i];
                     // Oriented direction is normalised by CheckAngle so it is comparable with the
                     // bearing from Riwi2.
-                    Ergebnis[i].t_iOK = Toolbox.CConvert.CheckAngle(Transformpunkte[i].Hz + Orientierung);
+                    Ergebnis[i].t_iOK = Toolbox.CConvert.CheckAngle(Transformpunkte[i].Hz + Orientierung, Toolbox.AngleFormat.rad);
                     // The difference is not wrapped, so a bearing near 0 against an oriented
                     // direction near 2·PI yields about ±2·PI instead of a small value.
                     Ergebnis[i].Verbesserung = Ergebnis[i].t_ik - Ergebnis[i].t_iOK;

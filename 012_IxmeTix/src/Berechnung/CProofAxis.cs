@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CCommon;
-using beldania.BasicLibrary;
+using static IxmeTix.CCommon;
 
 namespace IxmeTix.Berechnung
 {

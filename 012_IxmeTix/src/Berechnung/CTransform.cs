@@ -1,8 +1,7 @@
 using System;
 using static System.Math;
 using static IxmeTix.Berechnung.CCalc;
-using static IxmeTix.Berechnung.CCommon;
-using static IxmeTix.Berechnung.CSystemGlobal;
+using static IxmeTix.CCommon;
 using static IxmeTix.Berechnung.CTransform;
 
 namespace IxmeTix.Berechnung

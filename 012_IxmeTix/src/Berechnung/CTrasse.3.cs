@@ -1,10 +1,7 @@
 using System;
-using SurvCom;
-using SurvCom.Berechnung;
 
-using CCommon;
+using static IxmeTix.CCommon;
 
-using CVermarkung;
 using System.Numerics;
 
 namespace IxmeTix.Berechnung

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Toolbox.Common;
 using static IxmeTix.Berechnung.CTrasse;
 
 namespace IxmeTix.Berechnung

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CAlignmStruct;
+using static IxmeTix.CAlignmStruct;
 using System.IO;
 using Toolbox;
 
