@@ -1,4 +1,3 @@
-using SurvCEComInterface;
 using Toolbox;
 namespace StationSetup
 {

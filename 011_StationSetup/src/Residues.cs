@@ -1,4 +1,3 @@
-using SurvCEComInterface;
 
 namespace StationSetup
 {
