@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using IxmeTix;
 using IxmeTix.Berechnung;
-using IxmeTix.CAlignmStruct;
+using static IxmeTix.CAlignmStruct;
 using StationSetup;
 
 namespace TortaDex
@@ -333,7 +333,7 @@ namespace TortaDex
         /// <param name="CantAlignmentList">Leere Liste oder eine mit Ueberhöhungsstreckenelemente</param>
         /// <param name="PositionRefLine">Lage der Bezugsschiene (links(Direction.LEFT=0), rechts (Direction.RIGHT=1), egal (Direction.DONT_CARE=2))!</param>
         /// <param name="ElevationRefLine">Höhe der Bezugsschiene (links(Direction.LEFT=0), rechts (Direction.RIGHT=1), egal (Direction.DONT_CARE=2))!</param>
-        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, List<HorAlignment> HorAlignmentList, List<HorAlignment> HorAlignmentKmList, List<VertAlignment> VertAlignmentList, List<CantAlignment> CantAlignmentList, CTrasse.Direction PositionRefLine, CTrasse.Direction ElevationRefLine)
+        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, List<CAlignmStruct.HorAlignment> HorAlignmentList, List<CAlignmStruct.HorAlignment> HorAlignmentKmList, List<CAlignmStruct.VertAlignment> VertAlignmentList, List<CAlignmStruct.CantAlignment> CantAlignmentList, CTrasse.Direction PositionRefLine, CTrasse.Direction ElevationRefLine)
         {
             elevationRefLine = ElevationRefLine;
             positionRefLine = PositionRefLine;
@@ -341,7 +341,7 @@ namespace TortaDex
 
         }
 
-        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, List<HorAlignment> HorAlignmentList, List<HorAlignment> HorAlignmentKmList, List<VertAlignment> VertAlignmentList, List<CantAlignment> CantAlignmentList, CTrasse.Direction PositionRefLine, CTrasse.Direction ElevationRefLine, double BorderValue)
+        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, List<CAlignmStruct.HorAlignment> HorAlignmentList, List<CAlignmStruct.HorAlignment> HorAlignmentKmList, List<CAlignmStruct.VertAlignment> VertAlignmentList, List<CAlignmStruct.CantAlignment> CantAlignmentList, CTrasse.Direction PositionRefLine, CTrasse.Direction ElevationRefLine, double BorderValue)
         {
             elevationRefLine = ElevationRefLine;
             positionRefLine = PositionRefLine;
@@ -408,14 +408,14 @@ namespace TortaDex
             myKilometer.Bordervalue = this.BorderValue;
         }
 
-        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, List<HorAlignment> HorAlignmentList, List<HorAlignment> HorAlignmentKmList, List<VertAlignment> VertAlignmentList, List<CantAlignment> CantAlignmentList)
+        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, List<CAlignmStruct.HorAlignment> HorAlignmentList, List<CAlignmStruct.HorAlignment> HorAlignmentKmList, List<CAlignmStruct.VertAlignment> VertAlignmentList, List<CAlignmStruct.CantAlignment> CantAlignmentList)
         {
             Initiate_CGEDOCalc(IndBerKmtr, GradBezugZuKmtr, BerSenkGrad, UeBezugZuKmtr, BerSenkZurUe, NegativUeErlaubt, false, HorAlignmentList, HorAlignmentKmList, VertAlignmentList, CantAlignmentList, null);
             elevationRefLine = IxmeTix.Berechnung.CTrasse.Direction.DONT_CARE;
             positionRefLine = IxmeTix.Berechnung.CTrasse.Direction.DONT_CARE;
         }
 
-        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, List<HorAlignment> HorAlignmentList, List<HorAlignment> HorAlignmentKmList, List<VertAlignment> VertAlignmentList, List<CantAlignment> CantAlignmentList, double BorderValue)
+        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, List<CAlignmStruct.HorAlignment> HorAlignmentList, List<CAlignmStruct.HorAlignment> HorAlignmentKmList, List<CAlignmStruct.VertAlignment> VertAlignmentList, List<CAlignmStruct.CantAlignment> CantAlignmentList, double BorderValue)
         {
             this.BorderValue = BorderValue;
             Initiate_CGEDOCalc(IndBerKmtr, GradBezugZuKmtr, BerSenkGrad, UeBezugZuKmtr, BerSenkZurUe, NegativUeErlaubt, false, HorAlignmentList, HorAlignmentKmList, VertAlignmentList, CantAlignmentList, null);
@@ -423,7 +423,7 @@ namespace TortaDex
             positionRefLine = IxmeTix.Berechnung.CTrasse.Direction.DONT_CARE;
         }
 
-        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, bool GaugeExpanZuKmtr, List<HorAlignment> HorAlignmentList, List<HorAlignment> HorAlignmentKmList, List<VertAlignment> VertAlignmentList, List<CantAlignment> CantAlignmentList, List<GaugeExpansion> GaugeExpansionList)
+        public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad, bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, bool GaugeExpanZuKmtr, List<CAlignmStruct.HorAlignment> HorAlignmentList, List<CAlignmStruct.HorAlignment> HorAlignmentKmList, List<CAlignmStruct.VertAlignment> VertAlignmentList, List<CAlignmStruct.CantAlignment> CantAlignmentList, List<GaugeExpansion> GaugeExpansionList)
         {
             Initiate_CGEDOCalc(IndBerKmtr, GradBezugZuKmtr, BerSenkGrad, UeBezugZuKmtr, BerSenkZurUe, NegativUeErlaubt, GaugeExpanZuKmtr, HorAlignmentList, HorAlignmentKmList, VertAlignmentList, CantAlignmentList, GaugeExpansionList);
             elevationRefLine = IxmeTix.Berechnung.CTrasse.Direction.DONT_CARE;
@@ -431,9 +431,9 @@ namespace TortaDex
         }
 
         public CCylenixCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad,
-            bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, bool GaugeExpanZuKmtr, List<HorAlignment> HorAlignmentList,
-            List<HorAlignment> HorAlignmentKmList, List<VertAlignment> VertAlignmentList,
-            List<CantAlignment> CantAlignmentList, List<GaugeExpansion> GaugeExpansionList, double BorderValue)
+            bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, bool GaugeExpanZuKmtr, List<CAlignmStruct.HorAlignment> HorAlignmentList,
+            List<CAlignmStruct.HorAlignment> HorAlignmentKmList, List<CAlignmStruct.VertAlignment> VertAlignmentList,
+            List<CAlignmStruct.CantAlignment> CantAlignmentList, List<GaugeExpansion> GaugeExpansionList, double BorderValue)
         {
             this.BorderValue = BorderValue;
             Initiate_CGEDOCalc(IndBerKmtr, GradBezugZuKmtr, BerSenkGrad, UeBezugZuKmtr, BerSenkZurUe, NegativUeErlaubt, GaugeExpanZuKmtr, HorAlignmentList, HorAlignmentKmList, VertAlignmentList, CantAlignmentList, GaugeExpansionList);
@@ -447,9 +447,9 @@ namespace TortaDex
         /// read into only one of the two lines, chosen by its Bezug flag.
         /// </summary>
         private void Initiate_CGEDOCalc(bool IndBerKmtr, bool GradBezugZuKmtr, bool BerSenkGrad,
-            bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, bool GaugeExpanZuKmtr, List<HorAlignment> HorAlignmentList,
-            List<HorAlignment> HorAlignmentKmList, List<VertAlignment> VertAlignmentList,
-            List<CantAlignment> CantAlignmentList, List<GaugeExpansion> GaugeExpansion)
+            bool UeBezugZuKmtr, bool BerSenkZurUe, bool NegativUeErlaubt, bool GaugeExpanZuKmtr, List<CAlignmStruct.HorAlignment> HorAlignmentList,
+            List<CAlignmStruct.HorAlignment> HorAlignmentKmList, List<CAlignmStruct.VertAlignment> VertAlignmentList,
+            List<CAlignmStruct.CantAlignment> CantAlignmentList, List<GaugeExpansion> GaugeExpansion)
         {
             bIndBerKmtr = IndBerKmtr;
             bGradBezugZuKmtr = GradBezugZuKmtr;
@@ -468,7 +468,7 @@ namespace TortaDex
             if (HorAlignmentKmList.Count < 1)
             {
                 // The caller's HorAlignmentKmList is modified in place.
-                foreach (HorAlignment item in HorAlignmentList.ToArray())
+                foreach (CAlignmStruct.HorAlignment item in HorAlignmentList.ToArray())
                 {
                     HorAlignmentKmList.Add(item);
                     bIdenticalAlignments = true;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using IxmeTix;
-using Leica;
 
 namespace TortaDex
 {
@@ -249,19 +248,19 @@ namespace TortaDex
         }
 
         /// <summary>
-        /// The SurvCom constructor takes its arguments in its own order (station, start radius,
-        /// north, length, end radius, element, east, bearing), so keep this order when editing.
+        /// The library constructor takes station, east, north, bearing, element, length, start
+        /// radius and end radius, in this order.
         /// </summary>
         private IxmeTix.CAlignmStruct.HorAlignment ToSurvComHorAlign(HorAlignment horAlignment)
         {
             return new IxmeTix.CAlignmStruct.HorAlignment(horAlignment.Station,
-                                                     horAlignment.StartRadius,
-                                                     horAlignment.North,
-                                                     horAlignment.Length,
-                                                     horAlignment.Endradius,
-                                                     horAlignment.Element,
                                                      horAlignment.East,
-                                                     horAlignment.Bearing);
+                                                     horAlignment.North,
+                                                     horAlignment.Bearing,
+                                                     (IxmeTix.CAlignmStruct.AlignmentElement)horAlignment.Element,
+                                                     horAlignment.Length,
+                                                     horAlignment.StartRadius,
+                                                     horAlignment.Endradius);
         }
 
         /// <summary>
@@ -302,15 +301,14 @@ namespace TortaDex
 
         private IxmeTix.CAlignmStruct.CantAlignment ToSurvComCantAlign(CantAlignment cantAlignment)
         {
-            // The argument order here is fixed by the SurvCom constructor. It differs from the
-            // positional order of the local CantAlignment constructor, which has cant before
-            // lateral distance.
+            // The library constructor takes cant before lateral distance for each side, like the
+            // local CantAlignment constructor.
             return new IxmeTix.CAlignmStruct.CantAlignment(cantAlignment.Station, 
-                                                            cantAlignment.LateralDistanceLeft,
                                                             cantAlignment.CantLeft,
-                                                            cantAlignment.LateralDistanceRight,
+                                                            cantAlignment.LateralDistanceLeft,
                                                             cantAlignment.CantRight,
-                                                            cantAlignment.Element);
+                                                            cantAlignment.LateralDistanceRight,
+                                                            (IxmeTix.CAlignmStruct.AlignmentElement)cantAlignment.Element);
         }
 
         private List<IxmeTix.CAlignmStruct.CantAlignment> SurComCantList(List<CantAlignment> CantList)

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using IxmeTix.Berechnung;
-using IxmeTix.CVertAlign;
-using IxmeTix.CCommon;
-using IxmeTix.CAlignmStruct;
-using IxmeTix.Aufmass;
+using static IxmeTix.CCommon;
+using static IxmeTix.CAlignmStruct;
 using StationSetup;
 
 namespace TortaDex
@@ -319,7 +317,7 @@ namespace TortaDex
             next.CantLeft = cantAlignment.CantLeft;
             next.LateralDistanceRight = cantAlignment.LateralDistanceRight;
             next.CantRight = cantAlignment.CantRight;
-            next.Element = cantAlignment.Element;
+            next.Element = (IxmeTix.CAlignmStruct.AlignmentElement)cantAlignment.Element;
             return next;
         }
 
@@ -365,7 +363,7 @@ namespace TortaDex
             next.North = horAlignment.North;
             next.Length = horAlignment.Length;
             next.Endradius = horAlignment.Endradius;
-            next.Element = horAlignment.Element;
+            next.Element = (IxmeTix.CAlignmStruct.AlignmentElement)horAlignment.Element;
             next.East = horAlignment.East;
             next.Bearing = horAlignment.Bearing;
             return next;

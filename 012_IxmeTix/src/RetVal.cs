@@ -97,6 +97,7 @@ namespace IxmeTix
         LINE_MISSMATCH = 1001,
         ELEMENT_MISSMATCH = 1002,
         DIR_NOT_FOUND = 1003,
-        FILE_READ_ERROR = 1004
+        FILE_READ_ERROR = 1004,
+        ALLES_OK = OK
     }
 }

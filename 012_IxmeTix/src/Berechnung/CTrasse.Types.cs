@@ -24,6 +24,18 @@ namespace IxmeTix.Berechnung
             public double cosTStart;
             public CCommon.Coo3D pStart = new CCommon.Coo3D();
 
+            /// <summary>
+            /// Elementarten, nach denen die Bezugsschiene bestimmt wird (Werte von art).
+            /// </summary>
+            public static class ElementType
+            {
+                public const int _line = GERADE;
+                public const int _circle = KREIS;
+                public const int _clothoid = KLOTOIDE;
+                public const int _cant = BLOSS;
+                public const int _elevation = ENDE;
+            }
+
             public ELEMENT_KURVE()
             {
             }
@@ -316,6 +328,11 @@ namespace IxmeTix.Berechnung
         {
             public const RETURNCODE RESULT_SUCCESS = RETURNCODE.OK;
         }
+
+        /// <summary>
+        /// Meldungen des Wiener Bogens zulassen (für alle Achsen gemeinsam).
+        /// </summary>
+        public static bool ShowWBMessage;
 
         /// <summary>
         /// Fehler der Achse mit Fehlernummer.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxmeTix.Berechnung
 {
@@ -190,6 +191,50 @@ namespace IxmeTix.Berechnung
             }
             steigung = Math.Atan((h2 - h1) / (s2 - s1));
             return RETURNCODE.OK;
+        }
+
+        #endregion
+
+        #region Hauptpunkte
+
+        /// <summary>
+        /// Nächster Überhöhungshauptpunkt von dStation aus in Richtung iStatDir.
+        /// </summary>
+        public RETURNCODE getUeHauptpunkt(double dStation, CALC_STATION_DIRECTION iStatDir, ref double dStationHptPkt, ref HAUPTPKTBEZ typ)
+        {
+            typ = HAUPTPKTBEZ.UNBEKANNT;
+            dStationHptPkt = double.NaN;
+            if (this.anzU == 0)
+                return RETURNCODE.ABORT;
+            if (dStation < (this.statMinU - 0.0001) | dStation > (this.statMaxU + 0.0001))
+                return RETURNCODE.ABORT;
+
+            List<ELEMENT_HPTPKT> listHptPkt = this.getListOfUeHauptpunkte();
+            int iIndexHptPkt = this.getIndexOfHptPkt(iStatDir, dStation, listHptPkt);
+            if (iIndexHptPkt > -1)
+            {
+                typ = listHptPkt[iIndexHptPkt].typ;
+                dStationHptPkt = listHptPkt[iIndexHptPkt].station;
+            }
+            return RETURNCODE.OK;
+        }
+
+        /// <summary>
+        /// Höhenbezugsschiene (die Innenschiene des Bogens) ab dem Element iIndex, in Richtung
+        /// iStatDir bis zum ersten gekrümmten Element gesucht; ohne Bogen unentschieden.
+        /// </summary>
+        public Direction getBezugsschieneGradiente(int iIndex, CALC_STATION_DIRECTION iStatDir)
+        {
+            int schritt = (iStatDir == CALC_STATION_DIRECTION.BACKWARD || iStatDir == CALC_STATION_DIRECTION.DESCENDING) ? -1 : 1;
+            for (int i = iIndex; i >= 0 && i < anzK; i += schritt)
+            {
+                if (K[i].art == RICHTUNGSKNICK || K[i].art == STATIONSSPRUNG)
+                    continue;
+                double r = !is0(K[i].radius1) ? K[i].radius1 : K[i].radius2;
+                if (!is0(r))
+                    return r > 0 ? Direction.RIGHT : Direction.LEFT;
+            }
+            return Direction.Right_AND_Left;
         }
 
         #endregion
