@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 
-namespace Alignment
+namespace RenlaRex.Alignment
 {
     /// <summary>
     /// Mathematische Funktionen für die Trassenberechnung

@@ -1,4 +1,4 @@
-namespace Alignment
+namespace RenlaRex.Alignment
 {
     /// <summary>
     /// Mutable record of a labelled point with a height and a cross offset; instances share

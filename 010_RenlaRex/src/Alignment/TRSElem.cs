@@ -1,4 +1,4 @@
-namespace Alignment
+namespace RenlaRex.Alignment
 {
     /// <summary>
     /// Mutable record of one horizontal alignment element: start point and bearing, station,
