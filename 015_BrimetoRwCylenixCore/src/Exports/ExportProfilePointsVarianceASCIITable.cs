@@ -15,16 +15,6 @@ using Brimeto.Rw.Core.Utils;
 namespace Brimeto.Rw.Cylenix.Core.Exports
 {
 	/// <summary>
-	/// DISTANCE_SMALL multiplies by 1000 before formatting (metres to millimetres). DISTANCE_BIG
-	/// leaves the value unchanged.
-	/// </summary>
-	public enum DISTANCE_SCALE
-	{
-		DISTANCE_BIG,
-		DISTANCE_SMALL,
-	}
-
-	/// <summary>
 	/// Collects design and as-built values per point and writes a fixed-width text table. Only the
 	/// latest reading per ID is kept, sorted by chainage.
 	/// </summary>
