@@ -171,7 +171,7 @@ namespace Veldemex.IO.Logging
                 }
             }
 
-            string body_text = string.Join(m_LogFormat.NewLine, lines_body.ToArray());
+            string body_text = string.Join(m_LogFormat.NewLine, lines_body.ToArray()) + m_LogFormat.NewLine;
             return ParseBodyData(body_text);
         }
 
@@ -193,7 +193,7 @@ namespace Veldemex.IO.Logging
         {
             string pattern;
             string timestampPattern = @"\[(?<timestamp>.*?)\]";
-            string hashPattern = @"\|{4} (?<hash>.*)";
+            string hashPattern = @"\|{4} (?<hash>.*?)";
             bool success = false;
             pattern = @"^";
 
