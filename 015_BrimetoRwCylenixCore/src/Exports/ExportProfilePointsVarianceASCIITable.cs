@@ -11,6 +11,7 @@ using Brimeto.Rw.Cylenix.Core.FileFormats.CSVFiles;
 using Brimeto.Rw.Core;
 using Brimeto.Rw.Core.VectorMath;
 using Brimeto.Rw.Core.Utils;
+using StringExtensions = Brimeto.Rw.Core.Utils.StringExtensions;
 
 namespace Brimeto.Rw.Cylenix.Core.Exports
 {
