@@ -11,19 +11,10 @@ using Brimeto.Rw.Cylenix.Core.FileFormats.CSVFiles;
 using Brimeto.Rw.Core;
 using Brimeto.Rw.Core.VectorMath;
 using Brimeto.Rw.Core.Utils;
+using StringExtensions = Brimeto.Rw.Core.Utils.StringExtensions;
 
 namespace Brimeto.Rw.Cylenix.Core.Exports
 {
-	/// <summary>
-	/// DISTANCE_SMALL multiplies by 1000 before formatting (metres to millimetres). DISTANCE_BIG
-	/// leaves the value unchanged.
-	/// </summary>
-	public enum DISTANCE_SCALE
-	{
-		DISTANCE_BIG,
-		DISTANCE_SMALL,
-	}
-
 	/// <summary>
 	/// Collects design and as-built values per point and writes a fixed-width text table. Only the
 	/// latest reading per ID is kept, sorted by chainage.
