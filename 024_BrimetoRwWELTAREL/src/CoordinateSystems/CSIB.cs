@@ -27,7 +27,7 @@ namespace Brimeto.Rw.WELTAREL.CoordinateSystems
     {
       // Whitespace-only text is rejected here with ArgumentException. Any other text that is not
       // valid Base64 makes Convert.FromBase64String throw FormatException.
-      ArgumentException.ThrowIfNullOrWhiteSpace(base64, nameof(base64));
+      if (string.IsNullOrWhiteSpace(base64)) throw base64 == null ? new ArgumentNullException(nameof(base64)) : new ArgumentException(null, nameof(base64));
       return new Csib(Convert.FromBase64String(base64));
     }
 
@@ -90,8 +90,8 @@ namespace Brimeto.Rw.WELTAREL.CoordinateSystems
           null,
           null,
           container);
-        // Any error code other than csmeNone yields null rather than an exception.
-        return (code == Brimeto.CsdManagementWrapper.csmErrorCode.csmeNone) ? Create(container) : null;
+        // Any error code other than csmErrorCode_OK yields null rather than an exception.
+        return (code == Brimeto.CsdManagementWrapper.csmErrorCode.csmErrorCode_OK) ? Create(container) : null;
       }
     }
 
@@ -180,7 +180,7 @@ namespace Brimeto.Rw.WELTAREL.CoordinateSystems
     {
       var hash = new HashCode();
       // Hashes every byte, so content that Equals treats as equal always gives equal hash codes.
-      hash.AddBytes(Data);
+      foreach (var b in Data) hash.Add(b);
       return hash.ToHashCode();
     }
 

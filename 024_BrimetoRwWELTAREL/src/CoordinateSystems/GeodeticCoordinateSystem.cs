@@ -70,7 +70,7 @@ namespace Brimeto.Rw.WELTAREL.CoordinateSystems
             }
 
             using FileStream fs = File.Create(file);
-            fs.Write(bytes);
+            fs.Write(bytes, 0, bytes.Length);
             // Flushing with true pushes the bytes to disk before the stream is disposed.
             fs.Flush(true);
         }
@@ -81,7 +81,7 @@ namespace Brimeto.Rw.WELTAREL.CoordinateSystems
         /// </summary>
         public static GeodeticCoordinateSystem Create(Csib csib)
         {
-            ArgumentNullException.ThrowIfNull(csib);
+            _ = csib ?? throw new ArgumentNullException(nameof(csib));
             using var blob = new CSMCsibBlobContainer(csib.GetSignedBytes());
             using var container = new CSMCoordinateSystemContainer();
             CoordinateSystemManagerException.ThrowIfNotSuccess(CsdManagement.csmImportCoordSysFromCsib(blob, container));
@@ -101,7 +101,7 @@ namespace Brimeto.Rw.WELTAREL.CoordinateSystems
 
         internal static GeodeticCoordinateSystem Create(ICoordinateSystem crs)
         {
-            ArgumentNullException.ThrowIfNull(crs);
+            _ = crs ?? throw new ArgumentNullException(nameof(crs));
             var csib = Csib.Create(crs);
             return Create(crs, csib);
         }

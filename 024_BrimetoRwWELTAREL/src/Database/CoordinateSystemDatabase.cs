@@ -219,8 +219,8 @@ public sealed class CoordinateSystemDatabase
         // zone name is case-insensitive.
         return GetZoneSystems(includeHiddenRecords)
             .SelectMany(s => s.GetZones(includeHiddenRecords))
-            .Where(w => w.SystemName.Contains(search, StringComparison.OrdinalIgnoreCase) ||
-                        w.ZoneName.Contains(search, StringComparison.OrdinalIgnoreCase))
+            .Where(w => w.SystemName.IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0 ||
+                        w.ZoneName.IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0)
             .Select(s => s.GetDefaultCoordinateSystem());
     }
 

@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace Brimeto.Rw.WELTAREL.Exceptions
 {
     /// <summary>

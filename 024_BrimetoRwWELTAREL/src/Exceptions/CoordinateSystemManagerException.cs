@@ -1,3 +1,4 @@
+using System;
 using Brimeto.CsdManagementWrapper;
 
 namespace Brimeto.Rw.WELTAREL.Exceptions
@@ -6,11 +7,11 @@ namespace Brimeto.Rw.WELTAREL.Exceptions
     {
 
         /// <summary>
-        /// Returns quietly on csmSuccess and throws carrying the code for any other value.
+        /// Returns quietly on csmErrorCode_OK and throws carrying the code for any other value.
         /// </summary>
         public static void ThrowIfNotSuccess(csmErrorCode code)
         {
-            if (code == csmErrorCode.csmSuccess)
+            if (code == csmErrorCode.csmErrorCode_OK)
                 return;
 
             throw new CoordinateSystemManagerException(code);

@@ -1,3 +1,4 @@
+using System;
 using Brimeto.GeodeticXWrapper;
 
 namespace Brimeto.Rw.WELTAREL.Exceptions
@@ -5,11 +6,11 @@ namespace Brimeto.Rw.WELTAREL.Exceptions
     public sealed class GeodeticTransformerException : Exception
     {
         /// <summary>
-        /// Returns quietly on geoSuccess and throws carrying the code for any other value.
+        /// Returns quietly on gecSuccess and throws carrying the code for any other value.
         /// </summary>
         public static void ThrowIfNotSuccess(geoErrorCode code)
         {
-            if (code == geoErrorCode.geoSuccess)
+            if (code == geoErrorCode.gecSuccess)
                 return;
 
             throw new GeodeticTransformerException(code);

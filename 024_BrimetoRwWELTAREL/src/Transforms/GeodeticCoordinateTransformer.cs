@@ -1,3 +1,4 @@
+using System;
 using Brimeto.GeodeticXWrapper;
 using Brimeto.Rw.WELTAREL.CoordinateSystems;
 using Brimeto.Rw.WELTAREL.Exceptions;
@@ -22,7 +23,7 @@ namespace Brimeto.Rw.WELTAREL.Transforms
         /// </summary>
         public static GeodeticCoordinateTransformer Create(GeodeticCoordinateSystem crs)
         {
-            ArgumentNullException.ThrowIfNull(crs);
+            _ = crs ?? throw new ArgumentNullException(nameof(crs));
             if (crs.Csib == null)
                 throw new InvalidOperationException(crs.ToString());
             return Create(crs.Csib);
@@ -30,7 +31,7 @@ namespace Brimeto.Rw.WELTAREL.Transforms
 
         public static GeodeticCoordinateTransformer Create(Csib csib)
         {
-            ArgumentNullException.ThrowIfNull(csib);
+            _ = csib ?? throw new ArgumentNullException(nameof(csib));
 
             // The signed CSIB bytes go into a blob container that is disposed once the engine has
             // been created from it.
@@ -39,10 +40,10 @@ namespace Brimeto.Rw.WELTAREL.Transforms
             var pointer = new PointerPointer_IGeodeticXTransformer();
 
             // A non-success code from the engine throws with that code; a success code with no
-            // transformer still throws, as geoUnknown.
+            // transformer still throws, as gecErrorUnspecified.
             GeodeticTransformerException.ThrowIfNotSuccess(GeodeticX.geoCreateTransformer(csibBytes, pointer));
 
-            var transformer = pointer.get() ?? throw new GeodeticTransformerException(geoErrorCode.geoUnknown);
+            var transformer = pointer.get() ?? throw new GeodeticTransformerException(geoErrorCode.gecErrorUnspecified);
 
             return new GeodeticCoordinateTransformer(pointer, transformer);
         }
@@ -55,41 +56,41 @@ namespace Brimeto.Rw.WELTAREL.Transforms
 
         /// <summary>
         /// Every Try method returns the engine code, and the out value is filled only on
-        /// geoSuccess, otherwise it is default.
+        /// gecSuccess, otherwise it is default.
         /// </summary>
         public GeodeticReturnCode TryGridToLocal(GeodeticCoordinateENE grid, out GeodeticCoordinateLLH local)
         {
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoGrid,
+                geoCoordinateTypes.gctOrientatedNEE,
                 grid.Northing, grid.Easting, grid.Elevation,
-                geoCoordinateTypes.geoLocal,
+                geoCoordinateTypes.gctLocalLLH,
                 out var lat, out var lon, out var hgt);
 
-            local = result == geoErrorCode.geoSuccess ? new GeodeticCoordinateLLH(lat, lon, hgt) : default;
+            local = result == geoErrorCode.gecSuccess ? new GeodeticCoordinateLLH(lat, lon, hgt) : default;
             return result;
         }
 
         public GeodeticReturnCode TryGridToGlobal(GeodeticCoordinateENE grid, out GeodeticCoordinateLLH global)
         {
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoGrid,
+                geoCoordinateTypes.gctOrientatedNEE,
                 grid.Northing, grid.Easting, grid.Elevation,
-                geoCoordinateTypes.geoGlobalLLH,
+                geoCoordinateTypes.gctReferenceGlobalLLH,
                 out var lat, out var lon, out var hgt);
 
-            global = result == geoErrorCode.geoSuccess ? new GeodeticCoordinateLLH(lat, lon, hgt) : default;
+            global = result == geoErrorCode.gecSuccess ? new GeodeticCoordinateLLH(lat, lon, hgt) : default;
             return result;
         }
 
         public GeodeticReturnCode TryGridToGlobal(GeodeticCoordinateENE grid, out GeodeticCoordinateECEF global)
         {
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoGrid,
+                geoCoordinateTypes.gctOrientatedNEE,
                 grid.Northing, grid.Easting, grid.Elevation,
-                geoCoordinateTypes.geoGlobalECEF,
+                geoCoordinateTypes.gctReferenceGlobalXYZ,
                 out var x, out var y, out var z);
 
-            global = result == geoErrorCode.geoSuccess ? new GeodeticCoordinateECEF(x, y, z) : default;
+            global = result == geoErrorCode.gecSuccess ? new GeodeticCoordinateECEF(x, y, z) : default;
             return result;
         }
 
@@ -98,36 +99,36 @@ namespace Brimeto.Rw.WELTAREL.Transforms
             // Grid output arrives as easting, northing, elevation, but the constructor takes
             // northing first, so the order is swapped here.
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoLocal,
+                geoCoordinateTypes.gctLocalLLH,
                 local.Latitude, local.Longitude, local.Height,
-                geoCoordinateTypes.geoGrid,
+                geoCoordinateTypes.gctOrientatedNEE,
                 out var easting, out var northing, out var elevation);
 
-            grid = result == geoErrorCode.geoSuccess ? new GeodeticCoordinateENE(northing, easting, elevation) : default;
+            grid = result == geoErrorCode.gecSuccess ? new GeodeticCoordinateENE(northing, easting, elevation) : default;
             return result;
         }
 
         public GeodeticReturnCode TryLocalToGlobal(GeodeticCoordinateLLH local, out GeodeticCoordinateLLH global)
         {
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoLocal,
+                geoCoordinateTypes.gctLocalLLH,
                 local.Latitude, local.Longitude, local.Height,
-                geoCoordinateTypes.geoGlobalLLH,
+                geoCoordinateTypes.gctReferenceGlobalLLH,
                 out var lat, out var lon, out var hgt);
 
-            global = result == geoErrorCode.geoSuccess ? new GeodeticCoordinateLLH(lat, lon, hgt) : default;
+            global = result == geoErrorCode.gecSuccess ? new GeodeticCoordinateLLH(lat, lon, hgt) : default;
             return result;
         }
 
         public GeodeticReturnCode TryLocalToGlobal(GeodeticCoordinateLLH local, out GeodeticCoordinateECEF global)
         {
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoLocal,
+                geoCoordinateTypes.gctLocalLLH,
                 local.Latitude, local.Longitude, local.Height,
-                geoCoordinateTypes.geoGlobalECEF,
+                geoCoordinateTypes.gctReferenceGlobalXYZ,
                 out var x, out var y, out var z);
 
-            global = result == geoErrorCode.geoSuccess ? new GeodeticCoordinateECEF(x, y, z) : default;
+            global = result == geoErrorCode.gecSuccess ? new GeodeticCoordinateECEF(x, y, z) : default;
             return result;
         }
 
@@ -138,48 +139,48 @@ namespace Brimeto.Rw.WELTAREL.Transforms
         public GeodeticReturnCode TryGlobalToGrid(GeodeticCoordinateLLH global, out GeodeticCoordinateENE grid)
         {
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoGlobalLLH,
+                geoCoordinateTypes.gctReferenceGlobalLLH,
                 global.Latitude, global.Longitude, global.Height,
-                geoCoordinateTypes.geoGrid,
+                geoCoordinateTypes.gctOrientatedNEE,
                 out var easting, out var northing, out var elevation);
 
-            grid = result == geoErrorCode.geoSuccess ? new(northing, easting, elevation) : default;
+            grid = result == geoErrorCode.gecSuccess ? new(northing, easting, elevation) : default;
             return result;
         }
 
         public GeodeticReturnCode TryGlobalToGrid(GeodeticCoordinateECEF global, out GeodeticCoordinateENE grid)
         {
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoGlobalECEF,
+                geoCoordinateTypes.gctReferenceGlobalXYZ,
                 global.GeocentricX, global.GeocentricY, global.GeocentricZ,
-                geoCoordinateTypes.geoGrid,
+                geoCoordinateTypes.gctOrientatedNEE,
                 out var easting, out var northing, out var elevation);
 
-            grid = result == geoErrorCode.geoSuccess ? new GeodeticCoordinateENE(northing, easting, elevation) : default;
+            grid = result == geoErrorCode.gecSuccess ? new GeodeticCoordinateENE(northing, easting, elevation) : default;
             return result;
         }
 
         public GeodeticReturnCode TryGlobalToLocal(GeodeticCoordinateLLH global, out GeodeticCoordinateLLH local)
         {
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoGlobalLLH,
+                geoCoordinateTypes.gctReferenceGlobalLLH,
                 global.Latitude, global.Longitude, global.Height,
-                geoCoordinateTypes.geoLocal,
+                geoCoordinateTypes.gctLocalLLH,
                 out var lat, out var lon, out var hgt);
 
-            local = result == geoErrorCode.geoSuccess ? new GeodeticCoordinateLLH(lat, lon, hgt) : default;
+            local = result == geoErrorCode.gecSuccess ? new GeodeticCoordinateLLH(lat, lon, hgt) : default;
             return result;
         }
 
         public GeodeticReturnCode TryGlobalToLocal(GeodeticCoordinateECEF global, out GeodeticCoordinateLLH local)
         {
             var result = _transformer.Transform(
-                geoCoordinateTypes.geoGlobalECEF,
+                geoCoordinateTypes.gctReferenceGlobalXYZ,
                 global.GeocentricX, global.GeocentricY, global.GeocentricZ,
-                geoCoordinateTypes.geoLocal,
+                geoCoordinateTypes.gctLocalLLH,
                 out var x, out var y, out var z);
 
-            local = result == geoErrorCode.geoSuccess ? new GeodeticCoordinateLLH(x, y, z) : default;
+            local = result == geoErrorCode.gecSuccess ? new GeodeticCoordinateLLH(x, y, z) : default;
             return result;
         }
 
@@ -202,10 +203,10 @@ namespace Brimeto.Rw.WELTAREL.Transforms
     {
         public readonly geoErrorCode Code = code;
 
-        public bool IsSuccess => Code == geoErrorCode.geoSuccess;
+        public bool IsSuccess => Code == geoErrorCode.gecSuccess;
 
         public static implicit operator GeodeticReturnCode(geoErrorCode code) => new(code);
-        public static implicit operator bool(GeodeticReturnCode rc) => rc.Code == geoErrorCode.geoSuccess;
+        public static implicit operator bool(GeodeticReturnCode rc) => rc.Code == geoErrorCode.gecSuccess;
 
         /// <summary>
         /// Drops a leading "cec" prefix, ignoring case, so a code named cecFoo prints as Foo; other

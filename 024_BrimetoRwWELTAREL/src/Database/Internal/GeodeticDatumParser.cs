@@ -58,8 +58,8 @@ internal ref struct GeodeticDatumParser
         // anything else throws with the offending section. Only the id is used; the other fields
         // are read from the native record.
         if (idEndIndex <= 0 ||
-            !uint.TryParse(section[..idEndIndex], out uint id) || ++idEndIndex >= section.Length)
-            throw new InvalidDataException(new string(section));
+            !uint.TryParse(section[..idEndIndex].ToString(), out uint id) || ++idEndIndex >= section.Length)
+            throw new InvalidDataException(section.ToString());
 
         // We grab the coordinate-system from the string / csm-collection.
         using var container = new CSMCoordinateSystemContainer();

@@ -54,8 +54,8 @@ internal ref struct GeodeticSystemsParser
         // follow it. Everything after that separator becomes the name, even if it holds further
         // separators.
         if (lengthEndIndex <= 0 || ++lengthEndIndex >= section.Length)
-            throw new InvalidDataException(new string(section));
-        var zoneGroupName = new string(section[lengthEndIndex..]);
+            throw new InvalidDataException(section.ToString());
+        var zoneGroupName = section[lengthEndIndex..].ToString();
 
         var zones = new List<GeodeticSystemZone>();
         // Each system needs one native call to list its zones, and the zones are copied into a

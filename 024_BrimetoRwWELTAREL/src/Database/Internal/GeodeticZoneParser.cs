@@ -52,8 +52,8 @@ internal ref struct GeodeticZoneParser
         // For example, "3.abc" gives the zone name "abc"; "3." or ".abc" throw because a part is
         // empty.
         if (lengthEndIndex <= 0 || ++lengthEndIndex >= section.Length)
-            throw new InvalidDataException(new string(section));
-        var zoneGroupName = new string(section[lengthEndIndex..]);
+            throw new InvalidDataException(section.ToString());
+        var zoneGroupName = section[lengthEndIndex..].ToString();
         _current = new GeodeticSystemZone(_systemName, zoneGroupName);
 
         _startIndex += sectionLength + 1;
