@@ -47,7 +47,14 @@ namespace IxmeTix
 			KubParabel_Italien,
 			KubParabel_NewSouthWales,
 			Cubic_Spiral,
-			Cubic_Parabola_MX
+			Cubic_Parabola_MX,
+			null_value = None,
+			straight = Gerade,
+			clothoide = Klothoide,
+			wiener_bogen = WienerBogen,
+			revers_clothoide = 22,
+			revers_wiener_bogen = 23,
+			wiener_sule = 29
 		}
 
 		/// <summary>

@@ -39,6 +39,8 @@ namespace AlneLor
 
         OK = 1,
 
+        Null = UNDEFINED,
+
         Normal = OK,
 
         Warning = WARNING,
@@ -1274,7 +1276,19 @@ namespace AlneLor
 
         WIENER_BOGEN = 14,
 
-        Const = 1
+        Const = 1,
+
+        Straight = LINEAR,
+
+        Clothoide = 2,
+
+        WienerBogen = WIENER_BOGEN,
+
+        RevClothoide = 22,
+
+        RevWienerBogen = 23,
+
+        WienerSule = 29
     }
 
     /// <summary>
@@ -1386,7 +1400,12 @@ namespace AlneLor
         /// <summary>
         /// parabola
         /// </summary>
-        PARABOLA
+        PARABOLA,
+
+        /// <summary>
+        /// rounding as the alignment element gives it
+        /// </summary>
+        AlignmentElement
     }
 
     /// <summary>
@@ -1473,7 +1492,46 @@ namespace AlneLor
         CUBICPARABOLA_MX = 19,
         /// <remarks>
         /// this value should be used only for initialization</remarks>
-        NONE = 99
+        NONE = 99,
+
+        /// <summary>
+        /// Names of the survey controller (GO); where a type exists above it has its value.
+        /// </summary>
+        Circle = CIRCULARARC,
+
+        Chainage_Jump = CHAINAGEJUMP,
+
+        NullValue = NONE,
+
+        ClothoideLeft = CLOTHOID,
+
+        ClothoideRight = 20,
+
+        WienerBogenLeft = VIENNAARC,
+
+        WienerBogenRight = 21,
+
+        RevClothoide = 22,
+
+        RevWienerBogen = 23,
+
+        BlochkurveLeft = BLOSS,
+
+        BlochkurveRight = 24,
+
+        RevBlochkurve = 25,
+
+        GoschkurveLeft = 26,
+
+        GoschkurveRight = 27,
+
+        RevGoschkurve = 28,
+
+        WienerSule = 29,
+
+        RevWienerSule = 30,
+
+        KosinoidKlothoide = COSINUSOID
     }
 
     /// <summary>

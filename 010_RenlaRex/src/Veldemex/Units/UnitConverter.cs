@@ -16,7 +16,10 @@ namespace Veldemex.Units
 		/// <summary>
 		/// Represents value in US Feets- Yard, inch, mile.
 		/// </summary>
-		US_FEET
+		US_FEET,
+		Meter = METRIC,
+		Feet = FEET,
+		SurveyFeet = US_FEET
 	}
 
 	/// <summary>
@@ -36,7 +39,9 @@ namespace Veldemex.Units
 		/// <summary>
 		/// Represents value in gon
 		/// </summary>
-		GON
+		GON,
+		Degree = DEG,
+		Gon = GON
 	}
 
 
