@@ -15,6 +15,41 @@ namespace AlneLor.Data.Common
             bool indirectCalculation, bool calculationPerpendicularToVertAlign, bool calculationPerpendicularToCantAlign, Side fieldSide, double railHeightOffset,
             SplineTrack spline, bool hidden);
 
+        /// <summary>
+        /// No flag set, no height position references, field side NONE, rail height offset 0.
+        /// </summary>
+        public void Init(string name, Axis axis, Axis chainage, VerticalAlignment gradient, Cant cant, RefPointList refPoints, MainPointList mp,
+            Precamber precamber, GaugeExt gaugeExt, SpeedList speedList)
+        {
+            Init(name, axis, chainage, gradient, cant, refPoints, mp, precamber, gaugeExt, speedList, false, false, false, false, false, false, false);
+        }
+
+        /// <summary>
+        /// No height position references, field side NONE, rail height offset 0.
+        /// </summary>
+        public void Init(string name, Axis axis, Axis chainage, VerticalAlignment gradient, Cant cant, RefPointList refPoints, MainPointList mp,
+            Precamber precamber, GaugeExt gaugeExt, SpeedList speedList, bool vertAlignRefersToChainageline,
+            bool cantAlignRefersToChainageline, bool gaugeExtRefersToChainageline, bool precamberRefersToChainageline,
+            bool indirectCalculation, bool calculationPerpendicularToVertAlign, bool calculationPerpendicularToCantAlign)
+        {
+            Init(name, axis, chainage, gradient, cant, refPoints, mp, precamber, gaugeExt, speedList, null, vertAlignRefersToChainageline,
+                cantAlignRefersToChainageline, gaugeExtRefersToChainageline, precamberRefersToChainageline,
+                indirectCalculation, calculationPerpendicularToVertAlign, calculationPerpendicularToCantAlign, Side.NONE, 0);
+        }
+
+        /// <summary>
+        /// Without spline; the alignment is not hidden.
+        /// </summary>
+        public void Init(string name, Axis axis, Axis chainage, VerticalAlignment gradient, Cant cant, RefPointList refPoints, MainPointList mp,
+            Precamber precamber, GaugeExt gaugeExt, SpeedList speedList, HeightPosRefList heightPosRefList, bool vertAlignRefersToChainageline,
+            bool cantAlignRefersToChainageline, bool gaugeExtRefersToChainageline, bool precamberRefersToChainageline,
+            bool indirectCalculation, bool calculationPerpendicularToVertAlign, bool calculationPerpendicularToCantAlign, Side fieldSide, double railHeightOffset)
+        {
+            Init(name, axis, chainage, gradient, cant, refPoints, mp, precamber, gaugeExt, speedList, heightPosRefList, vertAlignRefersToChainageline,
+                cantAlignRefersToChainageline, gaugeExtRefersToChainageline, precamberRefersToChainageline,
+                indirectCalculation, calculationPerpendicularToVertAlign, calculationPerpendicularToCantAlign, fieldSide, railHeightOffset, null, false);
+        }
+
         public abstract string Name { get; set; }
         public abstract Axis Axis { get; set; }
         public abstract Axis Chainage { get; set; }

@@ -1,10 +1,5 @@
 using AlneLor.Data;
-using AlneLor.Data.Common.Transact.Update;
-using AlneLor.Data.Context;
 using AlneLor.Data.Helper;
-using AlneLor.Data.Interface;
-using AlneLor.DataLib;
-using AlneLor.Interface;
 
 using AlneLor.Undo;
 using System;

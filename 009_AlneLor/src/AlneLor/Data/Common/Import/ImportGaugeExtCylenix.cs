@@ -1,9 +1,5 @@
 using AlneLor.Data;
-using AlneLor.Data.Common.Transact.Update;
-using AlneLor.Data.Context;
 using AlneLor.Data.Helper;
-using AlneLor.Data.Properties;
-using AlneLor.Logging;
 using AlneLor.Undo;
 using System;
 using System.Collections.Generic;

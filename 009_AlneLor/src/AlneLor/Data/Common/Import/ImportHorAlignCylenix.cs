@@ -1,9 +1,4 @@
-using AlneLor.Data.Common.Transact.Update;
-using AlneLor.Data.Context;
-using AlneLor.Data.Geo2d;
 using AlneLor.Data.Helper;
-using AlneLor.Data.Properties;
-using AlneLor.Logging;
 using AlneLor.Undo;
 using System;
 using System.Collections.Generic;

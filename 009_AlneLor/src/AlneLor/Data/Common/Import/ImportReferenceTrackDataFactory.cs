@@ -2,9 +2,6 @@
 
 using AlneLor.BralaTia;
 using AlneLor.Data.Common.Misc;
-using AlneLor.Data.Common.Transact.Update;
-using AlneLor.Data.Context;
-using AlneLor.Data.Geo2d;
 using AlneLor.Data.Helper;
 using AlneLor.Undo;
 using System.Collections.Generic;

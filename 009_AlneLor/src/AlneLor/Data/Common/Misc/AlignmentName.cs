@@ -1,4 +1,3 @@
-using AlneLor.Data.Common.Lists;
 using System;
 using System.Collections.Generic;
 

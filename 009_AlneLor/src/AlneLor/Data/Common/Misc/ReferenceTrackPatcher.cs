@@ -1,12 +1,6 @@
 using System.Collections.Generic;
 
-using ASTA = AlneLor.Data.Automation.General.Typen.ASTA;
-using SLTA = AlneLor.Data.Automation.Standard.Typen.SLTA;
-using Externer_Zugriff;
 using SGGEN = AlneLor.Data.Helper;
-using SGAUT = AlneLor.Data.Automation;
-using AlneLor.Data.Config;
-using AlneLor.Data.Common.Geodaten;
 using SCG = System.Collections.Generic;
 
 namespace AlneLor.Data.Common.Misc
