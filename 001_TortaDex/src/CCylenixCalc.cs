@@ -14,7 +14,10 @@ namespace TortaDex
         {
             HORIZONTAL = 1,
             VERTICAL,
-            CANT
+            CANT,
+            LONGITUDINAL,
+            ARC,
+            CLOTHOID
         }
 
         private CTrasse myAchse;

@@ -242,14 +242,14 @@ namespace IxmeTix.Berechnung
         }
 
         /// <summary>
-        /// Richtung der Suche nach Hauptpunkten.
+        /// Richtung der Suche nach Hauptpunkten: vorwärts = aufsteigende Station.
         /// </summary>
         public enum CALC_STATION_DIRECTION
         {
-            FORWARD,
-            BACKWARD,
-            ASCENDING,
-            DESCENDING
+            FORWARD = 0,
+            ASCENDING = FORWARD,
+            BACKWARD = 1,
+            DESCENDING = BACKWARD
         }
 
         /// <summary>

@@ -225,7 +225,7 @@ namespace IxmeTix.Berechnung
         /// </summary>
         public Direction getBezugsschieneGradiente(int iIndex, CALC_STATION_DIRECTION iStatDir)
         {
-            int schritt = (iStatDir == CALC_STATION_DIRECTION.BACKWARD || iStatDir == CALC_STATION_DIRECTION.DESCENDING) ? -1 : 1;
+            int schritt = iStatDir == CALC_STATION_DIRECTION.BACKWARD ? -1 : 1;
             for (int i = iIndex; i >= 0 && i < anzK; i += schritt)
             {
                 if (K[i].art == RICHTUNGSKNICK || K[i].art == STATIONSSPRUNG)
