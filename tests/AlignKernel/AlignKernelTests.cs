@@ -73,6 +73,24 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
+        public void J12_CompoundKoreaTransitionKeepsItsType()
+        {
+            // a Korean cubic parabola (15) between R 1000 and R 500 is computed as a clothoid; the
+            // element must keep its type so that a second call gives the same point
+            CTrasse trasse = new CTrasse();
+            trasse.lesenKurvenband(TempFile("0 1000 2000 0 0 100 0 0\n100 1000 2100 0 15 60 1000 500\n160 0 0 0 9 0 0 0\n"));
+            CCommon.Coo3D first = new CCommon.Coo3D(), second = new CCommon.Coo3D();
+            double t = 0;
+
+            trasse.berechnePunkt(130.0, first, ref t);
+            trasse.berechnePunkt(130.0, second, ref t);
+
+            Assert.Equal(15, trasse.K[1].art);
+            Assert.Equal(first.dNorth, second.dNorth, 9);
+            Assert.Equal(first.dEast, second.dEast, 9);
+        }
+
+        [Fact]
         public void J13_ProofAxisReportsKilometreJump()
         {
             // the clothoid ends at 160, the arc is given from 160.5: a jump of 0.5

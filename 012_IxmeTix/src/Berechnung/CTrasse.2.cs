@@ -203,12 +203,10 @@ namespace IxmeTix.Berechnung
               break;
             }
           }
-          // art is changed to 2 only for the call to Gauss, then written back. Afterwards it stays
-          // 8, not 15, so later calls dispatch on 8. The same element then falls into the shared
-          // 8/11/15 case of Senkrecht2kurve.
+          // art is changed to 2 only for the call to Gauss, then written back to 15.
           this.K[k].art = 2;
           this.Gauss(k, laenge, ref dt, ref dx, ref dy);
-          this.K[k].art = 8;
+          this.K[k].art = 15;
           break;
         case 16:
           return this.berechneParabelKleinpunkt(this.K[k], laenge, p, ref t, ref Radius);

@@ -253,7 +253,12 @@ namespace IxmeTix.Berechnung
             double L = K[k].laenge;
             double w = 540 * L * R * R + 60 * Math.Sqrt(480 * Math.Pow(R, 6) + 81 * L * L * Math.Pow(R, 4));
             xEnde = 1.0 / 3 * Math.Pow(w, 1.0 / 3) - 40 * R * R / Math.Pow(w, 1.0 / 3);
-            tEnde = Math.Asin(1.154700539 * Math.Sin(-3.665191429 + 1.0 / 3 * Math.Acos(1.299038106 * xEnde / R)));
+            // die große Parabel (Art 11) bestimmt den Endtangentenwinkel wie Gauss1 über Asin, die
+            // übrigen über atan(x / 2R)
+            if (K[k].art == KPARABEL_Gr)
+                tEnde = Math.Asin(1.154700539 * Math.Sin(-3.665191429 + 1.0 / 3 * Math.Acos(1.299038106 * xEnde / R)));
+            else
+                tEnde = Math.Atan(0.5 * xEnde / R);
             if (double.IsNaN(M))
                 M = Math.Tan(tEnde) / (3 * xEnde * xEnde);
             yEnde = M * Math.Pow(xEnde, 3.0);
