@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Rw.Core.VectorMath.Extensions;
 using Brimeto.Rw.Core.Devices.IMU.Processing;
 using Brimeto.Rw.Core.Devices.IMU.Processing.WithGnss;
 using Brimeto.Rw.Core.VectorMath;

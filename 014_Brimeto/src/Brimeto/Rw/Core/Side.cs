@@ -9,5 +9,24 @@ namespace Brimeto.Rw.Core
       Unknown = 0,
       Left = 1,
       Right = 2,
+      None = 3,
+      Middle = 4,
+      Undefined = 5,
+   }
+
+   public static class SideExtensions
+   {
+      /// <summary>
+      /// Left and Right swap; every other value stays as it is.
+      /// </summary>
+      public static Side Opposite(this Side side)
+      {
+         switch (side)
+         {
+            case Side.Left: return Side.Right;
+            case Side.Right: return Side.Left;
+            default: return side;
+         }
+      }
    }
 }

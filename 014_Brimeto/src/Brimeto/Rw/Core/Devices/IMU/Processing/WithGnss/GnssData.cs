@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Rw.Core.VectorMath.Extensions;
 using Brimeto.Rw.Core.VectorMath;
 
 namespace Brimeto.Rw.Core.Devices.IMU.Processing.WithGnss
