@@ -15,9 +15,9 @@ namespace Brimeto.Rw.Core.VectorMath
         }
 
         /// <summary>
-        /// Frame of a forward direction rolled by an inclination (radians, clockwise looking
-        /// forward): right starts horizontal and is turned about forward by -inclination, up is
-        /// right x forward.
+        /// Frame of a forward direction rolled by an inclination in radians, built as in
+        /// TrackGeometryBase.BuildTrackFrame: right starts horizontal and is turned about forward
+        /// by -inclination, up is right x forward.
         /// </summary>
         public CoordinateSystem3D(Vector3D forward, double inclination)
         {

@@ -1,0 +1,60 @@
+using System;
+using System.Linq;
+using Brimeto.Rw.Core.Clustering;
+using Brimeto.Rw.Core.Trees;
+using Brimeto.Rw.Core.VectorMath;
+using Brimeto.Rw.Core.VectorMath.Geometry;
+using Xunit;
+
+namespace Tests.CoreVectors
+{
+    public class GeometryTests
+    {
+        // J20: two dense groups 10 m apart and one lone point; eps 1.5 with 3 points per cluster.
+        [Fact]
+        public void DbscanFindsTwoClustersAndLeavesTheLonePointOut()
+        {
+            var points = new[]
+            {
+                new Point2D(0, 0), new Point2D(1, 0), new Point2D(0, 1), new Point2D(1, 1),
+                new Point2D(10, 10), new Point2D(11, 10), new Point2D(10, 11),
+                new Point2D(5, 5),
+            };
+            var dbscan = new Dbscan<Point2D>(1.5, Point2D.Distance, 3, points);
+
+            var clusters = dbscan.EnumerateClusters().Select(c => c.OrderBy(p => p.X).ThenBy(p => p.Y).ToArray()).ToList();
+
+            Assert.Equal(2, clusters.Count);
+            var first = clusters.Single(c => c[0].X == 0);
+            var second = clusters.Single(c => c[0].X == 10);
+            Assert.Equal(new[] { new Point2D(0, 0), new Point2D(0, 1), new Point2D(1, 0), new Point2D(1, 1) }, first);
+            Assert.Equal(new[] { new Point2D(10, 10), new Point2D(10, 11), new Point2D(11, 10) }, second);
+        }
+
+        [Fact]
+        public void KdTreeReturnsTheNearestOfAGrid()
+        {
+            var data = Enumerable.Range(0, 100)
+                .Select(i => new NodeData<int>(new double[] { i % 10, i / 10 }, i))
+                .ToArray();
+            var tree = new BalancedKdTree<int>(data, 2, 4);
+
+            Assert.Equal(73, tree.NearestNeighbor(new[] { 3.2, 6.9 }));
+            Assert.Equal(0, tree.NearestNeighbor(new[] { -5.0, -5.0 }));
+        }
+
+        // The chord of TrackChord and the end lines of BSplineMerging rest on these.
+        [Fact]
+        public void LineProjectsOntoItsDirection()
+        {
+            var line = new Line3D(new Point3D(1, 1, 0), new Point3D(5, 4, 0));
+
+            Assert.Equal(5.0, line.ProjectedDistance(new Point3D(5, 4, 7)), 12);
+            Assert.Equal(-5.0, line.ProjectedDistance(new Point3D(-3, -2, 0)), 12);
+            Point3D closest = line.ClosestPoint(new Point3D(1 + 3, 1 - 4, 2));
+            Assert.Equal(1.0, closest.X, 12);
+            Assert.Equal(1.0, closest.Y, 12);
+            Assert.Equal(0.0, closest.Z, 12);
+        }
+    }
+}
