@@ -8,5 +8,6 @@ namespace Brimeto.Rw.Core
       Unknown = 0,
       Ascending = 1,
       Descending = 2,
+      Forwards = Ascending,
    }
 }

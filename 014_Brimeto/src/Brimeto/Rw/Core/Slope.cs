@@ -12,5 +12,6 @@ namespace Brimeto.Rw.Core
       Rising = 1,
       Falling = 2,
       XRamp = 3,
+      Even = Flat,
    }
 }
