@@ -190,7 +190,11 @@ namespace Brimeto.Rw.Core.VectorMath
             return !a.Equals(b);
         }
 
-        public static explicit operator Vector3D(Point3D p)
+        /// <summary>
+        /// The position vector of the point; implicit because device offsets computed as points
+        /// are handed on as vectors (TrolleyMeasurement.GetRelativeDevicePosition).
+        /// </summary>
+        public static implicit operator Vector3D(Point3D p)
         {
             return new Vector3D(p.X, p.Y, p.Z);
         }
