@@ -137,6 +137,14 @@ namespace Brimeto.Rw.Core.Serialization
             return offset;
         }
 
+        /// <summary>
+        /// The bytes as they are, without a length; the reader must know where they end.
+        /// </summary>
+        public static int Write(byte[] buffer, int offset, byte[] bytes)
+        {
+            return Copy(bytes, buffer, offset);
+        }
+
         private static int Copy(byte[] bytes, byte[] buffer, int offset)
         {
             Buffer.BlockCopy(bytes, 0, buffer, offset, bytes.Length);
