@@ -34,9 +34,9 @@ namespace Brimeto.Rw.Core.VectorMath
         /// <summary>
         /// The angle of a rotation matrix, counterclockwise positive.
         /// </summary>
-        public double RotationAngle
+        public double RotationAngle()
         {
-            get { return Math.Atan2(M21, M11); }
+            return Math.Atan2(M21, M11);
         }
 
         /// <summary>
