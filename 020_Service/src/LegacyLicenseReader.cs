@@ -13,10 +13,10 @@ internal static class LegacyLicenseReader
     /// </summary>
     internal static bool TryReadLegacyModule(ModuleRequest request, string path, out ModuleInfo moduleInfo)
     {
-        Logger.Info<int, string>(ResourceStrings.GetString(1356), request.ud, path);
+        Logger.Info<int, string>(ResourceStrings.GetString(1356), request.ProcessId, path);
         try
         {
-            LicenseValidator validator = new LicenseValidator(request.ui, path, request.uf);
+            LicenseValidator validator = new LicenseValidator(request.ClientInfo, path, request.BuildTime);
             uint productCode;
             if (!uint.TryParse(validator.ProductCode, out productCode))
             {
@@ -37,17 +37,17 @@ internal static class LegacyLicenseReader
             // the same way.
             if (result == -8)
             {
-                Logger.Warn<int, ModuleInfo>(ResourceStrings.GetString(1371), request.ud, moduleInfo);
+                Logger.Warn<int, ModuleInfo>(ResourceStrings.GetString(1371), request.ProcessId, moduleInfo);
             }
             else
             {
-                Logger.Info(ResourceStrings.GetString(1466), new object[] { request.ud, path, result, moduleInfo });
+                Logger.Info(ResourceStrings.GetString(1466), new object[] { request.ProcessId, path, result, moduleInfo });
             }
             return true;
         }
         catch (Exception exception)
         {
-            Logger.Error(exception, ResourceStrings.GetString(1439), new object[] { request.ud, path });
+            Logger.Error(exception, ResourceStrings.GetString(1439), new object[] { request.ProcessId, path });
             moduleInfo = null;
             return false;
         }

@@ -57,7 +57,7 @@ internal class LicenseAccessGate : LicenseProviderBase
 
     #region Service Methods
 
-    public bool CheckAccess(ModuleRequest connInfo, uint id, Features features, out AccessMode mode)
+    public override bool TryCheckAccess(ModuleRequest connInfo, uint id, Features features, out AccessMode mode)
     {
         lock (_sync)
         {
@@ -107,7 +107,7 @@ internal class LicenseAccessGate : LicenseProviderBase
         }
     }
 
-    public bool GetAccessibleModules(ModuleRequest connInfo, uint[] ids, out ModuleInfo[] modules)
+    public override bool TryGetModules(ModuleRequest connInfo, uint[] ids, out ModuleInfo[] modules)
     {
         lock (_sync)
         {
@@ -129,14 +129,14 @@ internal class LicenseAccessGate : LicenseProviderBase
                 }
             }
 
-            // Called even with no matches, which still registers the process so RevokeModules
+            // Called even with no matches, which still registers the process so RemoveModules
             // finds it.
             ReserveModulesForClient(connInfo.ProcessId, matches.ToArray());
             return true;
         }
     }
 
-    public void RevokeModules(ModuleRequest[] connInfo)
+    public override void RemoveModules(ModuleRequest[] connInfo)
     {
         lock (_sync)
         {

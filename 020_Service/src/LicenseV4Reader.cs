@@ -9,12 +9,12 @@ internal static class LicenseV4Reader
 
     /// <summary>
     /// Returns false and skips the file when the serial does not match this machine, when the
-    /// licence cannot be converted, or when reading throws. request.uf is used as the build time.
+    /// licence cannot be converted, or when reading throws. request.BuildTime is used as the build time.
     /// </summary>
     internal static bool TryReadV4Module(ModuleRequest request, string path, out ModuleInfo moduleInfo)
     {
         moduleInfo = null;
-        Logger.Info<int, string>(ResourceStrings.GetString(1175), request.ud, path);
+        Logger.Info<int, string>(ResourceStrings.GetString(1175), request.ProcessId, path);
         try
         {
             LicenseV4Container container = LicenseV4Container.ReadLicenseFromFile(path);
@@ -22,17 +22,17 @@ internal static class LicenseV4Reader
             {
                 return false;
             }
-            if (!container.TryToModuleInfo(request.uf, out moduleInfo))
+            if (!container.TryToModuleInfo(request.BuildTime, out moduleInfo))
             {
                 Logger.Error(ResourceStrings.GetString(1250) + container);
                 return false;
             }
-            Logger.Info<int, string, ModuleInfo>(ResourceStrings.GetString(1221), request.ud, path, moduleInfo);
+            Logger.Info<int, string, ModuleInfo>(ResourceStrings.GetString(1221), request.ProcessId, path, moduleInfo);
             return true;
         }
         catch (Exception exception)
         {
-            Logger.Error(exception, ResourceStrings.GetString(1234), new object[] { request.ud, path });
+            Logger.Error(exception, ResourceStrings.GetString(1234), new object[] { request.ProcessId, path });
             return false;
         }
     }

@@ -8,7 +8,7 @@ using Brimeto.Rw.Permission;
 
 /// <summary>
 /// Resolves module licences from a folder of licence files for each request and caches them by the
-/// request's ud value. An entry leaves the cache only through RemoveModules.
+/// request's ProcessId. An entry leaves the cache only through RemoveModules.
 /// </summary>
 internal class ModuleRegistry : LicenseProviderBase
 {
@@ -20,7 +20,7 @@ internal class ModuleRegistry : LicenseProviderBase
     /// Denies access when the hardware identity is not ready within about a second or no licence
     /// loads. It also denies when the module is missing, not valid, or lacks the feature.
     /// </summary>
-    public bool TryCheckAccess(ModuleRequest request, uint moduleId, Features feature, out AccessMode accessMode)
+    public override bool TryCheckAccess(ModuleRequest request, uint moduleId, Features feature, out AccessMode accessMode)
     {
         if (!HardwareIdentity.WaitForLicenseReady())
         {
@@ -45,7 +45,7 @@ internal class ModuleRegistry : LicenseProviderBase
         return false;
     }
 
-    public bool TryGetModules(ModuleRequest request, uint[] moduleIds, out ModuleInfo[] modules)
+    public override bool TryGetModules(ModuleRequest request, uint[] moduleIds, out ModuleInfo[] modules)
     {
         if (!HardwareIdentity.WaitForLicenseReady())
         {
@@ -68,12 +68,12 @@ internal class ModuleRegistry : LicenseProviderBase
         return true;
     }
 
-    public void RemoveModules(ModuleRequest[] requests)
+    public override void RemoveModules(ModuleRequest[] requests)
     {
-        // Removing an ud that is not cached does nothing.
+        // Removing a ProcessId that is not cached does nothing.
         foreach (ModuleRequest request in requests)
         {
-            int id = request.ud;
+            int id = request.ProcessId;
             cache.Remove(id);
             Logger.Info<int, int>(ResourceStrings.GetString(2531), id, cache.Count);
         }
@@ -83,7 +83,7 @@ internal class ModuleRegistry : LicenseProviderBase
     {
         // A null entry marks an earlier failed load, which is retried on every call until a load
         // succeeds.
-        if (cache.TryGetValue(request.ud, out modules))
+        if (cache.TryGetValue(request.ProcessId, out modules))
         {
             if (modules != null)
             {
@@ -94,17 +94,17 @@ internal class ModuleRegistry : LicenseProviderBase
             {
                 return false;
             }
-            cache[request.ud] = modules;
-            Logger.Info<int, int, int>(ResourceStrings.GetString(1544), request.ud, cache.Count, modules.Length);
+            cache[request.ProcessId] = modules;
+            Logger.Info<int, int, int>(ResourceStrings.GetString(1544), request.ProcessId, cache.Count, modules.Length);
             return true;
         }
 
         modules = LoadModules(request);
         // A failed load is cached as null as well, so the validation details below are logged only
         // on the first miss.
-        cache.Add(request.ud, modules);
+        cache.Add(request.ProcessId, modules);
         string count = modules != null ? modules.Length.ToString() : ResourceStrings.GetString(1551);
-        Logger.Info<int, int, string>(ResourceStrings.GetString(2524), request.ud, cache.Count, count);
+        Logger.Info<int, int, string>(ResourceStrings.GetString(2524), request.ProcessId, cache.Count, count);
         if (modules == null)
         {
             LogLicenseValidation(request);
@@ -114,7 +114,7 @@ internal class ModuleRegistry : LicenseProviderBase
 
     private static ModuleInfo[] LoadModules(ModuleRequest request)
     {
-        DirectoryInfo directory = new DirectoryInfo(request.uj);
+        DirectoryInfo directory = new DirectoryInfo(request.ClientName);
         if (!directory.Exists)
         {
             return null;
@@ -203,8 +203,8 @@ internal class ModuleRegistry : LicenseProviderBase
 
     private static void LogLicenseValidation(ModuleRequest request)
     {
-        Logger.Info<int, string>(ResourceStrings.GetString(1756), request.ud, request.ui);
-        LicenseValidator validator = new LicenseValidator(request.ui, request.uj, request.uf);
+        Logger.Info<int, string>(ResourceStrings.GetString(1756), request.ProcessId, request.ClientInfo);
+        LicenseValidator validator = new LicenseValidator(request.ClientInfo, request.ClientName, request.BuildTime);
         Logger.Trace<int>(validator.ValidationResult);
     }
 }

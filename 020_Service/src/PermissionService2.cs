@@ -54,11 +54,11 @@ internal sealed class PermissionService2 : IPermissionService
 				_logger.Warn(ResourceStrings.GetString(6628), processId, -1);
 				return false;
 			}
-			if (SessionStore.TryGetRwData(processId, out var rwData))
+			if (SessionStore.TryGet(processId, out var rwData))
 			{
 				return CheckProcessStartTime(processId, processStartTimeUtcTicks, rwDataDir, addinRootDir, rwData);
 			}
-			if (!ModuleRequest.TryGetProcess(processId, out var processById))
+			if (!ModuleRequest.TryGetRunningProcess(processId, out var processById))
 			{
 				_logger.Warn(ResourceStrings.GetString(6628), processId, -2);
 				return false;
@@ -122,7 +122,7 @@ internal sealed class PermissionService2 : IPermissionService
 	private static bool CheckProcessStartTime(int processId, long processStartTimeUtcTicks, string rwDataDir, string addinRootDir, ModuleRequest rwData)
 	{
 		DateTimeOffset startDateUtc = rwData.ProcessStartTimeUtc;
-		if (startDateUtc.Ticks == processStartTimeUtcTicks && rwData.RwDataDir == rwDataDir && rwData.AddinRootDir == addinRootDir)
+		if (startDateUtc.Ticks == processStartTimeUtcTicks && rwData.ClientName == rwDataDir && rwData.ClientInfo == addinRootDir)
 		{
 			_logger.Info(ResourceStrings.GetString(5734), processId);
 			return true;
@@ -152,7 +152,7 @@ internal sealed class PermissionService2 : IPermissionService
 			// RefreshCache locks _lock again, which is allowed because monitors are reentrant for
 			// the owning thread.
 			RefreshCache();
-			if (!SessionStore.TryGetRwData(processId, out var rwData))
+			if (!SessionStore.TryGet(processId, out var rwData))
 			{
 				_logger.Warn(string.Format(ResourceStrings.GetString(5773), processId, -4));
 				return null;
@@ -162,7 +162,7 @@ internal sealed class PermissionService2 : IPermissionService
 				_logger.Error(string.Format(ResourceStrings.GetString(5776), processId));
 				return null;
 			}
-			ModuleInfo[] modulesData = AccessCalculator.GetModulesData(rwData, moduleIds);
+			ModuleInfo[] modulesData = AccessCalculator.GetModules(rwData, moduleIds);
 			StringBuilder stringBuilder = new StringBuilder(string.Format(ResourceStrings.GetString(5834), processId, modulesData.Length));
 			ModuleInfo[] array = modulesData;
 			foreach (ModuleInfo moduleInfo in array)
@@ -200,12 +200,12 @@ internal sealed class PermissionService2 : IPermissionService
 			}
 			Monitor.Enter(_lock);
 			RefreshCache();
-			if (!SessionStore.TryGetRwData(processId, out var rwData))
+			if (!SessionStore.TryGet(processId, out var rwData))
 			{
 				_logger.Warn(string.Format(ResourceStrings.GetString(5998), moduleId, processId, -4));
 				return null;
 			}
-			AccessMode moduleAccess = AccessCalculator.GetModuleAccess(rwData, moduleId, Features.None);
+			AccessMode moduleAccess = AccessCalculator.GetAccessMode(rwData, moduleId, Features.None);
 			Access result = CreateAccess(moduleAccess, Features.None);
 			_logger.Info(string.Format(ResourceStrings.GetString(5981), moduleId, processId, moduleAccess));
 			return result;
@@ -237,12 +237,12 @@ internal sealed class PermissionService2 : IPermissionService
 			}
 			Monitor.Enter(_lock);
 			RefreshCache();
-			if (!SessionStore.TryGetRwData(processId, out var rwData))
+			if (!SessionStore.TryGet(processId, out var rwData))
 			{
 				_logger.Warn(string.Format(ResourceStrings.GetString(6112), moduleId, (byte)features, processId, -4));
 				return null;
 			}
-			AccessMode moduleAccess = AccessCalculator.GetModuleAccess(rwData, moduleId, features);
+			AccessMode moduleAccess = AccessCalculator.GetAccessMode(rwData, moduleId, features);
 			Access result = CreateAccess(moduleAccess, features);
 			_logger.Info(string.Format(ResourceStrings.GetString(5166), moduleId, (byte)features, processId, moduleAccess));
 			return result;
@@ -308,7 +308,7 @@ internal sealed class PermissionService2 : IPermissionService
 		{
 			lock (_lock)
 			{
-				SessionStore.RefreshCache();
+				SessionStore.PurgeDeadSessions();
 				_cacheLastRefreshStopwatch.Reset();
 				_cacheLastRefreshStopwatch.Start();
 			}

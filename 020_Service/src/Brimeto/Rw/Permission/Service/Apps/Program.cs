@@ -114,6 +114,7 @@ internal sealed class ModuleRequest : IDisposable
     private readonly DateTimeOffset registrationTimeUtc;
     private readonly string clientInfo;
     private readonly string clientName;
+    private readonly DateTimeOffset buildTime;
 
     /// <summary>
     /// Any failure counts as not running: GetProcessById throws for an unknown id, and HasExited
@@ -145,6 +146,8 @@ internal sealed class ModuleRequest : IDisposable
         processName = process.ProcessName;
         this.clientInfo = clientInfo;
         this.clientName = clientName;
+        // The client's release date: when its program file was built.
+        buildTime = new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(process.MainModule.FileName));
         HookExited();
     }
 
@@ -181,6 +184,11 @@ internal sealed class ModuleRequest : IDisposable
     public string ClientName
     {
         get { return clientName; }
+    }
+
+    public DateTimeOffset BuildTime
+    {
+        get { return buildTime; }
     }
 
     /// <summary>

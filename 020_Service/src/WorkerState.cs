@@ -1,0 +1,7 @@
+/// <summary>The state of HardwareIdentity's background reader.</summary>
+internal enum WorkerState
+{
+    NotStarted,
+    Starting,
+    Ready
+}
