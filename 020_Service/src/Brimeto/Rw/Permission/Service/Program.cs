@@ -34,7 +34,8 @@ namespace Brimeto.Rw.Permission.Service
     /// <summary>The installed Windows service, as the installer sees it.</summary>
     internal static class PermissionService
     {
-        internal static string ServiceName => new WindowsService().ServiceName;
+        /// <summary>The name ServiceInstaller2 starts the installed service by.</summary>
+        internal static string ServiceName => ResourceStrings.GetString(4847);
 
         /// <summary>The installed service, or null when none is installed.</summary>
         internal static ServiceController InstalledService
