@@ -1,3 +1,4 @@
+using System;
 using OxyPlot;
 
 namespace Brimeto.Rw.OxyPlotExtensions;

@@ -1,4 +1,10 @@
 using OxyPlot;
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Collections.Concurrent;
 using System.Net.Http.Headers;
 using System.Security.AccessControl;
@@ -15,7 +21,8 @@ namespace Brimeto.Rw.OxyPlotExtensions;
 public class HttpTileMapImageProvider
 {
     private static readonly ILog Logger = LogManager.GetLogger("HttpTileMapImageProvider");
-    private const string Url = "https://pcmiler.alk.com/apis/rest/v1.0/Service.svc/maptile?authtoken=YOUR_AUTH_TOKEN";
+    // A setting, so that a run can point the tile requests at another server.
+    public static string Url { get; set; } = "https://pcmiler.alk.com/apis/rest/v1.0/Service.svc/maptile?authtoken=YOUR_AUTH_TOKEN";
 
     private readonly MapTileType _mapTileType;
     private readonly string _folderPath;
@@ -43,7 +50,7 @@ public class HttpTileMapImageProvider
         // file names.
         _folderPath = mapTileType == MapTileType.Satellite ? Path.Combine(folderPath, "Satellite") :
                                                              Path.Combine(folderPath, "Default");
-        ArgumentNullException.ThrowIfNull(uiSynchronizationContext);
+        if (uiSynchronizationContext == null) throw new ArgumentNullException(nameof(uiSynchronizationContext));
         _uiSync = uiSynchronizationContext;
         // Limits downloads to at most 8 concurrent connections to the tile server.
         var httpClientHandler = new HttpClientHandler { MaxConnectionsPerServer = 8 };
@@ -145,7 +152,7 @@ public class HttpTileMapImageProvider
                 // returning null for it.
                 if (result is { IsSuccessStatusCode: true })
                 {
-                    await using var bytes = await result.Content.ReadAsStreamAsync(cancelToken).ConfigureAwait(false);
+                    using var bytes = await result.Content.ReadAsStreamAsync().ConfigureAwait(false);
                     await DownloadCompleted(location, bytes).ConfigureAwait(false);
                 }
                 else
@@ -198,7 +205,7 @@ public class HttpTileMapImageProvider
         using (var ms = new MemoryStream())
         {
             // FileMode.Create truncates any existing png before the new bytes are written.
-            await using var fs = new FileStream(pathToMapTile, FileMode.Create, FileAccess.Write);
+            using var fs = new FileStream(pathToMapTile, FileMode.Create, FileAccess.Write);
             await result.CopyToAsync(ms);
             lock (_queue)
             {
@@ -217,7 +224,7 @@ public class HttpTileMapImageProvider
         // sidecar is never written is downloaded again.
         var pathToTxtFile = Path.ChangeExtension(pathToMapTile, "txt");
         var expirationDate = GetExpirationDate();
-        await using var outputFile = new StreamWriter(pathToTxtFile, append: false);
+        using var outputFile = new StreamWriter(pathToTxtFile, append: false);
         await outputFile.WriteLineAsync(expirationDate.ToFileTimeUtc().ToString());
 
         SetAccessControl(pathToMapTile);
@@ -232,7 +239,7 @@ public class HttpTileMapImageProvider
                 _images.TryRemove(location, out var _);
             }
 
-            _queue.Clear();
+            while (_queue.TryDequeue(out _)) { }
         }
 
         // Null event args mean the replot follows a success.

@@ -39,8 +39,8 @@ public static class PlotThemes
     /// </summary>
     public static void ApplyTheme(this PlotModel plotModel, IPlotTheme theme)
     {
-        ArgumentNullException.ThrowIfNull(plotModel);
-        ArgumentNullException.ThrowIfNull(theme);
+        if (plotModel == null) throw new ArgumentNullException(nameof(plotModel));
+        if (theme == null) throw new ArgumentNullException(nameof(theme));
 
         plotModel.Background = theme.Background;
         plotModel.PlotAreaBackground = theme.Background;
