@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using RenlaRex.Std2;
 
 namespace Brimeto.Rw.UI.Forms
 {

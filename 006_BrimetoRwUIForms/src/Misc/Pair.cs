@@ -1,0 +1,17 @@
+namespace Brimeto.Rw.UI.Forms.Misc
+{
+    /// <summary>
+    /// Two values kept together; the second can be replaced later.
+    /// </summary>
+    public class Pair<T1, T2>
+    {
+        public Pair(T1 first, T2 second)
+        {
+            First = first;
+            Second = second;
+        }
+
+        public T1 First { get; set; }
+        public T2 Second { get; set; }
+    }
+}
