@@ -79,6 +79,25 @@ namespace Tests.UiPlotPlugin
         }
 
         [Fact]
+        public void OnOffButtonTogglesOnClick()
+        {
+            using (var form = new Form())
+            {
+                var button = new RwOnOffButton { ButtonStyle = OnOffStyle.OnOff };
+                form.Controls.Add(button);
+                var states = new List<bool>();
+                button.ButtonStateChanged += (s, e) => states.Add(e.IsOn);
+                form.Show();
+                Application.DoEvents();
+
+                button.On = false;
+                button.On = false;
+                button.Refresh();
+                Assert.Equal(new[] { false }, states);
+            }
+        }
+
+        [Fact]
         public void FileListviewRaisesFileClickWithTheNewestFileFirst()
         {
             string dir = Path.Combine(Path.GetTempPath(), "files_" + Guid.NewGuid().ToString("N"));
