@@ -224,8 +224,8 @@ public class HttpTileMapImageProvider
         // sidecar is never written is downloaded again.
         var pathToTxtFile = Path.ChangeExtension(pathToMapTile, "txt");
         var expirationDate = GetExpirationDate();
-        using var outputFile = new StreamWriter(pathToTxtFile, append: false);
-        await outputFile.WriteLineAsync(expirationDate.ToFileTimeUtc().ToString());
+        using (var outputFile = new StreamWriter(pathToTxtFile, append: false))
+            await outputFile.WriteLineAsync(expirationDate.ToFileTimeUtc().ToString());
 
         SetAccessControl(pathToMapTile);
         SetAccessControl(pathToTxtFile);

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.UiPlotPlugin
 {
-    [Collection("WinForms")]
+    [Collection("UiPlotPlugin.WinForms")]
     public class FormsTests
     {
         [Fact]

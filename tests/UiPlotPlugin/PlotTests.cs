@@ -56,11 +56,14 @@ namespace Tests.UiPlotPlugin
             {
                 try
                 {
-                    var context = listener.GetContext();
-                    requested = context.Request.Url.Query;
-                    context.Response.StatusCode = status;
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
+                    while (true)
+                    {
+                        var context = listener.GetContext();
+                        requested = requested ?? context.Request.Url.Query;
+                        context.Response.StatusCode = status;
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
                 }
                 catch (Exception) { }
             }) { IsBackground = true };
@@ -80,12 +83,11 @@ namespace Tests.UiPlotPlugin
                 Assert.Equal("?authtoken=test&X=3&Y=5&Z=7", requested);
                 Assert.Equal(loaded, error == null);
                 Assert.Equal(loaded, provider.GetImage(3, 5, 7) != null);
+                Assert.Equal(loaded, File.Exists(Path.Combine(folder, "Default", "7_3_5.txt")));
 
                 // A new provider finds the tile in the folder without asking the server.
-                var cached = new HttpTileMapImageProvider(new SynchronizationContext(), folder).GetImage(3, 5, 7);
-                Assert.Equal(loaded, cached != null);
                 if (loaded)
-                    Assert.Equal(4, cached.Width);
+                    Assert.Equal(4, new HttpTileMapImageProvider(new SynchronizationContext(), folder).GetImage(3, 5, 7).Width);
             }
             finally
             {
