@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace Brimeto.Rw.UI.Forms.Controls
 {
     /// <summary>
-    /// Settings of a ControlManager; the defaults scale positions, sizes and fonts.
+    /// Settings of a ControlManager; none yet: the manager always scales positions, sizes and fonts.
     /// </summary>
     public class ControlManagerConfiguration
     {
