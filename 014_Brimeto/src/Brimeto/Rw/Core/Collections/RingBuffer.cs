@@ -82,6 +82,23 @@ namespace Brimeto.Rw.Core.Collections
 			return false;
 		}
 
+		public bool Remove (T item)
+		{
+			for (var i = 0; i < Count; i++)
+			{
+				if (!EqualityComparer <T>.Default.Equals (this [i], item))
+					continue;
+				// Later items move down one place; the freed last slot is cleared.
+				for (var j = i; j < Count - 1; j++)
+					this [j] = this [j + 1];
+				this [Count - 1] = default;
+				Count--;
+				return true;
+			}
+
+			return false;
+		}
+
 		public void CopyTo (T [] array, int arrayIndex)
 		{
 			if (array == null)

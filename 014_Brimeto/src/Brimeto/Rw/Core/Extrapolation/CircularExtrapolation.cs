@@ -82,7 +82,7 @@ namespace Brimeto.Rw.Core.Extrapolation
 
             // Reversing the points lets the end use the same selection as the start, with arr[0]
             // as the last point of the line.
-            var arr = _points.Reverse().FilterMinDistance(minimum).Take(3).ToArray();
+            var arr = Enumerable.Reverse(_points).FilterMinDistance(minimum).Take(3).ToArray();
 
             int count = arr.Length;
             if(count < 2)

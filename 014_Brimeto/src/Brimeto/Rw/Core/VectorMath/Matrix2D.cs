@@ -59,6 +59,11 @@ namespace Brimeto.Rw.Core.VectorMath
             return M11 * M22 - M12 * M21;
         }
 
+        /// <summary>
+        /// Array of rows.
+        /// </summary>
+        public double[][] ToArray() => new[] { new[] { M11, M12 }, new[] { M21, M22 } };
+
         public Matrix2D Invert()
         {
             double det = Determinant();

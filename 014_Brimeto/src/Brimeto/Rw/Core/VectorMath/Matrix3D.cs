@@ -180,6 +180,11 @@ namespace Brimeto.Rw.Core.VectorMath
             return new Matrix3D(d * m.M11, d * m.M12, d * m.M13, d * m.M21, d * m.M22, d * m.M23, d * m.M31, d * m.M32, d * m.M33);
         }
 
+        public static Matrix3D operator +(Matrix3D a, Matrix3D b)
+        {
+            return new Matrix3D(a.M11 + b.M11, a.M12 + b.M12, a.M13 + b.M13, a.M21 + b.M21, a.M22 + b.M22, a.M23 + b.M23, a.M31 + b.M31, a.M32 + b.M32, a.M33 + b.M33);
+        }
+
         #endregion
 
         public override string ToString()

@@ -48,6 +48,11 @@ namespace Brimeto.Rw.Core.VectorMath
             return dx * dx + dy * dy;
         }
 
+        public double[] ToArray()
+        {
+            return new[] { X, Y };
+        }
+
         public double Distance(Point2D p)
         {
             return Distance(this, p);
@@ -90,7 +95,7 @@ namespace Brimeto.Rw.Core.VectorMath
             return new Point2D(p.X * d, p.Y * d);
         }
 
-        public static Point2D operator /(Point2D p, int d)
+        public static Point2D operator /(Point2D p, double d)
         {
             return new Point2D(p.X / d, p.Y / d);
         }

@@ -65,6 +65,16 @@ namespace Brimeto.Rw.Core.VectorMath
             return Math.Abs(Math.Atan2(CrossProduct(a, b), DotProduct(a, b)));
         }
 
+        public double InnerAngle(Vector2D v)
+        {
+            return InnerAngle(this, v);
+        }
+
+        public double Distance(Vector2D v)
+        {
+            return (this - v).Length();
+        }
+
         public double DotProduct(Vector2D v)
         {
             return DotProduct(this, v);

@@ -14,5 +14,6 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
       PerpendicularMovement = 5,
       PerpendicularChainage = 6,
       Worldcoordinates = 7,
+      Tracking = 8,
    }
 }

@@ -13,5 +13,6 @@ namespace Brimeto.Rw.Core.PatternMatching.Checkerboard
       NotEnoughPoints = 3,
       NotPlanar = 4,
       BadReflection = 5,
+      Success = Ok,
    }
 }

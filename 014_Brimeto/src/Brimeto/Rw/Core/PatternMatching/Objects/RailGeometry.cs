@@ -82,7 +82,7 @@ namespace Brimeto.Rw.Core.PatternMatching.Objects {
 
       public IEnumerable<Point2D> GetRightRail() {
          // Reversing keeps the outline's point order consistent after mirroring about X = 0.
-         foreach (var point in this.points.Reverse()) {
+         foreach (var point in Enumerable.Reverse(this.points)) {
             yield return new Point2D(-point.X, point.Y);
          }
       }

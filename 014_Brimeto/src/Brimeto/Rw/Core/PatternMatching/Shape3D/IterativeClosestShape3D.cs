@@ -17,6 +17,12 @@ internal readonly struct WeightedCorrespondence2D
         this.closestPointOnShape = closestPointOnShape;
         this.weight = weight;
     }
+    public Point2D P => targetPoint;
+    public Point2D RotatedSourcePoint => targetPoint;
+    public Point2D Q => closestPointOnShape;
+    public Point2D PointInTargetShape => closestPointOnShape;
+    public double Weight => weight;
+    public double QuadrantWeight => weight;
     public override string ToString() {
         // Offset runs from the measured point to the shape, so it is the move that would put the
         // point on the surface.
@@ -40,6 +46,9 @@ internal readonly struct WeightedCorrespondence3D
         this.closestPointOnShape = closestPointOnShape;
         this.weight = weight;
     }
+    public Point3D P => targetPoint;
+    public Point3D Q => closestPointOnShape;
+    public double Weight => weight;
     public override string ToString() {
         Vector3D offset = new Vector3D(targetPoint, closestPointOnShape);
         return string.Format(NumberFormatInfo.InvariantInfo, "P={{{0:F3}, {1:F3}, {2:F3}}}, N={{{3:F3}, {4:F3}, {5:F3}}}, w={6:F3}", new object[] { targetPoint.X, targetPoint.Y, targetPoint.Z, offset.X, offset.Y, offset.Z, weight });
