@@ -34,9 +34,9 @@ namespace Brimeto.Rw.Core.VectorMath
         /// <summary>
         /// The angle of a rotation matrix, counterclockwise positive.
         /// </summary>
-        public double RotationAngle
+        public double RotationAngle()
         {
-            get { return Math.Atan2(M21, M11); }
+            return Math.Atan2(M21, M11);
         }
 
         /// <summary>
@@ -58,6 +58,11 @@ namespace Brimeto.Rw.Core.VectorMath
         {
             return M11 * M22 - M12 * M21;
         }
+
+        /// <summary>
+        /// Array of rows.
+        /// </summary>
+        public double[][] ToArray() => new[] { new[] { M11, M12 }, new[] { M21, M22 } };
 
         public Matrix2D Invert()
         {
