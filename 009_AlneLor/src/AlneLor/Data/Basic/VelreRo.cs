@@ -86,6 +86,25 @@ namespace AlneLor.Data.Basic
             V = v;
             Sd = sd;
         }
+
+        /// <summary>
+        /// The observation of the point halfway between this observed point and the other one,
+        /// both taken from the same station.
+        /// </summary>
+        public Observation red2L(Observation other)
+        {
+            double x = (Horizontal(this) * Math.Sin(Hz / Geometry.RHO) + Horizontal(other) * Math.Sin(other.Hz / Geometry.RHO)) / 2.0;
+            double y = (Horizontal(this) * Math.Cos(Hz / Geometry.RHO) + Horizontal(other) * Math.Cos(other.Hz / Geometry.RHO)) / 2.0;
+            double z = (Sd * Math.Cos(V / Geometry.RHO) + other.Sd * Math.Cos(other.V / Geometry.RHO)) / 2.0;
+            double sd = Math.Sqrt(x * x + y * y + z * z);
+            double hz = Math.Atan2(x, y) * Geometry.RHO;
+            return new Observation(hz < 0 ? hz + 400.0 : hz, Math.Acos(z / sd) * Geometry.RHO, sd);
+        }
+
+        private static double Horizontal(Observation observation)
+        {
+            return observation.Sd * Math.Sin(observation.V / Geometry.RHO);
+        }
     }
 
     /// <summary>
