@@ -1,5 +1,5 @@
 using System.Linq;
-using StationSetup;
+using TortaDex.StationSetup;
 
 namespace TortaDex
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using IxmeTix;
 using IxmeTix.Berechnung;
 using static IxmeTix.CAlignmStruct;
-using StationSetup;
+using TortaDex.StationSetup;
 
 namespace TortaDex
 {

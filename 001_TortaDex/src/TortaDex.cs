@@ -5,7 +5,7 @@ using System.Drawing;
 using IxmeTix.Berechnung;
 using static IxmeTix.CCommon;
 using static IxmeTix.CAlignmStruct;
-using StationSetup;
+using TortaDex.StationSetup;
 
 namespace TortaDex
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace StationSetup
+namespace TortaDex.StationSetup
 {
     public static class  Calculation
     {

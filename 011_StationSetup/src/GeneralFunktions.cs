@@ -1,5 +1,5 @@
 using Toolbox;
-namespace StationSetup
+namespace TortaDex.StationSetup
 {
     /// <summary>
     /// Helper that checks whether a measurement list holds enough observations to solve the station

@@ -1,4 +1,4 @@
-namespace StationSetup
+namespace TortaDex.StationSetup
 {
     /// <summary>
     /// Stellt eine einzelne Messung dar. Diese beinhaltet neben den Messwerten auch die bekannten Koordinaten des Punktes.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace StationSetup
+namespace TortaDex.StationSetup
 {    
     /// <summary>
     /// Stellt eine Liste von Messungen dar.

@@ -1,6 +1,6 @@
 using System;
 
-namespace StationSetup
+namespace TortaDex.StationSetup
 {
     /// <summary>
     /// Stellt einen 1D-2D- oder 3D-Punkt dar.

@@ -1,5 +1,5 @@
 
-namespace StationSetup
+namespace TortaDex.StationSetup
 {
     /// <summary>
     /// Stellt die Verbesserungen von einem Punkt dar.

@@ -1,4 +1,4 @@
-namespace StationSetup
+namespace TortaDex.StationSetup
 {
     /// <summary>
     /// legt das angewandte Berechnungsmodell fest.

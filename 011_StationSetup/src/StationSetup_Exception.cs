@@ -1,6 +1,6 @@
 using System;
 
-namespace StationSetup
+namespace TortaDex.StationSetup
 {
     /// <summary>
     /// Stellt eine vom Benutzer definierte Ausnahme dar.

@@ -1,4 +1,4 @@
-namespace StationSetup
+namespace TortaDex.StationSetup
 {
     /// <summary>
     /// Stellt die Einstellungen für eine Stationierung dar.

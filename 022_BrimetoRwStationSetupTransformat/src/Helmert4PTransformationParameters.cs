@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Brimeto.Rw.Core.Regression.RigidBody;
-using Brimeto.Rw.Core.Statistics;
 using Brimeto.Rw.Core.Units;
 using Brimeto.Rw.Core.VectorMath;
 
@@ -123,6 +122,12 @@ namespace Brimeto.Rw.StationSetup.Transformations.Helmert4P
             Point2D source = new Point2D(x, y);
             Point2D centroidTargetPoint = _scale2D * _helmert2D * source + _translation2D;
             return new Point3D(centroidTargetPoint.X, centroidTargetPoint.Y, pt.Z + _translation1D);
+        }
+
+        public Point3D InverseTransform(Point3D pt)
+        {
+            Point2D source = _helmert2D.Invert() * (new Point2D(pt.X, pt.Y) - _translation2D) / _scale2D;
+            return new Point3D(source.X, source.Y, pt.Z - _translation1D);
         }
 
         public IEnumerable<Residual> Residuals => _residuals;

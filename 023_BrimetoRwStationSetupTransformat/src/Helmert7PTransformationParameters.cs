@@ -145,6 +145,12 @@ namespace Brimeto.Rw.StationSetup.Transformations.Helmert7P
 			return scale * this.rotation * Pt + this.translation;
 		}
 
+		public Point3D InverseTransform(Point3D Pt)
+		{
+			// The rotation is orthonormal, so its transpose undoes it: p = R^T·(target - t) / s.
+			return (1 / scale) * this.rotation.Transpose() * (Pt - this.translation);
+		}
+
         public IEnumerable<Residual> Residuals => residuals;
 
         /// <summary>

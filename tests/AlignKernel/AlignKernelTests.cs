@@ -6,6 +6,7 @@ using System.Threading;
 using IxmeTix;
 using IxmeTix.Berechnung;
 using TortaDex;
+using StationSetup = TortaDex.StationSetup;
 using Xunit;
 
 namespace Tests.AlignKernel

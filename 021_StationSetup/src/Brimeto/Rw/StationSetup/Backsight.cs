@@ -138,8 +138,8 @@ namespace Brimeto.Rw.StationSetup
 											0,
 											Face.Unknown,
 											averagedpoints.Average(p => (double)p.Distance),
-											Angle.FromRad(averagedpoints.Average(p => p.Hz.Rad)),
-											Angle.FromRad(averagedpoints.Average(p => p.V.Rad))
+											Angle.FromRad(averagedpoints.Average(p => p.Azimuth.Rad)),
+											Angle.FromRad(averagedpoints.Average(p => p.Zenith.Rad))
 										);
 			}
 		}
@@ -164,8 +164,8 @@ namespace Brimeto.Rw.StationSetup
 		{
 			get
 			{
-				var anglesFace1 = Observations.Where(obs => obs.Face == Face.Face_1).Select(obs => ((SphericalPoint)(Point3D)obs).V);
-				var anglesFace2 = Observations.Where(obs => obs.Face == Face.Face_2).Select(obs => ((SphericalPoint)(Point3D)obs).V);
+				var anglesFace1 = Observations.Where(obs => obs.Face == Face.Face_1).Select(obs => ((SphericalPoint)(Point3D)obs).Zenith);
+				var anglesFace2 = Observations.Where(obs => obs.Face == Face.Face_2).Select(obs => ((SphericalPoint)(Point3D)obs).Zenith);
 
 				// Both faces need at least one sighting, otherwise the result is Undefined.
 				if (anglesFace1.Any() && anglesFace2.Any())

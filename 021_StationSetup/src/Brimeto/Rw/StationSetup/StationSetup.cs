@@ -3,11 +3,11 @@ using Brimeto.Rw.StationSetup.Transformations;
 using Brimeto.Rw.Core.Units;
 using System.Collections.Generic;
 using System.Collections;
-using Brimeto.Rw.Core.State;
 using Brimeto.Rw.StationSetup.Backsights;
 using System.Security.Cryptography;
 using System.ComponentModel;
 using Brimeto.Rw.Core.VectorMath;
+using Brimeto.Rw.Core.Devices.Totalstations;
 
 namespace Brimeto.Rw.StationSetup
 {
@@ -55,7 +55,37 @@ namespace Brimeto.Rw.StationSetup
         /// <summary>
         /// XYZ
         /// </summary>
-        XYZ = 64
+        XYZ = 64,
+
+        /// <summary>
+        /// Horizontal position
+        /// </summary>
+        Horizontal = 128,
+
+        /// <summary>
+        /// Vertical (height) only
+        /// </summary>
+        Vertical = 256,
+
+        /// <summary>
+        /// Horizontal position and height
+        /// </summary>
+        AllComponents = 512,
+
+        /// <summary>
+        /// Height from levelling
+        /// </summary>
+        LevelHeight = 1024,
+
+        /// <summary>
+        /// Height from GPS
+        /// </summary>
+        GPSHeight = 2048,
+
+        /// <summary>
+        /// Point with height, for a spatial transformation
+        /// </summary>
+        Height = 4096
     }
 
     /// <summary>
@@ -130,6 +160,66 @@ namespace Brimeto.Rw.StationSetup
         /// Whether the Quality Threshold passes
         /// </summary>
         bool QualityThresholdPassed(double Threshold, object[] Parameters);
+    }
+
+    /// <summary>
+    /// A station setup: the backsights observed with one total station and the transformation,
+    /// picked by the caller, that places the instrument from them. The total station is handed
+    /// in by the host.
+    /// </summary>
+    public class StationSetup : IStationSetup
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private readonly string _name;
+        private string _code;
+        private readonly ITransformation _transformation;
+        private readonly BacksightCollection _backsights;
+
+        public StationSetup(string Name, ITotalstation Totalstation, ITransformation Transformation)
+        {
+            _name = Name;
+            this.Totalstation = Totalstation;
+            _transformation = Transformation;
+            _backsights = new BacksightCollection(this);
+        }
+
+        public ITotalstation Totalstation { get; }
+
+        /// <summary>
+        /// Read from the [UsableDimensions] attribute of the transformation.
+        /// </summary>
+        public DimensionsForPoint UsableDimensions => ((UsableDimensionsAttribute)Attribute.GetCustomAttribute(_transformation.GetType(), typeof(UsableDimensionsAttribute)))?.UsableDimensions ?? DimensionsForPoint.None;
+
+        /// <summary>
+        /// Read from the [DefaultDimension] attribute of the transformation.
+        /// </summary>
+        public DimensionsForPoint DefaultDimension => ((DefaultDimensionAttribute)Attribute.GetCustomAttribute(_transformation.GetType(), typeof(DefaultDimensionAttribute)))?.DefaultDimension ?? DimensionsForPoint.None;
+
+        public string Name => _name;
+
+        public string Code
+        {
+            get => _code;
+            set
+            {
+                if (_code != value)
+                {
+                    _code = value;
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Code)));
+                }
+            }
+        }
+
+        public ICollection<Backsight> Backsights => _backsights;
+
+        public ITransformationParameters CalculateTransformationParameters(object[] Parameters) => _transformation.Calculate(this, Parameters);
+
+        public bool CanTransform(object[] Parameters) => _transformation.CanTransform(this, Parameters);
+
+        public double CalculateQualityThreshold(object[] Parameters) => _transformation.EvaluateQuality(this, Parameters);
+
+        public bool QualityThresholdPassed(double Threshold, object[] Parameters) => CalculateQualityThreshold(Parameters) >= Threshold;
     }
 
     #endregion

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Brimeto.Rw.StationSetup.Validation;
 using Brimeto.Rw.Core.Units;
 using Brimeto.Rw.Core.VectorMath;
 
