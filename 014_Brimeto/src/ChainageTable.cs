@@ -197,7 +197,7 @@ internal class ChainageTable : IEquatable<ChainageTable>
 	{
 		// Rounding against the position range runs before the range check, so values slightly
 		// outside may still be accepted.
-		double newPlainStation = Station.RoundOverlength(PlainStation, MinPosition, MaxPosition);
+		double newPlainStation = Station.ClampWithTolerance(PlainStation, MinPosition, MaxPosition);
 
 		if ((newPlainStation < MinPosition) || (newPlainStation > MaxPosition))
 		{
@@ -222,7 +222,7 @@ internal class ChainageTable : IEquatable<ChainageTable>
 	/// <exception cref="ArgumentOutOfRangeException">The station is out of range.</exception>
 	public double PositionOf(Station chainageStation)
 	{
-		double plainStation = Station.RoundOverlength(chainageStation.Value, MinChainage, MaxChainage);
+		double plainStation = Station.ClampWithTolerance(chainageStation.Value, MinChainage, MaxChainage);
 
 		if ((plainStation < MinChainage) || (plainStation > MaxChainage))
 		{
@@ -249,7 +249,7 @@ internal class ChainageTable : IEquatable<ChainageTable>
 	/// <returns><b>false</b> if the station is out of range or lies in a void; otherwise <b>true</b>.</returns>
 	public bool IsValidStation(Station station)
 	{
-		double value = Station.RoundOverlength(station.Value, MinChainage, MaxChainage);
+		double value = Station.ClampWithTolerance(station.Value, MinChainage, MaxChainage);
 		if ((value < MinChainage) || (value > MaxChainage))
 			return false;
 

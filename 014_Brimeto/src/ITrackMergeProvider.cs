@@ -7,8 +7,8 @@ using Brimeto.Rw.Core.Track.Merge;
 /// </summary>
 internal interface ITrackMergeProvider
 {
-   TrackMergeStrategy MergeStrategy { get; }
-   LocalTrackMerge LocalMerge { get; }
+   TrackMergeStrategy Strategy { get; }
+   LocalTrackMerge Merge { get; }
 
    /// <summary>
    /// Returns the local B-spline track for this merge provider.

@@ -6,6 +6,9 @@ internal enum MergeChoice
    First,
    Second,
    Third,
+   DontMerge,
+   Tail2Gap2Head,
+   Tail2Overlap2Head,
 }
 
 

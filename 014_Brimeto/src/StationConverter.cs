@@ -11,7 +11,7 @@ internal static class StationConverter
   {
     global::Brimeto.Rw.Core.Track.Chainage.ChainageLine chainageLine = station.GetChainageLine();
     global::Brimeto.Rw.Core.Track.Chainage.StationInterval si = chainageLine != null ? chainageLine.GetStationInterval(station) : null;
-    decimal value = station.aop(displayStyle, si);
+    decimal value = station.RoundToInterval(displayStyle, si);
     // The shown overlength cases give a kilometre below the value's own thousand, so the metre
     // part can be 1000 or more.
     if (station.TryGetKilometre(si, displayStyle.Unit, out int kilometre))

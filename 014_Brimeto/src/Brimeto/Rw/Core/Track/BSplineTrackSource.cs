@@ -26,5 +26,7 @@ namespace Brimeto.Rw.Core.Track
       TaTrackGaugeSurvey = 9,
       ParallelOffset = 10,
       BrimetoBusinessCenter = 11,
+      AlignmentGenerated = 12,
+      CorrectableTrackMerge = 13,
    }
 }

@@ -556,6 +556,25 @@ namespace Brimeto.Rw.Core.Track.Geometry
             return result4;
         }
 
+        /// <summary>
+        /// Estimates the signed curvature in plan (positive turning left) at a local chainage from
+        /// the change of the track direction over <paramref name="arcLength"/> around it, kept
+        /// within the track.
+        /// </summary>
+        public double EstimateCurvatureAtLocalChainage(double localChainage, double arcLength)
+        {
+            arcLength = Math.Max(arcLength, MinimumCurvatureArcLength);
+            double from = Math.Max(LocalBeginStation, localChainage - arcLength / 2);
+            double to = Math.Min(LocalEndStation, from + arcLength);
+            from = Math.Max(LocalBeginStation, to - arcLength);
+            Vector3D d0 = EvaluateAtLocalStation(from).DirectionForward;
+            Vector3D d1 = EvaluateAtLocalStation(to).DirectionForward;
+            double angle = Math.Atan2(d1.Y, d1.X) - Math.Atan2(d0.Y, d0.X);
+            if (angle > Math.PI) angle -= 2 * Math.PI;
+            if (angle < -Math.PI) angle += 2 * Math.PI;
+            return angle / (to - from);
+        }
+
         public IEnumerable<InclinationAndGauge> EnumerateInclinationAndGaugeValues()
         {
             foreach (double[] row in _inclinationAndGaugeInterpolation.EnumerateData())

@@ -6,6 +6,7 @@ namespace Brimeto.Rw.Core.Track.Geometry
     public enum ReferenceRailCalculationMode
     {
         StepFunctionSnapToNext,
-        StepFunctionStayAtValue
+        StepFunctionStayAtValue,
+        RebuildFromRailInfo
     }
 }

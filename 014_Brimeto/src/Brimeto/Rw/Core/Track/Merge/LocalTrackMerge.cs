@@ -149,16 +149,16 @@ namespace Brimeto.Rw.Core.Track.Merge
         /// Each strategy receives this merge and can read its preceding and following segments,
         /// settings and connection quality.
         /// </summary>
-        private static MergeStrategy GetStrategy(TrackMergeStrategy strategyType, LocalTrackMerge localTrackMerge)
+        private static TrackMergerImpl GetStrategy(TrackMergeStrategy strategyType, LocalTrackMerge localTrackMerge)
         {
             switch (strategyType)
             {
                 case TrackMergeStrategy.StandardSymmetric:
-                    return new SymmetricMergeStrategy(localTrackMerge);
+                    return new StandardSymmetricTrackMerger(localTrackMerge);
                 case TrackMergeStrategy.PreferLeftTrack:
-                    return new PreferLeftMergeStrategy(localTrackMerge);
+                    return new PreferLeftTrackMerger(localTrackMerge);
                 case TrackMergeStrategy.PreferRightTrack:
-                    return new PreferRightMergeStrategy(localTrackMerge);
+                    return new PreferRightTrackMerger(localTrackMerge);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(strategyType), strategyType, null);
             }

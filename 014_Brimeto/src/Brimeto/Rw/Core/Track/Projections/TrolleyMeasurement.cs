@@ -47,7 +47,7 @@ namespace Brimeto.Rw.Core.Track.Projections
         /// </summary>
         /// <returns>Vector from Trolley's T intersect to prims position in Trolley's coordinate system. +x forward, +y to the right, +z up.</returns>
         [SuppressMessage("Microsoft.Usage", "CA2208")]
-        public static Vector3D GetRelativeDevicePosition(Prism prism)
+        public static Vector3D GetRelativeDevicePosition(Devices.Prisms.Prism prism)
         {
             if (prism == null)
             {

@@ -5,6 +5,7 @@ namespace Brimeto.Rw.Core.VectorMath.Geometry {
 	/// </summary>
 	public enum SegmentType: byte {
 		LineSegment2D = 0x00,
-		Arc2D = 0x01
+		Arc2D = 0x01,
+		Line = LineSegment2D
 	}
 }

@@ -100,7 +100,7 @@ namespace Brimeto.Rw.Core.Interpolation.Parametric.Internal
             var newCPoints = new[] { p0, p1, p2, p3 };
 
             // Clamped cubic knots on 0 to 1: one Bezier segment with four control points.
-            return new BSpline(knots: new double[] { 0, 0, 0, 0, 1, 1, 1, 1 }, cPoints: newCPoints);
+            return new BSpline(knots: new double[] { 0, 0, 0, 0, 1, 1, 1, 1 }, controlpoints: newCPoints);
         }
 
         internal static int BuildMergeData(BSpline left, BSpline right, out double[] knots, out Point3D[] cPoints,

@@ -28,7 +28,7 @@ namespace Brimeto.Rw.Core.Track.Chainage.Internal
 			{
 				si = cl.GetStationInterval(s);
 			}
-			decimal component = s.Convert(style, si);
+			decimal component = s.RoundToInterval(style, si);
 
 			int prefixComponent;
 			if (ConvertToHundredMeterStations(s, si, style.Unit, out prefixComponent))

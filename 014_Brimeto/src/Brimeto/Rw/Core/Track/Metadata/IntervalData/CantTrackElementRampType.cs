@@ -13,6 +13,8 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         Cosinusoidal = 10, // TV_TYPECOSINUSOIDAL
         SShape = 12, // TV_TYPE_S_FORM
         Bloss1 = 13, // TV_TYPEBLOSS1
-        ViennaArc = 14 // TV_TYPEVIENNAARC    
+        ViennaArc = 14, // TV_TYPEVIENNAARC    
+        VFC_LinearAdjacentFixedRampBegin = 20,
+        VFC_ThirdOrderAdjacentFixedRampEnd = 21
     }
 }

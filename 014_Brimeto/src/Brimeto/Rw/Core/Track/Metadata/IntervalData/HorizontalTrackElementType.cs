@@ -78,6 +78,12 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         /// <summary>
         /// Railroad chord.
         /// </summary>
-        RailroadChord = 101
+        RailroadChord = 101,
+
+        Line = StraightLine,
+        Arc = CircularArc,
+        Circle = CircularArc,
+        Transition = Clothoid,
+        SimpleCircle = 102
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Brimeto.Rw.Core.Render;
+
 using Brimeto.Rw.Core.Serialization;
 using Brimeto.Rw.Core.Track.Factory;
 

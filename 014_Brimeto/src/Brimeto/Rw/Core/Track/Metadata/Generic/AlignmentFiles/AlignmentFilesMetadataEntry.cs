@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using Brimeto.Rw.Core.Render;
+
 using Brimeto.Rw.Core.Serialization;
 
 namespace Brimeto.Rw.Core.Track.Metadata.Generic.AlignmentFiles

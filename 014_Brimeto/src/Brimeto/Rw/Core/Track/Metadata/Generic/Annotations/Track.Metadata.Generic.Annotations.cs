@@ -75,7 +75,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.Annotations
                 default:
                     var customData = new byte[size];
                     Array.Copy(buffer, offset, customData, 0, size);
-                    metadata = new RawTrackAnnotation(type, customData);
+                    metadata = new BinaryTrackAnnotation(type, customData);
                     return offset + size;
             }
         }

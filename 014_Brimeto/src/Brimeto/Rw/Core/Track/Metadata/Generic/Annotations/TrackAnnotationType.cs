@@ -9,5 +9,8 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.Annotations
         TrackPoint = 0,
         CameraAutomaticPhoto = 17,
         CameraManualPhoto = 18,
+        Point = TrackPoint,
+        Image = CameraAutomaticPhoto,
+        Marker = CameraManualPhoto,
     }
 }
