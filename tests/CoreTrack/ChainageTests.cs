@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using Brimeto.Rw.Core.Track;
+using Brimeto.Rw.Core.Track.Chainage;
+using Brimeto.Rw.Core.VectorMath;
+using Xunit;
+
+namespace Tests.CoreTrack
+{
+    public class ChainageTests
+    {
+        private static readonly Point3D[] Line = Enumerable.Range(0, 11).Select(i => new Point3D(10 * i, 0, 0)).ToArray();
+
+        // Labels 1000..1200, then back by 5 (an overlength: 1200..1205 run twice), then on to 1400.
+        private static ChainageLine Overlength() => new ChainageLine(Line, new[] { 1000d, 1200, 1400 }, new[] { 0d, 5, 0 });
+
+        // Labels 1000..1195, then ahead by 5 (a void: 1195..1200 are skipped), then on to 1400.
+        private static ChainageLine Void() => new ChainageLine(Line, new[] { 1000d, 1200, 1400 }, new[] { 0d, -5, 0 });
+
+        [Fact]
+        public void J22_GlobalAndInternalStationAcrossAnEquation()
+        {
+            ChainageLine line = Void();
+            Assert.True(line.HasStationEquations);
+            Assert.Equal(1190, line.ConvertInternalToGlobalStation(1190, false).Value, 6);
+            Assert.Equal(1205, line.ConvertInternalToGlobalStation(1200, false).Value, 6);
+            Assert.Equal(1200, line.ConvertGlobalToInternalStation(new Station(1205), false), 6);
+            Assert.Equal(1395, line.InternalEndStation, 6);
+        }
+
+        [Fact]
+        public void J22_OverlengthLabelsOccurTwice()
+        {
+            ChainageLine line = Overlength();
+            Station first = line.ConvertInternalToGlobalStation(1203, false);
+            Station second = line.ConvertInternalToGlobalStation(1208, false);
+            Assert.True(first.IsOverlength);
+            Assert.False(second.IsOverlength);
+            Assert.Equal(first.Value, second.Value, 6);
+            Assert.Equal(2, line.GetPossibleGlobalStations(1203).Count());
+            Assert.Single(line.GetPossibleGlobalStations(1300));
+            Assert.True(line.GetStationInterval(first).IsOverlengthRegion);
+            Assert.Equal(1203, line.ConvertGlobalToInternalStation(first, false), 6);
+        }
+
+        [Theory]
+        [InlineData(1197)] // in the void of the equation
+        [InlineData(1500)] // beyond the end
+        public void J22_StationWithoutPositionIsRefused(double value)
+        {
+            ChainageLine line = Void();
+            Assert.ThrowsAny<ArgumentException>(() => line.ConvertGlobalToInternalStation(new Station(value), false));
+            Assert.Empty(line.GetPossibleGlobalStations(value));
+        }
+    }
+}

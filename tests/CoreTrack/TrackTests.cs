@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brimeto.Rw.Core;
+using Brimeto.Rw.Core.Track;
+using Brimeto.Rw.Core.Track.Chainage;
+using Brimeto.Rw.Core.Track.Factory;
+using Brimeto.Rw.Core.Track.Geometry;
+using Brimeto.Rw.Core.Track.Metadata;
+using Brimeto.Rw.Core.Track.Metadata.ChainageData;
+using Brimeto.Rw.Core.Track.Metadata.IntervalData;
+using Brimeto.Rw.Core.Track.Projections;
+using Brimeto.Rw.Core.VectorMath;
+using Xunit;
+
+namespace Tests.CoreTrack
+{
+    public class TrackTests
+    {
+        // 50 m straight along +x from (x0, 0), then a left arc of radius 100 (centre (x0 + 50, 100)) over 50 m.
+        private static List<TrackDataPoint> StraightAndArc(double x0)
+        {
+            var points = new List<TrackDataPoint>();
+            for (double s = 0; s <= 100.001; s += 2)
+            {
+                double x = s <= 50 ? x0 + s : x0 + 50 + 100 * Math.Sin((s - 50) / 100);
+                double y = s <= 50 ? 0 : 100 - 100 * Math.Cos((s - 50) / 100);
+                points.Add(new TrackDataPoint(x, y, 10, 0, 1.435, Side.Left, Side.Left));
+            }
+            return points;
+        }
+
+        private static BSplineTrack Track(List<TrackDataPoint> points, double beginStation, TrackMetadata metadata = null)
+        {
+            var local = new LocalBSplineTrack(points, BSplineTrackSource.GenericCsvImport, 1.435, 1.5, 0, double.NaN);
+            var chainage = new ChainageLine(points.Select(p => p.GetPoint()), beginStation, beginStation + local.ReferenceSpline.Length2D());
+            return new BSplineTrack(local, chainage, metadata);
+        }
+
+        [Fact]
+        public void J21_TrackOnLineAndArcEvaluatesProjectsAndRoundTrips()
+        {
+            var metadata = new TrackMetadata(
+                new ChainageMetadataItemBase[] { new TrackMainPoint(50, TrackMainPointClass.Horizontal, TrackMainPointType.UEBEGINN), new VerticalIntersectionPoint(60, 2000, 10) },
+                new IntervalMetadataItemBase[] { new VerticalTrackElement(0, 10, 0, 100, 10, 0, VerticalCurveType.Parabola) }, null);
+            BSplineTrack track = Track(StraightAndArc(0), 1000, metadata);
+
+            ITrackInfo info = track.EvaluateAtLocalStation(20);
+            Assert.Equal(20, info.TrackCenter.X, 2);
+            Assert.Equal(0, info.TrackCenter.Y, 2);
+            Assert.Equal(1020, info.GlobalStation.Value, 1);
+
+            // 2 m left of the arc at 25 m into it.
+            double a = 0.25;
+            var p = new Point3D(50 + 98 * Math.Sin(a), 100 - 98 * Math.Cos(a), 10);
+            Assert.True(track.TryProject(false, p, true, out ITrackProjectionResult result));
+            Assert.Equal(75, result.LocalStation, 1);
+            Assert.Equal(1075, result.GlobalStation.Value, 1);
+            Assert.Equal(-2, result.MeasureOffsetToCenter(true, true).Lateral, 3);
+
+            byte[] bytes = BSplineTrack.ToBytes(track);
+            int end = BSplineTrack.FromBytes(bytes, 0, out BSplineTrack copy);
+            Assert.Equal(bytes.Length, end);
+            ITrackInfo again = copy.EvaluateAtLocalStation(75);
+            Assert.Equal(result.TrackCenter.X, again.TrackCenter.X, 4);
+            Assert.Equal(result.TrackCenter.Y, again.TrackCenter.Y, 4);
+            Assert.Equal(1075, again.GlobalStation.Value, 1);
+            Assert.Equal(metadata.ChainageItems, copy.Metadata.ChainageItems);
+            Assert.Equal(metadata.IntervalItems, copy.Metadata.IntervalItems);
+        }
+
+        [Theory]
+        [InlineData(-5)] // before the begin
+        [InlineData(130)] // beyond the end of the arc
+        public void J21_PointBeyondTheTrackDoesNotProject(double x)
+        {
+            BSplineTrack track = Track(StraightAndArc(0), 1000);
+            Assert.False(track.TryProject(false, new Point3D(x, x < 0 ? 0 : 60, 10), true, out _));
+        }
+    }
+}

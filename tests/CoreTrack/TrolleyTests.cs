@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brimeto.Rw.Core;
+using Brimeto.Rw.Core.Track;
+using Brimeto.Rw.Core.Track.Chainage;
+using Brimeto.Rw.Core.Track.Factory;
+using Brimeto.Rw.Core.Track.Geometry;
+using Brimeto.Rw.Core.Track.Projections;
+using Brimeto.Rw.Core.VectorMath;
+using Xunit;
+
+namespace Tests.CoreTrack
+{
+    public class TrolleyTests
+    {
+        private static BSplineTrack StraightTrack()
+        {
+            var points = Enumerable.Range(0, 51).Select(i => new TrackDataPoint(2 * i, 0, 10, 0, 1.435, Side.Left, Side.Left)).ToList();
+            var local = new LocalBSplineTrack(points, BSplineTrackSource.GenericCsvImport, 1.435, 1.5, 0, double.NaN);
+            return new BSplineTrack(local, new ChainageLine(points.Select(p => p.GetPoint()), 500, 600));
+        }
+
+        // J25: a prism on the fixed (left) rail, measured 10 mm right of the design rail, pushed in chainage direction.
+        [Fact]
+        public void J25_PrismMeasurementProjectsOntoStraightTrack()
+        {
+            BSplineTrack track = StraightTrack();
+            Point3D rail = track.EvaluateAtLocalStation(30).LeftRailAtInnerEdge;
+            var measurement = new TrolleyMeasurement(new Point3D(rail.X, rail.Y - 0.01, rail.Z), new Vector3D(0, 0, 0), 1.435, 0, Side.Left, true);
+
+            Assert.True(measurement.TryProjectAndExtrapolate(track, out TrolleyMeasurementProjection projection));
+            Assert.Equal(30, projection.ReferenceTrackInfo.LocalStation, 3);
+            Assert.Equal(530, projection.ReferenceTrackInfo.GlobalStation.Value, 3);
+            Assert.Equal(0.01, projection.DeltaTrackCenter(true).Lateral, 4);
+            Assert.Equal(0, projection.DeltaTrackCenter(true).Height, 4);
+            Assert.Equal(0, projection.DeltaGauge(), 6);
+        }
+    }
+}
