@@ -37,7 +37,7 @@ namespace Tests.CoreTrack
             Assert.True(first.IsOverlength);
             Assert.False(second.IsOverlength);
             Assert.Equal(first.Value, second.Value, 6);
-            Assert.Equal(2, line.GetPossibleGlobalStations(1203).Count());
+            Assert.Equal(new[] { true, false }, line.GetPossibleGlobalStations(1203).Select(s => s.IsOverlength));
             Assert.Single(line.GetPossibleGlobalStations(1300));
             Assert.True(line.GetStationInterval(first).IsOverlengthRegion);
             Assert.Equal(1203, line.ConvertGlobalToInternalStation(first, false), 6);

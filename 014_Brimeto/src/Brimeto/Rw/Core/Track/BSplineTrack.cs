@@ -98,6 +98,29 @@ namespace Brimeto.Rw.Core.Track
             return new TrackInfoWrapper(internalStation, globalStation, LocalTrack.EvaluateAtParametric(projection.ParametricSplineLocation));
         }
 
+        /// <summary>
+        /// Whether a global station lies on the chainage line within the stretch of this track.
+        /// </summary>
+        public bool Contains(Station globalStation)
+        {
+            double internalStation;
+            try
+            {
+                internalStation = ChainageLine.ConvertGlobalToInternalStation(globalStation, false);
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+            double begin = InternalBeginStation, end = InternalEndStation;
+            return Math.Min(begin, end) <= internalStation && internalStation <= Math.Max(begin, end);
+        }
+
+        public double EstimateCurvatureAtLocalChainage(double localChainage, double arcLength)
+        {
+            return LocalTrack.EstimateCurvatureAtLocalChainage(localChainage, arcLength);
+        }
+
         public bool TryEvaluateAtLocalStation(double localStation, out ITrackInfo trackInfo)
         {
             if (localStation < LocalBeginStation || localStation > LocalEndStation || double.IsNaN(localStation))

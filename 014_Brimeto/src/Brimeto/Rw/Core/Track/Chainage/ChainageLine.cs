@@ -139,17 +139,17 @@ namespace Brimeto.Rw.Core.Track.Chainage
         }
 
         /// <summary>
-        /// The global stations that a station value stands for: in an overlength both the standard
-        /// and the overlength notation; none in a void or outside the line.
+        /// The global stations that a station value stands for, in line order: in an overlength the
+        /// overlength notation (first pass) and the standard notation; none in a void or outside the line.
         /// </summary>
         public IEnumerable<Station> GetPossibleGlobalStations(double value)
         {
-            var standard = new Station(value, false, this);
-            if (_table.IsValidStation(standard) && _table.GetInterval(standard) != null)
-                yield return standard;
             var overlength = new Station(value, true, this);
             if (overlength.IsOverlength && _table.GetInterval(overlength) is StationInterval interval && interval.IsOverlengthRegion)
                 yield return overlength;
+            var standard = new Station(value, false, this);
+            if (_table.IsValidStation(standard) && _table.GetInterval(standard) != null)
+                yield return standard;
         }
 
         /// <summary>

@@ -19,6 +19,17 @@ namespace Brimeto.Rw.Core.Track.Geometry
 		/// </summary>
 		private const double	TOLERANCE = 0.001;
 
+		/// <summary>
+		/// The section of the track between two local stations (clamped to the track).
+		/// </summary>
+		public static LocalBSplineTrack CutLocalBSplineTrack(this LocalBSplineTrack track, double localBeginStation, double localEndStation)
+		{
+			if (track == null)
+				throw new ArgumentNullException(nameof(track));
+			return track.GetSection(track.ChainageToParametric(Math.Max(localBeginStation, track.LocalBeginStation)),
+			                        track.ChainageToParametric(Math.Min(localEndStation, track.LocalEndStation)));
+		}
+
 		public static LocalBSplineTrack GetSection
 		(
 			this	LocalBSplineTrack	track,
