@@ -9,5 +9,6 @@ namespace Brimeto.Rw.Core
       Ascending = 1,
       Descending = 2,
       Forwards = Ascending,
+      NotSet = 3,
    }
 }
