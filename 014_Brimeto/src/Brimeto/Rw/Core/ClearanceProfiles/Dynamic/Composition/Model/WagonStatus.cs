@@ -8,5 +8,7 @@ namespace Brimeto.Rw.Core.ClearanceProfiles.Dynamic.Composition.Model
       NotPlaced = 0,
       OnTrack = 1,
       Extrapolated = 2,
+      NotProcessed = NotPlaced,
+      NotStable = NotPlaced,
    }
 }
