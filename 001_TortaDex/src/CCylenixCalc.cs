@@ -14,10 +14,7 @@ namespace TortaDex
         {
             HORIZONTAL = 1,
             VERTICAL,
-            CANT,
-            LONGITUDINAL,
-            ARC,
-            CLOTHOID
+            CANT
         }
 
         private CTrasse myAchse;

@@ -2,11 +2,12 @@ using System;
 using System.Linq;
 using TortaDex;
 using IxmeTix.Berechnung;
-using IxmeTix.CCommon;
+using static IxmeTix.CCommon;
 using Brimeto.Rw.Core;
 using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.Track.Factory;
 using Brimeto.Rw.Core.VectorMath;
+using Direction = TortaDex.Direction;
 using VerticalCurveType_8to3 = Brimeto.Rw.Core.Track.Metadata.IntervalData.VerticalCurveType;
 using TrackMainPointClass_8to3 = Brimeto.Rw.Core.Track.Metadata.ChainageData.TrackMainPointClass;
 
@@ -103,9 +104,9 @@ internal static class ConversionExtensions
 	{
 		switch ( alignmentType )
 		{
-			case CCylenixCalc.ALIGNMENT_TYPE.LONGITUDINAL: return TrackMainPointClass_8to3.Longitudinal;
-			case CCylenixCalc.ALIGNMENT_TYPE.ARC: return TrackMainPointClass_8to3.Circle;
-			case CCylenixCalc.ALIGNMENT_TYPE.CLOTHOID: return TrackMainPointClass_8to3.Clothoid;
+			case CCylenixCalc.ALIGNMENT_TYPE.HORIZONTAL: return TrackMainPointClass_8to3.Horizontal;
+			case CCylenixCalc.ALIGNMENT_TYPE.VERTICAL: return TrackMainPointClass_8to3.Vertical;
+			case CCylenixCalc.ALIGNMENT_TYPE.CANT: return TrackMainPointClass_8to3.Cant;
 			default: throw new ArgumentOutOfRangeException ( ResourceStrings.GetString ( 22598 ) );
 		}
 	}

@@ -9,7 +9,7 @@ using Brimeto.Rw.JalneLin.Interfaces;
 /// Yields one sided position for each change of curve side along the horizontal axis, skipping
 /// turnouts and crossings.
 /// </summary>
-internal sealed class Db2020SegmentSource : TrackSection
+internal sealed class Db2020SegmentSource : JalneLin.Alignments.ReferenceRails.TrackSection
 {
     private readonly Side _dbSide;
 

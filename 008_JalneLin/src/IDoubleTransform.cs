@@ -3,5 +3,5 @@
 /// </summary>
 internal interface IDoubleTransform
 {
-	FunctionalChainageRange Transform(double p0);
+	FunctionalChainageRange GetRange(double p0);
 }

@@ -9,7 +9,7 @@ using JalneLin.Alignments.ReferenceRails;
 /// Yields one sided position wherever the curve side or canted side changes from the previous
 /// yielded segment.
 /// </summary>
-internal sealed class NormSegmentSource : TrackSection
+internal sealed class NormSegmentSource : JalneLin.Alignments.ReferenceRails.TrackSection
 {
     public const double Tolerance = 0.001;
 

@@ -14,6 +14,7 @@ using Brimeto.Rw.Core.VectorMath;
 using Brimeto.Rw.JalneLin;
 using Brimeto.Rw.JalneLin.Common;
 using Brimeto.Rw.JalneLin.Interfaces;
+using Direction = TortaDex.Direction;
 
 internal sealed class TrackAlignment : IAlignment
 {

@@ -14,6 +14,8 @@ using Brimeto.Rw.JalneLin.Interfaces;
 using static IxmeTix.Berechnung.CTrasse;
 using HorizontalTrackElementType = Brimeto.Rw.Core.Track.Metadata.IntervalData.HorizontalTrackElementType;
 
+namespace JalneLin.Alignments.ReferenceRails;
+
 internal abstract class TrackSection
 {
 	private readonly TrackType trackType;

@@ -1,5 +1,5 @@
 using System;
-using IxmeTix.Berechnung.CTrasse;
+using static IxmeTix.Berechnung.CTrasse;
 namespace TortaDex
 {
     /// <summary>

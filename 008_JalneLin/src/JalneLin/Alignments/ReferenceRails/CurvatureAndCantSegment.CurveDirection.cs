@@ -1,4 +1,4 @@
-using IxmeTix.Berechnung.CTrasse;
+using static IxmeTix.Berechnung.CTrasse;
 
 namespace JalneLin.Alignments.ReferenceRails
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Brimeto.Rw.JalneLin.Interfaces;
-using IxmeTix.Berechnung.CTrasse;
+using static IxmeTix.Berechnung.CTrasse;
 
 namespace JalneLin.Alignments.ReferenceRails
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using Brimeto.Rw.Core.Track.Metadata.IntervalData;
 using Brimeto.Rw.JalneLin.Interfaces;
-using IxmeTix.Berechnung.CTrasse;
+using static IxmeTix.Berechnung.CTrasse;
 
 namespace JalneLin.Alignments.ReferenceRails
 {

@@ -303,7 +303,7 @@ namespace JalneLin.IO.Export
             // The file is opened with append set to false, so an existing file is overwritten.
             // ASCII encoding plus InvariantCulture keeps "." as the decimal separator regardless
             // of the machine locale.
-            using (var sw = new StreamWriter(filename, false, Encoding.ASCII) {NewLine = @"$kp x y s r el  LE RA RE"})
+            using (var sw = new StreamWriter(filename, false, Encoding.ASCII))
             {
                 sw.WriteLine(@"VERSION 1");
                 foreach (var hoRealignment in elements)
@@ -338,7 +338,7 @@ namespace JalneLin.IO.Export
             {
                 return;
             }
-            using (var sw = new StreamWriter(filename, false, Encoding.ASCII) {NewLine = @"$kp H r"})
+            using (var sw = new StreamWriter(filename, false, Encoding.ASCII))
             {
                 // The first line holds the record count minus one. For example, 5 records write
                 // "4".
@@ -346,7 +346,7 @@ namespace JalneLin.IO.Export
                 foreach (var vertAlignment in elements)
                 {
                     var verAlignment = vertAlignment;
-                    var result = string.Format(CultureInfo.InvariantCulture, "{0:f3} {1:f3}{2:f3}",
+                    var result = string.Format(CultureInfo.InvariantCulture, "{0:f3} {1:f3} {2:f3}",
                                                 verAlignment.Station,
                                                 verAlignment.Height,
                                                 ((object)elements.Last() == (object)verAlignment) ? 999d : verAlignment.Radius);
@@ -368,14 +368,14 @@ namespace JalneLin.IO.Export
             {
                 return;
             }
-            using (var sw = new StreamWriter(filename, false, Encoding.ASCII) {NewLine = @"$kp sl hl sr hr typ"})
+            using (var sw = new StreamWriter(filename, false, Encoding.ASCII))
             {
                 foreach (var cantAlignment in elements)
                 {
                     var caAlignment = cantAlignment;
                     // The element type is written as its integer enum value. The cant fields use
                     // InvariantCulture like the other formats.
-                    var result = string.Format(CultureInfo.InvariantCulture, "{0,-10:f3} {1,10:f3} {2,10:f3} {3,10:f3}{4:f3}{5,10:f3}",
+                    var result = string.Format(CultureInfo.InvariantCulture, "{0,-10:f3} {1,10:f3} {2,10:f3} {3,10:f3} {4:f3} {5,10}",
                                                 caAlignment.Station,
                                                 caAlignment.LateralDistanceLeft,
                                                 caAlignment.CantLeft,
@@ -399,7 +399,7 @@ namespace JalneLin.IO.Export
             {
                 return;
             }
-            using (var sw = new StreamWriter(filename, false, Encoding.ASCII) {NewLine = @"$kp al ar"})
+            using (var sw = new StreamWriter(filename, false, Encoding.ASCII))
             {
                 foreach (var el in elements)
                 {

@@ -9,5 +9,9 @@ namespace Brimeto.Rw.Core
       Unknown = 0,
       Left = 1,
       Right = 2,
+      LEFT = Left,
+      RIGHT = Right,
+      NONE = Unknown,
+      Undefined = Unknown,
    }
 }

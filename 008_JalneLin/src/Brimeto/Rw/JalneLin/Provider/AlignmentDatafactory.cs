@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using Brimeto.Rw.Core.Track.Metadata.Generic.HeightOffset;
 using Brimeto.Rw.JalneLin.Interfaces;
-using Brimeto.Rw.JalneLin.ReaderWriter;
 
 namespace Brimeto.Rw.JalneLin.Provider
 {
