@@ -37,7 +37,15 @@ namespace AlneLor
 
         UNDEFINED = 0,
 
-        OK = 1
+        OK = 1,
+
+        Null = UNDEFINED,
+
+        Normal = OK,
+
+        Warning = WARNING,
+
+        Unacceptable = ERROR
     }
 
     /// <summary>
@@ -99,7 +107,13 @@ namespace AlneLor
         /// <summary>
         /// used for import of any project
         /// </summary>
-        COMMON = 8
+        COMMON = 8,
+
+        Audit = 9,
+
+        GEONAV = 10,
+
+        TRACK = 11
     }
 
     /// <summary>
@@ -161,7 +175,9 @@ namespace AlneLor
         /// <summary>
         /// overlay file access error
         /// </summary>
-        NOWRITEACCESS
+        NOWRITEACCESS,
+
+        OK = NONE
     }
 
     /// <summary>
@@ -465,7 +481,9 @@ namespace AlneLor
         /// <summary>
         /// Brimeto (passive) Multitrack.
         /// </summary>
-        BrimetoMultitrackPassive = 101
+        BrimetoMultitrackPassive = 101,
+
+        BrimetoSlimPrism = 2
     }
     
     /// <summary>
@@ -1256,7 +1274,21 @@ namespace AlneLor
 
         BLOSS_1F = 13,
 
-        WIENER_BOGEN = 14
+        WIENER_BOGEN = 14,
+
+        Const = 1,
+
+        Straight = LINEAR,
+
+        Clothoide = 2,
+
+        WienerBogen = WIENER_BOGEN,
+
+        RevClothoide = 22,
+
+        RevWienerBogen = 23,
+
+        WienerSule = 29
     }
 
     /// <summary>
@@ -1368,7 +1400,12 @@ namespace AlneLor
         /// <summary>
         /// parabola
         /// </summary>
-        PARABOLA
+        PARABOLA,
+
+        /// <summary>
+        /// rounding as the alignment element gives it
+        /// </summary>
+        AlignmentElement
     }
 
     /// <summary>
@@ -1455,7 +1492,46 @@ namespace AlneLor
         CUBICPARABOLA_MX = 19,
         /// <remarks>
         /// this value should be used only for initialization</remarks>
-        NONE = 99
+        NONE = 99,
+
+        /// <summary>
+        /// Names of the survey controller (GO); where a type exists above it has its value.
+        /// </summary>
+        Circle = CIRCULARARC,
+
+        Chainage_Jump = CHAINAGEJUMP,
+
+        NullValue = NONE,
+
+        ClothoideLeft = CLOTHOID,
+
+        ClothoideRight = 20,
+
+        WienerBogenLeft = VIENNAARC,
+
+        WienerBogenRight = 21,
+
+        RevClothoide = 22,
+
+        RevWienerBogen = 23,
+
+        BlochkurveLeft = BLOSS,
+
+        BlochkurveRight = 24,
+
+        RevBlochkurve = 25,
+
+        GoschkurveLeft = 26,
+
+        GoschkurveRight = 27,
+
+        RevGoschkurve = 28,
+
+        WienerSule = 29,
+
+        RevWienerSule = 30,
+
+        KosinoidKlothoide = COSINUSOID
     }
 
     /// <summary>
