@@ -890,7 +890,23 @@ namespace TortaDex
         /// <summary>
         /// Korea Extension KubPar
         /// </summary>
-        KubParabel_Korea = 15
+        KubParabel_Korea = 15,
+
+        // Names 008 (alignment trim, AlignTools) gives the element types; the arc forms and the
+        // spiral start have no band code of their own.
+        HASStraight = Gerade,
+        CurveArc = Kreisbogen,
+        CloTransition = Klothoide,
+        BloTransition = Bloss,
+        SinTransition = Sinusoide,
+        CosTransition = Cosinusoide,
+        PIPoint = Richtungsknick,
+        EOS = Trassenende,
+        SpiralStart = 20,
+        ClothoidArc = 21,
+        BlossomCurve = 22,
+        SineArc = 23,
+        CosineArc = 24
     }
 
 }

@@ -14,5 +14,7 @@ namespace Brimeto.Rw.Core.Track.Factory
         Switzerland,
         Manually,
         DB2020,
+        Alignment,
+        Custom = Manually,
     }
 }
