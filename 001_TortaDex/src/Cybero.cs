@@ -427,7 +427,7 @@ namespace TortaDex
             int useRow = -1;
             for(int I = 0;I<Value.Length;I++)
             {
-                Value[I] = CCommon.ConvToDecSep(Value[I]);
+                Value[I] = Value[I] == null ? null : CCommon.ConvToDecSep(Value[I]);
                 if (Convert.ToDouble(Value[I]) != 0.0)
                 {
                     useRow = 1;
