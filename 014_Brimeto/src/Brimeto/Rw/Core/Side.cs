@@ -12,6 +12,9 @@ namespace Brimeto.Rw.Core
       None = 3,
       Middle = 4,
       Undefined = 5,
+      LEFT = Left,
+      RIGHT = Right,
+      NONE = None,
    }
 
    public static class SideExtensions
