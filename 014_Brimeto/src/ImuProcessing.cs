@@ -59,7 +59,7 @@ internal static class ImuProcessing
       return false;
     // Levelings outside every segment's time frame are kept unconditionally; only those inside one
     // must stay below the pause angle.
-    if (!timeEstimates.Any(e => e.IsInMeasurementTimeFrame(l)))
+    if (!timeEstimates.Any(e => e.Matches(l)))
       return true;
     double maxAngle = Brimeto.Rw.Core.Devices.IMU.Processing.IMUDataProcessor.MaxPauseLevelingAngle;
     return Math.Abs(l.Roll) < maxAngle && Math.Abs(l.Pitch) < maxAngle;
@@ -132,14 +132,14 @@ internal static class ImuProcessing
     {
       LevelingSegment timeEstimate = timeEstimates[i];
 
-      int startIndex = dataPoints.IndexOf(timeEstimate.StartPoint.OriginalTrolleyPoint);
+      int startIndex = dataPoints.IndexOf(timeEstimate.Start.OriginalTrolleyPoint);
 
       // Searching from startIndex assumes the end point lies after the start point in the list.
-      int endIndex = dataPoints.IndexOf(timeEstimate.EndPoint.OriginalTrolleyPoint, startIndex);
+      int endIndex = dataPoints.IndexOf(timeEstimate.End.OriginalTrolleyPoint, startIndex);
 
       // The odometer offset applied to every later sample is the segment's time jump minus its
       // odometer gap.
-      double jump = timeEstimate.TimeJump - timeEstimate.OdometerGap;
+      double jump = timeEstimate.Length - timeEstimate.OdometerLength;
       // Samples strictly between start and end are dropped; both boundary samples stay.
       dataPoints.RemoveRange(startIndex + 1, endIndex - startIndex - 1);
 
@@ -154,12 +154,12 @@ internal static class ImuProcessing
 
       // Jumps of 0.1 or more are bridged with resampled points and marked, so rectification later
       // skips these segments.
-      if (timeEstimate.TimeJump >= 0.1)
+      if (timeEstimate.Length >= 0.1)
       {
         //insert interpolation points
         List<TrolleyIMUDataPoint> interpolatedMeasurementPoints = InterpolateBetween(dataPoints[startIndex], dataPoints[startIndex + 1]).ToList();
 
-        timeEstimate.NeedsInterpolation = true;
+        timeEstimate.HasFreezePoints = true;
 
         dataPoints.InsertRange(startIndex + 1, interpolatedMeasurementPoints);
       }
@@ -215,9 +215,9 @@ internal static class ImuProcessing
     int searchStart = 0;
     // Only segments without a time jump are rectified; bridged segments already have interpolated
     // continuity.
-    foreach (LevelingSegment segment in segments.Where(s => !s.NeedsInterpolation && s.TimeJump < 0.1))
+    foreach (LevelingSegment segment in segments.Where(s => !s.HasFreezePoints && s.Length < 0.1))
     {
-      double timeThreshold = segment.StartPoint.TimestampSeconds;
+      double timeThreshold = segment.Start.TimestampSeconds;
       // Searching from the previous hit assumes segments are ordered by time.
       int index = dataPoints.FindIndex(searchStart, p => p.TimeStamp > timeThreshold);
       if (index > 0)

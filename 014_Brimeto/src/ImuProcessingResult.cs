@@ -406,7 +406,7 @@ internal sealed class ImuProcessingResult
     private static IMUCalibration CalibrateRollPitch(IList<TrolleyIMUDataPoint> allPoints, IList<IMUMeasurementLineInfo> measurementLines)
     {
         CalibrationData calibrationData = measurementLines[0].CalibrationData;
-        if (calibrationData is null || calibrationData.Status != CalibrationData.CalibrationStatus.Calibrated)
+        if (calibrationData is null || calibrationData.Status != CalibrationStatus.Valid)
         {
             throw new ArgumentException(LoggedMessagesIMU.CALIBRATION_FILE_MUST_BE_VALID);
         }

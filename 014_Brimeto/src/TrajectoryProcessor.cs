@@ -98,11 +98,11 @@ internal class TrajectoryProcessor
     {
         var task = new ReferencePointSet(input.ReferencePoints);
         var progress = new Progress<int>();
-        task.CalculateRevisedPoints(trajectory, progress, System.Threading.CancellationToken.None);
+        task.RecomputePositionsGlobal(trajectory, progress, System.Threading.CancellationToken.None);
 
         // The start offset is the first trajectory position measured from the origin.
         initialPosition = new Vector3D(default(Point3D), trajectory[0].Position);
-        statistics.AddRange(task.GetCalculationStatistics());
+        statistics.AddRange(task.RecomputeStatistics());
     }
 
     private void ApplyFixpointTransformations()

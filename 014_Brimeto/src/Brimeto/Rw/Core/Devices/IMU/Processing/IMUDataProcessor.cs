@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Brimeto.Rw.Core.Devices.IMU.Merge;
+using Brimeto.Rw.Core.IMU.Calculations;
 using Brimeto.Rw.Core.Intervals;
 using Brimeto.Rw.Core.IMU.Models.Measurements;
 using Brimeto.Rw.Core.VectorMath;

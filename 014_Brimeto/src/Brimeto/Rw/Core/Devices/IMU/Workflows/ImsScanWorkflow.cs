@@ -7,7 +7,7 @@ using Brimeto.Rw.Core.Devices.IMU.Models;
 using Brimeto.Rw.Core.Devices.IMU.Processing;
 using Brimeto.Rw.Core.Devices.IMU.Reports;
 using Brimeto.Rw.Core.Devices.Scanners;
-using Brimeto.Rw.Core.IMU.Calculation;
+using Brimeto.Rw.Core.IMU.Calculations;
 using Brimeto.Rw.Core.IMU.Models.Measurements;
 using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.Track.Projections;

@@ -33,5 +33,11 @@ namespace Brimeto.Rw.Core.IMU.Models.Measurements
       TriggerSignal = 16,
       CameraAutomaticPhoto = 17,
       CameraManualPhoto = 18,
+      Undefined = Invalid,
+      EndPoint = StopPoint,
+      MeasurementGapStart = 19,
+      MeasurementGapStop = 20,
+      LeftExternalRailJointOrFixingScrew = 21,
+      RightExternalRailJointOrFixingScrew = 22,
    }
 }
