@@ -7,13 +7,10 @@ using System.Threading;
 using Brimeto.Rw.Core;
 using Brimeto.Rw.Core.Devices.IMU;
 using Brimeto.Rw.Core.Devices.IMU.Processing;
-using Brimeto.Rw.Core.Enums;
-using Brimeto.Rw.Core.Extensions;
 using Brimeto.Rw.Core.Interpolation.Functions;
 using Brimeto.Rw.Core.IMU.Models.Config;
 using Brimeto.Rw.Core.IMU.Models.Measurements;
 using Brimeto.Rw.Core.Units;
-using Brimeto.Rw.Core.UtilityFunctions;
 using Brimeto.Rw.Core.VectorMath;
 
 internal sealed class ImuProcessingResult

@@ -165,7 +165,8 @@ namespace Brimeto.Rw.Core.Devices.IMU
       // 1, and the calibration input is rejected.
       if (maxMetricResult > 0.00001)
         throw new InvalidOperationException("No orientation delta... Error during calibration?");
-      return new Vector3D(s.GetEigenVector(resultIndex));
+      var eigenVector = s.GetEigenVector(resultIndex);
+      return new Vector3D(eigenVector[0], eigenVector[1], eigenVector[2]);
     }
 
     //ordering in z,y,x
@@ -395,7 +396,7 @@ namespace Brimeto.Rw.Core.Devices.IMU
 
       // Progress is split so that the reference-point solution reports 0–40 and track creation
       // reports 40–100.
-      var subProgress = new Progress.ProgressStage(progressCallback, 0, 40);
+      var subProgress = new Utils.Progress.ProgressStage(progressCallback, 0, 40);
       var referencePoints = new ReferencePointSet(distantReferencePoints);
       // This call rewrites ImuData positions in place. After it, IsZeroPositionData is false, so a
       // second GlobalTrajectory call on the same instance throws; use Copy first.
@@ -403,7 +404,7 @@ namespace Brimeto.Rw.Core.Devices.IMU
       if (ct.IsCancellationRequested)
         return null;
       
-      subProgress = new Progress.ProgressStage(progressCallback, 40, 100);
+      subProgress = new Utils.Progress.ProgressStage(progressCallback, 40, 100);
       var calcResult = IMUTrack.Create(ImuData, _measurementLineList.MeasuredPoints, 
         settings.IMUTrackPointMinDistance, ReferenceGauge, CantBase, 
         StartStation, subProgress, ct);

@@ -1,6 +1,5 @@
 using Brimeto.Rw.Core.Devices.IMU.Processing;
 using Brimeto.Rw.Core.IMU.Models.Measurements;
-using Brimeto.Rw.Core.IMU.Models.TrolleyData;
 using Brimeto.Rw.Core.Interpolation.Functions;
 using Brimeto.Rw.Core.Projections;
 using Brimeto.Rw.Core.Track;
@@ -278,8 +277,8 @@ namespace Brimeto.Rw.Core.Devices.IMU
             foreach (MeasuredImuPoint point in MeasuredPoints
                 .Where(p => p.Type == MeasurementPointType.StartPoint || p.Type == MeasurementPointType.StopPoint || p.Type == MeasurementPointType.HeightReferenceAutoMark || p.Type == MeasurementPointType.HeightReferenceManualMark).OrderBy(p => p.TimestampMs))
             {
-                var heightReferenceRail = point.HeightReferenceRail;
-                var positionReferenceRail = point.PositionReferenceRail;
+                var heightReferenceRail = point.HeightReference;
+                var positionReferenceRail = point.PositionReference;
                 if (heightReferenceRail == Side.None && positionReferenceRail == Side.None)
                     continue;
                 double t = ConvertOdometerToParametricLocation(point.Odometer);

@@ -822,8 +822,8 @@ namespace Brimeto.Rw.Core.Devices.IMU
             // accepted.
             if (odometerValues[0] > odometerValues[length - 1]) // value at index 0 has a bigger odo value than the last one
             {
-                odometerValues = odometerValues.Reverse().ToArray();
-                targetOffsets = targetOffsets.Reverse().ToArray();
+                odometerValues = Enumerable.Reverse(odometerValues).ToArray();
+                targetOffsets = Enumerable.Reverse(targetOffsets).ToArray();
             }
 
             for (int i = 1; i < length; i++)

@@ -15,6 +15,8 @@ namespace Brimeto.Rw.Core.Devices.IMU.Processing
 
         public int TimeStampMs { get; private set; }
 
+        public string Id { get; set; }
+
         public IMUReferencePointInfo(CoordinateOffset3D offset, Point3D coordinate, int timeStampMs)
         {
             Offset = offset;

@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Brimeto.Rw.Core.Devices.IMU.Models;
 using Brimeto.Rw.Core.Devices.IMU.Processing;
-using Brimeto.Rw.Core.Devices.IMU.Reports;
 using Brimeto.Rw.Core.Devices.Scanners;
 using Brimeto.Rw.Core.IMU.Calculations;
 using Brimeto.Rw.Core.IMU.Models.Measurements;
 using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.Track.Projections;
 using Brimeto.Rw.Core.VectorMath;
-using Brimeto.Rw.Utilities;
 
 namespace Brimeto.Rw.Core.Devices.IMU.Workflows
 {

@@ -9,5 +9,7 @@ namespace Brimeto.Rw.Core.IMU.Models.Config
       InPogress = 1,
       Aborted = 2,
       Done = 3,
+      Leveling = InPogress,
+      Complete = Done,
    }
 }

@@ -15,5 +15,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge.Connection
       VerticalError = 6,
       ConnectionAlreadyUsed = 7,
       ConnectedToLeftOverSegment = 8,
+      PreXYZToNotPreXYZ = 9,
+      PreXYZToNotPreXYZReverted = 10,
    }
 }
