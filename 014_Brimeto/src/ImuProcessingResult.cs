@@ -7,13 +7,10 @@ using System.Threading;
 using Brimeto.Rw.Core;
 using Brimeto.Rw.Core.Devices.IMU;
 using Brimeto.Rw.Core.Devices.IMU.Processing;
-using Brimeto.Rw.Core.Enums;
-using Brimeto.Rw.Core.Extensions;
 using Brimeto.Rw.Core.Interpolation.Functions;
 using Brimeto.Rw.Core.IMU.Models.Config;
 using Brimeto.Rw.Core.IMU.Models.Measurements;
 using Brimeto.Rw.Core.Units;
-using Brimeto.Rw.Core.UtilityFunctions;
 using Brimeto.Rw.Core.VectorMath;
 
 internal sealed class ImuProcessingResult
@@ -406,7 +403,7 @@ internal sealed class ImuProcessingResult
     private static IMUCalibration CalibrateRollPitch(IList<TrolleyIMUDataPoint> allPoints, IList<IMUMeasurementLineInfo> measurementLines)
     {
         CalibrationData calibrationData = measurementLines[0].CalibrationData;
-        if (calibrationData is null || calibrationData.Status != CalibrationData.CalibrationStatus.Calibrated)
+        if (calibrationData is null || calibrationData.Status != CalibrationStatus.Valid)
         {
             throw new ArgumentException(LoggedMessagesIMU.CALIBRATION_FILE_MUST_BE_VALID);
         }
