@@ -119,12 +119,12 @@ namespace Brimeto.Rw.Cylenix.Core.Exports
       row.Add(_DistanceConverter(Measure.Z          , 3, DISTANCE_SCALE.DISTANCE_BIG));
       // The H column always takes the height at the rail on the LowerRailChainage side, whichever
       // side the point lies on.
-      row.Add(_DistanceConverter((Trolley.LowerRailChainage == Side.First) ? PPC.Z : PPCPRO.Z, 3, DISTANCE_SCALE.DISTANCE_BIG));
+      row.Add(_DistanceConverter((Trolley.LowerRailChainage == Side.Left) ? PPC.Z : PPCPRO.Z, 3, DISTANCE_SCALE.DISTANCE_BIG));
       row.Add(_DistanceConverter(Math.Abs(PPC.X - PPCPRO.X), 3, DISTANCE_SCALE.DISTANCE_BIG));
       // Superelevation and its rail are written only when the magnitude is below 0.5 m; otherwise
       // both cells stay empty.
       row.Add((Math.Abs(Trolley.Superelevation) < 0.5) ? _DistanceConverter(Trolley.Superelevation, 3, DISTANCE_SCALE.DISTANCE_SMALL): string.Empty);
-      row.Add((Math.Abs(Trolley.Superelevation) < 0.5) ? ((Trolley.HeightReferenceChainage == Side.Second) ? _Translations[9] : _Translations[10]) : string.Empty);
+      row.Add((Math.Abs(Trolley.Superelevation) < 0.5) ? ((Trolley.HeightReferenceChainage == Side.Right) ? _Translations[9] : _Translations[10]) : string.Empty);
       _CSVFile.Add(row);
     }
 

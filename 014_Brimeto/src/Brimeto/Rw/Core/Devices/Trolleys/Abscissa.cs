@@ -21,5 +21,17 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
       RailmovableOuter = 12,
       Trackcenter = 13,
       Trackaxis = 14,
+      // names of the older core that 015 uses, on the values they stand for
+      Track = Trackaxis,
+      LeftRailHead = RailleftInner,
+      LeftRailCenter = RailleftCenter,
+      RightRailHead = RailrightInner,
+      RightRailCenter = RailrightCenter,
+      ASSE_STESA = Trackaxis,
+      PPC = RailleftInner,
+      ASSE_TRANSVER = RailleftCenter,
+      PPCPRO = RailrightInner,
+      PPCPRO_H = RailrightCenter,
+      Standard = 15,
    }
 }

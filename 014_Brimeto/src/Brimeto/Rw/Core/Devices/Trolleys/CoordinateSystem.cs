@@ -15,5 +15,10 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
       PerpendicularChainage = 6,
       Worldcoordinates = 7,
       Tracking = 8,
+      // names of the older core that 015 uses, on the systems they stand for
+      TRACK_HORZVERT = PerpendicularChainage,
+      TRACK_LEFTRIGHT = CantedChainage,
+      TRACK = PerpendicularChainage,
+      TOTAL_STATION = Tracking,
    }
 }

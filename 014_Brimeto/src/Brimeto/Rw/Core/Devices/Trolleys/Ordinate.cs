@@ -7,5 +7,9 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
    {
       Unknown = 0,
       TrackTop = 1,
+      // names of the older core that 015 uses
+      Line = TrackTop,
+      VERTICALE = TrackTop,
+      Standard = 2,
    }
 }
