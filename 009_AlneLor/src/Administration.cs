@@ -312,6 +312,15 @@ internal class Administration : IDataSet
     LoadEntries();
   }
 
+  /// <summary>
+  /// Called after a rolled-back transaction: the cached entries may hold rows that no longer
+  /// exist, so they are read again.
+  /// </summary>
+  public void Reset()
+  {
+    LoadEntries();
+  }
+
   public Profiler GetProfiler()
   {
     return profilers[0].CreateCopy();

@@ -134,6 +134,18 @@ internal class DbMainPointList : MainPointList
     public override string Name
     {
         get { return m_MpName; }
+        set
+        {
+            using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+            {
+                pCmd.CommandText = "UPDATE " + tableName + " SET name = @Name WHERE mp_id = @Id";
+                pCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@Name", value));
+                pCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@Id", m_MpId));
+                pCmd.ExecuteNonQuery();
+            }
+            m_pDbLinker.DbManager.Close();
+            m_MpName = value;
+        }
     }
 
     /*************************************************

@@ -21,12 +21,15 @@ internal interface IDataUpgrade
 	/// </summary>
 	Boolean Apply(DbCommand command, OpenConfiguration config);
 	
-	String BreakingChangeVersion { get; }
+	/// <summary>
+	/// Text of the failure of the last Apply; empty after a success.
+	/// </summary>
+	String LastError { get; }
 	
 	/// <summary>
-	/// Sort key among steps.
+	/// The version the step upgrades to; the sort key among steps.
 	/// </summary>
-	Int32 UpgradeOrder { get; }
+	Int32 TargetVersion { get; }
 	
 	List<BreakingChangeUpgradeInfo> GetUpgradeInfos(OpenConfiguration config);
 }

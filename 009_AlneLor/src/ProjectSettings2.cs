@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json;
 using System;
 using AlneLor;
 using AlneLor.Data.Common;

@@ -575,7 +575,7 @@ using AlneLor.TalvoDor.Constants;
         /// <summary>
         /// The text values of this filter...
         /// </summary>
-        public string RangeText
+        public string Description
         {
             get 
             {

@@ -26,7 +26,7 @@ internal class Version6Upgrade : BreakingChangeUpgradeBase, IDataUpgrade
     /// <param name="targetVersion">Целевая версия</param>
     /// <param name="configuration">Конфигурация подключения</param>
     /// <returns>Флаг необходимостиобработки обновления</returns>
-    public bool IsApplicableTo(int targetVersion, OpenConfiguration configuration) => targetVersion < VersionThreshold;
+    public bool IsApplicableTo(int targetVersion, OpenConfiguration configuration) => targetVersion < TargetVersion;
 
     /// <summary>
     /// Обработка обновлений
@@ -58,7 +58,7 @@ internal class Version6Upgrade : BreakingChangeUpgradeBase, IDataUpgrade
         }
         catch (Exception e)
         {
-            // The full exception text, including its stack trace, is kept for ErrorMessage; the
+            // The full exception text, including its stack trace, is kept for LastError; the
             // exception itself is not rethrown.
             _lastError = e.ToString();
             _success = false;
@@ -71,10 +71,10 @@ internal class Version6Upgrade : BreakingChangeUpgradeBase, IDataUpgrade
     /// <summary>
     /// Последняя ошибка
     /// </summary>
-    public string ErrorMessage => _lastError;
+    public string LastError => _lastError;
 
     /// <summary>
     /// Целевая версия обновления
     /// </summary>
-    public int VersionThreshold => _version;
+    public int TargetVersion => _version;
 }

@@ -20,7 +20,7 @@ internal class Version8Upgrade : BreakingChangeUpgradeBase, IDataUpgrade
     /// <param name="targetVersion">Целевая версия</param>
     /// <param name="configuration">Конфигурация подключения</param>
     /// <returns>Флаг необходимостиобработки обновления</returns>
-    public bool IsApplicableTo(int targetVersion, OpenConfiguration configuration) => targetVersion < VersionThreshold;
+    public bool IsApplicableTo(int targetVersion, OpenConfiguration configuration) => targetVersion < TargetVersion;
 
     /// <summary>
     /// Обработка обновлений
@@ -52,7 +52,7 @@ internal class Version8Upgrade : BreakingChangeUpgradeBase, IDataUpgrade
         }
         catch (Exception e)
         {
-            // The full exception text is kept for ErrorMessage and is not rethrown.
+            // The full exception text is kept for LastError and is not rethrown.
             _lastError = e.ToString();
             success = false;
         }
@@ -63,12 +63,12 @@ internal class Version8Upgrade : BreakingChangeUpgradeBase, IDataUpgrade
     /// <summary>
     /// Последняя ошибка
     /// </summary>
-    public string ErrorMessage => _lastError;
+    public string LastError => _lastError;
 
     /// <summary>
     /// Целевая версия обновления
     /// </summary>
-    public int VersionThreshold => _version;
+    public int TargetVersion => _version;
     /// <summary>
     /// Threshold for this step; a stored version below 8 triggers it.
     /// </summary>

@@ -129,7 +129,15 @@ namespace AlneLor
         /// <summary>
         /// PC with other OS then windows, and handheld devices/apps
         /// </summary>
-        MOBILE
+        MOBILE,
+
+        Desktop,
+
+        Windows,
+
+        X64,
+
+        GMS
     }
 
     /// <summary>

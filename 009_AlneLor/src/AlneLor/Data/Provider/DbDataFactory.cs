@@ -234,7 +234,7 @@ namespace AlneLor.Data.Provider
                 // they are cleaned up.
                 if (m_DbManager.LastTransactionOk == false)
                 {
-                    m_DbClasses.Factory.CleanUpGarbageCollection();
+                    m_DbClasses.Factory.Reset();
                 }
             }
 
@@ -257,7 +257,7 @@ namespace AlneLor.Data.Provider
 
                 if (m_DbManager.LastTransactionOk == false)
                 {
-                    m_DbClasses.Factory.CleanUpGarbageCollection();
+                    m_DbClasses.Factory.Reset();
                 }
             }
 
@@ -532,8 +532,8 @@ namespace AlneLor.Data.Provider
         //Check project
         private void CheckTables()
         {
-            SchemaUpgrader schemaUpgrader = new SchemaUpgrader(m_Connection, m_Nfi);
-            schemaUpgrader.ExecuteScripts(m_ProjectVersion, _OpenConfiguration);
+            DatabaseUpgrader schemaUpgrader = new DatabaseUpgrader(m_Connection, m_Nfi);
+            schemaUpgrader.ApplyUpgrades(m_ProjectVersion, _OpenConfiguration);
         }
         //------------------------------------------------------------------------
     }

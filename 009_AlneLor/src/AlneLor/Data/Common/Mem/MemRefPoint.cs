@@ -116,7 +116,7 @@ namespace AlneLor.Data.Common.Mem
             throw new NotSupportedException();
         }
 
-        public override Undo.IUndoContainer UndoContainer
+        public override AlneLor.Undo.IUndoContainer UndoContainer
         {
             get
             {
