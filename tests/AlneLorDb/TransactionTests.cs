@@ -1,0 +1,92 @@
+using System;
+using System.Data.Common;
+using System.Data.SQLite;
+using System.IO;
+using AlneLor.Data.Provider;
+using AlneLor.Data.Undo.Ado;
+using Xunit;
+
+namespace Tests.AlneLorDb
+{
+    public class TransactionTests : IDisposable
+    {
+        private readonly string _file = Path.Combine(Path.GetTempPath(), "alndb-" + Guid.NewGuid().ToString("N") + ".sqlite");
+        private readonly DbManager _manager = new DbManager();
+
+        public TransactionTests()
+        {
+            _manager.Connection = new SQLiteConnection("Data Source=" + _file + ";Version=3");
+            Execute("CREATE TABLE t (v INTEGER)");
+        }
+
+        public void Dispose()
+        {
+            SQLiteConnection.ClearAllPools();
+            File.Delete(_file);
+        }
+
+        private void Execute(string sql)
+        {
+            using (DbCommand cmd = _manager.Open())
+            {
+                cmd.CommandText = sql;
+                cmd.ExecuteNonQuery();
+            }
+            _manager.Close();
+        }
+
+        private string Values()
+        {
+            using (var c = new SQLiteConnection("Data Source=" + _file + ";Version=3"))
+            {
+                c.Open();
+                using (var cmd = new SQLiteCommand("SELECT group_concat(v) FROM (SELECT v FROM t ORDER BY rowid)", c))
+                    return Convert.ToString(cmd.ExecuteScalar());
+            }
+        }
+
+        [Theory]
+        [InlineData(false, "1,2")]
+        [InlineData(true, "")]
+        public void NestedOpenCommitsOrRollsBackBothLevelsAtTheOutermostClose(bool innerRollBack, string expected)
+        {
+            using (DbCommand outer = _manager.Open())
+            {
+                outer.CommandText = "INSERT INTO t VALUES (1)";
+                outer.ExecuteNonQuery();
+                using (DbCommand inner = _manager.Open())
+                {
+                    inner.CommandText = "INSERT INTO t VALUES (2)";
+                    inner.ExecuteNonQuery();
+                    _manager.RollBack = innerRollBack;
+                }
+                _manager.Close();
+                // The inner close only counts down: nothing is committed yet.
+                Assert.True(_manager.IsOpen);
+                Assert.Equal("", Values());
+            }
+            _manager.Close();
+
+            Assert.False(_manager.IsOpen);
+            Assert.Equal(!innerRollBack, _manager.LastTransactionOk);
+            Assert.Equal(expected, Values());
+        }
+
+        [Fact]
+        public void UndoStackRunsItsStatementsNewestFirst()
+        {
+            var undo = new DbUndoStack(_manager);
+            Execute("INSERT INTO t VALUES (5)");
+            undo.PushBack("DELETE FROM t WHERE v = 5");
+            undo.PushBack("UPDATE t SET v = @v WHERE v = 5", new SQLiteParameter("@v", 7));
+            Assert.True(undo.Undoable);
+
+            Assert.True(undo.Undo());
+
+            // The update ran before the delete, so the row survives as 7.
+            Assert.Equal("7", Values());
+            Assert.False(undo.Undoable);
+            Assert.False(undo.Undo());
+        }
+    }
+}
