@@ -27,6 +27,13 @@ namespace Brimeto.Rw.Core.VectorMath
         /// <summary>
         /// The projection of a 3D point onto the XY plane.
         /// </summary>
+        /// <summary>
+        /// From the first two values, x and y.
+        /// </summary>
+        public Point2D(double[] p) : this(p[0], p[1])
+        {
+        }
+
         public Point2D(Point3D p) : this(p.X, p.Y)
         {
         }

@@ -2,6 +2,7 @@ namespace Brimeto.Rw.Core.Devices.Scanners
 {
     using System;
     using System.Linq;
+    using Brimeto.Rw.Core.Devices.Scanners.Calibration;
     using Brimeto.Rw.Core.VectorMath;
     using Brimeto.Rw.Core.VectorMath.Geometry;
 
@@ -141,6 +142,22 @@ namespace Brimeto.Rw.Core.Devices.Scanners
         {
             var pose = InverseTransform(true, deviceId);
             return new Plane3D((Point3D)pose.Translation, pose.Transformation * Vector3D.YAxis);
+        }
+
+        /// <summary>
+        /// Takes a successful calibration into the device: its rotation is composed with the
+        /// device's calibration rotation, stored as the x, y, z angles, and dated now.
+        /// </summary>
+        public void ApplyScannerCalibrationForDevice(ScannerCalibration calibration)
+        {
+            if (calibration == null) throw new ArgumentNullException(nameof(calibration));
+            if (!calibration.IsValid) throw new InvalidOperationException(calibration.Status.ToString());
+            var device = this[calibration.DeviceId];
+            var angles = (calibration.Rotation * CalibrationRotation(device)).EulerAnglesFromRotationMatrixXzy();
+            device.ScannerCalibrationX = angles[0];
+            device.ScannerCalibrationY = angles[1];
+            device.ScannerCalibrationZ = angles[2];
+            device.ScannerCalibrationDate = DateTime.Now;
         }
 
         private static Matrix3D CalibrationRotation(ScanGeometryDevice device)

@@ -6,6 +6,7 @@ using Brimeto.Rw.Core.ClearanceProfiles.Dynamic.Composition.Model;
 using Brimeto.Rw.Core.ClearanceProfiles.Dynamic.PointSelection;
 using Brimeto.Rw.Core.Interpolation.Functions;
 using Brimeto.Rw.Core.Track;
+using Brimeto.Rw.Core.Track.Geometry;
 using Brimeto.Rw.Core.Track.Projections;
 using Brimeto.Rw.Core.VectorMath;
 
