@@ -256,7 +256,7 @@ internal static class ConversionExtensions
 		// With toAxis3D the offset is measured to the 3D axis and displayed toward the right rail.
 		// Otherwise it is measured to the axis point from the line above, displayed without that
 		// option.
-		CoordinateOffset offset = toAxis3D ? projection.MeasureOffsetToAxis3D ( rightRail: rightRail, displayToRightRail: true ) : projection.MeasureOffset ( axisPoint, rightRail: rightRail, displayToRightRail: false );
+		CoordinateOffset offset = toAxis3D ? projection.MeasureOffsetToAxis3D ( perpendicularToGradient: rightRail, perpendicularToCant: true ) : projection.MeasureOffset ( axisPoint, perpendicularToGradient: rightRail, perpendicularToCant: false );
 		Point3D leftPoint = projection.TransformPointFromAxis3D ( -projection.CantBase / 2, 0, false, true );
 		Point3D rightPoint = projection.TransformPointFromAxis3D ( projection.CantBase / 2, 0, false, true );
 		Double gauge = projection.GaugeExtension.GaugeWithoutExtension;

@@ -5,11 +5,13 @@ using Brimeto.Rw.Core.Track.Metadata.IntervalData;
 using Brimeto.Rw.JalneLin;
 using Brimeto.Rw.JalneLin.Interfaces;
 
+namespace JalneLin.Alignments.ReferenceRails;
+
 /// <summary>
 /// Yields one sided position for each change of curve side along the horizontal axis, skipping
 /// turnouts and crossings.
 /// </summary>
-internal sealed class Db2020SegmentSource : JalneLin.Alignments.ReferenceRails.TrackSection
+internal sealed class Db2020SegmentSource : TrackSection
 {
     private readonly Side _dbSide;
 

@@ -5,11 +5,13 @@ using Brimeto.Rw.JalneLin;
 using Brimeto.Rw.JalneLin.Interfaces;
 using JalneLin.Alignments.ReferenceRails;
 
+namespace JalneLin.Alignments.ReferenceRails;
+
 /// <summary>
 /// Yields one sided position wherever the curve side or canted side changes from the previous
 /// yielded segment.
 /// </summary>
-internal sealed class NormSegmentSource : JalneLin.Alignments.ReferenceRails.TrackSection
+internal sealed class NormSegmentSource : TrackSection
 {
     public const double Tolerance = 0.001;
 

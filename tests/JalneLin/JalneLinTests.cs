@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Brimeto.Rw.JalneLin;
 using Brimeto.Rw.JalneLin.Interfaces;
 using Brimeto.Rw.JalneLin.IO.Import;
@@ -157,6 +158,22 @@ namespace Tests.JalneLin
             AlignmentExport export = new AlignmentExport(new Alignment(Files(), Settings()));
 
             Assert.Throws<ArgumentException>(() => export.SaveHdt(Path.GetTempFileName(), 10.0, double.NaN));
+        }
+
+        // The converted track runs through the alignment's reference line points (at 210 the arc
+        // point), keeps its chainage and cant, and carries the horizontal main points 100 and 160.
+        [Fact]
+        public void J17_ConvertedTrackEvaluatesAtChainage()
+        {
+            Alignment converted = new Alignment(Files(), Settings()).ConvertToBSplineTrackAlignment(1.435, 1.5, null, null, null);
+            Brimeto.Rw.Core.Track.ITrackInfo info = converted.GetBSplineTrack().EvaluateAtLocalStation(210.0);
+            TrafoResult r = converted.Calculation.Align2Cart(210.0, 0, 0, 1.435, 1.5);
+
+            Assert.Equal(1011.10343, info.TrackCenter.X, 3);
+            Assert.Equal(2209.04522, info.TrackCenter.Y, 3);
+            Assert.Equal(210.0, r.Station, 3);
+            Assert.Equal(0.12, Math.Abs(r.RefCant), 3);
+            Assert.Equal(new[] { 100.0, 160.0 }, converted.Calculation.GetMainPoints(CCylenixCalc.ALIGNMENT_TYPE.HORIZONTAL).Select(m => Math.Round(m.station, 3)));
         }
     }
 

@@ -9,5 +9,6 @@ public enum CurvatureAndCantSegmentSide
 	Left = 1,
 	Right = 2,
 	LeftToRight = 3,
-	RightToLeft = 4
+	RightToLeft = 4,
+	Invalid = 5
 }

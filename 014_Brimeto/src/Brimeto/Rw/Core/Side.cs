@@ -14,7 +14,7 @@ namespace Brimeto.Rw.Core
       Undefined = 5,
       LEFT = Left,
       RIGHT = Right,
-      NONE = None,
+      NONE = Undefined,
    }
 
    public static class SideExtensions

@@ -7,5 +7,8 @@ public enum MainpointClass : byte
 {
 	Horizontal = 1,
 	Vertical,
-	Cant
+	Cant,
+	CurveByCP = Horizontal,
+	HeightByCP = Vertical,
+	CantByCP = Cant
 }

@@ -142,6 +142,11 @@ namespace Brimeto.Rw.Core.Track
         }
 
         /// <summary>
+        /// True if the global station lies on the track.
+        /// </summary>
+        public bool Contains(Station globalStation) => TryEvaluateAtGlobalStation(globalStation, out _);
+
+        /// <summary>
         /// Projects a point onto the track. False when the point lies beyond the track ends (no
         /// perpendicular foot point); without <paramref name="indirectCalculation"/> also when the
         /// foot point lies beyond the chainage line.

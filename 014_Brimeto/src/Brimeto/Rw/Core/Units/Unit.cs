@@ -19,6 +19,7 @@ namespace Brimeto.Rw.Core.Units
         UsSurveyMile,
         Rad,
         Degree,
-        Gon
+        Gon,
+        ANGLE_DEGREE = Degree
     }
 }

@@ -15,6 +15,13 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         Bloss1 = 13, // TV_TYPEBLOSS1
         ViennaArc = 14, // TV_TYPEVIENNAARC    
         VFC_LinearAdjacentFixedRampBegin = 20,
-        VFC_ThirdOrderAdjacentFixedRampEnd = 21
+        VFC_ThirdOrderAdjacentFixedRampEnd = 21,
+        LINEAR = Linear,
+        S_SHAPED = SShape,
+        BLOSS = Bloss,
+        COSINE = Cosinusoidal,
+        VIENNESE_BEND = ViennaArc,
+        SINE = 22,
+        BIQUADRATIC = 23
     }
 }

@@ -84,6 +84,34 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         Arc = CircularArc,
         Circle = CircularArc,
         Transition = Clothoid,
-        SimpleCircle = 102
+        SimpleCircle = 102,
+
+        // Names 008 gives the element types (main points and reference rails); the types without a
+        // band code of their own get new numbers.
+        STRAIGHT = StraightLine,
+        CIRCULAR_ARC = CircularArc,
+        CLOTHOID = Clothoid,
+        S_SHAPED = Parabola,
+        BLOSS = Bloss,
+        SINUSOID = SinusoidalCurve,
+        DIRECTION_CHANGE = DirectionChange,
+        KINK = ChainageJump,
+        CUBIC_PARABOLA = CubicParabola,
+        POLYNOMIAL_3 = CubicParabolaGreece,
+        BIQUADRATIC = Schramm1,
+        VIENNESE_BEND = ViennaArc,
+        POLYNOMIAL_5 = CubicParabolaKorea,
+        POLYNOMIAL_7 = CubicParabolaItaly,
+        POLYNOMIAL = CubicParabolaNewSouthWales,
+        CUBIC_SPIRAL = CubicSplineAustralia,
+        COSINE = CosinusoidalCurve,
+        Ucos = CosinusoidalCurve,
+        SINE = HalfSine,
+        Undefined = None,
+        VIENNESE_COMPOUND = 103,
+        DeltaR = 104,
+        Turnout = 105,
+        TurnoutReverse = 106,
+        Crossing = 107
     }
 }

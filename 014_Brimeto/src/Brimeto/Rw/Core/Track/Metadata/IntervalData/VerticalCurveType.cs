@@ -6,6 +6,10 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
     public enum VerticalCurveType : byte
     {
         Parabola = 1,
-        Circle = 2
+        Circle = 2,
+        PARABOLA = Parabola,
+        CIRCLE = Circle,
+        TRANSITION = Parabola,
+        UNROUNDED = Circle
     }
 }
