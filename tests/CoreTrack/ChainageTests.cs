@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.Track.Chainage;
+using Brimeto.Rw.Core.Units;
 using Brimeto.Rw.Core.VectorMath;
 using Xunit;
 
@@ -41,6 +43,17 @@ namespace Tests.CoreTrack
             Assert.Single(line.GetPossibleGlobalStations(1300));
             Assert.True(line.GetStationInterval(first).IsOverlengthRegion);
             Assert.Equal(1203, line.ConvertGlobalToInternalStation(first, false), 6);
+        }
+
+        // Formatting rounds an overlength station to the display decimals without reaching the equation.
+        [Theory]
+        [InlineData(GlobalStationFormat.Germany, " + 204.999")]
+        [InlineData(GlobalStationFormat.Scandinavia, " + 1204.999")]
+        public void J22_OverlengthStationIsNotRoundedOntoTheEquation(GlobalStationFormat format, string expectedEnd)
+        {
+            var station = new Station(1204.99996, true, new ChainageLine(Line, new[] { 1100d, 1200, 1300 }, new[] { 0d, 5, 0 }));
+            string text = station.Format(format, new UnitDisplayStyle(Unit.Meter, 3), CultureInfo.InvariantCulture);
+            Assert.EndsWith(expectedEnd, text);
         }
 
         [Theory]

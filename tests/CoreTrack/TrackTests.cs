@@ -77,5 +77,18 @@ namespace Tests.CoreTrack
             BSplineTrack track = Track(StraightAndArc(0), 1000);
             Assert.False(track.TryProject(false, new Point3D(x, x < 0 ? 0 : 60, 10), true, out _));
         }
+
+        // Beyond the begin of the straight the track is extrapolated up to the given length only.
+        [Theory]
+        [InlineData(0.5, true)]
+        [InlineData(3, false)]
+        public void J21_ProjectionExtrapolatesUpToTheLimit(double beyond, bool projects)
+        {
+            BSplineTrack track = Track(StraightAndArc(0), 1000);
+            bool result = track.TryProjectAndExtrapolate(true, new Point3D(-beyond, 0.2, 10), true, 1.0, out ITrackProjectionResult projection);
+            Assert.Equal(projects, result);
+            if (projects)
+                Assert.Equal(-beyond, projection.TrackCenter.X, 3);
+        }
     }
 }
