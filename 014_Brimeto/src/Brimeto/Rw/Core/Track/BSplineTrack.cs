@@ -166,8 +166,9 @@ namespace Brimeto.Rw.Core.Track
 
         /// <summary>
         /// Projects a point onto the track. False when the point lies beyond the track ends (no
-        /// perpendicular foot point); without <paramref name="indirectCalculation"/> also when the
-        /// foot point lies beyond the chainage line.
+        /// perpendicular foot point). With <paramref name="indirectCalculation"/> the internal station
+        /// is that of the foot point on the track (taken also beyond the chainage line); otherwise the
+        /// point itself is projected onto the chainage line, which must hold it.
         /// </summary>
         public bool TryProject(bool indirectCalculation, Point3D point, bool perpendicularToGradient, out ITrackProjectionResult result)
         {
@@ -201,7 +202,8 @@ namespace Brimeto.Rw.Core.Track
             result = null;
             if (!local.IsValid())
                 return false;
-            BSplineProjectionResult onChainage = ChainageLine.ProjectToChainage(local.TrackCenter, out double internalStation);
+            Point3D onTrackOrPoint = indirectCalculation ? local.TrackCenter : local.OriginalPoint;
+            BSplineProjectionResult onChainage = ChainageLine.ProjectToChainage(onTrackOrPoint, out double internalStation);
             if (!indirectCalculation && !onChainage.IsValid())
                 return false;
             Station globalStation;
