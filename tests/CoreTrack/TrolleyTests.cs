@@ -36,5 +36,24 @@ namespace Tests.CoreTrack
             Assert.Equal(0, projection.DeltaTrackCenter(true).Height, 4);
             Assert.Equal(0, projection.DeltaGauge(), 6);
         }
+    
+        // Prisms every 0.5 m: every other one is too close for the spline and is projected onto it.
+        [Fact]
+        public void J25_PrismReductionPlacesEveryPrismOnTheTrackCentre()
+        {
+            var prisms = Enumerable.Range(0, 41).Select(i => new TrackDataPoint(0.5 * i, 0, 10, 0, 1.435, Side.Left, Side.Left)).ToList();
+            var reduction = new Brimeto.Rw.Core.Track.Prism.PrismReduction(prisms, true, new Vector2D(0.05, 0.2), true, 1.435, 1.5,
+                                                                           Brimeto.Rw.Core.Track.Prism.PrismReduction.GaugeCorrectionMode.None);
+
+            ILocalTrackInfo[] infos = reduction.GetAllTrackInfos();
+
+            Assert.Equal(41, infos.Length);
+            foreach (var (info, prism) in infos.Zip(prisms, (i, p) => (i, p)))
+            {
+                Assert.Equal(prism.Easting, info.TrackCenter.X, 6);
+                Assert.Equal(-(1.435 / 2 - 0.05), info.TrackCenter.Y, 6);
+                Assert.Equal(9.8, info.TrackCenter.Z, 6);
+            }
+        }
     }
 }

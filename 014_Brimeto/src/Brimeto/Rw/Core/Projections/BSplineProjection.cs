@@ -10,19 +10,19 @@ namespace Brimeto.Rw.Core.Projections
     /// Finds the perpendicular foot point of a point on a <see cref="BSpline"/>, in space (3D) or in
     /// plan (2D). The spline is sampled once into a polyline no coarser than the lookup precision;
     /// the closest polyline segment is then refined on the spline to <see cref="ProjectionPrecision"/>.
+    /// The lookup polyline has at most 2^maxTreeDepth segments.
     /// </summary>
     public class BSplineProjection
     {
         private readonly BSpline _spline;
         private readonly double[] _t;
         private readonly Point3D[] _points;
-        private readonly int _maxTreeDepth;
 
         private BSplineProjection(BSpline spline, bool is3D, double lookupPrecision, int maxTreeDepth)
         {
             _spline = spline ?? throw new ArgumentNullException(nameof(spline));
             Is3D = is3D;
-            _maxTreeDepth = maxTreeDepth;
+            lookupPrecision = Math.Max(lookupPrecision, spline.Length() / Math.Pow(2, maxTreeDepth));
             var ts = new List<double>();
             double[] knots = spline.ComputeLinearizedKnotValues();
             ts.Add(knots[0]);
@@ -159,7 +159,7 @@ namespace Brimeto.Rw.Core.Projections
         {
             double length = Is3D ? _spline.Length() : _spline.Length2D();
             double t = t0;
-            for (int i = 0; i < _maxTreeDepth * 4; i++)
+            for (int i = 0; i < 100; i++)
             {
                 double f = Foot(t, p, extrapolate);
                 if (Math.Abs(f) < ProjectionPrecision)
