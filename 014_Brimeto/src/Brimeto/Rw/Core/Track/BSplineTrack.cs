@@ -165,11 +165,6 @@ namespace Brimeto.Rw.Core.Track
         }
 
         /// <summary>
-        /// True if the global station lies on the track.
-        /// </summary>
-        public bool Contains(Station globalStation) => TryEvaluateAtGlobalStation(globalStation, out _);
-
-        /// <summary>
         /// Projects a point onto the track. False when the point lies beyond the track ends (no
         /// perpendicular foot point). With <paramref name="indirectCalculation"/> the internal station
         /// is that of the foot point on the track (taken also beyond the chainage line); otherwise the
