@@ -63,7 +63,7 @@ internal class ReferenceRailTrackFactory : ITrackFactory
 
         var measuredTrack = mDesignTrack.LocalTrack;
         var chainageLine = mDesignTrack.ChainageLine;
-        var newTrack = new BSplineTrack(new LocalBSplineTrack(measuredTrack, mReferenceRailInfo),chainageLine);
+        var newTrack = new BSplineTrack(new LocalBSplineTrack(measuredTrack, mReferenceRailInfo, ReferenceRailCalculationMode.StepFunctionStayAtValue),chainageLine);
         if (progressCallback(100))
             return null;
 

@@ -6,5 +6,8 @@ namespace Brimeto.Rw.JalneLin;
 public enum VerticalCurveType
 {
 	CIRCLE = 1,
-	PARABOLA = 2
+	PARABOLA = 2,
+	// names 018 uses
+	Parabolic = PARABOLA,
+	CircularArc = CIRCLE
 }

@@ -15,6 +15,10 @@ namespace Brimeto.Rw.Core
       LEFT = Left,
       RIGHT = Right,
       NONE = Undefined,
+      // names of the older core that 018 uses
+      Center = Middle,
+      LeftRail = Left,
+      RightRail = Right,
    }
 
    public static class SideExtensions

@@ -24,5 +24,19 @@ namespace Brimeto.Rw.Core.Track
       Chainage = 15,
       HeightReferenceRail = 16,
       PositionReferenceRail = 17,
+      // names of the older core that 018 uses
+      LeftPointEasting = EastingLeft,
+      LeftPointNorthing = NorthingLeft,
+      LeftPointElevation = ElevationLeft,
+      RightPointEasting = EastingRight,
+      RightPointNorthing = NorthingRight,
+      RightPointElevation = ElevationRight,
+      TrackCenterPointEasting = EastingCenter,
+      TrackCenterPointNorthing = NorthingCenter,
+      TrackCenterPointElevation = ElevationCenter,
+      GradientBasedElevation = ElevationGradient,
+      GlobalStation = Chainage,
+      HeightReferenceSide = HeightReferenceRail,
+      PositionReferenceSide = PositionReferenceRail,
    }
 }

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using Brimeto.Rw.Core;
 using Brimeto.Rw.Core.Serialization;
+using ByteConverter = Brimeto.Rw.Core.Serialization.ByteConverter;
 
 namespace Brimeto.Rw.IO.BinaryStreams
 {

@@ -1,6 +1,6 @@
 using System.Globalization;
 using System.IO;
-using Brimeto.Rw.Core.Track.ItalyTwist;
+using static Brimeto.Rw.Core.Track.ItalyTwist;
 using Brimeto.Rw.IO.CsvFiles;
 
 namespace Brimeto.Rw.IO.Track

@@ -33,5 +33,7 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
       PPCPRO = RailrightInner,
       PPCPRO_H = RailrightCenter,
       Standard = 15,
+      // name of the older core that 018 uses: lateral offset from the track axis
+      Horizontal = Trackaxis,
    }
 }

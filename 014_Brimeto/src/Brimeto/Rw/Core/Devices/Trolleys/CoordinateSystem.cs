@@ -20,5 +20,7 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
       TRACK_LEFTRIGHT = CantedChainage,
       TRACK = PerpendicularChainage,
       TOTAL_STATION = Tracking,
+      // name of the older core that 018 uses
+      Track = PerpendicularChainage,
    }
 }

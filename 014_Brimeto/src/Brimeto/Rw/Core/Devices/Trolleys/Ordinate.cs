@@ -11,5 +11,7 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
       Line = TrackTop,
       VERTICALE = TrackTop,
       Standard = 2,
+      // name of the older core that 018 uses: height above the track top
+      Height = TrackTop,
    }
 }

@@ -105,7 +105,7 @@ namespace Brimeto.Rw.IO.BinaryStreams.Sections
         /// </summary>
         public void Append(Point3D point)
         {
-            if (!Track.TryProjectAndExtrapolate(useVerticalTrackOnly:true, point, outerSection:true,
+            if (!Track.TryProjectAndExtrapolate(true, point, true,
                 FractionOfTrackLengthForExtrapolation, out var res))
             {
                 throw new ArgumentOutOfRangeException(nameof(point), 
@@ -114,7 +114,7 @@ namespace Brimeto.Rw.IO.BinaryStreams.Sections
             }
 
             var chainage = res.InternalStation;
-            var offset = res.MeasureOffsetToCenter(useVerticalTrackOnly:true, true);
+            var offset = res.MeasureOffsetToCenter(true, true);
 
             UpdateChainage(chainage);
             points.Add(new ProfilePoint(offset.Lateral, offset.Height, chainage));

@@ -41,5 +41,18 @@ namespace Brimeto.Rw.IO.CsvFiles.Generic
 				return this.header;
 			}
 		}
+		/// <summary>
+		/// The value in the column's unit and decimals; NaN and infinity give an empty cell when
+		/// they are to be omitted.
+		/// </summary>
+		public string Value(T item)
+		{
+			double value = this.valueSelector(item);
+			if (this.specialNumberFormatting == DoubleExportColumnSpecialNumberFormatting.OmitNanAndInfinity && (double.IsNaN(value) || double.IsInfinity(value)))
+			{
+				return string.Empty;
+			}
+			return this.formatStyle.Format(value, this.numberFormatter);
+		}
 	}
 }

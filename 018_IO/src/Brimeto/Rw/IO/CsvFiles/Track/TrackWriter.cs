@@ -144,7 +144,7 @@ namespace Brimeto.Rw.IO.CsvFiles.Track
                     // The format line is written as a comment ahead of the header, so readers that
                     // honour ';' comments skip it, while others can parse the unit system and
                     // decimal point from it.
-                    CommentQualifier = ';';
+                    CommentQualifier = ";";
                     string s = "Format:" + unitSystem.ToString() + FieldSeparator + "DecimalPoint:" +
                                 nf.NumberDecimalSeparator;
                     WriteComment(s);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Brimeto.Rw.Core;
 using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.Track.Factory;
 using Brimeto.Rw.Core.Track.Geometry;

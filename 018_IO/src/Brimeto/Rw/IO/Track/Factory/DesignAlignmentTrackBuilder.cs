@@ -55,7 +55,7 @@ namespace Brimeto.Rw.IO.Track.Factory
             // The library's maximum offset is passed in as a shared static setting, so changing it
             // affects every alignment created afterwards.
             AlignmentSettings settings = new AlignmentSettings(
-                designTrackType, 
+                (TrackType)designTrackType, 
                 ConvertVerticalCurveType(verticalType), 
                 true, 
                 false, 

@@ -94,7 +94,7 @@ namespace Brimeto.Rw.IO.Track.Lines
         Array.Copy(lineBytes, bytesRead, pointBytes, 0, 24);
         bytesRead += 24;
 
-        points[i] = new Point3D(pointBytes);
+        points[i] = new Point3D(pointBytes, 0);
       }
 
       // Both string blocks are mandatory here, unlike the optional reference block in overhead

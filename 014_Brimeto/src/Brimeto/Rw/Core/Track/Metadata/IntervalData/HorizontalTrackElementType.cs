@@ -112,6 +112,10 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         DeltaR = 104,
         Turnout = 105,
         TurnoutReverse = 106,
-        Crossing = 107
+        Crossing = 107,
+
+        // names of the older core that 018 uses; Begin marks a second start of chainage in a band
+        StationEquation = ChainageJump,
+        Begin = 108
     }
 }

@@ -10,6 +10,9 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         PARABOLA = Parabola,
         CIRCLE = Circle,
         TRANSITION = Parabola,
-        UNROUNDED = Circle
+        UNROUNDED = Circle,
+        // names of the older core that 018 uses
+        Parabolic = Parabola,
+        CircularArc = Circle
     }
 }
