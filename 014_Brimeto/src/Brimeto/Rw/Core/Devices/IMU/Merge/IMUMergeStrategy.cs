@@ -78,7 +78,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
             double mergedMinDistance = settings.TargetSplineResolution;
             // The first spline is built only so rail data from each segment can be projected onto
             // merged parameters; it is then rebuilt with that rail data.
-            var localTrack = new LocalBSplineTrack(trackData, mergedMinDistance, BSplineTrackSource.IMUTrajectory, referenceGauge, baseCant);
+            var localTrack = new LocalBSplineTrack(trackData, mergedMinDistance, BSplineTrackSource.IMUTrajectory, referenceGauge, baseCant, 0);
             IList<LocalReferenceRailInfo> mergedRailData = GetReferenceRails(segments, localTrack);
 
             localTrack = new LocalBSplineTrack(localTrack, mergedRailData, ReferenceRailCalculationMode.StepFunctionStayAtValue);
@@ -244,7 +244,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
                 ILocalTrackInfo info = localTrack.EvaluateAtParametric(data.ParametricLocation);
                 // Each entry is placed by projecting the segment's own track centre at that
                 // parameter onto the merged track, since segment parameters do not carry over.
-                double parametricLocationMerged = projection.Project(info.TrackCenter, convertToParametricUnit: true).ParametricSplineLocation;
+                double parametricLocationMerged = projection.Project(info.TrackCenter, true).ParametricSplineLocation;
                 Side heightReferenceRail = firstOrLastRail && isReverse ? data.HeightReferenceRail.Opposite() : data.HeightReferenceRail;
                 Side positionReferenceRail = firstOrLastRail && isReverse ? data.PositionReferenceRail.Opposite() : data.PositionReferenceRail;
                 yield return new LocalReferenceRailInfo(parametricLocationMerged, heightReferenceRail, positionReferenceRail);

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using Brimeto.Rw.Core.Projections;
+using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.VectorMath;
 
 namespace Brimeto.Rw.Core.Devices.IMU.Processing

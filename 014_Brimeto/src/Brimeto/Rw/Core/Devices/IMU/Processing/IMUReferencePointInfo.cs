@@ -1,4 +1,5 @@
 using Brimeto.Rw.Core.Projections;
+using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.VectorMath;
 
 namespace Brimeto.Rw.Core.Devices.IMU.Processing

@@ -1,5 +1,6 @@
 using System;
 using Brimeto.Rw.Core.Projections;
+using Brimeto.Rw.Core.Track;
 
 namespace Brimeto.Rw.Core.Devices.IMU.Merge.Connection
 {
