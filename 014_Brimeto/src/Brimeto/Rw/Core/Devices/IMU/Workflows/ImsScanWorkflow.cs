@@ -166,10 +166,10 @@ namespace Brimeto.Rw.Core.Devices.IMU.Workflows
                 // The point keeps its lateral and height offset from the track centre and the same
                 // parametric spline position, and is rebuilt from the other trajectory with those
                 // values.
-                var global2LocalOffsetProjection = globalProjection.MeasureOffsetToCenter(applyLocalTrackGeometry: true, applyTrackGeometry: true);
+                var global2LocalOffsetProjection = globalProjection.MeasureOffsetToCenter(true, true);
                 localPoint = localImuTrack.LocalTrack
                     .ExtrapolateAtParametric(globalProjection.ParametricSplineLocation)
-                    .TransformPointFromCenter(global2LocalOffsetProjection.Lateral, global2LocalOffsetProjection.Height, rotate: true, applyTrackGeometry: true);
+                    .TransformPointFromCenter(global2LocalOffsetProjection.Lateral, global2LocalOffsetProjection.Height, true, true);
 
                 return true;
             }
@@ -199,10 +199,10 @@ namespace Brimeto.Rw.Core.Devices.IMU.Workflows
                     return false;
                 }
 
-                var local2GlobalOffsetProjection = localProjection.MeasureOffsetToCenter(applyLocalTrackGeometry: true, applyTrackGeometry: true);
+                var local2GlobalOffsetProjection = localProjection.MeasureOffsetToCenter(true, true);
                 globalPoint = globalImuTrack
                     .ExtrapolateAtParametric(localProjection.ParametricSplineLocation)
-                    .TransformPointFromCenter(local2GlobalOffsetProjection.Lateral, local2GlobalOffsetProjection.Height, rotate: true, applyTrackGeometry: true);
+                    .TransformPointFromCenter(local2GlobalOffsetProjection.Lateral, local2GlobalOffsetProjection.Height, true, true);
 
                 return true;
             }
