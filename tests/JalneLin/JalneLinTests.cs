@@ -166,14 +166,14 @@ namespace Tests.JalneLin
         public void J17_ConvertedTrackEvaluatesAtChainage()
         {
             Alignment converted = new Alignment(Files(), Settings()).ConvertToBSplineTrackAlignment(1.435, 1.5, null, null, null);
-            Brimeto.Rw.Core.Track.ITrackInfo info = converted.GetBSplineTrack().EvaluateAtLocalStation(210.0);
-            TrafoResult r = converted.Calculation.Align2Cart(210.0, 0, 0, 1.435, 1.5);
+            Brimeto.Rw.Core.Track.BSplineTrack track = converted.GetBSplineTrack();
+            Brimeto.Rw.Core.Track.ITrackInfo info = track.EvaluateAtLocalStation(210.0);
 
             Assert.Equal(1011.10343, info.TrackCenter.X, 3);
             Assert.Equal(2209.04522, info.TrackCenter.Y, 3);
-            Assert.Equal(210.0, r.Station, 3);
-            Assert.Equal(0.12, Math.Abs(r.RefCant), 3);
-            Assert.Equal(new[] { 100.0, 160.0 }, converted.Calculation.GetMainPoints(CCylenixCalc.ALIGNMENT_TYPE.HORIZONTAL).Select(m => Math.Round(m.station, 3)));
+            Assert.Equal(210.0, track.ChainageLine.ConvertInternalToGlobalStation(info.InternalStation, false).Value, 3);
+            Assert.Equal(Math.Asin(-0.12 / 1.5), info.Inclination, 4);
+            Assert.Equal(new[] { 100.0, 160.0 }, track.Metadata.MainPoints.Where(m => m.Class == Brimeto.Rw.Core.Track.Metadata.ChainageData.TrackMainPointClass.Horizontal).Select(m => Math.Round(m.LocalChainage, 3)));
         }
     }
 

@@ -21,14 +21,9 @@ namespace JalneLin
 
         public Alignment(AlignmentFiles files, AlignmentSettings settings, List<IPrecamberRecord> precamber, TrackHeightOffsetMetadata heightOffsets)
         {
-            Settings = settings;
             TrackType = settings.TrackType;
             calculation = AlignmentDatafactory.CreateAlignment(files, settings, precamber, heightOffsets);
         }
-
-        public IAlignment Calculation => calculation;
-
-        public AlignmentSettings Settings { get; }
 
         public TrackType TrackType { get; }
 
