@@ -40,17 +40,18 @@ namespace Tests.JalneLin
             return new AlignmentSettings(TrackType.DBNorm, VerticalCurveType.PARABOLA);
         }
 
-        // Straight point: (1000, 2000 + 50), height 100 + 50·3/130. Arc point as in the kernel tests.
+        // Straight point: (1000, 2000 + 50), height 100 + 50·3/130. Arc point and height (tangent
+        // 103 − 80·0.01) as in the kernel tests; the cant lies on the left rail.
         [Theory]
         [InlineData(50.0, 1000.0, 2050.0, 101.15385, 0.0)]
-        [InlineData(210.0, 1011.10343, 2209.04522, double.NaN, 0.12)]
+        [InlineData(210.0, 1011.10343, 2209.04522, 102.2, 0.12)]
         public void J16_FactoryAlignmentGivesCoordinatesAtChainage(double chainage, double east, double north, double height, double cant)
         {
             TrafoResult r = Create(Settings()).Align2Cart(chainage, 0, 0, 1.435, 1.5);
 
             Assert.Equal(east, r.RefLinePoint.East, 3);
             Assert.Equal(north, r.RefLinePoint.North, 3);
-            if (!double.IsNaN(height)) Assert.Equal(height, r.RefLinePoint.Elevation, 4);
+            Assert.Equal(height, r.RefLinePoint.Elevation, 4);
             Assert.Equal(cant, r.RefCant, 4);
             Assert.Equal(chainage, r.Station, 6);
         }
