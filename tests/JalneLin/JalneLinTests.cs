@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Brimeto.Rw.JalneLin;
 using Brimeto.Rw.JalneLin.Interfaces;
 using Brimeto.Rw.JalneLin.IO.Import;
@@ -39,17 +40,18 @@ namespace Tests.JalneLin
             return new AlignmentSettings(TrackType.DBNorm, VerticalCurveType.PARABOLA);
         }
 
-        // Straight point: (1000, 2000 + 50), height 100 + 50·3/130. Arc point as in the kernel tests.
+        // Straight point: (1000, 2000 + 50), height 100 + 50·3/130. Arc point and height (tangent
+        // 103 − 80·0.01) as in the kernel tests; the cant lies on the left rail.
         [Theory]
         [InlineData(50.0, 1000.0, 2050.0, 101.15385, 0.0)]
-        [InlineData(210.0, 1011.10343, 2209.04522, double.NaN, 0.12)]
+        [InlineData(210.0, 1011.10343, 2209.04522, 102.2, 0.12)]
         public void J16_FactoryAlignmentGivesCoordinatesAtChainage(double chainage, double east, double north, double height, double cant)
         {
             TrafoResult r = Create(Settings()).Align2Cart(chainage, 0, 0, 1.435, 1.5);
 
             Assert.Equal(east, r.RefLinePoint.East, 3);
             Assert.Equal(north, r.RefLinePoint.North, 3);
-            if (!double.IsNaN(height)) Assert.Equal(height, r.RefLinePoint.Elevation, 4);
+            Assert.Equal(height, r.RefLinePoint.Elevation, 4);
             Assert.Equal(cant, r.RefCant, 4);
             Assert.Equal(chainage, r.Station, 6);
         }
@@ -157,6 +159,22 @@ namespace Tests.JalneLin
             AlignmentExport export = new AlignmentExport(new Alignment(Files(), Settings()));
 
             Assert.Throws<ArgumentException>(() => export.SaveHdt(Path.GetTempFileName(), 10.0, double.NaN));
+        }
+
+        // The converted track runs through the alignment's reference line points (at 210 the arc
+        // point), keeps its chainage and cant, and carries the horizontal main points 100 and 160.
+        [Fact]
+        public void J17_ConvertedTrackEvaluatesAtChainage()
+        {
+            Alignment converted = new Alignment(Files(), Settings()).ConvertToBSplineTrackAlignment(1.435, 1.5, null, null, null);
+            Brimeto.Rw.Core.Track.BSplineTrack track = converted.GetBSplineTrack();
+            Brimeto.Rw.Core.Track.ITrackInfo info = track.EvaluateAtLocalStation(210.0);
+
+            Assert.Equal(1011.10343, info.TrackCenter.X, 3);
+            Assert.Equal(2209.04522, info.TrackCenter.Y, 3);
+            Assert.Equal(210.0, track.ChainageLine.ConvertInternalToGlobalStation(info.InternalStation, false).Value, 3);
+            Assert.Equal(Math.Asin(-0.12 / 1.5), info.Inclination, 4);
+            Assert.Equal(new[] { 100.0, 160.0 }, track.Metadata.MainPoints.Where(m => m.Class == Brimeto.Rw.Core.Track.Metadata.ChainageData.TrackMainPointClass.Horizontal).Select(m => Math.Round(m.LocalChainage, 3)));
         }
     }
 
