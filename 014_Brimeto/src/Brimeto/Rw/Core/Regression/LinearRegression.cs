@@ -30,9 +30,20 @@ namespace Brimeto.Rw.Core.Regression
 
             Slope = sxy / sxx;
             Intercept = meanY - Slope * meanX;
+
+            for (int i = 0; i < n; i++)
+            {
+                double residual = ys[i] - (Intercept + Slope * xs[i]);
+                Chi2 += residual * residual;
+            }
         }
 
         public double Slope { get; }
         public double Intercept { get; }
+
+        /// <summary>
+        /// Sum of the squared residuals of the fit.
+        /// </summary>
+        public double Chi2 { get; }
     }
 }

@@ -39,5 +39,14 @@ namespace Brimeto.Rw.Core.IMU.Models.Measurements
       MeasurementGapStop = 20,
       LeftExternalRailJointOrFixingScrew = 21,
       RightExternalRailJointOrFixingScrew = 22,
+      // names 018 uses: the unset type, and the synchronization points of the trolley and IMU
+      // clocks (north and south passes with either antenna)
+      Unknown = Invalid,
+      SyncNorth = 23,
+      SyncNorth_RightAntenna = 24,
+      SyncSouth = 25,
+      SyncSouth_RightAntenna = 26,
+      NorthPass = 27,
+      SouthPass = 28,
    }
 }
