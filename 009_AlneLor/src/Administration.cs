@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using AlneLor.Data.Common;
 using AlneLor.Data.Configuration;
 using AlneLor.Data.Cylenix;
 using Alignment = AlneLor.Data.Common.Alignment;

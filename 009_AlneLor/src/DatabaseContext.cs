@@ -23,7 +23,7 @@ internal class DatabaseContext
     dataSet = new Administration(this, true, config);
     // Initialize loads the cached entries, so dbManager and numberFormat must already be assigned
     // above.
-    dataSet.Initialize();
+    ((Administration)dataSet).Initialize();
   }
 
   public IDataSet Factory
@@ -39,5 +39,13 @@ internal class DatabaseContext
   public NumberFormatInfo NumberFormat
   {
     get { return numberFormat; }
+  }
+
+  /// <summary>
+  /// Schema the records' tables are in.
+  /// </summary>
+  public string pur
+  {
+    get { return "main"; }
   }
 }

@@ -288,7 +288,7 @@ internal class DatabaseGeoData : GeoData
     /// </summary>
     public override Alignment CreateAlignment()
     {
-        return FWorkRD.Factory.NewAlignment();
+        return FWorkRD.Factory.GetAlignment();
     }
 
 
@@ -609,7 +609,7 @@ internal class DatabaseGeoData : GeoData
 
     public override ReferenceTrack CreateReferenceTrack()
     {
-        return FWorkRD.Factory.NewReferenceTrack();
+        return FWorkRD.Factory.GetReferenceTrack();
     }
 
 
@@ -884,7 +884,7 @@ internal class DatabaseGeoData : GeoData
             // The main point, report and GVP tables are checked only on this platform and never
             // for track survey projects.
             if (!result
-                && ((FConfig.Platform == AlneLor.Data.Common.Platform.GEODESIGNER) && (FConfig.ProjectType != ProjectType.TRACKSURVEY)))
+                && ((FConfig.Platform == ProjectPlatform.GEODESIGNER) && (FConfig.ProjectType != ProjectType.TRACKSURVEY)))
             {
                 // Every step repeats the !result guard, so the chain stops as soon as one table
                 // reports a use.
@@ -972,7 +972,7 @@ internal class DatabaseGeoData : GeoData
                 result = Convert.ToInt32(command.ExecuteScalar()) > 0;
             }
             if (!result
-                && ((FConfig.Platform == AlneLor.Data.Common.Platform.GEODESIGNER) && (FConfig.ProjectType != ProjectType.TRACKSURVEY)))
+                && ((FConfig.Platform == ProjectPlatform.GEODESIGNER) && (FConfig.ProjectType != ProjectType.TRACKSURVEY)))
             {
                 if (!result)
                 {

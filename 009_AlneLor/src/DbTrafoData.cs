@@ -75,3 +75,13 @@ internal class DbTrafoData : TrafoData
         return objList;
     }
 }
+
+/// <summary>
+/// Tables of the transformation records: the job, its measure points and its result points.
+/// </summary>
+internal static class ok
+{
+    public const string Twh = "Job";
+    public const string Tws = "TrafoMeasurePoint";
+    public const string Twt = "trafo_result_point";
+}

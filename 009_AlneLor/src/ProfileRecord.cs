@@ -297,7 +297,7 @@ class ProfileRecord : Profiler, IIdentifiable {
       if (trolley == null) {
         // Loaded only on first access and then cached. If trolleyId is 0, the result depends on
         // the factory.
-        trolley = db.Factory.__n3750e03a0135a49769112a84(trolleyId);
+        trolley = db.Factory.GetTrolley(trolleyId);
       }
       return trolley;
     }
@@ -460,7 +460,7 @@ class ProfileRecord : Profiler, IIdentifiable {
       if (profiler.Trolley != null) {
         // Creates a new Trolley and copies the other profiler's trolley into it, so this object
         // does not share that instance.
-        t = db.Factory.__n3750e03a0135a49769112a84();
+        t = db.Factory.GetTrolley();
         t.Init(profiler.Trolley);
       }
       Init(profiler.Name, profiler.DeltaChainage, profiler.DeltaLateral, 

@@ -313,7 +313,7 @@ return !string.IsNullOrEmpty(value);
 public override bool TryGetSetting(string key, out int value)
 {
 if (TryGetSetting(key, out string text)) {
-return Parse.TryParse(text, out value);
+return int.TryParse(text, out value);
 } else {
 // When the key is missing, the out value is int.MaxValue rather than 0, so a caller that ignores
 // the result gets an obvious value.
@@ -325,7 +325,7 @@ return false;
 public override bool TryGetSetting(string key, out double value)
 {
 if (TryGetSetting(key, out string text)) {
-return Parse.TryParse(text, numberFormat, out value);
+return double.TryParse(text, NumberStyles.Float, numberFormat, out value);
 } else {
 // When the key is missing, the out value is 100000000.0, a very large value, rather than 0.
 value = 100000000.0;

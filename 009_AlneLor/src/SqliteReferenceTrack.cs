@@ -96,7 +96,7 @@ internal class SqliteReferenceTrack : ReferenceTrack, IIdentifiable
       // The alignment is loaded lazily from alignmentId the first time it is read, and the result
       // is cached. An id of zero or below means no alignment.
       if( alignment == null && alignmentId > 0 )
-        alignment = db.Factory.CreateAlignment( alignmentId );
+        alignment = db.Factory.GetAlignment( alignmentId );
       return alignment;
     }
     set
@@ -351,7 +351,7 @@ internal class SqliteReferenceTrack : ReferenceTrack, IIdentifiable
         sp.Init( t.Alignment.Spline );
       }
 
-      a = db.Factory.CreateAlignment();
+      a = db.Factory.GetAlignment();
       a.Init( t.Alignment.Name,
               t.Alignment.Axis,
               t.Alignment.Chainage,

@@ -80,6 +80,26 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
     /// database provider
     /// </summary>
     private DatabaseContext fd;
+
+    /// <summary>
+    /// table and column names, one per stored field
+    /// </summary>
+    private const string table_name = "vert_align_element";
+    private const string id_name = "id";
+    private const string vert_align_id_name = "vert_align_id";
+    private const string position_name = "position";
+    private const string chainage_name = "chainage";
+    private const string elevation_name = "elevation";
+    private const string radius_name = "radius";
+    private const string camber_name = "camber";
+    private const string rounding_type_name = "rounding_type";
+    private const string rounding_method_name = "rounding_method";
+    private const string chainage_rounding_start_name = "chainage_rounding_start";
+    private const string slope_left_name = "slope_left";
+    private const string tangent_length_left_name = "tangent_length_left";
+    private const string chainage_rounding_end_name = "chainage_rounding_end";
+    private const string slope_right_name = "slope_right";
+    private const string tangent_length_right_name = "tangent_length_right";
     #endregion
 
     #region properties

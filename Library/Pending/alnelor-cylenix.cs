@@ -1,6 +1,15 @@
-// TEMPORARY, not project code: placeholders so that DataFactory and its SQLite provider
-// (alnelor-db) compile before the Vorsys model builds. alnelor-cylenix (issue 18) deletes this file
-// and its Compile line when AlneLor/Data/Vorsys/VorsysData.cs and SqliteVorsysData.cs build.
+// TEMPORARY, not project code: placeholders so that DataFactory, its SQLite provider and the
+// DatabaseContext (alnelor-db) compile before the Vorsys, CylenixRec and calibration records build.
+// Nothing here does any work: every member throws. alnelor-cylenix (issue 18) deletes this file and
+// its Compile line when VorsysData/SqliteVorsysData, CylenixDataRepository, DbTrolleyCalibration,
+// CalibrationData2 and DbMeasureData/DbResultData/DbStation (for alnelor-db's DbRecordData.cs) build.
+using System;
+using System.Collections.Generic;
+using AlneLor;
+using AlneLor.Data.Cylenix;
+using AlneLor.Data.Cylenix.Calibration;
+using AlneLor.Data.CylenixRec;
+
 namespace AlneLor.Data.Vorsys
 {
     public abstract class VorsysData
@@ -8,9 +17,114 @@ namespace AlneLor.Data.Vorsys
     }
 }
 
+static class PendingCylenix
+{
+    public static Exception Error()
+    {
+        return new NotSupportedException("pending: alnelor-cylenix (issue 18)");
+    }
+}
+
 class SqliteVorsysData : AlneLor.Data.Vorsys.VorsysData
 {
-    public SqliteVorsysData(DatabaseContext context)
-    {
-    }
+    public SqliteVorsysData(DatabaseContext context) { throw PendingCylenix.Error(); }
+}
+
+class DbRecordData : CylenixRecData
+{
+    public DbRecordData(bool createTables, bool onlyExistTables, DatabaseContext dbAccess) { throw PendingCylenix.Error(); }
+    public override CylenixRecMeasureData MeasureData { get { throw PendingCylenix.Error(); } }
+    public override CylenixRecResultData ResultData { get { throw PendingCylenix.Error(); } }
+    public override Station GetStation(object stationID) { throw PendingCylenix.Error(); }
+    public override Job GetJob(Station station) { throw PendingCylenix.Error(); }
+}
+
+internal class CylenixDataRepository : CylenixData
+{
+    public CylenixDataRepository(DatabaseContext context) { throw PendingCylenix.Error(); }
+    internal List<TrolleyOrientation> TrolleyOrientations { get { throw PendingCylenix.Error(); } }
+    internal List<Target> Targets { get { throw PendingCylenix.Error(); } }
+    internal List<Trolley> Trolleys { get { throw PendingCylenix.Error(); } }
+    internal List<Tribrach> Tribrachs { get { throw PendingCylenix.Error(); } }
+    internal List<Totalstation> Totalstations { get { throw PendingCylenix.Error(); } }
+    internal List<Imu> Imus { get { throw PendingCylenix.Error(); } }
+    internal List<GnssAntenna> GnssAntennas { get { throw PendingCylenix.Error(); } }
+    internal List<Profiler> Profilers { get { throw PendingCylenix.Error(); } }
+    internal List<Weather> Weathers { get { throw PendingCylenix.Error(); } }
+    public override Trolley CreateTrolley() { throw PendingCylenix.Error(); }
+    public override Profiler CreateProfiler() { throw PendingCylenix.Error(); }
+    public override Tribrach CreateTribrach() { throw PendingCylenix.Error(); }
+    public override Totalstation CreateTotalstation() { throw PendingCylenix.Error(); }
+    public override TrolleyOrientation CreateTrolleyOrientation() { throw PendingCylenix.Error(); }
+    public override BackSight CreateBackSight() { throw PendingCylenix.Error(); }
+    public override Target CreateTarget() { throw PendingCylenix.Error(); }
+    public override Weather CreateWeather() { throw PendingCylenix.Error(); }
+    public override SetupObservation CreateSetupObservation() { throw PendingCylenix.Error(); }
+    public override SingleObservation CreateObservation() { throw PendingCylenix.Error(); }
+    public override CalibrationData Calibration { get { throw PendingCylenix.Error(); } }
+    public override Imu CreateImu() { throw PendingCylenix.Error(); }
+    public override GnssAntenna CreateGnssAntenna() { throw PendingCylenix.Error(); }
+    public override ProfilerMeasurement CreateProfilerMeasurement() { throw PendingCylenix.Error(); }
+    public override TotalstationProfilerMeasurement CreateTotalstationProfilerMeasurement() { throw PendingCylenix.Error(); }
+    public override GnssMeasurement CreateGnssMeasurement() { throw PendingCylenix.Error(); }
+    public override List<Coordinate> GetCoordinateList() { throw PendingCylenix.Error(); }
+    public override List<ProfilerMeasurement> GetProfilerMeasurementList() { throw PendingCylenix.Error(); }
+    public override List<TotalstationProfilerMeasurement> GetTotalstationProfilerMeasurementList() { throw PendingCylenix.Error(); }
+    public override List<GnssMeasurement> GetGnssMeasurementList() { throw PendingCylenix.Error(); }
+    public override List<Weather> GetWeatherList() { throw PendingCylenix.Error(); }
+    public override List<Target> GetTargetList() { throw PendingCylenix.Error(); }
+    public override List<Tribrach> GetTribrachList() { throw PendingCylenix.Error(); }
+    public override List<Totalstation> GetTotalstationList() { throw PendingCylenix.Error(); }
+}
+
+internal class DbTrolleyCalibration : TrolleyCalibration
+{
+    public DbTrolleyCalibration(DatabaseContext context) { throw PendingCylenix.Error(); }
+    public override string Serial { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override DateTime Timestamp { get { throw PendingCylenix.Error(); } }
+    public override InclinationSensorType InclinationSensor { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double InclinationCalib { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double GaugeCalib { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double GaugeScale { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double OdometerScale { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double OdometerTpm { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override bool Changed { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override Trolley Trolley { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override InclinationCalibrationResult InclinationSensorCalibrationResult { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override GaugeCalibrationResult GaugeSensorCalibrationResult { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override OdometerCalibrationResult OdometerSensorCalibrationResult { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override void Init(Trolley trolley, DateTime timestamp, InclinationSensorType incSensor, double incCalib, double gaugeScale,
+        double gaugeCalib, double odometerScale, double odometerTpm, InclinationCalibrationResult inclinationSensorCalibrationResult,
+        GaugeCalibrationResult gaugeSensorCalibrationResult, OdometerCalibrationResult odometerCalibrationResult, bool changed) { throw PendingCylenix.Error(); }
+    public override List<TrolleyAngleRecord> GetAngleTable() { throw PendingCylenix.Error(); }
+    public override void ClearAngleTable() { throw PendingCylenix.Error(); }
+}
+
+internal class CalibrationData2 : MeasurementRecord
+{
+    public CalibrationData2(DatabaseContext context, bool includeInactive) { throw PendingCylenix.Error(); }
+    public static CalibrationData2 FindById(int id, DatabaseContext context, bool includeInactive) { throw PendingCylenix.Error(); }
+    public override SensorType SensorKind { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override DateTime Timestamp { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override string Serial { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override string Comment { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double CalibNew { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double CalibOld { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double Scale { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double ReferenceValue { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double Gauge { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double RefGauge { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double CantBase { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double MeasureDistanceSide1 { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double MeasureAngleSide1 { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double InclinationSide1 { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double MeasureDistanceSide2 { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double MeasureAngleSide2 { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override double InclinationSide2 { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override int TimeSide1 { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override int TimeSide2 { get { throw PendingCylenix.Error(); } set { throw PendingCylenix.Error(); } }
+    public override void Init(SensorType sensorKind, DateTime timestamp, string serial, string comment, double calibNew, double calibOld,
+        double scale, double referenceValue, double gauge, double refGauge, double cantBase, double measureDistanceSide1,
+        double measureAngleSide1, double inclinationSide1, double measureDistanceSide2, double measureAngleSide2,
+        double inclinationSide2, int timeSide1, int timeSide2) { throw PendingCylenix.Error(); }
 }

@@ -1,7 +1,8 @@
 // TEMPORARY, not project code: placeholders so that DataFactory and its SQLite provider
 // (alnelor-db) compile before the QualityReport and TrackSurvey models build. alnelor-report
 // (issue 19) deletes this file and its Compile line when QualityReportData, DbQualityReportData,
-// TrackSurveyData, TrackSurveyData2 and StakeoutBookData build.
+// TrackSurveyData, TrackSurveyData2, StakeoutBookData and TrackSurveyTables build.
+// Nothing here does any work: every member throws.
 namespace AlneLor.Data.QualityReport
 {
     public abstract class QualityReportData
@@ -23,10 +24,30 @@ namespace AlneLor.Data.StakeoutBook
     }
 }
 
+namespace AlneLor.Data.TrackSurvey.Ado
+{
+    internal static class TrackSurveyTables
+    {
+        public static void CreateTables(System.Data.Common.DbCommand command)
+        {
+            throw PendingReport.Error();
+        }
+    }
+}
+
+static class PendingReport
+{
+    public static System.Exception Error()
+    {
+        return new System.NotSupportedException("pending: alnelor-report (issue 19)");
+    }
+}
+
 class DbQualityReportData : AlneLor.Data.QualityReport.QualityReportData
 {
     public DbQualityReportData(bool enableUndo, DatabaseContext context)
     {
+        throw PendingReport.Error();
     }
 }
 
@@ -34,6 +55,7 @@ class TrackSurveyData2 : AlneLor.Data.TrackSurvey.TrackSurveyData
 {
     public TrackSurveyData2(DatabaseContext context)
     {
+        throw PendingReport.Error();
     }
 }
 
@@ -41,5 +63,6 @@ class StakeoutBookData2 : AlneLor.Data.StakeoutBook.StakeoutBookData
 {
     public StakeoutBookData2(DatabaseContext context)
     {
+        throw PendingReport.Error();
     }
 }

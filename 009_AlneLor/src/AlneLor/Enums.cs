@@ -137,7 +137,9 @@ namespace AlneLor
 
         X64,
 
-        GMS
+        GMS,
+
+        GEODESIGNER
     }
 
     /// <summary>

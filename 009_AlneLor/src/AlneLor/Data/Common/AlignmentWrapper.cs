@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using AlneLor.Exceptions;
 using AlneLor;
 using System.ComponentModel.DataAnnotations;
-using static AlneLor.Enumerations.Db;
-using static AlneLor.Data.Db;
-using AlneLor.Exceptions.Db;
 namespace AlneLor.Data.Common
 {
     //Dynamically builder class for alignment. Not saved to database.

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using static AlneLor.Data.Db;
 using AlneLor.Enumerations.Common;
 using System.Data.SQLite;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using AlneLor.Extensions.Data.Common;
-using static AlneLor.Data.Common.Vmax;
 
 namespace AlneLor.Data.Common
 {

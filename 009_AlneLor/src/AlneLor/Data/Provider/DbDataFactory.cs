@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+
+using AlneLor.Data.Common;
 using System.Globalization;
 
 namespace AlneLor.Data.Provider

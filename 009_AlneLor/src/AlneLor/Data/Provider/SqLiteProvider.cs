@@ -2,6 +2,8 @@ using System;
 using System.Data.SQLite;
 using System.Data.Common;
 
+using AlneLor.Data.Common;
+
 using AlneLor.Data.Configuration;
 
 

@@ -895,7 +895,7 @@ namespace AlneLor.Data.Transformation
 				// null without querying.
 				if (trolley == null)
 					if (trolleyOrientationId != 0)
-						trolley = context.Factory.GetTrolleyOrientationById(trolleyOrientationId);
+						trolley = context.Factory.GetTrolleyOrientation(trolleyOrientationId);
 
 				return trolley;
 			}
