@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using IxmeTix;
 using IxmeTix.Berechnung;
 using static IxmeTix.CAlignmStruct;
-using StationSetup;
+using TortaDex.StationSetup;
 
 namespace TortaDex
 {
@@ -14,10 +14,7 @@ namespace TortaDex
         {
             HORIZONTAL = 1,
             VERTICAL,
-            CANT,
-            LONGITUDINAL,
-            ARC,
-            CLOTHOID
+            CANT
         }
 
         private CTrasse myAchse;

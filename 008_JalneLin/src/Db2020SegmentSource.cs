@@ -5,6 +5,8 @@ using Brimeto.Rw.Core.Track.Metadata.IntervalData;
 using Brimeto.Rw.JalneLin;
 using Brimeto.Rw.JalneLin.Interfaces;
 
+namespace JalneLin.Alignments.ReferenceRails;
+
 /// <summary>
 /// Yields one sided position for each change of curve side along the horizontal axis, skipping
 /// turnouts and crossings.

@@ -5,6 +5,8 @@ using Brimeto.Rw.JalneLin;
 using Brimeto.Rw.JalneLin.Interfaces;
 using JalneLin.Alignments.ReferenceRails;
 
+namespace JalneLin.Alignments.ReferenceRails;
+
 /// <summary>
 /// Yields one sided position wherever the curve side or canted side changes from the previous
 /// yielded segment.

@@ -1,4 +1,5 @@
 using Brimeto.Rw.Core.Projections;
+using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.VectorMath;
 
 namespace Brimeto.Rw.Core.Devices.IMU.Processing
@@ -14,6 +15,8 @@ namespace Brimeto.Rw.Core.Devices.IMU.Processing
         public Point3D Coordinate { get; private set; }
 
         public int TimeStampMs { get; private set; }
+
+        public string Id { get; set; }
 
         public IMUReferencePointInfo(CoordinateOffset3D offset, Point3D coordinate, int timeStampMs)
         {
