@@ -2,6 +2,7 @@ using System;
 using System.Data.Common;
 using System.Data.SQLite;
 using System.IO;
+using AlneLor.Data;
 using AlneLor.Data.Provider;
 using AlneLor.Data.Undo.Ado;
 using Xunit;
@@ -70,6 +71,44 @@ namespace Tests.AlneLorDb
             Assert.False(_manager.IsOpen);
             Assert.Equal(!innerRollBack, _manager.LastTransactionOk);
             Assert.Equal(expected, Values());
+        }
+
+        /// <summary>
+        /// A provider holding a connection and manager as Open leaves them before the settings
+        /// are read (the schema before that point is hidden).
+        /// </summary>
+        private class ConnectedProvider : SqLiteProvider
+        {
+            public ConnectedProvider(string file)
+            {
+                m_Connection = new SQLiteConnection("Data Source=" + file + ";Version=3");
+                m_DbManager = new DbManager();
+                m_DbManager.Connection = m_Connection;
+            }
+
+            public void Insert(int v)
+            {
+                using (DbCommand cmd = m_DbManager.Open())
+                {
+                    cmd.CommandText = "INSERT INTO t VALUES (" + v + ")";
+                    cmd.ExecuteNonQuery();
+                }
+                m_DbManager.Close();
+            }
+        }
+
+        [Fact]
+        public void NestedGroupUpdatesCommitOnlyWhenTheOutermostEnds()
+        {
+            var provider = new ConnectedProvider(_file);
+            using (new GroupUpdate(provider))
+            {
+                using (new GroupUpdate(provider))
+                    provider.Insert(1);
+                provider.Insert(2);
+                Assert.Equal("", Values());
+            }
+            Assert.Equal("1,2", Values());
         }
 
         [Fact]
