@@ -7,6 +7,15 @@ namespace AlneLor.Data.StakeoutBook
 	/// </summary>
 	public abstract class StakeoutBookEntry
 	{
+		/// <summary>
+		/// Columns of a stored entry, in the order the report reads them.
+		/// </summary>
+		public static string GetDataFieldsString()
+		{
+			return "id, internalstation, easting, northing, elevation, pointname, description, code, distancetoaxis, startcurvature, endcurvature, " +
+				"heightdifferencegradient, cant, drift, uplift, cantdifference, heightstakeoutpoint, heightgradient, origin, entryclass, entrytype, isactive";
+		}
+
 		public abstract StakeoutBookEntryOrigin Origin { get; }
 		public abstract StakeoutBookEntryClass Class { get; }
 		public abstract StakeoutBookEntryType Type { get; }
