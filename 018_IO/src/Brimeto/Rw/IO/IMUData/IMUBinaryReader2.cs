@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Brimeto.Rw.Core;
 using Brimeto.Rw.Core.Devices.IMU.Processing;
+using Brimeto.Rw.Core.Devices.Trolleys.Sensors;
 using Brimeto.Rw.Core.IMU.BinaryHeaders;
 using Brimeto.Rw.Core.IMU.Models;
 using Brimeto.Rw.Core.IMU.Models.Config;
@@ -23,6 +24,8 @@ namespace Brimeto.Rw.IO.IMUData
         private readonly byte[] headerBytes;
         private readonly List<IMUTriggerSignal> triggerSignals = new List<IMUTriggerSignal>();
         private ImuRawDataMessage? previous;
+        private byte[] peeked;
+        private int? imuFrequency;
 
         public IMUBinaryReader2(Stream stream)
         {
@@ -69,6 +72,31 @@ namespace Brimeto.Rw.IO.IMUData
         public FrequencyFilterSettings FrequencyFilterSettings { get; private set; }
 
         /// <summary>
+        /// The odometer of the recording in raw ticks: 2984.16 ticks per meter, the factor IMUTrack
+        /// turns odometers into raw values with.
+        /// </summary>
+        public OdometerSensor OdometerSensor { get; } = new OdometerSensor(2984.16, 1);
+
+        /// <summary>
+        /// Messages per second, from the accelerometer integral time of the next unread message
+        /// (kept for ReadRaw); 0 when no message follows.
+        /// </summary>
+        public int ImuFrequency
+        {
+            get
+            {
+                if (!imuFrequency.HasValue)
+                {
+                    var buffer = new byte[ImuRawDataMessage.Size];
+                    if (peeked == null && TryRead(buffer))
+                        peeked = buffer;
+                    imuFrequency = peeked == null ? 0 : (int)Math.Round(1 / new ImuRawDataMessage(peeked).AccelerometerIntegralTime);
+                }
+                return imuFrequency.Value;
+            }
+        }
+
+        /// <summary>
         /// Writes the header parts as read, without the begin-of-data id.
         /// </summary>
         public void CopyHeadersTo(Stream destination)
@@ -84,7 +112,7 @@ namespace Brimeto.Rw.IO.IMUData
         public IEnumerable<ImuRawDataMessage> ReadRaw()
         {
             var buffer = new byte[ImuRawDataMessage.Size];
-            while (TryRead(buffer))
+            while (TakePeeked(buffer) || TryRead(buffer))
             {
                 var message = new ImuRawDataMessage((byte[])buffer.Clone());
                 if (previous.HasValue && previous.Value.LastTriggerMs != message.LastTriggerMs)
@@ -105,6 +133,15 @@ namespace Brimeto.Rw.IO.IMUData
         public void Dispose()
         {
             stream.Dispose();
+        }
+
+        private bool TakePeeked(byte[] buffer)
+        {
+            if (peeked == null)
+                return false;
+            Array.Copy(peeked, buffer, buffer.Length);
+            peeked = null;
+            return true;
         }
 
         private bool TryRead(byte[] buffer)
