@@ -10,7 +10,7 @@ namespace AlneLor.Data.Helper
         /// </summary>
         public static AxisType ToAxisType(int code)
         {
-            return code >= 0 && code <= 19 ? (AxisType)code : AxisType.NONE;
+            return StringToEnum.ToAxisType(code);
         }
     }
 }
