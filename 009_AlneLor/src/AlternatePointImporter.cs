@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 
-using AlneLor.TalvoDor.Util;
 using AlneLor;
 using AlneLor.Data;
 using AlneLor.Data.Basic;

@@ -14,10 +14,10 @@ static class JobInfoReader
         // Throws if the document has no job-info element, since the result is cast and
         // dereferenced without a check.
         var root = (XmlElement)xml.DocumentElement!.SelectSingleNode(StringTable.Get(110763))!;
-        string jobName = XmlValues.GetChildText(root, jobNameKey);
-        string product = XmlValues.GetChildText(root, productKey);
-        string timestamp = XmlValues.GetChildText(root, timestampKey);
+        string jobName = XmlValues.GetNodeValue(root[jobNameKey]);
+        string product = XmlValues.GetNodeValue(root[productKey]);
+        string timestamp = XmlValues.GetNodeValue(root[timestampKey]);
 
-        return new JobInfo(jobName, product, XmlValues.ParseTimestamp(timestamp));
+        return new JobInfo(jobName, product, AlneLor.Conversions.TimestampConverter.ConvertTimeStamp(timestamp));
     }
 }

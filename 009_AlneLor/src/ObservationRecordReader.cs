@@ -17,7 +17,7 @@ internal class ObservationRecordReader
         return new ObservationRecord()
         {
             Key = element.GetAttribute(StringTable.Get(111145)),
-            Time = XmlValues.ParseTime(element.GetAttribute(StringTable.Get(111142))),
+            Time = AlneLor.Conversions.TimestampConverter.ConvertTimeStamp(element.GetAttribute(StringTable.Get(111142))),
             Label = XmlValues.GetNodeValue(element[StringTable.Get(111164)]),
             Description = XmlValues.GetNodeValue(element[StringTable.Get(111159)]),
             Category = XmlValues.GetNodeValue(element[StringTable.Get(111154)]),

@@ -1,6 +1,5 @@
 using System;
 using System.Data.Common;
-using System.Text.Json;
 
 using AlneLor;
 using AlneLor.Undo;

@@ -12,7 +12,6 @@ using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Data.CylenixRec;
 using AlneLor.Data.CylenixRec.Import.JobXml;
 
-using AlneLor.TalvoDor.Util;
 
 internal class PointImportDispatcher
 {

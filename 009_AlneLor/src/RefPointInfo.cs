@@ -35,10 +35,10 @@ internal class AlignmentReader
 			if (refPoint == null)
 				continue;
 
-			var measuredString = XmlValues.GetString(refPoint["Measured"]);
-			var reducedString = XmlValues.GetString(refPoint["Reduced"]);
-			var directReadingString = XmlValues.GetString(refPoint["DirectReading"]);
-			var heightString = XmlValues.GetString(refPoint["Height"]);
+			var measuredString = XmlValues.GetNodeValue(refPoint["Measured"]);
+			var reducedString = XmlValues.GetNodeValue(refPoint["Reduced"]);
+			var directReadingString = XmlValues.GetNodeValue(refPoint["DirectReading"]);
+			var heightString = XmlValues.GetNodeValue(refPoint["Height"]);
 
 			var isDirectReading = Format.ToBoolean(directReadingString);
 			// Missing values fall back to 1e8, the same "not read" value used by the analyzer.
@@ -80,7 +80,7 @@ internal class AlignmentReader
 		if (xGaugeNode == null)
 			return null;
 
-		var referenceGaugeValue = XmlValues.GetString(xGaugeNode["Gauge"]);
+		var referenceGaugeValue = XmlValues.GetNodeValue(xGaugeNode["Gauge"]);
 
 		if (referenceGaugeValue == null)
 			return null;

@@ -16,7 +16,6 @@ using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Data.CylenixRec;
 using AlneLor.Data.CylenixRec.Import.JobXml;
 
-using AlneLor.TalvoDor.Util;
 
 /// <summary>
 /// Imports line points like the other importers, but rejects horcol polar records and stores zero

@@ -1111,7 +1111,9 @@ namespace AlneLor
 
         POLENOCHORD = 11,
 
-        TEMPPLATFORM = 51
+        TEMPPLATFORM = 51,
+
+        TACHYMETER
     }
 
     /// <summary>

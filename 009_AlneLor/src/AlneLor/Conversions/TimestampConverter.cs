@@ -29,6 +29,15 @@ namespace AlneLor.Conversions
             return new DateTime(ticks);
         }
 
+        /// <summary>
+        /// A job file's time text (ISO 8601); an empty or unreadable text gives DefaultDateTime.
+        /// </summary>
+        public static DateTime ConvertTimeStamp(string timestamp)
+        {
+            DateTime value;
+            return DateTime.TryParse(timestamp, CultureInfo.InvariantCulture, DateTimeStyles.None, out value) ? value : DefaultDateTime;
+        }
+
         public static string ToDB(DateTime timestamp)
         {
             return "'" + timestamp.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";

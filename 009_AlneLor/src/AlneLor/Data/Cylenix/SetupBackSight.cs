@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace AlneLor.Data.Cylenix {
     /// <summary>
     /// Abstract backsight used in a setup, with reference coordinates and its own list of
-    /// observations.
+    /// observations. Implementations save changes as soon as a setter runs.
     /// </summary>
     public abstract class SetupBacksight {
         public abstract string Name { get; set; }
@@ -27,6 +27,10 @@ namespace AlneLor.Data.Cylenix {
         /// </summary>
         public abstract List<Observation> GetObservations();
 
+        /// <summary>
+        /// Removes the backsight. The stored implementation marks its observations instead of
+        /// deleting them.
+        /// </summary>
         public abstract void Delete();
     }
 }

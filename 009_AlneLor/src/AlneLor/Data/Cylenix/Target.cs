@@ -3,7 +3,8 @@ using System;
 namespace AlneLor.Data.Cylenix
 {
     /// <summary>
-    /// Target base-class
+    /// Target base-class: prism target settings. Stored implementations can share one row between
+    /// several users of equal values.
     /// </summary>
     public abstract class Target
     {
@@ -70,6 +71,7 @@ namespace AlneLor.Data.Cylenix
         /// <param name="prismConst">The prism const.</param>
         /// <param name="distOffset">The dist offset.</param>
         /// <param name="activePrismCorrection">if set to <c>true</c> [active prism correction].</param>
+        /// <remarks>May reuse an existing identical target instead of creating a new one.</remarks>
         public abstract void Init(TargetTypeRw targetType, double height, double prismConst, double distOffset, bool activePrismCorrection);
         /// <summary>
         /// Initializes the specified height.

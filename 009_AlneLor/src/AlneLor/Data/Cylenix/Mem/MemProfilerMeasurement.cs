@@ -461,6 +461,7 @@ namespace AlneLor.Data.Cylenix.Mem
             }
         }
 
+        public override void Delete() { }
 
         /// <summary>
         /// Every value goes through its virtual setter, so overrides of those setters run here too.

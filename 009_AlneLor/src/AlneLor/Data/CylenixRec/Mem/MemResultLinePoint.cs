@@ -73,6 +73,8 @@ namespace AlneLor.Data.CylenixRec.Mem
         /// </summary>
         public override string Name { get { return m_MeasPoint.Name; } set { m_MeasPoint.Name = value; } }
         public override bool Deleted { get { return m_Deleted; } set { m_Deleted = value; } }
+        public override void Delete() { }
+        public override AlneLor.Undo.IUndoContainer UndoContainer { get { throw new System.NotSupportedException(); } }
         /// <summary>
         /// Read-only; the station can be set only through the station-based Init.
         /// </summary>

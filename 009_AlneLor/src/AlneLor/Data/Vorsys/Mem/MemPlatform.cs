@@ -102,5 +102,14 @@ namespace AlneLor.Data.Vorsys.Mem
         public override double East { get; set; }
         public override double North { get; set; }
         public override double Elevation { get; set; }
+
+        public override IUndoContainer UndoContainer { get { throw new System.NotSupportedException(); } }
+
+        public override Platform Clone(Job tampingrun)
+        {
+            MemPlatform platform = new MemPlatform();
+            platform.Init(tampingrun, this);
+            return platform;
+        }
     }
 }

@@ -1,8 +1,6 @@
 using System;
-using AlneLor.Utils;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Calibration;
-using AlneLor.DB;
 using System.Data.SQLite;
 
 namespace AlneLor.Data.Vorsys.Mem

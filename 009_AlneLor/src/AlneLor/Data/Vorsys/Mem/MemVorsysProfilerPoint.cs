@@ -457,6 +457,8 @@ namespace AlneLor.Data.Vorsys.Mem
 			}
 		}
 
+		public override void Delete() { }
+
 		/// <summary>
 		/// Same as the overload with job and point, except that Measurepoint is reset to null.
 		/// Reusing an instance through this overload drops any earlier link.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using AlneLor.Utils;
 
 namespace AlneLor.Data.Cylenix.Calibration.Comparer
 {

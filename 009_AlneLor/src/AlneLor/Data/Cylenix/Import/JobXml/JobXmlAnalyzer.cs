@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using AlneLor.Data.Cylenix.Import.Global.Data;
 using AlneLor.Data.Cylenix.Import.JobXml.Misc;
 using AlneLor.Error;
 
@@ -108,7 +107,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
 			{
 				foreach (XmlElement node in projectNode)
 				{
-					var strProjectType = XmlValues.GetString(node["ProjectType"]);
+					var strProjectType = XmlValues.GetNodeValue(node["ProjectType"]);
 
 					if (string.IsNullOrEmpty(strProjectType))
 					{
@@ -143,7 +142,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
 			var list = new List<string>();
 			foreach (XmlElement node in xDoc.DocumentElement.SelectNodes("/TrackProject/SetupSerialize/Serialize"))
 			{
-				var stationName = XmlValues.GetString(node["Name"]);
+				var stationName = XmlValues.GetNodeValue(node["Name"]);
 				list.Add(stationName);
 			}
 
@@ -161,9 +160,9 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
 			var xNodeList = xDoc.DocumentElement.SelectNodes("/TrackProject/Station[not(@Empty)]");
 			foreach (XmlElement node in xNodeList)
 			{
-				if (XmlValues.GetString(node["SolutionType"]).Contains("GNSS"))
+				if (XmlValues.GetNodeValue(node["SolutionType"]).Contains("GNSS"))
 				{
-					var name = XmlValues.GetString(node["Point"]);
+					var name = XmlValues.GetNodeValue(node["Point"]);
 					list.Add(name);
 				}
 			}

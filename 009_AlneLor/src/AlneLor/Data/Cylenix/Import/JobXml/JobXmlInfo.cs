@@ -19,7 +19,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
 			var counter = 0;
 			foreach (var item in ProjectTypes)
 			{
-				if (item.IsTARecImportProjectType())
+				if (Utils.IsTARecImportProjectType(item))
 				{
 					counter++;
 				}

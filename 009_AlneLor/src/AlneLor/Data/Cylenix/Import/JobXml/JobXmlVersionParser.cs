@@ -7,6 +7,9 @@ namespace AlneLor.Data.Cylenix.Import.JobXml;
 /// </summary>
 public class JobXmlVersionParser
 {
+    /// <summary>Version element of a job written by the track recorder.</summary>
+    public const string SoftwareIdCylenixTrack = "/TrackProject/Info/Version";
+
     /// <summary>
     /// The default path reads the version from the first point record's type version element; the
     /// cast throws if no node matches.

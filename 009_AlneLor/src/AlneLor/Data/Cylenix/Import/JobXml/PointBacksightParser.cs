@@ -5,7 +5,6 @@ using AlneLor.Conversions;
 using AlneLor.Data;
 using AlneLor.Data.Basic;
 using AlneLor.Data.Cylenix.Import.JobXml;
-using AlneLor.Data.Cylenix.Import.JobXml.JobXml.Enums;
 using AlneLor.Data.Cylenix.Import.JobXml.Enums;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Data.Cylenix.Mem;

@@ -4,7 +4,6 @@ using System.Xml;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Import.JobXml.Misc;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
-using AlneLor.TalvoDor.Util;
 
 namespace AlneLor.Data.CylenixRec.Import.JobXml
 {

@@ -6,7 +6,6 @@ using AlneLor.Data.Cylenix.Import.JobXml;
 using AlneLor.Data.Cylenix.Import.JobXml.Misc;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
 
-using AlneLor.TalvoDor.Util;
 
 namespace AlneLor.Data.CylenixRec.Import.JobXml
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Xml;
 using System.Collections.Generic;
 
-using AlneLor.Debug.Utils;
 using AlneLor.Exceptions.Import;
 using AlneLor.Data.Common;
 using AlneLor.Data.Cylenix.Import.JobXml;
