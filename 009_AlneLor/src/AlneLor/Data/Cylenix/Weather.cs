@@ -24,9 +24,8 @@ namespace AlneLor.Data.Cylenix
 
         public void Init(double pressure, double temperature, RefractionType refractType, double sdScale, double refractionCoefficient, bool active)
         {
-            // The ppm argument is fixed at 10^8 and all three apply flags are false. The ppm value
-            // is used by GetPpmSdFactor, so it gives a factor of 1 + 10^8 / 10^6 = 101 unless Ppm
-            // is changed later.
+            // The ppm argument is fixed at 10^8, the unset marker, and all three apply flags are
+            // false. GetPpmSdFactor reads the marker as no ppm and gives a factor of 1.
             this.Init(pressure, temperature, refractType, sdScale, refractionCoefficient, Math.Pow(10, 8), active, false, false, false);
         }
 
@@ -49,9 +48,9 @@ namespace AlneLor.Data.Cylenix
         [System.ComponentModel.Description("Gets the SD scale factor taking into account ppm if defined by user or NaN")]
         public double GetPpmSdFactor()
         {
-            // A NaN ppm means no user value, and the factor falls back to 1.0. For example, 20 ppm
-            // gives 1 + 20 / 10^6 = 1.00002.
-            if (!AlneLor.TalvoDor.Constants.Values.IsNan(this.Ppm))
+            // A NaN or unset (10^8) ppm means no user value, and the factor falls back to 1.0. For
+            // example, 20 ppm gives 1 + 20 / 10^6 = 1.00002.
+            if (!AlneLor.TalvoDor.Constants.Values.IsNan(this.Ppm) && this.Ppm < AlneLor.TalvoDor.Constants.Values.UNSET)
             {
                 return 1.0 + this.Ppm / Math.Pow(10, 6);
             }
