@@ -209,7 +209,7 @@ namespace AlneLor.Data.Cylenix.Mem
 		/// <summary>
 		/// Throws on access, so callers must not touch UndoContainer on an in-memory backsight.
 		/// </summary>
-		public override Undo.IUndoContainer UndoContainer => throw new NotSupportedException();
+		public override AlneLor.Undo.IUndoContainer UndoContainer => throw new NotSupportedException();
 
 		/// <summary>
 		/// Initializes an object
