@@ -16,6 +16,8 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using Format = System.Format;
+// the measure data's alignment, not the design alignment of Data.Common
+using Alignment = AlneLor.Data.CylenixRec.Alignment;
 
 class CylenixRecImporter : IDisposable {
 	/// <summary>
@@ -162,7 +164,7 @@ class CylenixRecImporter : IDisposable {
 							break;
 						}
 						XmlImportErrorCode errorCode = this.ReadMeasurePoint( station, weather, this.currentTrolley, trolleyOrientation, this.currentProfiler, tg, alignment, gemd, xmlReader );
-						if ( errorCode != XmlImportErrorCode.SUCCESS ) {
+						if ( errorCode != XmlImportErrorCode.NOERROR ) {
 							this.statistic.ImportOk = false;
 							this.statistic.LastError = errorCode;
 						}
@@ -1395,7 +1397,7 @@ class CylenixRecImporter : IDisposable {
 	/// <param name="xtr"></param>
 	/// <returns></returns>
 	private XmlImportErrorCode ReadMeasurePoint( Station station, Weather weather, Trolley trolley, TrolleyOrientation trolleyOrientation, Profiler profiler, Target target, Alignment alignment, CylenixRecMeasureData gemd, XmlTextReader xtr ) {
-		XmlImportErrorCode errorCode = XmlImportErrorCode.SUCCESS;
+		XmlImportErrorCode errorCode = XmlImportErrorCode.NOERROR;
 		while ( xmlReader.Name == "MeasurePointData" ) {
 			CutoffTriple bearingCoords = new CutoffTriple( );
 			ToleranceLimits worldCoords = new ToleranceLimits( );

@@ -148,7 +148,7 @@ internal class DbCalibrationData : CalibrationData
             return list;
         }
     }
-    internal override MeasurementRecord __n5af0acca57065538ce20fc86()
+    internal override MeasurementRecord CreateMeasurementRecord()
     {
         return new CalibrationData2(context, includeInactive);
     }

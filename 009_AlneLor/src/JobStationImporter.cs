@@ -73,12 +73,12 @@ internal class JobStationImporter {
     }
 
     /// <summary>
-    /// Returns the first backsight only when the entry exists and kgp() reports it usable;
+    /// Returns the first backsight only when the entry exists and IsValid() reports it usable;
     /// otherwise null.
     /// </summary>
     private Backsight GetBacksight(PointEntry entry) {
-        if (entry != null && entry.kgp()) {
-            return entry.pnx[0];
+        if (entry != null && entry.IsValid()) {
+            return entry.Items[0];
         }
         return null;
     }
@@ -162,13 +162,13 @@ internal class JobStationImporter {
     /// IsDefined.
     /// </summary>
     private BasicPoint ReadStationPoint(StrName name, bool markUsed) {
-        PointEntry entry = pointSource.ked(name);
+        PointEntry entry = pointSource.FindPointWithName((string)name);
         Backsight backsight = GetBacksight(entry);
         if (backsight == null) {
             return new BasicPoint();
         }
         if (markUsed) {
-            entry.pnw = true;
+            entry.IsEnabled = true;
         }
         // BasicPoint takes northing before easting here.
         return new BasicPoint(backsight.Northing, backsight.Easting, backsight.Height, backsight.Name);

@@ -49,7 +49,19 @@ static class XmlValues
     /// </summary>
     public static BasicPoint GetPoint(XmlElement element, string path)
     {
-        XmlElement node = string.IsNullOrEmpty(path) ? element : element.SelectSingleNode(path) as XmlElement;
+        return ReadPoint(string.IsNullOrEmpty(path) ? element : element.SelectSingleNode(path) as XmlElement);
+    }
+
+    /// <summary>
+    /// The grid coordinates held by the child element name.
+    /// </summary>
+    public static BasicPoint GetGridPoint(XmlElement element, string name)
+    {
+        return ReadPoint(element[name]);
+    }
+
+    private static BasicPoint ReadPoint(XmlElement node)
+    {
         if (node == null)
             return null;
         return new BasicPoint(GetNodeValue(node["East"], double.NaN), GetNodeValue(node["North"], double.NaN), GetNodeValue(node["Elevation"], double.NaN));

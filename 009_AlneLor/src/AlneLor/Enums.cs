@@ -1055,7 +1055,13 @@ namespace AlneLor
 
         CALIBRATION = 11,
 
-        GC_VALUES = 12
+        GC_VALUES = 12,
+
+        NO_INIT,
+
+        BLOCKING_ATTACHMENT_POINT,
+
+        MAST
     }
 
     /// <summary>

@@ -22,6 +22,10 @@ namespace AlneLor.BralaTia {
             return null;
         }
 
+        public int Count {
+            get { return m_Tupels.Count; }
+        }
+
         public void Clear() {
             m_Tupels.Clear();
         }

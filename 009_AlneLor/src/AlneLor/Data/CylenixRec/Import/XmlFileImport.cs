@@ -10,6 +10,8 @@ namespace AlneLor.Data.CylenixRec.Import
     using System.Globalization;
     using System.IO;
     using System.Xml;
+    // the measure data's alignment, not the design alignment of Data.Common
+    using Alignment = AlneLor.Data.CylenixRec.Alignment;
 
     /// <summary>
     /// Reads one XML measurement file into the measurement store. Call Open first, then Import,
@@ -698,15 +700,15 @@ namespace AlneLor.Data.CylenixRec.Import
             double unsetValue = 1E+08;
             trolley = cylenix.CreateTrolley();
             trolley.Init(trolleyName, firstPair.ThresholdTwo, firstPair.ThresholdOne, secondPair.ThresholdTwo, secondPair.ThresholdOne, thirdPair.ThresholdTwo, thirdPair.ThresholdOne, unsetValue, trolleyValue);
-            // No profiler is created without a set ksm value. currentProfiler then keeps the
+            // No profiler is created without a set Radius value. currentProfiler then keeps the
             // profiler of an earlier trolley, and later points and scans keep using it.
-            if (profileValues == null || AlneLor.TalvoDor.Constants.Values.IsNan(profileValues.ksm))
+            if (profileValues == null || AlneLor.TalvoDor.Constants.Values.IsNan(profileValues.Radius))
             {
                 return trolley;
             }
             AlneLor.Data.Cylenix.Profiler profiler = cylenix.CreateProfiler();
             profiler = cylenix.CreateProfiler();
-            profiler.Init("", profileValues.ksh, profileValues.ksk, profileValues.ksj, profileValues.ksl, profileValues.ksm, profileValues.ksi, trolley);
+            profiler.Init("", profileValues.BaseHeight, profileValues.BaseBodyHeight, profileValues.BaseLateral, profileValues.BaseBodyLateral, profileValues.Radius, profileValues.BaseHoffset, trolley);
             // The profiler created here becomes the one used for all following profile points and
             // scans, until another trolley with profile values is read.
             this.currentProfiler = profiler;
@@ -1098,52 +1100,52 @@ namespace AlneLor.Data.CylenixRec.Import
                     if (elementName == StringTable.pao(150709))
                     {
                         this.reader.Read();
-                        values.ksh = Format.ToDouble(this.reader.Value);
-                        if (double.IsNaN(values.ksh))
+                        values.BaseHeight = Format.ToDouble(this.reader.Value);
+                        if (double.IsNaN(values.BaseHeight))
                         {
-                            values.ksh = 1E+08;
+                            values.BaseHeight = 1E+08;
                         }
                     }
                     else if (elementName == StringTable.pao(150727))
                     {
                         this.reader.Read();
-                        values.ksj = Format.ToDouble(this.reader.Value);
-                        if (double.IsNaN(values.ksj))
+                        values.BaseLateral = Format.ToDouble(this.reader.Value);
+                        if (double.IsNaN(values.BaseLateral))
                         {
-                            values.ksj = 1E+08;
+                            values.BaseLateral = 1E+08;
                         }
                     }
                     else if (elementName == StringTable.pao(150745))
                     {
                         this.reader.Read();
-                        values.ksk = Format.ToDouble(this.reader.Value);
-                        if (double.IsNaN(values.ksk))
+                        values.BaseBodyHeight = Format.ToDouble(this.reader.Value);
+                        if (double.IsNaN(values.BaseBodyHeight))
                         {
-                            values.ksk = 1E+08;
+                            values.BaseBodyHeight = 1E+08;
                         }
                     }
                     else if (elementName == StringTable.pao(150764))
                     {
                         this.reader.Read();
-                        values.ksl = Format.ToDouble(this.reader.Value);
-                        if (double.IsNaN(values.ksl))
+                        values.BaseBodyLateral = Format.ToDouble(this.reader.Value);
+                        if (double.IsNaN(values.BaseBodyLateral))
                         {
-                            values.ksl = 1E+08;
+                            values.BaseBodyLateral = 1E+08;
                         }
                     }
                     else if (elementName == StringTable.pao(150752))
                     {
                         this.reader.Read();
-                        values.ksm = Format.ToDouble(this.reader.Value);
-                        if (double.IsNaN(values.ksm))
+                        values.Radius = Format.ToDouble(this.reader.Value);
+                        if (double.IsNaN(values.Radius))
                         {
-                            values.ksm = 1E+08;
+                            values.Radius = 1E+08;
                         }
                     }
                     else if (elementName == StringTable.pao(150779))
                     {
-                        // The offset element is read only for its shift, which is stored in ksi.
-                        values.ksi = this.ReadOffset(this.reader).Shift;
+                        // The offset element is read only for its shift, which is stored in BaseHoffset.
+                        values.BaseHoffset = this.ReadOffset(this.reader).Shift;
                     }
                 }
             }
@@ -1318,19 +1320,19 @@ namespace AlneLor.Data.CylenixRec.Import
                     string elementName = this.reader.Name;
                     if (elementName == StringTable.pao(151450))
                     {
-                        rail.ksu = this.ReadCutoffTriple(this.reader);
+                        rail.Polar = this.ReadCutoffTriple(this.reader);
                     }
                     else if (elementName == StringTable.pao(151443))
                     {
-                        rail.kst = this.ReadToleranceLimits(this.reader);
+                        rail.Coordinates = this.ReadToleranceLimits(this.reader);
                     }
                     else if (elementName == StringTable.pao(151465))
                     {
                         this.reader.Read();
-                        rail.ksv = Format.ToDouble(this.reader.Value);
-                        if (double.IsNaN(rail.ksv))
+                        rail.Value = Format.ToDouble(this.reader.Value);
+                        if (double.IsNaN(rail.Value))
                         {
-                            rail.ksv = 1E+08;
+                            rail.Value = 1E+08;
                         }
                     }
                     else if (elementName == StringTable.pao(151456))
@@ -1338,7 +1340,7 @@ namespace AlneLor.Data.CylenixRec.Import
                         this.reader.Read();
                         // The norm value is cast without a range check. Non-numeric text throws
                         // out of Import.
-                        rail.ksw = (DBNormRail)Enum.ToObject(typeof(DBNormRail), Convert.ToInt32(this.reader.Value));
+                        rail.NormRail = (DBNormRail)Enum.ToObject(typeof(DBNormRail), Convert.ToInt32(this.reader.Value));
                     }
                 }
             }
@@ -1548,7 +1550,7 @@ namespace AlneLor.Data.CylenixRec.Import
                         }
                         // The target used depends on whether the last target element had a code.
                         // See ResolveProfileTarget.
-                        measureData.CreateProfileMeasurePoint().Init(station, linePoint, profiler, this.ResolveProfileTarget(target, this.dataFactory), pointName, pointCode, pointRemark, date, rail.ksu.CutoffTwo, rail.ksu.CutoffThree, rail.kst.LimitOne, rail.kst.LimitThree, rail.ksw, isCentralPoint);
+                        measureData.CreateProfileMeasurePoint().Init(station, linePoint, profiler, this.ResolveProfileTarget(target, this.dataFactory), pointName, pointCode, pointRemark, date, rail.Polar.CutoffTwo, rail.Polar.CutoffThree, rail.Coordinates.LimitOne, rail.Coordinates.LimitThree, rail.NormRail, isCentralPoint);
                     }
                     break;
                 }

@@ -60,7 +60,7 @@ namespace AlneLor.Data.Cylenix.Calibration.Import
         {
             if(_importable)
             {
-                List<MeasurementRecord> measurementSensorCalibrationsDatas = _fromDatafactory.Cylenix.Calibration.GetMeasurementSensorCalibrationsDatas();
+                List<MeasurementRecord> measurementSensorCalibrationsDatas = _fromDatafactory.Cylenix.Calibration.GetMeasurements();
                 MapCalibrationEntries(measurementSensorCalibrationsDatas);
                 import_InclinationCalibrationResults();
                 List<TrolleyCalibration> trolleyCalibrationList = _fromDatafactory.Cylenix.Calibration.TrolleyCalibrationList;
@@ -85,7 +85,7 @@ namespace AlneLor.Data.Cylenix.Calibration.Import
 
                 // Seeds the match lists from what the target already holds, so origin records with
                 // an existing clone there are matched instead of duplicated.
-                _calibrationDatasToAdd = _toDatafactory.Cylenix.Calibration.GetMeasurementSensorCalibrationsDatas();
+                _calibrationDatasToAdd = _toDatafactory.Cylenix.Calibration.GetMeasurements();
                 _trolleyCalibrationsToAdd = _toDatafactory.Cylenix.Calibration.TrolleyCalibrationList;
 
             }
@@ -114,7 +114,7 @@ namespace AlneLor.Data.Cylenix.Calibration.Import
             MeasurementRecord mappedCalibrationData = null;
             if(originCalibrationData != null)
             {
-                mappedCalibrationData = _toDatafactory.Cylenix.Calibration.CreateMeasurementSensorCalibrationsData();
+                mappedCalibrationData = _toDatafactory.Cylenix.Calibration.CreateMeasurementRecord();
                 mappedCalibrationData.CopyFrom(originCalibrationData);
             }
             return mappedCalibrationData;

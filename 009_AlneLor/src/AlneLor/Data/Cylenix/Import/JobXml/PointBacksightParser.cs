@@ -129,13 +129,13 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
         /// </summary>
         Backsight FindPointWithName(PointEntry ptl)
         {
-            if (null != ptl && ptl.HasPoints())
+            if (null != ptl && ptl.IsValid())
             {
-                if (ptl.PointList.Count > 1)
+                if (ptl.Items.Count > 1)
                     _errors.Add(new AlneLor.Error.Warning(
                         TaTextResources.Message.TA_DUPLICATE_POINT_NAME,
                         1, -1));
-                return ptl.PointList[0];
+                return ptl.Items[0];
             }
             return null;
         }
@@ -168,9 +168,9 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
                     {
                         // The backsight is flagged user-defined only when its name matches exactly
                         // one point.
-                        var userDefined = p.PointList.Count == 1;
+                        var userDefined = p.Items.Count == 1;
                         // The entry is marked as used in a backsight even when it held duplicates.
-                        p.UseInBacksight = true;
+                        p.IsEnabled = true;
                         CreateBackSight(bsp, point, userDefined);
                     }
                 }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using AlneLor.Data.CylenixRec;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Import.JobXml;
-using AlneLor.Data.Cylenix.Import.JobXml.Filters;
 using AlneLor.Data.Cylenix.Import.JobXml.Misc;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Interfaces.Import;

@@ -8,7 +8,6 @@ using AlneLor.Data.Common;
 using AlneLor.Data.Cylenix.Import.JobXml;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Import;
-using AlneLor.Data.Cylenix.Import.JobXml.Filters;
 using AlneLor.Data.Cylenix.Import.JobXml.Misc;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Data.CylenixRec;
@@ -17,7 +16,6 @@ using AlneLor.Interfaces.Import;
 
 using Station = AlneLor.Data.CylenixRec.Station;
 using StationHelper = AlneLor.Data.CylenixRec.Misc.StationHelper;
-using MeasureData = AlneLor.Data.CylenixRec.MeasureData;
 
 namespace AlneLor.Data.CylenixRec.Import.JobXml
 {

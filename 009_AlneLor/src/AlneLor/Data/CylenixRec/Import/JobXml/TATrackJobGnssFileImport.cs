@@ -1,6 +1,5 @@
 using AlneLor.Data.Common;
 using AlneLor.Data.Cylenix;
-using AlneLor.Data.Cylenix.Enums;
 using AlneLor.Data.Cylenix.Import.JobXml;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Error;

@@ -4,7 +4,6 @@ using System.Xml;
 using System.Collections.Generic;
 
 using AlneLor.Data.Cylenix.Import.JobXml;
-using AlneLor.Data.Cylenix.Import.JobXml.Filters;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Interfaces.Import;
 
