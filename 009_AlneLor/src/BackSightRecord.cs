@@ -844,6 +844,9 @@ internal class
     /// <summary> Gets station id </summary>
     public int StationId => mStationId;
 
+    /// <summary>The station id, by which the record data finds the station.</summary>
+    public int Weight => mStationId;
+
     /// <summary> Gets record id </summary>
     public int RecordId => mId;
 

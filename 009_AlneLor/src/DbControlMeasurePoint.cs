@@ -902,4 +902,7 @@ internal class DbControlMeasurePoint : ControlMeasurePoint, IPointWeight
     public bool IsPersisted => recordId > 0;
     
     public int StationId => stationId;
+
+    /// <summary>The station id, by which the record data finds the station.</summary>
+    public int Weight => stationId;
 }

@@ -1716,6 +1716,9 @@ internal class DbLinePoint : AlneLor.Data.CylenixRec.LineMeasurePoint , IPointWe
         }
     }
 
+    /// <summary>The station id (first column of the row), by which the record data finds the station.</summary>
+    public int Weight => LineRowId;
+
     public int LineId
     {
         get

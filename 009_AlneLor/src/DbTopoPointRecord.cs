@@ -946,7 +946,8 @@ internal class DbTopoPointRecord : TopoMeasurePoint, IPointWeight
     /// </summary>
     public bool IsPersisted => RecordId > 0;
 
-    public int AlignmentId => StationId;
+    /// <summary>The station id, by which the record data finds the station.</summary>
+    public int Weight => StationId;
     #endregion
 
     #region Static Methods

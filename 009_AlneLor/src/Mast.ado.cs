@@ -5,8 +5,6 @@ using AlneLor;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Calibration;
 using AlneLor.Data.Vorsys;
-using AlneLor.Data.Vorsys.Undo;
-using AlneLor.Abstraction;
 using AlneLor.Undo;
 using AlneLor.Data.Undo.Ado;
 using AlneLor.Data.Common;
@@ -14,7 +12,6 @@ using AlneLor.Data.Helper;
 using AlneLor.TalvoDor.Constants;
 using System.Data.Common;
 using System.Data.SQLite;
-using AlneLor.Data.Cylenix.Undo;
 
 /// <summary>
 /// Row of the mast table for one catenary mast point. Every setter writes its column at once, and,

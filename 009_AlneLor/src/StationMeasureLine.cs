@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using AlneLor.Data.CylenixRec.Ado;
-using AlneLor.Data.CylenixRec.AdoEx;
 using AlneLor.Data.CylenixRec;
 
 using System.Data.SQLite;

@@ -815,6 +815,9 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
   /// <summary>
   /// Gets the station id
   /// </summary>
+  /// <summary>The station id, by which the record data finds the station.</summary>
+  public int Weight => StationId;
+
   public int StationId
   {
     get { return stationId; }

@@ -989,6 +989,9 @@ internal class StoredMeasurePoint2 : ProfileMeasurePoint, IPointWeight, IIdentif
   #endregion
 
   #region StationId
+  /// <summary>The station id, by which the record data finds the station.</summary>
+  public int Weight => StationId;
+
   public int StationId
   {
     get

@@ -2,10 +2,8 @@ using System;
 using System.Data.SQLite;
 using System.Runtime.CompilerServices;
 using System.Text;
-using AlneLor.Attributes;
 using AlneLor.Conversions;
 using AlneLor.Data.CylenixRec;
-using AlneLor.Geometry;
 using AlneLor.TalvoDor;
 
 /// <summary>

@@ -7,7 +7,6 @@ using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Calibration;
 using AlneLor.TalvoDor.Constants;
 using RenlaRex;
-using RenlaRex.Misc;
 using static System.String;
 
 /// <summary>
