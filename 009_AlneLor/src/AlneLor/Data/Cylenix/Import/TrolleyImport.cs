@@ -85,7 +85,7 @@ namespace AlneLor.Data.Cylenix.Import
 				try {
 					if(sect.Equals("Stations")) {
 						StringTokenizer st = new StringTokenizer(line, ScString.sepEquLine1);
-						string key = st.nextToken().ToLower();
+						string key = st.nextToken();
 						if(st.hasMoreTokens()) {
 							if(key.Equals("Max Zenith Angle"))
 								st.nextToken();
@@ -118,7 +118,7 @@ namespace AlneLor.Data.Cylenix.Import
 						}
 					} else if(sect.Equals("GEOCOM")) {
 						StringTokenizer st = new StringTokenizer(line, ScString.sepEquLine1);
-						string key = st.nextToken().ToLower();
+						string key = st.nextToken();
 						if(st.hasMoreTokens()) {
 							if(key.Equals("hc"))
 								stationLowTower = Format.ToDouble(st.nextToken());
