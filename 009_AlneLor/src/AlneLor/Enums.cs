@@ -1057,7 +1057,13 @@ namespace AlneLor
 
         CALIBRATION = 11,
 
-        GC_VALUES = 12
+        GC_VALUES = 12,
+
+        NO_INIT,
+
+        BLOCKING_ATTACHMENT_POINT,
+
+        MAST
     }
 
     /// <summary>
@@ -1121,7 +1127,9 @@ namespace AlneLor
 
         POLENOCHORD = 11,
 
-        TEMPPLATFORM = 51
+        TEMPPLATFORM = 51,
+
+        TACHYMETER
     }
 
     /// <summary>
