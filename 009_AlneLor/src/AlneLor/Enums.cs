@@ -1119,7 +1119,9 @@ namespace AlneLor
 
         POLENOCHORD = 11,
 
-        TEMPPLATFORM = 51
+        TEMPPLATFORM = 51,
+
+        TACHYMETER
     }
 
     /// <summary>
