@@ -300,7 +300,7 @@ internal class SqliteTampProject : CylenixTampProject, IIdentifiable
 	/// Fills every field and inserts a new Route row. id is taken from the insert only when the
 	/// insert reports an affected row. Otherwise the previous id is kept.
 	/// </summary>
-	private void Init(
+	public override void Init(
 		string name,
 		string dataSourceName,
 		DataSource dataSourceType,
@@ -807,98 +807,6 @@ internal class SqliteTampProject : CylenixTampProject, IIdentifiable
 		return returnList;
 	}
 
-	/// <summary>
-	/// The public overload forwards to the private Init. The private Init inserts a new row each
-	/// time, so a second call creates a second Route row and switches this object's id to it.
-	/// </summary>
-	public override void Init(string name,
-					string routenart,
-					DataSource datasourceType,
-					ReferenceTrack trackId,
-					double zoomFactorX,
-					double zoomFactorY,
-					double shiftStation,
-					double shiftRawDispl,
-					double shiftDispl,
-					double shiftRawUplift,
-					double shiftUplift,
-					double shiftCantError,
-					int vScrollMax,
-					double q_min,
-					double q_max,
-					double h_min,
-					double h_max,
-					double c_min,
-					double c_max,
-					double q_grid,
-					double h_grid,
-					double c_grid,
-					double maxLift,
-					double minLift,
-					double maxShift,
-					double maxLiftRest,
-					bool showPointNames,
-					bool showPointStations,
-					bool showLines,
-					bool showH_grid,
-					bool showV_grid,
-					bool showCursorLine,
-					bool showToolTipMeaPoints,
-					bool showToolTipRampPoints,
-					bool showMainPoints,
-					bool showAllPoints,
-					bool showCodes,
-					bool q_auto,
-					bool h_auto,
-					bool c_auto,
-					EditMode editMode,
-					TampingType tampType
-	)
-	{
-		this.Init(name,
-			routenart,
-			datasourceType,
-			trackId,
-			zoomFactorX,
-			zoomFactorY,
-			shiftStation,
-			shiftRawDispl,
-			shiftDispl,
-			shiftRawUplift,
-			shiftUplift,
-			shiftCantError,
-			vScrollMax,
-			q_min,
-			q_max,
-			h_min,
-			h_max,
-			c_min,
-			c_max,
-			q_grid,
-			h_grid,
-			c_grid,
-			maxLift,
-			minLift,
-			maxShift,
-			maxLiftRest,
-			showPointNames,
-			showPointStations,
-			showLines,
-			showH_grid,
-			showV_grid,
-			showCursorLine,
-			showToolTipMeaPoints,
-			showToolTipRampPoints,
-			showMainPoints,
-			showAllPoints,
-			showCodes,
-			q_auto,
-			h_auto,
-			c_auto,
-			editMode,
-			tampType
-			);
-	}
 	/// <summary>
 	/// This value represents the zoom value by standard for the x-axis.
 	/// </summary>

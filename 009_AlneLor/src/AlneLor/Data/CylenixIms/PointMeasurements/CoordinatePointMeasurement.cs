@@ -1,0 +1,7 @@
+namespace AlneLor.Data.CylenixIms.PointMeasurements
+{
+    public abstract class CoordinatePointMeasurement : PointMeasurement
+    {
+        public abstract void Init(string name, double chainage, double deltaLateral, double deltaHeight);
+    }
+}
