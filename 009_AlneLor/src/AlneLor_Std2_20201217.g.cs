@@ -7,7 +7,10 @@ internal enum ToggleState
 internal enum ChannelMode
 {
     Single = 0,
-    Dual = 1
+    Dual = 1,
+    Normal,
+    UserDeleted,
+    SingleMeasurement
 }
 
 internal enum Priority
@@ -15,7 +18,8 @@ internal enum Priority
     Low = 0,
     Normal = 1,
     High = 2,
-    Critical = 3
+    Critical = 3,
+    Active
 }
 
 internal interface IJobSource

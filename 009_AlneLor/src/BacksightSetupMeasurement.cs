@@ -6,7 +6,6 @@ using AlneLor;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.CylenixIms.PointMeasurements;
 
-using AlneLor.Geo;
 
 /// <summary>
 /// Backsight setup point that hands all state and storage to a BacksightCore; this class only
@@ -43,7 +42,7 @@ internal class BacksightSetupMeasurement : TotalstationSetupMeasurementBacksight
     {
         // A fresh target is created and filled from the source, so the stored backsight gets its
         // own target rather than sharing the source's.
-        Target target = mCylenixIms.Factory.__nac604c3ff41ee254e6d5d064();
+        Target target = mCylenixIms.Factory.GetTarget();
 
         target.Init( a_setupBacksight.Target );
 

@@ -132,12 +132,12 @@ internal class CylenixImsDataFactory : CylenixImsData
             DbCommand command = context.DbManager.Open(true);
             try
             {
-                command.CommandText = StringTable.pao(142026) + JobRecord2.mwq() + StringTable.pao(142018);
+                command.CommandText = StringTable.pao(142026) + JobRecord2.GetColumnList() + StringTable.pao(142018);
                 using (DbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
                     {
-                        jobs.Add(JobRecord2.mws(reader, context, IsReadOnly));
+                        jobs.Add(JobRecord2.FromReader(reader, context, IsReadOnly));
                     }
                 }
             }
@@ -218,7 +218,7 @@ internal class CylenixImsDataFactory : CylenixImsData
                             // stored data.
                             try
                             {
-                                MeasureLineInfo lineInfo = new MeasureLineInfoImpl(line.LineName, line.Timestamp, line.IsComplete, line.SurveyType, identifiableLine.Id);
+                                MeasureLineInfo lineInfo = new MeasureLineInfoImpl(line.Name, line.Timestamp, line.IsComplete, line.SurveyType, identifiableLine.Id);
                                 if (!onlyFinished || MeasureLineFilter.IsLineFinished(line))
                                 {
                                     jobInfo.MeasureLineList.Add(lineInfo);
@@ -295,7 +295,7 @@ internal class CylenixImsDataFactory : CylenixImsData
 
         context.DbManager.Close();
         // Runs only after a successful upgrade and after the connection is closed.
-        context.Factory.__n7251274eafa01bbf49e54d46();
+        context.Factory.Clear();
         return upgraded;
     }
 }

@@ -296,7 +296,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             if( null == mTrolley )
             {
                 if (mnTrolleyId > 0)
-                    mTrolley = mStorage.Factory.FindTrolleyById(mnTrolleyId);
+                    mTrolley = mStorage.Factory.GetTrolley(mnTrolleyId);
             }
 
             return mTrolley;
@@ -336,7 +336,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             if( null == mTrolleyOrientation )
             {
                 if (mnTrolleyOrientationId > 0)
-                    mTrolleyOrientation = mStorage.Factory.FindTrolleyOrientationById(mnTrolleyOrientationId);
+                    mTrolleyOrientation = mStorage.Factory.GetTrolleyOrientation(mnTrolleyOrientationId);
             }
 
             return mTrolleyOrientation;
@@ -372,7 +372,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             if( null == mTrolleyCalibration )
             {
                 if( mnTrolleyCalibrationId > 0 )
-                    mTrolleyCalibration = mStorage.Factory.FindTrolleyCalibrationById(mnTrolleyCalibrationId);
+                    mTrolleyCalibration = mStorage.Factory.GetTrolleyCalibration(mnTrolleyCalibrationId);
             }
 
             return mTrolleyCalibration;
@@ -408,7 +408,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             if( null == mImu )
             {
                 if (mnImuId > 0)
-                    mImu = mStorage.Factory.FindImuById(mnImuId);
+                    mImu = mStorage.Factory.GetImu(mnImuId);
             }
 
             return mImu;

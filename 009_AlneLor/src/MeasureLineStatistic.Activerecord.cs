@@ -28,6 +28,14 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
   DateTime timestamp;
   int mSgpStatus;
   private string tableName = "measureLineStatistic";
+  private const string UPDATE_OP = "UPDATE ";
+  private const string SET_OP = " SET ";
+  private const string EQUAL_OP = "=";
+  private const string COND_OP = " WHERE ";
+  private const string INSERT_OP = "INSERT INTO ";
+  private const string ITEMS_OP = " ";
+  private const string VALUES_OP = " VALUES ";
+  private const string DELETE_OP = "DELETE FROM ";
 
   /// <summary>
   /// The second flag is stored in isLoaded; this constructor runs no query and leaves idKey at 0

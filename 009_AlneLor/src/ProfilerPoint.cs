@@ -253,7 +253,7 @@ internal class ProfilerPoint : ProfilerMeasurement, IIdentifiable
             //загружаем при необходимости
             if (_profiler == null)
                 if (_profilerId > 0)
-                    _profiler = _context.Factory.__ne2afd0550c1323c412f2f813(_profilerId);
+                    _profiler = _context.Factory.GetProfiler(_profilerId);
             return _profiler;
         }
         set
@@ -309,7 +309,7 @@ internal class ProfilerPoint : ProfilerMeasurement, IIdentifiable
             //загружаем при необходимости
             if (_trolley == null)
                 if (_trolleyId > 0)
-                    _trolley = _context.Factory.__n3750e03a0135a49769112a84(_trolleyId);
+                    _trolley = _context.Factory.GetTrolley(_trolleyId);
             return _trolley;
         }
         set
@@ -336,7 +336,7 @@ internal class ProfilerPoint : ProfilerMeasurement, IIdentifiable
             //загружаем при необходимости
             if (_trolleyCalibration == null)
                 if (_trolleyCalibrationId > 0)
-                    _trolleyCalibration = _context.Factory.__n50a0f223bb57b1cd177bbcc7(_trolleyCalibrationId);
+                    _trolleyCalibration = _context.Factory.GetTrolleyCalibration(_trolleyCalibrationId);
             return _trolleyCalibration;
         }
         set
@@ -363,7 +363,7 @@ internal class ProfilerPoint : ProfilerMeasurement, IIdentifiable
             //загружаем при необходимости
             if (_target == null)
                 if (_targetId > 0)
-                    _target = _context.Factory.__nac604c3ff41ee254e6d5d064(_targetId);
+                    _target = _context.Factory.GetTarget(_targetId);
             return _target;
         }
         set
@@ -430,7 +430,7 @@ internal class ProfilerPoint : ProfilerMeasurement, IIdentifiable
             //загружаем при необходимости
             if (_trolleyOrientation == null)
                 if (_trolleyOrientationId > 0)
-                    _trolleyOrientation = _context.Factory.__n2ea3194cddcc1440ce9a69e7(_trolleyOrientationId);
+                    _trolleyOrientation = _context.Factory.GetTrolleyOrientation(_trolleyOrientationId);
             return _trolleyOrientation;
         }
         set

@@ -20,6 +20,8 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
    protected bool isReadOnly;
    private int mMonId;
    private const string TableName = "mon_job";
+   // ends each DELETE statement
+   private const string InUseFunction = ";";
 
    private string mName = "";
    private double mPointRaster, mStartChainage, mEndChainage, mToleranceDQMin, mToleranceDQMax, mToleranceDHMin, mToleranceDHMax, mToleranceDCantMin;

@@ -272,6 +272,9 @@ internal class SqliteTampProject : CylenixTampProject, IIdentifiable
 
 	public int Id { get { return this.id; } }
 
+	// using static does not bring the extension method in as a plain call
+	private static bool IsEqual(double a, double b) { return AlneLor.TalvoDor.Constants.Values.IsEqual(a, b); }
+
 	#endregion
 
 	/// <summary>
@@ -715,7 +718,7 @@ internal class SqliteTampProject : CylenixTampProject, IIdentifiable
 			{
 				if (this.referenceTrackId != 0)
 				{
-					this.referenceTrack = this.db.Factory.GetTrackDirectionFromId(this.referenceTrackId);
+					this.referenceTrack = this.db.Factory.GetReferenceTrack(this.referenceTrackId);
 				}
 			}
 			return this.referenceTrack;

@@ -2,8 +2,6 @@ using AlneLor;
 using AlneLor.Conversions;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Helper;
-using AlneLor.Data.SQLite;
-using AlneLor.Geometry.Types;
 using System;
 using System.Data.Common;
 using System.Data.SQLite;
@@ -514,7 +512,7 @@ class StoredGnssMeasurement : GnssMeasurement, IIdentifiable
         {
             if (antenna == null)
             {
-                if (antennaId > 0) antenna = proj.Factory.GetAntenna(antennaId);
+                if (antennaId > 0) antenna = proj.Factory.GetGnssAntenna(antennaId);
             }
             return antenna;
         }

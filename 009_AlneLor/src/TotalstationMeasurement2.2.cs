@@ -187,7 +187,7 @@ internal partial class TotalstationMeasurement2 : AlneLor.Data.Cylenix.Totalstat
         {
             if ((tribrachField == null) && (tribrIdField != 0))
             {
-                tribrachField = dbRef.Factory.__n258cf5fc0db750e348b7ab62(tribrIdField);
+                tribrachField = dbRef.Factory.GetTribrach(tribrIdField);
             }
 
             return tribrachField;
@@ -232,7 +232,7 @@ internal partial class TotalstationMeasurement2 : AlneLor.Data.Cylenix.Totalstat
         {
             if ((totalstationField == null) && (tsIdField != 0))
             {
-                totalstationField = dbRef.Factory.__nffdd50dda2e596e1a951fe52(tsIdField);
+                totalstationField = dbRef.Factory.GetTotalstation(tsIdField);
             }
 
             return totalstationField;
@@ -317,7 +317,7 @@ internal partial class TotalstationMeasurement2 : AlneLor.Data.Cylenix.Totalstat
         {
             if ((targetField == null) && (targIdField != 0))
             {
-                targetField = dbRef.Factory.__nac604c3ff41ee254e6d5d064(targIdField);
+                targetField = dbRef.Factory.GetTarget(targIdField);
             }
 
             return targetField;
@@ -358,7 +358,7 @@ internal partial class TotalstationMeasurement2 : AlneLor.Data.Cylenix.Totalstat
         {
             if ((weatherField == null) && (weathIdField != 0))
             {
-                weatherField = dbRef.Factory.__n42bd1dde214cb91c1c829313(weathIdField);
+                weatherField = dbRef.Factory.GetWeather(weathIdField);
             }
 
             return weatherField;
@@ -546,7 +546,7 @@ internal partial class TotalstationMeasurement2 : AlneLor.Data.Cylenix.Totalstat
             // ids.
             if ((trolleyroriField == null) && (trolleyIdField > 0))
             {
-                trolleyroriField = dbRef.Factory.__n2ea3194cddcc1440ce9a69e7(trolleyIdField);
+                trolleyroriField = dbRef.Factory.GetTrolleyOrientation(trolleyIdField);
             }
 
             return trolleyroriField;

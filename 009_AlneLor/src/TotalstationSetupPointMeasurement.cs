@@ -8,7 +8,6 @@ using AlneLor.Data.Cylenix;
 using AlneLor.Data.CylenixIms.PointMeasurements;
 using AlneLor.Data.Helper;
 
-using AlneLor.Geo;
 using AlneLor.TalvoDor.Constants;
 
 /// <summary>
@@ -303,7 +302,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
         {
             // The target is loaded lazily by id through the factory; id 0 means no target.
             if( mTarget == null && mTargetId > 0 )
-                mTarget = mCylenixIms.Factory.__nac604c3ff41ee254e6d5d064( mTargetId );
+                mTarget = mCylenixIms.Factory.GetTarget( mTargetId );
 
             return mTarget;
         }
@@ -390,7 +389,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
         Target measuredTarget = null;
         if( a_point.Target != null )
         {
-            measuredTarget = mCylenixIms.Factory.__nac604c3ff41ee254e6d5d064();
+            measuredTarget = mCylenixIms.Factory.GetTarget();
             measuredTarget.Init( a_point.Target );
         }
 

@@ -1,22 +1,12 @@
 // TEMPORARY, not project code: placeholders so that DataFactory and its SQLite provider
-// (alnelor-db) compile before the CylenixIms and CylenixTamp models build. alnelor-ims (issue 20)
-// deletes this file and its Compile line when CylenixImsData, CylenixImsDataFactory,
-// CylenixTampData, DatabaseTampData, PsrSpecialData (SqlitePsrJob, DbPsrDataRecord), SqliteThirdRailData
-// (SqliteThirdRailProject, ThirdRailStakeoutEntry) and DbMonitoringData (SqlMonitorTrackJob) build.
+// (alnelor-db) compile while CylenixImsDataFactory (needs the measure-line, point and result-project
+// records) and PsrSpecialData (needs the PSR table names) stay out of the build (alnelor-ims, issue 20).
 // Nothing here does any work: every member throws.
-namespace AlneLor.Data.CylenixIms
-{
-    public abstract class CylenixImsData
-    {
-    }
-}
-
-namespace AlneLor.Data.CylenixTamp
-{
-    public abstract class CylenixTampData
-    {
-    }
-}
+using System.Collections.Generic;
+using AlneLor.Data.Basic;
+using AlneLor.Data.CylenixIms;
+using AlneLor.Data.CylenixIms.Info;
+using AlneLor.Data.CylenixIms.PointMeasurements;
 
 static class PendingIms
 {
@@ -31,23 +21,7 @@ internal class PsrSpecialData : AlneLor.Data.Specials.SpecialData
     public PsrSpecialData(AlneLor.ProjectType projectType, bool recordUndo, DatabaseContext database) { throw PendingIms.Error(); }
     public override AlneLor.Data.Specials.Psr.PsrJob CreatePsrJob() { throw PendingIms.Error(); }
     public override AlneLor.Data.Specials.Psr.PsrDataRecord CreatePsrRecord() { throw PendingIms.Error(); }
-    public override System.Collections.Generic.List<AlneLor.Data.Specials.Psr.PsrJob> PsrJobs { get { throw PendingIms.Error(); } }
-}
-
-internal class SqliteThirdRailData : AlneLor.Data.ThirdRail.ThirdRailData
-{
-    public SqliteThirdRailData(AlneLor.ProjectType prt, bool undoEnabled, DatabaseContext pr) { throw PendingIms.Error(); }
-    public override AlneLor.Data.ThirdRail.ThirdRailProject CreateThirdRailProject() { throw PendingIms.Error(); }
-    public override AlneLor.Data.ThirdRail.ThirdRailRecord CreateThirdRailRecord() { throw PendingIms.Error(); }
-    public override System.Collections.Generic.List<AlneLor.Data.ThirdRail.ThirdRailProject> ThirdRailProjects { get { throw PendingIms.Error(); } }
-}
-
-internal class DbMonitoringData : AlneLor.Data.Monitoring.MonitoringData
-{
-    public DbMonitoringData(DatabaseContext context, bool isReadOnly) { throw PendingIms.Error(); }
-    public override AlneLor.Data.Monitoring.MonitorTrackJob CreateMonitorTrackJob() { throw PendingIms.Error(); }
-    public override AlneLor.Data.Monitoring.MonitorTrack CreateMonitorTrack() { throw PendingIms.Error(); }
-    public override System.Collections.Generic.List<AlneLor.Data.Monitoring.MonitorTrackJob> TrackJobs { get { throw PendingIms.Error(); } }
+    public override List<AlneLor.Data.Specials.Psr.PsrJob> PsrJobs { get { throw PendingIms.Error(); } }
 }
 
 class CylenixImsDataFactory : AlneLor.Data.CylenixIms.CylenixImsData
@@ -56,12 +30,28 @@ class CylenixImsDataFactory : AlneLor.Data.CylenixIms.CylenixImsData
     {
         throw PendingIms.Error();
     }
-}
-
-class DatabaseTampData : AlneLor.Data.CylenixTamp.CylenixTampData
-{
-    public DatabaseTampData(bool enableUndo, DatabaseContext context)
-    {
-        throw PendingIms.Error();
-    }
+    public override MeasureLine CreateMeasureLine() { throw PendingIms.Error(); }
+    public override MeasureLineStatistic CreateMeasureLineStatistic() { throw PendingIms.Error(); }
+    public override JobLinkStatistic CreateJobStatistic() { throw PendingIms.Error(); }
+    public override Job CreateJob(string name) { throw PendingIms.Error(); }
+    public override Job CreateJob(string name, string description) { throw PendingIms.Error(); }
+    public override Job CreateJob() { throw PendingIms.Error(); }
+    public override MeasurePoint CreateMeasurePoint() { throw PendingIms.Error(); }
+    public override ImuPoint CreateImuPoint() { throw PendingIms.Error(); }
+    public override ResultProject CreateResultProject() { throw PendingIms.Error(); }
+    public override ImsResultFixPointStatus CreateResultFixPointStatus() { throw PendingIms.Error(); }
+    public override ProfilerPointMeasurement CreateProfilerMeasurement() { throw PendingIms.Error(); }
+    public override CoordinatePointMeasurement CreateCoordinateMeasurement() { throw PendingIms.Error(); }
+    public override RelativeCoordinatePointMeasurement CreateRelativeCoordinateMeasurement() { throw PendingIms.Error(); }
+    public override GnssPointMeasurement CreateGnssMeasurement() { throw PendingIms.Error(); }
+    public override GnssLinePoint CreateGnssLinepoint() { throw PendingIms.Error(); }
+    public override TotalstationProfilerPointMeasurement CreateTotalstationProfilerMeasurement() { throw PendingIms.Error(); }
+    public override TotalstationSetupMeasurement CreateTotalstationSetupMeasurement() { throw PendingIms.Error(); }
+    public override TotalstationSetupMeasurementBacksight CreateTotalstationSetupMeasurementBacksight() { throw PendingIms.Error(); }
+    public override TotalstationSetupMeasurementPoint CreateTotalstationSetupMeasurementPoint() { throw PendingIms.Error(); }
+    public override List<Job> Jobs { get { throw PendingIms.Error(); } }
+    public override List<ResultProject> ResultProjects { get { throw PendingIms.Error(); } }
+    public override List<JobInfo> GetMeasureDataInfo(bool onlyFinished) { throw PendingIms.Error(); }
+    public override LatLonCoord ProjectCoordinate { get { throw PendingIms.Error(); } set { throw PendingIms.Error(); } }
+    public override bool UpgradeImportJobData() { throw PendingIms.Error(); }
 }

@@ -113,7 +113,9 @@ namespace AlneLor
 
         GEONAV = 10,
 
-        TRACK = 11
+        TRACK = 11,
+
+        Data
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ namespace AlneLor.Conversions
             return DateTime.TryParse(timestamp, CultureInfo.InvariantCulture, DateTimeStyles.None, out value) ? value : DefaultDateTime;
         }
 
-        public static string ToDB(DateTime timestamp)
+        public static string ToDB(this DateTime timestamp)
         {
             return "'" + timestamp.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
         }

@@ -18,6 +18,10 @@ namespace AlneLor.Data.CylenixIms
         public abstract ImuAnalysisType AnalysisType { get; set; }
         public abstract List<JobLinkStatistic> LinkStatistic { get; }
         public abstract void Init(string name, string guid, ReferenceTrack refTrack, RefPointList refPointList, SplineTrack splineTrack, DateTime time, ImuAnalysisStatus status, ImuAnalysisType type, bool isTemporary);
+        public void Init(string name, string guid)
+        {
+            Init(name, guid, null, null, null, DateTime.Now, ImuAnalysisStatus.UNDEFINED, ImuAnalysisType.UNDEFINED, false);
+        }
         public abstract void Delete();
         public abstract SplineTrack Spline { get; set; }
         public abstract List<MeasureLine> MeasureLines { get; }

@@ -10,6 +10,21 @@ namespace AlneLor.Data.CylenixTamp
         public abstract void Delete();
         public abstract void DeletePoints(VorsysPointType type);
         public abstract void Init(string name, string dataSourceName, DataSource dataSourceType, ReferenceTrack referenceTrack, double zoomFactorX, double zoomFactorY, double shiftStation, double shiftRawDispl, double shiftDispl, double shiftRawUplift, double shiftUplift, double shiftCantError, int vScrollMax, double q_min, double q_max, double h_min, double h_max, double c_min, double c_max, double q_grid, double h_grid, double c_grid, double maxLift, double minLift, double maxShift, double maxLiftRest, bool showPointNames, bool showPointStations, bool showLines, bool showH_grid, bool showV_grid, bool showCursorLine, bool showToolTipMeaPoints, bool showToolTipRampPoints, bool showMainPoints, bool showAllPoints, bool showCodes, bool q_auto, bool h_auto, bool c_auto, EditMode editMode, TampingType tampType);
+
+        /// <summary>
+        /// Creates this project as a copy of another one's settings. An imported project does not take over
+        /// the other's reference track, which belongs to the other project's database.
+        /// </summary>
+        public void Init(CylenixTampProject other, bool isImport)
+        {
+            Init(other.Name, other.DataSourceName, other.DataSourceType, isImport ? null : other.ReferenceTrack, other.ZoomFactorX,
+                other.ZoomFactorY, other.ShiftStation, other.ShiftRawDispl, other.ShiftDispl, other.ShiftRawUplift, other.ShiftUplift,
+                other.ShiftCantErr, other.VScrollMax, other.Q_Min, other.Q_Max, other.H_Min, other.H_Max, other.C_Min, other.C_Max,
+                other.Q_Grid, other.H_Grid, other.C_Grid, other.MaxLift, other.MinLift, other.MaxShift, other.MaxRestLift, other.ShowNames,
+                other.ShowStations, other.ShowLines, other.ShowHzGrid, other.ShowVGrid, other.ShowCursorLine, other.ShowToolTipInfoMeaPoints,
+                other.ShowToolTipInfoRampPoints, other.ShowMainPoints, other.ShowPointsAlways, other.ShowCodes, other.Q_Auto, other.H_Auto,
+                other.C_Auto, other.EditMode, other.TampingType);
+        }
         public abstract void ClearTampPoints();
         public abstract void ClearDeletedMarkedTampPoints();
         public abstract void SetBooleans(bool showPointNames, bool showPointStations, bool showLines, bool showH_grid, bool showV_grid, bool showCursorLine, bool showToolTipMeaPoints, bool showToolTipRampPoints, bool showMainPoints, bool showAllPoints, bool showCodes, bool q_auto, bool h_auto, bool c_auto);

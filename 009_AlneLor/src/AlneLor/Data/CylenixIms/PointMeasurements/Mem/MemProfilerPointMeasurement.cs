@@ -1,7 +1,6 @@
 using System;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Calibration;
-using AlneLor.Data.CylenixIms.Calibration;
 
 namespace AlneLor.Data.CylenixIms.PointMeasurements.Mem
 {
