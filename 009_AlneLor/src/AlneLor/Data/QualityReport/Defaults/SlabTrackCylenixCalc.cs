@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using AlneLor.Data.Common;
 
 namespace AlneLor.Data.QualityReport.Defaults;
@@ -1025,4 +1026,196 @@ public class SlabTrackCylenixCalc : SlabTrack
         set => tolExceedTwistCount = value;
     }
     #endregion // SlabTrack Member
+
+    /// <summary>
+    /// Sets every setting and stored count at once, each to its own property.
+    /// </summary>
+    public override void Init(
+        string name,
+        string datasource,
+        ReferenceTrack referenceTrack,
+        string company,
+        string slabTrackConstructionType,
+        string description,
+        string measureDate,
+        string measuredBy,
+        string acceptedDate,
+        string acceptedBy,
+        string instrument,
+        double zeroChainage,
+        SlabTrackReportType reportType,
+        double minSleeperDistance,
+        double maxSleeperDistance,
+        double toleranceSleeperDistance,
+        int everyNthSleeperMeasured,
+        double minMeasPointDistance,
+        double maxMeasPointDistance,
+        double toleranceMeasPointDistance,
+        SlabTrackCalcStartType calculationStartType,
+        double calculationStartChainage,
+        string calculationStartPointName,
+        SignOfDifferences signOfDifferences,
+        int decPlacesCount,
+        GaugeErrorDistributionMethod gaugeErrorDistribution,
+        bool calcVersinesLeftAndRightRails,
+        double toleranceDeltaHeight,
+        double toleranceDeltaLateral,
+        double toleranceDeltaCantMin,
+        double toleranceDeltaCantMax,
+        double toleranceDeltaGaugeMin,
+        double toleranceDeltaGaugeMax,
+        double toleranceTwist,
+        double toleranceGaugeChange,
+        double toleranceShortVertChord,
+        double toleranceLongVertChord,
+        double toleranceShortHorChord,
+        double toleranceLongHorChord,
+        double usedPercentToleranceDeltaHeight,
+        double usedPercentToleranceDeltaLateral,
+        double usedPercentToleranceDeltaCant,
+        double usedPercentToleranceDeltaGauge,
+        double usedPercentToleranceTwist,
+        double usedPercentToleranceGaugeChange,
+        double usedPercentToleranceShortVertChord,
+        double usedPercentToleranceLongVertChord,
+        double usedPercentToleranceShortHorChord,
+        double usedPercentToleranceLongHorChord,
+        double lengthShortVertChord,
+        double lengthLongVertChord,
+        double lengthShortHorChord,
+        double lengthLongHorChord,
+        double distToProofPointShortVertChord,
+        double distToProofPointLongVertChord,
+        double distToProofPointShortHorChord,
+        double distToProofPointLongHorChord,
+        bool applyTwistCalc,
+        SlabTrackCalcMethod twistCalcMethod,
+        double twistCalcFixDistance,
+        bool applyGaugeChangeCalc,
+        SlabTrackCalcMethod gaugeChangeCalcMethod,
+        double gaugeChangeCalcFixDistance,
+        int maxIterationsCorrectionList,
+        double lateralCorrectionMinValue,
+        double lateralCorrectionMaxValue,
+        double heightCorrectionMinValue,
+        double heightCorrectionMaxValue,
+        bool useLogoImageFile,
+        string fileNameLogoImageFile,
+        bool displayDiffAbsGeometryOnRightSide,
+        int tolExceedDeltaLateralCount,
+        int tolExceedShortVertChordCount,
+        int tolExceedLongVertChordCount,
+        int tolExceedShortHorChordCount,
+        int tolExceedLongHorChordCount,
+        int tolExceedGaugeDiffCount,
+        int tolExceedGaugeChangeCount,
+        int tolExceedDeltaHeightCount,
+        int tolExceedDeltaCantCount,
+        int tolExceedTwistCount)
+    {
+        Name = name;
+        DataSource = datasource;
+        ReferenceTrack = referenceTrack;
+        Company = company;
+        SlabTrackConstructionType = slabTrackConstructionType;
+        Description = description;
+        MeasureDate = measureDate;
+        MeasuredBy = measuredBy;
+        AcceptedDate = acceptedDate;
+        AcceptedBy = acceptedBy;
+        Instrument = instrument;
+        ZeroChainage = zeroChainage;
+        ReportType = reportType;
+        MinSleeperDistance = minSleeperDistance;
+        MaxSleeperDistance = maxSleeperDistance;
+        ToleranceSleeperDistance = toleranceSleeperDistance;
+        EveryNthSleeperMeasured = everyNthSleeperMeasured;
+        MinMeasPointDistance = minMeasPointDistance;
+        MaxMeasPointDistance = maxMeasPointDistance;
+        ToleranceMeasPointDistance = toleranceMeasPointDistance;
+        CalculationStartType = calculationStartType;
+        CalculationStartChainage = calculationStartChainage;
+        CalculationStartPointName = calculationStartPointName;
+        SignOfDifferences = signOfDifferences;
+        DecPlacesCount = decPlacesCount;
+        GaugeErrorDistribution = gaugeErrorDistribution;
+        CalcVersinesLeftAndRightRails = calcVersinesLeftAndRightRails;
+        ToleranceDeltaHeight = toleranceDeltaHeight;
+        ToleranceDeltaLateral = toleranceDeltaLateral;
+        ToleranceDeltaCantMin = toleranceDeltaCantMin;
+        ToleranceDeltaCantMax = toleranceDeltaCantMax;
+        ToleranceDeltaGaugeMin = toleranceDeltaGaugeMin;
+        ToleranceDeltaGaugeMax = toleranceDeltaGaugeMax;
+        ToleranceTwist = toleranceTwist;
+        ToleranceGaugeChange = toleranceGaugeChange;
+        ToleranceShortVertChord = toleranceShortVertChord;
+        ToleranceLongVertChord = toleranceLongVertChord;
+        ToleranceShortHorChord = toleranceShortHorChord;
+        ToleranceLongHorChord = toleranceLongHorChord;
+        UsedPercentToleranceDeltaHeight = usedPercentToleranceDeltaHeight;
+        UsedPercentToleranceDeltaLateral = usedPercentToleranceDeltaLateral;
+        UsedPercentToleranceDeltaCant = usedPercentToleranceDeltaCant;
+        UsedPercentToleranceDeltaGauge = usedPercentToleranceDeltaGauge;
+        UsedPercentToleranceTwist = usedPercentToleranceTwist;
+        UsedPercentToleranceGaugeChange = usedPercentToleranceGaugeChange;
+        UsedPercentToleranceShortVertChord = usedPercentToleranceShortVertChord;
+        UsedPercentToleranceLongVertChord = usedPercentToleranceLongVertChord;
+        UsedPercentToleranceShortHorChord = usedPercentToleranceShortHorChord;
+        UsedPercentToleranceLongHorChord = usedPercentToleranceLongHorChord;
+        LengthShortVertChord = lengthShortVertChord;
+        LengthLongVertChord = lengthLongVertChord;
+        LengthShortHorChord = lengthShortHorChord;
+        LengthLongHorChord = lengthLongHorChord;
+        DistToProofPointShortVertChord = distToProofPointShortVertChord;
+        DistToProofPointLongVertChord = distToProofPointLongVertChord;
+        DistToProofPointShortHorChord = distToProofPointShortHorChord;
+        DistToProofPointLongHorChord = distToProofPointLongHorChord;
+        ApplyTwistCalc = applyTwistCalc;
+        TwistCalcMethod = twistCalcMethod;
+        TwistCalcFixDistance = twistCalcFixDistance;
+        ApplyGaugeChangeCalc = applyGaugeChangeCalc;
+        GaugeChangeCalcMethod = gaugeChangeCalcMethod;
+        GaugeChangeCalcFixDistance = gaugeChangeCalcFixDistance;
+        MaxIterationsCorrectionList = maxIterationsCorrectionList;
+        LateralCorrectionMinValue = lateralCorrectionMinValue;
+        LateralCorrectionMaxValue = lateralCorrectionMaxValue;
+        HeightCorrectionMinValue = heightCorrectionMinValue;
+        HeightCorrectionMaxValue = heightCorrectionMaxValue;
+        UseLogoImageFile = useLogoImageFile;
+        FileNameLogoImageFile = fileNameLogoImageFile;
+        DisplayDiffAbsGeometryOnRightSide = displayDiffAbsGeometryOnRightSide;
+        TolExceedDeltaLateralCount = tolExceedDeltaLateralCount;
+        TolExceedShortVertChordCount = tolExceedShortVertChordCount;
+        TolExceedLongVertChordCount = tolExceedLongVertChordCount;
+        TolExceedShortHorChordCount = tolExceedShortHorChordCount;
+        TolExceedLongHorChordCount = tolExceedLongHorChordCount;
+        TolExceedGaugeDiffCount = tolExceedGaugeDiffCount;
+        TolExceedGaugeChangeCount = tolExceedGaugeChangeCount;
+        TolExceedDeltaHeightCount = tolExceedDeltaHeightCount;
+        TolExceedDeltaCantCount = tolExceedDeltaCantCount;
+        TolExceedTwistCount = tolExceedTwistCount;
+    }
+
+    /// <summary>
+    /// This report lives in memory only: there is no stored report and no stored records to delete.
+    /// </summary>
+    public override void Delete()
+    {
+    }
+
+    public override void DeleteRecords()
+    {
+    }
+
+    public override void DeleteRecords(int correctionLevel)
+    {
+    }
+
+    /// <summary>
+    /// Holds no records, so every correction level gives an empty list.
+    /// </summary>
+    public override List<SlabTrackRecord> GetRecords(int correctionLevel)
+    {
+        return new List<SlabTrackRecord>();
+    }
 }

@@ -1,4 +1,3 @@
-using System.Text.Json;
 
 namespace AlneLor.Data.QualityReport.Mem
 {

@@ -291,5 +291,8 @@ namespace AlneLor.Data.QualityReport.Mem
       this.HeightRefSide = heightRefSide;
       this.HorRefSide = horRefSide;
     }
+  
+    public override void Delete() {
+    }
   }
 }

@@ -712,5 +712,11 @@ namespace AlneLor.Data.QualityReport.Mem
             PointType = pointType;
         }
         #endregion
+    
+        //only to satisfy the interface implementation
+        public override void Delete()
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }
