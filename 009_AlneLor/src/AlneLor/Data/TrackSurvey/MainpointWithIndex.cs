@@ -16,16 +16,16 @@ namespace AlneLor.Data.TrackSurvey
 		/// </summary>
 		public static int InvalidIndex => int.MinValue;
 
-		public Data.TrackSurvey.MainPointType MainpointType => mMainpointType;
+		public MainPointType MainpointType => mMainpointType;
 
 		public int MainpointIndex => mMainpointIndex;
 
 		/// <remarks>
 		/// Gibt die Art des Elementes an, zu den der Hauptpunkt gehört: Horizontal, Cant, etc
 		/// </remarks>
-		public Data.TrackSurvey.MainPointClass MainpointClass => mMainPointClass;
+		public MainPointClass MainpointClass => mMainPointClass;
 
-		public MainpointWithIndex(Data.TrackSurvey.MainPointType eMainpointType, int iMainpointIndex)
+		public MainpointWithIndex(MainPointType eMainpointType, int iMainpointIndex)
 		{
 			mMainpointType = eMainpointType;
 			mMainpointIndex = iMainpointIndex;
@@ -38,7 +38,7 @@ namespace AlneLor.Data.TrackSurvey
 		/// <summary>
 		/// Takes the class as given, even where it differs from what the type alone would yield.
 		/// </summary>
-		public MainpointWithIndex(Data.TrackSurvey.MainPointType eMainpointType, int iMainpointIndex, Data.TrackSurvey.MainPointClass eClass)
+		public MainpointWithIndex(MainPointType eMainpointType, int iMainpointIndex, MainPointClass eClass)
 		{
 			mMainpointType = eMainpointType;
 			mMainpointIndex = iMainpointIndex;
@@ -48,9 +48,9 @@ namespace AlneLor.Data.TrackSurvey
 		/// <summary>
 		/// Matches on type only and ignores the index; a null list throws.
 		/// </summary>
-		public static bool Contains(List<MainpointWithIndex> list, Data.TrackSurvey.MainPointType eType) => (list.Find(a => a.MainpointType == eType) != null);
+		public static bool Contains(List<MainpointWithIndex> list, MainPointType eType) => (list.Find(a => a.MainpointType == eType) != null);
 
-		public static List<MainpointWithIndex> GetListWithSingleElement(Data.TrackSurvey.MainPointType eType, int iIndex)
+		public static List<MainpointWithIndex> GetListWithSingleElement(MainPointType eType, int iIndex)
 		{
 			var listResult = new List<MainpointWithIndex>
 			{

@@ -3,7 +3,6 @@ using AlneLor.Data.Common;
 using AlneLor.Data.TrackSurvey.Types;
 using System.Collections.Generic;
 using AlneLor.Data.TrackSurvey;
-using SIN.Container;
 
 namespace AlneLor.Data.TrackSurvey
 {
