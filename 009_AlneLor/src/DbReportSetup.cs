@@ -6,7 +6,7 @@ using AlneLor.Data.Provider;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Ado;
 using AlneLor.Data.TrackSurvey.Ado.Tables;
-using AlneLor.Data.TrackSurvey.Enums;
+using static AlneLor.Data.TrackSurvey.Enums;
 
 internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
 {

@@ -12,13 +12,13 @@ using AlneLor.Data.TrackSurvey.Util;
 /// Builds Cylenix targets from the job export, keyed by the id attribute of each target element.
 /// </summary>
 internal class TargetImporter {
-    public static Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.Cylenix.Target> ReadTargets( AlneLor.Data.DataFactory df, XmlDocument doc ){
+    public static Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.Cylenix.Target> ReadTargets( AlneLor.Data.DataFactory df, XmlDocument doc ){
         XmlNodeList nodes = doc.DocumentElement.SelectNodes(StringTable.pao(2546));
-        Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.Cylenix.Target> _result = new Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.Cylenix.Target>();
+        Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.Cylenix.Target> _result = new Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.Cylenix.Target>();
         foreach( XmlElement node in nodes ) {
             TargetEntry parsed = ParseTarget(df, node);
             AlneLor.Data.Cylenix.Target target = parsed.Target;
-            AlneLor.Data.TrackSurvey.Types.StrID id = (AlneLor.Data.TrackSurvey.Types.StrID)parsed.Id;
+            AlneLor.Data.Cylenix.Import.JobXml.Types.StrID id = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)parsed.Id;
             // Plain indexer assignment, so a repeated id keeps the last target read and never
             // throws.
             _result[id] = target;

@@ -6,6 +6,7 @@ using AlneLor.Data.Basic;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Types;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 
 internal class IdNameLoader
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml;
 using AlneLor.Data;
 using AlneLor.Data.TrackSurvey.Types;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 
 internal class ReadingLoader
 {

@@ -5,6 +5,7 @@ using AlneLor.Data.Basic;
 using AlneLor.Data.Common;
 using AlneLor.Data.TrackSurvey.Import;
 using AlneLor.Data.TrackSurvey.Types;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 
 internal class RefPointListImporter
 {

@@ -7,6 +7,7 @@ using AlneLor.Data.Cylenix;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Import;
 using AlneLor.Data.TrackSurvey.Types;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 
 internal class StakeoutPointImporter
 {

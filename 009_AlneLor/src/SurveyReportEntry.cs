@@ -7,7 +7,7 @@ using AlneLor.Data.Provider;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Ado;
 using AlneLor.Data.TrackSurvey.Ado.Tables;
-using AlneLor.Data.TrackSurvey.Enums;
+using static AlneLor.Data.TrackSurvey.Enums;
 
 /// <summary>
 /// Speichert die Informationen, die für einen einzelnen Messpunkt in der Staunagel-Ausgabe und im Qualitätsbericht erfasst

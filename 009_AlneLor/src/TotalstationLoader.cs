@@ -4,6 +4,7 @@ using System.Xml;
 using AlneLor.Data;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.TrackSurvey.Types;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 
 internal class TotalstationLoader
 {

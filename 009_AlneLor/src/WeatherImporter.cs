@@ -1,6 +1,7 @@
 using AlneLor.Data;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Types;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using System;
 using System.Collections.Generic;
 using System.Xml;

@@ -1,21 +1,8 @@
 // TEMPORARY, not project code: placeholders so that DataFactory and its SQLite provider
 // (alnelor-db) compile before the QualityReport and TrackSurvey models build. alnelor-report
 // (issue 19) deletes this file and its Compile line when QualityReportData, DbQualityReportData,
-// TrackSurveyData, TrackSurveyData2 and StakeoutBookData build.
-namespace AlneLor.Data.QualityReport
-{
-    public abstract class QualityReportData
-    {
-    }
-}
-
-namespace AlneLor.Data.TrackSurvey
-{
-    public abstract class TrackSurveyData
-    {
-    }
-}
-
+// TrackSurveyData, TrackSurveyData2, StakeoutBookData and TrackSurveyTables build.
+// Nothing here does any work: every member throws.
 namespace AlneLor.Data.StakeoutBook
 {
     public abstract class StakeoutBookData
@@ -23,17 +10,22 @@ namespace AlneLor.Data.StakeoutBook
     }
 }
 
-class DbQualityReportData : AlneLor.Data.QualityReport.QualityReportData
+namespace AlneLor.Data.TrackSurvey.Ado
 {
-    public DbQualityReportData(bool enableUndo, DatabaseContext context)
+    internal static class TrackSurveyTables
     {
+        public static void CreateTables(System.Data.Common.DbCommand command)
+        {
+            throw PendingReport.Error();
+        }
     }
 }
 
-class TrackSurveyData2 : AlneLor.Data.TrackSurvey.TrackSurveyData
+static class PendingReport
 {
-    public TrackSurveyData2(DatabaseContext context)
+    public static System.Exception Error()
     {
+        return new System.NotSupportedException("pending: alnelor-report (issue 19)");
     }
 }
 
@@ -41,5 +33,6 @@ class StakeoutBookData2 : AlneLor.Data.StakeoutBook.StakeoutBookData
 {
     public StakeoutBookData2(DatabaseContext context)
     {
+        throw PendingReport.Error();
     }
 }

@@ -4,6 +4,7 @@ using System.Xml;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Import.Parser;
 using AlneLor.Data.TrackSurvey.Types;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using System.Linq;
 using AlneLor.Data.TrackSurvey.Util;
 using AlneLor.Data.Cylenix;

@@ -3,6 +3,7 @@ using System.Xml;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.TrackSurvey.Ado;
 using AlneLor.Data.TrackSurvey.Types;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Conversions;
 using AlneLor.Data.Basic;
 
