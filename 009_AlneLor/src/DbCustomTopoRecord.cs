@@ -50,7 +50,7 @@ internal class DbCustomTopoRecord : TopoRecordEntity
     // Both the old and new parent must be DbAnalysisTopoPoint instances (or null), otherwise the
     // casts throw. The table writes the new parent's link into the TopoPointAnalysis column of
     // this record's row.
-    analysisPoint = Table.UpdateVal(
+    analysisPoint = Table.UpdateReferenceIfChanged(
       (DbAnalysisTopoPoint) analysisPoint, (DbAnalysisTopoPoint) newVal, Id,
       TableCustomTopoRecord.EColumns.TopoPointAnalysis, Database);
   }

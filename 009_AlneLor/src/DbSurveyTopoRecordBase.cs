@@ -19,7 +19,7 @@ internal class DbSurveyTopoRecordBase : TopoRecordEntity
     {
         // Both the old and the new point are cast to DbSurveyTopoPoint, so the new point must come
         // from this database layer.
-        surveyPoint = Table.Init((DbSurveyTopoPoint)surveyPoint, (DbSurveyTopoPoint)topoPoint, Id, TableCustomTopoRecord.EColumns.TopoPointSurvey,
+        surveyPoint = Table.UpdateReferenceIfChanged((DbSurveyTopoPoint)surveyPoint, (DbSurveyTopoPoint)topoPoint, Id, TableCustomTopoRecord.EColumns.TopoPointSurvey,
             Database);
     }
 

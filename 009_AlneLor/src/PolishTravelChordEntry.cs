@@ -5,7 +5,6 @@ using System.Data.SQLite;
 using AlneLor;
 using AlneLor.TalvoDor;
 using AlneLor.Data.QualityReport;
-using AlneLor.Data.Coordinate;
 
 /// <summary>
 /// One stored chord-survey row. Every setter writes its one changed column straight to the row with

@@ -4,7 +4,6 @@ using System.Data.SQLite;
 using System.Diagnostics;
 using AlneLor.Data.Common;
 using AlneLor.Data.Misc.Ado.Tables;
-using AlneLor.Data.Misc.Ado.Tables.Index;
 using AlneLor.Data.Provider;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Ado;

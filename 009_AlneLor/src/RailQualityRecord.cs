@@ -2,7 +2,6 @@ using System;
 using AlneLor;
 using AlneLor.Data.QualityReport;
 using AlneLor.Data.Helper;
-using AlneLor.Data.Helper.PropertiesClasses;
 
 using AlneLor.TalvoDor.Constants;
 

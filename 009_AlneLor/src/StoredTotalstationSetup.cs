@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using AlneLor;
 using AlneLor.Data.Basic;
 using AlneLor.Data.Cylenix;
+using Observation = AlneLor.Data.Cylenix.Observation;
 using AlneLor.Data.Misc.Ado.Tables;
 using AlneLor.Data.Provider;
 using AlneLor.Data.TrackSurvey;
@@ -457,7 +458,7 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
     // The connection is forced to reopen for the insert and closed afterwards. The fields are
     // already assigned, so if the insert throws, the object keeps its values but Id stays
     // DbMisc.DefaultId.
-    var command = DbMgr.Open(isForceReOpen: true);
+    var command = DbMgr.Open(true);
     try
     {
       // The insert query returns the new row id as a long, and that id becomes this setup's Id.
@@ -523,7 +524,7 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
   /// </summary>
   public void Delete()
   {
-    var commandDel = DbMgr.Open(isForceReOpen: true);
+    var commandDel = DbMgr.Open(true);
     try
     {
       // Foreign keys are switched on for this connection before the row is deleted, so that
@@ -615,7 +616,7 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
     // Delete sweetpont setups
     try
     {
-      using (var commandDel = databaseContext.DbManager.Open(isForceReOpen: true))
+      using (var commandDel = databaseContext.DbManager.Open(true))
       {
         string tableName = SetupTable.GetTableName();
         string idColName = SetupTable.GetColName(TableTotalstationSetup.EColumns.Id);
@@ -633,7 +634,7 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
   {
     try
     {
-      using (var commandDel = databaseContext.DbManager.Open(isForceReOpen: true))
+      using (var commandDel = databaseContext.DbManager.Open(true))
       {
         string idColName = SetupTable.GetColName(TableTotalstationSetup.EColumns.Id);
         string idJobColName = SetupTable.GetColName(TableTotalstationSetup.EColumns.IdJob);
@@ -666,7 +667,7 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
     List<TotalstationSetup> result = new List<TotalstationSetup>();
     try
     {
-      using (var command = databaseContext.DbManager.Open(isForceReOpen: true))
+      using (var command = databaseContext.DbManager.Open(true))
       {
         // Setups are matched by the job's database id, so an unsaved job matches by its default
         // id.
@@ -707,7 +708,7 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
     List<SetupBacksight> result = new List<SetupBacksight>();
     try
     {
-      using (var command = DbMgr.Open(isForceReOpen: true))
+      using (var command = DbMgr.Open(true))
       {
         string whereId = " WHERE Id = ";
         string tableName = BacksightCore.GetTableName();

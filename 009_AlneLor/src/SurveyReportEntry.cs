@@ -6,6 +6,7 @@ using AlneLor.Data.Misc.Ado;
 using AlneLor.Data.Provider;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Ado;
+using DbMisc = AlneLor.Data.TrackSurvey.Ado.DbMisc;
 using AlneLor.Data.TrackSurvey.Ado.Tables;
 using static AlneLor.Data.TrackSurvey.Enums;
 

@@ -19,6 +19,7 @@ namespace AlneLor.Data.TrackSurvey
 			FromTrack,
 			FromRefPoint,
 			Virtual,
+			FromImport,
 		}
 
 		/// <summary>

@@ -43,10 +43,7 @@ namespace AlneLor.Data.TrackSurvey
             Cant = cant;
         }
     }
-}
 
-namespace AlneLor.Data.TrackSurvey.Types
-{
     /// <summary>
     /// The track a job was measured on: its name and hash.
     /// </summary>
@@ -61,7 +58,10 @@ namespace AlneLor.Data.TrackSurvey.Types
             Hash = hash;
         }
     }
+}
 
+namespace AlneLor.Data.TrackSurvey.Types
+{
     /// <summary>
     /// Standard errors of a resection in east, north and elevation.
     /// </summary>

@@ -32,7 +32,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
     {
       // The casts require both the old and new setup to be DbReportSetup instances (or null); any
       // other ReportSetup implementation throws an InvalidCastException here.
-      m_oReportSetup = Table.UpdateVal(
+      m_oReportSetup = Table.UpdateReferenceIfChanged(
         (DbReportSetup) m_oReportSetup, (DbReportSetup) setup, Id,
         TableAuxPoint.EColumns.ReportSetup, DbManager);
     }

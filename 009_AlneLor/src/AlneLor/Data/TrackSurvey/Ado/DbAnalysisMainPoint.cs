@@ -32,7 +32,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
     {
       // The casts require DbReportSetup instances (or null). The new value is written to the
       // ReportSetup column of this point's row.
-      m_oReportSetup = Table.UpdateVal(
+      m_oReportSetup = Table.UpdateReferenceIfChanged(
         (DbReportSetup) m_oReportSetup, (DbReportSetup) setup, Id,
         TableMainPoint.EColumns.ReportSetup, DbManager);
     }

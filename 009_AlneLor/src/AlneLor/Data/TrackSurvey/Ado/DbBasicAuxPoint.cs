@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using AlneLor.Data.Cylenix;
+using Observation = AlneLor.Data.Basic.Observation;
 using AlneLor.Data.TrackSurvey.Ado.Tables;
 
 namespace AlneLor.Data.TrackSurvey.Ado
@@ -15,7 +16,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
 		#region Attributes
 
 		private DatabaseContext MyStorage;
-		private readonly TableAuxPoint m_oTable = TableAuxPoint.Instance;
+		private readonly TableAuxPoint m_oTable;
 
 		protected DbManager DbManager
 		{

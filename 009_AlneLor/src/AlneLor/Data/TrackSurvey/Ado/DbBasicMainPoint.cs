@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using AlneLor.Data.Basic;
 using AlneLor.Data.Cylenix;
+using Observation = AlneLor.Data.Basic.Observation;
 using AlneLor.Data.Misc;
 using AlneLor.Data.Misc.Ado.Tables;
 using AlneLor.Data.Provider;

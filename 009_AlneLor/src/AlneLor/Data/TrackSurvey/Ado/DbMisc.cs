@@ -7,7 +7,6 @@ using AlneLor.Data.Misc.Ado;
 using AlneLor.Data.Misc.Ado.Tables;
 using AlneLor.Data.Provider;
 using AlneLor.Data.TrackSurvey.Ado.Tables;
-using AlneLor.Data.TrackSurvey.Ado.Tables.Base;
 
 namespace AlneLor.Data.TrackSurvey.Ado;
 

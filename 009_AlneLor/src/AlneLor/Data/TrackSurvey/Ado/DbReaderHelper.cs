@@ -1,6 +1,7 @@
 using System;
 using System.Data.Common;
 using AlneLor.Data.TrackSurvey.Ado.Tables;
+using AlneLor.Data.Misc.Ado.Tables;
 
 namespace AlneLor.Data.TrackSurvey.Ado {
     /// <summary>

@@ -34,7 +34,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
             get { return m_oSurveySetup; }
             // Both the current and the new setup are cast to StoredTotalstationSetup, so a setup
             // of any other kind fails the cast before anything is written.
-            set { m_oSurveySetup = Table.Init((StoredTotalstationSetup)m_oSurveySetup, (StoredTotalstationSetup)value, Id, TableAuxPoint.EColumns.SurveySetup, DbManager); }
+            set { m_oSurveySetup = Table.UpdateReferenceIfChanged((StoredTotalstationSetup)m_oSurveySetup, (StoredTotalstationSetup)value, Id, TableAuxPoint.EColumns.SurveySetup, DbManager); }
         }
 
         public Target Target
@@ -49,7 +49,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
             // stored target writes nothing.
             if (DbMisc.GetObjectId(m_oTarget) == DbMisc.GetObjectId(target)) return;
             m_oTarget = target;
-            Table.Init(DbManager, Id, TableAuxPoint.EColumns.Target, target);
+            Table.UpdateIdAttribute(DbManager, Id, TableAuxPoint.EColumns.Target, target);
         }
 
         internal DbSurveyAuxPoint(DatabaseContext databaseManager) : base(databaseManager) { }

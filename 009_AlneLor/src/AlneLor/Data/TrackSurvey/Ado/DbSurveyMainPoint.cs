@@ -32,7 +32,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
         public TotalstationSetup Setup
         {
             get { return m_oSurveySetup; }
-            set { m_oSurveySetup = Table.Init((StoredTotalstationSetup)m_oSurveySetup, (StoredTotalstationSetup)value, Id, TableMainPoint.EColumns.SurveySetup, DbManager); }
+            set { m_oSurveySetup = Table.UpdateReferenceIfChanged((StoredTotalstationSetup)m_oSurveySetup, (StoredTotalstationSetup)value, Id, TableMainPoint.EColumns.SurveySetup, DbManager); }
         }
 
         public Target Target
@@ -47,7 +47,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
             // twice costs nothing.
             if (DbMisc.GetObjectId(m_oTarget) == DbMisc.GetObjectId(target)) return;
             m_oTarget = target;
-            Table.Init(DbManager, Id, TableMainPoint.EColumns.Target, target);
+            Table.UpdateIdAttribute(DbManager, Id, TableMainPoint.EColumns.Target, target);
         }
 
         internal DbSurveyMainPoint(DatabaseContext databaseManager) : base(databaseManager) { }

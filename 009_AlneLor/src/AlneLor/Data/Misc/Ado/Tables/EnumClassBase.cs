@@ -98,6 +98,16 @@ namespace AlneLor.Data.Misc.Ado.Tables
         {
             CreateVerboseView();
         }
+
+        /// <summary>
+        /// For tables that share one column layout under several names; GetTableName returns it.
+        /// </summary>
+        protected TableBase(string tableName) : this()
+        {
+            TableName = tableName;
+        }
+
+        public string TableName { get; }
         
         public abstract string GetColName(T en);
         public abstract string GetColType(T en);
@@ -675,6 +685,14 @@ namespace AlneLor.Data.Misc.Ado.Tables
             }
             return listEntries;
         }
+        /// <summary>
+        /// Position of a column in rows read with QueryOrder (the visible entries in enum order).
+        /// </summary>
+        internal int GetReaderIndexFromDatabaseColumn(T eColumn)
+        {
+            return GetEntryList().IndexOf(eColumn);
+        }
+
         internal string GetIdColumnName()
         {
             // The id column is assumed to be the enum entry with value 0.

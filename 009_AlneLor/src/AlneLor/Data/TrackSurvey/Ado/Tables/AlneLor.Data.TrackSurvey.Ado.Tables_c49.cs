@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Data.Common;
 
+using AlneLor.Data.Misc.Ado.Tables;
+
 namespace AlneLor.Data.TrackSurvey.Ado.Tables
 {
     /// <summary>

@@ -3,6 +3,8 @@ using System.Data.Common;
 
 using static AlneLor.Data.TrackSurvey.Ado.Tables.TableReportEntryMainPoints;
 
+using AlneLor.Data.Misc.Ado.Tables;
+
 namespace AlneLor.Data.TrackSurvey.Ado.Tables
 {
     /// <summary>
@@ -10,7 +12,7 @@ namespace AlneLor.Data.TrackSurvey.Ado.Tables
     /// </summary>
     public class TableReportEntryMainPoints : TableBase<EColumns>
     {
-        internal readonly Dictionary<EColumns, string> ColumnNames = new Dictionary<EColumns, string>
+        internal static readonly Dictionary<EColumns, string> ColumnNames = new Dictionary<EColumns, string>
         {
             {EColumns.Id, "Id"},
 
@@ -37,7 +39,7 @@ namespace AlneLor.Data.TrackSurvey.Ado.Tables
 
         public static string TableNameStatic => "tblReportEntryMainPoints";
 
-        public string IdColumnName => ColumnNames[EColumns.Id];
+        public static string IdColumnName => ColumnNames[EColumns.Id];
 
         public override string GetTableName()
         {

@@ -3,6 +3,8 @@ using System.Data.Common;
 
 
 
+using AlneLor.Data.Misc.Ado.Tables;
+
 namespace AlneLor.Data.TrackSurvey.Ado.Tables
 {
     /// <summary>
