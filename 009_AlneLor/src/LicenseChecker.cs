@@ -7,7 +7,6 @@ using System.Xml;
 
 using AlneLor.Data;
 using AlneLor.Data.Basic;
-using AlneLor.Data.Config;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Types;
 using AlneLor.Data.TrackSurvey.Import;

@@ -6,7 +6,6 @@ using AlneLor.Data.TrackSurvey.Types;
 using AlneLor.IO.Parser;
 
 using AlneLor.Data;
-using AlneLor.Data.Config;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Properties;
 
