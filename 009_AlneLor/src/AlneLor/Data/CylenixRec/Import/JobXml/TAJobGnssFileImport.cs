@@ -3,13 +3,11 @@ using System.IO;
 using System.Xml;
 using System.Collections.Generic;
 
-using AlneLor.Debug.Utils;
 using AlneLor.Exceptions.Import;
 using AlneLor.Data.Common;
 using AlneLor.Data.Cylenix.Import.JobXml;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Import;
-using AlneLor.Data.Cylenix.Import.JobXml.Filters;
 using AlneLor.Data.Cylenix.Import.JobXml.Misc;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Data.CylenixRec;
@@ -18,7 +16,6 @@ using AlneLor.Interfaces.Import;
 
 using Station = AlneLor.Data.CylenixRec.Station;
 using StationHelper = AlneLor.Data.CylenixRec.Misc.StationHelper;
-using MeasureData = AlneLor.Data.CylenixRec.MeasureData;
 
 namespace AlneLor.Data.CylenixRec.Import.JobXml
 {
