@@ -35,8 +35,8 @@ internal class DirectionImporter
 	/// </summary>
 	private static DirectionRecord ReadDirection(XmlElement element) {
 		var id = (StrID)(element.GetAttribute(StringTable.pao(29660)));
-		var ref_ = (StrID)(XmlValueReader.bon(element[StringTable.pao(29657)]));
-		var angle = XmlValueReader.boo(element[StringTable.pao(29673)], double.NaN);
+		var ref_ = (StrID)(XmlValues.GetNodeValue(element[StringTable.pao(29657)]));
+		var angle = XmlValues.GetNodeValue(element[StringTable.pao(29673)], double.NaN);
 		if(double.IsNaN(angle)) {
 			angle = 0d;
 		}

@@ -32,8 +32,8 @@ internal class TargetImporter {
     /// </summary>
     private static TargetEntry ParseTarget(AlneLor.Data.DataFactory df, XmlElement node ){
         String id = node.GetAttribute(StringTable.pao(2066));
-        Double east = XmlValueReader.boo(node[StringTable.pao(2095)], Double.NaN );
-        Double north = XmlValueReader.boo(node[StringTable.pao(2081)], Double.NaN );
+        Double east = XmlValues.GetNodeValue(node[StringTable.pao(2095)], Double.NaN );
+        Double north = XmlValues.GetNodeValue(node[StringTable.pao(2081)], Double.NaN );
         AlneLor.Data.Cylenix.Target target = df.Cylenix.CreateTarget();
         // Init takes north before east, the reverse of the order the values are read in.
         target.Init( north, east );

@@ -53,8 +53,8 @@ internal class IdNameLoader
 	{
 		var attr				= new IdNameEntry();
 		attr.Id					= (StrID)node.GetAttribute( "oid" );
-		attr.Key				= XmlValueReader.GetString( node[ "id" ] );
-		attr.Value				= XmlValueReader.GetString( node[ "VertexXml" ] );
+		attr.Key				= XmlValues.GetNodeValue( node[ "id" ] );
+		attr.Value				= XmlValues.GetNodeValue( node[ "VertexXml" ] );
 		return attr;
 	}
 }

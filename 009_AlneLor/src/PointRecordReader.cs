@@ -15,12 +15,12 @@ internal class PointRecordReader
 		{
 			Id = element.GetAttribute(StringTable.pao(30221)),
 			Category = element.GetAttribute(StringTable.pao(30218)),
-			Name = XmlValueReader.bon(element[StringTable.pao(30208)]),
-			Description = XmlValueReader.bon(element[StringTable.pao(30235)]),
-			Remark = XmlValueReader.bon(element[StringTable.pao(30230)]),
-			Layer = XmlValueReader.bon(element[StringTable.pao(30255)]),
-			Group = XmlValueReader.bon(element[StringTable.pao(30242)]),
-			IsActive = XmlValueReader.bop(element[StringTable.pao(30259)], false)
+			Name = XmlValues.GetNodeValue(element[StringTable.pao(30208)]),
+			Description = XmlValues.GetNodeValue(element[StringTable.pao(30235)]),
+			Remark = XmlValues.GetNodeValue(element[StringTable.pao(30230)]),
+			Layer = XmlValues.GetNodeValue(element[StringTable.pao(30255)]),
+			Group = XmlValues.GetNodeValue(element[StringTable.pao(30242)]),
+			IsActive = XmlValues.GetNodeValue(element[StringTable.pao(30259)], false)
 		};
 	}
 

@@ -52,11 +52,11 @@ internal class ReadingLoader
 		return new ReadingRecord
 		{
 			Label		= parent.GetAttribute( StringTable.Get( 30154 ) ),
-			Easting		= XmlValueReader.GetValue( valueNode[ StringTable.Get( 30151 ) ], double.NaN ),
-			Northing	= XmlValueReader.GetValue( valueNode[ StringTable.Get( 30145 ) ], double.NaN ),
-			Elevation	= XmlValueReader.GetValue( valueNode[ StringTable.Get( 30165 ) ], double.NaN ),
-			Kind		= XmlValueReader.GetString( valueNode[ StringTable.Get( 30188 ) ] ),
-			Remark		= XmlValueReader.GetString( valueNode[ StringTable.Get( 30181 ) ] )
+			Easting		= XmlValues.GetNodeValue( valueNode[ StringTable.Get( 30151 ) ], double.NaN ),
+			Northing	= XmlValues.GetNodeValue( valueNode[ StringTable.Get( 30145 ) ], double.NaN ),
+			Elevation	= XmlValues.GetNodeValue( valueNode[ StringTable.Get( 30165 ) ], double.NaN ),
+			Kind		= XmlValues.GetNodeValue( valueNode[ StringTable.Get( 30188 ) ] ),
+			Remark		= XmlValues.GetNodeValue( valueNode[ StringTable.Get( 30181 ) ] )
 		};
 	}
 

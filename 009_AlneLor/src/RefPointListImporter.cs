@@ -21,10 +21,10 @@ internal class RefPointListImporter
 	{
 		// Missing elements become empty strings, so the list name comparison and the name lookup
 		// below never see null.
-		string pointName = XmlValueReader.bon(element[StringTable.pao(30651)]) ?? string.Empty;
-		string description = XmlValueReader.bon(element[StringTable.pao(30646)]) ?? string.Empty;
-		string listName = XmlValueReader.bon(element[StringTable.pao(30641)]) ?? string.Empty;
-		BasicPoint coordinates = XmlValueReader.bor(element, StringTable.pao(30666));
+		string pointName = XmlValues.GetNodeValue(element[StringTable.pao(30651)]) ?? string.Empty;
+		string description = XmlValues.GetNodeValue(element[StringTable.pao(30646)]) ?? string.Empty;
+		string listName = XmlValues.GetNodeValue(element[StringTable.pao(30641)]) ?? string.Empty;
+		BasicPoint coordinates = XmlValues.GetGridPoint(element, StringTable.pao(30666));
 		if (listName != refPointList.Name)
 		{
 			System.Diagnostics.Debugger.Break();
@@ -49,7 +49,7 @@ internal class RefPointListImporter
 		{
 			return string.Empty;
 		}
-		return XmlValueReader.bon(project[StringTable.pao(30716)]);
+		return XmlValues.GetNodeValue(project[StringTable.pao(30716)]);
 	}
 
 	public static RefPointList CreateRefPointList(DataFactory dataFactory, XmlDocument document)

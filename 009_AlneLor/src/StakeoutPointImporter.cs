@@ -23,7 +23,7 @@ internal class StakeoutPointImporter
 	{
 		PointRecordReader.PointRecordData rawPointRecord = PointRecordReader.ReadPointData(element);
 		SetupParser.SetupData setupData = SetupParser.ReadSetupRecord(dataFactory, element);
-		BasicPoint basicPoint = XmlValueReader.bor(element, StringTable.pao(30594));
+		BasicPoint basicPoint = XmlValues.GetGridPoint(element, StringTable.pao(30594));
 		// This null check is not repeated below; rawPointRecord.Name and setupData are used
 		// unconditionally, so a null there throws.
 		if (rawPointRecord != null && basicPoint != null)
@@ -35,9 +35,9 @@ internal class StakeoutPointImporter
 		// Stakeout position comes from the setup measurements, not from the coordinates read
 		// above, which are only renamed.
 		BasicPoint pointSystemAware = new BasicPoint(setupData.Measurement01, setupData.Measurement02, setupData.Measurement03, rawPointRecord.Name);
-		Observation observation = XmlValueReader.bov(element, StringTable.pao(30613));
-		TotalstationSetup convertedSetup = XmlValueReader.bow(setups, element, StringTable.pao(30638));
-		Target convertedTarget = XmlValueReader.box(targets, element, StringTable.pao(30628));
+		Observation observation = XmlValues.GetObservation(element, StringTable.pao(30613));
+		TotalstationSetup convertedSetup = XmlValueReader.ReadTotalstationSetup(setups, element, StringTable.pao(30638));
+		Target convertedTarget = XmlValueReader.ReadTarget(targets, element, StringTable.pao(30628));
 		// The horizontal set takes the odd-numbered measurements (05, 07, 09, 11, 13) and the
 		// canted set the even-numbered ones (04, 06, 08, 10, 12).
 		SurveyMeasurementSet sourceDistancesHorizontal = new SurveyMeasurementSet

@@ -29,7 +29,7 @@ internal class TopoPointLoader
 			var stationNode	= kv.Value;
 			var data		= PointRecordReader.ReadPointData( stationNode );
 			var point		= XmlValueReader.ReadBasicPoint( stationNode, data.Name );
-			var ob			= XmlValueReader.ReadObservation( stationNode, StringTable.Get( 29411 ) );
+			var ob			= XmlValues.GetObservation( stationNode, StringTable.Get( 29411 ) );
 			var tsInfo		= XmlValueReader.ReadTotalstationSetup( tsInfoByIdDic, stationNode, StringTable.Get( 29436 ) );
 			var tgInfo		= XmlValueReader.ReadTarget( tgInfoByIdDic, stationNode, StringTable.Get( 29426 ) );
 			var itop		= df.TrackSurveyData.CreateSurveyTopoPoint();
@@ -100,15 +100,15 @@ internal class TopoPointLoader
 		// The name comes from the IDREF attribute of the enclosing element, so the record node
 		// must have an element parent.
 		attr.Name							= parent.GetAttribute( "IDREF" );
-		attr.PointX							= XmlValueReader.GetValue( hisObNode[ StringTable.Get( 30006 ) ], double.NaN );
-		attr.PointY							= XmlValueReader.GetValue( hisObNode[ StringTable.Get( 30030 ) ], double.NaN );
-		attr.PointZ							= XmlValueReader.GetValue( hisObNode[ StringTable.Get( 30021 ) ], double.NaN );
-		attr.Horizontal						= XmlValueReader.GetValue( hisObNode[ StringTable.Get( 30043 ) ], double.NaN );
-		attr.Slope							= XmlValueReader.GetValue( hisObNode[ StringTable.Get( 30034 ) ], double.NaN );
-		attr.Vertical						= XmlValueReader.GetValue( hisObNode[ StringTable.Get( 30058 ) ], double.NaN );
-		attr.Distance						= XmlValueReader.GetValue( hisObNode[ StringTable.Get( 30051 ) ], double.NaN );
-		attr.PrismHeight					= XmlValueReader.GetValue( hisObNode[ StringTable.Get( 30069 ) ], double.NaN );
-		attr.TargetHeight					= XmlValueReader.GetValue( hisObNode[ StringTable.Get( 30088 ) ], double.NaN );
+		attr.PointX							= XmlValues.GetNodeValue( hisObNode[ StringTable.Get( 30006 ) ], double.NaN );
+		attr.PointY							= XmlValues.GetNodeValue( hisObNode[ StringTable.Get( 30030 ) ], double.NaN );
+		attr.PointZ							= XmlValues.GetNodeValue( hisObNode[ StringTable.Get( 30021 ) ], double.NaN );
+		attr.Horizontal						= XmlValues.GetNodeValue( hisObNode[ StringTable.Get( 30043 ) ], double.NaN );
+		attr.Slope							= XmlValues.GetNodeValue( hisObNode[ StringTable.Get( 30034 ) ], double.NaN );
+		attr.Vertical						= XmlValues.GetNodeValue( hisObNode[ StringTable.Get( 30058 ) ], double.NaN );
+		attr.Distance						= XmlValues.GetNodeValue( hisObNode[ StringTable.Get( 30051 ) ], double.NaN );
+		attr.PrismHeight					= XmlValues.GetNodeValue( hisObNode[ StringTable.Get( 30069 ) ], double.NaN );
+		attr.TargetHeight					= XmlValues.GetNodeValue( hisObNode[ StringTable.Get( 30088 ) ], double.NaN );
 
 		// Only X, Y and Z are required; angles, distance and heights may be NaN in a returned
 		// record.

@@ -38,21 +38,21 @@ internal class TotalstationLoader
 	private static TotalstationEntry	GetInfo( DataFactory df, XmlElement node )
 	{
 		var tsDbId			= node.GetAttribute( "oid" );
-		var id				= XmlValueReader.GetString( node[ "id" ] );
+		var id				= XmlValues.GetNodeValue( node[ "id" ] );
 		// Missing id, file name and memo become empty strings so Init never receives null for
 		// them, while missing TsNX or TsNY stay NaN.
 		if( id == null )
 		{
 			id				= string.Empty;
 		}
-		var fileName		= XmlValueReader.GetString( node[ "FileName" ] )
+		var fileName		= XmlValues.GetNodeValue( node[ "FileName" ] )
 							?? string.Empty;
-		var memo			= XmlValueReader.GetString( node[ "memo" ] )
+		var memo			= XmlValues.GetNodeValue( node[ "memo" ] )
 							?? string.Empty;
 
-		var tsX				= XmlValueReader.GetValue( node[ "TsNX" ], double.NaN );
+		var tsX				= XmlValues.GetNodeValue( node[ "TsNX" ], double.NaN );
 
-		var tsY				= XmlValueReader.GetValue( node[ "TsNY" ], double.NaN );
+		var tsY				= XmlValues.GetNodeValue( node[ "TsNY" ], double.NaN );
 
 		// The life in months is not read from the file and is always zero.
 		int lifeMonth 		= 0;

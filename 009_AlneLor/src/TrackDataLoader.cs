@@ -19,13 +19,13 @@ internal class TrackDataLoader
         // element; later tracks are never read.
         foreach (XmlElement elementPointRecord in xmlSgbahn.DocumentElement.SelectNodes("//track"))
         {
-            if (XmlValueReader.IsIgnoredTrack(elementPointRecord))
+            if (XmlValues.IsEmpty(elementPointRecord))
                 continue;
             // Tracks without a start chainage are skipped rather than rejected.
             if (elementPointRecord?.SelectSingleNode("./start_pt")?.SelectSingleNode("./chainage") is { } chainage)
             {
-                var chainageEast = XmlValueReader.GetSingleValueNumber(chainage["chainage_east"]);
-                var chainageNorth = XmlValueReader.GetSingleValueNumber(chainage["chainage_north"]);
+                var chainageEast = XmlValues.GetNodeValue(chainage["chainage_east"]);
+                var chainageNorth = XmlValues.GetNodeValue(chainage["chainage_north"]);
                 return new TrackData(chainageEast, chainageNorth);
             }
         }

@@ -13,7 +13,7 @@ internal class TrackSurveyImporter {
     internal static List<AlneLor.Data.Cylenix.Import.JobXml.Types.StrName> ReadNameList( XmlDocument doc ){
         List<AlneLor.Data.Cylenix.Import.JobXml.Types.StrName> names = new List<AlneLor.Data.Cylenix.Import.JobXml.Types.StrName>();
         foreach( XmlElement node in doc.DocumentElement.SelectNodes(StringTable.pao(30283))) {
-            AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName) XmlValueReader.bon(node[StringTable.pao(30314)]);
+            AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName) XmlValues.GetNodeValue(node[StringTable.pao(30314)]);
             names.Add(name);
         }
         return names;
@@ -75,9 +75,9 @@ internal class TrackSurveyImporter {
 		}
 	}
 	private static (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name, AlneLor.Data.TrackSurvey.Types.ResectionErrorValues errors) ParseResectionErrors(System.Xml.XmlElement node ){
-		AlneLor.Data.Cylenix.Import.JobXml.Types.Distance first = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValueReader.boo(node[StringTable.pao(30375)], Double.NaN );
-		AlneLor.Data.Cylenix.Import.JobXml.Types.Distance second = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValueReader.boo(node[StringTable.pao(30388)], Double.NaN );
-		AlneLor.Data.Cylenix.Import.JobXml.Types.Distance third = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValueReader.boo(node[StringTable.pao(30402)], Double.NaN );
+		AlneLor.Data.Cylenix.Import.JobXml.Types.Distance first = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(node[StringTable.pao(30375)], Double.NaN );
+		AlneLor.Data.Cylenix.Import.JobXml.Types.Distance second = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(node[StringTable.pao(30388)], Double.NaN );
+		AlneLor.Data.Cylenix.Import.JobXml.Types.Distance third = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(node[StringTable.pao(30402)], Double.NaN );
 		AlneLor.Data.TrackSurvey.Types.ResectionErrorValues errors = new AlneLor.Data.TrackSurvey.Types.ResectionErrorValues(
 			(Double)first, (Double)second, (Double)third
 		);
@@ -85,7 +85,7 @@ internal class TrackSurveyImporter {
 		// element only. A null name comes back only when the node has no element parent.
 		for( System.Xml.XmlElement? parentNode = node.ParentNode as System.Xml.XmlElement; parentNode != null; parentNode = parentNode.ParentNode as System.Xml.XmlElement) {
 			return (
-				(AlneLor.Data.Cylenix.Import.JobXml.Types.StrName) XmlValueReader.bon(parentNode[StringTable.pao(30443)]),
+				(AlneLor.Data.Cylenix.Import.JobXml.Types.StrName) XmlValues.GetNodeValue(parentNode[StringTable.pao(30443)]),
 				errors
 			);
 		}
@@ -111,10 +111,10 @@ internal class TrackSurveyImporter {
 	/// </summary>
 	private static void ApplyResectionResiduals( AlneLor.Data.DataFactory df, System.Xml.XmlDocument doc, System.Collections.Generic.Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups, IPointSource pointSource ){
 		foreach( XmlElement node in doc.DocumentElement.SelectNodes(StringTable.pao(30438)) ) {
-			AlneLor.Data.Cylenix.Import.JobXml.Types.StrID id = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)XmlValueReader.bon(node[StringTable.pao(2322)]);
-			AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)XmlValueReader.bon(node[StringTable.pao(2340)]);
+			AlneLor.Data.Cylenix.Import.JobXml.Types.StrID id = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)XmlValues.GetNodeValue(node[StringTable.pao(2322)]);
+			AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)XmlValues.GetNodeValue(node[StringTable.pao(2340)]);
 			// Unrecognised dimension text gives 0, which ToPointDimension turns into None.
-			int dimension = ParseResectionDimension((AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)XmlValueReader.bon(node[StringTable.pao(2362)]));
+			int dimension = ParseResectionDimension((AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)XmlValues.GetNodeValue(node[StringTable.pao(2362)]));
 			AlneLor.Data.TrackSurvey.Util.GridResidual gridResidual = ParseGridResidual( node );
 			AlneLor.Data.TrackSurvey.Util.AngleResidual angleResidual = ParseAngleResidual( node );
 			AlneLor.Data.TrackSurvey.TotalstationSetup setup = FindSetupById(pointSource, id, setups);
@@ -142,7 +142,7 @@ internal class TrackSurveyImporter {
 		// node.
 		bool known = pointSource.pnh.ContainsKey( (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID) id );
 		if( known ) {
-			AlneLor.Data.Cylenix.Import.JobXml.Types.StrID setupId = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID) XmlValueReader.bon(pointSource.pnh[(AlneLor.Data.Cylenix.Import.JobXml.Types.StrID) id][StringTable.pao(2443)]);
+			AlneLor.Data.Cylenix.Import.JobXml.Types.StrID setupId = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID) XmlValues.GetNodeValue(pointSource.pnh[(AlneLor.Data.Cylenix.Import.JobXml.Types.StrID) id][StringTable.pao(2443)]);
 			if( setups.ContainsKey(setupId) ) {
 				return setups[setupId];
 			}
@@ -154,9 +154,9 @@ internal class TrackSurveyImporter {
 		// The loop runs at most once, acting as an "if present" block. Without the child element
 		// every grid residual keeps its default value.
 		for( System.Xml.XmlElement? parentNode = node.SelectSingleNode(StringTable.pao(2433)) as System.Xml.XmlElement; parentNode != null; parentNode = null ) {
-			residual.North = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValueReader.boo(parentNode[StringTable.pao(2452)], Double.NaN );
-			residual.East = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValueReader.boo(parentNode[StringTable.pao(2473)], Double.NaN );
-			residual.Elevation = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValueReader.boo(parentNode[StringTable.pao(2495)], Double.NaN );
+			residual.North = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(parentNode[StringTable.pao(2452)], Double.NaN );
+			residual.East = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(parentNode[StringTable.pao(2473)], Double.NaN );
+			residual.Elevation = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(parentNode[StringTable.pao(2495)], Double.NaN );
 		}
 		return residual;
 	}
@@ -165,9 +165,9 @@ internal class TrackSurveyImporter {
 		// Same single-pass pattern as the grid residual. The horizontal and vertical circles are
 		// read in degrees and stored in gon, so 90 degrees becomes 100 gon.
 		for( System.Xml.XmlElement? parentNode = node.SelectSingleNode(StringTable.pao(2480)) as System.Xml.XmlElement; parentNode != null; parentNode = null ) {
-			residual.CircleHz = ((AlneLor.Data.Cylenix.Import.JobXml.Types.AngleInDeg) XmlValueReader.boo(parentNode[StringTable.pao(2498)], Double.NaN )).Gon;
-			residual.CircleV = ((AlneLor.Data.Cylenix.Import.JobXml.Types.AngleInDeg) XmlValueReader.boo(parentNode[StringTable.pao(2513)], Double.NaN )).Gon;
-			residual.SlopeDistance = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValueReader.boo(parentNode[StringTable.pao(2530)], Double.NaN );
+			residual.CircleHz = ((AlneLor.Data.Cylenix.Import.JobXml.Types.AngleInDeg) XmlValues.GetNodeValue(parentNode[StringTable.pao(2498)], Double.NaN )).Gon;
+			residual.CircleV = ((AlneLor.Data.Cylenix.Import.JobXml.Types.AngleInDeg) XmlValues.GetNodeValue(parentNode[StringTable.pao(2513)], Double.NaN )).Gon;
+			residual.SlopeDistance = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(parentNode[StringTable.pao(2530)], Double.NaN );
 		}
 		return residual;
 	}

@@ -33,13 +33,13 @@ internal class WeatherImporter
 	/// </summary>
 	private static WeatherRecord ReadWeatherRecord(DataFactory factory, XmlElement e_weather) {
 		var id = e_weather.GetAttribute(StringTable.pao(29474));
-		var pressure = XmlValueReader.boo(e_weather[StringTable.pao(29503)], double.NaN);
-		var temperature = XmlValueReader.boo(e_weather[StringTable.pao(29494)], double.NaN);
-		var refractionCoeff = XmlValueReader.boo(e_weather[StringTable.pao(29514)], double.NaN);
-		var ppm = XmlValueReader.boo(e_weather[StringTable.pao(29524)], double.NaN);
-		var applyRefractionCorrection = XmlValueReader.bop(e_weather[StringTable.pao(29520)], false);
-		var applyEarthCurvatureCorrection = XmlValueReader.bop(e_weather[StringTable.pao(29554)], false);
-		var applyRawSdPpmCorrection = XmlValueReader.bop(e_weather[StringTable.pao(29592)], false);
+		var pressure = XmlValues.GetNodeValue(e_weather[StringTable.pao(29503)], double.NaN);
+		var temperature = XmlValues.GetNodeValue(e_weather[StringTable.pao(29494)], double.NaN);
+		var refractionCoeff = XmlValues.GetNodeValue(e_weather[StringTable.pao(29514)], double.NaN);
+		var ppm = XmlValues.GetNodeValue(e_weather[StringTable.pao(29524)], double.NaN);
+		var applyRefractionCorrection = XmlValues.GetNodeValue(e_weather[StringTable.pao(29520)], false);
+		var applyEarthCurvatureCorrection = XmlValues.GetNodeValue(e_weather[StringTable.pao(29554)], false);
+		var applyRawSdPpmCorrection = XmlValues.GetNodeValue(e_weather[StringTable.pao(29592)], false);
 		var ret = factory.TrackSurveyData.CreateWeather();
 		ret.Init(pressure, temperature,
 			refractionCoeff, ppm,

@@ -128,10 +128,10 @@ namespace AlneLor.Data.TrackSurvey.Import
 				(StrID, StrName, string, string, string)
 				ReadPointHeader(XmlElement e) {
 			var id = (StrID)e.GetAttribute(StringTable.pao(32320));
-			var name = (StrName)XmlValueReader.bon(e[StringTable.pao(32349)]);
-			var flags1 = XmlValueReader.bon(e[StringTable.pao(32344)]);
-			var flags2 = XmlValueReader.bon(e[StringTable.pao(32337)]);
-			var utmflags = XmlValueReader.bon(e[StringTable.pao(32356)]);
+			var name = (StrName)XmlValues.GetNodeValue(e[StringTable.pao(32349)]);
+			var flags1 = XmlValues.GetNodeValue(e[StringTable.pao(32344)]);
+			var flags2 = XmlValues.GetNodeValue(e[StringTable.pao(32337)]);
+			var utmflags = XmlValues.GetNodeValue(e[StringTable.pao(32356)]);
 			return (id, name, flags1, flags2, utmflags);
 		}
 
@@ -179,7 +179,7 @@ namespace AlneLor.Data.TrackSurvey.Import
 							}else {
 								var any = false;
 								foreach(XmlElement el_thvalue1 in el_thvalue) {
-									var targetId = (StrID)XmlValueReader.bon(el_thvalue1[StringTable.pao(32472)]);
+									var targetId = (StrID)XmlValues.GetNodeValue(el_thvalue1[StringTable.pao(32472)]);
 									string instrumentType;
 									var found_mode = this.mapInstrumentType.TryGetValue(targetId, out instrumentType);
 									if(found_mode && instrumentType == StringTable.pao(32503)) {
@@ -356,9 +356,9 @@ namespace AlneLor.Data.TrackSurvey.Import
 					string curdesc = string.Empty;
 					curdesc += string.Format(StringTable.pao(29142), jxp.Name);
 					curdesc += string.Format(StringTable.pao(29164), StringTable.pao(29154) + jxp.GetAttribute(StringTable.pao(29145)));
-					curdesc += string.Format(StringTable.pao(29183), XmlValueReader.bon(jxp[StringTable.pao(29173)]));
-					curdesc += string.Format(StringTable.pao(29142), StringTable.pao(28681) + XmlValueReader.bon(jxp[StringTable.pao(28676)]));
-					curdesc += string.Format(StringTable.pao(28710), StringTable.pao(28732) + XmlValueReader.bon(jxp[StringTable.pao(28727)]));
+					curdesc += string.Format(StringTable.pao(29183), XmlValues.GetNodeValue(jxp[StringTable.pao(29173)]));
+					curdesc += string.Format(StringTable.pao(29142), StringTable.pao(28681) + XmlValues.GetNodeValue(jxp[StringTable.pao(28676)]));
+					curdesc += string.Format(StringTable.pao(28710), StringTable.pao(28732) + XmlValues.GetNodeValue(jxp[StringTable.pao(28727)]));
 
 					dictDesc[name] = curdesc;
 				}
@@ -366,15 +366,15 @@ namespace AlneLor.Data.TrackSurvey.Import
 					string name = jxp.GetAttribute(StringTable.pao(29145));
 
 					string curdesc = string.Empty;
-					var ang = XmlValueReader.bon(jxp[StringTable.pao(28768)]);
-					var rad = XmlValueReader.bon(jxp[StringTable.pao(28790)]);
+					var ang = XmlValues.GetNodeValue(jxp[StringTable.pao(28768)]);
+					var rad = XmlValues.GetNodeValue(jxp[StringTable.pao(28790)]);
 
 					curdesc += string.Format(StringTable.pao(29142), jxp.Name);
 					curdesc += string.Format(StringTable.pao(29164), StringTable.pao(29154) + jxp.GetAttribute(StringTable.pao(29145)));
-					curdesc += string.Format(StringTable.pao(29183), XmlValueReader.bon(jxp[StringTable.pao(28813)]));
-					curdesc += string.Format(StringTable.pao(29142), XmlValueReader.bon(jxp[StringTable.pao(28808)]));
-					curdesc += string.Format(StringTable.pao(28710), XmlValueReader.bon(jxp[StringTable.pao(28801)]));
-					curdesc += string.Format(StringTable.pao(29183), XmlValueReader.bon(jxp[StringTable.pao(28820)]));
+					curdesc += string.Format(StringTable.pao(29183), XmlValues.GetNodeValue(jxp[StringTable.pao(28813)]));
+					curdesc += string.Format(StringTable.pao(29142), XmlValues.GetNodeValue(jxp[StringTable.pao(28808)]));
+					curdesc += string.Format(StringTable.pao(28710), XmlValues.GetNodeValue(jxp[StringTable.pao(28801)]));
+					curdesc += string.Format(StringTable.pao(29183), XmlValues.GetNodeValue(jxp[StringTable.pao(28820)]));
 					curdesc += string.Format(StringTable.pao(28710), XmlValueReader.boq(jxp) ? StringTable.pao(28837) : "");
 					curdesc += string.Format(StringTable.pao(28861), jxp.GetAttribute(StringTable.pao(28851)));
 					curdesc += string.Format(StringTable.pao(29164), (ang == null) ? StringTable.pao(28873) : (StringTable.pao(29154) + ang));

@@ -185,17 +185,17 @@ namespace AlneLor.Data.TrackSurvey.Import
             BacksightRecord takeBacksightRecord = new BacksightRecord()
             {
                 ID = ((StrID)elemPointRecord.GetAttribute(StringTable.pao(30473))),
-                Code = XmlValueReader.bon(elemPointRecord[(string)StringTable.pao(30487)]),
-                IsDeleted = XmlValueReader.bop(elemPointRecord[(string)StringTable.pao(30482)], false),
-                Circle = XmlValueReader.bov(elemPointRecord, StringTable.pao(30506)),
+                Code = XmlValues.GetNodeValue(elemPointRecord[(string)StringTable.pao(30487)]),
+                IsDeleted = XmlValues.GetNodeValue(elemPointRecord[(string)StringTable.pao(30482)], false),
+                Circle = XmlValues.GetObservation(elemPointRecord, StringTable.pao(30506)),
                 Face = XmlValueReader.bou(elemPointRecord, StringTable.pao(30506)),
-                SetupID = ((StrID)XmlValueReader.bon(elemPointRecord[(string)StringTable.pao(30499)])),
-                TargetID = ((StrID)XmlValueReader.bon(elemPointRecord[(string)StringTable.pao(30521)])),
-                ComputedGrid = XmlValueReader.bor(elemPointRecord, StringTable.pao(30512))
+                SetupID = ((StrID)XmlValues.GetNodeValue(elemPointRecord[(string)StringTable.pao(30499)])),
+                TargetID = ((StrID)XmlValues.GetNodeValue(elemPointRecord[(string)StringTable.pao(30521)])),
+                ComputedGrid = XmlValues.GetGridPoint(elemPointRecord, StringTable.pao(30512))
             };
             string takeString = elemPointRecord.GetAttribute(StringTable.pao(30470));
             takeBacksightRecord.Time = TimestampConverter.ConvertTimeStamp(takeString);
-            takeBacksightRecord.Name = ((StrName)XmlValueReader.bon(elemPointRecord[(string)StringTable.pao(30492)]));
+            takeBacksightRecord.Name = ((StrName)XmlValues.GetNodeValue(elemPointRecord[(string)StringTable.pao(30492)]));
             takeBacksightRecord.Setup = setups.TryGetValue(takeBacksightRecord.SetupID, out TotalstationSetup takeTotalstationSetup)
                 ? takeTotalstationSetup
                 : null;
@@ -227,10 +227,10 @@ namespace AlneLor.Data.TrackSurvey.Import
             return new RefPointRecord()
             {
                 ID = (StrID)element.GetAttribute(StringTable.pao(30531)),
-                Name = (StrName)XmlValueReader.bon(element[(string)StringTable.pao(30528)]),
-                Code = XmlValueReader.bon(element[(string)StringTable.pao(30555)]),
-                IsDeleted = XmlValueReader.bop(element[(string)StringTable.pao(30550)], false),
-                Grid = XmlValueReader.bor(element, StringTable.pao(30574))
+                Name = (StrName)XmlValues.GetNodeValue(element[(string)StringTable.pao(30528)]),
+                Code = XmlValues.GetNodeValue(element[(string)StringTable.pao(30555)]),
+                IsDeleted = XmlValues.GetNodeValue(element[(string)StringTable.pao(30550)], false),
+                Grid = XmlValues.GetGridPoint(element, StringTable.pao(30574))
             };
         }
 

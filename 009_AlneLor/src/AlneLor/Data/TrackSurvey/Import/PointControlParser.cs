@@ -38,14 +38,14 @@ namespace AlneLor.Data.TrackSurvey.Import
                 StrID key = keyValuePair.Key;
                 XmlElement value = keyValuePair.Value;
                 PointRecordReader.PointRecordData takeRawPointRecord = PointRecordReader.ReadPointData(value);
-                BasicPoint basicPoint = XmlValueReader.bor(value, (string)StringTable.pao(30569));
+                BasicPoint basicPoint = XmlValues.GetGridPoint(value, (string)StringTable.pao(30569));
                 // The point is rebuilt so that it carries the record's name alongside the
                 // coordinates.
                 BasicPoint pointSystemAware =
                     new BasicPoint(basicPoint.East, basicPoint.North, basicPoint.Elevation, takeRawPointRecord.Name);
-                Observation observation = XmlValueReader.bov(value, (string)StringTable.pao(30588));
-                TotalstationSetup convertedSetup = XmlValueReader.bow(mapStations, value, (string)StringTable.pao(30581));
-                Target convertedTarget = XmlValueReader.box(mapTargets, value, (string)StringTable.pao(30603));
+                Observation observation = XmlValues.GetObservation(value, (string)StringTable.pao(30588));
+                TotalstationSetup convertedSetup = XmlValueReader.ReadTotalstationSetup(mapStations, value, (string)StringTable.pao(30581));
+                Target convertedTarget = XmlValueReader.ReadTarget(mapTargets, value, (string)StringTable.pao(30603));
                 // An incomplete record breaks into an attached debugger and is then skipped; with
                 // no debugger attached it is skipped silently.
                 if (convertedSetup == null || convertedTarget == (Target)null || !basicPoint.IsDefined())

@@ -27,17 +27,17 @@ namespace AlneLor.Data.TrackSurvey.Import
         {
             PointRecordReader.PointRecordData pointRecordData = PointRecordReader.ReadPointData(elemPointRecord);
 
-            BasicPoint basicPointMeasured = XmlValueReader.GetPointPropertyPosition(elemPointRecord, "point_meas");
+            BasicPoint basicPointMeasured = XmlValues.GetGridPoint(elemPointRecord, "point_meas");
             // The measured position is copied into a new point so that it carries the record's
             // name; only East, North and Elevation are taken over.
             BasicPoint basicPoint = new BasicPoint(basicPointMeasured.East, basicPointMeasured.North, basicPointMeasured.Elevation, pointRecordData.Name);
 
-            Observation observation = XmlValueReader.GetPointPropertyObservation(elemPointRecord, "observation");
+            Observation observation = XmlValues.GetObservation(elemPointRecord, "observation");
 
             // Station and target are looked up by reference in the maps built before this call, so
             // those maps must already hold every referenced id.
-            TotalstationSetup totalstation = XmlValueReader.GetTotalstationReference(mapStations, elemPointRecord, "ref_station");
-            Target target = XmlValueReader.GetTargetReference(mapTargets, elemPointRecord, "ref_target");
+            TotalstationSetup totalstation = XmlValueReader.ReadTotalstationSetup(mapStations, elemPointRecord, "ref_station");
+            Target target = XmlValueReader.ReadTarget(mapTargets, elemPointRecord, "ref_target");
 
             // The topo point is created through the factory first and only then initialised with
             // the parsed values.
