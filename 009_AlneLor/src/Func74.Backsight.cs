@@ -12,13 +12,13 @@ using AlneLor.Data.TrackSurvey.Util;
 /// Builds Cylenix targets from the job export, keyed by the id attribute of each target element.
 /// </summary>
 internal class TargetImporter {
-    public static Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.Cylenix.Target> ReadTargets( AlneLor.Data.DataFactory df, XmlDocument doc ){
+    public static Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.Cylenix.Target> ReadTargets( AlneLor.Data.DataFactory df, XmlDocument doc ){
         XmlNodeList nodes = doc.DocumentElement.SelectNodes(StringTable.pao(2546));
-        Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.Cylenix.Target> _result = new Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.Cylenix.Target>();
+        Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.Cylenix.Target> _result = new Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.Cylenix.Target>();
         foreach( XmlElement node in nodes ) {
             TargetEntry parsed = ParseTarget(df, node);
             AlneLor.Data.Cylenix.Target target = parsed.Target;
-            AlneLor.Data.TrackSurvey.Types.StrID id = (AlneLor.Data.TrackSurvey.Types.StrID)parsed.Id;
+            AlneLor.Data.Cylenix.Import.JobXml.Types.StrID id = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)parsed.Id;
             // Plain indexer assignment, so a repeated id keeps the last target read and never
             // throws.
             _result[id] = target;
@@ -32,8 +32,8 @@ internal class TargetImporter {
     /// </summary>
     private static TargetEntry ParseTarget(AlneLor.Data.DataFactory df, XmlElement node ){
         String id = node.GetAttribute(StringTable.pao(2066));
-        Double east = XmlValueReader.boo(node[StringTable.pao(2095)], Double.NaN );
-        Double north = XmlValueReader.boo(node[StringTable.pao(2081)], Double.NaN );
+        Double east = XmlValues.GetNodeValue(node[StringTable.pao(2095)], Double.NaN );
+        Double north = XmlValues.GetNodeValue(node[StringTable.pao(2081)], Double.NaN );
         AlneLor.Data.Cylenix.Target target = df.Cylenix.CreateTarget();
         // Init takes north before east, the reverse of the order the values are read in.
         target.Init( north, east );

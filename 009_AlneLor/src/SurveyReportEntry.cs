@@ -6,8 +6,9 @@ using AlneLor.Data.Misc.Ado;
 using AlneLor.Data.Provider;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Ado;
+using DbMisc = AlneLor.Data.TrackSurvey.Ado.DbMisc;
 using AlneLor.Data.TrackSurvey.Ado.Tables;
-using AlneLor.Data.TrackSurvey.Enums;
+using static AlneLor.Data.TrackSurvey.Enums;
 
 /// <summary>
 /// Speichert die Informationen, die für einen einzelnen Messpunkt in der Staunagel-Ausgabe und im Qualitätsbericht erfasst

@@ -113,7 +113,9 @@ namespace AlneLor
 
         GEONAV = 10,
 
-        TRACK = 11
+        TRACK = 11,
+
+        Data
     }
 
     /// <summary>
@@ -1057,7 +1059,13 @@ namespace AlneLor
 
         CALIBRATION = 11,
 
-        GC_VALUES = 12
+        GC_VALUES = 12,
+
+        NO_INIT,
+
+        BLOCKING_ATTACHMENT_POINT,
+
+        MAST
     }
 
     /// <summary>
@@ -1121,7 +1129,9 @@ namespace AlneLor
 
         POLENOCHORD = 11,
 
-        TEMPPLATFORM = 51
+        TEMPPLATFORM = 51,
+
+        TACHYMETER
     }
 
     /// <summary>
