@@ -25,7 +25,7 @@ internal class IPointSource
     /// </summary>
     public bool DoClassification(StrID id, StrName name, string method, string surveyMethod, string classification, XmlElement record)
     {
-        if (classification == "BackSight")
+        if (classification == "BACKSIGHT")
         {
             pnh[id] = record;
             return true;

@@ -20,6 +20,18 @@ namespace Tests.AlneLorCylenix
             return file;
         }
 
+        [Theory]
+        [InlineData("<Job><Meas>CYLENIX_REC</Meas>", 0, true)]
+        [InlineData("<Job><Meas>\nCYLENIX_REC</Meas>", 0, false)]
+        [InlineData("<Job><Meas>CYLENIX_REC</Meas>", 50, false)]
+        public void RecMeasureFileIsKnownByItsMarkerLineInTheHead(string marker, int linesBefore, bool expected)
+        {
+            string file = Write("m.xml", "<?xml version=\"1.0\"?>" + new string('\n', linesBefore) + "\n" + marker + "</Job>");
+            var importer = new CylenixRecImporter(null);
+            Assert.Equal(expected, importer.OpenMeasureFile(file));
+            Assert.True(importer.CloseMeasureFile());
+        }
+
         [Fact]
         public void TrolleyImportReadsTheTrolleyDimensionsOfASettingsFile()
         {
