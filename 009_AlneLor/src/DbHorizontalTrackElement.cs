@@ -4,7 +4,7 @@ using AlneLor;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Ado;
 using AlneLor.Data.TrackSurvey.Ado.Tables;
-using AlneLor.Data.TrackSurvey.Enums;
+using static AlneLor.Data.TrackSurvey.Enums;
 
 // Strecklement
 /// <inheritdoc cref="DbTrackElementBase" />

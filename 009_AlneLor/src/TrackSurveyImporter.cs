@@ -10,10 +10,10 @@ using AlneLor.Data.TrackSurvey.Types;
 using AlneLor.Data.TrackSurvey.Util;
 
 internal class TrackSurveyImporter {
-    internal static List<AlneLor.Data.TrackSurvey.Types.StrName> ReadNameList( XmlDocument doc ){
-        List<AlneLor.Data.TrackSurvey.Types.StrName> names = new List<AlneLor.Data.TrackSurvey.Types.StrName>();
+    internal static List<AlneLor.Data.Cylenix.Import.JobXml.Types.StrName> ReadNameList( XmlDocument doc ){
+        List<AlneLor.Data.Cylenix.Import.JobXml.Types.StrName> names = new List<AlneLor.Data.Cylenix.Import.JobXml.Types.StrName>();
         foreach( XmlElement node in doc.DocumentElement.SelectNodes(StringTable.pao(30283))) {
-            AlneLor.Data.TrackSurvey.Types.StrName name = (AlneLor.Data.TrackSurvey.Types.StrName) XmlValueReader.bon(node[StringTable.pao(30314)]);
+            AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName) XmlValues.GetNodeValue(node[StringTable.pao(30314)]);
             names.Add(name);
         }
         return names;
@@ -22,11 +22,11 @@ internal class TrackSurveyImporter {
     /// Returns setups keyed by setup id. Backsights, resection errors, residuals and backsight
     /// dimensions are attached in that order, each step needing the setups built before it.
     /// </summary>
-    internal static Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> ImportSetups(AlneLor.Data.DataFactory df, System.Xml.XmlDocument doc, AlneLor.Data.TrackSurvey.Job job, IPointSource pointSource ) {
+    internal static Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> ImportSetups(AlneLor.Data.DataFactory df, System.Xml.XmlDocument doc, AlneLor.Data.TrackSurvey.Job job, IPointSource pointSource ) {
 		/* result
 			setup ids as keys, the converted totalstation setups as values
 		 */
-		var result = new Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup>();
+		var result = new Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup>();
 		var origTargets = TargetImporter2.LoadTargets( df, doc );
 		var setupImporter = new StationSetupImporter();
 		// The station setups and the backsight records below both draw on the same targets loaded
@@ -39,7 +39,7 @@ internal class TrackSurveyImporter {
 		// The records dictionary was read while the result was still empty, so the parser sees no
 		// converted setups through its destinations argument.
 		foreach( var entry in stationSetups ) {
-			AlneLor.Data.TrackSurvey.Types.StrID setupId = (AlneLor.Data.TrackSurvey.Types.StrID)(string)entry.Key;
+			AlneLor.Data.Cylenix.Import.JobXml.Types.StrID setupId = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)(string)entry.Key;
 			AlneLor.Data.Cylenix.BasicStationSetup station = entry.Value;
 			AlneLor.Data.TrackSurvey.TotalstationSetup setup = ConvertSetup( df, job, station );
 			result[ setupId ] = setup;
@@ -62,10 +62,10 @@ internal class TrackSurveyImporter {
 	/// <summary>
 	/// Error nodes whose owning setup name matches no converted setup are skipped without notice.
 	/// </summary>
-	internal static void ApplyResectionErrors(AlneLor.Data.DataFactory df, System.Xml.XmlDocument doc, System.Collections.Generic.Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups ){
+	internal static void ApplyResectionErrors(AlneLor.Data.DataFactory df, System.Xml.XmlDocument doc, System.Collections.Generic.Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups ){
 		foreach( XmlElement node in doc.DocumentElement.SelectNodes(StringTable.pao(30334)) ) {
 			var parsed = ParseResectionErrors( node );
-			AlneLor.Data.TrackSurvey.Types.StrName name = parsed.name;
+			AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name = parsed.name;
 			AlneLor.Data.TrackSurvey.Types.ResectionErrorValues errors = parsed.errors;
 			AlneLor.Data.TrackSurvey.TotalstationSetup setup = FindSetupByName(setups, (string)name );
 			if( setup == null ){
@@ -74,10 +74,10 @@ internal class TrackSurveyImporter {
 			df.TrackSurveyData.SetResectionStandardErrors(setup, errors);
 		}
 	}
-	private static (AlneLor.Data.TrackSurvey.Types.StrName name, AlneLor.Data.TrackSurvey.Types.ResectionErrorValues errors) ParseResectionErrors(System.Xml.XmlElement node ){
-		AlneLor.Data.TrackSurvey.Types.Distance first = (AlneLor.Data.TrackSurvey.Types.Distance) XmlValueReader.boo(node[StringTable.pao(30375)], Double.NaN );
-		AlneLor.Data.TrackSurvey.Types.Distance second = (AlneLor.Data.TrackSurvey.Types.Distance) XmlValueReader.boo(node[StringTable.pao(30388)], Double.NaN );
-		AlneLor.Data.TrackSurvey.Types.Distance third = (AlneLor.Data.TrackSurvey.Types.Distance) XmlValueReader.boo(node[StringTable.pao(30402)], Double.NaN );
+	private static (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name, AlneLor.Data.TrackSurvey.Types.ResectionErrorValues errors) ParseResectionErrors(System.Xml.XmlElement node ){
+		AlneLor.Data.Cylenix.Import.JobXml.Types.Distance first = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(node[StringTable.pao(30375)], Double.NaN );
+		AlneLor.Data.Cylenix.Import.JobXml.Types.Distance second = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(node[StringTable.pao(30388)], Double.NaN );
+		AlneLor.Data.Cylenix.Import.JobXml.Types.Distance third = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(node[StringTable.pao(30402)], Double.NaN );
 		AlneLor.Data.TrackSurvey.Types.ResectionErrorValues errors = new AlneLor.Data.TrackSurvey.Types.ResectionErrorValues(
 			(Double)first, (Double)second, (Double)third
 		);
@@ -85,7 +85,7 @@ internal class TrackSurveyImporter {
 		// element only. A null name comes back only when the node has no element parent.
 		for( System.Xml.XmlElement? parentNode = node.ParentNode as System.Xml.XmlElement; parentNode != null; parentNode = parentNode.ParentNode as System.Xml.XmlElement) {
 			return (
-				(AlneLor.Data.TrackSurvey.Types.StrName) XmlValueReader.bon(parentNode[StringTable.pao(30443)]),
+				(AlneLor.Data.Cylenix.Import.JobXml.Types.StrName) XmlValues.GetNodeValue(parentNode[StringTable.pao(30443)]),
 				errors
 			);
 		}
@@ -96,8 +96,8 @@ internal class TrackSurveyImporter {
 	/// Linear search that returns the first setup with this name. If names repeat, which one wins
 	/// depends on dictionary order.
 	/// </summary>
-	private static AlneLor.Data.TrackSurvey.TotalstationSetup FindSetupByName(System.Collections.Generic.Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups, string name ){
-		foreach(AlneLor.Data.TrackSurvey.Types.StrID id in setups.Keys){
+	private static AlneLor.Data.TrackSurvey.TotalstationSetup FindSetupByName(System.Collections.Generic.Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups, string name ){
+		foreach(AlneLor.Data.Cylenix.Import.JobXml.Types.StrID id in setups.Keys){
 			AlneLor.Data.TrackSurvey.TotalstationSetup setup = setups[id];
 			if( setup?.Name == name ) {
 				return setup;
@@ -109,12 +109,12 @@ internal class TrackSurveyImporter {
 	/// A residual node is kept only when its id resolves through the point source to a setup that
 	/// was converted. All other residual nodes are dropped.
 	/// </summary>
-	private static void ApplyResectionResiduals( AlneLor.Data.DataFactory df, System.Xml.XmlDocument doc, System.Collections.Generic.Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups, IPointSource pointSource ){
+	private static void ApplyResectionResiduals( AlneLor.Data.DataFactory df, System.Xml.XmlDocument doc, System.Collections.Generic.Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups, IPointSource pointSource ){
 		foreach( XmlElement node in doc.DocumentElement.SelectNodes(StringTable.pao(30438)) ) {
-			AlneLor.Data.TrackSurvey.Types.StrID id = (AlneLor.Data.TrackSurvey.Types.StrID)XmlValueReader.bon(node[StringTable.pao(2322)]);
-			AlneLor.Data.TrackSurvey.Types.StrName name = (AlneLor.Data.TrackSurvey.Types.StrName)XmlValueReader.bon(node[StringTable.pao(2340)]);
+			AlneLor.Data.Cylenix.Import.JobXml.Types.StrID id = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)XmlValues.GetNodeValue(node[StringTable.pao(2322)]);
+			AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)XmlValues.GetNodeValue(node[StringTable.pao(2340)]);
 			// Unrecognised dimension text gives 0, which ToPointDimension turns into None.
-			int dimension = ParseResectionDimension((AlneLor.Data.TrackSurvey.Types.StrName)XmlValueReader.bon(node[StringTable.pao(2362)]));
+			int dimension = ParseResectionDimension((AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)XmlValues.GetNodeValue(node[StringTable.pao(2362)]));
 			AlneLor.Data.TrackSurvey.Util.GridResidual gridResidual = ParseGridResidual( node );
 			AlneLor.Data.TrackSurvey.Util.AngleResidual angleResidual = ParseAngleResidual( node );
 			AlneLor.Data.TrackSurvey.TotalstationSetup setup = FindSetupById(pointSource, id, setups);
@@ -124,7 +124,7 @@ internal class TrackSurveyImporter {
 			df.TrackSurveyData.CreateResectionResidual().Init(setup, (string)name, gridResidual, angleResidual, dimension);
 		}
 	}
-	private static int ParseResectionDimension( AlneLor.Data.TrackSurvey.Types.StrName name ){
+	private static int ParseResectionDimension( AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name ){
 		bool matches = (string)name == StringTable.pao(2397);
 		if( matches ){
 			return 3;
@@ -137,12 +137,12 @@ internal class TrackSurveyImporter {
 		}
 		return 0;
 	}
-	private static AlneLor.Data.TrackSurvey.TotalstationSetup FindSetupById( IPointSource pointSource, AlneLor.Data.TrackSurvey.Types.StrID id, System.Collections.Generic.Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups ){
+	private static AlneLor.Data.TrackSurvey.TotalstationSetup FindSetupById( IPointSource pointSource, AlneLor.Data.Cylenix.Import.JobXml.Types.StrID id, System.Collections.Generic.Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups ){
 		// The id refers to a point node, not a setup. The setup id is read from a child of that
 		// node.
 		bool known = pointSource.pnh.ContainsKey( (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID) id );
 		if( known ) {
-			AlneLor.Data.TrackSurvey.Types.StrID setupId = (AlneLor.Data.TrackSurvey.Types.StrID) XmlValueReader.bon(pointSource.pnh[(AlneLor.Data.Cylenix.Import.JobXml.Types.StrID) id][StringTable.pao(2443)]);
+			AlneLor.Data.Cylenix.Import.JobXml.Types.StrID setupId = (AlneLor.Data.Cylenix.Import.JobXml.Types.StrID) XmlValues.GetNodeValue(pointSource.pnh[(AlneLor.Data.Cylenix.Import.JobXml.Types.StrID) id][StringTable.pao(2443)]);
 			if( setups.ContainsKey(setupId) ) {
 				return setups[setupId];
 			}
@@ -154,9 +154,9 @@ internal class TrackSurveyImporter {
 		// The loop runs at most once, acting as an "if present" block. Without the child element
 		// every grid residual keeps its default value.
 		for( System.Xml.XmlElement? parentNode = node.SelectSingleNode(StringTable.pao(2433)) as System.Xml.XmlElement; parentNode != null; parentNode = null ) {
-			residual.North = (AlneLor.Data.TrackSurvey.Types.Distance) XmlValueReader.boo(parentNode[StringTable.pao(2452)], Double.NaN );
-			residual.East = (AlneLor.Data.TrackSurvey.Types.Distance) XmlValueReader.boo(parentNode[StringTable.pao(2473)], Double.NaN );
-			residual.Elevation = (AlneLor.Data.TrackSurvey.Types.Distance) XmlValueReader.boo(parentNode[StringTable.pao(2495)], Double.NaN );
+			residual.North = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(parentNode[StringTable.pao(2452)], Double.NaN );
+			residual.East = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(parentNode[StringTable.pao(2473)], Double.NaN );
+			residual.Elevation = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(parentNode[StringTable.pao(2495)], Double.NaN );
 		}
 		return residual;
 	}
@@ -165,13 +165,13 @@ internal class TrackSurveyImporter {
 		// Same single-pass pattern as the grid residual. The horizontal and vertical circles are
 		// read in degrees and stored in gon, so 90 degrees becomes 100 gon.
 		for( System.Xml.XmlElement? parentNode = node.SelectSingleNode(StringTable.pao(2480)) as System.Xml.XmlElement; parentNode != null; parentNode = null ) {
-			residual.CircleHz = ((AlneLor.Data.TrackSurvey.Types.AngleInDeg) XmlValueReader.boo(parentNode[StringTable.pao(2498)], Double.NaN )).Gon;
-			residual.CircleV = ((AlneLor.Data.TrackSurvey.Types.AngleInDeg) XmlValueReader.boo(parentNode[StringTable.pao(2513)], Double.NaN )).Gon;
-			residual.SlopeDistance = (AlneLor.Data.TrackSurvey.Types.Distance) XmlValueReader.boo(parentNode[StringTable.pao(2530)], Double.NaN );
+			residual.CircleHz = ((AlneLor.Data.Cylenix.Import.JobXml.Types.AngleInDeg) XmlValues.GetNodeValue(parentNode[StringTable.pao(2498)], Double.NaN )).Gon;
+			residual.CircleV = ((AlneLor.Data.Cylenix.Import.JobXml.Types.AngleInDeg) XmlValues.GetNodeValue(parentNode[StringTable.pao(2513)], Double.NaN )).Gon;
+			residual.SlopeDistance = (AlneLor.Data.Cylenix.Import.JobXml.Types.Distance) XmlValues.GetNodeValue(parentNode[StringTable.pao(2530)], Double.NaN );
 		}
 		return residual;
 	}
-	private static void ApplyBacksightDimensions( AlneLor.Data.DataFactory df, System.Collections.Generic.Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups ){
+	private static void ApplyBacksightDimensions( AlneLor.Data.DataFactory df, System.Collections.Generic.Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> setups ){
 		foreach( var entry in setups ) {
 			AlneLor.Data.TrackSurvey.TotalstationSetup setup = entry.Value;
 			System.Collections.Generic.List<AlneLor.Data.Cylenix.SetupBacksight> backsights = setup.GetBacksights();
@@ -194,7 +194,7 @@ internal class TrackSurveyImporter {
 		}
 		return null;
 	}
-	private static Dictionary<TrackSurveyImporter.BacksightKey, AlneLor.Data.TrackSurvey.Import.PointBacksightParser.BacksightRecord> FilterBySetup( Dictionary<TrackSurveyImporter.BacksightKey, AlneLor.Data.TrackSurvey.Import.PointBacksightParser.BacksightRecord> source, AlneLor.Data.TrackSurvey.Types.StrID setupId ) {
+	private static Dictionary<TrackSurveyImporter.BacksightKey, AlneLor.Data.TrackSurvey.Import.PointBacksightParser.BacksightRecord> FilterBySetup( Dictionary<TrackSurveyImporter.BacksightKey, AlneLor.Data.TrackSurvey.Import.PointBacksightParser.BacksightRecord> source, AlneLor.Data.Cylenix.Import.JobXml.Types.StrID setupId ) {
 		Dictionary<TrackSurveyImporter.BacksightKey, AlneLor.Data.TrackSurvey.Import.PointBacksightParser.BacksightRecord> result = 
 			new Dictionary<TrackSurveyImporter.BacksightKey, AlneLor.Data.TrackSurvey.Import.PointBacksightParser.BacksightRecord>();
 		// Keys are copied unchanged, so a setup's subset keeps the same keys as the full record
@@ -212,27 +212,27 @@ internal class TrackSurveyImporter {
 		AlneLor.Data.DataFactory df,
 		IPointSource pointSource,
 		Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.Cylenix.Target> targets,
-		Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> destinations
+		Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.TrackSurvey.TotalstationSetup> destinations
 	) {
 		/* setupNodes
 			id -> node
 		 */
-		Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, XmlElement> setupNodes = new Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, XmlElement>();
+		Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, XmlElement> setupNodes = new Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, XmlElement>();
 		// Both lookups are retyped copies of the point-source maps. If two keys convert to the
 		// same typed key, the later entry wins.
 		foreach( var entry in pointSource.pnh ) {
-			setupNodes[(AlneLor.Data.TrackSurvey.Types.StrID)entry.Key] = entry.Value;
+			setupNodes[(AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)entry.Key] = entry.Value;
 		}
 		/* nameNodes
 			name -> node
 		 */
-		Dictionary<AlneLor.Data.TrackSurvey.Types.StrName, XmlElement> nameNodes = new Dictionary<AlneLor.Data.TrackSurvey.Types.StrName, XmlElement>();
+		Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrName, XmlElement> nameNodes = new Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrName, XmlElement>();
 		foreach( var entry in pointSource.png ) {
-			nameNodes[(AlneLor.Data.TrackSurvey.Types.StrName)entry.Key] = entry.Value;
+			nameNodes[(AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)entry.Key] = entry.Value;
 		}
-		Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.Cylenix.Target> targetLookup = new Dictionary<AlneLor.Data.TrackSurvey.Types.StrID, AlneLor.Data.Cylenix.Target>();
+		Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.Cylenix.Target> targetLookup = new Dictionary<AlneLor.Data.Cylenix.Import.JobXml.Types.StrID, AlneLor.Data.Cylenix.Target>();
 		foreach( var entry in targets ) {
-			targetLookup[(AlneLor.Data.TrackSurvey.Types.StrID)entry.Key] = entry.Value;
+			targetLookup[(AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)entry.Key] = entry.Value;
 		}
 		Dictionary<TrackSurveyImporter.BacksightKey, AlneLor.Data.TrackSurvey.Import.PointBacksightParser.BacksightRecord> records = 
 			new Dictionary<TrackSurveyImporter.BacksightKey, AlneLor.Data.TrackSurvey.Import.PointBacksightParser.BacksightRecord>();
@@ -337,9 +337,9 @@ internal class TrackSurveyImporter {
 	}
 
 	public class BacksightKey {
-		private AlneLor.Data.TrackSurvey.Types.StrName name;
-		private AlneLor.Data.TrackSurvey.Types.StrID setupId;
-		public BacksightKey(AlneLor.Data.TrackSurvey.Types.StrID setupId, AlneLor.Data.TrackSurvey.Types.StrName name) {
+		private AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name;
+		private AlneLor.Data.Cylenix.Import.JobXml.Types.StrID setupId;
+		public BacksightKey(AlneLor.Data.Cylenix.Import.JobXml.Types.StrID setupId, AlneLor.Data.Cylenix.Import.JobXml.Types.StrName name) {
 			this.setupId = setupId;
 			this.name = name;
 		}
