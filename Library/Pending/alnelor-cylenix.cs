@@ -118,11 +118,6 @@ internal class CalibrationData2 : MeasurementRecord
         double inclinationSide2, int timeSide1, int timeSide2) { throw PendingCylenix.Error(); }
 }
 
-internal class DbResultLine
-{
-    public int Id { get { throw PendingCylenix.Error(); } }
-}
-
 class SqliteVorsysData : AlneLor.Data.Vorsys.VorsysData
 {
     public SqliteVorsysData(DatabaseContext context) { throw PendingCylenix.Error(); }
