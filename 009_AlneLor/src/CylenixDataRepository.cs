@@ -27,19 +27,19 @@ internal class CylenixDataRepository : CylenixData
 
     public override Trolley CreateTrolley()
     {
-        return this.context.Factory.__n3750e03a0135a49769112a84();
+        return this.context.Factory.GetTrolley();
     }
     public override Tribrach CreateTribrach()
     {
-        return this.context.Factory.__n258cf5fc0db750e348b7ab62();
+        return this.context.Factory.GetTribrach();
     }
     public override Totalstation CreateTotalstation()
     {
-        return this.context.Factory.__nffdd50dda2e596e1a951fe52();
+        return this.context.Factory.GetTotalstation();
     }
     public override TrolleyOrientation CreateTrolleyOrientation()
     {
-        return this.context.Factory.__n2ea3194cddcc1440ce9a69e7();
+        return this.context.Factory.GetTrolleyOrientation();
     }
     public override BackSight CreateBackSight()
     {
@@ -49,15 +49,15 @@ internal class CylenixDataRepository : CylenixData
     }
     public override Target CreateTarget()
     {
-        return this.context.Factory.__nac604c3ff41ee254e6d5d064();
+        return this.context.Factory.GetTarget();
     }
     public override Profiler CreateProfiler()
     {
-        return this.context.Factory.__ne2afd0550c1323c412f2f813();
+        return this.context.Factory.GetProfiler();
     }
     public override Weather CreateWeather()
     {
-        return this.context.Factory.__n42bd1dde214cb91c1c829313();
+        return this.context.Factory.GetWeather();
     }
     public override CalibrationData Calibration
     {
@@ -77,11 +77,11 @@ internal class CylenixDataRepository : CylenixData
 
     public override Imu CreateImu()
     {
-        return this.context.Factory.__n5caa7590fe6c77b43b244ca8();
+        return this.context.Factory.GetImu();
     }
     public override GnssAntenna CreateGnssAntenna()
     {
-        return this.context.Factory.__n56b1b445ab45c1c1c7dfb72f();
+        return this.context.Factory.GetGnssAntenna();
     }
     public override ProfilerMeasurement CreateProfilerMeasurement()
     {

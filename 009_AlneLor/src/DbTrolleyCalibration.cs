@@ -303,7 +303,7 @@ internal class DbTrolleyCalibration : TrolleyCalibration, IIdentifiable
             // null is returned.
             if (_trolley == null)
                 if (_trolleyId != 0)
-                    _trolley = _context.Factory.__n3750e03a0135a49769112a84(_trolleyId);
+                    _trolley = _context.Factory.GetTrolley(_trolleyId);
             return _trolley;
         }
         set
@@ -346,7 +346,7 @@ internal class DbTrolleyCalibration : TrolleyCalibration, IIdentifiable
             // Loaded lazily from the result id and cached; the wrapper is created writable.
             if (_inclinationResult == null) 
                 if (_inclinationResultId != 0) 
-                    _inclinationResult = new DbInclinationCalibration(_context.Factory.__nbc4142b606ddbf000b649052(_inclinationResultId), _context, false);
+                    _inclinationResult = new DbInclinationCalibration(_context.Factory.GetPrism(_inclinationResultId), _context, false);
 
             return _inclinationResult;
         }
@@ -377,7 +377,7 @@ internal class DbTrolleyCalibration : TrolleyCalibration, IIdentifiable
         {
             if (_gaugeResult == null) 
                 if (_gaugeResultId != 0) 
-                    _gaugeResult = new DbGaugeCalibration(_context.Factory.__nbc4142b606ddbf000b649052(_gaugeResultId), _context, false);
+                    _gaugeResult = new DbGaugeCalibration(_context.Factory.GetPrism(_gaugeResultId), _context, false);
                 
             return _gaugeResult;
         }
@@ -407,7 +407,7 @@ internal class DbTrolleyCalibration : TrolleyCalibration, IIdentifiable
         {
             if (_odometerResult == null)
                 if (_odometerResultId != 0) 
-                    _odometerResult = new DbOdometerCalibration(_context.Factory.__nbc4142b606ddbf000b649052(_odometerResultId), _context, false);
+                    _odometerResult = new DbOdometerCalibration(_context.Factory.GetPrism(_odometerResultId), _context, false);
             return _odometerResult;
         }
         set
@@ -493,7 +493,7 @@ internal class DbTrolleyCalibration : TrolleyCalibration, IIdentifiable
                     // Column 1 is read and discarded; the serial is not part of the comparison,
                     // and column 12 is skipped too.
                     reader.GetString(1);
-                    storedTimestamp = reader.GetInt64(2).ConvertTimeStamp();
+                    storedTimestamp = TimestampConverter.ConvertTimeStamp(reader.GetInt64(2));
                     storedSensorType = (InclinationSensorType) Enum.ToObject(typeof(InclinationSensorType), reader.GetInt32(3));
                     storedInclinationCalib = reader.GetDouble(4);
                     storedGaugeScale = reader.GetDouble(5);

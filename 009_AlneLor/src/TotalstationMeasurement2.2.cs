@@ -275,7 +275,7 @@ internal partial class TotalstationMeasurement2 : AlneLor.Data.Cylenix.Totalstat
             // id never loads.
             if ((totalstationCalibrationField == null) && (tsilIdField > 0))
             {
-                totalstationCalibrationField = CalibrationLoader2.iql(tsilIdField, dbRef, undoIsChecked);
+                totalstationCalibrationField = CalibrationLoader2.LoadTotalstationCalibration(tsilIdField, dbRef, undoIsChecked);
             }
 
             return totalstationCalibrationField;

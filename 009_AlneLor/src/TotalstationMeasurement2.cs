@@ -12,7 +12,7 @@ internal partial class TotalstationMeasurement2 : AlneLor.Data.Cylenix.Totalstat
     private DatabaseContext dbRef;
 
     /// <summary>
-    /// Passed on to CalibrationLoader2.iql when the calibration is loaded lazily; it is never set
+    /// Passed on to CalibrationLoader2.LoadTotalstationCalibration when the calibration is loaded lazily; it is never set
     /// to anything but false here.
     /// </summary>
     private Boolean undoIsChecked = false;
