@@ -307,7 +307,7 @@ internal class CylenixDataRepository : CylenixData
             DbCommand command = this.context.DbManager.Open(true);
             try
             {
-                command.CommandText = $"SELECT * FROM {StationRecord.GetTableName()} ORDER BY id;";
+                command.CommandText = $"SELECT {StationRecord.GetTableName()} FROM Totalstation ORDER BY id;";
                 try
                 {
                     using (var reader = command.ExecuteReader())

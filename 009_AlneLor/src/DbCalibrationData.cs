@@ -164,7 +164,7 @@ internal class DbCalibrationData : CalibrationData
         DbCommand command = context.DbManager.Open(true);
         try
         {
-            string text = "";
+            string text = "1=1";
 
             string empty = text;
 
@@ -173,7 +173,7 @@ internal class DbCalibrationData : CalibrationData
                 // The enum is turned into its underlying integer so that it can be written into
                 // the query text.
                 int num = Convert.ToInt32(sensor);
-                empty = "6<" + num.ToString();
+                empty = "SensorType=" + num.ToString();
             }
             command.CommandText = "select " + CalibrationData2.ioi() + " from SensorCalibrationResult where " + empty;
 
@@ -218,7 +218,7 @@ internal class DbCalibrationData : CalibrationData
             DbCommand command = context.DbManager.Open(true);
             try
             {
-                command.CommandText = "select * from TrolleyCalibration";
+                command.CommandText = "select * from msi_trolley_calibration";
                 try
                 {
                     using (DbDataReader dbDataReader = command.ExecuteReader())

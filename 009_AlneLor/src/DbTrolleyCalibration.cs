@@ -482,9 +482,8 @@ internal class DbTrolleyCalibration : TrolleyCalibration, IIdentifiable
 
         using (var command = _context.DbManager.Open(true))
         {
-            // Looks up a row whose serial column holds the trolley id; only the first matching row
-            // is compared.
-            command.CommandText = "SELECT * " + " FROM " + _tableName + " WHERE " + /*serial_number*/"serial_number" + "='" + _trolleyId + "';";
+            // Looks up a row of the same trolley; only the first matching row is compared.
+            command.CommandText = "SELECT * " + " FROM " + _tableName + " WHERE " + /*trolley_id*/"trolley_id" + "=" + _trolleyId + ";";
             using (var reader = command.ExecuteReader())
             {
                 if (reader.Read())
