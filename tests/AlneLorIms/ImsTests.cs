@@ -52,7 +52,7 @@ namespace Tests.AlneLorIms
         }
 
         [Fact]
-        public void TampingImportOfANewImsProjectStopsAtTheFirstHiddenSchemaStatement()
+        public void ImsAndTampingImportsOfANewImsProjectStopAtTheFirstHiddenSchemaStatement()
         {
             var provider = new SqLiteProvider();
             var e = Assert.Throws<SQLiteException>(() => provider.Open(Path.Combine(_dir, "t.sqlite"), new OpenConfiguration { ProjectType = ProjectType.GEDOIMS, WorkingCopy = true }));
@@ -60,6 +60,7 @@ namespace Tests.AlneLorIms
             Assert.False(provider.IsOpen);
             // With no open project the importer has no design data to look up.
             Assert.ThrowsAny<Exception>(() => new ImportTampData(provider, provider));
+            Assert.ThrowsAny<Exception>(() => new AlneLor.Data.CylenixIms.Import.ImportFromDatafactory(provider, provider));
             provider.Close(false);
         }
 
