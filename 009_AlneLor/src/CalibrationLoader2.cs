@@ -6,9 +6,8 @@ using AlneLor.Data.Cylenix.Calibration;
 
 /// <summary>
 /// A total station calibration stored as a row of the TotalstationCalibration table, which also
-/// holds an Active flag: new rows are active, and only active rows are loaded unless inactive ones
-/// are asked for. Setters write each change straight to the row, keyed by Id; Init inserts a new
-/// row.
+/// holds an Active flag (new rows are active; the calibration list shows only active ones).
+/// Setters write each change straight to the row, keyed by Id; Init inserts a new row.
 /// </summary>
 internal class CalibrationLoader2 : TotalstationCalibration, IIdentifiable
 {
@@ -62,13 +61,11 @@ internal class CalibrationLoader2 : TotalstationCalibration, IIdentifiable
     }
 
     /// <summary>
-    /// Loads the calibration with this id, or null when there is none (or it is inactive and
-    /// inactive ones are not asked for).
+    /// Loads the calibration with this id, or null when there is none.
     /// </summary>
     public static TotalstationCalibration LoadTotalstationCalibration(int id, DatabaseContext context, bool includeInactive)
     {
-        List<TotalstationCalibration> found = CalibrationRows.Select(context,
-            "select " + iqn() + " from " + TableName + " where id=@id" + (includeInactive ? "" : " and Active=1"), id,
+        List<TotalstationCalibration> found = CalibrationRows.Select(context, "select " + iqn() + " from " + TableName + " where id=@id", id,
             reader => iqm(reader, context, includeInactive));
         return found.Count > 0 ? found[0] : null;
     }

@@ -1,9 +1,7 @@
 // TEMPORARY, not project code: placeholders so that DataFactory, its SQLite provider and the
 // DatabaseContext (alnelor-db) compile. Nothing here does any work: every member throws. What is left
-// stands for classes the code base does not hold: CalibrationData2 and the Db*Calibration result
-// records (needed by DbCalibrationData, DbTrolleyCalibration and so CylenixDataRepository) and
-// DbResultLine (needed by DbResultData and so DbRecordData), DbMastField and the Vorsys info records
-// (needed by SqliteJob and so SqliteVorsysData).
+// stands for classes the code base does not hold: DbResultLine (needed by DbResultData and so
+// DbRecordData), DbMastField and the Vorsys info records (needed by SqliteJob and so SqliteVorsysData).
 using System;
 using System.Collections.Generic;
 using AlneLor;
