@@ -996,7 +996,7 @@ internal class TrackMast : Mast, IIdentifiable
       if (this._ori_trolley == null)
       {
         if (this.TrolleyOrientationId != 0)
-          this._ori_trolley = this.m_parent.Factory.CreateTrolleyOrientation(this.TrolleyOrientationId);
+          this._ori_trolley = this.m_parent.Factory.GetTrolleyOrientation(this.TrolleyOrientationId);
       } // if (this._ori_trolley == null)
       return this._ori_trolley; 
     } // get
@@ -1041,7 +1041,7 @@ internal class TrackMast : Mast, IIdentifiable
       if (this._trol_cal == null)
       {
         if (this.TrolleyCalibrationId != 0)
-          this._trol_cal = this.m_parent.Factory.CreateTrolleyCalibration(this.TrolleyCalibrationId);
+          this._trol_cal = this.m_parent.Factory.GetTrolleyCalibration(this.TrolleyCalibrationId);
       } // if (this._trol_cal == null)
       return this._trol_cal; 
     } // get
@@ -1084,7 +1084,7 @@ internal class TrackMast : Mast, IIdentifiable
       if (this._trol == null)
       {
         if (this._trol_id != 0)
-          this._trol = this.m_parent.Factory.CreateTrolley(this._trol_id);
+          this._trol = this.m_parent.Factory.GetTrolley(this._trol_id);
       } // if (this._trol == null)
       return this._trol; 
     } // get
@@ -1127,7 +1127,7 @@ internal class TrackMast : Mast, IIdentifiable
       if (this._tribrach == null)
       {
         if (this.TribrachId != 0)
-          this._tribrach = this.m_parent.Factory.CreateTribrach(this.TribrachId);
+          this._tribrach = this.m_parent.Factory.GetTribrach(this.TribrachId);
       } // if (this._tribrach == null)
       return this._tribrach;
     } // get
@@ -1289,7 +1289,7 @@ internal class TrackMast : Mast, IIdentifiable
       try
       {
         // Check if another data row belongs to this current project.
-        cmd.CommandText = "select job_id from " + DisCom.ms_str_tablenameMast
+        cmd.CommandText = "select job_id from " + this.TableName
           + " where job_id = " + this.RowId.ToString() + " and _id != " + this.RowId.ToString() + ";";
 
         // When the check finds a row, nothing is deleted and RowId keeps its value.
@@ -1384,21 +1384,21 @@ internal class TrackMast : Mast, IIdentifiable
     {
       // The instrument objects are new factory instances initialized from the source's objects,
       // while trol_cal is used as given.
-      ori_trolley = this.m_parent.Factory.CreateTrolleyOrientation();
+      ori_trolley = this.m_parent.Factory.GetTrolleyOrientation();
       ori_trolley.Init(mast.TrolleyOri);
     } // if (mast.TrolleyOri != null)
 
     Trolley trol = null;
     if (mast.Trolley != null)
     {
-      trol = this.m_parent.Factory.CreateTrolley();
+      trol = this.m_parent.Factory.GetTrolley();
       trol.Init(mast.Trolley);
     } // if (mast.Trolley != null)
 
     Tribrach tribrach = null;
     if (mast.Tribrach != null)
     {
-      tribrach = this.m_parent.Factory.CreateTribrach();
+      tribrach = this.m_parent.Factory.GetTribrach();
       tribrach.Init(mast.Tribrach);
     } // if (mast.Tribrach != null)
 

@@ -94,25 +94,25 @@ internal class ProfilerPointAdapter : AlneLor.Data.Vorsys.VorsysProfilerPoint, I
         TrolleyOrientation estor = null;
         if (data.TrolleyOri != null)
         {
-            estor = this.m_pnt.Factory.CreateTrolleyOrientation();
+            estor = this.m_pnt.Factory.GetTrolleyOrientation();
             estor.Init(data.TrolleyOri);
         }
         Target esot = null;
         if (data.Target != null)
         {
-            esot = this.m_pnt.Factory.CreateTarget();
+            esot = this.m_pnt.Factory.GetTarget();
             esot.Init(data.Target);
         }
         Profiler esop = null;
         if (data.Profiler != null)
         {
-            esop = this.m_pnt.Factory.CreateProfiler();
+            esop = this.m_pnt.Factory.GetProfiler();
             esop.Init(data.Profiler);
         }
         Trolley esot_ = null;
         if (data.Trolley != null)
         {
-            esot_ = this.m_pnt.Factory.CreateTrolley();
+            esot_ = this.m_pnt.Factory.GetTrolley();
             esot_.Init(data.Trolley);
         }
         // Passes the source values and the freshly built objects on to the full Init below, which

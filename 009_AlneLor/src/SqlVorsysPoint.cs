@@ -702,7 +702,7 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
             {
                 // Loaded on first access from the stored id and then cached. The loaded object is
                 // never written back.
-                TrolleyOrientationValue = m_dbObj.Factory.CreateTrolleyOrientation(TrolleyOrientationId);
+                TrolleyOrientationValue = m_dbObj.Factory.GetTrolleyOrientation(TrolleyOrientationId);
             }
 
             return TrolleyOrientationValue;
@@ -748,7 +748,7 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
             // target have no such guard and ask the factory even for id 0.
             if (m_trolleyCalibration == null && m_calibrationId != 0)
             {
-                m_trolleyCalibration = m_dbObj.Factory.CreateTrolleyCalibration(m_calibrationId);
+                m_trolleyCalibration = m_dbObj.Factory.GetTrolleyCalibration(m_calibrationId);
             }
 
             return m_trolleyCalibration;
@@ -792,7 +792,7 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
         {
             if (TargetValue == null)
             {
-                TargetValue = m_dbObj.Factory.CreateTarget(TargetId);
+                TargetValue = m_dbObj.Factory.GetTarget(TargetId);
             }
 
             return TargetValue;
@@ -1390,7 +1390,7 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
         {
             // A new orientation record is made so the copy does not share the source's
             // orientation. The calibration passed in is used as it is.
-            orientation = m_dbObj.Factory.CreateTrolleyOrientation();
+            orientation = m_dbObj.Factory.GetTrolleyOrientation();
             orientation.Init(source.TrolleyOri);
         }
 
@@ -1398,7 +1398,7 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
         if (source.Target != null)
         {
-            target = m_dbObj.Factory.CreateTarget();
+            target = m_dbObj.Factory.GetTarget();
             target.Init(source.Target);
         }
 
@@ -1425,7 +1425,7 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
         if (source.TrolleyOri != null)
         {
-            orientation = m_dbObj.Factory.CreateTrolleyOrientation();
+            orientation = m_dbObj.Factory.GetTrolleyOrientation();
             orientation.Init(source.TrolleyOri);
         }
 
@@ -1433,7 +1433,7 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
         if (source.Target != null)
         {
-            target = m_dbObj.Factory.CreateTarget();
+            target = m_dbObj.Factory.GetTarget();
             target.Init(source.Target);
         }
 
@@ -1498,7 +1498,7 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
             if (source.TrolleyOri != null)
             {
-                orientation = m_dbObj.Factory.CreateTrolleyOrientation();
+                orientation = m_dbObj.Factory.GetTrolleyOrientation();
                 orientation.Init(source.TrolleyOri);
             }
 
@@ -1506,7 +1506,7 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
             if (source.Target != null)
             {
-                target = m_dbObj.Factory.CreateTarget();
+                target = m_dbObj.Factory.GetTarget();
                 target.Init(source.Target);
             }
 

@@ -533,7 +533,7 @@ internal class SqliteJob : Job, IIdentifiable
         {
             if (referenceTrack == null)
             {
-                referenceTrack = context.Factory.ReferenceTrack(referenceTrackId);
+                referenceTrack = context.Factory.GetReferenceTrack(referenceTrackId);
             }
             return referenceTrack;
         }

@@ -249,12 +249,12 @@ class SqliteVorsysData : VorsysData
 
 	public override Trolley CreateTrolley()
 	{
-		return context.Factory.__n3750e03a0135a49769112a84();
+		return context.Factory.GetTrolley();
 	}
 
 	public override TrolleyOrientation CreateTrolleyOrientation()
 	{
-		return context.Factory.__n2ea3194cddcc1440ce9a69e7();
+		return context.Factory.GetTrolleyOrientation();
 	}
 
 	public override BackSight CreateBackSight()
@@ -395,7 +395,7 @@ class SqliteVorsysData : VorsysData
 		}
 		context.DbManager.Close();
 		// Runs only after the upgrade transaction has closed, and not when the upgrade threw.
-		context.Factory.__n7251274eafa01bbf49e54d46();
+		context.Factory.Clear();
 		return result;
 	}
 

@@ -642,7 +642,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 			{
 				// An id of 0 means no orientation is linked, so the getter returns null without a
 				// lookup. Trolley, tribrach and calibration below follow the same rule.
-				if (TrolleyOrientationId != 0) m_TrolleyOri = m_AdoInfo.Factory.CreateTrolleyOrientation(TrolleyOrientationId);
+				if (TrolleyOrientationId != 0) m_TrolleyOri = m_AdoInfo.Factory.GetTrolleyOrientation(TrolleyOrientationId);
 			}
 			return m_TrolleyOri;
 		}
@@ -675,7 +675,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 		{
 			if (m_TrolleyCalibration == null)
 			{
-				if (TrolleyCalibrationId != 0) m_TrolleyCalibration = m_AdoInfo.Factory.CreateTrolleyCalibration(TrolleyCalibrationId);
+				if (TrolleyCalibrationId != 0) m_TrolleyCalibration = m_AdoInfo.Factory.GetTrolleyCalibration(TrolleyCalibrationId);
 			}
 			return m_TrolleyCalibration;
 		}
@@ -705,7 +705,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 		get
 		{
 			if (m_Trolley == null)
-				if (TrolleyId != 0) m_Trolley = m_AdoInfo.Factory.CreateTrolley(TrolleyId);
+				if (TrolleyId != 0) m_Trolley = m_AdoInfo.Factory.GetTrolley(TrolleyId);
 			return m_Trolley;
 		}
 		set
@@ -734,7 +734,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 		get
 		{
 			if (m_Tribrach == null)
-				if (m_TribrachId != 0) m_Tribrach = m_AdoInfo.Factory.CreateTribrach(m_TribrachId);
+				if (m_TribrachId != 0) m_Tribrach = m_AdoInfo.Factory.GetTribrach(m_TribrachId);
 			return m_Tribrach;
 		}
 		set
@@ -977,21 +977,21 @@ internal class SurveyPoint : Platform, IIdentifiable
 			TrolleyOrientation SrcOri = null;
 			if (SrcSurvey.TrolleyOri != null)
 			{
-				SrcOri = m_AdoInfo.Factory.CreateTrolleyOrientation();
+				SrcOri = m_AdoInfo.Factory.GetTrolleyOrientation();
 				SrcOri.Init(SrcSurvey.TrolleyOri);
 			}
 
 			Trolley SrcTrolley = null;
 			if (SrcSurvey.Trolley != null)
 			{
-				SrcTrolley = m_AdoInfo.Factory.CreateTrolley();
+				SrcTrolley = m_AdoInfo.Factory.GetTrolley();
 				SrcTrolley.Init(SrcSurvey.Trolley);
 			}
 
 			Tribrach SrcTribrach = null;
 			if (SrcSurvey.Tribrach != null)
 			{
-				SrcTribrach = m_AdoInfo.Factory.CreateTribrach();
+				SrcTribrach = m_AdoInfo.Factory.GetTribrach();
 				SrcTribrach.Init(SrcSurvey.Tribrach);
 			}
 
