@@ -578,11 +578,6 @@ internal class DbMastField : MastField, IIdentifiable
         jobId = IdOf(job);
         this.name = DataChecker.CreateValidName(name);
         this.guid = guid ?? "";
-        if (job != null && job.ReferenceTrack != null)
-        {
-            referenceTrack = job.ReferenceTrack;
-            referenceTrackId = IdOf(referenceTrack);
-        }
         this.mastA = mastA;
         mastAId = IdOf(mastA);
         this.mastB = mastB;

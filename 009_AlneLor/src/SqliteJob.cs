@@ -74,7 +74,7 @@ internal class SqliteJob : Job, IIdentifiable
     private void Reset()
     {
         recordId = 0;
-        tableName = "Measurement1";
+        tableName = JobTableName();
         referenceTrackId = 0;
         measSplineId = 0;
         jobName = "";
