@@ -7,7 +7,9 @@ internal enum ToggleState
 internal enum ChannelMode
 {
     Single = 0,
-    Dual = 1
+    Dual = 1,
+    Normal,
+    UserDeleted
 }
 
 internal enum Priority

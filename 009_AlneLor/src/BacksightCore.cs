@@ -231,7 +231,7 @@ internal class BacksightCore : SetupBacksight, IIdentifiable
             if (wTarget == null)
             {
                 if (wTargetId != 0)
-                    wTarget = mDb.Factory.LoadTarget(wTargetId);
+                    wTarget = mDb.Factory.GetTarget(wTargetId);
             }
             return wTarget;
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml;
 using AlneLor.Data;
 using AlneLor.Data.Basic;
+using Observation = AlneLor.Data.Basic.Observation;
 using AlneLor.Data.Common;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.TrackSurvey;

@@ -18,7 +18,7 @@ internal class TopoPointLoader
 		DataFactory df,
 		Dictionary<StrID, XmlElement>			stationSetupNodeList,
 		Dictionary<StrID, TotalstationSetup>	tsInfoByIdDic,
-		Dictionary<StrID, Cylenix.Target>			tgInfoByIdDic
+		Dictionary<StrID, AlneLor.Data.Cylenix.Target>			tgInfoByIdDic
 	)
 	{
 		var ret			= new Dictionary<string, SurveyTopoPoint>();

@@ -259,11 +259,11 @@ internal class TrackSurveyImporter {
 		// machine's locale.
 		String preciseDateString = src.Date.ToString(StringTable.pao(2548), CultureInfo.InvariantCulture);
 		// Any scale type other than FIXED, including values added later, maps to FREE.
-		AlneLor.Data.TrackSurvey.Enums.EScaleType scale = AlneLor.Data.TrackSurvey.Enums.EScaleType.FREE;
+		AlneLor.Data.TrackSurvey.Enums.EScaleType scale = AlneLor.Data.TrackSurvey.Enums.EScaleType.Free;
 		if( src.ScaleType == AlneLor.ScaleFactorType.FIXED) {
-			scale = AlneLor.Data.TrackSurvey.Enums.EScaleType.FIXED ;
+			scale = AlneLor.Data.TrackSurvey.Enums.EScaleType.Fixed ;
 		} else {
-			scale = AlneLor.Data.TrackSurvey.Enums.EScaleType.FREE ;
+			scale = AlneLor.Data.TrackSurvey.Enums.EScaleType.Free ;
 		}
 		// BasicPoint takes east first, unlike Target.Init, which takes north first.
 		AlneLor.Data.Basic.BasicPoint location = new AlneLor.Data.Basic.BasicPoint(src.East, src.North, src.Elevation, src.Name);

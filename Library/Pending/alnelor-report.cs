@@ -10,6 +10,7 @@ using AlneLor.Data.Cylenix;
 using AlneLor.Data.QualityReport;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Types;
+using Weather = AlneLor.Data.TrackSurvey.Weather;
 
 namespace AlneLor.Data.StakeoutBook
 {

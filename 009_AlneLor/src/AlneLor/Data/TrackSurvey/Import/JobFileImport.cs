@@ -99,13 +99,13 @@ namespace AlneLor.Data.TrackSurvey.Import
 			this.mapTargets = TargetImporter.ReadTargets(this.m_datafactory, xml);
 			this.listedNames = TrackSurveyImporter.ReadNameList(xml);
 			// The point source must see the whole document before ClassifyPoints asks it, through
-			// kem, which points it already covers.
-			this.jParser.keg(xml);
+			// DoClassification, which points it already covers.
+			this.jParser.FoundAllRecords(xml);
 			ClassifyPoints(xml);
 			this.mapStations = TrackSurveyImporter.ImportSetups(this.m_datafactory, xml, this.m_job, this.jParser);
 			// Runs after setups exist and before the point parsers. It receives the reference
 			// point list created earlier.
-			this.jParser.kej(this.m_datafactory, refPoints);
+			this.jParser.FoundAllStations(this.m_datafactory, refPoints);
 			var validator = new RecordWarrantyValidator(LicenseChecker.ReadLicenseOwner(xml), this.dontCheckLicence, warrantyDate);
 			TopoPointParser.ParseAllTopoPoints(this.m_datafactory, this.xmlTopoPoints, this.mapStations, this.mapTargets);
 			TopoPointLoader.BuildTopoPoints(this.m_datafactory, this.xmlBuiltTopoPoints, this.mapStations, this.mapTargets);
@@ -162,7 +162,7 @@ namespace AlneLor.Data.TrackSurvey.Import
 				// it is classified afterwards.
 				if(string.IsNullOrEmpty((string)name) == false && !XmlValueReader.boq(jnode)) {
 					this.xmlPoints[name] = jnode;
-					bool covered = this.jParser.kem((AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)id, (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)name, flags1, flags2, utmflags, jnode);
+					bool covered = this.jParser.DoClassification((AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)id, (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)name, flags1, flags2, utmflags, jnode);
 					if(!covered) {
 						// A name from the name list takes priority over every flag combination.
 						if(IsListedName(name)) {

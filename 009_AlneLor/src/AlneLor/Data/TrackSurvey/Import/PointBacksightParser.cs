@@ -6,6 +6,7 @@ using AlneLor.Data.TrackSurvey.Types;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Conversions;
 using AlneLor.Data.Basic;
+using Observation = AlneLor.Data.Basic.Observation;
 
 namespace AlneLor.Data.TrackSurvey.Import
 {

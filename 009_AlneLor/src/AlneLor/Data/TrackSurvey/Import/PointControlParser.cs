@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using AlneLor.Data.Basic;
+using Observation = AlneLor.Data.Basic.Observation;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Types;

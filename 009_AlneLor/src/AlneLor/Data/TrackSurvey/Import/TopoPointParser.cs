@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using AlneLor.Data;
 using AlneLor.Data.Basic;
+using Observation = AlneLor.Data.Basic.Observation;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Types;
