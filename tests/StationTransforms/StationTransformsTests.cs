@@ -9,6 +9,7 @@ using Brimeto.Rw.StationSetup;
 using Brimeto.Rw.StationSetup.Transformations;
 using Brimeto.Rw.StationSetup.Transformations.Helmert4P;
 using Brimeto.Rw.StationSetup.Transformations.Helmert7P;
+using Backsight = Brimeto.Rw.StationSetup.Backsight;
 using Xunit;
 
 namespace Tests.StationTransforms
