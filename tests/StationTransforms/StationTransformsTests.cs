@@ -9,7 +9,6 @@ using Brimeto.Rw.StationSetup;
 using Brimeto.Rw.StationSetup.Transformations;
 using Brimeto.Rw.StationSetup.Transformations.Helmert4P;
 using Brimeto.Rw.StationSetup.Transformations.Helmert7P;
-using Backsight = Brimeto.Rw.StationSetup.Backsight;
 using Xunit;
 
 namespace Tests.StationTransforms
@@ -64,7 +63,7 @@ namespace Tests.StationTransforms
                 Point2D xy = back * new Point2D(reference.X - Station.X, reference.Y - Station.Y) / Scale;
                 double dz = (reference.Z - Station.Z) / (scaleHeight ? Scale : 1);
                 SphericalPoint sp = new Point3D(xy.X, xy.Y, dz);
-                var backsight = new Backsight("P" + setup.Backsights.Count) { ReferencePoint = reference, Dimensions = setup.DefaultDimension };
+                var backsight = new Brimeto.Rw.StationSetup.Backsight("P" + setup.Backsights.Count) { ReferencePoint = reference, Dimensions = setup.DefaultDimension };
                 backsight.Observations.Add(new Observation(DateTime.Now, 1, Face.Face_1, sp.Distance, sp.Azimuth, sp.Zenith));
                 setup.Backsights.Add(backsight);
             }
@@ -109,7 +108,7 @@ namespace Tests.StationTransforms
         [Fact]
         public void TwoFacesAverageToFaceOneAndGiveTheIndexError()
         {
-            var backsight = new Backsight("P");
+            var backsight = new Brimeto.Rw.StationSetup.Backsight("P");
             Angle hz = Angle.FromRad(0.4), v = Angle.FromRad(1.5), index = Angle.FromRad(0.001);
             backsight.Observations.Add(new Observation(new DateTime(2020, 1, 1, 12, 0, 0), 1, Face.Face_1, 50.0, hz, v + index));
             Assert.True(backsight.IndexError.IsUndefined);
