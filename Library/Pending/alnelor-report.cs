@@ -19,17 +19,6 @@ namespace AlneLor.Data.StakeoutBook
     }
 }
 
-namespace AlneLor.Data.TrackSurvey.Ado
-{
-    internal static class TrackSurveyTables
-    {
-        public static void CreateTables(System.Data.Common.DbCommand command)
-        {
-            throw PendingReport.Error();
-        }
-    }
-}
-
 static class PendingReport
 {
     public static System.Exception Error()

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Globalization;
+using AlneLor;
+using Xunit;
+
+namespace Tests.AlneLorReport
+{
+    public class TrackSurveyTablesTests
+    {
+        private static List<string> Tables(SQLiteCommand command)
+        {
+            var names = new List<string>();
+            command.Parameters.Clear();
+            command.CommandText = "SELECT name FROM sqlite_master WHERE type='table' ORDER BY name";
+            using (var reader = command.ExecuteReader())
+                while (reader.Read())
+                    names.Add(reader.GetString(0));
+            return names;
+        }
+
+        // The tables are created in key order; the single-column index statement of TableBase is
+        // not SQLite syntax (given SQL, kept as written), so creation stops at the first table that
+        // asks for one, TotalstationSetup, after its table exists.
+        [Fact]
+        public void ATrackSurveyProjectGetsItsTablesUpToTheFirstIndexStatement()
+        {
+            using (var connection = new SQLiteConnection("Data Source=:memory:;Version=3"))
+            {
+                connection.Open();
+                using (var command = connection.CreateCommand())
+                {
+                    var e = Assert.Throws<SQLiteException>(() => TrackSurveySetup.CreateTrackSurveyTables(command, ProjectType.TRACKSURVEY, ProjectPlatform.Desktop, CultureInfo.InvariantCulture.NumberFormat));
+                    Assert.Contains("near \"IF\"", e.Message);
+                    Assert.Equal(new[] { "TableWeather", "TotalstationSetup", "sqlite_sequence", "tblJob" }, Tables(command));
+                    command.CommandText = "SELECT group_concat(name) FROM pragma_table_info('tblJob')";
+                    Assert.StartsWith("Id,", (string)command.ExecuteScalar());
+                }
+            }
+        }
+
+        [Fact]
+        public void OtherProjectsGetNoTrackSurveyTables()
+        {
+            using (var connection = new SQLiteConnection("Data Source=:memory:;Version=3"))
+            {
+                connection.Open();
+                using (var command = connection.CreateCommand())
+                {
+                    TrackSurveySetup.CreateTrackSurveyTables(command, ProjectType.GEDOREC, ProjectPlatform.Desktop, CultureInfo.InvariantCulture.NumberFormat);
+                    Assert.Empty(Tables(command));
+                }
+            }
+        }
+    }
+}
