@@ -7,6 +7,7 @@ using AlneLor;
 using AlneLor.Data.Basic;
 using AlneLor.Data.Cylenix;
 using Observation = AlneLor.Data.Cylenix.Observation;
+using Weather = AlneLor.Data.TrackSurvey.Weather;
 using AlneLor.Data.Misc.Ado.Tables;
 using AlneLor.Data.Provider;
 using AlneLor.Data.TrackSurvey;
