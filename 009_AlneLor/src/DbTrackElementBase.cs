@@ -105,7 +105,7 @@ internal abstract class DbTrackElementBase : ITrackElementBase, IIdentifiable
 
 		using (DbCommand cmd = m_cDb.DbManager.Open(true))
 		{
-			cmd.CommandText = Table.DefaultInsertQuery;
+			cmd.CommandText = Table.DefaultInsertQuery + " SELECT last_insert_rowid();";
 			TableBase<TableTrackElement.EColumns>.AddStringParameter(cmd, TableTrackElement.EColumns.Id, null);
 			TableBase<TableTrackElement.EColumns>.AddObjectParameter(cmd, TableTrackElement.EColumns.MainpointBegin, a_cMainpointBegin);
 			TableBase<TableTrackElement.EColumns>.AddObjectParameter(cmd, TableTrackElement.EColumns.MainpointEnd, a_cMainpointEnd);
