@@ -9,7 +9,8 @@ internal enum ChannelMode
     Single = 0,
     Dual = 1,
     Normal,
-    UserDeleted
+    UserDeleted,
+    SingleMeasurement
 }
 
 internal enum Priority
@@ -17,7 +18,8 @@ internal enum Priority
     Low = 0,
     Normal = 1,
     High = 2,
-    Critical = 3
+    Critical = 3,
+    Active
 }
 
 internal interface IJobSource
