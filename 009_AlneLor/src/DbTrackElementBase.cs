@@ -74,6 +74,9 @@ internal abstract class DbTrackElementBase : ITrackElementBase, IIdentifiable
 	protected void SetRadiusBegin(double a_dValue) => Table.UpdateAttribute(ref m_dRadiusBegin, a_dValue, Id, TableTrackElement.EColumns.RadiusBegin, m_cDb.DbManager);
 	protected void SetTangentLengthB(double a_dValue) => Table.UpdateAttribute(ref m_dTangentLengthB, a_dValue, Id, TableTrackElement.EColumns.TangentLengthBegin, m_cDb.DbManager);
 	protected void SetHeightBegin(double a_dValue) => Table.UpdateAttribute(ref m_dHeightBegin, a_dValue, Id, TableTrackElement.EColumns.HeightBegin, m_cDb.DbManager);
+	protected void SetCantValue(double a_dValue) => Table.UpdateAttribute(ref m_dCantValue, a_dValue, Id, TableTrackElement.EColumns.CantValue, m_cDb.DbManager);
+	protected void SetRampRatio(double a_dValue) => Table.UpdateAttribute(ref m_dRampRatio, a_dValue, Id, TableTrackElement.EColumns.RampRatio, m_cDb.DbManager);
+	protected void SetElementType(EElementType a_eValue) => Table.UpdateAttribute(ref m_eElementType, a_eValue, Id, TableTrackElement.EColumns.ElementType, m_cDb.DbManager);
 	protected void SetRoundingTypeB(VertAlignRoundingType a_eValue) => Table.UpdateAttribute(ref m_eRoundingTypeB, a_eValue, Id, TableTrackElement.EColumns.RoundingTypeBegin, m_cDb.DbManager);
 
 	/// <summary>
@@ -175,13 +178,14 @@ internal abstract class DbTrackElementBase : ITrackElementBase, IIdentifiable
 	public override int GetHashCode() => Id;
 
 	/// <summary>
-	/// The horizontal and vertical elements that begin or end at this main point.
+	/// The horizontal, vertical and cant elements that begin or end at this main point.
 	/// </summary>
 	internal static List<ITrackElementBase> GetAllByMainpoints(DatabaseContext? a_cDb, ReportEntryMainPoint a_cMainPoint)
 	{
 		var lstElements = new List<ITrackElementBase>();
 		lstElements.AddRange(DbHorizontalTrackElement.LoadByMainPoint(a_cDb, a_cMainPoint));
 		lstElements.AddRange(DbVerticalTrackElement.LoadByMainPoint(a_cDb, a_cMainPoint));
+		lstElements.AddRange(DbCantTrackElement.LoadByMainPoint(a_cDb, a_cMainPoint));
 		return lstElements;
 	}
 }
