@@ -12,26 +12,11 @@ using AlneLor.Data.TrackSurvey;
 using AlneLor.Data.TrackSurvey.Types;
 using Weather = AlneLor.Data.TrackSurvey.Weather;
 
-namespace AlneLor.Data.StakeoutBook
-{
-    public abstract class StakeoutBookData
-    {
-    }
-}
-
 static class PendingReport
 {
     public static System.Exception Error()
     {
         return new System.NotSupportedException("pending: alnelor-report (issue 19)");
-    }
-}
-
-class StakeoutBookData2 : AlneLor.Data.StakeoutBook.StakeoutBookData
-{
-    public StakeoutBookData2(DatabaseContext context)
-    {
-        throw PendingReport.Error();
     }
 }
 
