@@ -349,7 +349,7 @@ internal class StoredPolishTravelChordJob : global::AlneLor.Data.QualityReport.P
                 try
                 {
                     command.CommandText =
-                        $"{StringTable.pao(16335)}{tableName}{StringTable.pao(16327)}{global::AlneLor.Conversions.TimestampConverter.ToLongDB(date).ToString()}{StringTable.pao(16348)}{id}";
+                        $"{StringTable.pao(16335)}{tableName}{StringTable.pao(16327)}{(global::AlneLor.Conversions.TimestampConverter.ToLongDB(date).ToString())}{StringTable.pao(16348)}{id}";
                     command.ExecuteNonQuery();
                 }
                 finally
@@ -427,7 +427,7 @@ internal class StoredPolishTravelChordJob : global::AlneLor.Data.QualityReport.P
                 try
                 {
                     command.CommandText =
-                        $"{StringTable.pao(15919)}{tableName}{StringTable.pao(15911)}{global::System.Convert.ToInt32(thresholdType).ToString()}{StringTable.pao(15932)}{id}";
+                        $"{StringTable.pao(15919)}{tableName}{StringTable.pao(15911)}{(global::System.Convert.ToInt32(thresholdType).ToString())}{StringTable.pao(15932)}{id}";
                     command.ExecuteNonQuery();
                 }
                 finally
@@ -453,7 +453,7 @@ internal class StoredPolishTravelChordJob : global::AlneLor.Data.QualityReport.P
                 try
                 {
                     command.CommandText =
-                        $"{StringTable.pao(15951)}{tableName}{StringTable.pao(15943)}{global::System.Convert.ToInt32(gridInterpolationMethod).ToString()}{StringTable.pao(15964)}{id}";
+                        $"{StringTable.pao(15951)}{tableName}{StringTable.pao(15943)}{(global::System.Convert.ToInt32(gridInterpolationMethod).ToString())}{StringTable.pao(15964)}{id}";
                     command.ExecuteNonQuery();
                 }
                 finally
@@ -734,7 +734,7 @@ internal class StoredPolishTravelChordJob : global::AlneLor.Data.QualityReport.P
         try
         {
             command.CommandText =
-                $"{StringTable.pao(12559)}{tableName}{StringTable.pao(12546)}{GetColumnList()}{StringTable.pao(12544)}{this.trackNumber.ToString()}{StringTable.pao(12598)}{this.chordLengthFwdHorizontal.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.chordLengthBwdHorizontal.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.chordLengthFwdVertical.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.chordLengthBwdVertical.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.twistBase.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.designSpeed.ToString(context.NumberFormat)}{StringTable.pao(12598)}{global::System.Convert.ToInt32(this.thresholdType).ToString()}{StringTable.pao(12598)}{this.referenceTrackId.ToString()}{StringTable.pao(12598)}{this.measureTrackId.ToString()}{StringTable.pao(12598)}{global::AlneLor.Conversions.TimestampConverter.ToLongDB(this.date).ToString()}{StringTable.pao(12598)}{this.startChainage.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.endChainage.ToString(context.NumberFormat)}{StringTable.pao(12598)}{global::System.Convert.ToInt32(this.gridInterpolationMethod).ToString()}{StringTable.pao(12595)}{this.reportFlags.ToString()}{StringTable.pao(12593)}";
+                $"{StringTable.pao(12559)}{tableName}{StringTable.pao(12546)}{GetColumnList()}{StringTable.pao(12544)}{this.trackNumber.ToString()}{StringTable.pao(12598)}{this.chordLengthFwdHorizontal.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.chordLengthBwdHorizontal.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.chordLengthFwdVertical.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.chordLengthBwdVertical.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.twistBase.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.designSpeed.ToString(context.NumberFormat)}{StringTable.pao(12598)}{(global::System.Convert.ToInt32(this.thresholdType).ToString())}{StringTable.pao(12598)}{this.referenceTrackId.ToString()}{StringTable.pao(12598)}{this.measureTrackId.ToString()}{StringTable.pao(12598)}{(global::AlneLor.Conversions.TimestampConverter.ToLongDB(this.date).ToString())}{StringTable.pao(12598)}{this.startChainage.ToString(context.NumberFormat)}{StringTable.pao(12598)}{this.endChainage.ToString(context.NumberFormat)}{StringTable.pao(12598)}{(global::System.Convert.ToInt32(this.gridInterpolationMethod).ToString())}{StringTable.pao(12595)}{this.reportFlags.ToString()}{StringTable.pao(12593)}";
             // Name, line and section are user text and are bound as parameters. The numeric values
             // are written into the SQL text, with doubles formatted through context.NumberFormat
             // so the decimal separator stays fixed whatever the machine culture.

@@ -552,7 +552,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
 
             if (_referenceTrackId != 0)
             {
-                _referenceTrack = _dbwrap.Factory.ReferenceTrackGet(_referenceTrackId);
+                _referenceTrack = _dbwrap.Factory.GetReferenceTrack(_referenceTrackId);
             }
 
             return _referenceTrack;

@@ -157,7 +157,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 		
 		// The insert and the id read-back share one open transaction, so the SELECT below sees the
 		// row just written.
-		System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+		System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 		try
 		{
 			oComm.CommandText
@@ -212,7 +212,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 	#region IRecord メンバ
 	public override void ClearRecords()
 	{
-		using(var oComm = this.m_control.DbManager.Open(doTransaction: true))
+		using(var oComm = this.m_control.DbManager.Open(true))
 		{
 			oComm.CommandText
 			= StringTable.pao(38343) + m_id + ";";
@@ -224,7 +224,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 	{
 		// The spline and reference point list are deleted before this record's own statements run,
 		// and each of those may open and close the connection itself.
-		var oComm = m_control.DbManager.Open(doTransaction: true);
+		var oComm = m_control.DbManager.Open(true);
 		try
 		{
 			DeleteSpline();
@@ -277,7 +277,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			// assigned value.
 			m_name = AlneLor.Data.Helper.DataChecker.CreateValidName(value);
 			
-			System.Data.Common.DbCommand oComm = this.m_control.DbManager.Open(doTransaction : true);
+			System.Data.Common.DbCommand oComm = this.m_control.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -346,7 +346,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			{
 				if(m_ref_tr_id != 0)
 				{
-					m_refTrack = m_control.Factory[m_ref_tr_id];
+					m_refTrack = m_control.Factory.GetReferenceTrack(m_ref_tr_id);
 				}
 			}
 			return m_refTrack;
@@ -377,7 +377,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			
 			m_ref_tr_id = tmp.Id;
 			
-			System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+			System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -434,7 +434,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			
 			// No undo entry is pushed for this link, because the old spline has already been
 			// deleted and cannot be restored by an id update.
-			System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+			System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -500,7 +500,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			
 			m_ref_pl_id = tmp.Id;
 			
-			System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+			System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -523,7 +523,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			= new List<TravelChordRecordSpline>();
 			
 			System.Data.Common.DbCommand oComm
-			= m_control.DbManager.Open(doTransaction: true);
+			= m_control.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -583,7 +583,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				// row disagree.
 				m_shortHorLen = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -618,7 +618,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_longHorLen = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -653,7 +653,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_shortHorRatio = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -688,7 +688,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_shortHorRatio2 = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -723,7 +723,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_longHorRatio = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -758,7 +758,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_longHorRatio2 = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -793,7 +793,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_shortVertLen = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -828,7 +828,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_longVertLen = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -863,7 +863,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_shortVertRatio = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -898,7 +898,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_shortVertRatio2 = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -933,7 +933,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_longVertRatio = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -968,7 +968,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_longVertRatio2 = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -1003,7 +1003,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_twistRangeLength = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -1038,7 +1038,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_twist2RangeLength = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
@@ -1083,7 +1083,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 		}
 		m_flag = value;
 		
-		System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+		System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 		try
 		{
 			oComm.CommandText
@@ -1204,7 +1204,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				}
 				m_gaugeVariationBase = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(doTransaction: true);
+				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText

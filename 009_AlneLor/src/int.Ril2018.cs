@@ -418,7 +418,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (refLine == null)
 			{
 				if (refLineId != 0)
-					refLine = kvSrc.Factory.ObtainReferenceTrack(refLineId);
+					refLine = kvSrc.Factory.GetReferenceTrack(refLineId);
 			}
 
 			return refLine;
