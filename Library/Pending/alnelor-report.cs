@@ -1,16 +1,12 @@
-// TEMPORARY, not project code: placeholders so that DataFactory and its SQLite provider
-// (alnelor-db) compile before the QualityReport and TrackSurvey models build. alnelor-report
-// (issue 19) deletes this file and its Compile line when QualityReportData, DbQualityReportData,
-// TrackSurveyData, TrackSurveyData2, StakeoutBookData and TrackSurveyTables build.
-// alnelor-report: QualityReportData and TrackSurveyData build now; DbQualityReportData and
-// TrackSurveyData2 wait for their records (see Library.csproj), so their placeholders throw.
+// TEMPORARY, not project code: a placeholder so that DataFactory and its SQLite provider
+// (alnelor-db) compile. Everything else of this file now builds for real (alnelor-report, issue 19);
+// only DbQualityReportData is left: it creates MksSettingsStore, RailQualityRecord,
+// PersistentTrackMaster, TrackSection/TrackSectionRecord, SqliteTuc, StoredJob and
+// PersistentSlabTrack, whose column-name classes (Mks.Columns, IDbColumnNames, DbTableStructure,
+// the c_sz* names, SQliteFunctions, IInspection) exist nowhere and whose schema is hidden.
 // Nothing here does any work: every member throws.
 using System.Collections.Generic;
-using AlneLor.Data.Cylenix;
 using AlneLor.Data.QualityReport;
-using AlneLor.Data.TrackSurvey;
-using AlneLor.Data.TrackSurvey.Types;
-using Weather = AlneLor.Data.TrackSurvey.Weather;
 
 static class PendingReport
 {
