@@ -1,47 +1,18 @@
-// TEMPORARY, not project code: placeholders so that DataFactory and its SQLite provider
-// (alnelor-db) compile before the QualityReport and TrackSurvey models build. alnelor-report
-// (issue 19) deletes this file and its Compile line when QualityReportData, DbQualityReportData,
-// TrackSurveyData, TrackSurveyData2, StakeoutBookData and TrackSurveyTables build.
-// alnelor-report: QualityReportData and TrackSurveyData build now; DbQualityReportData and
-// TrackSurveyData2 wait for their records (see Library.csproj), so their placeholders throw.
+// TEMPORARY, not project code: a placeholder so that DataFactory and its SQLite provider
+// (alnelor-db) compile. Everything else of this file now builds for real (alnelor-report, issue 19);
+// only DbQualityReportData is left: it creates MksSettingsStore, RailQualityRecord,
+// PersistentTrackMaster, TrackSection/TrackSectionRecord, SqliteTuc, StoredJob and
+// PersistentSlabTrack, whose column-name classes (Mks.Columns, IDbColumnNames, DbTableStructure,
+// the c_sz* names, SQliteFunctions, IInspection) exist nowhere and whose schema is hidden.
 // Nothing here does any work: every member throws.
 using System.Collections.Generic;
-using AlneLor.Data.Cylenix;
 using AlneLor.Data.QualityReport;
-using AlneLor.Data.TrackSurvey;
-using AlneLor.Data.TrackSurvey.Types;
-
-namespace AlneLor.Data.StakeoutBook
-{
-    public abstract class StakeoutBookData
-    {
-    }
-}
-
-namespace AlneLor.Data.TrackSurvey.Ado
-{
-    internal static class TrackSurveyTables
-    {
-        public static void CreateTables(System.Data.Common.DbCommand command)
-        {
-            throw PendingReport.Error();
-        }
-    }
-}
 
 static class PendingReport
 {
     public static System.Exception Error()
     {
         return new System.NotSupportedException("pending: alnelor-report (issue 19)");
-    }
-}
-
-class StakeoutBookData2 : AlneLor.Data.StakeoutBook.StakeoutBookData
-{
-    public StakeoutBookData2(DatabaseContext context)
-    {
-        throw PendingReport.Error();
     }
 }
 
@@ -87,93 +58,4 @@ class DbQualityReportData : QualityReportData
     public override PolishTravelChordRecord CreatePolishTravelChordRecord() { throw PendingReport.Error(); }
     public override IsvProRailJob CreateIsvProRailJob() { throw PendingReport.Error(); }
     public override IsvProRailRecord CreateIsvProRailRecord() { throw PendingReport.Error(); }
-}
-
-class TrackSurveyData2 : TrackSurveyData
-{
-    public TrackSurveyData2(DatabaseContext context)
-    {
-        throw PendingReport.Error();
-    }
-
-    public override List<Job> Jobs { get { throw PendingReport.Error(); } }
-    public override List<Qualityreport> Qualityreports { get { throw PendingReport.Error(); } }
-    public override Job CreateJob() { throw PendingReport.Error(); }
-    public override TotalstationSetup CreateTotalstationSetup() { throw PendingReport.Error(); }
-    public override Weather CreateWeather() { throw PendingReport.Error(); }
-    public override SetupBacksight CreateSetupBacksight() { throw PendingReport.Error(); }
-    public override ResectionResidual CreateResectionResidual() { throw PendingReport.Error(); }
-    public override ResectionStdErrors CreateResectionStandardErrors() { throw PendingReport.Error(); }
-    public override SurveyStakeoutPoint CreateSurveyStakeoutPoint() { throw PendingReport.Error(); }
-    public override SurveyControlPoint CreateSurveyControlPoint() { throw PendingReport.Error(); }
-    public override SurveyTopoPoint CreateSurveyTopoPoint() { throw PendingReport.Error(); }
-    public override SurveyTopoRecord CreateSurveyTopoRecord() { throw PendingReport.Error(); }
-    public override ControlpointResult CreateControlpointResult() { throw PendingReport.Error(); }
-    public override Qualityreport CreateQualityreport() { throw PendingReport.Error(); }
-    public override ReportSetup CreateReportSetup() { throw PendingReport.Error(); }
-    public override ReportSetting CreateReportSetting() { throw PendingReport.Error(); }
-    public override AnalysisStakeoutPoint CreateAnalysisStakeoutPoint() { throw PendingReport.Error(); }
-    public override AnalysisTopoPoint CreateAnalysisTopoPoint() { throw PendingReport.Error(); }
-    public override AnalysisTopoRecord CreateAnalysisTopoRecord() { throw PendingReport.Error(); }
-    public override ReportEntry CreateReportEntry() { throw PendingReport.Error(); }
-    public override ReportEntryMainPoint CreateReportEntryMainPoint() { throw PendingReport.Error(); }
-    public override ReportEntry CreateManualReportEntry(Qualityreport report) { throw PendingReport.Error(); }
-    public override ReportEntry CreateTrackReportEntry(Qualityreport report) { throw PendingReport.Error(); }
-    public override ReportEntry CreateRefPointReportEntry(Qualityreport report) { throw PendingReport.Error(); }
-    public override ReportEntry CreateVirtualReportEntry(Qualityreport report, KmChainage chainage) { throw PendingReport.Error(); }
-    public override ReportSetup CreateReportSetupForAdditionalEntries(Qualityreport report, Enums.EEntrySource eSource) { throw PendingReport.Error(); }
-    public override ReportSetup GetReportSetupForAdditionalEntries(Qualityreport report, Enums.EEntrySource eSource) { throw PendingReport.Error(); }
-    public override TrackElementHorizontal CreateTrackElementHorizontal() { throw PendingReport.Error(); }
-    public override TrackElementCant CreateTrackElementCant() { throw PendingReport.Error(); }
-    public override TrackElementVertical CreateTrackElementVertical() { throw PendingReport.Error(); }
-    public override List<TotalstationSetup> GetTotalstationSetups(Job job) { throw PendingReport.Error(); }
-    public override List<SetupBacksight> GetSetupBacksights(TotalstationSetup setup) { throw PendingReport.Error(); }
-    public override List<Observation> GetSetupObservations(TotalstationSetup setup) { throw PendingReport.Error(); }
-    public override List<ResectionResidual> GetResectionResiduals(TotalstationSetup setup) { throw PendingReport.Error(); }
-    public override ResectionStdErrors GetResectionStandardErrors(TotalstationSetup setup) { throw PendingReport.Error(); }
-    public override ResectionStdErrors SetResectionStandardErrors(TotalstationSetup setup, ResectionErrorValues oResectionErrorValues) { throw PendingReport.Error(); }
-    public override List<SurveyStakeoutPoint> GetSurveyStakeoutPoints(TotalstationSetup setup) { throw PendingReport.Error(); }
-    public override List<SurveyControlPoint> GetSurveyControlPoints(TotalstationSetup setup) { throw PendingReport.Error(); }
-    public override List<SurveyTopoPoint> GetSurveyTopoPoints(TotalstationSetup setup) { throw PendingReport.Error(); }
-    public override List<SurveyTopoRecord> GetSurveyTopoRecords(TotalstationSetup setup) { throw PendingReport.Error(); }
-    public override List<SurveyTopoRecord> GetSurveyTopoRecords(List<SurveyTopoPoint> listTopoPoints) { throw PendingReport.Error(); }
-    public override List<SurveyTopoPointRecord> GetSurveyTopoPointRecords(TotalstationSetup setup) { throw PendingReport.Error(); }
-    public override ControlpointResult GetControlpointResult(SurveyControlPoint oSurveyControlPoint) { throw PendingReport.Error(); }
-    public override List<ReportSetup> GetReportSetups(Qualityreport report) { throw PendingReport.Error(); }
-    public override List<AnalysisStakeoutPoint> GetAnalysisStakeoutPoints(ReportSetup setup) { throw PendingReport.Error(); }
-    public override List<AnalysisTopoPointRecord> GetAnalysisTopoPointRecords(ReportSetup setup) { throw PendingReport.Error(); }
-    public override List<ReportEntry> GetReportEntries(ReportSetup setup) { throw PendingReport.Error(); }
-    public override List<ReportEntry> GetReportEntries(Qualityreport report) { throw PendingReport.Error(); }
-    public override List<ReportEntry> GetSortedReportEntries(Qualityreport report) { throw PendingReport.Error(); }
-    public override List<ReportEntry> GetSortedReportEntries(ReportSetup setup) { throw PendingReport.Error(); }
-    public override (KmChainage startChainage, KmChainage endChainage) GetReportEntryRange(Qualityreport report) { throw PendingReport.Error(); }
-    public override List<ReportSetting> GetReportSettings(Qualityreport report) { throw PendingReport.Error(); }
-    public override Dictionary<Enums.EReportSettings, double> GetReportSettingsMap(Qualityreport report) { throw PendingReport.Error(); }
-    public override List<ReportEntryMainPoint> GetMainPointList(ReportEntry entry) { throw PendingReport.Error(); }
-    public override List<ReportEntryMainPoint> GetMainPointList(Qualityreport report) { throw PendingReport.Error(); }
-    public override List<TrackElementHorizontal> GetTrackElementsHorizontal(Qualityreport report) { throw PendingReport.Error(); }
-    public override List<TrackElementCant> GetTrackElementsCant(Qualityreport report) { throw PendingReport.Error(); }
-    public override List<TrackElementVertical> GetTrackElementsVertical(Qualityreport report) { throw PendingReport.Error(); }
-    public override TrackElementHorizontal GetHorizontalTrackElementFrom(ReportEntryMainPoint oReportEntryMainPoint) { throw PendingReport.Error(); }
-    public override TrackElementCant GetCantTrackElementFrom(ReportEntryMainPoint oReportEntryMainPoint) { throw PendingReport.Error(); }
-    public override TrackElementVertical GetVerticalTrackElementFrom(ReportEntryMainPoint oReportEntryMainPoint) { throw PendingReport.Error(); }
-    public override TotalstationSetup GetTotalstationSetup(int id) { throw PendingReport.Error(); }
-    public override Weather GetWeather(int id) { throw PendingReport.Error(); }
-    public override SurveyStakeoutPoint GetSurveyStakeoutPoint(int id) { throw PendingReport.Error(); }
-    public override SurveyControlPoint GetControlPoint(int id) { throw PendingReport.Error(); }
-    public override SurveyTopoPoint GetSurveyTopoPoint(int id) { throw PendingReport.Error(); }
-    public override SurveyTopoRecord GetSurveyTopoRecord(int id) { throw PendingReport.Error(); }
-    public override AnalysisStakeoutPoint GetAnalysisStakeoutPoint(int id) { throw PendingReport.Error(); }
-    public override AnalysisTopoPoint GetAnalysisTopoPoint(int id) { throw PendingReport.Error(); }
-    public override AnalysisTopoRecord GetAnalysisTopoRecord(int id) { throw PendingReport.Error(); }
-    public override Qualityreport GetQualityreport(int id) { throw PendingReport.Error(); }
-    public override ReportSetup GetReportSetup(int id) { throw PendingReport.Error(); }
-    public override ReportEntry GetReportEntry(int id) { throw PendingReport.Error(); }
-    public override ReportEntryMainPoint GetReportEntryMainPoint(int id) { throw PendingReport.Error(); }
-    public override TrackElementHorizontal GetTrackElementHorizontal(int id) { throw PendingReport.Error(); }
-    public override TrackElementCant GetTrackElementCant(int id) { throw PendingReport.Error(); }
-    public override TrackElementVertical GetTrackElementVertical(int id) { throw PendingReport.Error(); }
-    public override void Delete(Job job) { throw PendingReport.Error(); }
-    public override void DeleteTrackElements(Qualityreport report) { throw PendingReport.Error(); }
-    public override void DeleteResectionResiduals(TotalstationSetup setup) { throw PendingReport.Error(); }
 }
