@@ -535,7 +535,7 @@ internal class DbControlMeasurePoint : ControlMeasurePoint, IPointWeight
     {
         // A target id of 0 returns null without a lookup. Any other id, including the default -1,
         // goes to the factory.
-        get => targetId != 0 ? context.Factory.__nac604c3ff41ee254e6d5d064(targetId) : null;
+        get => targetId != 0 ? context.Factory.GetTarget(targetId) : null;
          set
         {
             // Values that are not IIdentifiable are ignored, so null cannot clear an existing
@@ -564,7 +564,7 @@ internal class DbControlMeasurePoint : ControlMeasurePoint, IPointWeight
     public override TrolleyOrientation TrolleyOrientation
     {
         // Same rule as Target: an orientation id of 0 yields null without a lookup.
-        get => orientationId != 0 ? context.Factory.__n2ea3194cddcc1440ce9a69e7(orientationId) : null;
+        get => orientationId != 0 ? context.Factory.GetTrolleyOrientation(orientationId) : null;
          set
         {
             // A non-identifiable or null orientation leaves the stored id unchanged.
@@ -590,7 +590,7 @@ internal class DbControlMeasurePoint : ControlMeasurePoint, IPointWeight
     public override Trolley Trolley
     {
         // Same rule as Target: a trolley id of 0 yields null without a lookup.
-        get => trolleyId != 0 ? context.Factory.__n3750e03a0135a49769112a84(trolleyId) : null;
+        get => trolleyId != 0 ? context.Factory.GetTrolley(trolleyId) : null;
          set
         {
             if (value is IIdentifiable objTrolley)
@@ -621,7 +621,7 @@ internal class DbControlMeasurePoint : ControlMeasurePoint, IPointWeight
             if (cachedWeather == null)
             {
                 if (weatherId > 0)
-                    cachedWeather = context.Factory.__n42bd1dde214cb91c1c829313(weatherId);
+                    cachedWeather = context.Factory.GetWeather(weatherId);
             }
             return cachedWeather;
         }

@@ -324,7 +324,7 @@ internal class DbLinePoint : AlneLor.Data.CylenixRec.LineMeasurePoint , IPointWe
             command.CommandText = "INSERT INTO " + TableName + " (" + GetTableName() + ", measureTimestamp, invalid, OBSER_2, NUM_DEVICE_POS, NUM_PJ, NUM_DIST, " +
                              "NUM_T, NUM_PJ4, LOCAL_T, LOCAL_EAST, LOCAL_NORTH, LOCAL_ELEVATION, DELTA_LATERAL, DELTA_ELEVATION, " +
                              "DELTA_CANT, OBSER_4, PROFILER_POINT, NUM_WEATHER, NUM_ALIGN, NUM_ALIGN_2, CODE, NAME, LINE_NAME) " +
-                             "VALUES(" + stationId.ToString() + ", '" + dbTimestamp + "', " + Convert.ToInt32(deleted).ToString() + ", " +
+                             "VALUES(" + stationId.ToString() + ", " + dbTimestamp + ", " + Convert.ToInt32(deleted).ToString() + ", " +
                              east.ToString(context.NumberFormat) + ", " +
                              north.ToString(context.NumberFormat) + ", " + elevation.ToString(context.NumberFormat) + ", " + edmDist.ToString(context.NumberFormat) + ", " +
                              horCircle.ToString(context.NumberFormat) + ", " + vertCircle.ToString(context.NumberFormat) + ", " + this.edmDist2.ToString(context.NumberFormat) + ", " +
@@ -1092,7 +1092,7 @@ internal class DbLinePoint : AlneLor.Data.CylenixRec.LineMeasurePoint , IPointWe
             if (target == null)
             {
                 if (TargetKey != 0)
-                    target = context.Factory.__nac604c3ff41ee254e6d5d064(TargetKey);
+                    target = context.Factory.GetTarget(TargetKey);
             }
 
             return target;
@@ -1147,7 +1147,7 @@ internal class DbLinePoint : AlneLor.Data.CylenixRec.LineMeasurePoint , IPointWe
             if (target2 == null)
             {
                 if (Target2Key != 0)
-                    target2 = context.Factory.__nac604c3ff41ee254e6d5d064(Target2Key);
+                    target2 = context.Factory.GetTarget(Target2Key);
             }
 
             return target2;
@@ -1304,7 +1304,7 @@ internal class DbLinePoint : AlneLor.Data.CylenixRec.LineMeasurePoint , IPointWe
             if (trolleyOrientation == null)
             {
                 if (TrolleyOrientationKey != 0)
-                    trolleyOrientation = context.Factory.__n2ea3194cddcc1440ce9a69e7(TrolleyOrientationKey);
+                    trolleyOrientation = context.Factory.GetTrolleyOrientation(TrolleyOrientationKey);
             }
 
             return trolleyOrientation;
@@ -1353,7 +1353,7 @@ internal class DbLinePoint : AlneLor.Data.CylenixRec.LineMeasurePoint , IPointWe
             if (trolley == null)
             {
                 if (TrolleyKey != 0)
-                    trolley = context.Factory.__n3750e03a0135a49769112a84(TrolleyKey);
+                    trolley = context.Factory.GetTrolley(TrolleyKey);
             }
 
             return trolley;
@@ -1402,7 +1402,7 @@ internal class DbLinePoint : AlneLor.Data.CylenixRec.LineMeasurePoint , IPointWe
             if (weather == null)
             {
                 if (WeatherKey > 0)
-                    weather = context.Factory.__n42bd1dde214cb91c1c829313(WeatherKey);
+                    weather = context.Factory.GetWeather(WeatherKey);
             }
 
             return weather;

@@ -876,7 +876,7 @@ internal class StoredMeasurePoint2 : ProfileMeasurePoint, IPointWeight, IIdentif
       if (_profiler == null)
         #region try to read the element
         if (_profilerId != 0)
-          _profiler = _dbContext.Factory.ProfilerManager.GetItemById(_profilerId);
+          _profiler = _dbContext.Factory.GetProfiler(_profilerId);
       #endregion
 
       return _profiler;
@@ -924,7 +924,7 @@ internal class StoredMeasurePoint2 : ProfileMeasurePoint, IPointWeight, IIdentif
         #region try to read the element
         if (_targetId != 0)
       {
-        _target = _dbContext.Factory.TargetManager.GetItemById(_targetId);
+        _target = _dbContext.Factory.GetTarget(_targetId);
       }
       else // no target id
       {

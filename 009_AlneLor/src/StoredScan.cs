@@ -14,6 +14,7 @@ internal class StoredScan : Scan
     private int mMeasurePointId;
     private int mScanPointCount;
     private string mTableName;
+    internal static readonly string sm_ScanTable = StringTable.pao(134257);
     private bool mAlignmentOwner;
     private int[] mScanPointIds;
     private TrolleyOrientation mLoadedTrolleyOrientation;
@@ -242,7 +243,7 @@ internal class StoredScan : Scan
             {
                 if (mTrolleyId != 0)
                 {
-                    mLoadedTrolley = mDataBase.Factory.__n3750e03a0135a49769112a84(mTrolleyId);
+                    mLoadedTrolley = mDataBase.Factory.GetTrolley(mTrolleyId);
                 }
             }
 
@@ -277,7 +278,7 @@ internal class StoredScan : Scan
             {
                 if (mTrolleyOrientationId != 0)
                 {
-                    mLoadedTrolleyOrientation = mDataBase.Factory.__n2ea3194cddcc1440ce9a69e7(mTrolleyOrientationId);
+                    mLoadedTrolleyOrientation = mDataBase.Factory.GetTrolleyOrientation(mTrolleyOrientationId);
                 }
             }
 
@@ -310,7 +311,7 @@ internal class StoredScan : Scan
             {
                 if (mProfilerId != 0)
                 {
-                    mLoadedProfiler = mDataBase.Factory.__ne2afd0550c1323c412f2f813(mProfilerId);
+                    mLoadedProfiler = mDataBase.Factory.GetProfiler(mProfilerId);
                 }
             }
 

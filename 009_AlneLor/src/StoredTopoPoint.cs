@@ -488,7 +488,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             try
             {
 
-                dbcmd.CommandText = "SELECT " + GetTableName() + " FROM " + EtablesConstants.T_RESULT_LINE + " WHERE id=" + id.ToString();
+                dbcmd.CommandText = "SELECT id, " + GetTableName() + " FROM " + EtablesConstants.T_RESULT_LINE + " WHERE id=" + id.ToString();
                 try
                 {
                     using (System.Data.Common.DbDataReader dr = dbcmd.ExecuteReader())

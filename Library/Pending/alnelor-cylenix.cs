@@ -19,15 +19,6 @@ static class PendingCylenix
     }
 }
 
-class DbRecordData : CylenixRecData
-{
-    public DbRecordData(bool createTables, bool onlyExistTables, DatabaseContext dbAccess) { throw PendingCylenix.Error(); }
-    public override CylenixRecMeasureData MeasureData { get { throw PendingCylenix.Error(); } }
-    public override CylenixRecResultData ResultData { get { throw PendingCylenix.Error(); } }
-    public override Station GetStation(object stationID) { throw PendingCylenix.Error(); }
-    public override Job GetJob(Station station) { throw PendingCylenix.Error(); }
-}
-
 internal class CylenixDataRepository : CylenixData
 {
     public CylenixDataRepository(DatabaseContext context) { throw PendingCylenix.Error(); }

@@ -748,7 +748,9 @@ namespace AlneLor
 
         REC = 1,
 
-        TRACK = 2
+        TRACK = 2,
+
+        Mixed
     }
 
     /// <summary>

@@ -653,7 +653,7 @@ namespace AlneLor.Data.CylenixRec.Ado
                     if (m_UndoNeeded)
                     {
                         m_UndoStack.PushBack(
-                            "update rec_station set tms='" + TimestampConverter.ToDB(m_Timestamp) + "'"
+                            "update rec_station set tms=" + TimestampConverter.ToDB(m_Timestamp)
                             + " where id = " + m_Id);
                     }
 
@@ -664,7 +664,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 
                     try
                     {
-                        dbc.CommandText = "update rec_station set tms='" + tms + "'" +
+                        dbc.CommandText = "update rec_station set tms=" + tms +
                             " where id = " + m_Id;
                         dbc.ExecuteNonQuery();
                     }
@@ -732,8 +732,8 @@ namespace AlneLor.Data.CylenixRec.Ado
                 // position with the column list from DbQueryOrder. Numbers go through
                 // m_Dbc.NumberFormat so that decimals do not pick up the current culture's
                 // separator.
-                dbc.CommandText = "insert into rec_station (" + DbQueryOrder() + ") values (" + loadedJobId.ToString()
-                    + ",'" + tms.ToString() + "'," + instrHeight.ToString(m_Dbc.NumberFormat)
+                dbc.CommandText = "insert into rec_station (" + DbQueryOrder() + ") values (NULL," + loadedJobId.ToString() + ",:nam,:cod"
+                    + "," + tms + "," + instrHeight.ToString(m_Dbc.NumberFormat)
                     + "," + scaleFactor.ToString(m_Dbc.NumberFormat) + "," + Convert.ToInt32(scaleFactorType).ToString()
                     + "," + projectionScale.ToString(m_Dbc.NumberFormat) + "," + hzOrientVal.ToString(m_Dbc.NumberFormat)
                     + "," + east.ToString(m_Dbc.NumberFormat) + "," + north.ToString(m_Dbc.NumberFormat)
@@ -742,8 +742,7 @@ namespace AlneLor.Data.CylenixRec.Ado
                     + "," + weatherId.ToString() + "," + m_Reserved.ToString() + "," + Convert.ToInt32(deleted).ToString()
                     + "," + m_ImportMap.ToString() + ")";
 
-                // The name and code are bound as parameters. They are used only if the statement
-                // text refers to :nam and :cod.
+                // The name and code are bound as parameters.
                 dbc.Parameters.Add(new SQLiteParameter("nam", name));
                 dbc.Parameters.Add(new SQLiteParameter("cod", code));
 
@@ -1051,7 +1050,7 @@ namespace AlneLor.Data.CylenixRec.Ado
                     // Measure points are not removed. They are marked deleted, detached by setting
                     // station_id to 0, and timestamped, so they stay in the table.
                     dbc.CommandText = "update rec_measure_point set deleted = 1, station_id = 0, "
-                        + m_Tsname + "= '" + DateTime.Now.ToDB() + "' where station_id = " + m_Id;
+                        + m_Tsname + "= " + DateTime.Now.ToDB() + " where station_id = " + m_Id;
                     dbc.ExecuteNonQuery();
 
                     // Setting the id to 0 makes IsValid false. Any setter used after this point
@@ -1308,7 +1307,7 @@ namespace AlneLor.Data.CylenixRec.Ado
                     // returns null. A loaded weather is cached and is not fetched again.
                     if (m_WeatherId > 0)
                     {
-                        m_StationWeather = m_Dbc.Factory.GetAdoWeather(m_WeatherId);
+                        m_StationWeather = m_Dbc.Factory.GetWeather(m_WeatherId);
                     }
                 }
 
@@ -1580,8 +1579,8 @@ namespace AlneLor.Data.CylenixRec.Ado
                     // The map is stored in the ResecTypeMap column, and the timestamp is refreshed
                     // along with it. No undo statement is recorded for this change, unlike the
                     // other setters.
-                    dbc.CommandText = "update rec_station set " + m_Tsname + "='" + DateTime.Now.ToDB() +
-                                                    "',ResecTypeMap=" + m_ImportMap.ToString() + " where id = " + m_Id;
+                    dbc.CommandText = "update rec_station set " + m_Tsname + "=" + DateTime.Now.ToDB() +
+                                                    ",ResecTypeMap=" + m_ImportMap.ToString() + " where id = " + m_Id;
                     dbc.ExecuteNonQuery();
                 }
                 finally
@@ -1624,8 +1623,8 @@ namespace AlneLor.Data.CylenixRec.Ado
         /// </summary>
         public static string DbQueryOrder()
         {
-            return "job_id,tms,instrument_height,projection_scale,scale_type,scale_factor,hz_orientation,e,n,h,raw_elevation,elevation_compensation,"
-                + "resec_type,weather_id,ResecTypeMap,deleted,MeasureLinesCount";
+            return "id,job_id,nam,cod,tms,instrument_height,scale_factor,scale_type,projection_scale,hz_orientation,e,n,h,raw_elevation,elevation_compensation,"
+                + "resec_type,weather_id,MeasureLinesCount,deleted,ResecTypeMap";
         }
 
         internal static DbStation FindById(int id, DatabaseContext dbc)
