@@ -480,7 +480,7 @@ class DbMeasureData : CylenixRecMeasureData
         {
             // Single quotes are doubled so a job name can be embedded in the literal; a null name
             // is treated as empty.
-            dbCommand.CommandText = (DbSqlList.GetMeasJobCount() + (jobName ?? "").Replace("'", "''") + DbSqlList.GetMeasJobCount2());
+            dbCommand.CommandText = (DbSqlList.GetMeasJobCount() + " AND name = '" + (jobName ?? "").Replace("'", "''") + DbSqlList.GetMeasJobCount2());
             object executeResult = dbCommand.ExecuteScalar();
             recordNum = ((executeResult is DBNull) ? 0 : Convert.ToInt32(executeResult));
         }

@@ -425,11 +425,11 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
         System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true);
         try
         {
-            string mtx = "";
-            // Mixed matches jobs of any data source, so no WHERE clause is added.
+            string mtx = " WHERE " + LocalConstWords.Cylenix_name + "=" + LocalConstWords.Cylenix_AtName;
+            // Mixed matches jobs of any data source, so no source condition is added.
             if (RecMeasDataSource.Mixed != dtSrc)
             {
-                mtx = @" WHERE " + LocalConstWords.Cylenix_job_type
+                mtx += @" AND " + LocalConstWords.Cylenix_job_type
                 + "=" + Convert.ToInt32(m_record_type).ToString();
             }
             sqlCmd.CommandText = "SELECT " + LocalConstWords.Cylenix_id + "," + LocalConstWords.Cylenix_name + ","

@@ -48,8 +48,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
         tableName = EtablesConstants.T_RESULT_LINE;
         ResultDBRefs = rdbr;
 
-        // pointId takes the first argument. FromReader passes column 0 of the GetTableName list
-        // here.
+        // pointId takes the first argument. FromReader passes column 0, the row id, here.
         this.pointId = line_id;
         this.nameValue = line_name;
         this.codeValue = code;
@@ -465,8 +464,8 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
     #region IResultRecorder
     /// <summary>
     /// Despite its name, this returns the ordered column list shared by INSERT and SELECT.
-    /// FromReader reads the columns by index 0 to 13 in this same order, so the three must change
-    /// together.
+    /// FromReader reads the row id at index 0 and these columns at 1 to 13 in this same order, so
+    /// the three must change together.
     /// </summary>
     public static string GetTableName()
     {
@@ -513,7 +512,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
         return retVal;
     }
     /// <summary>
-    /// Expects a reader positioned on a row selected with GetTableName's column list. A null reader
+    /// Expects a reader positioned on a row selected with id and GetTableName's column list. A null reader
     /// gives null. A NULL in any column makes the typed Get calls throw.
     /// </summary>
     public static StoredTopoPoint FromReader(System.Data.Common.DbDataReader dataReader, DatabaseContext aResultDBRefs, bool criticalLoading)

@@ -1,0 +1,95 @@
+using System;
+using System.Linq;
+using AlneLor;
+using AlneLor.Data.CylenixRec;
+using AlneLor.Data.CylenixRec.Mem;
+using Tests.AlneLorDb;
+using Xunit;
+
+namespace Tests.AlneLorCylenix
+{
+    /// <summary>
+    /// The CylenixRec records (DbRecordData) on a SQLite file holding their tables, made in plain SQL.
+    /// </summary>
+    public class RecordTests
+    {
+        private static readonly string[] Schema =
+        {
+            "CREATE TABLE rec_job (id INTEGER PRIMARY KEY, name TEXT, job_type INTEGER, tms INTEGER, stn_count INTEGER, job_state INTEGER, deleted INTEGER)",
+            "CREATE TABLE rec_station (id INTEGER PRIMARY KEY, job_id INTEGER, nam TEXT, cod TEXT, tms TEXT, instrument_height REAL, scale_factor REAL, scale_type INTEGER, " +
+                "projection_scale REAL, hz_orientation REAL, e REAL, n REAL, h REAL, raw_elevation REAL, elevation_compensation INTEGER, resec_type INTEGER, " +
+                "weather_id INTEGER, MeasureLinesCount INTEGER, deleted INTEGER, ResecTypeMap INTEGER)",
+            "CREATE TABLE resultline (id INTEGER PRIMARY KEY, name TEXT, sort INTEGER, source INTEGER)",
+            "CREATE TABLE ResultLinePoint (CylenixId INTEGER PRIMARY KEY, Name TEXT, Code TEXT, LineName TEXT, StationName TEXT, Used INTEGER, ResultLine_Id INTEGER, " +
+                "Station_Id INTEGER, InternalChainage REAL, GlobalChainage REAL, Deleted INTEGER, EdmDistance REAL, HA_Meas REAL, VA_Meas REAL, SlopeDistCalc REAL, " +
+                "EastCorrection REAL, NorthCorrection REAL, ElevationCorrection REAL, Azimuth REAL, Corrected INTEGER, Line_Id INTEGER, LinePoint_Id INTEGER)",
+            "CREATE TABLE result_line (id INTEGER PRIMARY KEY, line_id INTEGER, point_name TEXT, code TEXT, line_name TEXT, chainage REAL, glob_chainage REAL, " +
+                "east REAL, north REAL, elevation REAL, delta_l REAL, delta_h REAL, timestamp INTEGER, point_count INTEGER)",
+            "CREATE TABLE resmeasline (id INTEGER PRIMARY KEY, resid INTEGER, statid INTEGER, sort INTEGER, lineId INTEGER, name TEXT, mnc REAL, mxc REAL, mnix INTEGER, " +
+                "mxi INTEGER, mnf INTEGER, mxf INTEGER, lmi INTEGER, lfl REAL, lew INTEGER, lff REAL, hmi INTEGER, hfl REAL, hew INTEGER, hff REAL)",
+            "CREATE TABLE MEAU_LIST (NUM_MEAU INTEGER PRIMARY KEY, NUM_ALIGN INTEGER)",
+        };
+
+        private static readonly DateTime Time = new DateTime(2020, 1, 2, 3, 4, 5, 600);
+
+        [Fact]
+        public void JobAndStationAreStoredAndReadBack()
+        {
+            using (var db = new TestDatabase(Schema))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                Job job = data.MeasureData.CreateJob("J1", RecMeasDataSource.REC);
+                data.MeasureData.CreateJob("J2", RecMeasDataSource.TRACK);
+                data.MeasureData.CreateStation().Init(job, "S1", "C1", Time, 1.5, ResectionType.STANDARD, true, ScaleFactorType.FIXED,
+                    0.9996, 1.0002, 0.25, 1000.5, 2000.5, 300.25, 300.5, null, false);
+
+                Assert.Equal(new[] { "J1", "J2" }, data.MeasureData.Jobs.Select(j => j.JobName));
+                Station station = Assert.Single(data.MeasureData.GetJob(0).Stations);
+                Assert.Equal("S1", station.StationName);
+                Assert.Equal(Time, station.Date);
+                Assert.Equal(0.9996, station.ScaleFactor);
+                Assert.Equal(1.0002, station.ProjectionScale);
+                Assert.Equal(2000.5, station.North);
+                Assert.Equal("J1", data.GetJob(station).JobName);
+            }
+        }
+
+        [Theory]
+        [InlineData("J1", true)]
+        [InlineData("O'Neil", true)]
+        [InlineData("J3", false)]
+        public void JobExistsByName(string name, bool exists)
+        {
+            using (var db = new TestDatabase(Schema))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                data.MeasureData.CreateJob("J1", RecMeasDataSource.REC);
+                data.MeasureData.CreateJob("O'Neil", RecMeasDataSource.REC);
+                Assert.Equal(exists, data.MeasureData.JobExists(name));
+            }
+        }
+
+        [Fact]
+        public void ResultLineKeepsItsPointsUntilDeleted()
+        {
+            using (var db = new TestDatabase(Schema))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                ResultLine line = data.ResultData.CreateResultLine("L1", RecMeasDataSource.REC);
+                data.ResultData.CreateResultLineTopoPoint().Init(line, "P1", "C", "M1", 10, 110, 1, 2, 3, 0.1, 0.2, Time);
+                var measured = new MemLineMeasurePoint(null, null, null, null, null, null, "P2", "C", "M1", Time, false, 1, 2, 3, 4, 0, 0, 10, 110, 0, 1.435, LinePointType.Normal);
+                data.ResultData.CreateResultLinePoint().Init(line, measured, 4, 10, 110, 1, 2, 3, 0, 0, 0, 0, false, 1, false, true);
+
+                ResultLine read = data.ResultData.GetResultLine(0);
+                Assert.Equal("L1", read.Name);
+                Assert.Equal("P1", Assert.Single(read.TopoPoints).Name);
+                Assert.Equal(110, Assert.Single(read.ResultLinePoints).GlobalChainage);
+
+                Assert.True(data.ResultData.DeleteResultLine(0));
+                Assert.Equal(0, data.ResultData.ResultLineCount);
+                Assert.Empty(line.ResultLinePoints);
+                Assert.Empty(line.TopoPoints);
+            }
+        }
+    }
+}
