@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using AlneLor;
 using AlneLor.Data.CylenixRec;
+using AlneLor.Data.CylenixRec.Import;
 using AlneLor.Data.CylenixRec.Mem;
 using Tests.AlneLorDb;
 using Xunit;
@@ -52,6 +54,35 @@ namespace Tests.AlneLorCylenix
                 Assert.Equal(2000.5, station.North);
                 Assert.Equal("J1", data.GetJob(station).JobName);
             }
+        }
+
+        /// <summary>
+        /// J40: the Rec measure XML import makes its job through DbRecordData; its element names are
+        /// hidden, so it finds no station and reports the file as failed.
+        /// </summary>
+        [Fact]
+        public void XmlImportCreatesItsJobAndStopsAtTheHiddenElementNames()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<Measurement><Station Name=\"S1\"/></Measurement>");
+            using (var db = new TestDatabase(Schema))
+            using (var import = new XmlFileImport(null))
+            {
+                var factory = new RecFactory(db.Context);
+                import.Open(file);
+                RecImportStatistic statistic = import.Import(factory, new RecImportSettings { Name = "Rec1" });
+                import.Close();
+                File.Delete(file);
+
+                Assert.False(statistic.ImportOk);
+                Assert.Equal(0, statistic.ImportedStations);
+                Assert.True(factory.CylenixRecData.MeasureData.JobExists("Rec1"));
+            }
+        }
+
+        private sealed class RecFactory : MemFactory
+        {
+            public RecFactory(DatabaseContext context) { m_CylenixRecData = new DbRecordData(false, false, context); }
         }
 
         [Theory]
