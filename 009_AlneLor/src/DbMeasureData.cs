@@ -498,9 +498,8 @@ class DbMeasureData : CylenixRecMeasureData
         if (JobExists(jobName) == true)
         {
             MeasurementJob measData = new MeasurementJob(mDbAccess, mOnlyExistTables);
-            // The looked-up job is initialised by name with an UNKNOWN source and is not added to
-            // the index table.
-            measData.Init(jobName, RecMeasDataSource.UNKNOWN);
+            // The looked-up job is loaded by name, whatever its source.
+            measData.Init(jobName, RecMeasDataSource.Mixed);
             return measData;
         }
         else

@@ -2,7 +2,7 @@
 // DatabaseContext (alnelor-db) compile. Nothing here does any work: every member throws. What is left
 // stands for classes the code base does not hold: CalibrationData2 and the Db*Calibration result
 // records (needed by DbCalibrationData, DbTrolleyCalibration and so CylenixDataRepository) and
-// DbResultLine (needed by DbResultData and so DbRecordData), DbMastField and the Vorsys info records
+// DbMastField and the Vorsys info records
 // (needed by SqliteJob and so SqliteVorsysData).
 using System;
 using System.Collections.Generic;

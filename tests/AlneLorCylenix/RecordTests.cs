@@ -97,6 +97,8 @@ namespace Tests.AlneLorCylenix
                 data.MeasureData.CreateJob("J1", RecMeasDataSource.REC);
                 data.MeasureData.CreateJob("O'Neil", RecMeasDataSource.REC);
                 Assert.Equal(exists, data.MeasureData.JobExists(name));
+                if (exists)
+                    Assert.Equal(data.MeasureData.Jobs.Select(j => j.JobName).ToList().IndexOf(name), data.MeasureData.GetJobIndex(data.MeasureData.GetJob(name)));
             }
         }
 
