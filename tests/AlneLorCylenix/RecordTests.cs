@@ -30,6 +30,9 @@ namespace Tests.AlneLorCylenix
             "CREATE TABLE resmeasline (id INTEGER PRIMARY KEY, resid INTEGER, statid INTEGER, sort INTEGER, lineId INTEGER, name TEXT, mnc REAL, mxc REAL, mnix INTEGER, " +
                 "mxi INTEGER, mnf INTEGER, mxf INTEGER, lmi INTEGER, lfl REAL, lew INTEGER, lff REAL, hmi INTEGER, hfl REAL, hew INTEGER, hff REAL)",
             "CREATE TABLE MEAU_LIST (NUM_MEAU INTEGER PRIMARY KEY, NUM_ALIGN INTEGER)",
+            "CREATE TABLE SensorMeasurementPoints (Id INTEGER PRIMARY KEY, Name TEXT, Code TEXT, LineName TEXT, Deleted INTEGER, EdmDist REAL, HorCircle REAL, " +
+                "VertCircle REAL, Inclination REAL, Gauge REAL, TrueChainage REAL, GlobalChainage REAL, AlignmentId INTEGER, WeatherId INTEGER, TargetId INTEGER, " +
+                "TrolleyId INTEGER, TrolleyOrientationId INTEGER, GaTriaId INTEGER, Timestamp TEXT)",
         };
 
         private static readonly DateTime Time = new DateTime(2020, 1, 2, 3, 4, 5, 600);
@@ -83,6 +86,22 @@ namespace Tests.AlneLorCylenix
         private sealed class RecFactory : MemFactory
         {
             public RecFactory(DatabaseContext context) { m_CylenixRecData = new DbRecordData(false, false, context); }
+        }
+
+        [Fact]
+        public void SensorPointIsReadBackWithItsChainageAndInclination()
+        {
+            using (var db = new TestDatabase(Schema))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                var point = (AlneLor.Data.CylenixRec.Ado.DbSensorMeasurePoint)data.MeasureData.CreateSensorMeasurePoint();
+                point.Init(null, null, null, null, null, null, "P1", "C", "M1", Time, false, 4, 1, 2, 10.5, 110.5, 0.01, 1.435);
+
+                var read = new AlneLor.Data.CylenixRec.Ado.DbSensorMeasurePoint(point.Id, db.Context);
+                Assert.Equal(10.5, read.TrueChainage);
+                Assert.Equal(110.5, read.GlobalChainage);
+                Assert.Equal(0.01, read.Inclination);
+            }
         }
 
         [Theory]
