@@ -74,7 +74,7 @@ internal class SqliteJob : Job, IIdentifiable
     private void Reset()
     {
         recordId = 0;
-        tableName = "Measurement1";
+        tableName = JobTableName();
         referenceTrackId = 0;
         measSplineId = 0;
         jobName = "";
@@ -533,7 +533,7 @@ internal class SqliteJob : Job, IIdentifiable
         {
             if (referenceTrack == null)
             {
-                referenceTrack = context.Factory.ReferenceTrack(referenceTrackId);
+                referenceTrack = context.Factory.GetReferenceTrack(referenceTrackId);
             }
             return referenceTrack;
         }
