@@ -480,7 +480,7 @@ class DbMeasureData : CylenixRecMeasureData
         {
             // Single quotes are doubled so a job name can be embedded in the literal; a null name
             // is treated as empty.
-            dbCommand.CommandText = (DbSqlList.GetMeasJobCount() + (jobName ?? "").Replace("'", "''") + DbSqlList.GetMeasJobCount2());
+            dbCommand.CommandText = (DbSqlList.GetMeasJobCount() + " AND name = '" + (jobName ?? "").Replace("'", "''") + DbSqlList.GetMeasJobCount2());
             object executeResult = dbCommand.ExecuteScalar();
             recordNum = ((executeResult is DBNull) ? 0 : Convert.ToInt32(executeResult));
         }
@@ -498,9 +498,8 @@ class DbMeasureData : CylenixRecMeasureData
         if (JobExists(jobName) == true)
         {
             MeasurementJob measData = new MeasurementJob(mDbAccess, mOnlyExistTables);
-            // The looked-up job is initialised by name with an UNKNOWN source and is not added to
-            // the index table.
-            measData.Init(jobName, RecMeasDataSource.UNKNOWN);
+            // The looked-up job is loaded by name, whatever its source.
+            measData.Init(jobName, RecMeasDataSource.Mixed);
             return measData;
         }
         else
