@@ -45,7 +45,7 @@ internal class JobStationImporter {
         StrName name;
         List<StrName> list = new List<StrName>();
         foreach (XmlElement item in document.DocumentElement.SelectNodes(xy.pao(111267))) {
-            list.Add(name = oz.kcy((item as XmlElement)[xy.pao(111298)]));
+            list.Add(name = (StrName)XmlValues.GetNodeValue((item as XmlElement)[xy.pao(111298)]));
         }
         return list;
     }
@@ -67,7 +67,7 @@ internal class JobStationImporter {
             if (record.Station != null) {
                 setups.Add(record.Station);
             }
-            dictionary[record.Id] = record.Station;
+            dictionary[(StrID)record.Id] = record.Station;
         }
         return dictionary;
     }
@@ -98,17 +98,17 @@ internal class JobStationImporter {
     private StationRecord ReadStation(XmlElement element, double scaleFactor) {
         string id = element.GetAttribute(xy.pao(111925));
         string timeStamp = element.GetAttribute(xy.pao(111922));
-        StrName stationName = oz.kcy((element as XmlElement)[xy.pao(111944)]);
-        string text = oz.kcy((element as XmlElement)[xy.pao(111964)]) ?? string.Empty;
-        StrID instrumentId = oz.kcy((element as XmlElement)[xy.pao(111959)]);
-        StrID weatherId = oz.kcy((element as XmlElement)[xy.pao(111978)]);
-        double setupValue = oz.kcz((element as XmlElement)[xy.pao(111997)], double.NaN);
-        string scaleText = oz.kcy((element as XmlElement)[xy.pao(111985)]);
-        double measuredValue = oz.kcz((element as XmlElement)[xy.pao(112007)], double.NaN);
-        string resectionText = oz.kcy((element as XmlElement)[xy.pao(112022)]);
+        StrName stationName = (StrName)XmlValues.GetNodeValue((element as XmlElement)[xy.pao(111944)]);
+        string text = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(111964)]) ?? string.Empty;
+        StrID instrumentId = (StrID)XmlValues.GetNodeValue((element as XmlElement)[xy.pao(111959)]);
+        StrID weatherId = (StrID)XmlValues.GetNodeValue((element as XmlElement)[xy.pao(111978)]);
+        double setupValue = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(111997)], double.NaN);
+        string scaleText = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(111985)]);
+        double measuredValue = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(112007)], double.NaN);
+        string resectionText = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(112022)]);
         // Only one exact text selects USER scaling; anything else, including a missing element,
         // gives AUTO.
-        ScaleFactorType scale = ((!(scaleText == xy.pao(112042))) ? ScaleFactorType.AUTO : ScaleFactorType.USER);
+        ScaleFactorType scale = ((!(scaleText == xy.pao(112042))) ? ScaleFactorType.FREE : ScaleFactorType.FIXED);
         ResectionType resectionType = ParseResectionType(resectionText);
         // Unsupported methods are not errors: a warning is collected and a record with a null
         // Station is returned so loading continues.
@@ -126,13 +126,13 @@ internal class JobStationImporter {
         // Only non-Helmert setups mark their station point as used.
         bool isNotHelmert = resectionType != ResectionType.HELMERT;
         BasicPoint stationPoint = ReadStationPoint(stationName, isNotHelmert);
-        AngleInGon zdOffset = GetDirectionAngle(id);
+        AngleInGon zdOffset = GetDirectionAngle((StrID)id);
         double stationScaleFactor = scaleFactor;
         // With no document-wide scale factor, the value from the height record with the next lower
         // hex ID is used; if no lower ID exists the lookup key is null and the dictionary indexer
         // throws.
         if (AlneLor.TalvoDor.Constants.Values.IsNan(stationScaleFactor)) {
-            stationScaleFactor = GetPreviousHeight(id);
+            stationScaleFactor = GetPreviousHeight((StrID)id);
         }
         bool sgHardDefined = false;
         double east = 0.0;
@@ -146,7 +146,7 @@ internal class JobStationImporter {
             elevation = stationPoint.Elevation;
             height = stationPoint.Elevation;
         }
-        DateTime dateTime = oz.kdq(timeStamp);
+        DateTime dateTime = AlneLor.Conversions.TimestampConverter.ConvertTimeStamp(timeStamp);
         ResectionType setupResectionType = resectionType;
         StationSetup2 resection = new StationSetup2();
         resection.AssignValues(stationName, text, dateTime, measuredValue, setupResectionType, sgHardDefined, scale, setupValue, stationScaleFactor, zdOffset, east, north, elevation, height, weather);

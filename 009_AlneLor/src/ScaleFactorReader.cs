@@ -14,7 +14,7 @@ internal class ScaleFactorReader
         try
         {
             if (document != null)
-                scale = XmlValues.kcz((XmlElement)document.SelectSingleNode(xpath), double.NaN);
+                scale = XmlValues.GetNodeValue((XmlElement)document.SelectSingleNode(xpath), double.NaN);
         }
         catch
         {

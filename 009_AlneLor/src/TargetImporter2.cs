@@ -14,7 +14,7 @@ internal class TargetImporter2 {
         foreach (XmlElement item in targetNodes) {
             TargetRecord record = ReadTarget(factory, item);
             Target target = record.Target;
-            StrID id = record.Id;
+            StrID id = (StrID)record.Id;
             dictionary[id] = target;
         }
         return dictionary;
@@ -22,8 +22,8 @@ internal class TargetImporter2 {
 
     private static TargetRecord ReadTarget(DataFactory factory, XmlElement element) {
         string id = element.GetAttribute(xy.pao(111762));
-        double secondValue = oz.kcz((element as XmlElement)[xy.pao(111791)], double.NaN);
-        double firstValue = oz.kcz((element as XmlElement)[xy.pao(111777)], double.NaN);
+        double secondValue = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(111791)], double.NaN);
+        double firstValue = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(111777)], double.NaN);
         // Missing or unreadable values become 0.0 rather than NaN before Init.
         if (double.IsNaN(secondValue)) {
             secondValue = 0.0;
@@ -48,7 +48,7 @@ internal class TargetImporter2 {
         foreach (XmlElement item in targetNodes) {
             TargetRecord record = ReadZeroHeightTarget(factory, item);
             Target target = record.Target;
-            StrID id = record.Id;
+            StrID id = (StrID)record.Id;
             dictionary[id] = target;
         }
         return dictionary;
@@ -57,7 +57,7 @@ internal class TargetImporter2 {
     private static TargetRecord ReadZeroHeightTarget(DataFactory factory, XmlElement element) {
         string id = element.GetAttribute(xy.pao(111827));
         double secondValue = 0.0;
-        double firstValue = oz.kcz((element as XmlElement)[xy.pao(111824)], double.NaN);
+        double firstValue = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(111824)], double.NaN);
         if (double.IsNaN(firstValue)) {
             firstValue = 0.0;
         }

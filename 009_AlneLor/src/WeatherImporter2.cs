@@ -17,7 +17,7 @@ internal class WeatherImporter2 {
         foreach (XmlElement item in weatherNodes) {
             WeatherRecord record = ReadWeather(factory, item);
             Weather weather = record.Weather;
-            StrID id = record.Id;
+            StrID id = (StrID)record.Id;
             dictionary[id] = weather;
         }
         return dictionary;
@@ -29,7 +29,7 @@ internal class WeatherImporter2 {
         foreach (XmlElement item in weatherNodes) {
             WeatherRecord record = ReadWeather(null, item as XmlElement);
             Weather weather = record.Weather;
-            StrID id = record.Id;
+            StrID id = (StrID)record.Id;
             dictionary[id] = weather;
         }
         return dictionary;
@@ -41,16 +41,16 @@ internal class WeatherImporter2 {
     /// </summary>
     private static WeatherRecord ReadWeather(DataFactory factory, XmlElement element) {
         string id = element.GetAttribute(xy.pao(112169));
-        double firstValue = oz.kcz((element as XmlElement)[xy.pao(112166)], double.NaN);
-        double secondValue = oz.kcz((element as XmlElement)[xy.pao(112189)], double.NaN);
-        double correctionValue = oz.kcz((element as XmlElement)[xy.pao(112177)], double.NaN);
-        double fourthValue = oz.kcz((element as XmlElement)[xy.pao(112219)], double.NaN);
-        bool correctionFlag = oz.kda((element as XmlElement)[xy.pao(112215)], false);
-        bool refractionFlag = oz.kda((element as XmlElement)[xy.pao(112249)], false);
-        bool extraFlag = oz.kda((element as XmlElement)[xy.pao(112287)], false);
+        double firstValue = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(112166)], double.NaN);
+        double secondValue = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(112189)], double.NaN);
+        double correctionValue = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(112177)], double.NaN);
+        double fourthValue = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(112219)], double.NaN);
+        bool correctionFlag = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(112215)], false);
+        bool refractionFlag = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(112249)], false);
+        bool extraFlag = XmlValues.GetNodeValue((element as XmlElement)[xy.pao(112287)], false);
         // The refraction type comes from the correction value and flag, using a fixed 0.005 and
         // the refraction flag.
-        RefractionType refractionType = new AtmosphericCorrection(correctionValue, correctionFlag).ToRefractionType(0.005, refractionFlag);
+        RefractionType refractionType = (RefractionType)new Brimeto.Rw.Core.Devices.Totalstations.AtmosphericCorrection(correctionValue, correctionFlag).ToRefractionType(0.005);
         // The combined flag is set when either the refraction or the correction flag is set.
         bool anyCorrection = refractionFlag || correctionFlag;
         // The ppm passed to Init is always 1.0 and is never read from the document.

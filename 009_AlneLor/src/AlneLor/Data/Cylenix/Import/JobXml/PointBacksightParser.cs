@@ -66,7 +66,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
                 var methodEnum = RecordMethodParser.ParseRecordMethod((string) observation.Method);
                 // An observation with no recognised method takes the reference point's method, so
                 // the weight below always comes from one of the two.
-                if (methodEnum == TAPointRecordMethod.None)
+                if (methodEnum == TAPointRecordMethod.Unsupported)
                     methodEnum = refPoint.Method;
                 var methodWeight = RecordMethodParser.GetRecordMethodWeight(methodEnum);
                 // Face 2 maps to 2; any other face value, including an unset one, counts as face
@@ -78,8 +78,8 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
                 // applied. Backsights built from reference points are always flagged user-defined.
                 opbs.Init((string) observation.Name, observation.Time, observation.Setup, observation.Target, weather, face, observation.Circle.Hz, observation.Circle.V,
                     JobXmlUtils.GetCorrectedSD(observation.Circle.Sd, weather),
-                    methodWeight, isUserDefined: true,
-                    backsightEast: refPoint.Grid.East, backsightNorth: refPoint.Grid.North, backsightElevation: refPoint.Grid.Elevation
+                    methodWeight, enabled: true,
+                    east: refPoint.Grid.East, north: refPoint.Grid.North, elevation: refPoint.Grid.Elevation
                 );
                 return opbs;
             }
@@ -107,7 +107,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
                 var methodEnum = RecordMethodParser.ParseRecordMethod((string) observation.Method);
                 // Here the fallback method is a raw string on the point, so it is parsed the same
                 // way as the observation's method.
-                if (methodEnum == TAPointRecordMethod.None)
+                if (methodEnum == TAPointRecordMethod.Unsupported)
                     methodEnum = RecordMethodParser.ParseRecordMethod(point.Method);
                 var methodWeight = RecordMethodParser.GetRecordMethodWeight(methodEnum);
                 int face = 1;
@@ -115,8 +115,8 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
                     face = 2;
                 opbs.Init((string) observation.Name, observation.Time, observation.Setup, observation.Target, weather, face, observation.Circle.Hz, observation.Circle.V,
                     JobXmlUtils.GetCorrectedSD(observation.Circle.Sd, weather),
-                    methodWeight, isUserDefined: userDefined,
-                    backsightEast: point.Northing, backsightNorth: point.Easting, backsightElevation: point.Height
+                    methodWeight, enabled: userDefined,
+                    east: point.Northing, north: point.Easting, elevation: point.Height
                 );
                 return opbs;
             }
@@ -155,7 +155,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
                 // Do we have a Corresponding RefPoint?
                 RefPointRecord grp;
                 var haveGeo = geoPoints.TryGetValue(bsp.Name, out grp);
-                if (haveGeo && null != grp.Grid && grp.Grid.IsDefined2D())
+                if (haveGeo && null != grp.Grid && grp.Grid.IsDefined())
                 {
                     CreateBackSight(bsp, grp);
                 }
@@ -193,7 +193,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
             private StrName _name;
             private string _code;
             private bool _isDeleted;
-            private Observation _circle;
+            private Basic.Observation _circle;
             private Face _face;
             private StrID _setupId;
             private StrID _targetId;
@@ -232,7 +232,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
                 set { _isDeleted = value; }
             }
 
-            public Observation Circle
+            public Basic.Observation Circle
             {
                 get { return _circle; }
                 set { _circle = value; }
@@ -352,7 +352,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml
                 Method = (StrName) XmlValues.GetNodeValue(xmlElement[StringTable.Get(111454)]),
                 IsDeleted = XmlValues.GetNodeValue(xmlElement[StringTable.Get(111447)], false),
                 Circle = XmlValues.GetObservation(xmlElement, "Circle"),
-                Face = XmlValues.GetFace(xmlElement, "Circle"),
+                Face = XmlValueReader.bou(xmlElement, "Circle"),
                 SetupID = (StrID) XmlValues.GetNodeValue(xmlElement[StringTable.Get(111464)]),
                 TargetID = (StrID) XmlValues.GetNodeValue(xmlElement[StringTable.Get(111486)]),
                 ComputedGrid = XmlValues.GetGridPoint(xmlElement, "P"),
