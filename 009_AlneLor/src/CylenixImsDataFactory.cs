@@ -171,7 +171,7 @@ internal class CylenixImsDataFactory : CylenixImsData
                 {
                     while (reader.Read())
                     {
-                        projects.Add(ResultProjectRecord.ncz(reader, context, IsReadOnly));
+                        projects.Add(ResultProjectRecord.FromReader(reader, context, IsReadOnly));
                     }
                 }
             }

@@ -75,7 +75,7 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
             {
                 // The name goes in as a parameter, while the numeric setters put their values
                 // straight into the SQL text.
-                command.CommandText = CommandUpdateName + mTableName + CommandWhereId + mId;
+                command.CommandText = CommandUpdate + mTableName + CommandUpdateName + CommandWhereId + mId;
                 command.Parameters.Add(
                     new SQLiteParameter("@recordName", mName));
                 command.ExecuteNonQuery();
@@ -97,7 +97,7 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
             {
                 // Numbers are formatted with the context's NumberFormat so the SQL text keeps the
                 // decimal separator SQLite expects whatever the current culture.
-                command.CommandText = CommandUpdateChainage + mTableName + CommandWhereValue +
+                command.CommandText = CommandUpdate + mTableName + CommandUpdateChainage + CommandWhereValue +
                                       mChainage.ToString(mDatabaseContext.NumberFormat) + CommandWhereId + mId;
                 command.ExecuteNonQuery();
             }
@@ -114,7 +114,7 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
             mGlobalChainage = value;
             using (var command = mDatabaseContext.DbManager.Open(true))
             {
-                command.CommandText = CommandUpdateGlobalChainage + mTableName + CommandWhereValue +
+                command.CommandText = CommandUpdate + mTableName + CommandUpdateGlobalChainage + CommandWhereValue +
                                       mGlobalChainage.ToString(mDatabaseContext.NumberFormat) + CommandWhereId + mId;
                 command.ExecuteNonQuery();
             }
@@ -131,7 +131,7 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
             mDeltaHeight = value;
             using (var command = mDatabaseContext.DbManager.Open(true))
             {
-                command.CommandText = CommandUpdateDeltaHeight + mTableName + CommandWhereValue +
+                command.CommandText = CommandUpdate + mTableName + CommandUpdateDeltaHeight + CommandWhereValue +
                                       mDeltaHeight.ToString(mDatabaseContext.NumberFormat) + CommandWhereId + mId;
                 command.ExecuteNonQuery();
             }
@@ -148,7 +148,7 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
             mDeltaLateral = value;
             using (var command = mDatabaseContext.DbManager.Open(true))
             {
-                command.CommandText = CommandUpdateDeltaLateral + mTableName + CommandWhereValue +
+                command.CommandText = CommandUpdate + mTableName + CommandUpdateDeltaLateral + CommandWhereValue +
                                       mDeltaLateral.ToString(mDatabaseContext.NumberFormat) + CommandWhereId + mId;
                 command.ExecuteNonQuery();
             }
@@ -165,7 +165,7 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
             mDeltaCant = value;
             using (var command = mDatabaseContext.DbManager.Open(true))
             {
-                command.CommandText = CommandUpdateDeltaCant + mTableName + CommandWhereValue +
+                command.CommandText = CommandUpdate + mTableName + CommandUpdateDeltaCant + CommandWhereValue +
                                       mDeltaCant.ToString(mDatabaseContext.NumberFormat) + CommandWhereId + mId;
                 command.ExecuteNonQuery();
             }
@@ -185,7 +185,7 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
             mGauge = value;
             using (var command = mDatabaseContext.DbManager.Open(true))
             {
-                command.CommandText = CommandUpdateGauge + mTableName + CommandWhereValue +
+                command.CommandText = CommandUpdate + mTableName + CommandUpdateGauge + CommandWhereValue +
                                       mGauge.ToString(mDatabaseContext.NumberFormat) + CommandWhereId + mId;
                 command.ExecuteNonQuery();
             }
@@ -204,7 +204,7 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
             {
                 // The enum is stored as its integer value, the same form FromReader reads back
                 // from column 9.
-                command.CommandText = CommandUpdatePointType + mTableName + CommandWhereValue +
+                command.CommandText = CommandUpdate + mTableName + CommandUpdatePointType + CommandWhereValue +
                                       Convert.ToInt32(mPointType) + CommandWhereId + mId;
                 command.ExecuteNonQuery();
             }

@@ -448,7 +448,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                     // The loaded calibration is wrapped in a DbImuCalibrationResult carrying this
                     // record's storage and read-only flag, rather than used directly as the
                     // factory returns it.
-                    mImuCalibration = new DbImuCalibrationResult(mStorage.Factory.FindImuCalibrationById(mnImuCalibrationId), mStorage, isReadOnly);
+                    mImuCalibration = new DbImuCalibrationResult(mStorage.Factory.GetPrism(mnImuCalibrationId), mStorage, isReadOnly);
                 }
             }
 

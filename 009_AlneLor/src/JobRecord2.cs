@@ -629,7 +629,7 @@ internal class JobRecord2 : Job, IIdentifiable
 			
 			try
 			{
-				command.CommandText = "SELECT * FROM " + SqliteMeasureLine.GetColumnList() + " WHERE jobId=" + this._id.ToString() + " ORDER BY id DESC";
+				command.CommandText = "SELECT * FROM " + SqliteMeasureLine.GetTableName() + " WHERE jobId=" + this._id.ToString() + " ORDER BY id DESC";
 
 				using (DbDataReader reader = command.ExecuteReader())
 				{
@@ -665,11 +665,11 @@ internal class JobRecord2 : Job, IIdentifiable
 
 			try
 			{
-				command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetColumnList() + " WHERE jobId=" + this._id.ToString() +
+				command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetTableName() + " WHERE jobId=" + this._id.ToString() +
 				                      " AND pointType IN (" +
 				                      Convert.ToInt32(ImuPointType.PlatformPoint).ToString()
 				                      + ","
-				                      + Convert.ToInt32(ImuPointType.Topo).ToString();
+				                      + Convert.ToInt32(ImuPointType.Topo).ToString() + ")";
 
 				using (DbDataReader reader = command.ExecuteReader())
 				{
@@ -705,11 +705,11 @@ internal class JobRecord2 : Job, IIdentifiable
 
 			try
 			{
-				command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetColumnList() + " WHERE jobId=" + this._id.ToString() +
+				command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetTableName() + " WHERE jobId=" + this._id.ToString() +
 				                      " AND lineId IS NULL AND pointType IN (" +
 				                      Convert.ToInt32(ImuPointType.PlatformPoint).ToString()
 				                      + ","
-				                      + Convert.ToInt32(ImuPointType.Topo).ToString();
+				                      + Convert.ToInt32(ImuPointType.Topo).ToString() + ")";
 
 				using (DbDataReader reader = command.ExecuteReader())
 				{
@@ -765,7 +765,7 @@ internal class JobRecord2 : Job, IIdentifiable
 				lineStr = " AND lineId IS NULL ";
 			}
 
-			command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetColumnList() + " WHERE jobId=" + this._id.ToString() +
+			command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetTableName() + " WHERE jobId=" + this._id.ToString() +
 			                      typeStr + lineStr;
 
 			using (DbDataReader reader = command.ExecuteReader())
@@ -865,7 +865,7 @@ internal class JobRecord2 : Job, IIdentifiable
 				{
 					// Related points are the other points of this job with exactly the same
 					// timestamp; the point itself is left out by its id.
-					command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetColumnList() + " WHERE jobId=" +
+					command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetTableName() + " WHERE jobId=" +
 					                      this._id.ToString() + " AND timestamp=" + TimestampConverter.ToLongDB(point.Timestamp).ToString()
 					                      + " AND pointId!=" + dataObject.Id.ToString();
 

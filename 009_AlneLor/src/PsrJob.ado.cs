@@ -10,7 +10,7 @@ using AlneLor.Data.Undo.Ado;
 /// <summary>
 /// Implements ado.net data layer operations with a transaction stack for psr jobs
 /// </summary>
-internal class SqlitePsrJob : PsrJob, IIdentifiable
+internal partial class SqlitePsrJob : PsrJob, IIdentifiable
 {
     /// <summary>
     /// Database layer
@@ -311,10 +311,10 @@ internal class SqlitePsrJob : PsrJob, IIdentifiable
         
         using (DbCommand command = _database.DbManager.Open(true))
         {
-            // The VALUES order must match the column list produced by GetTableName: name, track 1,
+            // The VALUES order must match the column list: name, track 1,
             // track 2, timestamp, sub id, settings. INSERT OR REPLACE overwrites a row that
             // collides on a unique key.
-            command.CommandText = $"INSERT OR REPLACE INTO {_tableName} ({GetTableName()}) VALUES (@{NameColumnName}, {_refTrackId1.ToString()}, {_refTrackId2.ToString()}, {TimestampConverter.ToLongDB(_timestamp).ToString()}, {_refTrackId.ToString()}, @{SettingsColumnName})";
+            command.CommandText = $"INSERT OR REPLACE INTO {_tableName} ({NameColumnName}, {RefTrackId1ColumName}, {RefTrackId2ColumnName}, {TimestampColumnName}, {RefTrackIdColumnName}, {SettingsColumnName}) VALUES (@{NameColumnName}, {_refTrackId1.ToString()}, {_refTrackId2.ToString()}, {TimestampConverter.ToLongDB(_timestamp).ToString()}, {_refTrackId.ToString()}, @{SettingsColumnName})";
             command.Parameters.Add(new SQLiteParameter($"@{NameColumnName}", _name));
             command.Parameters.Add(new SQLiteParameter($"@{SettingsColumnName}", _settinngs));
             command.ExecuteNonQuery();
@@ -362,7 +362,7 @@ internal class SqlitePsrJob : PsrJob, IIdentifiable
         {
             // The ORDER BY argument is a quoted string literal, so it is a constant for every row;
             // the record order is whatever SQLite returns.
-            dbCommand.CommandText = $"SELECT {PsrDataRecord.PsrDataRecordLogic.ColumnNames()} FROM {DbPsrDataRecord.GetTableName()} WHERE {PsrDataRecord.PsrDataRecordLogic.ForeignColumnName}={_id.ToString()} ORDER BY 'chainage' ASC";
+            dbCommand.CommandText = $"SELECT {PsrDataRecord.PsrDataRecordLogic.ColumnNames()} FROM {PsrDataRecord.PsrDataRecordLogic.TableName} WHERE {PsrDataRecord.PsrDataRecordLogic.ForeignColumnName}={_id.ToString()} ORDER BY 'chainage' ASC";
             using (DbDataReader reader = dbCommand.ExecuteReader())
             {
                 while (reader.Read())

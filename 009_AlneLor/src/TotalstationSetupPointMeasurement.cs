@@ -12,11 +12,11 @@ using AlneLor.TalvoDor.Constants;
 
 /// <summary>
 /// Setup point of a total station station setup, one row in the table named by
-/// BacksightCore.LocalTable; each property setter writes its column straight to the database.
+/// SetupPointTable.LocalTable; each property setter writes its column straight to the database.
 /// </summary>
 internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementPoint, IIdentifiable
 {
-    private string Table = BacksightCore.LocalTable;
+    private string Table = SetupPointTable.LocalTable;
 
     private DatabaseContext mCylenixIms;
 
@@ -88,7 +88,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.Name}=@parameter WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.Name}=@parameter WHERE {SetupPointTable.Id}={mId}";
                     // Name and code go in as parameters because they are free text; numbers and
                     // ids are formatted into the SQL directly.
                     dbCommand.Parameters.Add( new SQLiteParameter( "parameter", mName ) );
@@ -112,7 +112,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.Code}=@parameter WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.Code}=@parameter WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.Parameters.Add( new SQLiteParameter( "parameter", mCode ) );
                     dbCommand.ExecuteNonQuery();
                 }
@@ -144,7 +144,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.ObservationId}={mObservationId} WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.ObservationId}={mObservationId} WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
@@ -167,7 +167,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
                 {
                     // NumberFormat fixes the decimal separator; a culture using a comma would
                     // split the value into two SQL tokens.
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.East}=" + mEast.ToString( mCylenixIms.NumberFormat ) + $" WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.East}=" + mEast.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
@@ -187,7 +187,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.North}=" + mNorth.ToString( mCylenixIms.NumberFormat ) + $" WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.North}=" + mNorth.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
@@ -207,7 +207,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.Elevation}=" + mElevation.ToString( mCylenixIms.NumberFormat ) + $" WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.Elevation}=" + mElevation.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
@@ -227,7 +227,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.RefEast}=" + mRefEast.ToString( mCylenixIms.NumberFormat ) + $" WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.RefEast}=" + mRefEast.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
@@ -247,7 +247,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.RefNorth}=" + mRefNorth.ToString( mCylenixIms.NumberFormat ) + $" WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.RefNorth}=" + mRefNorth.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
@@ -267,7 +267,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.RefElevation}=" + mRefElevation.ToString( mCylenixIms.NumberFormat ) + $" WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.RefElevation}=" + mRefElevation.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
@@ -287,7 +287,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.PointType}=" + Convert.ToInt32( mPointType ).ToString() + $" WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.PointType}=" + Convert.ToInt32( mPointType ).ToString() + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
@@ -316,7 +316,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
                 using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {BacksightCore.TargetId}={mTargetId} WHERE {BacksightCore.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.TargetId}={mTargetId} WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
@@ -340,7 +340,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
             using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
             {
-                dbCommand.CommandText = $"DELETE FROM {Table} WHERE {BacksightCore.Id}={mId}";
+                dbCommand.CommandText = $"DELETE FROM {Table} WHERE {SetupPointTable.Id}={mId}";
                 dbCommand.ExecuteNonQuery();
             }
 
@@ -436,9 +436,9 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
         using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
         {
-            // The values must stay in the same order as the columns listed by GetColumnPrefix;
-            // adding a column means updating both.
-            dbCommand.CommandText = "INSERT INTO " + Table + " (" + GetColumnPrefix() + ") VALUES (" + setupId.ToString() +  "," + mEast.ToString( mCylenixIms.NumberFormat ) + "," + mNorth.ToString( mCylenixIms.NumberFormat ) + "," + mElevation.ToString( mCylenixIms.NumberFormat) + "," + mRefEast.ToString( mCylenixIms.NumberFormat ) + "," + mRefNorth.ToString( mCylenixIms.NumberFormat ) + "," + mRefElevation.ToString( mCylenixIms.NumberFormat ) + "," + mMeasuredRefEast.ToString( mCylenixIms.NumberFormat ) + "," + mMeasuredRefNorth.ToString( mCylenixIms.NumberFormat ) + "," + mMeasuredRefElevation.ToString( mCylenixIms.NumberFormat) + "," + mTargetId.ToString() + "," + mObservationId.ToString() + "," + Convert.ToInt32( mPointType ).ToString() + "," + mSetupId.ToString() + ",@name" + ",@code" + ")";
+            // The values must stay in the same order as the columns listed here; ReadPoint reads
+            // the GetColumnPrefix order instead.
+            dbCommand.CommandText = "INSERT INTO " + Table + " (" + $"{SetupPointTable.SetupId}, {SetupPointTable.East}, {SetupPointTable.North}, {SetupPointTable.Elevation}, {SetupPointTable.RefEast}, {SetupPointTable.RefNorth}, {SetupPointTable.RefElevation}, {SetupPointTable.MeasuredRefEast}, {SetupPointTable.MeasuredRefNorth}, {SetupPointTable.MeasuredRefElevation}, {SetupPointTable.TargetId}, {SetupPointTable.ObservationId}, {SetupPointTable.PointType}, {SetupPointTable.E}, {SetupPointTable.Name}, {SetupPointTable.Code}" + ") VALUES (" + setupId.ToString() +  "," + mEast.ToString( mCylenixIms.NumberFormat ) + "," + mNorth.ToString( mCylenixIms.NumberFormat ) + "," + mElevation.ToString( mCylenixIms.NumberFormat) + "," + mRefEast.ToString( mCylenixIms.NumberFormat ) + "," + mRefNorth.ToString( mCylenixIms.NumberFormat ) + "," + mRefElevation.ToString( mCylenixIms.NumberFormat ) + "," + mMeasuredRefEast.ToString( mCylenixIms.NumberFormat ) + "," + mMeasuredRefNorth.ToString( mCylenixIms.NumberFormat ) + "," + mMeasuredRefElevation.ToString( mCylenixIms.NumberFormat) + "," + mTargetId.ToString() + "," + mObservationId.ToString() + "," + Convert.ToInt32( mPointType ).ToString() + "," + mSetupId.ToString() + ",@name" + ",@code" + ")";
             dbCommand.Parameters.Add( new SQLiteParameter( "name", mName ) );
             dbCommand.Parameters.Add( new SQLiteParameter( "code", mCode ) );
 
@@ -494,6 +494,6 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
     /// </summary>
     internal static string GetColumnPrefix()
     {
-        return $"{BacksightCore.Id}, {BacksightCore.SetupId}, {BacksightCore.Name}, {BacksightCore.Code}, {BacksightCore.East}, {BacksightCore.North}, {BacksightCore.Elevation}, {BacksightCore.RefEast}, {BacksightCore.RefNorth}, {BacksightCore.RefElevation}, {BacksightCore.MeasuredRefEast}, {BacksightCore.MeasuredRefNorth}, {BacksightCore.MeasuredRefElevation}, {BacksightCore.TargetId}, {BacksightCore.ObservationId}, {BacksightCore.PointType}, {BacksightCore.E}";
+        return $"{SetupPointTable.Id}, {SetupPointTable.SetupId}, {SetupPointTable.Name}, {SetupPointTable.Code}, {SetupPointTable.East}, {SetupPointTable.North}, {SetupPointTable.Elevation}, {SetupPointTable.RefEast}, {SetupPointTable.RefNorth}, {SetupPointTable.RefElevation}, {SetupPointTable.MeasuredRefEast}, {SetupPointTable.MeasuredRefNorth}, {SetupPointTable.MeasuredRefElevation}, {SetupPointTable.TargetId}, {SetupPointTable.ObservationId}, {SetupPointTable.PointType}, {SetupPointTable.E}";
     }
 }

@@ -2,7 +2,7 @@ using AlneLor.Data.Specials.Psr.Mem;
 
 namespace AlneLor.Data.Specials.Psr
 {
-    public abstract class PsrDataRecord
+    public abstract partial class PsrDataRecord
     {
         public abstract void Init(PsrJob job, string name, double chainage, double globalChainage, double deltaHeight, double deltaLateral, double dCant, double gauge, VorsysPointType pointType);
         public abstract void Delete();

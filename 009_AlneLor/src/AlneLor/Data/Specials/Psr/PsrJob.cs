@@ -8,7 +8,7 @@ namespace AlneLor.Data.Specials.Psr
     /// A named PSR job with up to two reference tracks, a settings string and a timestamp; it owns
     /// its data records.
     /// </summary>
-    public abstract class PsrJob
+    public abstract partial class PsrJob
     {
         /// <summary>
         /// Short form with no reference tracks, empty settings and DateTime.MinValue as the
