@@ -752,7 +752,7 @@ internal class JobRecord2 : Job, IIdentifiable
 					break;
 
 				default:
-					typeStr = "AND pointType=" + Convert.ToInt32(pointType).ToString();
+					typeStr = " AND pointType=" + Convert.ToInt32(pointType).ToString();
 					break;
 			}
 
