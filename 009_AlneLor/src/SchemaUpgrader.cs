@@ -63,11 +63,6 @@ internal class DatabaseUpgrader
         get { return m_BreakingChanges; }
     }
     //---------------------------------------------------------------------
-    internal List<IDataUpgrade> Upgrades
-    {
-        get { return m_Upgrades; }
-    }
-    //---------------------------------------------------------------------
     public bool ApplyUpgrades(int version, OpenConfiguration configuration)
     {
         // With nothing registered it reports success without opening the connection.
