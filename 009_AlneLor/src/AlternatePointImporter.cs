@@ -44,8 +44,8 @@ internal class AlternatePointImporter
         {
             XmlElement value = keyValuePair.Value;
             ObservationRecordReader.ObservationRecord record = ObservationRecordReader.ReadObservationRecord(value);
-            BasicStationSetup basicStationSetup = XmlValues.kdi(mapStations, value, "detectedPositionXYZID");
-            Target target = XmlValues.kdj(mapTargets, value, "centerXYZID");
+            BasicStationSetup basicStationSetup = XmlValues.SelectSetup(mapStations, value, "detectedPositionXYZID");
+            Target target = XmlValues.SelectTarget(mapTargets, value, "centerXYZID");
             if (basicStationSetup == null || target == null || !record.Grid.IsDefined())
             {
                 Debugger.Break();
@@ -64,14 +64,14 @@ internal class AlternatePointImporter
                 // Without an assist element there is no position, and the record adds nothing.
                 if (xmlElement != null)
                 {
-                    basicPoint = XmlValues.kdc((XmlElement)xmlElement.ParentNode, "relativeCoordinateXYZID");
+                    basicPoint = XmlValues.GetGridPoint((XmlElement)xmlElement.ParentNode, "relativeCoordinateXYZID");
                     num = 0.0;
                 }
                 if (observation != null && basicPoint != null)
                 {
-                    Trolley trolley = XmlValues.kdl(mapTrolleys, observation.Suffix);
+                    Trolley trolley = XmlValues.SelectTrolley(mapTrolleys, observation.Suffix);
                     TrolleyOrientation trolleyOrientation = null;
-                    SideConfiguration deviation = XmlValues.kdo(mapTrolleyOrientationDeviations, observation.Remark);
+                    SideConfiguration deviation = XmlValues.SelectOrientation(mapTrolleyOrientationDeviations, observation.Remark);
                     SideConfiguration pointSides = ReflectorImporter.ReadReflector(datafactory, xmlElement);
                     // An orientation is built only when both the deviation named by the remark and
                     // the reflector sides exist; otherwise it stays null.

@@ -81,7 +81,7 @@ internal class LinePointImporter
 				double targetHeight = (target != null) ? target.Height : 0.0;
 
 				BasicPoint pointCoordMp = null;
-				pointCoordMp = XmlValues.GetPointFlat(xmlMp, "");
+				pointCoordMp = XmlValues.GetPoint(xmlMp, "");
 				// When the record has no flat east coordinate, the last NonSimpleMeas/Stat point
 				// is used instead.
 				if (Values.IsNan(pointCoordMp.East))
@@ -171,7 +171,7 @@ internal class LinePointImporter
 
 				BasicPoint pointCoordMp = null;
 				XmlElement xmlTrolleyOrientation = (XmlElement)xmlMp.SelectSingleNode("TrolleyPointOrientation");
-				pointCoordMp = XmlValues.GetPointFlat(xmlMp, "");
+				pointCoordMp = XmlValues.GetPoint(xmlMp, "");
 				// The fallback to the point status coordinate applies only when the record holds a
 				// trolley orientation element.
 				if (Values.IsNan(pointCoordMp.East) && xmlTrolleyOrientation != null)

@@ -74,8 +74,8 @@ internal class MeasurePointAdder
   {
     ObservationRecordReader.ObservationRecord ptInfo = ObservationRecordReader.ReadObservationRecord(elemPointRecord);
 
-    BasicStationSetup setup = XmlValues.GetSetup(mapSetups, elemPointRecord, "dh/dHa");
-    Target target = XmlValues.GetTarget(mapTargets, elemPointRecord, "j");
+    BasicStationSetup setup = XmlValues.SelectSetup(mapSetups, elemPointRecord, "dh/dHa");
+    Target target = XmlValues.SelectTarget(mapTargets, elemPointRecord, "j");
     // A point needs both a station setup and a target; without either the record is dropped, with
     // a break only when a debugger is attached.
     if (setup == null || target == null)
@@ -113,8 +113,8 @@ internal class MeasurePointAdder
   {
     ObservationRecordReader.ObservationRecord ptInfo = ObservationRecordReader.ReadObservationRecord(elemPointRecord);
 
-    BasicStationSetup setup = XmlValues.GetSetup(mapSetups, elemPointRecord, "dh/dHa");
-    Target target = XmlValues.GetTarget(mapTargets, elemPointRecord, "j");
+    BasicStationSetup setup = XmlValues.SelectSetup(mapSetups, elemPointRecord, "dh/dHa");
+    Target target = XmlValues.SelectTarget(mapTargets, elemPointRecord, "j");
     if (setup == null || target == null)
     {
       System.Diagnostics.Debugger.Break();
@@ -135,8 +135,8 @@ internal class MeasurePointAdder
     if (observation != null)
     {
       // The observation suffix selects the trolley and the remark selects the side configuration.
-      trolley = XmlValues.GetTrolley(mapTrolleys, observation.Suffix);
-      SideConfiguration sideConfig = XmlValues.GetSideConfiguration(mapSideConfigs, observation.Remark);
+      trolley = XmlValues.SelectTrolley(mapTrolleys, observation.Suffix);
+      SideConfiguration sideConfig = XmlValues.SelectOrientation(mapSideConfigs, observation.Remark);
       // An unknown side configuration leaves the orientation null but still keeps the trolley.
       if (sideConfig != null)
         trolleyorient = sideConfig.GetTrolleyOrientation();

@@ -20,7 +20,7 @@ static class ObservationReader
         // depth or the null-forgiving dereference below throws.
         var stationNode = observationNode.ParentNode!.ParentNode as XmlElement;
         // The file angle is in degrees; a missing angle stays NaN through the gon conversion.
-        AngleInGon angle = XmlValues.ToGon((AngleInDeg)observationNode[StringTable.Get(114326)].GetDoubleOrElse(double.NaN));
+        AngleInGon angle = ((AngleInDeg)observationNode[StringTable.Get(114326)].GetDoubleOrElse(double.NaN)).Gon;
         return new ObservationRecord
         {
             Station = stationNode!.GetAttribute(StringTable.Get(114346)),
@@ -46,7 +46,7 @@ static class ObservationReader
 
         // Requires a grandparent element; a detached node throws here.
         var stationNode = node.ParentNode!.ParentNode as XmlElement;
-        AngleInGon angle = XmlValues.ToGon((AngleInDeg)node[StringTable.Get(110875)].GetDoubleOrElse(double.NaN));
+        AngleInGon angle = ((AngleInDeg)node[StringTable.Get(110875)].GetDoubleOrElse(double.NaN)).Gon;
         return new ObservationRecord
         {
             Station = stationNode!.GetAttribute(StringTable.Get(110895)),

@@ -56,8 +56,8 @@ internal class PointImportDispatcher
         {
             XmlElement value = keyValuePair.Value;
             ObservationRecordReader.ObservationRecord record = ObservationRecordReader.ReadObservationRecord(value);
-            BasicStationSetup basicStationSetup = XmlValues.kdi(mapStations, value, "detectedPositionXYZID");
-            Target target = XmlValues.kdj(mapTargets, value, "targetXYZID");
+            BasicStationSetup basicStationSetup = XmlValues.SelectSetup(mapStations, value, "detectedPositionXYZID");
+            Target target = XmlValues.SelectTarget(mapTargets, value, "targetXYZID");
             // A failed station or target lookup, or an undefined grid, skips only this record; the
             // loop moves on to the next one.
             if (basicStationSetup == null || target == null || !record.Grid.IsDefined())
@@ -78,7 +78,7 @@ internal class PointImportDispatcher
                 // 100.000 with a 1.500 target gives 101.500.
                 double num = ((target != null) ? target.Height : 0.0);
                 BasicPoint basicPoint = null;
-                basicPoint = XmlValues.kdd(value, "");
+                basicPoint = XmlValues.GetPoint(value, "");
                 // A NaN east means the record has no usable direct coordinate, so the position
                 // falls back to the backsight element.
                 if (AlneLor.TalvoDor.Constants.Values.IsNan(basicPoint.East))
@@ -92,10 +92,10 @@ internal class PointImportDispatcher
                 }
                 if (observation != null && basicPoint != null)
                 {
-                    Trolley trolley = XmlValues.kdl(mapTrolleys, observation.Suffix);
+                    Trolley trolley = XmlValues.SelectTrolley(mapTrolleys, observation.Suffix);
                     // The orientation deviation is looked up by the observation remark; if none is
                     // found, the point gets no trolley orientation.
-                    SideConfiguration sideConfiguration = XmlValues.kdo(mapTrolleyOrientationDeviations, observation.Remark);
+                    SideConfiguration sideConfiguration = XmlValues.SelectOrientation(mapTrolleyOrientationDeviations, observation.Remark);
                     TrolleyOrientation trolleyOrientation = null;
                     if (sideConfiguration != null)
                     {
@@ -121,8 +121,8 @@ internal class PointImportDispatcher
         {
             XmlElement value = keyValuePair.Value;
             ObservationRecordReader.ObservationRecord record = ObservationRecordReader.ReadObservationRecord(value);
-            BasicStationSetup basicStationSetup = XmlValues.kdi(mapStations, value, "detectedPositionXYZID");
-            Target target = XmlValues.kdj(mapTargets, value, "targetXYZID");
+            BasicStationSetup basicStationSetup = XmlValues.SelectSetup(mapStations, value, "detectedPositionXYZID");
+            Target target = XmlValues.SelectTarget(mapTargets, value, "targetXYZID");
             if (basicStationSetup == null || target == null || !record.Grid.IsDefined())
             {
                 Debugger.Break();
@@ -141,12 +141,12 @@ internal class PointImportDispatcher
                 XmlElement xmlElement = (XmlElement)value.SelectSingleNode("backsightXYZ");
                 if (xmlElement != null)
                 {
-                    basicPoint = XmlValues.kdc((XmlElement)xmlElement.ParentNode, "relativeCoordinateXYZID");
+                    basicPoint = XmlValues.GetGridPoint((XmlElement)xmlElement.ParentNode, "relativeCoordinateXYZID");
                     num = 0.0;
                 }
                 if (observation != null && basicPoint != null)
                 {
-                    Trolley trolley = XmlValues.kdl(mapTrolleys, observation.Suffix);
+                    Trolley trolley = XmlValues.SelectTrolley(mapTrolleys, observation.Suffix);
                     // xmlElement is never null here, because a missing backsight already left
                     // basicPoint null and skipped this block.
                     SideConfiguration sideConfiguration = ReflectorImporter.ReadReflector(datafactory, xmlElement);

@@ -11,8 +11,8 @@ internal class ReflectorImporter {
         // Elements for which kdb reports true are skipped, as are those without the nested
         // reflector node.
         foreach (XmlElement item in document.DocumentElement.SelectNodes(xy.pao(111842))) {
-            StrID reflectorId = item.GetAttribute(xy.pao(112412));
-            if (oz.kdb(item)) {
+            StrID reflectorId = (StrID)item.GetAttribute(xy.pao(112412));
+            if (XmlValues.IsEmpty(item)) {
                 continue;
             }
             XmlNode reflectorNode = item?.SelectSingleNode(xy.pao(112409))?.SelectSingleNode(xy.pao(112427));
@@ -33,11 +33,11 @@ internal class ReflectorImporter {
         string referenceKey = xy.pao(112456);
         string oppositeKey = xy.pao(112474);
         string orderKey = xy.pao(112495);
-        string primaryText = oz.kcy(element[primaryKey]);
-        string secondaryText = oz.kcy(element[secondaryKey]);
-        string referenceText = oz.kcy(element[referenceKey]);
-        string oppositeText = oz.kcy(element[oppositeKey]);
-        string orderText = oz.kcy(element[orderKey]);
+        string primaryText = XmlValues.GetNodeValue(element[primaryKey]);
+        string secondaryText = XmlValues.GetNodeValue(element[secondaryKey]);
+        string referenceText = XmlValues.GetNodeValue(element[referenceKey]);
+        string oppositeText = XmlValues.GetNodeValue(element[oppositeKey]);
+        string orderText = XmlValues.GetNodeValue(element[orderKey]);
         Side primarySide = SideConversions.ToSide(primaryText);
         Side referenceSide = SideConversions.ToSide(referenceText);
         Side oppositeSide = SideConversions.ToSide(oppositeText);

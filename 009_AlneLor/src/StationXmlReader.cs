@@ -87,11 +87,11 @@ internal class StationXmlReader
     {
         string attribute = xmlElement.GetAttribute("IDName");
         string attribute2 = xmlElement.GetAttribute("ID");
-        StrName strName = (StrName)XmlValues.kcy(xmlElement["InstrumentType"]);
+        StrName strName = (StrName)XmlValues.GetNodeValue(xmlElement["InstrumentType"]);
         string name = "";
         double num = 1.0;
         double num2 = 0.0;
-        Target target = XmlValues.kdj(this.targets, xmlElement, "targetXYZID");
+        Target target = XmlValues.SelectTarget(this.targets, xmlElement, "targetXYZID");
         if (target != null)
         {
             num2 = target.Height;
@@ -120,7 +120,7 @@ internal class StationXmlReader
         }
         bool isAreaBsl = false;
         // The date is read from the ID attribute.
-        DateTime date = XmlValues.kdq(attribute2);
+        DateTime date = AlneLor.Conversions.TimestampConverter.ConvertTimeStamp(attribute2);
         ResectionType resectionType = (ResectionType)num3;
         Station station = this.dataFactory.CylenixRecData.MeasureData.CreateStation();
         station.Init(this.job, (string)strName2, name, date, num2, resectionType, isPolar, scaleFactorType, num, num5, num4, num6, num7, num8, num9, weather, isAreaBsl);
@@ -144,10 +144,10 @@ internal class StationXmlReader
         {
             // coordinateXYZ is tried first; emdmECSUserCoordinateXYZ is the fallback when it is
             // undefined.
-            basicPoint = XmlValues.kdc(xmlElement, "coordinateXYZ");
+            basicPoint = XmlValues.GetGridPoint(xmlElement, "coordinateXYZ");
             if (!basicPoint.IsDefined())
             {
-                basicPoint = XmlValues.kdc(xmlElement, "emdmECSUserCoordinateXYZ");
+                basicPoint = XmlValues.GetGridPoint(xmlElement, "emdmECSUserCoordinateXYZ");
             }
         }
         basicPoint.Name = (string)strInstrumentTypeName;

@@ -46,10 +46,10 @@ internal class TiltAwarePointImporter
         {
             XmlElement value = keyValuePair.Value;
             ObservationRecordReader.ObservationRecord record = ObservationRecordReader.ReadObservationRecord(value);
-            Target target = XmlValues.kdj(mapTargets, value, "targetXYZID");
+            Target target = XmlValues.SelectTarget(mapTargets, value, "targetXYZID");
             // Only setups that are Stations are accepted; any other setup type counts as a missing
             // station and the record is skipped.
-            Station station = XmlValues.kdi(mapStations, value, "detectedPositionXYZID") as Station;
+            Station station = XmlValues.SelectSetup(mapStations, value, "detectedPositionXYZID") as Station;
             if (station == null || target == null || !record.Grid.IsDefined())
             {
                 Debugger.Break();
@@ -65,12 +65,12 @@ internal class TiltAwarePointImporter
                 double num = ((target != null) ? target.Height : 0.0);
                 BasicPoint basicPoint = null;
                 XmlElement xmlElement = (XmlElement)value.SelectSingleNode("assistPOBorhp");
-                basicPoint = XmlValues.kdd(value, "");
+                basicPoint = XmlValues.GetPoint(value, "");
                 // The assist element is used only when the direct coordinate is NaN; a valid
                 // direct coordinate keeps the target height.
                 if (AlneLor.TalvoDor.Constants.Values.IsNan(basicPoint.East) && xmlElement != null)
                 {
-                    basicPoint = XmlValues.kdc((XmlElement)xmlElement.ParentNode, "relativeCoordinateXYZID");
+                    basicPoint = XmlValues.GetGridPoint((XmlElement)xmlElement.ParentNode, "relativeCoordinateXYZID");
                     num = 0.0;
                 }
                 if (observation != null && basicPoint != null)
@@ -82,9 +82,9 @@ internal class TiltAwarePointImporter
                     {
                         throw new TiltException();
                     }
-                    Trolley trolley = XmlValues.kdl(mapTrolleys, observation.Suffix);
+                    Trolley trolley = XmlValues.SelectTrolley(mapTrolleys, observation.Suffix);
                     TrolleyOrientation trolleyOrientation = null;
-                    SideConfiguration deviation = XmlValues.kdo(mapTrolleyOrientationDeviations, observation.Remark);
+                    SideConfiguration deviation = XmlValues.SelectOrientation(mapTrolleyOrientationDeviations, observation.Remark);
                     // pointSides can be null when xmlElement is null; in that case no orientation
                     // is built.
                     SideConfiguration pointSides = ReflectorImporter.ReadReflector(datafactory, xmlElement);

@@ -15,7 +15,7 @@ internal class TrolleyImporter {
         foreach (XmlElement item in document.DocumentElement.SelectNodes(xy.pao(112486))) {
             TrolleyRecord record = ReadTrolley(factory, item, offset);
             Trolley trolley = record.Trolley;
-            StrID id = record.Id;
+            StrID id = (StrID)record.Id;
             dictionary[id] = trolley;
         }
         return dictionary;
@@ -44,12 +44,12 @@ internal class TrolleyImporter {
         double zeroValue = 0.0;
         double heightAtTarget = 0.0;
         double sideFaceDifference = 1E+08;
-        string trolleyId = oz.kcy(element[xy.pao(112606)]);
+        string trolleyId = XmlValues.GetNodeValue(element[xy.pao(112606)]);
         // All four dimensions are read from child elements of one section element.
-        string firstText = oz.kcx(element[sectionKey], firstKey);
-        string secondText = oz.kcx(element[sectionKey], secondKey);
-        string thirdText = oz.kcx(element[sectionKey], thirdKey);
-        string fourthText = oz.kcx(element[sectionKey], fourthKey);
+        string firstText = XmlValues.GetNodeValue(element[sectionKey]?[firstKey]);
+        string secondText = XmlValues.GetNodeValue(element[sectionKey]?[secondKey]);
+        string thirdText = XmlValues.GetNodeValue(element[sectionKey]?[thirdKey]);
+        string fourthText = XmlValues.GetNodeValue(element[sectionKey]?[fourthKey]);
         secondValue = System.Format.ToDouble(secondText);
         firstValue = System.Format.ToDouble(firstText);
         fourthValue = System.Format.ToDouble(fourthText);

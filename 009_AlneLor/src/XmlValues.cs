@@ -1,5 +1,10 @@
+using System.Collections.Generic;
 using System.Xml;
 using AlneLor.Data.Basic;
+using BasicStationSetup = AlneLor.Data.Cylenix.BasicStationSetup;
+using Target = AlneLor.Data.Cylenix.Target;
+using Trolley = AlneLor.Data.Cylenix.Trolley;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 
 /// <summary>
 /// Reads values out of job XML elements. A missing element gives null (or the given default), so
@@ -58,6 +63,79 @@ static class XmlValues
     public static BasicPoint GetGridPoint(XmlElement element, string name)
     {
         return ReadPoint(element[name]);
+    }
+
+    /// <summary>
+    /// The markup inside the element; null when it is missing.
+    /// </summary>
+    public static string GetInnerXml(XmlElement element)
+    {
+        return element == null ? null : element.InnerXml;
+    }
+
+    /// <summary>
+    /// The texts of all nodes the path selects below the element.
+    /// </summary>
+    public static List<string> SelectTextAll(XmlElement element, string path)
+    {
+        var texts = new List<string>();
+        foreach (XmlNode node in element.SelectNodes(path))
+            texts.Add(node.InnerText);
+        return texts;
+    }
+
+    /// <summary>
+    /// The setup whose id the element names in the child (or path, or attribute) name; null when
+    /// it names none or an unknown one.
+    /// </summary>
+    public static BasicStationSetup SelectSetup(Dictionary<StrID, BasicStationSetup> setups, XmlElement element, string name)
+    {
+        return Select(setups, ReadReference(element, name));
+    }
+
+    /// <summary>
+    /// The target the element refers to, as SelectSetup.
+    /// </summary>
+    public static Target SelectTarget(Dictionary<StrID, Target> targets, XmlElement element, string name)
+    {
+        return Select(targets, ReadReference(element, name));
+    }
+
+    public static Trolley SelectTrolley(Dictionary<StrID, Trolley> trolleys, string id)
+    {
+        return Select(trolleys, id);
+    }
+
+    public static SideConfiguration SelectOrientation(Dictionary<StrID, SideConfiguration> orientations, string id)
+    {
+        return Select(orientations, id);
+    }
+
+    /// <summary>
+    /// The other point record of the list that carries the same point name (PtName); null when
+    /// there is none.
+    /// </summary>
+    public static XmlElement GetLinkedPoint(XmlElement record, List<XmlElement> records)
+    {
+        string name = GetNodeValue(record["PtName"]);
+        foreach (XmlElement other in records)
+        {
+            if (other != record && name != null && GetNodeValue(other["PtName"]) == name)
+                return other;
+        }
+        return null;
+    }
+
+    private static string ReadReference(XmlElement element, string name)
+    {
+        string id = GetNodeValue(element.SelectSingleNode(name) as XmlElement);
+        return id ?? (element.HasAttribute(name) ? element.GetAttribute(name) : null);
+    }
+
+    private static T Select<T>(Dictionary<StrID, T> map, string id) where T : class
+    {
+        T value;
+        return id != null && map.TryGetValue((StrID)id, out value) ? value : null;
     }
 
     private static BasicPoint ReadPoint(XmlElement node)

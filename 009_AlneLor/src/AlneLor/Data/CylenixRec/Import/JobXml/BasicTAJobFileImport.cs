@@ -175,10 +175,10 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
 				// whole import.
 				int iXmlId = Convert.ToInt32(xmlId, 16);
 
-				StrName pointName = (StrName) XmlValues.GetText(xmlPointRecord["PtName"]);
+				StrName pointName = (StrName) XmlValues.GetNodeValue(xmlPointRecord["PtName"]);
 				// Unnamed records and shot points are skipped before being added to the full
 				// record list, so control point linking never sees them.
-				if (String.IsNullOrEmpty(pointName) || XmlValues.IsShotPoint(xmlPointRecord))
+				if (String.IsNullOrEmpty(pointName) || XmlValueReader.boq(xmlPointRecord))
 				{
 					continue;
 				}
@@ -187,9 +187,9 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
 
 				#region Point Classification
 
-				string strMethod = XmlValues.GetText(xmlPointRecord["Method"]);
-				string strSurveyMethod = XmlValues.GetText(xmlPointRecord["SurveyMethod"]);
-				string strClassification = XmlValues.GetText(xmlPointRecord["MeasClass"]);
+				string strMethod = XmlValues.GetNodeValue(xmlPointRecord["Method"]);
+				string strSurveyMethod = XmlValues.GetNodeValue(xmlPointRecord["SurveyMethod"]);
+				string strClassification = XmlValues.GetNodeValue(xmlPointRecord["MeasClass"]);
 
 				// The subclass hook goes first, and the point source is asked only when the hook
 				// returns false.
@@ -336,9 +336,9 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
 					List<string> lstText = new List<string>();
 					lstText.Add(xmlSetup.Name);
 					lstText.Add("ID=" + xmlSetup.GetAttribute("SetupRecID"));
-					lstText.Add(XmlValues.GetText(xmlSetup["RecordEvent"]));
-					lstText.Add(XmlValues.GetText(xmlSetup["Timestamp"]));
-					lstText.Add(XmlValues.GetText(xmlSetup["Info"]));
+					lstText.Add(XmlValues.GetNodeValue(xmlSetup["RecordEvent"]));
+					lstText.Add(XmlValues.GetNodeValue(xmlSetup["Timestamp"]));
+					lstText.Add(XmlValues.GetNodeValue(xmlSetup["Info"]));
 
 					// Setups and point records share one map keyed by SetupRecID, so a later entry
 					// with the same ID replaces an earlier one.
@@ -355,17 +355,17 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
 
 					lstText.Add(xmlPointRecord.Name);
 					lstText.Add("ID=" + xmlPointRecord.GetAttribute("SetupRecID"));
-					lstText.Add(XmlValues.GetText(xmlPointRecord["Method"]));
-					lstText.Add(XmlValues.GetText(xmlPointRecord["SurveyMethod"]));
-					lstText.Add(XmlValues.GetText(xmlPointRecord["MeasClass"]));
-					lstText.Add(XmlValues.GetText(xmlPointRecord["PtName"]));
+					lstText.Add(XmlValues.GetNodeValue(xmlPointRecord["Method"]));
+					lstText.Add(XmlValues.GetNodeValue(xmlPointRecord["SurveyMethod"]));
+					lstText.Add(XmlValues.GetNodeValue(xmlPointRecord["MeasClass"]));
+					lstText.Add(XmlValues.GetNodeValue(xmlPointRecord["PtName"]));
 
-					lstText.Add((XmlValues.IsShotPoint(xmlPointRecord)) ? "ShotPt" : "");
+					lstText.Add((XmlValueReader.boq(xmlPointRecord)) ? "ShotPt" : "");
 
 					lstText.Add(xmlPointRecord.GetAttribute("InstSetupRecRef"));
 					
-					string strPlummet = XmlValues.GetText(xmlPointRecord["PlumH"]);
-					string strPole = XmlValues.GetText(xmlPointRecord["PoleH"]);
+					string strPlummet = XmlValues.GetNodeValue(xmlPointRecord["PlumH"]);
+					string strPole = XmlValues.GetNodeValue(xmlPointRecord["PoleH"]);
 					lstText.Add(
 						(strPlummet == null) ? null : "ID=" + strPlummet
 						);

@@ -4,6 +4,7 @@ using System.Xml;
 using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Import.JobXml.Misc;
 using AlneLor.Data.Cylenix.Import.JobXml.Types;
+using AlneLor.TalvoDor.Util;
 
 namespace AlneLor.Data.CylenixRec.Import.JobXml
 {

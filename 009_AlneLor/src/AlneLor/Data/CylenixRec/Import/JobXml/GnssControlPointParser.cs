@@ -25,13 +25,13 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
                 XmlElement value = keyValuePair.Value;
                 // Records with no match are left out of the result, so the returned dictionary can
                 // hold fewer entries than the input.
-                XmlElement xmlElement = XmlValues.kdp(value, pointRecords);
+                XmlElement xmlElement = XmlValues.GetLinkedPoint(value, pointRecords);
                 if (xmlElement != null)
                 {
                     ObservationRecordReader.ObservationRecord record = ObservationRecordReader.ReadObservationRecord(value);
-                    AlneLor.Data.Cylenix.BasicStationSetup basicStationSetup = XmlValues.kdi(mapStations, value, "detectedPositionXYZID");
-                    AlneLor.Data.Cylenix.Target target = XmlValues.kdj(mapTargets, value, "targetXYZID");
-                    XmlValues.kdh(value, "control");
+                    AlneLor.Data.Cylenix.BasicStationSetup basicStationSetup = XmlValues.SelectSetup(mapStations, value, "detectedPositionXYZID");
+                    AlneLor.Data.Cylenix.Target target = XmlValues.SelectTarget(mapTargets, value, "targetXYZID");
+                    XmlValues.SelectTextAll(value, "control");
                     ObservationRecordReader.ObservationRecord matchedRecord = ObservationRecordReader.ReadObservationRecord(xmlElement);
                     // Differences are matched minus control; for example, a matched east of 10.020
                     // against 10.000 gives +0.020.

@@ -28,8 +28,8 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
         public static void ParseTopoPoint(DataFactory datafactory, XmlElement elemPointRecord, Dictionary<StrID, AlneLor.Data.Cylenix.BasicStationSetup> mapStations, Dictionary<StrID, AlneLor.Data.Cylenix.Target> mapTargets)
         {
             ObservationRecordReader.ObservationRecord record = ObservationRecordReader.ReadObservationRecord(elemPointRecord);
-            AlneLor.Data.Cylenix.BasicStationSetup basicStationSetup = XmlValues.kdi(mapStations, elemPointRecord, "detectedPositionXYZID");
-            AlneLor.Data.Cylenix.Target target = XmlValues.kdj(mapTargets, elemPointRecord, "targetXYZID");
+            AlneLor.Data.Cylenix.BasicStationSetup basicStationSetup = XmlValues.SelectSetup(mapStations, elemPointRecord, "detectedPositionXYZID");
+            AlneLor.Data.Cylenix.Target target = XmlValues.SelectTarget(mapTargets, elemPointRecord, "targetXYZID");
             // A missing station or target skips the record after a debugger break.
             if (basicStationSetup == null || target == null)
             {

@@ -143,7 +143,7 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
               // The flag is not reset per entry, so once any entry matched, later unknown types
               // are not marked unclear; ids missing from the code map are never marked unclear.
               if (!bTopsNodeFound)
-                m_mapPointRecordsUnclear[strPointName] = elemPointRecord;
+                m_mapPointRecordsUnclear[(StrName)strPointName] = elemPointRecord;
             }
           }
 

@@ -207,7 +207,7 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
 				StrName n = (StrName)XmlValues.GetInnerXml(node["n"]);
 				// Records with no name or marked deleted are skipped entirely and do not reach the
 				// orientation map.
-				if (string.IsNullOrEmpty((string)n) || XmlValues.IsDeleted(node))
+				if (string.IsNullOrEmpty((string)n) || XmlValueReader.boq(node))
 					continue;
 
 				m_list.Add(node);

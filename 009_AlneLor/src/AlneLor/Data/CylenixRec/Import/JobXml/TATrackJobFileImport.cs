@@ -102,7 +102,7 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
                         // Each result reference is looked up by its id in the custom types; a
                         // reference without a known type is skipped without marking the record
                         // unclear.
-                        StrID xmlIdRef = (StrID)XmlValues.ReadValue(resultrefNode[TAConstJobXMLConst.XML_ATTR_ID_REF]);
+                        StrID xmlIdRef = (StrID)XmlValues.GetNodeValue(resultrefNode[TAConstJobXMLConst.XML_ATTR_ID_REF]);
                         XmlNode attrSetRef = resultrefNode.SelectSingleNode(TAConstJobXMLConst.XPATH_SETTINGREF_ZIELPUNKTGRUPPE);
                         if (m_mapCustomTypes.TryGetValue(xmlIdRef, out string strType))
                         {

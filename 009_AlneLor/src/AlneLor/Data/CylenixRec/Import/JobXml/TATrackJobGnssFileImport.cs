@@ -171,9 +171,9 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
                 // ends the import. The result is not used.
                 var s = Convert.ToInt32((string)xmlId, 16);   // Convert.ToInt32("1e", 16) == 30
 
-                StrName strPointName = (StrName)XmlValues.ReadValue(element[GnssTrackAndLinkJobXMLConst.XML_ELEMENT_NAME]);
+                StrName strPointName = (StrName)XmlValues.GetNodeValue(element[GnssTrackAndLinkJobXMLConst.XML_ELEMENT_NAME]);
                 // Records without a name or marked as skipped are left out of every map.
-                if (string.IsNullOrEmpty((string)strPointName) || XmlValues.IsSkipped(element)) continue;
+                if (string.IsNullOrEmpty((string)strPointName) || XmlValueReader.boq(element)) continue;
 
                 m_xmlReferences.Add(element);
 
@@ -181,9 +181,9 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
                 // earlier one.
                 m_mapXmlTargets[strPointName] = element;
 
-                string strMethod = XmlValues.ReadValue(element[GnssTrackAndLinkJobXMLConst.XML_POINTRECORD_SELECT_METHOD]);
-                string strSurveyMethod = XmlValues.ReadValue(element[GnssTrackAndLinkJobXMLConst.XML_POINTRECORD_SELECT_SURVEYMETHOD]);
-                string strClassification = XmlValues.ReadValue(element[GnssTrackAndLinkJobXMLConst.XPATH_MESSUNG_CLASSIFICATION]);
+                string strMethod = XmlValues.GetNodeValue(element[GnssTrackAndLinkJobXMLConst.XML_POINTRECORD_SELECT_METHOD]);
+                string strSurveyMethod = XmlValues.GetNodeValue(element[GnssTrackAndLinkJobXMLConst.XML_POINTRECORD_SELECT_SURVEYMETHOD]);
+                string strClassification = XmlValues.GetNodeValue(element[GnssTrackAndLinkJobXMLConst.XPATH_MESSUNG_CLASSIFICATION]);
                 // Pass-over records with a GNSS survey method and no classification become track
                 // points and are never counted as topo.
                 if ((strMethod == GnssTrackAndLinkJobXMLConst.XML_ATTR_VALUE_UEBERFAHRUNG ||

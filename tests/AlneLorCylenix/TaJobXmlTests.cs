@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Xml.XPath;
+using AlneLor;
+using AlneLor.Data.Common.Mem;
+using AlneLor.Data.Cylenix.Import.JobXml;
+using AlneLor.Data.CylenixRec.Import.JobXml;
+using AlneLor.Exceptions.Import;
+using AlneLor.Interfaces.Import;
+using Xunit;
+
+namespace Tests.AlneLorCylenix
+{
+    public class TaJobXmlTests : IDisposable
+    {
+        private readonly string _file = Path.Combine(Path.GetTempPath(), "alncyl_" + Path.GetRandomFileName() + ".xml");
+
+        /// <summary>
+        /// The in-memory equipment factory with an in-memory reference point store.
+        /// </summary>
+        private class GeoFactory : MemFactory
+        {
+            public GeoFactory() { m_GeoData = new MemGeoData(); }
+        }
+
+        public void Dispose()
+        {
+            File.Delete(_file);
+        }
+
+        // J40: a TA job file is detected as such, its project type read; the TA import takes the job
+        // name of the settings, finds or makes the job's reference point list and stops at the
+        // hidden path of the job file's version.
+        [Fact]
+        public void TaJobImportRunsToTheHiddenVersionPath()
+        {
+            File.WriteAllText(_file, "<TrackProject><Info name=\"BRIMETO_ACCESS\"/>" +
+                "<ProjectType><ProjectType>CylenixRec</ProjectType></ProjectType></TrackProject>");
+            Assert.Equal(JobXmlType.TA_Rec, JobXmlDetector.GetJobXmlType(_file));
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(_file);
+            Assert.Equal(ProjectType.GEDOREC, Assert.Single(JobXmlAnalyzer.ParseProjectTypes(doc)));
+
+            var e = Assert.Throws<XPathException>(() => new TAJobFileImport().Import(_file, new GeoFactory(), new JobXmlImportSettings("J1", 0.15, false, false)));
+            Assert.Contains("JobXmlVersionParser.ParseJobInfo", e.StackTrace);
+        }
+
+        // the GNSS imports refuse a file without its first alignment (cant base, reference gauge)
+        // before they make a job
+        [Theory]
+        [InlineData(typeof(TAJobGnssFileImport))]
+        [InlineData(typeof(TATrackJobGnssFileImport))]
+        public void GnssImportsRefuseAFileWithoutAnAlignment(Type import)
+        {
+            File.WriteAllText(_file, "<TrackProject><Info name=\"BRIMETO_ACCESS\"/><TrackCombo Empty=\"true\"/></TrackProject>");
+            var importer = (IJobXmlImport)Activator.CreateInstance(import);
+            var e = Assert.Throws<ImportException>(() => importer.Import(_file, new GeoFactory(), new JobXmlImportSettings("J1", 0.15, false, false)));
+            Assert.Equal(ImportErrorType.FILE_CORRUPT, e.ErrorType);
+        }
+    }
+}
