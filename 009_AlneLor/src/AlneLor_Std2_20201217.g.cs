@@ -1,7 +1,8 @@
 internal enum ToggleState
 {
     Off = 0,
-    On = 1
+    On = 1,
+    Ws8
 }
 
 internal enum ChannelMode

@@ -124,12 +124,12 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
 
       try
       {
-        _dbCom.CommandText = "SELECT " + MksSettingsStore.GetAllFields() + " FROM Mks ORDER BY Description";
+        _dbCom.CommandText = "SELECT " + MksSettingsStore.MksColumnNames() + " FROM Mks ORDER BY Description";
 
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
           while (_dr.Read())
-            _vlist.Add((Mks)MksSettingsStore.CreateFromDataReader(_dr, _sqlite, IncludeDeleted));
+            _vlist.Add((Mks)MksSettingsStore.FromReader(_dr, _sqlite, IncludeDeleted));
         }
       }
       catch (Exception)

@@ -272,7 +272,7 @@ internal class MksSettingsStore : AlneLor.Data.QualityReport.Mks, IIdentifiable
             // going to the database.
             if (m_reference_track == null
                 && m_reference_track_id != 0)
-                m_reference_track = m_db_access.Factory.LoadReferenceTrack(m_reference_track_id);
+                m_reference_track = m_db_access.Factory.GetReferenceTrack(m_reference_track_id);
 
             return m_reference_track;
         }

@@ -89,6 +89,21 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
 
     #region プライベート変数
 
+    private const string c_szTableName = "TrackMasters";
+    private const string c_szIdColumn = "Id";
+    private const string c_szNameColumn = "Description";
+    private const string c_szDataSourceColumn = "DefectCode";
+    private const string c_szReferenceTrackColumn = "Length";
+    private const string c_szShortVersineLengthColumn = "Gradient";
+    private const string c_szLongVersineLengthColumn = "GradientAlarm";
+    private const string c_szShortOverlappingVersineLengthColumn = "VerticalAlarm";
+    private const string c_szLongOverlappingVersineLengthColumn = "TwistAlarm";
+    private const string c_szVersineOverlappingRadiusColumn = "GradientSlope";
+    private const string c_szGaugeVariationBaseColumn = "VerticalSlope";
+    private const string c_szRelativeHeightVariationBaseColumn = "TwistSlop";
+    private const string c_szTwistBaseColumn = "Speed";
+    private const string c_szOptionColumn = "OffSet";
+
     private DatabaseContext m_cSafetyDb;
     protected bool undoEnabled;
     protected DbUndoStack undoStack;

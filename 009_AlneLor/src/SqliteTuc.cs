@@ -81,7 +81,7 @@ internal class SqliteTuc : Tuc, IIdentifiable
             // The track is loaded lazily on first read; an id of zero means no link, and the
             // getter then returns null.
             if ((referenceTrack == null) && (referenceId != 0))
-                referenceTrack = context.Factory.GetTrackById(referenceId);
+                referenceTrack = context.Factory.GetReferenceTrack(referenceId);
             return referenceTrack;
         }
         // Only a value that implements IIdentifiable is stored; null or any other value leaves the

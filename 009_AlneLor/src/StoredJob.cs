@@ -694,8 +694,6 @@ internal class StoredJob : IsvProRailJob, IIdentifiable
             // records is not set here.
             command.CommandText = (
                                     "SELECT "                         +
-                                        IsvProRailRecord.GetSqlFieldList() + " "        +
-                                    "FROM "                           +
                                         RailQualityRecord.GetTableName()  +
                                     " WHERE "                         +
                                         "ISVPRORAILJOBOBJECT = " + id.ToString()
@@ -779,7 +777,7 @@ internal class StoredJob : IsvProRailJob, IIdentifiable
             // place.
             command.CommandText = (
                                     "DELETE FROM "                     +
-                                        RailQualityRecord.GetTableName()  +
+                                        DbTableStructure.SISVPR  +
                                     " WHERE " +
                                         "ISVPRORAILJOBOBJECT = " + id.ToString()
                                   );

@@ -21,6 +21,10 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
     /// </summary>
     string tableName = StringTable.pao(35683);
 
+    internal static readonly string c_szTableName = StringTable.pao(35683);
+    internal const string c_szIdColumn = "id";
+    internal const string c_szTrackMasterColumn = "trackmaster";
+
     /// <summary>
     /// Creates an empty entry with Id 0 and hash 0, so no row is stored yet. Init must be called to
     /// insert the row.

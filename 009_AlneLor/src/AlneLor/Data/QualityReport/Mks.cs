@@ -11,6 +11,17 @@ namespace AlneLor.Data.QualityReport
     /// <see cref="MksRecord"/>
     public abstract class Mks : IReferenceTrackProvider
     {
+        internal const string Table = "Mks";
+
+        internal class Columns : IDbColumnNames
+        {
+            internal const string ColReferenceTrackId = "referencetrackid";
+            internal const string ColStatusBits = "statusbits";
+            internal const string ColDesignSpeed = "designspeed";
+            internal const string ColDesignGauge = "designgauge";
+            internal const string ColToleranceType = "tolerancetype";
+        }
+
         /// <inheritdoc />
         public abstract string Name
         {

@@ -8,6 +8,10 @@ namespace AlneLor.Data.QualityReport
     /// <see cref="Mks"/>
     public abstract class MksRecord : VelreRo
     {
+        internal const string Table = "mksrecord";
+        internal const string ColMksId = "mksid";
+        internal const string ColVorsysPointType = "vorsyspointtype";
+
         /// <summary>
         /// The chainage from _chaService table
         /// </summary>

@@ -12,6 +12,8 @@ namespace AlneLor.Data.QualityReport
   /// </summary>
   public abstract class SlabTrack : IReferenceTrackProvider
   {
+    internal const string TableName = "SlabTracksRil2018";
+
     /// <summary>
     /// Name der Datenbank
     /// </summary>
