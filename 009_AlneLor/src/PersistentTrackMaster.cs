@@ -89,6 +89,8 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
 
     #region プライベート変数
 
+    // The table and columns DbQualityReportData.TrackMasterList reads, matched to the constructor
+    // arguments they are read into.
     private const string c_szTableName = "TrackMasters";
     private const string c_szIdColumn = "Id";
     private const string c_szNameColumn = "Description";

@@ -21,6 +21,8 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
     /// </summary>
     string tableName = StringTable.pao(35683);
 
+    // The entries' own (hidden) table; their column names are not in the code base, so these are
+    // the constants' own names in lower case.
     internal static readonly string c_szTableName = StringTable.pao(35683);
     internal const string c_szIdColumn = "id";
     internal const string c_szTrackMasterColumn = "trackmaster";

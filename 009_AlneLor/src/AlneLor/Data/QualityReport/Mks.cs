@@ -11,6 +11,8 @@ namespace AlneLor.Data.QualityReport
     /// <see cref="MksRecord"/>
     public abstract class Mks : IReferenceTrackProvider
     {
+        // The table DbQualityReportData.MksList reads; the column names are not in the code base, so
+        // each is the constant's own name without its Col prefix, in lower case.
         internal const string Table = "Mks";
 
         internal class Columns : IDbColumnNames

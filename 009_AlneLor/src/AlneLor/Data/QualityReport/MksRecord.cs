@@ -8,6 +8,8 @@ namespace AlneLor.Data.QualityReport
     /// <see cref="Mks"/>
     public abstract class MksRecord : VelreRo
     {
+        // Not in the code base (TrackPointRecord writes to a hidden table): the names are the
+        // constants' owners and own names, in lower case.
         internal const string Table = "mksrecord";
         internal const string ColMksId = "mksid";
         internal const string ColVorsysPointType = "vorsyspointtype";

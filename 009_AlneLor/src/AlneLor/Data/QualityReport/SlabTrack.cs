@@ -12,6 +12,7 @@ namespace AlneLor.Data.QualityReport
   /// </summary>
   public abstract class SlabTrack : IReferenceTrackProvider
   {
+    // The table DbQualityReportData.SlabTrackList reads the slab tracks from.
     internal const string TableName = "SlabTracksRil2018";
 
     /// <summary>
