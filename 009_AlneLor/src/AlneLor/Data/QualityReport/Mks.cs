@@ -11,6 +11,19 @@ namespace AlneLor.Data.QualityReport
     /// <see cref="MksRecord"/>
     public abstract class Mks : IReferenceTrackProvider
     {
+        // The table DbQualityReportData.MksList reads; the column names are not in the code base, so
+        // each is the constant's own name without its Col prefix, in lower case.
+        internal const string Table = "Mks";
+
+        internal class Columns : IDbColumnNames
+        {
+            internal const string ColReferenceTrackId = "referencetrackid";
+            internal const string ColStatusBits = "statusbits";
+            internal const string ColDesignSpeed = "designspeed";
+            internal const string ColDesignGauge = "designgauge";
+            internal const string ColToleranceType = "tolerancetype";
+        }
+
         /// <inheritdoc />
         public abstract string Name
         {
