@@ -59,7 +59,7 @@ internal class JobImporter {
                                               TrolleyOrientation trolleyOrientation,
                                               bool hasPrep) {
         #region 器械局，ターゲット観測値をGEDOライブラリ形式に変換
-        if(XmlValues.IsElementEmpty(targetElem)) {
+        if(XmlValues.IsEmpty(targetElem)) {
             return null;
         }
 
@@ -80,7 +80,7 @@ internal class JobImporter {
             return null;
         }
 
-        var coord = XmlValues.GetPointFromElement(targetElem, "BSTCoord");
+        var coord = XmlValues.GetGridPoint(targetElem, "BSTCoord");
         var targetEast = coord.East;
         var targetNorth = coord.North;
         var targetElev = coord.Elevation;
@@ -120,10 +120,10 @@ internal class JobImporter {
         // The backsight slope distance is read from the TargetId field of the observation.
         var sdBackDouble = XmlConvert.ToDouble(gendaiAttr.TargetId);
         // The result of this call is discarded.
-        XmlValues.GetAngleFromDegreeDistance((AngleInDeg) hzDouble);
+        _ = ((AngleInDeg) hzDouble).Gon;
         // The vertical angle is converted as 180 minus the reading, so a reading of 90 gives 90
         // and 80 gives 100.
-        var correctionV = XmlValues.GetAngleFromDegreeDistance((AngleInDeg) (180d - vDouble));
+        var correctionV = ((AngleInDeg) (180d - vDouble)).Gon;
         var stTargetName = StringTable.GetString(152157) + stationName;
 
         var stBackName = StringTable.GetString(152154) + stationName;
@@ -178,7 +178,7 @@ internal class JobImporter {
 
         var occupy = occupyStation.Station;
 
-        var dateTime = XmlValues.GetDateTimeFromString(dateAttr);
+        var dateTime = AlneLor.Conversions.TimestampConverter.ConvertTimeStamp(dateAttr);
         // The cast gives null when the setup is not a Station, and reading Weather then throws.
         var station = occupy as Station;
         var sw = station.Weather;
@@ -217,8 +217,8 @@ internal class JobImporter {
         if(point != null) {
             res = new ObservedPoint(point);
             if(prism != null) {
-                var rel = new Observation(point.Hz, point.V, point.SlopeDistance);
-                var prismRel = new Observation(prism.Hz, prism.V, prism.SlopeDistance);
+                var rel = new AlneLor.Data.Basic.Observation(point.Hz, point.V, point.SlopeDistance);
+                var prismRel = new AlneLor.Data.Basic.Observation(prism.Hz, prism.V, prism.SlopeDistance);
                 var reduced = rel.red2L(prismRel);
                 res.Hz = reduced.Hz;
                 res.V = reduced.V;
@@ -247,7 +247,7 @@ internal class JobImporter {
         var diffHz = obs.DiffHz;
         var diffAlt = obs.DiffAlt;
         var diffDist = obs.DiffDist;
-        var point = XmlValues.GetPointFromElement(gendaiElem, StringTable.GetString(152168));
+        var point = XmlValues.GetGridPoint(gendaiElem, StringTable.GetString(152168));
         var east = point.East;
         var north = point.North;
         var elevation = point.Elevation;
@@ -260,7 +260,7 @@ internal class JobImporter {
             gendaiElem["BSTOccupy"] == null ? null : gendaiElem["BSTOccupy"].InnerText;
         var dateAttr = gendaiElem.GetAttribute("Date");
         var prismAttr = gendaiElem["BSTPrism"] == null ? null : gendaiElem["BSTPrism"].InnerText;
-        var prismConst = XmlValues.GetConstByName(mTargets, gendaiElem, "BSTPrism");
+        var prismConst = XmlValues.SelectTarget(mTargets, gendaiElem, "BSTPrism");
         var stationSetup = GetStationSetup(stationName, mStations);
 
         return new ObservedPoint {

@@ -3,6 +3,7 @@ using AlneLor.Data;
 using AlneLor.Data.Basic;
 using AlneLor.Data.Cylenix;
 using AlneLor.TalvoDor.Util;
+using Constants = AlneLor.TalvoDor.Constants;
 using System;
 
 /// <summary>

@@ -126,6 +126,32 @@ static class XmlValues
         return null;
     }
 
+    /// <summary>
+    /// The differences from the station held by the child element name: DiffHz and DiffAlt in
+    /// degrees, given in gon, and DiffDist; each null when it is not given.
+    /// </summary>
+    public static RelStationPoint GetRelStationPointFromElement(XmlElement element, string name)
+    {
+        XmlElement observation = element[name];
+        var point = new RelStationPoint();
+        if (observation == null)
+            return point;
+        if (observation["DiffHz"] != null)
+            point.DiffHz = ((AngleInDeg)GetNodeValue(observation["DiffHz"], double.NaN)).Gon;
+        if (observation["DiffAlt"] != null)
+            point.DiffAlt = ((AngleInDeg)GetNodeValue(observation["DiffAlt"], double.NaN)).Gon;
+        if (observation["DiffDist"] != null)
+            point.DiffDist = (Distance)GetNodeValue(observation["DiffDist"], double.NaN);
+        return point;
+    }
+
+    public class RelStationPoint
+    {
+        public AngleInGon DiffHz;
+        public AngleInGon DiffAlt;
+        public Distance DiffDist;
+    }
+
     private static string ReadReference(XmlElement element, string name)
     {
         string id = GetNodeValue(element.SelectSingleNode(name) as XmlElement);

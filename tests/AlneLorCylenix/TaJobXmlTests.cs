@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml.XPath;
 using AlneLor;
 using AlneLor.Data.Common.Mem;
+using AlneLor.Data.Cylenix;
 using AlneLor.Data.Cylenix.Import.JobXml;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using AlneLor.Data.CylenixRec.Import.JobXml;
 using AlneLor.Exceptions.Import;
 using AlneLor.Interfaces.Import;
@@ -56,6 +59,23 @@ namespace Tests.AlneLorCylenix
             var importer = (IJobXmlImport)Activator.CreateInstance(import);
             var e = Assert.Throws<ImportException>(() => importer.Import(_file, new GeoFactory(), new JobXmlImportSettings("J1", 0.15, false, false)));
             Assert.Equal(ImportErrorType.FILE_CORRUPT, e.ErrorType);
+        }
+
+        // a station without the job's combined scale factor takes the height record with the next
+        // lower hex id
+        [Theory]
+        [InlineData("1F", "10")]
+        [InlineData("FF", "20")]
+        [InlineData("0A", null)]
+        public void StationScaleFallsBackToTheNextLowerHexId(string id, string expected)
+        {
+            var heights = new Dictionary<StrID, HeightLoader.HeightRecord>();
+            foreach (string key in new[] { "20", "0A", "10" })
+                heights[(StrID)key] = new HeightLoader.HeightRecord { Id = (StrID)key };
+            var importer = new JobStationImporter(new Dictionary<StrID, Totalstation>(), new Dictionary<StrID, Weather>(), null,
+                new Dictionary<StrID, DirectionReader.DirectionRecord>(), heights);
+            StrID previous = importer.FindPreviousId((StrID)id);
+            Assert.Equal(expected, previous == null ? null : (string)previous);
         }
     }
 }

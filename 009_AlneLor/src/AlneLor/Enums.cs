@@ -1838,7 +1838,12 @@ namespace AlneLor
         /// <summary>
         /// der Code-Punkt
         /// </summary>
-        Coded = 4
+        Coded = 4,
+
+        /// <summary>
+        /// a point measured by a track bar survey
+        /// </summary>
+        Measured = 5
     }
 
     /// <summary>

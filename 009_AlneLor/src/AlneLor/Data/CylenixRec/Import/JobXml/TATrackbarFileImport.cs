@@ -177,7 +177,7 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
         // Records with no known custom type are kept as unclear, keyed by point name, and are
         // still counted as handled.
         if (!bCountedAsSomething)
-          m_mapPointRecordsUnclear[strPointName] = elemPointRecord;
+          m_mapPointRecordsUnclear[(StrName)strPointName] = elemPointRecord;
 
         return true;
       }
