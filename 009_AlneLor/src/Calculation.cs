@@ -81,6 +81,10 @@ internal class Calculation : IDataSet
   {
   }
 
+  public void Reset()
+  {
+  }
+
   public Profiler GetProfiler()
   {
     return new ProfileRecord(context);

@@ -1,5 +1,6 @@
 using AlneLor.Data;
 using AlneLor.Data.TrackSurvey.Types;
+using AlneLor.Data.Cylenix.Import.JobXml.Types;
 using System.Collections.Generic;
 using System.Xml;
 

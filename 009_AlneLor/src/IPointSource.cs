@@ -47,11 +47,7 @@ internal class IPointSource
         foreach (KeyValuePair<StrName, XmlElement> record in png)
         {
             string name = (string)record.Key;
-            BasicPoint grid = XmlValues.GetGridPoint(record.Value, "Grid");
-            if (grid == null)
-                continue;
-            var backsight = new Backsight(name, XmlValues.GetNodeValue(record.Value["Code"]), "", grid.North, grid.East, grid.Elevation,
-                XmlValues.GetNodeValue(record.Value["Method"]), "", "", "", AlneLor.Conversions.TimestampConverter.ConvertTimeStamp(record.Value.GetAttribute("TimeStamp")), true);
+            Backsight backsight = PointRecordParser.ParsePointRecord(record.Value);
             PointEntry entry;
             if (entries.TryGetValue(name, out entry))
                 entry.TryAddItem(backsight);

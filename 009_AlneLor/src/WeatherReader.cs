@@ -40,9 +40,9 @@ static class WeatherReader
         double temperature = node[StringTable.Get(113720)].GetDoubleOrElse(double.NaN);
 
         double instrumentPressure = node[StringTable.Get(113730)].GetDoubleOrElse(double.NaN);
-        bool instrumentPressureHasCorrection = node[StringTable.Get(113758)].GetBoolOrElse(false);
-        bool instrumentTemperatureHasCorrection = node[StringTable.Get(113760)].GetBoolOrElse(false);
-        bool instrumentalPressureHasPPM = node[StringTable.Get(113798)].GetBoolOrElse(false);
+        bool instrumentPressureHasCorrection = XmlValues.GetNodeValue(node[StringTable.Get(113758)], false);
+        bool instrumentTemperatureHasCorrection = XmlValues.GetNodeValue(node[StringTable.Get(113760)], false);
+        bool instrumentalPressureHasPPM = XmlValues.GetNodeValue(node[StringTable.Get(113798)], false);
 
         var weather = daf.TrackSurveyData.CreateWeather();
         weather.Init(pressure, humidity, temperature, instrumentPressure, instrumentPressureHasCorrection, instrumentTemperatureHasCorrection, instrumentalPressureHasPPM);

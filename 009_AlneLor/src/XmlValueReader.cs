@@ -41,12 +41,12 @@ static class XmlValueReader
     }
 
     /// <summary>
-    /// The coordinates of the element itself under the given point name; null when it has none.
+    /// The coordinates of the element itself under the given point name; NaN when it has none.
     /// </summary>
     public static BasicPoint ReadBasicPoint(XmlElement element, string name)
     {
         BasicPoint point = XmlValues.GetPoint(element, null);
-        return point == null ? null : new BasicPoint(point.East, point.North, point.Elevation, name);
+        return new BasicPoint(point.East, point.North, point.Elevation, name);
     }
 
     /// <summary>

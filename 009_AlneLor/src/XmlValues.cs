@@ -50,7 +50,7 @@ static class XmlValues
 
     /// <summary>
     /// East, North and Elevation of the element at path (the element itself for an empty path);
-    /// null when there is none.
+    /// an undefined point (NaN) when there is none.
     /// </summary>
     public static BasicPoint GetPoint(XmlElement element, string path)
     {
@@ -58,7 +58,8 @@ static class XmlValues
     }
 
     /// <summary>
-    /// The grid coordinates held by the child element name.
+    /// The grid coordinates held by the child element name; an undefined point (NaN) when it is
+    /// missing.
     /// </summary>
     public static BasicPoint GetGridPoint(XmlElement element, string name)
     {
@@ -167,7 +168,7 @@ static class XmlValues
     private static BasicPoint ReadPoint(XmlElement node)
     {
         if (node == null)
-            return null;
+            return new BasicPoint(double.NaN, double.NaN, double.NaN);
         return new BasicPoint(GetNodeValue(node["East"], double.NaN), GetNodeValue(node["North"], double.NaN), GetNodeValue(node["Elevation"], double.NaN));
     }
 }
