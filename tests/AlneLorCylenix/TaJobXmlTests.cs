@@ -61,6 +61,21 @@ namespace Tests.AlneLorCylenix
             Assert.Equal(ImportErrorType.FILE_CORRUPT, e.ErrorType);
         }
 
+        // J40: the point source reads the coordinate records it claims with the job's point record
+        // parser; its element names are hidden, so the backsight is kept under the record's name
+        // with undefined coordinates (neither coordinate element is found)
+        [Fact]
+        public void PointSourceKeepsACoordinateRecordUpToItsHiddenNames()
+        {
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml("<PointRecord><PtName>P1</PtName></PointRecord>");
+            var source = new IPointSource();
+            Assert.True(source.DoClassification((StrID)"1", (StrName)"P1", "Named_Coords", "", "", doc.DocumentElement));
+            source.FoundAllRecords(doc);
+            Backsight backsight = Assert.Single(source.FindPointWithName("P1").Items);
+            Assert.True(double.IsNaN(backsight.Northing) && double.IsNaN(backsight.Easting));
+        }
+
         // a station without the job's combined scale factor takes the height record with the next
         // lower hex id
         [Theory]
