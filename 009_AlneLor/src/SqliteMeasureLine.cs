@@ -213,7 +213,8 @@ internal class SqliteMeasureLine : MeasureLine, IIdentifiable
 		DbCommand command = this._database.DbManager.Open(true);
 		try
 		{
-			command.CommandText = "SELECT rawImsData FROM " + TableName + " WHERE id=" + this._id.ToString();
+			command.CommandText = "SELECT rawImsData FROM " + TableName + " WHERE id=@id";
+			command.Parameters.Add(new SQLiteParameter("@id", this._id));
 			data = command.ExecuteScalar() as byte[];
 		}
 		finally
@@ -235,7 +236,8 @@ internal class SqliteMeasureLine : MeasureLine, IIdentifiable
 		DbCommand command = this._database.DbManager.Open(true);
 		try
 		{
-			command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetTableName() + " WHERE lineId=" + this._id.ToString() + " ORDER BY timestamp";
+			command.CommandText = "SELECT * FROM " + StoredMeasurePoint3.GetTableName() + " WHERE lineId=@id ORDER BY timestamp";
+			command.Parameters.Add(new SQLiteParameter("@id", this._id));
 			using (DbDataReader reader = command.ExecuteReader())
 			{
 				while (reader.Read())
@@ -270,7 +272,8 @@ internal class SqliteMeasureLine : MeasureLine, IIdentifiable
 		DbCommand command = this._database.DbManager.Open(true);
 		try
 		{
-			command.CommandText = "DELETE FROM " + TableName + " WHERE id=" + this._id.ToString();
+			command.CommandText = "DELETE FROM " + TableName + " WHERE id=@id";
+			command.Parameters.Add(new SQLiteParameter("@id", this._id));
 			command.ExecuteNonQuery();
 		}
 		finally
@@ -328,7 +331,8 @@ internal class SqliteMeasureLine : MeasureLine, IIdentifiable
 		DbCommand command = this._database.DbManager.Open(true);
 		try
 		{
-			command.CommandText = "UPDATE " + TableName + " SET " + column + "=@value WHERE id=" + this._id.ToString();
+			command.CommandText = "UPDATE " + TableName + " SET " + column + "=@value WHERE id=@id";
+			command.Parameters.Add(new SQLiteParameter("@id", this._id));
 			command.Parameters.Add(new SQLiteParameter("@value", value));
 			command.ExecuteNonQuery();
 		}

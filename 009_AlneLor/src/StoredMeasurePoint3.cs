@@ -309,7 +309,8 @@ internal class StoredMeasurePoint3 : MeasurePoint, IIdentifiable
 		DbCommand command = this._database.DbManager.Open(true);
 		try
 		{
-			command.CommandText = "DELETE FROM " + TableName + " WHERE pointId=" + this._id.ToString();
+			command.CommandText = "DELETE FROM " + TableName + " WHERE pointId=@id";
+			command.Parameters.Add(new SQLiteParameter("@id", this._id));
 			command.ExecuteNonQuery();
 		}
 		finally
@@ -341,7 +342,8 @@ internal class StoredMeasurePoint3 : MeasurePoint, IIdentifiable
 			DbCommand command = database.DbManager.Open(true);
 			try
 			{
-				command.CommandText = "SELECT * FROM " + TableName + " WHERE pointId=" + id.ToString();
+				command.CommandText = "SELECT * FROM " + TableName + " WHERE pointId=@id";
+				command.Parameters.Add(new SQLiteParameter("@id", id));
 				using (DbDataReader reader = command.ExecuteReader())
 				{
 					if (reader.Read())
@@ -410,7 +412,8 @@ internal class StoredMeasurePoint3 : MeasurePoint, IIdentifiable
 		DbCommand command = this._database.DbManager.Open(true);
 		try
 		{
-			command.CommandText = "UPDATE " + TableName + " SET " + column + "=@value WHERE pointId=" + this._id.ToString();
+			command.CommandText = "UPDATE " + TableName + " SET " + column + "=@value WHERE pointId=@id";
+			command.Parameters.Add(new SQLiteParameter("@id", this._id));
 			command.Parameters.Add(new SQLiteParameter("@value", value));
 			command.ExecuteNonQuery();
 		}
