@@ -9,12 +9,16 @@ using AlneLor.Data.Cylenix.Mem;
 namespace Tests.AlneLorCylenix
 {
     /// <summary>
-    /// A data factory whose equipment section makes in-memory objects, for the file importers
+    /// A data factory whose equipment section makes in-memory objects, for the file importers; a geodata section can be handed in
     /// (no project database can be opened here: its schema statements are hidden).
     /// </summary>
     internal class MemFactory : DataFactory
     {
-        public MemFactory() { m_CylenixData = new MemCylenix(); }
+        public MemFactory(AlneLor.Data.Common.GeoData geoData = null)
+        {
+            m_CylenixData = new MemCylenix();
+            if (geoData != null) m_GeoData = geoData;
+        }
         protected override void CreateGeoData() { }
         protected override void CreateCylenixData() { }
         protected override void CreateCylenixRecData() { }
