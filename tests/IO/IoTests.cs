@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using Brimeto.Rw.Core;
+using Brimeto.Rw.Core.Devices.Scanners;
 using Brimeto.Rw.Core.Devices.IMU.Processing;
 using Brimeto.Rw.Core.IMU.Models;
 using Brimeto.Rw.Core.IMU.Models.Measurements;
@@ -20,6 +21,7 @@ using Brimeto.Rw.Core.Units;
 using Brimeto.Rw.Core.VectorMath;
 using Brimeto.Rw.IO.BinaryStreams.Sections;
 using Brimeto.Rw.IO.CsvFiles.CylenixRecJobFiles;
+using Brimeto.Rw.IO.CsvFiles.PtsScanPoints;
 using Brimeto.Rw.IO.CsvFiles.ReferencePoints;
 using Brimeto.Rw.IO.CsvFiles.Track;
 using Brimeto.Rw.IO.CylenixRecTrackData;
@@ -256,6 +258,19 @@ namespace Tests.IO
             Assert.Equal(2, points.Count);
             Assert.Throws<InvalidDataException>(() =>
                 ReferencePointsReader.ReadReferencePoints(new MemoryStream(Encoding.UTF8.GetBytes(text + "A1;1;2;3\n"))));
+        }
+
+        [Fact]
+        public void J32_PtsRoundTripWithCoordinatesInTheThousands()
+        {
+            var stream = new MemoryStream();
+            using (var writer = new PtsWriter(stream, 1))
+            {
+                writer.WriteScanPoint(512345.678, 5412345.123, 101.5, 0.75f);
+            }
+            ScanPoint3D point = new PtsReader(new MemoryStream(stream.ToArray())).EnumerateAllScanPoints().Single();
+            Assert.Equal(new Point3D(512345.678, 5412345.123, 101.5), point.Point);
+            Assert.Equal(0.75, point.Intensity, 4);
         }
 
         // ---- J33 track factories and IMU gauge merge ----

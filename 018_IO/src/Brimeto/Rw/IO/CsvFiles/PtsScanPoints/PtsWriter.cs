@@ -12,10 +12,10 @@ namespace Brimeto.Rw.IO.CsvFiles.PtsScanPoints
 		private const int NumberDecimalDigits = 4;
 
 		/// <summary>
-		/// Only the decimal digit count is set; the other number settings are those of a new
-		/// NumberFormatInfo.
+		/// The decimal digit count is set and the group separator is empty, so the reader can parse
+		/// coordinates of 1000 or more; the other number settings are those of a new NumberFormatInfo.
 		/// </summary>
-		private readonly NumberFormatInfo _nf = new NumberFormatInfo() { NumberDecimalDigits = NumberDecimalDigits };
+		private readonly NumberFormatInfo _nf = new NumberFormatInfo() { NumberDecimalDigits = NumberDecimalDigits, NumberGroupSeparator = "" };
 		private readonly long _totalCount;
 
 		public PtsWriter(string path, long totalCount) : base(path, false, Encoding.ASCII)
