@@ -1,4 +1,5 @@
 using System.Globalization;
+using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.Units;
 using Xunit;
 
@@ -36,6 +37,21 @@ namespace Tests.CoreVectors
         {
             Assert.False(Angle.TryParse(text, out Angle angle));
             Assert.True(angle.IsUndefined);
+        }
+
+        // J30: what the German station formatter writes ("12.3 + 45.68", "1.0 + 250.00" in overlength,
+        // "-1.2 + -34.50") parses back to the same station.
+        [Theory]
+        [InlineData(12345.68, false)]
+        [InlineData(1250, true)]
+        [InlineData(-1234.5, false)]
+        public void GermanStationRoundTrips(double value, bool isOverlength)
+        {
+            var station = new Station(value, isOverlength);
+            string text = station.Format(GlobalStationFormat.Germany, new UnitDisplayStyle(Unit.Meter, 2), CultureInfo.InvariantCulture);
+
+            Assert.True(Station.TryParse(text, GlobalStationFormat.Germany, Unit.Meter, out Station parsed));
+            Assert.Equal(station, parsed);
         }
 
         [Fact]

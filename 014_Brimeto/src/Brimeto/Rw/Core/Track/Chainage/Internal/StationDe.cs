@@ -117,7 +117,7 @@ namespace Brimeto.Rw.Core.Track.Chainage.Internal
 			return sb.ToString();
 		}
 
-		static readonly Regex r_html = new Regex(@"^(?:(.*)\s+\+)?(.*)$");
+		static readonly Regex r_html = new Regex(@"^(?:(.*\+-?))?(.*)$");
 
 		internal static bool TryParseStation(string s, out Station station)
 		{
@@ -140,11 +140,11 @@ namespace Brimeto.Rw.Core.Track.Chainage.Internal
 			if (m.Groups[1].Success)
 			{
 				string s1000 = m.Groups[1].Value;
-				// After spaces are removed, a "+ -" input leaves '-' at the end of the prefix
-				// group; it belongs to the suffix and is dropped before the prefix is parsed.
+				// The prefix group ends with the '+', or with "+-" for a "+ -" input; that '-' belongs
+				// to the suffix, and the separator is dropped before the prefix is parsed.
 				if (s1000[s1000.Length - 1] == '-')
 					suffix = -suffix;
-				prefix = double.Parse(s1000.Substring(0, s1000.Length - 1), info);
+				prefix = double.Parse(s1000.Substring(0, s1000.LastIndexOf('+')), info);
 
 				// The prefix and suffix must not have opposite signs; zero on either side is
 				// accepted.
