@@ -5,7 +5,8 @@ using System.Windows.Forms;
 namespace MDBImport.IO.Import
 {
     /// <summary>
-    /// Writes every table of an Access file as &lt;table&gt;.csv into the temp folder given at construction.
+    /// Writes every table of an Access file as &lt;table&gt;.csv into the temp folder given at construction;
+    /// characters a file name can't hold become '_'.
     /// </summary>
     internal class FileImportAllMDB
     {
@@ -16,7 +17,7 @@ namespace MDBImport.IO.Import
             _TmpPath = tmpPath;
         }
 
-        /// <summary>Returns false and shows an error message when a table can't be read.</summary>
+        /// <summary>Returns false and shows an error message when a table can't be read or written.</summary>
         public bool Import(string fileName)
         {
             string tables, csv, error;
@@ -31,7 +32,16 @@ namespace MDBImport.IO.Import
                     {
                         break;
                     }
-                    File.WriteAllText(Path.Combine(_TmpPath, table + ".csv"), csv);
+                    try
+                    {
+                        File.WriteAllText(Path.Combine(_TmpPath, string.Join("_", table.Split(Path.GetInvalidFileNameChars())) + ".csv"), csv);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        ok = false;
+                        error = ex.Message;
+                        break;
+                    }
                 }
             }
             if (!ok)

@@ -3,6 +3,7 @@ using MDBImport.IO.Import;
 using MDBImport.IO.Reader;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -10,7 +11,8 @@ using Xunit;
 
 namespace Tests.MdbImport
 {
-    // No .mdb can be written on this machine (mdbtools only reads), so the jobs are followed to the reader's errors.
+    // No .mdb can be written on this machine (mdbtools only reads), so the jobs are followed to the reader's errors;
+    // one real Access file is in tests/data/mdb-import.
     public class MdbImportTests : IDisposable
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "mdbimport_" + Guid.NewGuid().ToString("N"));
@@ -64,6 +66,24 @@ namespace Tests.MdbImport
             Assert.False(Import(ImportMode.All, _textFile, _tmp, captions));
             Assert.Equal(new[] { "Fehler" }, captions);
             Assert.Empty(Directory.GetFiles(_tmp, "*", SearchOption.AllDirectories));
+        }
+
+        [Fact]
+        public void AllImportWritesUsersAsMdbExportPrintsIt()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "mdb-import", "node-adodb.mdb");
+            List<string> captions = new List<string>();
+            Assert.True(Import(ImportMode.All, file, _tmp, captions));
+            Assert.Empty(captions);
+            ProcessStartInfo info = new ProcessStartInfo("mdb-export", "\"" + file + "\" Users")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            using (Process export = Process.Start(info))
+            {
+                Assert.Equal(export.StandardOutput.ReadToEnd(), File.ReadAllText(Path.Combine(_tmp, "Users.csv")));
+            }
         }
 
         [Fact]
