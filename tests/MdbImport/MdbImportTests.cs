@@ -87,6 +87,15 @@ namespace Tests.MdbImport
         }
 
         [Fact]
+        public void AllImportReportsATableItCannotWrite()
+        {
+            Directory.CreateDirectory(Path.Combine(_tmp, "Users.csv"));
+            List<string> captions = new List<string>();
+            Assert.False(Import(ImportMode.All, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "mdb-import", "node-adodb.mdb"), _tmp, captions));
+            Assert.Equal(new[] { "Fehler" }, captions);
+        }
+
+        [Fact]
         public void UnknownModeLeavesTheTempFolderAlone()
         {
             List<string> captions = new List<string>();
