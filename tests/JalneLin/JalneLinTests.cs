@@ -176,6 +176,43 @@ namespace Tests.JalneLin
             Assert.Equal(Math.Asin(-0.12 / 1.5), info.Inclination, 4);
             Assert.Equal(new[] { 100.0, 160.0 }, track.Metadata.MainPoints.Where(m => m.Class == Brimeto.Rw.Core.Track.Metadata.ChainageData.TrackMainPointClass.Horizontal).Select(m => Math.Round(m.LocalChainage, 3)));
         }
+
+        // Straight 200 at 50 gon from (5000, 3000), left arc R 500 over 150, straight 100; height 200 + 1 %.
+        private static Alignment OwnAlignment()
+        {
+            string prefix = Path.Combine(Path.GetTempPath(), "jalnelin_" + Guid.NewGuid().ToString("N"));
+            File.WriteAllText(prefix + ".tdt", "0.000 5000.000000 3000.000000 50.000000000 0 200.000 0.000 0.000\n"
+                + "200.000 5141.421356 3141.421356 50.000000000 1 150.000 -500.000 -500.000\n"
+                + "350.000 5230.112592 3261.694463 30.901406829 0 100.000 0.000 0.000\n"
+                + "450.000 5276.768648 3350.143388 30.901406829 9 0.000 0.000 0.000\n");
+            File.WriteAllText(prefix + ".hdt", "0.000 200.000 999\n450.000 204.500 999\n");
+            File.WriteAllText(prefix + ".udt", "0.000 -0.750 0.000 0.750 0.000 0\n450.000 -0.750 0.000 0.750 0.000 0\n");
+            return new Alignment(new AlignmentFiles(prefix + ".tdt", prefix + ".hdt", prefix + ".udt"), Settings());
+        }
+
+        // The whole alignment converts: its end 200 + 150 + 100 is sampled once, not twice.
+        [Fact]
+        public void J17_WholeAlignmentConvertsToTrack()
+        {
+            Brimeto.Rw.Core.Track.BSplineTrack track = OwnAlignment().ConvertToBSplineTrackAlignment(1.435, 1.5, null, null, null).GetBSplineTrack();
+            Brimeto.Rw.Core.Track.ITrackInfo info = track.EvaluateAtLocalStation(300.0);
+
+            Assert.Equal(5204.61404, info.TrackCenter.X, 3);
+            Assert.Equal(3218.70910, info.TrackCenter.Y, 3);
+            Assert.Equal(450.0, track.LocalTrack.LocalEndStation, 6);
+        }
+
+        // Trimmed to 360–440 the closing straight carries radii of -100000; all four lines read back.
+        [Fact]
+        public void J17_TrimmedTdtExportReadsBackWhole()
+        {
+            string file = Path.GetTempFileName();
+            new AlignmentExport(OwnAlignment()).SaveTdt(file, 360, 440);
+            AlignmentdataHandling back = new AlignmentdataHandling();
+            back.GetHorizontalAlignmentListFromTDT(file);
+
+            Assert.Equal(4, back.HorizontalAlignmentList.Count);
+        }
     }
 
 }

@@ -78,7 +78,7 @@ namespace JalneLin
             List<ChainageSpan> jumps = (a as AlignmentCalculator)?.GetChainageJumps().ToList() ?? new List<ChainageSpan>();
             var points = new List<TrackDataPoint>();
             var stations = new List<double>();
-            int count = (int)Math.Ceiling((localEnd - localStart) / SampleInterval);
+            int count = (int)Math.Ceiling((localEnd - localStart) / SampleInterval - 1e-9);
             for (int i = 0; i <= count; i++)
             {
                 double local = Math.Min(localStart + i * SampleInterval, localEnd);

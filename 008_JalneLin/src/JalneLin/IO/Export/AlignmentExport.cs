@@ -311,7 +311,7 @@ namespace JalneLin.IO.Export
                     var horAlignment = hoRealignment;
                     // Bearing is scaled by the constant before formatting, and the element type is
                     // written as its integer enum value.
-                    var result = string.Format(CultureInfo.InvariantCulture, "{0,-10:f3} {1,10:f3} {2,10:f3} {3,10:f4} {4} {5,10:f3}{6,10:f3}{7,10:f3}",
+                    var result = string.Format(CultureInfo.InvariantCulture, "{0,-10:f3} {1,10:f3} {2,10:f3} {3,10:f4} {4} {5,10:f3} {6,10:f3} {7,10:f3}",
                                                 horAlignment.Station,
                                                 horAlignment.East,
                                                 horAlignment.North,
