@@ -15,6 +15,7 @@ namespace Tests.MdbImport
     // one real Access file is in tests/data/mdb-import.
     public class MdbImportTests : IDisposable
     {
+        private static readonly string RealFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "mdb-import", "node-adodb.mdb");
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "mdbimport_" + Guid.NewGuid().ToString("N"));
         private readonly string _tmp;
         private readonly string _textFile;
@@ -71,11 +72,10 @@ namespace Tests.MdbImport
         [Fact]
         public void AllImportWritesUsersAsMdbExportPrintsIt()
         {
-            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "mdb-import", "node-adodb.mdb");
             List<string> captions = new List<string>();
-            Assert.True(Import(ImportMode.All, file, _tmp, captions));
+            Assert.True(Import(ImportMode.All, RealFile, _tmp, captions));
             Assert.Empty(captions);
-            ProcessStartInfo info = new ProcessStartInfo("mdb-export", "\"" + file + "\" Users")
+            ProcessStartInfo info = new ProcessStartInfo("mdb-export", "\"" + RealFile + "\" Users")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true
@@ -91,7 +91,7 @@ namespace Tests.MdbImport
         {
             Directory.CreateDirectory(Path.Combine(_tmp, "Users.csv"));
             List<string> captions = new List<string>();
-            Assert.False(Import(ImportMode.All, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "mdb-import", "node-adodb.mdb"), _tmp, captions));
+            Assert.False(Import(ImportMode.All, RealFile, _tmp, captions));
             Assert.Equal(new[] { "Fehler" }, captions);
         }
 
