@@ -207,7 +207,7 @@ namespace TortaDex
 								if(ii<ende.Length)
 								{
 									bsre.Bis_Station = ende[ii].station;
-									bsre.Bezugsschiene = Get_Bezugschiene(ende[ii]);
+									bsre.Bezugsschiene = Get_Bezugschiene(ende[ii-1]);
 									result.Add(bsre);
 								}
 							}
@@ -446,7 +446,7 @@ namespace TortaDex
 					// Only this assignment takes effect: the last part starts where the previous
 					// part ended.
 					back.Von_Station = oldAnfangsstation;
-					back.Bis_Station = Endstation + offsetZuAchse;
+					back.Bis_Station = Endstation + offsetZuKilometer;
 
 					back.Bezugsschiene = CTrasse.Direction.Right_AND_Left;
 					for(int x=i; back.Bezugsschiene==CTrasse.Direction.Right_AND_Left && x<compareArray.Length; x++)
