@@ -801,6 +801,7 @@ namespace TortaDex
                 if (HorAlignmentFile.Trim().Length > 0)
                 {
                     myAchse = new CTrasse(HorAlignmentFile);
+                    myAchse.Bordervalue = BorderValue;
                     if (myAchse.K.Count < 2)
                     {
                         throw new CylenixException("1", "Error - no valid axis information!");
@@ -839,6 +840,7 @@ namespace TortaDex
                 if (HorAlignmentKmFile.Trim().Length > 0)
                 {
                     myKilometer = new CTrasse(HorAlignmentKmFile);
+                    myKilometer.Bordervalue = BorderValue;
                     if (myKilometer.K.Count < 2)
                     {
                         throw new CylenixException("4", "Error - no valid axis information!");
@@ -976,7 +978,7 @@ namespace TortaDex
                 }
 
                 // min/ max Station der Ueberhoehung berechnen
-                if (bUeBezugZuKmtr && myKilometer.U.Count > 0)
+                if (!bUeBezugZuKmtr && myAchse.U.Count > 0)
                 {
                     minStation = myAchse.StatMinK >= myAchse.StatMinU ? myAchse.StatMinK : myAchse.StatMinU;
                     maxStation = myAchse.StatMaxK <= myAchse.StatMaxU ? myAchse.StatMaxK : myAchse.StatMaxU;
@@ -986,7 +988,7 @@ namespace TortaDex
                     {
                         dMinStation = minStation;
                     }
-                    if (Double.IsNaN(dMaxStation) || dMaxStation <= maxStation)
+                    if (Double.IsNaN(dMaxStation) || dMaxStation >= maxStation)
                     {
                         dMaxStation = maxStation;
                     }
@@ -1072,7 +1074,7 @@ namespace TortaDex
                     {
                         dMinStation = minStation;
                     }
-                    if (Double.IsNaN(dMaxStation) || dMaxStation <= maxStation)
+                    if (Double.IsNaN(dMaxStation) || dMaxStation >= maxStation)
                     {
                         dMaxStation = maxStation;
                     }
@@ -1080,15 +1082,15 @@ namespace TortaDex
 
                 if (bUeBezugZuKmtr && myKilometer.U.Count > 0)
                 {
-                    minStation = myKilometer.StatMinK >= myKilometer.StatMinH ? myKilometer.StatMinK : myKilometer.StatMinH;
-                    maxStation = myKilometer.StatMaxK <= myKilometer.StatMaxH ? myKilometer.StatMaxK : myKilometer.StatMaxH;
+                    minStation = myKilometer.StatMinK >= myKilometer.StatMinU ? myKilometer.StatMinK : myKilometer.StatMinU;
+                    maxStation = myKilometer.StatMaxK <= myKilometer.StatMaxU ? myKilometer.StatMaxK : myKilometer.StatMaxU;
                     minStation = getMinStationCalcUeberghoehung(myKilometer, minStation, maxStation);
                     maxStation = getMaxStationCalcUeberghoehung(myKilometer, minStation, maxStation);
                     if (Double.IsNaN(dMinStation) || dMinStation <= minStation)
                     {
                         dMinStation = minStation;
                     }
-                    if (Double.IsNaN(dMaxStation) || dMaxStation <= maxStation)
+                    if (Double.IsNaN(dMaxStation) || dMaxStation >= maxStation)
                     {
                         dMaxStation = maxStation;
                     }
@@ -1721,10 +1723,9 @@ namespace TortaDex
                     // exclude NaN values; a NaN distance then fails the <= width test instead.
                     if (achsKmL != Double.NaN && Math.Abs(_chainageStation - achsKmL) <= width)
                     {
-                        // For the horizontal case the right point's distance is measured from
-                        // geomstation, which still holds the geometric station, while the left
-                        // point's distance uses the chainage station.
-                        if (achsKmR != Double.NaN && Math.Abs(geomstation - achsKmR) <= width)
+                        // For the horizontal case both distances are measured from the chainage
+                        // station.
+                        if (achsKmR != Double.NaN && Math.Abs(_chainageStation - achsKmR) <= width)
                         {
                             if (Math.Abs(_chainageStation - achsKmL) <= Math.Abs(_chainageStation - achsKmR))
                             {
@@ -1742,7 +1743,7 @@ namespace TortaDex
                     // the right one wins ties (<=) and overwrites the left result.
                     if (achsKmR != Double.NaN && Math.Abs(_chainageStation - achsKmR) <= width)
                     {
-                        if (achsKmL != Double.NaN && Math.Abs(geomstation - achsKmL) <= width)
+                        if (achsKmL != Double.NaN && Math.Abs(_chainageStation - achsKmL) <= width)
                         {
                             if (Math.Abs(_chainageStation - achsKmR) <= Math.Abs(_chainageStation - achsKmL))
                             {
@@ -2050,10 +2051,9 @@ namespace TortaDex
                                 }
                                 _test = CTrasse.GeomStationToChanaigeStation(myAchse, myKilometer, myPoints[i].station, mode);
                                 myPoints[i].station = _test;
-                                // Because of the "||", any point whose converted station is not
-                                // NaN is kept, and a station in the 8888.8888 band is kept as
-                                // well.
-                                if ((myPoints[i].station >= 8888.8888) && (myPoints[i].station < 8888.88889) || !double.IsNaN(myPoints[i].station))
+                                // A point whose converted station is NaN or lies in the 8888.8888
+                                // band is dropped.
+                                if (!((myPoints[i].station >= 8888.8888) && (myPoints[i].station < 8888.88889)) && !double.IsNaN(myPoints[i].station))
                                 {
                                     myConvertedPoints.Add(myPoints[i]);
                                 }
@@ -2180,10 +2180,9 @@ namespace TortaDex
                 if (myAchse.K.Count > 0)
                 {
                     // The end point is the last element's start station plus its length. Its
-                    // stationgeom takes the last stationKm left from the loop, not the geometric
-                    // end.
+                    // stationgeom keeps this unconverted geometric end.
                     stationGeom = myAchse.K[myAchse.K.Count - 1].station + myAchse.K[myAchse.K.Count - 1].laenge;
-                    double stationGeomOrig = stationKm;
+                    double stationGeomOrig = stationGeom;
                     stationKm = CTrasse.GeomStationToChanaigeStation(myAchse, myKilometer, stationGeom, mode);
                     CTrasse.ELEMENT_HPTPKT hpgrad = new CTrasse.ELEMENT_HPTPKT();
                     hpgrad.stationgeom = stationGeomOrig;
@@ -2366,9 +2365,9 @@ namespace TortaDex
                 }
             }
 
-            // In the chainage-referenced branch, Ueberhoehungswerte runs on the chainage line, but
-            // the left and right cant values are read from the axis at the chainage value, and
-            // they overwrite dCrossInclination.
+            // In the chainage-referenced branch, Ueberhoehungswerte and the left and right cant
+            // values are read from the chainage line at the chainage value, and the latter
+            // overwrite dCrossInclination.
             if (bUeBezugZuKmtr)
             {
                 if (myKilometer.U.Count > 0)
@@ -2378,7 +2377,7 @@ namespace TortaDex
                         return new RoutePoint();
                     }
 
-                    if (myAchse.UeberhoehungInStation(chainage, ref trafoPoint_OS.dUeLeft, ref trafoPoint_OS.dUeLeftDist, ref trafoPoint_OS.dUeRight, ref trafoPoint_OS.dUeRightDist, ref trafoPoint_OS.dCrossInclination) != RETURNCODE.ALLES_OK)
+                    if (myKilometer.UeberhoehungInStation(chainage, ref trafoPoint_OS.dUeLeft, ref trafoPoint_OS.dUeLeftDist, ref trafoPoint_OS.dUeRight, ref trafoPoint_OS.dUeRightDist, ref trafoPoint_OS.dCrossInclination) != RETURNCODE.ALLES_OK)
                     {
                         return new RoutePoint();
                     }
