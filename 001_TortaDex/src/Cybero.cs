@@ -6,8 +6,8 @@ using IxmeTix;
 namespace TortaDex
 {
     /// <summary>
-    /// Error carrying a code and a message. The Message property hides Exception.Message, so code
-    /// reading it through a base Exception reference gets the base text, not the text passed in.
+    /// Error carrying a code and a message. The Message property hides Exception.Message; the
+    /// constructor also passes the text to the base, so a base Exception reference reads it too.
     /// </summary>
     public class ASTCyberoException : System.Exception
     {
@@ -22,7 +22,7 @@ namespace TortaDex
         }
 
         public ASTCyberoException(string Code, string Message)
-            : base()
+            : base(Message)
         {
             sCode = Code;
             sMessage = Message;
