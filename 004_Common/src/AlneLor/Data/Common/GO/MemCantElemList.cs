@@ -151,9 +151,10 @@ namespace AlneLor.Data.Common.GO
             bool result = true;
             MemCantElement elem = null;
             MemCantElement prev = null;
-            // Only the error list is reset. Element statuses from earlier runs stay, so an element
-            // can stay Unacceptable after it has been corrected.
+            // The error list and the element statuses from earlier runs are reset, so a corrected
+            // element does not keep an old mark.
             _errors.Clear();
+            for (int i = 0; i < Count; i++) Get(i).Status = ErrorStatus.Normal;
             double chainageTolerance = 0.001;
             double offsetTolerance = 0.001;
             bool isOrdered = true;
