@@ -147,8 +147,8 @@ namespace OBVALIA
                 lista.RemoveAll(item => double.IsNaN(item));
                 double[] allTwistValues = lista.ToArray();
 
-                double maxTwist = Math.Ceiling(allTwistValues.Max());
-                double minTwist = Math.Floor(allTwistValues.Min());
+                double maxTwist = Math.Ceiling(allTwistValues.DefaultIfEmpty(0).Max());
+                double minTwist = Math.Floor(allTwistValues.DefaultIfEmpty(0).Min());
 
                 foreach (List<ReportObject> partialRecords in chunks)
                 {
@@ -179,8 +179,8 @@ namespace OBVALIA
                 lista.RemoveAll(item => double.IsNaN(item));
 
                 double[] allGradientValues = lista.ToArray();
-                double maxGradient = Math.Ceiling(allGradientValues.Max());
-                double minGradient = Math.Floor(allGradientValues.Min());
+                double maxGradient = Math.Ceiling(allGradientValues.DefaultIfEmpty(0).Max());
+                double minGradient = Math.Floor(allGradientValues.DefaultIfEmpty(0).Min());
 
                 foreach (List<ReportObject> partialRecords in chunks)
                 {
@@ -559,7 +559,7 @@ namespace OBVALIA
                     }
                     else
                     {
-                        measuredCantSeries.LineFormat.Visible = false;
+                        measuredCantSeries.LineFormat.Visible = true;
                         measuredCantSeries.AddBlank();
                     }
                 }
@@ -659,7 +659,7 @@ namespace OBVALIA
                     }
                     else
                     {
-                        measuredVersineSeries.LineFormat.Visible = false;
+                        measuredVersineSeries.LineFormat.Visible = true;
                         measuredVersineSeries.AddBlank();
                     }
                 }
