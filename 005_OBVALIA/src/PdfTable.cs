@@ -162,8 +162,8 @@ namespace OBVALIA
                 else
                 {
                     // Without a cant tolerance the cell is formatted unchecked; a null DeltaCant
-                    // here throws, unlike in AddCell.
-                    var szane2 = (Math.Round((double)reportObject.DeltaCant * 1000, 1).ToString("N1"));
+                    // is shown as "-", as in AddCell.
+                    var szane2 = reportObject.DeltaCant == null ? "-" : (Math.Round((double)reportObject.DeltaCant * 1000, 1).ToString("N1"));
                     row3.Cells[2].AddParagraph(szane2);
                 }
 
