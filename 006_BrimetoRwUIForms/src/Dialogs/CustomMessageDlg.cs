@@ -66,6 +66,7 @@ namespace Brimeto.Rw.UI.Forms.Dialogs
 
             MinimizeBox = false;
             MaximizeBox = true;
+            KeyPreview = true;
 
             // The designer height of the box, read after auto scaling, is used as the height of
             // one text row.
@@ -366,11 +367,13 @@ namespace Brimeto.Rw.UI.Forms.Dialogs
             SetDefaultButton(_DefaultButton);
         }
 
-        private void CustomMessageDlg_KeyUp(object sender, KeyEventArgs e)
+        private void CustomMessageDlg_KeyDown(object sender, KeyEventArgs e)
         {
             // Escape answers with the last button that has a result. That is Cancel for
             // YesNoCancel and OKCancel, No for YesNo, Ignore for AbortRetryIgnore, and OK for a
-            // single OK button. Enter always answers with button1, whichever button has focus.
+            // single OK button. Enter answers with button1 unless a button has focus, which takes
+            // Enter itself. The keys are taken on key down, so the release of a key that opened
+            // this box answers nothing.
             if (e.KeyCode == Keys.Cancel || e.KeyCode == Keys.Escape)
             {
                 e.Handled = true;
@@ -386,9 +389,6 @@ namespace Brimeto.Rw.UI.Forms.Dialogs
                 e.Handled = true;
                 button1_Click(sender, e);
             }
-
-            // Every key release is marked handled, not only Escape and Enter.
-            e.Handled = true;
         }
 
         private void SetDialogIcon(MessageBoxIcon icon)
@@ -569,7 +569,7 @@ namespace Brimeto.Rw.UI.Forms.Dialogs
             this.Name = "CustomMessageDlg";
             this.Text = "CustomMessageDlg";
             this.Load += new System.EventHandler(this.CustomMessageDlg_Load);
-            this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.CustomMessageDlg_KeyUp);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.CustomMessageDlg_KeyDown);
             this.Resize += new System.EventHandler(this.CustomMessageDlg_Resize);
             this.panelBackground.ResumeLayout(false);
             this.ResumeLayout(false);
