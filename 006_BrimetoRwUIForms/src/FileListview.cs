@@ -115,7 +115,12 @@ namespace Brimeto.Rw.UI.Forms
 		/// </summary>
 		private void Create()
 		{
+			Control[] oldControls = Controls.Cast<Control>().ToArray();
 			Controls.Clear();
+			foreach (Control oldControl in oldControls)
+			{
+				oldControl.Dispose();
+			}
 			RowStyles.Clear();
 			if (_Filenames != null)
 			{
