@@ -252,9 +252,9 @@ namespace Brimeto.Rw.UI.Forms
             // from that circle rather than from the control edge.
             Rectangle circle2 = new Rectangle(rect.X + _boxsize, rect.Y, adjustedSize, adjustedSize);
 
-            // With the box at x 1 and width 13 this is (1 + 13) / 2 = 7, the point where the
+            // With the box at x 1 and width 13 this is 1 + 13 / 2 = 7, the point where the
             // joining rectangle starts.
-            int center = ((rect.X + rect.Width) >> 1);
+            int center = rect.X + (rect.Width >> 1);
 
             Rectangle fillrect1 = new Rectangle(center, rect.Y, Math.Abs(circle2.X - rect.X), adjustedSize);
             using (SolidBrush textBrush = new SolidBrush(_TextColor))
@@ -397,9 +397,9 @@ namespace Brimeto.Rw.UI.Forms
                         Rectangle r = new Rectangle(checkRect.X + adjust, checkRect.Y + adjust, checkRect.Width - (adjust << 1), checkRect.Height - (adjust << 1));
 
                         int x = r.X;
-                        // This halves the sum of the top and the height, not the top plus half the
-                        // height, so it is the vertical middle only when the box sits near y 0.
-                        int y = (r.Y + r.Height) >> 1;
+                        // This is the top plus half the height, the vertical middle of the inner
+                        // square wherever the box sits.
+                        int y = r.Y + (r.Height >> 1);
                         // The short stroke runs down and right at 45 degrees for 40 percent of the
                         // inner width; with a 10 pixel inner square that is 4 pixels.
                         int vectorLen = (int)(r.Width * .4);
