@@ -89,7 +89,7 @@ namespace Brimeto.Rw.UI.Forms
             }
 
             if (image != null)
-            { e.Graphics.DrawImage(image, 0, 0); }
+            { e.Graphics.DrawImage(image, 0, 0); image.Dispose(); }
         }
 
         /// <summary>
