@@ -102,10 +102,14 @@ namespace Brimeto.Rw.UI.Forms
         /// <param name="e"></param>
         protected override void OnPaint(PaintEventArgs e)
         {
-            // The offscreen bitmap is created once, at the client size of the first paint, and is
-            // reused afterwards.
-            if (this.bmpOffscreen == null)
+            // The offscreen bitmap is created at the current client size and is reused until that
+            // size changes.
+            if (this.bmpOffscreen == null || this.bmpOffscreen.Size != this.ClientSize)
             {
+                if (this.bmpOffscreen != null)
+                {
+                    this.bmpOffscreen.Dispose();
+                }
                 this.bmpOffscreen = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
             }
             Graphics graph = Graphics.FromImage(this.bmpOffscreen);
@@ -171,10 +175,14 @@ namespace Brimeto.Rw.UI.Forms
             // fall inside the client area.
             graph.DrawRectangle(new Pen(Color.Black), r);
             e.Graphics.DrawImage(this.bmpOffscreen, 0, 0);
+            graph.Dispose();
+            _font14F.Dispose();
+            _font8R.Dispose();
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            base.OnMouseDown(e);
             // The pressed state lasts until mouse up and switches the fill to black.
             this.bPushed = true;
             this.Invalidate();
@@ -182,6 +190,7 @@ namespace Brimeto.Rw.UI.Forms
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
+            base.OnMouseUp(e);
             this.bPushed = false;
             this.Invalidate();
         }
