@@ -5,8 +5,8 @@ using Brimeto.Rw.Core.VectorMath;
 using Brimeto.Rw.JalneLin;
 
 /// <summary>
-/// Alignment that, on top of precamber, moves the reference line point sideways and corrects cant
-/// using the track height offset item closest to the station.
+/// Alignment that, on top of precamber, moves the reference line point by its height offset and
+/// corrects cant using the track height offset item closest to the station.
 /// </summary>
 internal class HeightOffsetAlignment : PrecamberAlignment
 {
@@ -212,7 +212,7 @@ internal class HeightOffsetAlignment : PrecamberAlignment
                 return null;
             }
             Point3D right = new Point3D(refLinePoint.East, refLinePoint.North, refLinePoint.Elevation) + offset;
-            return new AIPoint(refLinePoint.Name, right.X, right.Y, refLinePoint.Elevation, refLinePoint.TH);
+            return new AIPoint(refLinePoint.Name, right.X, right.Y, right.Z, refLinePoint.TH);
         }
     }
 }
