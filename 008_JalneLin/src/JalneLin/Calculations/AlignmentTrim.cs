@@ -78,14 +78,15 @@ namespace JalneLin.Calculations {
 				else if (returnList.Count > 0) {
 					// Only one element past the range is taken; a second one ends the scan.
 					if (!secondPassModeOtherRadius && lastTrimmedSection != null) {
-						secondPassModeOtherRadius = AlignTools.ElemTypeIsCurve(lastTrimmedSection.Element)
+						bool otherRadius = AlignTools.ElemTypeIsCurve(lastTrimmedSection.Element)
 							|| AlignTools.ElemTypeIsCurve(s.Element);
+						secondPassModeOtherRadius = true;
 
 						returnList.Add(s);
 						lastTrimmedSection = s;
 						inTrimmedSectionSortedIndex = g;
 						if (!buildupStraightAlongCurveNeeded) {
-							buildupStraightAlongCurveNeeded = secondPassModeOtherRadius;
+							buildupStraightAlongCurveNeeded = otherRadius;
 						}
 					}
 					else {
@@ -177,7 +178,7 @@ namespace JalneLin.Calculations {
 			}
 
 			// Keeps up to two elements after the last overlapping one.
-			if (inTrimmedSectionSortedIndex + 1 < count) {
+			if (returnList.Count > 0 && inTrimmedSectionSortedIndex + 1 < count) {
 				VertAlignment addFunnel1 = fullVaElementList[inTrimmedSectionSortedIndex + 1];
 				returnList.Add(addFunnel1);
 
@@ -228,7 +229,7 @@ namespace JalneLin.Calculations {
 
 			// Keeps up to two following elements, and a third when both of those are spiral starts
 			// or PI points, so the spiral's end is included.
-			if (inTrimmedSectionSortedIndex + 1 < count) {
+			if (returnList.Count > 0 && inTrimmedSectionSortedIndex + 1 < count) {
 				CantAlignment addFunnel1 = fullCaElementList[inTrimmedSectionSortedIndex + 1];
 				returnList.Add(addFunnel1);
 				if (inTrimmedSectionSortedIndex + 2 < count) {
