@@ -249,6 +249,7 @@ namespace TortaDex
             r.RefCant = this.RefCant;
             r.RefGauge = this.RefGauge;
             r.RefLateral = this.RefLateral;
+            r.RefSlopeLateral = this.RefSlopeLateral;
             r.SlopeCrossDistanceMP = this.SlopeCrossDistanceMP;
             r.SlopeHeightOverCrossRaillineMP = this.SlopeHeightOverCrossRaillineMP;
             r.SlopeLateral = this.SlopeLateral;
