@@ -233,8 +233,8 @@ internal sealed class TrackAlignment : IAlignment
         bool ind1 = CalcPerpendicular2VertAlign;
         bool ind2 = CalcPerpendicular2Cant;
 
-        Side posrefrail = info.PositionReferenceRail;
-        Side hrefrail = info.HeightReferenceRail;
+        Side posrefrail = GetorcRefLine(info);
+        Side hrefrail = GetorcHRefLine(info);
 
         // Cant and vertical alignment perpendicular settings are read once here so the whole
         // conversion uses one consistent pair.
