@@ -43,11 +43,12 @@ internal struct TrackElementMainpoints
     else
     {
       // The junction has neither a straight nor an arc on either side, for example transition to
-      // transition. Both the end of this element and the start of the next are then reported, and
-      // only the end is yielded even when it is NONE.
+      // transition. Both the end of this element and the start of the next are then reported, each
+      // only when it is not NONE.
       MainpointType endMainpoint = this.GetTransitionMainpoint(false);
       MainpointType startMainpoint = next.GetTransitionMainpoint(true);
-      yield return endMainpoint;
+      if (endMainpoint != MainpointType.NONE)
+        yield return endMainpoint;
       if (startMainpoint != MainpointType.NONE)
         yield return startMainpoint;
     }
