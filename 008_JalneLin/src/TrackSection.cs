@@ -186,12 +186,11 @@ internal abstract class TrackSection
 		}
 		try
 		{
-			// An element straddling the internal start takes the next element's station instead of
-			// the start itself.
+			// An element straddling the internal start is clamped to the start itself.
 			if (x >= chainageStart || last)
 				result = alignment.InternalToLocalChainage(x);
 			else if (ex > chainageStart)
-				result = alignment.InternalToLocalChainage(ex);
+				result = alignment.InternalToLocalChainage(chainageStart);
 			else
 				result = alignment.InternalToLocalChainage(x);
 			return !double.IsNaN(result);
@@ -305,7 +304,7 @@ internal abstract class TrackSection
 		var spiralAbschnitt = spirals.OrderBy(d => Math.Abs(d.station - ueMean)).First();
 		if (Math.Abs(spiralAbschnitt.station - ueMean) < 0.1) return spiralAbschnitt.station;
 		double l = u1.station + 1, r = u2.station - 1;
-		if (BisectCurvature(a.Axis, l, r, out double m)) return m;
+		if (BisectCurvature(a.Axis, l, r, out double m)) return local ? a.InternalToLocalChainage(m) : m;
 		return ueMean;
 	}
 }
