@@ -700,13 +700,12 @@ internal class MainPointRecord : MainPoint
 	}
 
 	/// <summary>
-	/// The second constructor chains to the first with ptnr and pointid passed in swapped order, so
-	/// the stored point id is whatever the caller gave as ptnr; callers must pass arguments with
-	/// that in mind.
+	/// The second constructor chains to the first with the same arguments and additionally sets
+	/// the distance.
 	/// </summary>
 	public MainPointRecord(int pointid, int ptnr, double chainage, AlneLor.MainPointType type, AlneLor.MainPointClass mainpointclass,
 		string name, double distance, bool deleted, bool useundo, DatabaseContext handler)
-		: this(ptnr, pointid, chainage, type, mainpointclass, name, deleted, useundo, handler)
+		: this(pointid, ptnr, chainage, type, mainpointclass, name, deleted, useundo, handler)
 	{
 		this.distance = distance;
 	}
