@@ -185,8 +185,8 @@ namespace AlneLor.Data.Basic
 
         public bool Equal(AlignmentLineList lineList)
         {
-            // Compares slots 0..Count-1, not the occupied block, so this is meaningful only when
-            // both lists' blocks start at slot 0.
+            // Compares the occupied blocks of both lists, position by position from each block's
+            // start.
             bool ret = false;
 
             if ((lineList.Count == Count))
@@ -197,8 +197,8 @@ namespace AlneLor.Data.Basic
 
                 for (int i = 0; ret && i < n; i++)
                 {
-                    AlignmentLine line1 = GetLine(i);
-                    AlignmentLine line2 = lineList.GetLine(i);
+                    AlignmentLine line1 = GetLine(m_StartIndex + i);
+                    AlignmentLine line2 = lineList.GetLine(lineList.m_StartIndex + i);
 
                     // A pair where either slot is null is skipped and counts as equal.
                     if (line1 != null && line2 != null)
