@@ -188,10 +188,9 @@ namespace AlneLor.Data.Common.Import
 				Cant tmpCant = fromAxis.Cant;
 				if (tmpCant != null)
 				{
-					// The axis gets the cant copy made in this run even when an identical cant
-					// already existed in the target and was reused, because reused cants are not
-					// put into the tuple list.
-					Cant aCant = m_CantTupelList.Find(tmpCant);
+					// The axis gets the cant copy made in this run, or the identical cant that
+					// already existed in the target and was reused.
+					Cant aCant = m_CantTupelList.Find(tmpCant) ?? ImportCant(tmpCant, false);
 					tmp.Cant = aCant;
 				}
 				// The mapping from source to copy is recorded before the elements are added. Later
@@ -700,9 +699,10 @@ namespace AlneLor.Data.Common.Import
 		}
 
 		/// <summary>
-		/// Bulk path that relies only on the tuple lists. A referenced element that was reused
-		/// rather than copied maps to null here. This path does not read ImportWithTracks and does
-		/// not copy AlignTrackType or the gauge, precamber, field-side and rail-height settings.
+		/// Bulk path that relies on the tuple lists. A referenced element that was reused rather
+		/// than copied is looked up again, which returns the existing equal element. This path does
+		/// not read ImportWithTracks and does not copy AlignTrackType or the gauge, precamber,
+		/// field-side and rail-height settings.
 		/// </summary>
 		public bool ImportAlignments(DataFactory fromDataFactory)
 		{
@@ -713,15 +713,15 @@ namespace AlneLor.Data.Common.Import
 			{
 				Alignment tmp = geoData.CreateAlignment();
 
-				Axis tmpAxis = m_AxisTupelList.Find(fromAlignment.Axis);
-				Axis tmpChainAxis = m_AxisTupelList.Find(fromAlignment.Chainage);
-				Cant tmpCant = m_CantTupelList.Find(fromAlignment.Cant);
-				VerticalAlignment tmpVA = m_VertAligTupelList.Find(fromAlignment.VerticalAlignment);
-				RefPointList tmpRefPoints = m_RefPointTupelList.Find(fromAlignment.RefPoints);
+				Axis tmpAxis = m_AxisTupelList.Find(fromAlignment.Axis) ?? ImportAxis(fromAlignment.Axis, false);
+				Axis tmpChainAxis = m_AxisTupelList.Find(fromAlignment.Chainage) ?? ImportAxis(fromAlignment.Chainage, false);
+				Cant tmpCant = m_CantTupelList.Find(fromAlignment.Cant) ?? ImportCant(fromAlignment.Cant, false);
+				VerticalAlignment tmpVA = m_VertAligTupelList.Find(fromAlignment.VerticalAlignment) ?? ImportVerticalAligments(fromAlignment.VerticalAlignment, false);
+				RefPointList tmpRefPoints = m_RefPointTupelList.Find(fromAlignment.RefPoints) ?? ImportRefPoints(fromAlignment.RefPoints, false);
 				MainPointList tmpMP = m_MainPointTupelList.Find(fromAlignment.MainPoints);
-				Precamber tmpPC = m_PrecamberTupelList.Find(fromAlignment.Precamber);
-				GaugeExt tmpGE = m_GaugeExtTupelList.Find(fromAlignment.GaugeExtension);
-				SpeedList tmpSL = m_SpeedTupelList.Find(fromAlignment.DesignSpeedList);
+				Precamber tmpPC = m_PrecamberTupelList.Find(fromAlignment.Precamber) ?? ImportPrecamber(fromAlignment.Precamber, false);
+				GaugeExt tmpGE = m_GaugeExtTupelList.Find(fromAlignment.GaugeExtension) ?? ImportGaugeExt(fromAlignment.GaugeExtension, false);
+				SpeedList tmpSL = m_SpeedTupelList.Find(fromAlignment.DesignSpeedList) ?? ImportSpeedList(fromAlignment.DesignSpeedList, false);
 
 				tmp.Init(AlignmentName.GetUniqueAlignmentName(fromAlignment.Name, m_ToDataFactory, false),
 					tmpAxis, tmpChainAxis, tmpVA, tmpCant, tmpRefPoints, tmpMP, tmpPC, tmpGE, tmpSL);
