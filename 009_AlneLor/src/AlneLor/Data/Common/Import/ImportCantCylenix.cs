@@ -131,11 +131,12 @@ namespace AlneLor.Data.Common.Import
                   StringTokenizer st = new StringTokenizer(inputLine, " ");
 
                   // Any count other than six, including a blank line, aborts with -5. The early
-                  // return leaves the partly filled Cant in GeoData.
+                  // return removes the partly filled Cant from GeoData.
                   if (st.countTokens() != 6)
                   {
                      m_ErrorCode = -5;
                      m_ErrorLineNumb = lineCounter;
+                     DeleteCant();
                      return false;
                   }
 
@@ -157,6 +158,7 @@ namespace AlneLor.Data.Common.Import
                   {
                      m_ErrorCode = -4;
                      m_ErrorLineNumb = lineCounter;
+                     DeleteCant();
                      return false;
                   }
 
@@ -222,6 +224,13 @@ namespace AlneLor.Data.Common.Import
 
          return true;
 
+      }
+
+      private void DeleteCant()
+      {
+         try { m_CantAlign.Delete(); }
+         catch { }
+         m_CantAlign = null;
       }
 
       public Cant CantAlign
