@@ -118,12 +118,19 @@ namespace AlneLor.Data.Common.Import
 
                   st = new StringTokenizer(inputLine, ";");
 
-                  // A wrong token count returns -5 at once and leaves the partly filled GaugeExt
-                  // in GeoData.
+                  // A wrong token count returns -5 at once and removes the partly filled GaugeExt
+                  // from GeoData.
                   if (st.countTokens() != 3)
                   {
                      m_ErrorCode = -5;
                      m_ErrorLineNumb = lineCounter;
+                     try
+                     {
+                        m_GaugeExt.Delete();
+                     }
+                     catch
+                     { }
+                     m_GaugeExt = null;
                      return false;
                   }
 
