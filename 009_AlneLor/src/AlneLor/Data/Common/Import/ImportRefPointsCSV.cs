@@ -336,7 +336,7 @@ namespace AlneLor.Data.Common.Import
 			if ( Path.GetExtension(pathName).ToLower() ==  ".csv")
 			{
 				sep							= ",";
-				if ( countSemiColons >= refLines)
+				if ( countSemiColons > 0 && countSemiColons >= refLines)
 				{
 					sep						= ";";
 				}				
@@ -582,7 +582,7 @@ namespace AlneLor.Data.Common.Import
 			{
 				sep							= ",";
 
-				if ( countSemiColons >= refLines)
+				if ( countSemiColons > 0 && countSemiColons >= refLines)
 				{
 					sep						= ";";
 				}
