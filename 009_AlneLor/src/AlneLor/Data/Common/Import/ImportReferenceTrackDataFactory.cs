@@ -68,11 +68,11 @@ namespace AlneLor.Data.Common.Import
             {
                importSplineTrack = ImportSplineTrack(referenceTrack.ReferenceSplineTrack, force);
 
-               // Ref points are imported only when a spline track is present. Their result is not
-               // kept, so importRefPointList is always null when passed to Init.
+               // Ref points are imported only when a spline track is present. Their result is
+               // passed to Init.
                if (referenceTrack.RefpointList != null)
                {
-                  ImportRefPoints(referenceTrack.RefpointList, force);
+                  importRefPointList = ImportRefPoints(referenceTrack.RefpointList, force);
                }
 
             }
