@@ -118,6 +118,7 @@ namespace AlneLor.Data.Common.Import
 
 
 			int writeCnt	= 0;
+			bool readFailed	= false;
 			bool tokenInvalid= false;															
 			int lineNumb	= 0;
 
@@ -204,9 +205,10 @@ namespace AlneLor.Data.Common.Import
 								// elements already written stay on vAlign.
 								errorLineNumb	= lineNumb;
 								errorCode		= -5;
-								// Returning here or from the catch skips the cleanup below, so a
-								// partly filled vAlign stays in the store.
-								return false;
+								// Leaving here or from the catch runs the cleanup below, so a
+								// partly filled vAlign is removed from the store.
+								readFailed		= true;
+								break;
 							}
 						}
 					}
@@ -220,7 +222,7 @@ namespace AlneLor.Data.Common.Import
 					else
 						errorCode		= -7;
 
-					return false;
+					readFailed		= true;
 				}
 				#endregion					
 				
@@ -228,7 +230,7 @@ namespace AlneLor.Data.Common.Import
 			}	// end of using (GroupUpdate tg = new GroupUpdate(df)
 
 			// Elements is read from the database again here.
-			if ( writeCnt > 0 && vAlign.Elements.Count > 0)
+			if ( !readFailed && writeCnt > 0 && vAlign.Elements.Count > 0)
 			{
 				return true;
 			}
@@ -246,6 +248,9 @@ namespace AlneLor.Data.Common.Import
 			{ 
 				vAlign					= null;
 			}
+
+			if ( readFailed)
+				return false;
 
 			// no vAlign-object was created
 			errorCode				= -8;
