@@ -114,6 +114,7 @@ namespace AlneLor.Data.Common.Mem
 
 			FieldSide = deepClone.FieldSide;
 			RailHeightOffset = deepClone.RailHeightOffset;
+			AlignTrackType = deepClone.AlignTrackType;
 
 			if (deepClone.Spline != null)
 			{
