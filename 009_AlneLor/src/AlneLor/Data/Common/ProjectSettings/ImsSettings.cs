@@ -27,10 +27,8 @@ namespace AlneLor.Data.Common.ProjectSettings
                 if (settings != null)
                 {
                     int _sysOfMeas = -1;
-                    // This reads "ims.coordinatesystem", while SetCoordinateFormat writes
-                    // "ims.coordinateformat", so a value written by the setter is not read back
-                    // here.
-                    bool success1 = settings.TryGetSetting("ims.coordinatesystem", out _sysOfMeas);
+                    // This reads "ims.coordinateformat", the same key SetCoordinateFormat writes.
+                    bool success1 = settings.TryGetSetting("ims.coordinateformat", out _sysOfMeas);
 
                     if (success1)
                         format = (ProjectImsCoordinateFormat)Enum.ToObject(typeof(ProjectImsCoordinateFormat), _sysOfMeas);
