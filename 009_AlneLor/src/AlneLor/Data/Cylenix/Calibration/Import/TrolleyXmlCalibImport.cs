@@ -28,8 +28,8 @@ namespace AlneLor.Data.Cylenix.Calibration.Import
         /// <param name="trolley">Zu kalibrierender Trolley</param>
         public TrolleyCalibration Import(string filename, Trolley trolley)
         {
-            // The field is kept between calls, so a call that fails its checks returns the result
-            // of an earlier successful call, or null if there was none.
+            // The field is cleared before each call, so a call that fails its checks returns null.
+            _trolleyCalibration = null;
             _importParamXml(filename, trolley);
             return _trolleyCalibration;
         }
