@@ -143,9 +143,9 @@ namespace AlneLor.Data.Cylenix.Import.JobXml.Types
         {
             IntegralWrapper<T> wrapper = obj as IntegralWrapper<T>;
             if(wrapper != null)
-                return m_Value.Equals(wrapper.m_Value);
+                return object.Equals(m_Value, wrapper.m_Value);
 
-            return m_Value.Equals(obj);
+            return object.Equals(m_Value, obj);
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace AlneLor.Data.Cylenix.Import.JobXml.Types
         /// <returns>return (T1.Value == T2.Value) </returns>
         public static bool Equals(IntegralWrapper<T> obLeft, IntegralWrapper<T> obRight)
         {
-            return obLeft.m_Value.Equals(obRight.m_Value);
+            return object.Equals(obLeft.m_Value, obRight.m_Value);
         }
 
         /// <summary>
