@@ -345,8 +345,8 @@ public class MemStationSetup : StationSetup
     /// <param name="station">basale Stationierungs-Informationen BasicStationSetup</param>
     public override void Init(BasicStationSetup station)
     {
-        Init(station.Name, station.StationCode, station.East, station.North, station.Elevation, station.InstrumentHeight, station.InstrumentHeight, station.HzOrientation, station.ScaleFactor, station.ProjectionScale, station.ScaleType, station.ResecType, station.ElevComp, station.Date, station.Tribrach, station.Weather);
-        foreach(var item in BackSights)
+        Init(station.Name, station.StationCode, station.East, station.North, station.Elevation, station.InstrumentHeight, station.ScaleFactor, station.ProjectionScale, station.HzOrientation, station.RawElevation, station.ScaleType, station.ResecType, station.ElevComp, station.Date, station.Tribrach, station.Weather);
+        foreach(var item in station.BackSights)
         {
             BackSights.Add(item);
         }
