@@ -605,7 +605,7 @@ namespace AlneLor.Data.CylenixIms.Import
                         // across stores.
                         Job job2 = this.destinationDataFactory.CylenixImsData.CreateJob(job1.Name, job1.Guid);
                         List<MeasureLine> measureLines = job1.MeasureLines;
-                        List<MeasureLineInfo> measureLineList = jobInfo.MeasureLineList;
+                        List<MeasureLineInfo> measureLineList = jobInfo.MeasureLineList ?? new List<MeasureLineInfo>();
 
                         foreach (MeasureLine measureLine in measureLines)
                         {
