@@ -193,7 +193,7 @@ namespace AlneLor.Data.CylenixIms
                 // Numbers are formatted with the context's number format so the decimal separator
                 // matches what the SQL text expects. The name goes in as a parameter because it is
                 // the only free text in the statement.
-                cmd.CommandText = @"INSERT INTO " + this.tableName + "(" + GetTableName() + ")VALUES(" + projKeyVal.ToString() +
+                cmd.CommandText = @"INSERT INTO " + this.tableName + "(keyIdResultProj,keyIdMeasLine,odometerScale,deltaLateral,deltaHeight,imuCalibrationDate,pointStatus,statusFlags,name)VALUES(" + projKeyVal.ToString() +
                     "," + this.measLineIndex.ToString() +
                     "," + this.odometerScale.ToString(this.context.NumberFormat) +
                     "," +
