@@ -232,14 +232,21 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
 
 				if (strMethod == "NotNamed" && strSurveyMethod == "Tap" && strClassification == "NotDefined")
 				{
-					System.Diagnostics.Debugger.Break();
+					if (System.Diagnostics.Debugger.IsAttached)
+					{
+						System.Diagnostics.Debugger.Break();
+					}
 					m_mapPointRecordsControl[xmlId] = xmlPointRecord;
+				}
+				else
+				{
+					m_mapPointRecordsTopo[xmlId] = xmlPointRecord;
 				}
 			
 
 				#endregion
 			}
-			if (m_mapPointRecordsUnclear.Count > 0)
+			if (m_mapPointRecordsUnclear.Count > 0 && System.Diagnostics.Debugger.IsAttached)
 			{
 				System.Diagnostics.Debugger.Break();
 			}
