@@ -61,7 +61,8 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
       }
       catch (Exception)
       {
-        System.Diagnostics.Debugger.Break();
+        if (System.Diagnostics.Debugger.IsAttached)
+          System.Diagnostics.Debugger.Break();
         // The exception is rethrown unchanged so the caller sees the import failure.
         throw;
       }
