@@ -106,9 +106,10 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
     {
       base.ClearRecords();
 
-      // Resets the trolley flag and the topo and construction maps; the trackbar models are
-      // rebuilt on each parse instead.
+      // Resets the trolley flag and the trolley-mode, topo and construction maps; the trackbar
+      // models are rebuilt on each parse instead.
       _bAlignmentNeedsTrolley = false;
+      m_mapPointRecordsTrolleyMode.Clear();
       _dictPtrecTopos.Clear();
       _dictPtrecConstrs.Clear();
     }
