@@ -686,6 +686,10 @@ namespace AlneLor.Data.CylenixRec.Import
             try
             {
                 trolleyValue = Format.ToDouble(trolleyValueText);
+                if (double.IsNaN(trolleyValue))
+                {
+                    trolleyValue = 0.0;
+                }
             }
             catch
             {
