@@ -42,6 +42,7 @@ namespace AlneLor.Data.CylenixRec.Mem
             m_Corrected = corrected;
             // The station-based form never receives a line id; -1 marks that none is assigned.
             m_LineId = -1;
+            m_Deleted = deleted;
             m_Used = used;
         }
 
@@ -64,6 +65,7 @@ namespace AlneLor.Data.CylenixRec.Mem
             m_Azimuth = azimuth;
             m_Corrected = corrected;
             m_LineId = lineId;
+            m_Deleted = deleted;
             m_Used = used;
         }
 
