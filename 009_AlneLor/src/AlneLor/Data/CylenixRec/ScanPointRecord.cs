@@ -130,7 +130,7 @@ namespace AlneLor.Data.CylenixRec
                 // these SQL literals does not follow the current culture. For example, 12.5 stays
                 // "12.5" and does not become "12,5".
                 command.CommandText = $"INSERT INTO {tableName} " +
-                                      $"(Name, [Height], PrismConst, PrismConstType, SJGMode, SurveyControl_ScanID, HorCircle, VertCircle, EDMDist, East, North, Elevation, LocalEast, LocalNorth, LocalElevation, DeltaLateral, DeltaElevation, DeltaCant) " +
+                                      $"(SurveyControl_ScanID, Name, East, North, Elevation, EDMDist, HorCircle, VertCircle, LocalEast, LocalNorth, LocalElevation, DeltaLateral, DeltaElevation, DeltaCant) " +
                                       $"VALUES ({scanID}, @Name, {east.ToString(database.NumberFormat)}, {north.ToString(database.NumberFormat)}, {elevation.ToString(database.NumberFormat)}, {edmDist.ToString(database.NumberFormat)}, {horCircle.ToString(database.NumberFormat)}, {vertCircle.ToString(database.NumberFormat)}, {localEast.ToString(database.NumberFormat)}, {localNorth.ToString(database.NumberFormat)}, {localElevation.ToString(database.NumberFormat)}, {deltaLateral.ToString(database.NumberFormat)}, {deltaElevation.ToString(database.NumberFormat)}, {deltaCant.ToString(database.NumberFormat)})";
 
                 // The name is passed as a parameter rather than put into the SQL text, so quotes
