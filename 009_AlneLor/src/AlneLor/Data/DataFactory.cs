@@ -389,8 +389,7 @@ namespace AlneLor.Data {
     }
 
     /// <summary>
-    /// Cylenix, Special, Monitoring, Transformation, StakeoutBook and TrackSurvey sections are not
-    /// reset here and stay cached.
+    /// All data sections are reset here and are built again on next access.
     /// </summary>
     public void Clear() {
       m_GeoData             = null;
@@ -402,6 +401,12 @@ namespace AlneLor.Data {
       m_ThirdRailData       = null;
       m_SettingData         = null;
       _ProjectHistory       = null;
+      m_CylenixData         = null;
+      _SpecialData          = null;
+      _MonitoringData       = null;
+      _TransformationData   = null;
+      _stakeoutBookData     = null;
+      m_TrackSurveyData     = null;
     }
 
     public string ProjectName {
