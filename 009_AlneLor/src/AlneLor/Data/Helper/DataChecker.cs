@@ -20,7 +20,7 @@ namespace AlneLor.Data.Helper
         public static string SQLEscape(string sValue)
         {
             //      Single Quote                Double Quote                New Line                Backslash
-            return DataChecker.ValidateString(sValue, @"['""\r\n\\]");
+            return sValue == null ? null : Regex.Replace(sValue.Trim(), @"['""\r\n\\]", @"\$0");
         }
 
         /// <summary>
