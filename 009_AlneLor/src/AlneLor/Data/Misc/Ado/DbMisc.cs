@@ -67,7 +67,8 @@ namespace AlneLor.Data.Misc.Ado
             }
             catch
             {
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
                 throw;
             }
         }
@@ -88,7 +89,8 @@ namespace AlneLor.Data.Misc.Ado
             }
             catch
             {
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
                 throw;
             }
             return iResult;
