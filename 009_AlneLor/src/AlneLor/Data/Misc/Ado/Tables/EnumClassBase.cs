@@ -301,7 +301,7 @@ namespace AlneLor.Data.Misc.Ado.Tables
             return "NULL";
         }
         /// <summary>
-        /// Example: columns i INTEGER and n TEXT with unique n give "CREATE TABLE t ('i' INTEGER,
+        /// Example: columns i INTEGER and n TEXT with unique n give "CREATE TABLE IF NOT EXISTS t ('i' INTEGER,
         /// 'n' TEXT, UNIQUE("n"));".
         /// </summary>
         protected virtual string GetTableCreationString(string strTableName)
@@ -321,7 +321,7 @@ namespace AlneLor.Data.Misc.Ado.Tables
                     listEnDefs.Add(strUnique);
                 }
                 string str = string.Join(", ", listEnDefs);
-                return "CREATE TABLE " + strTableName + " (" + str + ");";
+                return "CREATE TABLE IF NOT EXISTS " + strTableName + " (" + str + ");";
             }
             catch(Exception)
             {
@@ -358,8 +358,8 @@ namespace AlneLor.Data.Misc.Ado.Tables
             string strDef = GetColTypeDef(a);
             if (strDef.Contains("'"))
             {
-                int i = strDef.IndexOf("'");
-                strDef = strDef.Substring(0, i);
+                int i = strDef.IndexOf("'", 1);
+                strDef = strDef.Substring(1, i - 1);
             }
             return strDef;
         }
@@ -381,8 +381,20 @@ namespace AlneLor.Data.Misc.Ado.Tables
         protected bool HasColumn(DbCommand command, string strColName)
         {
             string strName = GetTableName();
-            command.CommandText = "PRAGMA table_info(" + strName + ")" + " WHERE type = 'table' AND name='" + strColName + "';";
-            return (command.ExecuteScalar() != null);
+            command.CommandText = "SELECT name FROM pragma_table_info(@tableName) WHERE name=@colName;";
+            SQLiteParameter paramTable = new SQLiteParameter("@tableName", strName);
+            SQLiteParameter paramCol = new SQLiteParameter("@colName", strColName);
+            command.Parameters.Add(paramTable);
+            command.Parameters.Add(paramCol);
+            try
+            {
+                return (command.ExecuteScalar() != null);
+            }
+            finally
+            {
+                command.Parameters.Remove(paramTable);
+                command.Parameters.Remove(paramCol);
+            }
         }
         private void AddNewColumn(DbCommand command, T a)
         {
@@ -463,7 +475,7 @@ namespace AlneLor.Data.Misc.Ado.Tables
 
         public virtual void CreateIndex(DbCommand command, T eColumn)
         {
-            string strIdx = string.Format(@"IF NOT EXISTS idx ON {0} ({1}) CREATE INDEX idx ON {0} ({1})", GetTableName(), GetColName(eColumn));
+            string strIdx = string.Format(@"CREATE INDEX IF NOT EXISTS idx_{0}_{1} ON {0} ({1});", GetTableName(), GetColName(eColumn));
             command.CommandText = strIdx;
             command.ExecuteNonQuery();
         }
@@ -554,7 +566,10 @@ namespace AlneLor.Data.Misc.Ado.Tables
             if (entryId == entryIdNew)
                 return a;
 
-            UpdateIdAttribute(manager, id, eAttr, b);
+            if (b == null)
+                UpdateAttributeWithId<int?>(manager, id, eAttr, null);
+            else
+                UpdateIdAttribute(manager, id, eAttr, b);
             return b;
         }
         internal void UpdateIdAttribute(DbManager manager, int id, T eAttr, object objReferenced)
