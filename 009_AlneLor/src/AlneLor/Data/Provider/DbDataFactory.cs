@@ -234,7 +234,7 @@ namespace AlneLor.Data.Provider
 
                 // A rolled-back transaction leaves cached objects out of step with the file, so
                 // they are cleaned up.
-                if (m_DbManager.LastTransactionOk == false)
+                if (m_DbManager.LastTransactionOk == false && m_DbClasses != null)
                 {
                     m_DbClasses.Factory.Reset();
                 }
