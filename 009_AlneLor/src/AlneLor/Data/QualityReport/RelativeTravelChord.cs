@@ -149,6 +149,7 @@ namespace AlneLor.Data.QualityReport
                 dbCommand.CommandText = StringTable.pao(14206) + mId + StringTable.pao(14239);
                 dbCommand.ExecuteNonQuery();
             }
+            mDatabase.DbManager.Close();
         }
         /// <summary>
         /// Same save-at-once and undo pattern as Name, but the value is stored as given, with no
