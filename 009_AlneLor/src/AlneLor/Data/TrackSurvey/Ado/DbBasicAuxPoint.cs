@@ -257,18 +257,28 @@ namespace AlneLor.Data.TrackSurvey.Ado
 
 			// Fields are assigned before the insert, so if Create throws, the object keeps the new
 			// values while Id stays at the default.
-			using (DbCommand oCommand = MyStorage.DbManager.Open(true))
+			try
 			{
-				// The insert returns the new row id through ExecuteScalar as a long, narrowed to
-				// int here; ids beyond int range would not fit.
-				Id = (int)Create(oCommand, strName, strCode, strTime,
-								 dEast, dNorth, dHeight,
-								 dSD, dHz, dV,
-								 oSurveySetup, oReportSetup, oTarget, iMisc);
+				using (DbCommand oCommand = MyStorage.DbManager.Open(true))
+				{
+					// The insert returns the new row id through ExecuteScalar as a long, narrowed to
+					// int here; ids beyond int range would not fit.
+					Id = (int)Create(oCommand, strName, strCode, strTime,
+									 dEast, dNorth, dHeight,
+									 dSD, dHz, dV,
+									 oSurveySetup, oReportSetup, oTarget, iMisc);
+				}
 			}
-			// Close runs after the using block and outside any finally, so an exception from the
-			// insert skips it.
-			MyStorage.DbManager.Close();
+			catch (Exception)
+			{
+				MyStorage.DbManager.RollBack = true;
+				throw;
+			}
+			finally
+			{
+				// Close runs in the finally block, so it is reached even when the insert throws.
+				MyStorage.DbManager.Close();
+			}
 		}
 
 		private long Create(DbCommand dbCommand,
@@ -364,10 +374,10 @@ namespace AlneLor.Data.TrackSurvey.Ado
 			{
 				if (cmd != null)
 					cmd.Dispose();
+				MyStorage.DbManager.Close();
 			}
-			// Close is reached only if the delete succeeded; Id is reset afterwards so the object
-			// no longer refers to the removed row.
-			MyStorage.DbManager.Close();
+			// Id is reset only if the delete succeeded, so the object no longer refers to the
+			// removed row.
 			Id = DbMisc.DefaultId;
 		}
 
