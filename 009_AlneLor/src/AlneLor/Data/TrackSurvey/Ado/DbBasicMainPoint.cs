@@ -416,12 +416,16 @@ namespace AlneLor.Data.TrackSurvey.Ado
                     dDeltaHeightInclinedExpected,
                     iMisc );
             }
+            catch ( Exception )
+            {
+                DbManager.RollBack = true;
+                throw;
+            }
             finally
             {
                 command?.Dispose();
+                DbManager.Close();
             }
-            
-            DbManager.Close();
         }
         
         private long InsertNewDbEntry(
@@ -503,12 +507,16 @@ namespace AlneLor.Data.TrackSurvey.Ado
             {
                 Table.DeleteEntryWithId( command, Id );
             }
+            catch ( Exception )
+            {
+                DbManager.RollBack = true;
+                throw;
+            }
             finally
             {
                 command?.Dispose();
+                DbManager.Close();
             }
-            
-            DbManager.Close();
             
             Id = DbMisc.DefaultId;
         }
