@@ -58,9 +58,9 @@ namespace AlneLor.Data.TrackSurvey.Ado
 
         public bool HasEqualValues(SurveyStakeoutPoint other)
         {
-            // Casting to DbBasicMainPoint throws for interface implementations that are not
+            // Casting to DbSurveyMainPoint throws for interface implementations that are not
             // database-backed.
-            return base.HasEqualValues((DbBasicMainPoint)other);
+            return base.HasEqualValues((DbSurveyMainPoint)other);
         }
     }
 }
