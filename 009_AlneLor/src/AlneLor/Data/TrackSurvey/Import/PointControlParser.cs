@@ -51,7 +51,8 @@ namespace AlneLor.Data.TrackSurvey.Import
                 // no debugger attached it is skipped silently.
                 if (convertedSetup == null || convertedTarget == (Target)null || !basicPoint.IsDefined())
                 {
-                    System.Diagnostics.Debugger.Break();
+                    if (System.Diagnostics.Debugger.IsAttached)
+                        System.Diagnostics.Debugger.Break();
                 }
                 else
                 {
