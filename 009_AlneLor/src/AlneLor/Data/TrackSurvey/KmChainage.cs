@@ -58,6 +58,14 @@ namespace AlneLor.Data.TrackSurvey
 			return this.Equals((KmChainage)obj);
 		}
 
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+				return (this.ChainageMajor.GetHashCode() * 397) ^ this.ChainageMinor.GetHashCode();
+			}
+		}
+
 		public static int Compare(KmChainage a, KmChainage b)
 		{
 			// A reference check, so two nulls compare equal and null sorts first.
