@@ -100,6 +100,12 @@ namespace AlneLor.Data.Transformation
 
 					command.ExecuteNonQuery();
 				}
+				catch (Exception)
+				{
+					context.DbManager.RollBack = true;
+					context.DbManager.Close();
+					throw;
+				}
 				finally
 				{
 					if (command != null)
@@ -407,6 +413,12 @@ namespace AlneLor.Data.Transformation
 
 						command.ExecuteNonQuery();
 					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 					finally
 					{
 						if (command != null)
@@ -444,6 +456,12 @@ namespace AlneLor.Data.Transformation
 						command.Parameters.Add(new SQLiteParameter("@code", this.code));
 
 						command.ExecuteNonQuery();
+					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
 					}
 					finally
 					{
@@ -483,6 +501,12 @@ namespace AlneLor.Data.Transformation
 
 						command.ExecuteNonQuery();
 					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 					finally
 					{
 						if (command != null)
@@ -521,6 +545,12 @@ namespace AlneLor.Data.Transformation
 
 						command.ExecuteNonQuery();
 					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 					finally
 					{
 						if (command != null)
@@ -558,6 +588,12 @@ namespace AlneLor.Data.Transformation
 
 						command.ExecuteNonQuery();
 					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 					finally
 					{
 						if (command != null)
@@ -592,6 +628,12 @@ namespace AlneLor.Data.Transformation
 							+ id.ToString();
 
 						command.ExecuteNonQuery();
+					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
 					}
 					finally
 					{
@@ -628,6 +670,12 @@ namespace AlneLor.Data.Transformation
 
 						command.ExecuteNonQuery();
 					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 					finally
 					{
 						if (command != null)
@@ -662,6 +710,12 @@ namespace AlneLor.Data.Transformation
 							+ id.ToString();
 
 						command.ExecuteNonQuery();
+					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
 					}
 					finally
 					{
@@ -698,6 +752,12 @@ namespace AlneLor.Data.Transformation
 
 						command.ExecuteNonQuery();
 					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 					finally
 					{
 						if (command != null)
@@ -732,6 +792,12 @@ namespace AlneLor.Data.Transformation
 							+ id.ToString();
 
 						command.ExecuteNonQuery();
+					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
 					}
 					finally
 					{
@@ -768,6 +834,12 @@ namespace AlneLor.Data.Transformation
 
 						command.ExecuteNonQuery();
 					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 					finally
 					{
 						if (command != null)
@@ -802,6 +874,12 @@ namespace AlneLor.Data.Transformation
 							+ id.ToString();
 
 						command.ExecuteNonQuery();
+					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
 					}
 					finally
 					{
@@ -838,6 +916,12 @@ namespace AlneLor.Data.Transformation
 
 						command.ExecuteNonQuery();
 					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 					finally
 					{
 						if (command != null)
@@ -872,6 +956,12 @@ namespace AlneLor.Data.Transformation
 							+ id.ToString();
 
 						command.ExecuteNonQuery();
+					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
 					}
 					finally
 					{
@@ -925,6 +1015,12 @@ namespace AlneLor.Data.Transformation
 
 						command.ExecuteNonQuery();
 					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 					finally
 					{
 						if (command != null)
@@ -961,6 +1057,12 @@ namespace AlneLor.Data.Transformation
 							+ id.ToString();
 
 						command.ExecuteNonQuery();
+					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
 					}
 					finally
 					{
@@ -1074,6 +1176,12 @@ namespace AlneLor.Data.Transformation
 					id = Convert.ToInt32(command.ExecuteScalar());
 				}
 			}
+			catch (Exception)
+			{
+				context.DbManager.RollBack = true;
+				context.DbManager.Close();
+				throw;
+			}
 			finally
 			{
 				if (command != null)
@@ -1141,7 +1249,16 @@ namespace AlneLor.Data.Transformation
 				{
 					command.CommandText = "DELETE FROM " + tablename + " WHERE id = " + id.ToString() + ";";
 
-					command.ExecuteNonQuery();
+					try
+					{
+						command.ExecuteNonQuery();
+					}
+					catch (Exception)
+					{
+						context.DbManager.RollBack = true;
+						context.DbManager.Close();
+						throw;
+					}
 				}
 
 				context.DbManager.Close();
