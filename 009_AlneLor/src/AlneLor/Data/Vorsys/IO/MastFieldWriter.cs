@@ -35,12 +35,13 @@ namespace AlneLor.Data.Vorsys.IO
 					sw.WriteLine(l.ToString());
 				}
 
-				// If any step throws, Close is skipped and the empty catch hides the error from
+				// If any step throws, Close is skipped and the error is passed on to
 				// the caller.
 				sw.Close();
 			}
 			catch
 			{
+				throw;
 			}
 		}
 	}
