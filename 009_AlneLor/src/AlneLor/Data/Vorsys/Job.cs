@@ -63,8 +63,8 @@ namespace AlneLor.Data.Vorsys
 
             if (Masts.Count > 1)
             {
-                // Seeds both ends from the first mast, so if that mast's chainage is NaN the
-                // comparisons below never succeed and NaN comes back as both ends.
+                // Seeds both ends from the first mast; a NaN seed is replaced by the first
+                // valid chainage below.
                 startChainage = Masts[0].Chainage;
                 endChainage = Masts[0].Chainage;
                 
@@ -73,8 +73,8 @@ namespace AlneLor.Data.Vorsys
                     // NaN chainages are skipped so one unset mast does not spoil the range.
                     if (!Values.IsNan(mast.Chainage))
                     {
-                        if (mast.Chainage < startChainage) startChainage = mast.Chainage;
-                        if (mast.Chainage > endChainage) endChainage = mast.Chainage;
+                        if (Values.IsNan(startChainage) || mast.Chainage < startChainage) startChainage = mast.Chainage;
+                        if (Values.IsNan(endChainage) || mast.Chainage > endChainage) endChainage = mast.Chainage;
                     }                   
                 }              
             }
