@@ -93,11 +93,12 @@ namespace AlneLor.Data.Vorsys.Mem
         /// </summary>
         public override void Init(Job job, Mast mast, TrolleyCalibration trolleyCalib, AlneLor.Data.Common.ReferenceTrack referenceTrack)
         {
-            // GlobalChainage and ReferenceHeightRef are not copied here, so they keep the values
-            // the target already had; on a new object these are 0 and the default Side.
+            // GlobalChainage and ReferenceHeightRef are copied from the source mast as well.
             if (job != null) { throw new NotImplementedException(); }
             Name = mast.Name;
             Chainage = mast.Chainage;
+            GlobalChainage = mast.GlobalChainage;
+            ReferenceHeightRef = mast.ReferenceHeightRef;
             Lateral = mast.Lateral;
             Cant = mast.Cant;
             Height = mast.Height;
