@@ -143,12 +143,12 @@ namespace AlneLor.Data.Vorsys.Mem
                 trolleyCalib, point.Target);
         }
         /// <summary>
-        /// Copies the source point with its own type and its own calibration. No mast field object
+        /// Copies the source point with the given pointType and its own calibration. No mast field object
         /// is available here, so the inner Init leaves the name unchanged.
         /// </summary>
         public override void Init(VorsysPoint point, VorsysPointType pointType)
         {
-            Init(null, null, point.PointType, point.Name, point.Chainage, point.GlobalChainage,
+            Init(null, null, pointType, point.Name, point.Chainage, point.GlobalChainage,
                 point.Code, point.Gauge, point.DeltaLateral, point.DeltaElevation, point.DeltaCant,
                 point.HorizontalCircle, point.VerticalCircle, point.Distance, point.Alpha, point.East, point.North, point.Elevation,
                 point.Cant, point.ElevationCorrected, point.IsBasePoint, point.Date, point.TrolleyOri,
