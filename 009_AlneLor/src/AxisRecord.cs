@@ -392,15 +392,15 @@ internal class AxisRecord : AxisElement
 		{
 			if (value != m_Type)
 			{
-				// Undo and update both use the _type column, while Init and ReadElement use type.
-				if (UndoEnabled) { UndoStack.PushBack("update " + TableName + " set _type=" + Convert.ToInt32(m_Type).ToString() + " where _id=" + ElementId.ToString()); }
+				// Undo and update both use the type column, as Init and ReadElement do.
+				if (UndoEnabled) { UndoStack.PushBack("update " + TableName + " set type=" + Convert.ToInt32(m_Type).ToString() + " where _id=" + ElementId.ToString()); }
 				m_Type = value;
 						
 				DbCommand cmd = objConnector.DbManager.Open(true);
 			
 				try
 				{
-					cmd.CommandText = "update " + TableName + " set _type=" + Convert.ToInt32(m_Type).ToString() + " where _id=" + ElementId.ToString();
+					cmd.CommandText = "update " + TableName + " set type=" + Convert.ToInt32(m_Type).ToString() + " where _id=" + ElementId.ToString();
 					cmd.ExecuteNonQuery();
 				}
 				finally
