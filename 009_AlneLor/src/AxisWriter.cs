@@ -141,6 +141,10 @@ class AxisWriter
         {
             _Filename = filename;
         }
+        catch (DirectoryNotFoundException)
+        {
+            return false;
+        }
 
         return true; // and return
     }
