@@ -232,7 +232,7 @@ internal class
                 return;
             }
 
-            // Only the lowest bit of the stored Enabled_b value is set or cleared. The other bits
+            // Only the lowest bit of the stored Enabled value is set or cleared. The other bits
             // loaded from the row are kept, because GetEnabled starts from 0 only for the bit
             // being built.
             IsEnabled = value;
@@ -818,6 +818,7 @@ internal class
                 HorCircleValue = inHorCircle;
                 VertCircleValue = inVertCircle;
                 IsEnabled = inEnabled;
+                mEnabled_i = Convert.ToInt32(inEnabled);
                 GaugeValue = inGauge;
                 AlphaValue = inAlpha;
                 MeasuredAt = inDate;
@@ -990,8 +991,8 @@ internal class
     }
 
     /// <summary>
-    /// Holds the stored integer form of Enabled in column Enabled_b, which is the column the
-    /// setters write. The insert writes column Enabled instead.
+    /// Holds the stored integer form of Enabled in column Enabled, which is the column the
+    /// insert writes as well.
     /// </summary>
     private int Enabled_i
     {
@@ -1006,13 +1007,13 @@ internal class
             if (UndoEnabled)
             {
                 UndoStack.PushBack(
-                    "UPDATE " + TableName + " SET Enabled_b=" + mEnabled_i + " WHERE rowid=" + mId);
+                    "UPDATE " + TableName + " SET Enabled=" + mEnabled_i + " WHERE rowid=" + mId);
             }
 
             mEnabled_i = value;
             using (var c = DataAccess.DbManager.Open(true))
             {
-                c.CommandText = "UPDATE " + TableName + " SET Enabled_b=" + mEnabled_i + " WHERE rowid=" + mId;
+                c.CommandText = "UPDATE " + TableName + " SET Enabled=" + mEnabled_i + " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
