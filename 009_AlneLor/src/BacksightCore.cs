@@ -218,8 +218,8 @@ internal class BacksightCore : SetupBacksight, IIdentifiable
             if (wEnabled == value)
                 return;
             wEnabled = value;
-            // The integer holds the enabled state in bit 0. A stored value with other bits set is
-            // replaced by 0 or 1 once Enabled changes.
+            // The integer holds the enabled state in bit 0. Other bits of the stored value are kept
+            // when Enabled changes.
             mUpdateDbEnabled(mGetEnabledInteger());
         }
     }
@@ -447,7 +447,7 @@ internal class BacksightCore : SetupBacksight, IIdentifiable
 
     private int mGetEnabledInteger()
     {
-        int result = 0;
+        int result = wProperty;
         mConvertBoolEnabledToInt(ref result, wEnabled, 0);
         return result;
     }
