@@ -109,7 +109,7 @@ class CantWriter
             else
                 _Filename = filename;
         }
-        catch (FileNotFoundException)
+        catch (Exception ex) when (ex is FileNotFoundException || ex is DirectoryNotFoundException)
         {
             _Filename = filename;
         }
