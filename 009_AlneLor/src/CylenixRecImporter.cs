@@ -679,7 +679,7 @@ class CylenixRecImporter : IDisposable {
 					case "WeatherIsChanged":
 						this.xmlReader.Read( ); // goto value
 						// Any value other than this exact lowercase text marks the weather as set.
-						if ( xmlReader.Value.ToLowerInvariant( ) == "inacive" ) {
+						if ( xmlReader.Value.ToLowerInvariant( ) == "inactive" ) {
 							weatherIsSet = false;
 						} else {
 							weatherIsSet = true;
