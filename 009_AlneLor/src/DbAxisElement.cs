@@ -460,18 +460,18 @@ internal class DbAxisElement : AlneLor.Data.Common.GVP.AxisElement
         try
         {
             // Returns DBNull when this parent has no rows yet. The next value is then 1.
-            command.CommandText = "SELECT MAX(fId) AS sId FROM " + m_TableName + " WHERE fParent = " + m_Parent.ToString();
+            command.CommandText = "SELECT MAX(fSequence) AS sId FROM " + m_TableName + " WHERE fParent = " + m_Parent.ToString();
             object val = command.ExecuteScalar();
-            // The next value is one past the largest fId among rows with this parent.
+            // The next value is one past the largest fSequence among rows with this parent.
             int next = val is DBNull ? 1 : (Convert.ToInt32(val) + 1);
             // A sequence of 0, or one below next, is replaced by next, and the element is simply
             // placed there. For example, with next 5, requesting 3 keeps 3, while requesting 0
             // gives 5.
             if( (next < sequence)||( sequence == 0) )
                 sequence = next;
-            // For an insert inside the list, siblings with a higher sequence are pushed up by one
-            // before this row is written. For example, inserting at 3 moves a sibling at 4 to 5. A
-            // sibling already at 3 is not moved.
+            // For an insert inside the list, siblings at or above this sequence are pushed up by one
+            // before this row is written. For example, inserting at 3 moves a sibling at 3 to 4 and
+            // one at 4 to 5.
             if(  next != sequence )
                 LowerSequence( sequence );
             m_Sequence = sequence;
@@ -555,8 +555,8 @@ internal class DbAxisElement : AlneLor.Data.Common.GVP.AxisElement
     
     #endregion
     /// <summary>
-    /// Shifts siblings under the same parent whose sequence is greater than the given one up by
-    /// one.
+    /// Shifts siblings under the same parent whose sequence is greater than or equal to the given
+    /// one up by one.
     /// </summary>
     private void LowerSequence( int sequence )
     {
@@ -564,7 +564,7 @@ internal class DbAxisElement : AlneLor.Data.Common.GVP.AxisElement
         try
         {
             commmand.CommandText = "SELECT fId, fSequence FROM " + m_TableName + " WHERE fParent = " + m_Parent +
-                                   " AND fSequence > " + sequence + ";";
+                                   " AND fSequence >= " + sequence + ";";
             // Ids are collected first because the reader must be closed before the same command
             // runs the updates.
             var updateIds = new System.Collections.Generic.Dictionary<int, int>();
