@@ -375,6 +375,7 @@ internal class DbLinePoint : AlneLor.Data.CylenixRec.LineMeasurePoint , IPointWe
                 TrolleyOrientationKey = trolleyOrientationId;
             
                 m_Deleted = deleted;
+                m_Timestamp = timestamp;
                 m_Gauge = gauge;
                 m_Inclination = inclination;
                 m_TrueChainage = trueChainage;
