@@ -319,6 +319,9 @@ internal class DbMainPointList : MainPointList
                 pCmd.CommandText = "DELETE FROM mpp_attributes WHERE mpp_id IN "
                     + "(SELECT mpp_id FROM lV2 WHERE mp_id = " + m_MpId.ToString() + ")";
                 pCmd.ExecuteNonQuery();
+                pCmd.CommandText = "DELETE FROM lV2 WHERE mp_id = @mp_id";
+                pCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@mp_id", m_MpId));
+                pCmd.ExecuteNonQuery();
             }
             catch (Exception)
             {
