@@ -315,10 +315,10 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
 
         using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
         {
-            // Columns left and right receive the chainage and the global chainage. The elements
-            // list reads PE_STA and left back as the element's id values.
+            // Columns PE_STA and integ_sta receive the chainage and the global chainage, the
+            // columns the Chainage and GlobalChainage setters write.
             pCmd.CommandText = "INSERT OR IGNORE INTO " + dtbl_name
-                + " (ci_id, PE_STA, left, right, integ_length, MIDSPAN, MethodOfVCC_Interval, flags)"
+                + " (ci_id, PE_STA, integ_sta, integ_length, MIDSPAN, MethodOfVCC_Interval, flags)"
                 + " VALUES (" + m_ciId.ToString() + ","
                 + m_CHA.ToString(m_pDbLinker.NumberFormat) + ","
                 + m_GLOCHA.ToString(m_pDbLinker.NumberFormat) + ","
