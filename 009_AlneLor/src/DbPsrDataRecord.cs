@@ -293,12 +293,12 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
         if (flags == mFlags) return;
         if (isPersistent)
         {
-            undoStack.PushBack("UPDATE " + mTableName + " SET jobId = " + mFlags + " WHERE id = " + mId);
+            undoStack.PushBack("UPDATE " + mTableName + " SET " + PsrRecordKeys.ColP + " = " + mFlags + " WHERE id = " + mId);
         }
         mFlags = flags;
         using (var command = mDatabaseContext.DbManager.Open(true))
         {
-            command.CommandText = "UPDATE " + mTableName + " SET jobId = " + mFlags + " WHERE id = " + mId;
+            command.CommandText = "UPDATE " + mTableName + " SET " + PsrRecordKeys.ColP + " = " + mFlags + " WHERE id = " + mId;
             command.ExecuteNonQuery();
         }
         mDatabaseContext.DbManager.Close();
