@@ -156,13 +156,17 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
         {
             Id = (int)InsertNewReportSetup(command, name, timeStmap, qualityreport, job, track, hash, refPoints, entrySource, misc);
         }
+        catch (Exception)
+        {
+            ado.DbManager.RollBack = true;
+            throw;
+        }
         finally
         {
             command?.Dispose();
+            // The manager is closed whether or not the insert throws.
+            ado.DbManager.Close();
         }
-        // The manager is closed only on success; if the insert throws, the exception leaves before
-        // Close is reached.
-        ado.DbManager.Close();
     }
 
     private static long InsertNewReportSetup(DbCommand command, string name, string timeStmap, Qualityreport qualityreport, Job job, string track, string hash, RefPointList refPoints, EEntrySource entrySource, int misc)
@@ -199,11 +203,16 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
             // which is only reset to the default id after this call returns.
             DeleteOwnedEntries();
         }
+        catch (Exception)
+        {
+            ado.DbManager.RollBack = true;
+            throw;
+        }
         finally
         {
             command?.Dispose();
+            ado.DbManager.Close();
         }
-        ado.DbManager.Close();
         // After deletion the object carries the default id again, so later setters would address
         // that id instead of the removed row.
         Id = DbMisc.DefaultId;
@@ -224,6 +233,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
         catch
         {
             System.Diagnostics.Debugger.Break();
+            throw;
         }
     }
 
