@@ -170,11 +170,11 @@ class DbResultData : CylenixRecResultData
     /// <returns>削除が成功した場合はtrue</returns>
     public override bool DeleteResultLine(int index)
     {
+        GetResultTable();
         using (DbCommand dbCommand = mDbAccess.DbManager.Open(true))
         {
             // Child point, topo and profile rows are deleted before the result line row itself.
-            // The index is used directly against the cached table, so the table must be loaded and
-            // the index in range.
+            // The index is used directly against the table loaded above, so it must be in range.
             dbCommand.CommandText = DbSqlList.GetDeleteMeasPoint10_1() + mResultTable[index].ToString() + DbSqlList.GetDeleteMeasPoint10_3();
             dbCommand.ExecuteNonQuery();
             dbCommand.CommandText = DbSqlList.GetDeleteResultLinePoint() + mResultTable[index].ToString() + DbSqlList.GetDeleteMeasPoint10_3();
