@@ -133,9 +133,9 @@ internal class DbTarget : Target, IIdentifiable
     {
         using (DbCommand command = mDb.DbManager.Open(true))
         {
-            // Only height, prism constant and distance offset are read. Type and property keep the
-            // values set in Init.
-            command.CommandText = "select height,prism_const,distance_offset from cylenix_target where id=" + id.ToString();
+            // Height, prism constant, distance offset, type and property are read. A NULL type
+            // reads as Target_Unknown, as in the repository's target list.
+            command.CommandText = "select height,prism_const,distance_offset,typ,property from cylenix_target where id=" + id.ToString();
             using (DbDataReader data = command.ExecuteReader())
             {
                 if (data.Read())
@@ -145,6 +145,8 @@ internal class DbTarget : Target, IIdentifiable
                     height = data.GetDouble(0);
                     prismConst = data.GetDouble(1);
                     distanceOffset = data.GetDouble(2);
+                    targetType = data.IsDBNull(3) ? TargetTypeRw.Target_Unknown : (TargetTypeRw)data.GetInt32(3);
+                    mUpdateEnabled(Convert.ToInt32(data.GetValue(4)));
                 }
             }
         }
