@@ -123,6 +123,8 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			//command
 			com.CommandText = "REPLACE INTO " + tableName + "(" +
 				"SecId," +
+				"Name," +
+				"Code," +
 				"Chainage," +
 				"GlobalChainage," +
 				"PrHorVersineLongChord," +
@@ -138,6 +140,8 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 				"HRef" +
 				") VALUES (" +
 				secId.ToString() + "," +
+				"$name," +
+				"$code," +
 				this.chainage.ToString(master.NumberFormat) + "," +
 				this.globalChainage.ToString(master.NumberFormat) + "," +
 				horVersineLongChord.ToString(master.NumberFormat) + "," +
