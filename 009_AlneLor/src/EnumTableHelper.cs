@@ -81,12 +81,12 @@ internal class EnumTableHelper
                                 "  INTO\n" +
                                 "  " + tableName + "(\n" +
                                 "    Value,\n" +
-                                "    Text\n" +
+                                "    Text,\n" +
                                 "    Description\n" +
                                 "  )\n" +
                                 "  VALUES (\n" +
                                 "    $Value,\n" +
-                                "    $Text\n" +
+                                "    $Text,\n" +
                                 "    $Description\n" +
                                 "  );\n" +
                                 "END\n";
@@ -183,9 +183,10 @@ internal class EnumTableHelper
     {
         int num = (int)((object)value);
         string name = value.ToString();
-        // Parameters are added to the shared command on each call and are not cleared here, so the
-        // collection grows with every insert.
+        // Parameters on the shared command are cleared here before this call's values are added,
+        // so earlier values are not carried over.
         command.CommandText = "$usp_" + tableName + "($Value, $Text)";
+        command.Parameters.Clear();
         command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", (object)num));
         command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Text", (object)name));
         command.Prepare();
@@ -203,6 +204,7 @@ internal class EnumTableHelper
         int num = (int)((object)value);
         string name = value.ToString();
         command.CommandText = "$usp_" + tableName + "($Value, $Text, $Description)";
+        command.Parameters.Clear();
         command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", (object)num));
         command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Text", (object)name));
         command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Description", (object)text));
@@ -217,6 +219,7 @@ internal class EnumTableHelper
     {
         System.Data.Common.DbCommand dbCommand = command;
         dbCommand.CommandText = "SELECT Count(*) FROM " + tableName + " Where Value=$Value";
+        command.Parameters.Clear();
         command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", (object)value));
         command.Prepare();
 
