@@ -117,6 +117,10 @@ class GaugeExtWriter
         {
             _Filename = filename;
         }
+        catch (Exception)
+        {
+            return false;
+        }
 
         return true; // and return
     }
