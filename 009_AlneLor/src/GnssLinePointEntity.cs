@@ -73,9 +73,11 @@ internal class GnssLinePointEntity : GnssLinePoint, IIdentifiable
                 lineId = default;
         }
 
-        // A measurement that is not a StoredGnssMeasurement becomes null here, so the link row
-        // gets measurement Id 0 and later property access on this entity fails.
+        // A measurement that is not a StoredGnssMeasurement becomes null here and is rejected
+        // before any link row is written.
         StoredGnssMeasurement storedMeasurement = gnssMeasurement as StoredGnssMeasurement;
+        if (storedMeasurement == null)
+            throw new ArgumentException(nameof(gnssMeasurement));
         var command = default(DbCommand);
         this.measurement = storedMeasurement;
         var measurementId = default(int);
