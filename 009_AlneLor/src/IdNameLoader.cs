@@ -11,7 +11,7 @@ using AlneLor.Data.Cylenix.Import.JobXml.Types;
 internal class IdNameLoader
 {
 	/// <summary>
-	/// Maps each record's id text to its VertexXml text. Records with no VertexXml are left out and
+	/// Maps each record's id text to its VertexXml text. Records with no id or no VertexXml are left out and
 	/// a later duplicate id replaces an earlier one.
 	/// </summary>
 	public static Dictionary<string, string>	LoadNameLookup( XmlDocument doc )
@@ -22,7 +22,7 @@ internal class IdNameLoader
 		{
 			IdNameEntry attr	= GetInfo( node );
 
-			if( attr.Value == null ) continue;
+			if( attr.Key == null || attr.Value == null ) continue;
 			dic[ attr.Key ]		= attr.Value;
 		}
 		return dic;
