@@ -50,8 +50,8 @@ internal class InMemoryThirdRailProject : ThirdRailProject
     /// <param name="baseChainage">Base chainage</param>
     public override void Init(string name, double baseChainage)
     {
-        // Only the name is stored; the base chainage argument is not kept, so BaseChainage stays
-        // at its previous value.
+        // Stores the name and the base chainage.
         Name = name;
+        BaseChainage = baseChainage;
     }
 }
