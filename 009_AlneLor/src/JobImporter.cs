@@ -107,7 +107,9 @@ internal class JobImporter {
 
         if(gendaiAttr == null) {
             // Stops in an attached debugger only; without one it simply returns null.
-            System.Diagnostics.Debugger.Break();
+            if(System.Diagnostics.Debugger.IsAttached) {
+                System.Diagnostics.Debugger.Break();
+            }
             return null;
         }
 
