@@ -226,10 +226,14 @@ internal class JobRecord : Job, IIdentifiable
 			DeleteObsoleteQueryable();
 			
 		}
+		catch {
+			this.parent.DbManager.RollBack = true;
+			throw;
+		}
 		finally {
 			cmd?.Dispose();
+			this.parent.DbManager.Close();
 		}
-		this.parent.DbManager.Close();
 		Id = DbMisc.DefaultId;
 	}
 
@@ -242,9 +246,10 @@ internal class JobRecord : Job, IIdentifiable
 			}
 		}
 		catch {
-			// Failures while removing setups are swallowed; under a debugger this breaks,
-			// otherwise deletion continues as if it had succeeded.
+			// Failures while removing setups break under a debugger and are then passed on
+			// to the caller.
 			System.Diagnostics.Debugger.Break();
+			throw;
 		}
 	}
 
