@@ -129,8 +129,7 @@ internal class JobStationImporter {
         AngleInGon zdOffset = GetDirectionAngle((StrID)id);
         double stationScaleFactor = scaleFactor;
         // With no document-wide scale factor, the value from the height record with the next lower
-        // hex ID is used; if no lower ID exists the lookup key is null and the dictionary indexer
-        // throws.
+        // hex ID is used; if no lower ID exists the scale factor stays NaN.
         if (AlneLor.TalvoDor.Constants.Values.IsNan(stationScaleFactor)) {
             stationScaleFactor = GetPreviousHeight((StrID)id);
         }
@@ -219,6 +218,9 @@ internal class JobStationImporter {
 
     private double GetPreviousHeight(StrID id) {
         StrID previousId = FindPreviousId(id);
+        if (previousId == null) {
+            return double.NaN;
+        }
         return heights[previousId].Height;
     }
 
