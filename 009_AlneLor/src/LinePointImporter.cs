@@ -63,7 +63,8 @@ internal class LinePointImporter
 
                 if (setup == null || target == null || !pointBase.Grid.IsDefined())
                 {
-                    Debugger.Break();
+                    if (Debugger.IsAttached)
+                        Debugger.Break();
                     continue;
                 }
 
@@ -154,7 +155,8 @@ internal class LinePointImporter
 
                 if (setup == null || target == null || !pointBase.Grid.IsDefined())
                 {
-                    Debugger.Break();
+                    if (Debugger.IsAttached)
+                        Debugger.Break();
                     continue;
                 }
 
