@@ -129,7 +129,7 @@ internal class TrackMast : Mast, IIdentifiable
         cmd.CommandText = "select Name, Chainage, GlobalChainage, Lateral, Cant, Height, DeltaLateral"
         + ", DeltaCant, DeltaHeight, East, North, Elevation, OrientationAngle, DeltaStation, MastType"
         + ", ReferenceHeightRef, Attributes, trol_id, trol_cal_id, ori_trolley_id, tribrach_id"
-        + ", job_id, ref_track_id, alignment_id from " + this.TableName
+        + ", job_id, ref_track_id, alignment_id, backsight_id from " + this.TableName
         + " where " + "_id" + " = " + this.RowId.ToString() + ";";
 
         using (DbDataReader reader = cmd.ExecuteReader())
@@ -162,9 +162,10 @@ internal class TrackMast : Mast, IIdentifiable
             this.SetAttributes(reader.GetInt32(16));
 
             this._trol_id = reader.GetInt32(17);
-            this.TrolleyOrientationId = reader.GetInt32(18);
-            this.TrolleyCalibrationId = reader.GetInt32(19);
-            this.BackSightId = reader.GetInt32(20);
+            this.TrolleyCalibrationId = reader.GetInt32(18);
+            this.TrolleyOrientationId = reader.GetInt32(19);
+            this.TribrachId = reader.GetInt32(20);
+            this.BackSightId = reader.GetInt32(24);
           } // while (reader.Read())
         } // using (DbDataReader reader = cmd.ExecuteReader())
 
