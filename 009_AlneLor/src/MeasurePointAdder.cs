@@ -80,7 +80,8 @@ internal class MeasurePointAdder
     // a break only when a debugger is attached.
     if (setup == null || target == null)
     {
-      System.Diagnostics.Debugger.Break();
+      if (System.Diagnostics.Debugger.IsAttached)
+        System.Diagnostics.Debugger.Break();
       return;
     }
 
@@ -117,7 +118,8 @@ internal class MeasurePointAdder
     Target target = XmlValues.SelectTarget(mapTargets, elemPointRecord, "j");
     if (setup == null || target == null)
     {
-      System.Diagnostics.Debugger.Break();
+      if (System.Diagnostics.Debugger.IsAttached)
+        System.Diagnostics.Debugger.Break();
       return;
     }
 
