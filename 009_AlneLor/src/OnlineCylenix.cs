@@ -491,10 +491,9 @@ class ProfilerItem : Profiler, IIdentifiable
 
 	public override void Init(string? newName, double wantedDeltaChainage, double wantedDeltaLateral, double wantedDeltaDistance, double wantedDeltaHeight, double wantedLpEx, double wantedAdapterHeight, Trolley wantedTrolley)
 	{
-		// The match compares trolley and the six offsets but not the name. An existing entry with
-		// a different name is therefore reused with its own name, and the wanted name is stored
-		// only when a new record is made.
-		ProfilerItem? profilerItem = parentList.Find(cylenixItem => cylenixItem.trolley == wantedTrolley && Constants.Values.IsEqual(cylenixItem.deltaChainage, wantedDeltaChainage) && Constants.Values.IsEqual(cylenixItem.deltaLateral, wantedDeltaLateral) && Constants.Values.IsEqual(cylenixItem.deltaDistance, wantedDeltaDistance) && Constants.Values.IsEqual(cylenixItem.deltaHeight, wantedDeltaHeight) && Constants.Values.IsEqual(cylenixItem.lpex, wantedLpEx) && Constants.Values.IsEqual(cylenixItem.adapterHeight, wantedAdapterHeight));
+		// The match compares trolley, the name and the six offsets. An existing entry is reused
+		// only when its name agrees as well, otherwise a new record is made with the wanted name.
+		ProfilerItem? profilerItem = parentList.Find(cylenixItem => cylenixItem.trolley == wantedTrolley && cylenixItem.name == newName && Constants.Values.IsEqual(cylenixItem.deltaChainage, wantedDeltaChainage) && Constants.Values.IsEqual(cylenixItem.deltaLateral, wantedDeltaLateral) && Constants.Values.IsEqual(cylenixItem.deltaDistance, wantedDeltaDistance) && Constants.Values.IsEqual(cylenixItem.deltaHeight, wantedDeltaHeight) && Constants.Values.IsEqual(cylenixItem.lpex, wantedLpEx) && Constants.Values.IsEqual(cylenixItem.adapterHeight, wantedAdapterHeight));
 
 		if (profilerItem != null)
 		{
