@@ -130,6 +130,8 @@ internal class PersistentMeasureLine : ResultMeasureLine
                 // it must be read on the same command before the connection is closed.
                 this.m_MeasureLineId = Convert.ToInt32(cmd.ExecuteScalar());
 
+                m_StationId = stationId;
+                m_SortIndex = sortIndex;
                 m_LineId = lineId;
                 m_Name = name;
                 m_MinChainage = minChainage;
