@@ -329,18 +329,17 @@ class ProfileRecord : Profiler, IIdentifiable {
     object o = null;
     using (DbCommand c = db.DbManager.Open(true)) {
 
-      // round(x, 0.0001) in SQLite treats the second argument as a whole number of digits, so it
-      // rounds to whole numbers. Example: a stored 0.25 becomes 0 and does not match the value
-      // 0.25 from the parameter, so the lookup falls through to an insert. The name is compared in
+      // Stored and passed values are both rounded to four decimals in SQLite before they are
+      // compared, so a stored 0.25 matches the value 0.25 from the parameter. The name is compared in
       // its converted form, like the form that is stored.
       c.CommandText = "SELECT profiler_id FROM PROFILER WHERE profiler_name = @profiler_name " +
                   " AND trolley_id_fk = " + trolleyId.ToString() +
-                  " AND round(deltaChainage,0.0001) = " + deltaChainage.ToString(db.NumberFormat) +
-                  " AND round(deltaLateral,0.0001) = " + deltaLateral.ToString(db.NumberFormat) +
-                  " AND round(deltaDistance,0.0001) = " + deltaDistance.ToString(db.NumberFormat) +
-                  " AND round(deltaHeight,0.0001) = " + deltaHeight.ToString(db.NumberFormat) +
-                  " AND round(deltaLPEx,0.0001) = " + lpEx.ToString(db.NumberFormat) + 
-                  " AND round(deltaAdapterHeight,0.0001) = " + adapterHeight.ToString(db.NumberFormat) +
+                  " AND round(deltaChainage,4) = round(" + deltaChainage.ToString(db.NumberFormat) + ",4)" +
+                  " AND round(deltaLateral,4) = round(" + deltaLateral.ToString(db.NumberFormat) + ",4)" +
+                  " AND round(deltaDistance,4) = round(" + deltaDistance.ToString(db.NumberFormat) + ",4)" +
+                  " AND round(deltaHeight,4) = round(" + deltaHeight.ToString(db.NumberFormat) + ",4)" +
+                  " AND round(deltaLPEx,4) = round(" + lpEx.ToString(db.NumberFormat) + ",4)" + 
+                  " AND round(deltaAdapterHeight,4) = round(" + adapterHeight.ToString(db.NumberFormat) + ",4)" +
                   StringTable.pao(103228);
       c.Parameters.Add(new SQLiteParameter("@profiler_name", AlneLor.Data.Helper.DataChecker.CreateValidPointName(name)));
 
