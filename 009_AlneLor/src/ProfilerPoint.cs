@@ -763,7 +763,7 @@ internal class ProfilerPoint : ProfilerMeasurement, IIdentifiable
             // or reordering a column means changing SelectColumns, this list, FromReader and the
             // row constructor together.
             string separator = StringTable.pao(104196);
-            cmd.CommandText = StringTable.pao(103652) + _tableName + StringTable.pao(103671) + SelectColumns() + StringTable.pao(103669)
+            cmd.CommandText = StringTable.pao(103652) + _tableName + StringTable.pao(103671) + InsertColumns() + StringTable.pao(103669)
                 + _number.ToString() + separator
                 + _subNumber.ToString() + separator
                 + _chainage.ToString(_context.NumberFormat) + separator
@@ -946,10 +946,15 @@ internal class ProfilerPoint : ProfilerMeasurement, IIdentifiable
     /// </summary>
     public static string SelectColumns()
     {
+        return "id, " + InsertColumns();
+    }
+
+    private static string InsertColumns()
+    {
         return 
-            "id, km_id, pk_id, chainage, global_chainage, name, code, east, north, elevation, ref_east, ref_north, ref_elev, delta_lateral, delta_height, dist, angle_loc, inclination, cant_meas, gauge, cant_ref, " +
-            "dist_lowarm, speed, height_ref, lateral_ref, chainage_ref, timestamp, profiler_offset_origin, point_type, destination, height_position, profiler_id, profiler_calibration_id, target_id, " +
-            "trolley_id, trolley_calibration_id, trolley_ori_id, status_code";
+            "km_id, pk_id, chainage, global_chainage, name, code, east, north, elevation, ref_east, ref_north, ref_elev, dist, angle_loc, delta_lateral, delta_height, gauge, inclination, cant_meas, cant_ref, " +
+            "chainage_ref, lateral_ref, height_ref, timestamp, profiler_offset_origin, point_type, destination, height_position, profiler_id, profiler_calibration_id, target_id, " +
+            "trolley_id, trolley_calibration_id, trolley_ori_id, speed, status_code";
     }
 
     public override ProfilerPointType PointType
