@@ -190,12 +190,13 @@ internal class QualityReportRecord:Qualityreport, IIdentifiable
     }
         
     /// <summary>
-    /// The current reference track is deleted before the new one is stored. Assigning the same
-    /// instance again therefore deletes the instance that is then passed on.
+    /// The current reference track is deleted before a different one is stored. Assigning the same
+    /// instance again keeps it.
     /// </summary>
     private void SetReferenceTrack(ReferenceTrack? value)
     {
-        _referenceTrack?.Delete();
+        if (!ReferenceEquals(_referenceTrack, value))
+            _referenceTrack?.Delete();
         _referenceTrack = Table.UpdateReferenceIfChanged((SqliteReferenceTrack?)_referenceTrack, (SqliteReferenceTrack?)value, Id, EColumns.Track, Manager);
     }
 
@@ -377,6 +378,12 @@ internal class QualityReportRecord:Qualityreport, IIdentifiable
             s_table.DeleteEntryWithId(command, Id);
             DeleteChildren();
         }
+        catch
+        {
+            _context.DbManager.RollBack = true;
+            _context.DbManager.Close();
+            throw;
+        }
         finally
         {
             if (command is IDisposable disposable)
@@ -390,7 +397,7 @@ internal class QualityReportRecord:Qualityreport, IIdentifiable
 
     /// <summary>
     /// Setups and setting items are deleted one at a time. A failure anywhere stops the remaining
-    /// deletions, and the exception is swallowed, breaking only into an attached debugger.
+    /// deletions, and the exception is passed on to the caller, breaking first into an attached debugger.
     /// </summary>
     private void DeleteChildren()
     {
@@ -414,7 +421,9 @@ internal class QualityReportRecord:Qualityreport, IIdentifiable
         }
         catch
         {
-            Debugger.Break();
+            if (Debugger.IsAttached)
+                Debugger.Break();
+            throw;
         }
     }
 
