@@ -93,7 +93,7 @@ class RailLayout : AlneLor.Data.Common.GVP.LayoutPlan, IIdentifiable
                 DbCommand cmd = m_DbCs.DbManager.Open(true);
                 try
                 {
-                    cmd.CommandText = "UPDATE" + tableName + " SET" +
+                    cmd.CommandText = "UPDATE " + tableName + " SET" +
                     " Name = :0 WHERE ID = " + layoutId.ToString();
 
                     cmd.Parameters.Add(new SQLiteParameter("0", m_Name));
@@ -142,7 +142,7 @@ class RailLayout : AlneLor.Data.Common.GVP.LayoutPlan, IIdentifiable
                 DbCommand cmd = m_DbCs.DbManager.Open(true);
                 try
                 {
-                    cmd.CommandText = "UPDATE" + tableName + " SET" +
+                    cmd.CommandText = "UPDATE " + tableName + " SET" +
                     " LeftAxisId = " + leftAxisKey.ToString() +
                     " WHERE ID = " + layoutId.ToString();
 
@@ -185,7 +185,7 @@ class RailLayout : AlneLor.Data.Common.GVP.LayoutPlan, IIdentifiable
                 DbCommand cmd = m_DbCs.DbManager.Open(true);
                 try
                 {
-                    cmd.CommandText = "UPDATE" + tableName + " SET" +
+                    cmd.CommandText = "UPDATE " + tableName + " SET" +
                     " RightAxisId = " + rightAxisKey.ToString() +
                     " WHERE ID = " + layoutId.ToString();
 
@@ -228,7 +228,7 @@ class RailLayout : AlneLor.Data.Common.GVP.LayoutPlan, IIdentifiable
                 DbCommand cmd = m_DbCs.DbManager.Open(true);
                 try
                 {
-                    cmd.CommandText = "UPDATE" + tableName + " SET" +
+                    cmd.CommandText = "UPDATE " + tableName + " SET" +
                     " LeftHAlignmentId = " + leftAlignKey.ToString() +
                     " WHERE ID = " + layoutId.ToString();
 
@@ -271,7 +271,7 @@ class RailLayout : AlneLor.Data.Common.GVP.LayoutPlan, IIdentifiable
                 DbCommand cmd = m_DbCs.DbManager.Open(true);
                 try
                 {
-                    cmd.CommandText = "UPDATE" + tableName + " SET" +
+                    cmd.CommandText = "UPDATE " + tableName + " SET" +
                     " RightHAlignmentId = " + rightAlignKey.ToString() +
                     " WHERE ID = " + layoutId.ToString();
 
@@ -313,7 +313,7 @@ class RailLayout : AlneLor.Data.Common.GVP.LayoutPlan, IIdentifiable
                 DbCommand cmd = m_DbCs.DbManager.Open(true);
                 try
                 {
-                    cmd.CommandText = "UPDATE" + tableName + " SET" +
+                    cmd.CommandText = "UPDATE " + tableName + " SET" +
                     " RefPointsId = " + refPointsKey.ToString() +
                     " WHERE ID = " + layoutId.ToString();
 
@@ -474,7 +474,7 @@ class RailLayout : AlneLor.Data.Common.GVP.LayoutPlan, IIdentifiable
         DbCommand cmd = m_DbCs.DbManager.Open(true);
         try
         {
-            string strInsert = "INSERT INTO" + tableName + " VALUES(" +
+            string strInsert = "INSERT INTO " + tableName + " VALUES(" +
                 "NULL, " +
                 ":0, " +
                 Convert.ToInt32( true ).ToString() + ", " +
@@ -496,7 +496,7 @@ class RailLayout : AlneLor.Data.Common.GVP.LayoutPlan, IIdentifiable
 
             if( isOK ){
                 // 後から遅延処理でレコードを引っ張るための情報をセット
-                cmd.CommandText = "SELECT * FROM" + tableName +
+                cmd.CommandText = "SELECT * FROM " + tableName +
                     " WHERE ROWID=last_insert_rowid()";
                 // The query reads the first column of the row just inserted, and that column is
                 // the ID. Its value is the key that the lazy getters and every later UPDATE and
@@ -542,7 +542,7 @@ class RailLayout : AlneLor.Data.Common.GVP.LayoutPlan, IIdentifiable
             DbCommand cmd = m_DbCs.DbManager.Open(true);
             try
             {
-                cmd.CommandText = "DELETE FROM" + tableName +
+                cmd.CommandText = "DELETE FROM " + tableName +
                     " WHERE ID = " + layoutId.ToString() + " ;";
                 cmd.ExecuteNonQuery();
                 // Resetting the ID makes a second Delete call do nothing.
