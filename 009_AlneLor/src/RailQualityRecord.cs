@@ -941,7 +941,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 	public override bool Equals(object obj)
 	{
 		// Equality and the hash code both rest on _id.
-		return obj is StoredJob storedJob ? storedJob.Id == _id : false;
+		return obj is RailQualityRecord record ? record.Id == _id : false;
 	}
 
 	public override int GetHashCode()
