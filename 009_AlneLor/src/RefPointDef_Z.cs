@@ -94,10 +94,10 @@ internal class StoredRefPoint : RefPoint
             m_Code      =   osHelper . CreateValidCode ( _Code ) ;
             m_Code2     =   osHelper . CreateValidCode ( _Code2 ) ;
 
-            _Command . CommandText  =   "INSERT INTO " + TableName + " ( " + ColumnList () + " ) VALUES ( "
-                                                    + ParentId . ToString () + " , " + Number . ToString () + " , " + _Chainage . ToString ( Database . NumberFormat ) + " , "
+            _Command . CommandText  =   "INSERT INTO " + TableName + " ( ListId , PointNumber , Name , Code , Code2 , Chainage , East , North , Reduce , Active ) VALUES ( "
+                                                    + ParentId . ToString () + " , " + Number . ToString () + " , @Name , @Code , @Code2 , " + _Chainage . ToString ( Database . NumberFormat ) + " , "
                                                         + _East . ToString ( Database . NumberFormat ) + " , " + _North . ToString ( Database . NumberFormat ) + " , "
-                                                            + _Elevation . ToString ( Database . NumberFormat ) + " , " + ActiveValue . ToString () + " , 0 )" ;
+                                                            + _Elevation . ToString ( Database . NumberFormat ) + " , " + ActiveValue . ToString () + " )" ;
 
             _Command . Parameters . Add ( new SQLiteParameter ( "Name" , PointName ) ) ;
             _Command . Parameters . Add ( new SQLiteParameter ( "Code" , m_Code ) ) ;
@@ -708,7 +708,7 @@ internal class StoredRefPointList : RefPointList , IIdentifiable
         {
             m_Name = osHelper.CreateValidName ( _Name ) ;
 
-            _Command . CommandText = "INSERT INTO " + TableName + " ( " + ElementColumns () + " ) VALUES ( @Name , " + _Parent . ToString () + " , "
+            _Command . CommandText = "INSERT INTO " + TableName + " ( Name , Parent , SubPointList , Active , Hidden ) VALUES ( @Name , " + _Parent . ToString () + " , "
                                                                     + _SubPoint . ToString () + " , " + FlagBits . ToString () + " , " + Convert . ToInt32 ( _Hide ) . ToString () + " )" ;
 
             _Command . Parameters . Add ( new SQLiteParameter ( "Name" , m_Name ) ) ;
@@ -894,7 +894,7 @@ internal class StoredRefPointList : RefPointList , IIdentifiable
             if ( _MatchCase )
             {
                 _Command . CommandText  =   "SELECT Name FROM tblpoint WHERE ListId = " + RecordId . ToString()
-                                                    +" And LCase(Name) Like @Name" ;
+                                                    +" And Name = @Name" ;
 
                 _Command . Parameters . Add ( new SQLiteParameter ( "Name" , _Name ) ) ;
             }
