@@ -4,7 +4,6 @@ using System.IO;
 using AlneLor.Data.Common;
 using AlneLor.Data.Helper;
 using AlneLor.TalvoDor.Constants;
-using static System.Format;
 
 /// <summary>
 /// Writes reference point lists to a file
@@ -145,6 +144,10 @@ class RefPointListWriter
                     _Filename = filename;   
             }
             catch (FileNotFoundException)
+            {
+                _Filename = filename;
+            }
+            catch (DirectoryNotFoundException)
             {
                 _Filename = filename;
             }
