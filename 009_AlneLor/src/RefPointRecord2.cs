@@ -514,9 +514,8 @@ class RefPointRecord2 : AlneLor.Data.Common.GVP.RefPoint
                 m_DeltaLateralPoleLeft = deltaLateralPoleLeft;
                 // Pushed after the insert so that the undo stack holds a step for this creation.
                 if( undoEnabled ){
-                    undoStack.PushBack( "UPDATE" + m_TableNameSuff + " SET" +
-                                      " id=" + m_Id.ToString() +
-                                      " WHERE ROWID = last_insert_rowid()" );
+                    undoStack.PushBack( "DELETE FROM" + m_TableNameSuff +
+                                      " WHERE ID = " + m_Id.ToString() );
                 }
             }
         }
