@@ -5,10 +5,10 @@ internal class SetupParser
 {
 	/// <summary>
 	/// Returns null when either of the two nested child nodes is absent. If the first
-	/// SelectSingleNode finds nothing, the chained call throws instead of returning null.
+	/// SelectSingleNode finds nothing, the chained call is skipped and null is returned.
 	/// </summary>
 	public static SetupData ReadSetupRecord(DataFactory factory, XmlElement e_weather) {
-		var w_ = e_weather.SelectSingleNode(StringTable.pao(29683)).SelectSingleNode(StringTable.pao(29184));
+		var w_ = e_weather.SelectSingleNode(StringTable.pao(29683))?.SelectSingleNode(StringTable.pao(29184));
 		if(w_ == null) {
 			return null;
 		}
