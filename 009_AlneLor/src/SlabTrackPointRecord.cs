@@ -166,10 +166,9 @@ internal class SlabTrackPointRecord : SlabTrackRil2018Record, IIdentifiable
         _refNorthingRightRail = refNorthingRightRail;
         _refElevationRightRail = refElevationRightRail;
         _stationName = stationName;
-        // This goes through SetUndoLevel rather than a plain assignment. A level that differs from
-        // the current field value is written back to the row and, with undo on, pushed onto the
-        // stack.
-        SetUndoLevel(undoLevel);
+        // The stored undo level is assigned directly, like every other field, so loading writes
+        // nothing back to the row and pushes nothing onto the stack.
+        _undoLevel = undoLevel;
     }
 
     /// <summary>
@@ -1525,15 +1524,15 @@ internal class SlabTrackPointRecord : SlabTrackRil2018Record, IIdentifiable
                                     "(Src" +
                                     GetColumnList() +
                                     ",CorrPName,CorrPCode,CorrPType,CorrLength,CorrkmTrack,CorrPStatus," +
-                                    "ClassOfCorr,MastNo,SleepNo,MeasAxisNor,MeasAxisEas,MeasRHA,MeasEleL_Eas,MeasEleL_Nor," +
-                                    "MeasEleL,MeasEleR_Eas,MeasEleR_Nor,MeasEleR,HeightRef,PositionRef,RefAxisNor,RefAxisEas," +
-                                    "RefRHA,RefEleL_Eas,RefEleL_Nor,RefEleL,RefEleR_Eas,RefEleR_Nor,RefEleR,DirOfTrack," +
-                                    "DHRHA,DHEleL,DHAxis,DHEleR,RefCant,MeasCant,MeasGauge,RefGauge,CorrPName1,Cor1,CorrPName2," +
+                                    "ClassOfCorr,MastNo,SleepNo,MeasAxisEas,MeasAxisNor,MeasRHA,MeasEleL_Eas,MeasEleL_Nor," +
+                                    "MeasEleL,MeasEleR_Eas,MeasEleR_Nor,MeasEleR,HeightRef,PositionRef,DirOfTrack," +
+                                    "DHRHA,DHEleL,DHAxis,DHEleR,RefCant,MeasCant,RefGauge,MeasGauge,CorrPName1,Cor1,CorrPName2," +
                                     "Cor1L,CorrPName3,Cor2,CorrPName4,Cor2L,CorrPName5,Fars,Actsl,CorrPName6,Nomgl,Actgl,Ciergl," +
-                                    "Ciergr,Cierav,Cierrv,Vatr,Vasr,Nomhrgl,Nomarel,Nomhlgl,Nomalel,Vatl,Station) VALUES(" +
-                                    ownerId + "," + System.Convert.ToInt32(_pointType) +
+                                    "Cierav,Ciergr,Cierrv,RefAxisEas,RefAxisNor,RefRHA,RefEleL_Eas,RefEleL_Nor,RefEleL," +
+                                    "RefEleR_Eas,RefEleR_Nor,RefEleR,Station) VALUES(" +
+                                    ownerId + "," + _undoLevel.ToString() + ",:CorrPName,:CorrPCode," + System.Convert.ToInt32(_pointType) +
                                     "," + _chainage.ToString(_context.NumberFormat) + "," + _globalChainage.ToString(_context.NumberFormat) + "," +
-                                    System.Convert.ToInt32(_pointStatus) + "," + _correctionLevel.ToString() +
+                                    System.Convert.ToInt32(_pointStatus) + "," + _correctionLevel.ToString() + ",:MastNo,:SleepNo" +
                                     "," + _measEastingAxis.ToString(_context.NumberFormat) + "," + _measNorthingAxis.ToString(_context.NumberFormat) + "," +
                                     _measElevationGradient.ToString(_context.NumberFormat) + "," + _measEastingLeftRail.ToString(_context.NumberFormat) + "," +
                                     _measNorthingLeftRail.ToString(_context.NumberFormat) + "," + _measElevationLeftRail.ToString(_context.NumberFormat) + "," +
@@ -1555,7 +1554,7 @@ internal class SlabTrackPointRecord : SlabTrackRil2018Record, IIdentifiable
                                     "," + _refElevationGradient.ToString(_context.NumberFormat) + "," + _refEastingLeftRail.ToString(_context.NumberFormat) +
                                     "," + _refNorthingLeftRail.ToString(_context.NumberFormat) + "," + _refElevationLeftRail.ToString(_context.NumberFormat) +
                                     "," + _refEastingRightRail.ToString(_context.NumberFormat) + "," + _refNorthingRightRail.ToString(_context.NumberFormat) +
-                                    "," + _refElevationRightRail.ToString(_context.NumberFormat) + ",:Station," + _undoLevel.ToString() + ")";
+                                    "," + _refElevationRightRail.ToString(_context.NumberFormat) + ",:Station)";
             // Only the string columns are bound as parameters. All numbers and enums are already
             // inlined in the command text above.
             dbCommand.Parameters.Add(new SQLiteParameter(":CorrPName", _pointName));
@@ -1653,11 +1652,11 @@ internal class SlabTrackPointRecord : SlabTrackRil2018Record, IIdentifiable
     {
         if (undoLevel == _undoLevel) return;
         if (UndoEnabled)
-            UndoStack.PushBack("UPDATE " + _tableName + " SET Undo" + _undoLevel.ToString() + "=" + _id);
+            UndoStack.PushBack("UPDATE " + _tableName + " SET Undo=" + _undoLevel.ToString() + " WHERE Id=" + _id);
         _undoLevel = undoLevel;
         using (var dbCommand = _context.DbManager.Open(true))
         {
-            dbCommand.CommandText = "UPDATE " + _tableName + " SET Undo" + _undoLevel.ToString() + "=" + _id;
+            dbCommand.CommandText = "UPDATE " + _tableName + " SET Undo=" + _undoLevel.ToString() + " WHERE Id=" + _id;
             dbCommand.ExecuteNonQuery();
         }
         _context.DbManager.Close();
