@@ -622,9 +622,8 @@ class SqlAxis : Axis
     /// <param name="axisToCheck">The axis that will be checked to determine if it is the parent of this axis.</param>
     public override bool IsParent(Axis axisToCheck)
     {
-        // This is true when the other axis names this one as its parent. It is not a check on this
-        // axis's own parent.
-        return (axisToCheck is SqlAxis) && ((SqlAxis)axisToCheck).ParentId == AxisId;
+        // This is true when this axis names the other axis as its parent.
+        return (axisToCheck is SqlAxis) && HasParent && ((SqlAxis)axisToCheck).Id == ParentAxisId;
     }
 
     /// <summary>
