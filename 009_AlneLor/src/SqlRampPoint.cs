@@ -122,7 +122,7 @@ internal class SqlRampPoint : RampPoint, IIdentifiable
       {
         command.CommandText = StringTable.pao(130607) + tableName + StringTable.pao(130618);
         id = Convert.ToInt32(command.ExecuteScalar());
-        pointName = name;
+        pointName = DataChecker.CreateValidPointName(name);
         // An undo entry is recorded only for a row that really got an id.
         if (undoEnabled && id > 0)
           // добавить информационную запись в Undo-стэк
