@@ -499,6 +499,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                 DateValue = date;
             }
         }
+        catch (System.Exception)
+        {
+            m_dbObj.DbManager.RollBack = true;
+            m_dbObj.DbManager.Close();
+            throw;
+        }
         finally
         {
             if (cmd != null)
@@ -507,8 +513,8 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
             }
         }
 
-        // This is not reached when the insert throws. Unlike Delete and Load, no rollback is set
-        // here.
+        // This is reached only when the insert succeeds. Like Delete and Load, a failure sets the
+        // rollback and closes above.
         m_dbObj.DbManager.Close();
     }
 
@@ -539,6 +545,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.CommandText = StringTable.str(22056) + TableName + StringTable.str(22048) + ChainageValue.ToString(m_dbObj.NumberFormat) + StringTable.str(22069) + RowId.ToString();
 
                     cmd.ExecuteNonQuery();
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -579,6 +591,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -612,6 +630,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.CommandText = StringTable.str(22142) + TableName + StringTable.str(22134) + DeltaElevationValue.ToString(m_dbObj.NumberFormat) + StringTable.str(22155) + RowId.ToString();
 
                     cmd.ExecuteNonQuery();
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -647,6 +671,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -680,6 +710,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.CommandText = StringTable.str(22206) + TableName + StringTable.str(22198) + GaugeValue.ToString(m_dbObj.NumberFormat) + StringTable.str(22219) + RowId.ToString();
 
                     cmd.ExecuteNonQuery();
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -727,6 +763,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -773,6 +815,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.ExecuteNonQuery();
 
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -816,6 +864,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -850,6 +904,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
 
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -886,6 +946,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.ExecuteNonQuery();
 
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -920,6 +986,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
 
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -956,6 +1028,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.ExecuteNonQuery();
 
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -990,6 +1068,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
 
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -1026,6 +1110,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.ExecuteNonQuery();
 
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -1059,6 +1149,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.CommandText = StringTable.str(27134) + TableName + StringTable.str(27126) + ElevationValue.ToString(m_dbObj.NumberFormat) + StringTable.str(26635) + RowId.ToString();
 
                     cmd.ExecuteNonQuery();
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -1095,6 +1191,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.ExecuteNonQuery();
 
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -1129,6 +1231,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
 
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -1167,6 +1275,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -1200,6 +1314,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.CommandText = StringTable.str(26741) + TableName + StringTable.str(26765) + DeltaLateralValue.ToString(m_dbObj.NumberFormat) + StringTable.str(26754) + RowId.ToString();
 
                     cmd.ExecuteNonQuery();
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -1285,6 +1405,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -1323,6 +1449,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -1358,6 +1490,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.CommandText = StringTable.str(26873) + TableName + StringTable.str(26865) + RowId.ToString();
                     cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter(StringTable.str(27413), MastfieldNameValue));
                     cmd.ExecuteNonQuery();
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -1545,6 +1683,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
                     cmd.ExecuteNonQuery();
 
                 }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
+                }
                 finally
                 {
                     cmd.Dispose();
@@ -1579,6 +1723,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
 
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -1615,6 +1765,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                     cmd.ExecuteNonQuery();
 
+                }
+                catch (System.Exception)
+                {
+                    m_dbObj.DbManager.RollBack = true;
+                    m_dbObj.DbManager.Close();
+                    throw;
                 }
                 finally
                 {
@@ -1712,6 +1868,12 @@ internal class SqlVorsysPoint : VorsysPoint, IIdentifiable
 
                 cmd.ExecuteNonQuery();
 
+            }
+            catch (System.Exception)
+            {
+                m_dbObj.DbManager.RollBack = true;
+                m_dbObj.DbManager.Close();
+                throw;
             }
             finally
             {
