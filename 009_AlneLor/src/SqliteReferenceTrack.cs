@@ -167,8 +167,10 @@ internal class SqliteReferenceTrack : ReferenceTrack, IIdentifiable
       if( value != null )
       {
         // A new spline track replaces the alignment. That alignment is only deleted when no other
-        // track references it, and the alignmentId column is not rewritten here.
+        // track references it, and the link to it is cleared in any case.
         DeleteAlignment();
+        alignmentId = 0;
+        alignment   = null;
 
         if( value is IIdentifiable )
         {
@@ -182,7 +184,7 @@ internal class SqliteReferenceTrack : ReferenceTrack, IIdentifiable
       try
       {
         command.CommandText = "UPDATE " + tableName +
-                              " SET splineTrackId = " + splineTrackId + " WHERE id = " + id;
+                              " SET splineTrackId = " + splineTrackId + ", alignmentId = " + alignmentId + " WHERE id = " + id;
         command.ExecuteNonQuery();
       }
       finally
@@ -453,10 +455,11 @@ internal class SqliteReferenceTrack : ReferenceTrack, IIdentifiable
 
     try
     {
-      // The column list comes from SelectPrefix, and the VALUES list must match it one-to-one and
-      // in order. Any column added there needs a value added here.
+      // The VALUES list must match the column list one-to-one and in order. Any column added there
+      // needs a value added here.
       command.CommandText = "INSERT OR REPLACE INTO " + tableName + "( " +
-                            SelectPrefix() + ") " +
+                            "splineTrackId, alignmentId, alignmentHash, description, referenceSystem, refTypeId, " +
+                            "fieldValid, guid, refpointListId, changes, copied, updateFlag) " +
                             "VALUES( " + splineTrackId + ", " + alignmentId + ", @alignmentHash, @description, " +
                             Convert.ToInt32( referenceSystem ) + ", " + Convert.ToInt32( refTypeId ) + ", " + fieldValid + ", @guid, " +
                             refPointListId + ", " + AlneLor.Conversions.TimestampConverter.ToLongDB( changes ) + ", " +
@@ -857,7 +860,7 @@ internal class SqliteReferenceTrack : ReferenceTrack, IIdentifiable
   public static string SelectPrefix()
   {
     return "a.id, a.splineTrackId, a.alignmentId, a.alignmentHash, a.guid, a.refTypeId, a.referenceSystem, " +
-           "a.fieldValid, a.axisName, a.refpointListId, a.changes, a.copied, a.updateFlag";
+           "a.fieldValid, a.description, a.refpointListId, a.changes, a.copied, a.updateFlag";
   }
 
   public static SqliteReferenceTrack FromReader( System.Data.Common.DbDataReader rd, 
@@ -870,22 +873,21 @@ internal class SqliteReferenceTrack : ReferenceTrack, IIdentifiable
       // Enum.ToObject accepts any stored integer, including values with no named member, so an
       // unknown code loads without an exception.
       var rs = (JalneLinTrackType)Enum.ToObject(typeof(JalneLinTrackType),
-                                              rd.GetInt32(5));
+                                              rd.GetInt32(6));
       var t = (ReferenceTrackType)Enum.ToObject(typeof(ReferenceTrackType),
-                                                rd.GetInt32(6));
+                                                rd.GetInt32(5));
 
-      // Columns are read by position from SelectPrefix order. Column 4 is guid and 8 is axisName,
-      // yet they are passed as description and guid. Reordering SelectPrefix changes every index
-      // here.
+      // Columns are read by position from SelectPrefix order. Reordering SelectPrefix changes every
+      // index here.
       return new SqliteReferenceTrack(rd.GetInt32(0),  // id
                                       rd.GetInt32(1),   // splineTrackId
                                       rd.GetInt32( 2 ), // alignmentId
                                       rd.GetString( 3 ), // alignmentHash
-                                      rd.GetString( 4 ), // description
+                                      rd.GetString( 8 ), // description
                                       rs, // referenceSystem
                                       t, // referenceType
                                       rd.GetInt32( 7 ), // fieldValid
-                                      rd.GetString( 8 ), // guid
+                                      rd.GetString( 4 ), // guid
                                       rd.GetInt32( 9 ), // refpointListId
                                       AlneLor.Conversions.TimestampConverter.ConvertTimeStamp( rd.GetInt64( 10 ) ),
                                       rd.GetInt32( 11 ), // copied
