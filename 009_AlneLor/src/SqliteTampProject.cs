@@ -247,7 +247,7 @@ internal class SqliteTampProject : CylenixTampProject, IIdentifiable
 			command.CommandText = "DELETE FROM RampPoint WHERE route=" + this.id.ToString();
 			command.ExecuteNonQuery();
 			// Route löschen
-			command.CommandText = "DELETE FROM Route WHERE __id=" + this.id.ToString() + ";";
+			command.CommandText = "DELETE FROM Route WHERE id=" + this.id.ToString() + ";";
 			command.ExecuteNonQuery();
 		}
 		this.db.DbManager.Close();
@@ -1992,7 +1992,7 @@ internal class SqliteTampProject : CylenixTampProject, IIdentifiable
 				DbCommand command = this.db.DbManager.Open(true);
 				try
 				{
-					command.CommandText = "UPDATE Route SET spline_track=" + this.measTrackId.ToString() + " WHERE __id=" + this.id.ToString();
+					command.CommandText = "UPDATE Route SET spline_track=" + this.measTrackId.ToString() + " WHERE id=" + this.id.ToString();
 					command.ExecuteNonQuery();
 				}
 				finally
@@ -2025,8 +2025,8 @@ internal class SqliteTampProject : CylenixTampProject, IIdentifiable
 			this.db.DbManager.Close();
 			if (enoughOtherForSameTrack)
 			{
-				// Uses the cached measTrack field, not the MeasTrack getter.
-				this.measTrack.Delete();
+				// Uses the MeasTrack getter, which loads the track when it is not cached yet.
+				this.MeasTrack.Delete();
 			}
 			this.measTrackId = 0;
 			this.measTrack = null;
