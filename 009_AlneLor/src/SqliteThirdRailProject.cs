@@ -77,8 +77,7 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
     /// <param name="undoEnabled"></param>
     public SqliteThirdRailProject(int id, string name, double baseChainage, int heightReference, bool undoEnabled, DatabaseContext prt) : base()
     {
-        // The table name is set before SetHeightReference below, because its UPDATE statement is
-        // built from it.
+        // The table name is set first, because the statements of the members are built from it.
         tableName = "ProjectsTrs";
         // Contents
         this.prt = prt;
@@ -93,9 +92,8 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
         this.id = id;
         this.projectName = name;
         this.baseChainageValue = baseChainage;
-        // flags is still 0 at this point, so a nonzero stored value writes an UPDATE back to the
-        // row, and pushes undo when enabled, while the project is being loaded.
-        SetHeightReference(heightReference);
+        // The stored value is taken as loaded, without writing back to the row or pushing undo.
+        flags = heightReference;
     }
 
     // Overrides -------------------------------------------
