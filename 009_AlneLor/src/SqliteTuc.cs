@@ -184,9 +184,9 @@ internal class SqliteTuc : Tuc, IIdentifiable
         var con = context.DbManager.Open(true);
         try {
             con.CommandText =
-                @"insert into " + tableName + @" (refid, parent, name, kind, datasource)" +
+                @"insert into " + tableName + @" (refid, parent, name, datasource)" +
                     @" values (" + referenceId.ToString() + 
-                            @"," + parentId.ToString() + @", ? , ? , ? ) ";
+                            @"," + parentId.ToString() + @", ? , ? ) ";
             con.Parameters.Add(new SQLiteParameter("name", name));
             con.Parameters.Add(new SQLiteParameter("datasource", dataSource));
             con.ExecuteNonQuery();
@@ -231,10 +231,12 @@ internal class SqliteTuc : Tuc, IIdentifiable
             com.CommandText =
                 @"delete from [change] where category in " +
                     @"( " +
-                        @"select idx from " +
-                        tableName + @" connect by prior idx = parent" +
-                        @" start with idx = " +
+                        @"with recursive sub(idx) as (select idx from " +
+                        tableName + @" where idx = " +
                         id.ToString() +
+                        @" union all select t.idx from " +
+                        tableName + @" t join sub on t.parent = sub.idx) " +
+                        @"select idx from sub" +
                     @" ) ";
             com.ExecuteNonQuery();
         }
