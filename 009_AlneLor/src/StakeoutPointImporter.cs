@@ -33,9 +33,9 @@ internal class StakeoutPointImporter
 		}
 		// Validation runs before any object is created for this record.
 		validator.ValidateRecord(rawPointRecord, setupData);
-		// Stakeout position comes from the setup measurements, not from the coordinates read
-		// above, which are only renamed.
-		BasicPoint pointSystemAware = new BasicPoint(setupData.Measurement01, setupData.Measurement02, setupData.Measurement03, rawPointRecord.Name);
+		// Stakeout position comes from the coordinates read above; the setup measurements are
+		// used only when the element carries no coordinates.
+		BasicPoint pointSystemAware = basicPoint.IsDefined() ? basicPoint : new BasicPoint(setupData.Measurement01, setupData.Measurement02, setupData.Measurement03, rawPointRecord.Name);
 		Observation observation = XmlValues.GetObservation(element, StringTable.pao(30613));
 		TotalstationSetup convertedSetup = XmlValueReader.ReadTotalstationSetup(setups, element, StringTable.pao(30638));
 		Target convertedTarget = XmlValueReader.ReadTarget(targets, element, StringTable.pao(30628));
