@@ -52,6 +52,18 @@ internal class StationRecord : AlneLor.Data.Cylenix.Totalstation, IIdentifiable
         {
             if (value != strSerial)
             {
+                if (id > 0)
+                {
+                    // The stored row is renamed by id first, so the upsert below keeps that row and its id.
+                    using (var cmd = isc.DbManager.Open(true))
+                    {
+                        cmd.CommandText = "UPDATE " + strTable + " SET serial=@serial WHERE id=@id";
+                        cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@serial", value));
+                        cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@id", id));
+                        cmd.ExecuteNonQuery();
+                    }
+                    isc.DbManager.Close();
+                }
                 strSerial = value;
                 UpdateThisData();
             }
