@@ -807,11 +807,10 @@ internal class StoredJob : IsvProRailJob, IIdentifiable
     /// </summary>
     private void ClearMeasurementTrack()
     {
-        // The track is deleted only if it was already loaded; a linked but never-accessed track
-        // keeps its row while the link is cleared.
-        if (measurementTrackId != 0 && measurementTrack != null)
+        // A linked track is loaded if needed and deleted before the link is cleared.
+        if (measurementTrackId != 0 && MeasurementTrack != null)
         {
-            measurementTrack.Delete();
+            MeasurementTrack.Delete();
         }
 
         measurementTrackId      = 0;
