@@ -554,6 +554,8 @@ internal class StoredPolishTravelChordJob : global::AlneLor.Data.QualityReport.P
             // Setting a new measure track first deletes the previously linked measure track.
             // Assigning null, or a track that is not IIdentifiable, then stores 0 and clears the
             // link.
+            if (value is IIdentifiable linked && measureTrackId != 0 && linked.Id == measureTrackId)
+                return;
             ClearMeasureTrack();
             if (value != null)
             {
@@ -564,8 +566,8 @@ internal class StoredPolishTravelChordJob : global::AlneLor.Data.QualityReport.P
                 }
             }
 
-            // Runs even when the value is unchanged. Reassigning the same measure track deletes
-            // that track, then relinks it.
+            // Reassigning the currently linked measure track returns before this point, so the
+            // track is kept.
             var command = context.DbManager.Open(true);
             try
             {
@@ -642,6 +644,8 @@ internal class StoredPolishTravelChordJob : global::AlneLor.Data.QualityReport.P
                 if (command != null)
                     command.Dispose();
             }
+
+            context.DbManager.Close();
         }
     }
 
