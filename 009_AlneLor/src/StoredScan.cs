@@ -109,6 +109,7 @@ internal class StoredScan : Scan
                 command.CommandText = StringTable.pao(134161) + mTableName + StringTable.pao(134203);
                 mId = System.Convert.ToInt32(command.ExecuteScalar());
                 mMeasurePointId = IncomingWheelId;
+                m_Timestamp = Timestamp;
                 m_Inclination = Inclination;
                 m_Gauge = Gauge;
                 m_TrueChainage = TrueChainage;
@@ -344,7 +345,7 @@ internal class StoredScan : Scan
             // ids are reloaded.
             if (mScanPointCount < 0)
             {
-                LoadScanPointCount();
+                LoadScanPointIds();
             }
 
             return mScanPointCount;
@@ -353,10 +354,10 @@ internal class StoredScan : Scan
 
     public override ScanPoint GetScanPoint(int Index)
     {
-        // Only Index below the cached count is read, and mScanPointIds is filled only when a scan
-        // is loaded by id with at least one point. A scan built with the first constructor keeps
-        // the count at -1, so every Index returns null here. A negative Index is not caught by
-        // this check.
+        // Only Index below the cached count is read, and mScanPointIds is filled when a scan is
+        // loaded by id or its count is first read, with at least one point. Until then a scan
+        // built with the first constructor keeps the count at -1, so every Index returns null
+        // here. A negative Index is not caught by this check.
         if (Index < mScanPointCount)
         {
             var sp = new ScanPointRecord(mScanPointIds[Index], mDataBase);
