@@ -539,6 +539,12 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
       setupTable.DeleteEntryWithId(commandDel, Id);
       DeleteAllSubEntries();
     }
+    catch (Exception)
+    {
+      DbMgr.RollBack = true;
+      DbMgr.Close();
+      throw;
+    }
     finally
     {
       commandDel.Dispose();
@@ -570,13 +576,21 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
       DbMisc.DeleteEntriesFromList(GetResectionResiduals);
       // There is at most one standard error record per setup, and it may be missing.
       ResectionStdErrorsRecord.LoadForSetup(databaseContext, this)?.Delete();
-      // Table-wide cleanup runs after the per-setup deletes and also affects rows that belong to
-      // other setups.
-      ClearAll(databaseContext);
     }
 #pragma warning disable CS0168
     catch (Exception e)
 #pragma warning restore CS0168
+    {
+      Debugger.Break();
+      throw;
+    }
+    // Table-wide cleanup runs after the per-setup deletes and also affects rows that belong to
+    // other setups. Its failure is not passed on, so it cannot undo the delete of this setup.
+    try
+    {
+      ClearAll(databaseContext);
+    }
+    catch (Exception)
     {
       Debugger.Break();
     }
@@ -621,7 +635,7 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
       {
         string tableName = SetupTable.GetTableName();
         string idColName = SetupTable.GetColName(TableTotalstationSetup.EColumns.Id);
-        commandDel.CommandText = "DELETE FROM " + idColName + " WHERE " + tableName + " NOT in (SELECT totalstationsetup from totalstation)";
+        commandDel.CommandText = "DELETE FROM " + tableName + " WHERE " + idColName + " NOT in (SELECT totalstationsetup from totalstation)";
         commandDel.ExecuteNonQuery();
       }
     }
