@@ -317,8 +317,8 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
             // first so the slot becomes free.
             if (max_position != position)
             {
-                // UpdatePosition moves elements with positions greater than the given value, so
-                // the element already at that position stays where it is.
+                // UpdatePosition moves elements with positions at or above the given value, so
+                // the element already at that position moves up as well.
                 this.UpdatePosition(position);
             }
 
@@ -326,7 +326,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
 
             // Only chainage, elevation and radius are taken from the arguments. The other columns
             // are filled with 100000000 and the rounding enums are set to NONE, and the matching
-            // fields are left as they were.
+            // fields are set to the same values.
             cmd.CommandText = "INSERT INTO " + this.TableName +
                 " (" + vert_align_id_name + ", " + position_name + ", " +
                 chainage_name + ", " + elevation_name + ", " + radius_name +
@@ -361,7 +361,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
 
                 // Undo for an insert is a delete of the new row. Any position shifts were pushed
                 // before it.
-                if (f_undo)
+                if (f_undo && this.undoEnabled)
                 {
                     this.undoStack.PushBack("DELETE FROM " + this.TableName +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
@@ -372,6 +372,15 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 this.chainage = chainage;
                 this.elevation = elevation;
                 this.radius = radius;
+                this.camber = 100000000.0;
+                this.rounding_type = VertAlignRoundingType.NONE;
+                this.rounding_method = VertAlignRoundingMethod.NONE;
+                this.chainage_rounding_start = 100000000.0;
+                this.slope_left = 100000000.0;
+                this.tangent_length_left = 100000000.0;
+                this.chainage_rounding_end = 100000000.0;
+                this.slope_right = 100000000.0;
+                this.tangent_length_right = 100000000.0;
             }
         }   // using cmd
         this.fd.DbManager.Close();
@@ -408,8 +417,8 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
 
             this.SortOrder = position;
 
-            // All fourteen columns are written from the arguments, but afterwards only chainage,
-            // elevation and radius are copied into fields.
+            // All fourteen columns are written from the arguments, and afterwards they are
+            // copied into fields.
             cmd.CommandText = "INSERT INTO " + this.TableName +
                 " (" + vert_align_id_name + ", " + position_name + ", " +
                 chainage_name + ", " + elevation_name + ", " + radius_name +
@@ -438,7 +447,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                     " ORDER BY " + id_name + " DESC LIMIT 1";
                 this.recordId = Convert.ToInt32(cmd.ExecuteScalar());
 
-                if (f_undo)
+                if (f_undo && this.undoEnabled)
                 {
                     this.undoStack.PushBack("DELETE FROM " + this.TableName +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
@@ -447,6 +456,15 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 this.chainage = chainage;
                 this.elevation = elevation;
                 this.radius = radius;
+                this.camber = camber;
+                this.rounding_type = rt;
+                this.rounding_method = rm;
+                this.chainage_rounding_start = crs;
+                this.slope_left = sl;
+                this.tangent_length_left = tll;
+                this.chainage_rounding_end = cre;
+                this.slope_right = sr;
+                this.tangent_length_right = tlr;
             }
         } // using cmd
         this.fd.DbManager.Close();
@@ -881,7 +899,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
             // reused for updates while the reader is open.
             cmd.CommandText = "SELECT " + id_name + ", " + position_name + " FROM " +
                 this.TableName + " WHERE " + vert_align_id_name + "=" +
-                this.ParentId.ToString() + " AND " + position_name + ">" +
+                this.ParentId.ToString() + " AND " + position_name + ">=" +
                 pos.ToString();
             Dictionary<int, int> dic = new Dictionary<int, int>();
             using (var rd = cmd.ExecuteReader())
