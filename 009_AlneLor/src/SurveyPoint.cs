@@ -897,6 +897,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 				// This is a soft delete: the row remains and only _Deleted is set to 1.
 				command.CommandText = $"UPDATE {TableName} SET _Deleted=1 WHERE _ID={PointId}";
 				command.ExecuteNonQuery();
+				LoadDeletedFlags(1);
 				// After this the point counts as not persisted, and its setters target _ID=0.
 				PointId = 0;
 			}
@@ -940,9 +941,8 @@ internal class SurveyPoint : Platform, IIdentifiable
 
 	public override int GetHashCode()
 	{
-		// The hash mixes id, chainage and name with the multiplier 29. For example, id 3 gives
-		// (3*29 + hash(chainage))*29 + hash(name). It throws if _Name is null.
-		return (PointId.GetHashCode() * 29 + m_Chainage.GetHashCode()) * 29 + _Name.GetHashCode();
+		// The hash uses the row id alone, matching Equals.
+		return PointId.GetHashCode();
 	}
 
 	/// <summary>
