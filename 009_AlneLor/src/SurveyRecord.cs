@@ -127,8 +127,8 @@ internal class SurveyRecord
         string strTrl = "[نامشخص]";
         if (Orientation != null)
             strTrl = string.Format("نقطه مرجع: {0}، مغایره: {1}، پاشنه عقب: {2}، هدف: {3}", Orientation.FixSide, Orientation.HeightRefSide, Orientation.HorRefSide, Orientation.PrismSide);
-        // The format string "0.01" is a custom pattern, not a precision of two decimals.
-        return string.Format("مختصات قائم{0}، مختصات هدف{1}، فاصله: {2:0.01}، اریب: {3:0.01}، {4}"
+        // The format string "0.00" is a custom pattern giving two decimals.
+        return string.Format("مختصات قائم{0}، مختصات هدف{1}، فاصله: {2:0.00}، اریب: {3:0.00}، {4}"
             , FirstPoint, SecondPoint, LateralOffset, Tilt, strTrl);
     }
 }
