@@ -600,7 +600,7 @@ internal class SurveyReportEntry : ReportEntry, IDeletable, IIdentifiable
         _misc = misc;
 
         // Open returns a command that is disposed in the finally block. The manager itself is
-        // closed only after that block has finished.
+        // closed in the same block, after the command.
         var cmd = _context.DbManager.Open(true);
 
         try
@@ -615,12 +615,16 @@ internal class SurveyReportEntry : ReportEntry, IDeletable, IIdentifiable
 
             ReportEntryMainPointItem.SaveMainPoints(_context, this, mpEntries);
         }
+        catch (Exception)
+        {
+            _context.DbManager.RollBack = true;
+            throw;
+        }
         finally
         {
             cmd?.Dispose();
+            _context.DbManager.Close();
         }
-
-        _context.DbManager.Close();
     }
 
     private static long InsertEntry(
@@ -865,9 +869,8 @@ internal class SurveyReportEntry : ReportEntry, IDeletable, IIdentifiable
         finally
         {
             cmd?.Dispose();
+            _context.DbManager.Close();
         }
-
-        _context.DbManager.Close();
 
         Id = DbMisc.DefaultId;
     }
