@@ -468,7 +468,7 @@ internal partial class TotalstationMeasurement2 : AlneLor.Data.Cylenix.Totalstat
             DbCommand dbCmd = dbRef.DbManager.Open(true);
             try
             {
-                dbCmd.CommandText = "UPDATE " + tableName + " SET RAW_V = " + vField.ToString(dbRef.NumberFormat) + " WHERE STORAGE_OBJECT_ID = " + idField;
+                dbCmd.CommandText = "UPDATE " + tableName + " SET V = " + vField.ToString(dbRef.NumberFormat) + " WHERE STORAGE_OBJECT_ID = " + idField;
                 dbCmd.ExecuteNonQuery();
             }
             finally
