@@ -266,14 +266,16 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
                 this.gaugeVariation.ToString(dataBase.NumberFormat) + @", " +
                 this.cantRef.ToString(dataBase.NumberFormat) + @", " +
                 this.cantMeas.ToString(dataBase.NumberFormat) + @", " +
-                this.eastCenterRef.ToString(dataBase.NumberFormat) + @", " +
-                this.eastCenterMeas.ToString(dataBase.NumberFormat) + @", " +
-                this.northCenterRef.ToString(dataBase.NumberFormat) + @", " +
-                this.northCenterMeas.ToString(dataBase.NumberFormat) + @", " +
+                this.railIncLeft.ToString(dataBase.NumberFormat) + @", " +
+                this.railIncRight.ToString(dataBase.NumberFormat) + @", " +
                 this.elevationLeftRef.ToString(dataBase.NumberFormat) + @", " +
-                this.elevationLeftMeas.ToString(dataBase.NumberFormat) + @", " +
                 this.elevationRightRef.ToString(dataBase.NumberFormat) + @", " +
+                this.eastCenterRef.ToString(dataBase.NumberFormat) + @", " +
+                this.northCenterRef.ToString(dataBase.NumberFormat) + @", " +
+                this.elevationLeftMeas.ToString(dataBase.NumberFormat) + @", " +
                 this.elevationRightMeas.ToString(dataBase.NumberFormat) + @", " +
+                this.eastCenterMeas.ToString(dataBase.NumberFormat) + @", " +
+                this.northCenterMeas.ToString(dataBase.NumberFormat) + @", " +
                 this.relativeVariationLeft.ToString(dataBase.NumberFormat) + @", " +
                 this.relativeVariationRight.ToString(dataBase.NumberFormat) + @", " +
                 this.deltaLateral.ToString(dataBase.NumberFormat) + @", " +
@@ -287,8 +289,6 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
                 this.longHorVersineOverlappingMeas.ToString(dataBase.NumberFormat) + @", " +
                 this.twistRef.ToString(dataBase.NumberFormat) + @", " +
                 this.twistMeas.ToString(dataBase.NumberFormat) + @", " +
-                this.railIncLeft.ToString(dataBase.NumberFormat) + @", " +
-                this.railIncRight.ToString(dataBase.NumberFormat) + @", " +
                 horizontalElementRadius.ToString(dataBase.NumberFormat) + @", " +
                 "@HorizontalElement, " +
                 Convert.ToInt32(this.heightRefSide).ToString() + @", " +
@@ -883,7 +883,7 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
             {
                 undoStack.PushBack(
                     @"UPDATE " + tableName + @" SET 
-                    ElevationLeftRef = " + elevationLeftRef.ToString(dataBase.NumberFormat) + @" 
+                    OffsetLeftRef = " + elevationLeftRef.ToString(dataBase.NumberFormat) + @" 
                      WHERE Id = " + id);
             }
             elevationLeftRef = value;
@@ -892,7 +892,7 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
             {
                 updateCommand.CommandText =
                     @"UPDATE " + tableName + @" SET 
-                    ElevationLeftRef = " + elevationLeftRef.ToString(dataBase.NumberFormat) + @" 
+                    OffsetLeftRef = " + elevationLeftRef.ToString(dataBase.NumberFormat) + @" 
                      WHERE Id = " + id;
                 updateCommand.ExecuteNonQuery();
             }
@@ -916,7 +916,7 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
             {
                 undoStack.PushBack(
                     @"UPDATE " + tableName + @" SET 
-                    ElevationRightRef = " + elevationRightRef.ToString(dataBase.NumberFormat) + @" 
+                    OffsetRightRef = " + elevationRightRef.ToString(dataBase.NumberFormat) + @" 
                      WHERE Id = " + id);
             }
             elevationRightRef = value;
@@ -925,7 +925,7 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
             {
                 updateCommand.CommandText =
                     @"UPDATE " + tableName + @" SET 
-                    ElevationRightRef = " + elevationRightRef.ToString(dataBase.NumberFormat) + @" 
+                    OffsetRightRef = " + elevationRightRef.ToString(dataBase.NumberFormat) + @" 
                      WHERE Id = " + id;
                 updateCommand.ExecuteNonQuery();
             }
@@ -951,7 +951,7 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
             {
                 undoStack.PushBack(
                     @"UPDATE " + tableName + @" SET 
-                    OffsetLeftRef = " + eastCenterRef.ToString(dataBase.NumberFormat) + @" 
+                    EastCenterRef = " + eastCenterRef.ToString(dataBase.NumberFormat) + @" 
                      WHERE Id = " + id);
             }
             eastCenterRef = value;
@@ -960,7 +960,7 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
             {
                 updateCommand.CommandText = 
                     @"UPDATE " + tableName + @" SET 
-                    OffsetLeftRef = " + eastCenterRef.ToString(dataBase.NumberFormat) + @" 
+                    EastCenterRef = " + eastCenterRef.ToString(dataBase.NumberFormat) + @" 
                      WHERE Id = " + id;
                 updateCommand.ExecuteNonQuery();
             }
@@ -986,7 +986,7 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
             {
                 undoStack.PushBack(
                     @"UPDATE " + tableName + @" SET 
-                    OffsetRightRef = " + northCenterRef.ToString(dataBase.NumberFormat) + @" 
+                    NorthCenterRef = " + northCenterRef.ToString(dataBase.NumberFormat) + @" 
                      WHERE Id = " + id);
             }
             northCenterRef = value;
@@ -995,7 +995,7 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
             {
                 updateCommand.CommandText = 
                     @"UPDATE " + tableName + @" SET 
-                    OffsetRightRef = " + northCenterRef.ToString(dataBase.NumberFormat) + @" 
+                    NorthCenterRef = " + northCenterRef.ToString(dataBase.NumberFormat) + @" 
                      WHERE Id = " + id;
                 updateCommand.ExecuteNonQuery();
             }
@@ -1814,16 +1814,14 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
                  reader.GetDouble(8), /* GaugeVariation */
                  reader.GetDouble(9), /* CantRef */
                  reader.GetDouble(10), /* CantMeas */
-                 reader.GetDouble(11), /* RailIncLeft */
-                 reader.GetDouble(12), /* RailIncRight */
-                 reader.GetDouble(13), /* OffsetLeftRef */
-                 reader.GetDouble(14), /* OffsetRightRef */
                  reader.GetDouble(15), /* EastCenterRef */
-                 reader.GetDouble(16), /* NorthCenterRef */
-                 reader.GetDouble(17), /* OffsetLeftMeas */
-                 reader.GetDouble(18), /* OffsetRightMeas */
                  reader.GetDouble(19), /* EastCenterMeas */
+                 reader.GetDouble(16), /* NorthCenterRef */
                  reader.GetDouble(20), /* NorthCenterMeas */
+                 reader.GetDouble(13), /* OffsetLeftRef */
+                 reader.GetDouble(17), /* OffsetLeftMeas */
+                 reader.GetDouble(14), /* OffsetRightRef */
+                 reader.GetDouble(18), /* OffsetRightMeas */
                  reader.GetDouble(21), /* RelativeVariationLeft */
                  reader.GetDouble(22), /* RelativeVariationRight */
                  reader.GetDouble(23), /* DeltaLateral */
@@ -1837,6 +1835,8 @@ class TrackMasterEntry : TrackMasterRecord, IIdentifiable
                  reader.GetDouble(31), /* LongHorVersineOverlappingMeas */
                  reader.GetDouble(32), /* TwistRef */
                  reader.GetDouble(33), /* TwistMeas */
+                 reader.GetDouble(11), /* RailIncLeft */
+                 reader.GetDouble(12), /* RailIncRight */
                  reader.GetDouble(34), /* HorizontalElementRadius */
                  reader.GetString(35), /* HorizontalElement */
                  heightRefSide, /* HeightRefSide */
