@@ -224,7 +224,7 @@ internal class TrackPoint
     /// </summary>
     public override bool Equals(object abObject)
     {
-        TrafoJobRecord loRecord = abObject as TrafoJobRecord;
+        TrackPoint loRecord = abObject as TrackPoint;
         if (loRecord != null)
         {
             return loRecord.Id == mnId;
