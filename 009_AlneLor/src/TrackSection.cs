@@ -194,7 +194,7 @@ class TrackSection : Ril8838100, IIdentifiable {
         set {
             if (mCalcAll == value) return;
             mCalcAll = value;
-            // CalcAll has no column of its own; it reaches the database only through SplineIndex,
+            // CalcAll has no column of its own; it reaches the database only through SplineTrackIndex,
             // so the private setter must run after mCalcAll is updated.
             SplineTrackIndex = ComposeSplineTrackIndex();
         }
@@ -333,7 +333,7 @@ class TrackSection : Ril8838100, IIdentifiable {
             // Values are written in the column order of GetTableName without Id, so the two lists
             // and FromReader's column indices must change together.
             connection.CommandText =
-                $"insert into {mName} ({GetTableName()}) values (" +
+                $"insert into {mName} (Name, DataSource, SleeperDistance, StartChainage, EndChainage, DesignSpeed, Radius, GaugeTrackType, SplineTrackIndex) values (" +
                 $"@Name, @DataSource, {mSleeperDistance.ToString(mSqlite.NumberFormat)}, " +
                 $"{mStartChainage.ToString(mSqlite.NumberFormat)}, {mEndChainage.ToString(mSqlite.NumberFormat)}, {mDesignSpeed.ToString(mSqlite.NumberFormat)}, " +
                 $"{mRadius.ToString(mSqlite.NumberFormat)}, {Convert.ToInt32(mGaugeTrackType)}, {splineTrackIndex})";
@@ -365,7 +365,7 @@ class TrackSection : Ril8838100, IIdentifiable {
             var connection = mSqlite.DbManager.Open(true);
             try {
                 connection.CommandText =
-                    $"update {mName} set SplineIndex = {mSplineTrackIndex} where Id = {mId}";
+                    $"update {mName} set SplineTrackIndex = {mSplineTrackIndex} where Id = {mId}";
                 connection.ExecuteNonQuery();
             }
             finally {
@@ -448,7 +448,7 @@ class TrackSection : Ril8838100, IIdentifiable {
             if (iD <= 0) break;
             var connection = parent.DbManager.Open(true);
             try {
-                connection.CommandText = $"select * from {GetTableName()} where " +
+                connection.CommandText = $"select * from {nameof(Ril8838100)} where " +
                                          $"{nameof(IInspection.Id)} = {iD} ";
                 using (var reader = connection.ExecuteReader()) {
                     if (reader.Read()) {
