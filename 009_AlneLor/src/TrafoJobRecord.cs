@@ -482,7 +482,7 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
             // The id is not inserted; the database assigns it and it is read back afterwards.
             // Values are formatted with the context's number format so a decimal separator cannot
             // split one number into two columns.
-            command.CommandText = "INSERT INTO " + tableName + " (" + SelectPrefix() + @") VALUES (" +
+            command.CommandText = "INSERT INTO " + tableName + @" (xOFD_MEASUREMENTSPLINETRACKID, xOFD_REFERENCETRACKID, xOFD_REFPOINTLISTID, xOFD_REFPOINTSCHAINAGEID, xOFD_RASTERWIDTH, xOFD_STARTCHAINAGE, xOFD_ENDCHAINAGE, xOFD_RAILHEADWIDTH, xOFD_GRIDINTERPOLATIONMETHOD, xOFD_TIMESTAMP, xOFD_OPTION, xOFD_NAME, xOFD_GUID) VALUES (" +
                 measurementSplineTrackId.ToString() + "," +
                 referenceTrackId.ToString() + "," +
                 referencePointListId.ToString() + "," +
@@ -643,8 +643,8 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
 
     public static string SelectPrefix()
     {
-        // The insert in InitInternal uses this same list but supplies values in a different order,
-        // starting with the spline track id and ending with name and guid. Any change here must be
+        // The insert in InitInternal names its own columns in the order of its values, starting
+        // with the spline track id and ending with name and guid. Any change here must be
         // matched there and in FromReader.
         return @"
                 xOFD_ID,
@@ -660,7 +660,7 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
                 xOFD_GRIDINTERPOLATIONMETHOD,
                 xOFD_GUID,
                 xOFD_TIMESTAMP,
-                xOFD_LOCATION ";
+                xOFD_OPTION ";
     }
 
     public static TrafoJobRecord FromReader( System.Data.Common.DbDataReader reader, DatabaseContext databaseContext, bool jobFlag )
