@@ -1392,7 +1392,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
             return new DbTravelChord(
                 reader.GetInt32(0),
                 reader.GetString(1),
-                reader.GetString(2),
+                reader.IsDBNull(2) ? null : reader.GetString(2),
                 reader.GetInt32(3),
                 reader.GetDouble(4),
                 reader.GetDouble(5),
