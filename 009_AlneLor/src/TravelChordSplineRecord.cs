@@ -464,8 +464,8 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 		}
 		set
 		{
-			// Assigning null or a non-identifiable list deletes the owned list without updating
-			// ref_pl_id in the table.
+			// Assigning null or a non-identifiable list deletes the owned list and stores
+			// ref_pl_id 0 in the table.
 			var tmp = value as IIdentifiable;
 			if(tmp is null)
 			{
@@ -473,6 +473,23 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					RefpointList.Delete();
 					m_refPointList = null;
+				}
+				if(m_ref_pl_id != 0)
+				{
+					m_ref_pl_id = 0;
+					System.Data.Common.DbCommand oClear = m_control.DbManager.Open(withTransaction: true);
+					try
+					{
+						oClear.CommandText
+						= "UPDATE " + DB_TABLE + " SET ref_pl_id = 0 WHERE id = @id";
+						oClear.Parameters.Add(new System.Data.SQLite.SQLiteParameter("id", this.Id));
+						oClear.ExecuteNonQuery();
+					}
+					finally
+					{
+						oClear.Dispose();
+					}
+					m_control.DbManager.Close();
 				}
 				return;
 			}
