@@ -214,7 +214,7 @@ internal class TribrachEntry : Cylenix.Tribrach, IIdentifiable
                 // The entry does not write the new value itself. Through the public Init it
                 // switches to a stored entry with these values, or creates a new one, and the Id
                 // changes either way.
-                Init(this.tribrachType, this.iho, this.iHu, this.deltaLateral, this.deltaHeight, this.deltaLength, value, this.orientationFactorPolynomB, this.orientationFactorPolynomC);
+                Init(this.tribrachType, this.iHu, this.iho, this.deltaLateral, this.deltaHeight, this.deltaLength, value, this.orientationFactorPolynomB, this.orientationFactorPolynomC);
             }
         }
     }
@@ -235,7 +235,7 @@ internal class TribrachEntry : Cylenix.Tribrach, IIdentifiable
             {
                 // Only B is replaced. All other current values are passed through, so the new
                 // record matches this one except for B.
-                Init(this.tribrachType, this.iho, this.iHu, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, value, this.orientationFactorPolynomC);
+                Init(this.tribrachType, this.iHu, this.iho, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, value, this.orientationFactorPolynomC);
             }
         }
     }
@@ -253,7 +253,7 @@ internal class TribrachEntry : Cylenix.Tribrach, IIdentifiable
             // Same rule as A and B: no lookup when the value is effectively unchanged.
             if (!TalvoDorConstants.Values.IsEqual(this.orientationFactorPolynomC, value))
             {
-                Init(this.tribrachType, this.iho, this.iHu, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, value);
+                Init(this.tribrachType, this.iHu, this.iho, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, value);
             }
         }
     }
@@ -273,7 +273,7 @@ internal class TribrachEntry : Cylenix.Tribrach, IIdentifiable
             // in turn may create one intermediate record per step.
             if (!TalvoDorConstants.Values.IsEqual(this.deltaHeight, value))
             {
-                this.Init(this.tribrachType, this.iho, this.iHu, this.deltaLateral, value, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC);
+                this.Init(this.tribrachType, this.iHu, this.iho, this.deltaLateral, value, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC);
             }
         }
     }
@@ -293,7 +293,7 @@ internal class TribrachEntry : Cylenix.Tribrach, IIdentifiable
             // changes nothing.
             if(!TalvoDorConstants.Values.IsEqual(this.deltaLateral, value))
             {
-                this.Init(this.tribrachType, this.iho, this.iHu, value, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
+                this.Init(this.tribrachType, this.iHu, this.iho, value, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
             }
         }
     }
@@ -313,7 +313,7 @@ internal class TribrachEntry : Cylenix.Tribrach, IIdentifiable
             // passed in the deltaLength position of Init.
             if (!TalvoDorConstants.Values.IsEqual(this.deltaLength, value))
             {
-                this.Init(this.tribrachType, this.iho, this.iHu, this.deltaLateral, this.deltaHeight, value, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
+                this.Init(this.tribrachType, this.iHu, this.iho, this.deltaLateral, this.deltaHeight, value, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
             }
         }
     }
@@ -332,7 +332,7 @@ internal class TribrachEntry : Cylenix.Tribrach, IIdentifiable
             // Same tolerance rule as the other numeric properties.
             if (!TalvoDorConstants.Values.IsEqual(this.iHu, value))
             {
-                this.Init(this.tribrachType, this.iho, value, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
+                this.Init(this.tribrachType, value, this.iho, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
             }
         }
     }
@@ -351,7 +351,7 @@ internal class TribrachEntry : Cylenix.Tribrach, IIdentifiable
             // Same tolerance rule as the other numeric properties.
             if (!TalvoDorConstants.Values.IsEqual(this.iho, value))
             {
-                this.Init(this.tribrachType, value, this.iHu, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
+                this.Init(this.tribrachType, this.iHu, value, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
             }
         }
     }
@@ -370,7 +370,7 @@ internal class TribrachEntry : Cylenix.Tribrach, IIdentifiable
             // Enum values are compared exactly, with no tolerance.
             if (this.tribrachType != value)
             {
-                this.Init(value, this.iho, this.iHu, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
+                this.Init(value, this.iHu, this.iho, this.deltaLateral, this.deltaHeight, this.deltaLength, this.orientationFactorPolynomA, this.orientationFactorPolynomB, this.orientationFactorPolynomC); 
             }
         }
     }
