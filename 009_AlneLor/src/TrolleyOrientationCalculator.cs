@@ -159,9 +159,9 @@ internal class TrolleyOrientationCalculator
             if (record.SecondPoint != null && record.SecondPoint.IsDefined())
             {
                 TrackBarCalculations.CalcInclinationGauge(record.FirstPoint, record.SecondPoint, record.FrontTarget.Height, record.RearTarget.Height, out var calcInclination, out var calcGauge);
-                // Differences above 0.01 in inclination only break into the debugger; the
+                // Differences above 0.01 in inclination only break into an attached debugger; the
                 // calculated value still replaces the stored one.
-                if (Math.Abs(Math.Abs(record.LateralOffset) - Math.Abs(calcInclination)) > 0.01)
+                if (System.Diagnostics.Debugger.IsAttached && Math.Abs(Math.Abs(record.LateralOffset) - Math.Abs(calcInclination)) > 0.01)
                 {
                     System.Diagnostics.Debugger.Break();
                 }
@@ -175,7 +175,7 @@ internal class TrolleyOrientationCalculator
                     return;
                 }
 
-                if (Math.Abs(record.VerticalOffset - calcGauge) > 0.001)
+                if (System.Diagnostics.Debugger.IsAttached && Math.Abs(record.VerticalOffset - calcGauge) > 0.001)
                 {
                     System.Diagnostics.Debugger.Break();
                 }
