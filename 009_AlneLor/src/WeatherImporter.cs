@@ -59,11 +59,11 @@ internal class WeatherImporter
 		var temperature = w.Temperature;
 		var refractionCoeff = w.RefractionCoefficient;
 		var ppm = w.Ppm;
-		// Each local takes the opposite correction flag from its own name. Init therefore gets
-		// Cylenix's earth-curvature flag in the refraction slot and Cylenix's refraction flag in the
+		// Each local takes the correction flag matching its own name. Init therefore gets
+		// Cylenix's refraction flag in the refraction slot and Cylenix's earth-curvature flag in the
 		// earth-curvature slot.
-		var applyRefractionCorrection = w.ApplyEarthCurvatureCorrection;
-		var applyEarthCurvatureCorrection = w.ApplyRefractionCorrection;
+		var applyRefractionCorrection = w.ApplyRefractionCorrection;
+		var applyEarthCurvatureCorrection = w.ApplyEarthCurvatureCorrection;
 		var applyRawSdPpmCorrection = w.ApplyPPMToRawDistances;
 		var ret = factory.TrackSurveyData.CreateWeather();
 		ret.Init(pressure, temperature,
