@@ -87,7 +87,7 @@ internal class WorkingCopyFiles {
   /// </summary>
   private void UpdateTempPath() {
     string  num = TempCount.ToString();
-    string  fileWithExtension = "*-" + num + "-" + _BaseName + _Extension;
+    string  fileWithExtension = "~-" + num + "-" + _BaseName + _Extension;
     TempPath = Path.Combine(_Directory, fileWithExtension);
   }
 
