@@ -2775,7 +2775,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 		// Null text becomes an empty string here. The two calculation point names are copied as
 		// given and are not replaced.
-		name = (nName == null) ? "" : nName;
+		name = (nName == null) ? "" : name;
 		dataSource = (nDataSource == null) ? "" : nDataSource;
 		company = (nCompany == null) ? "" : nCompany;
 		slabTrackConstructionType = (nSlabTrackConstructionType == null) ? "" : nSlabTrackConstructionType;
