@@ -38,7 +38,7 @@ namespace RenlaRex.Alignment
                 if (Math.Abs(MathFunc.Sgn(dA) * dL) < 0.001) dR2 = 0;
                 else dR2 = Math.Pow(dA, 2) * MathFunc.Sgn(dR) / (0 + MathFunc.Sgn(dA) * dL);
             }
-            else if ((Math.Abs(Math.Pow(dA, 2) / dR) + MathFunc.Sgn(dA) * dL < 0.001) || (Math.Abs(Math.Pow(dA, 2) / dR) - MathFunc.Sgn(dA) * dL < 0.001)) dR2 = 0;
+            else if (Math.Abs(Math.Pow(dA, 2) / dR) + MathFunc.Sgn(dA) * dL < 0.001) dR2 = 0;
             else
             {
                 // For R ≠ 0 the clothoid curvature grows linearly: 1/R2 = 1/R + sgn(A)·L/A²; a
@@ -200,7 +200,7 @@ namespace RenlaRex.Alignment
             double dAng2 = Angle1(y, x);
             double dDelta = dAng2 - dAng1;
             while (dDelta < 0)
-                dDelta = 2.0 * Math.PI - dDelta;
+                dDelta += 2.0 * Math.PI;
             while (dDelta >= 2.0 * Math.PI)
                 dDelta -= 2.0 * Math.PI;
             return dDelta;
@@ -254,7 +254,7 @@ namespace RenlaRex.Alignment
                 dHilf = Angle2(ya, xa, yb, xb) - dtan;
 
                 if(dHilf < 0.0 )
-                    dHilf = 2.0 * Math.PI - dHilf;
+                    dHilf += 2.0 * Math.PI;
                 while (dHilf >= 2.0 * Math.PI)
                     dHilf -= 2.0 * Math.PI;
                 return dHilf;
@@ -1331,7 +1331,7 @@ namespace RenlaRex.Alignment
 
                     if (!R.Equals(0)){
                         hilf = hilf - difStat * difStat / (2 * R);
-                        gi = Math.Atan(difStat / R) - Math.Atan(s1 / 1000);
+                        gi = Math.Atan(s1 / 1000 - difStat / R);
                     }
                     lShow = false;
                     break;
