@@ -487,7 +487,8 @@ namespace RenlaRex.TrolleyList
 			int num2 = 0;
 			for (int num = 0; num < trolleyItemList.Count; num++)
 			{
-				TrolleyItem trolleyItem2 = trolleyItemList[num];
+				TrolleyItem trolleyItem2 = new TrolleyItem(trolleyItemList[num]);
+				trolleyItemList[num] = trolleyItem2;
 				// The search resumes from the last match because both filtered lists keep the
 				// source order.
 				for (int k = j; k < classTimeInclList2.Count; k++)
