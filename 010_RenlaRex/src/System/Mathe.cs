@@ -99,9 +99,21 @@ namespace System
 					// h is the last kept digit and the digit after it decides rounding up.
 					int h = Convert.ToInt32(e.Substring(i + 1, 1));
 					if (Convert.ToInt32(e.Substring(i + 2, 1)) >= 5) h++;
-					// A carry to 10 drops the last kept digit, so "10" is appended in its place;
-					// the carry does not ripple further left.
-					if (h == 10) s = e.Substring(0, i);
+					// A carry to 10 writes 0 as the last kept digit and carries one into the
+					// digits before it, rippling left past nines and the separator.
+					if (h == 10)
+					{
+						h = 0;
+						char[] c = s.ToCharArray();
+						int k = c.Length - 1;
+						while (c[k] == '9' || c[k] == Format.DECIMAL_SEPARATOR[0])
+						{
+							if (c[k] == '9') c[k] = '0';
+							k--;
+						}
+						c[k]++;
+						s = new string(c);
+					}
 					s += h.ToString();
 					next = s;
 				}
