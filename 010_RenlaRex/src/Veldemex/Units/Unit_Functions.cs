@@ -178,7 +178,7 @@ namespace Veldemex.Units
                     
                 case (DistEnum.US_FEET) :
                     _bigDistanceUnit = new SurveyFootUnit(nfi);
-                    _smallDistanceUnit = new SurveyFootUnit(nfi);
+                    _smallDistanceUnit = new SurveyInchUnit(nfi);
                     break;
                     
                 // Any value not handled above falls back to meters and millimeters.
@@ -371,8 +371,8 @@ namespace Veldemex.Units
             // intended.
             unchecked // Overflow is fine, just wrap
             {
-                int hashCode = (BigDistanceUnit != null ? BigDistanceUnit.GetHashCode() : 0);
-                hashCode = (hashCode*397) ^ (SmallDistanceUnit != null ? SmallDistanceUnit.GetHashCode() : 0);
+                int hashCode = (BigDistanceUnit != null ? BigDistanceUnit.DistUnitEnum.GetHashCode() : 0);
+                hashCode = (hashCode*397) ^ (SmallDistanceUnit != null ? SmallDistanceUnit.DistUnitEnum.GetHashCode() : 0);
                 hashCode = (hashCode*397) ^ (AngleUnit != null ? AngleUnit.AngleUnitEnum.GetHashCode() : 0);
                 return hashCode;
             }
@@ -730,7 +730,7 @@ namespace Veldemex.Units
             int multiplier = 1;
             
             // The split below uses (int) truncation, which works on the magnitude. The sign is
-            // removed here and put back on the degree part.
+            // removed here and put back on the whole packed value.
             if (angle < 0.0)  // We need to KNOW it
             {
                 angle *= -1;
@@ -741,7 +741,7 @@ namespace Veldemex.Units
             // Seconds are rounded to whole seconds here, while minutes are truncated.
             double seconds = Math.Round((minutes - (int)minutes) * 60.0,0) ;
             
-            return (multiplier * (int)angle + (int)minutes/100.0 + (int)seconds/10000.0);
+            return multiplier * ((int)angle + (int)minutes/100.0 + (int)seconds/10000.0);
         }
         
         /// <summary>
