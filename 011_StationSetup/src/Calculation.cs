@@ -623,14 +623,14 @@ namespace TortaDex.StationSetup
 
             #region return old measurments
 
-            // The caller's Hz, V and SD are put back by matching PointNo. The first copy with a
-            // matching number wins, so duplicate point numbers all get the first one's values.
+            // The caller's Hz, V and SD are put back from the copy saved at the same index, so
+            // duplicate point numbers keep their own values.
             for (int i = 0; i < Result.MeasurementList.Count; i++)
             {
                 string cID = Result.MeasurementList[i].Observation.PointNo;
                 for (int j = 0; j < TempMeasurementlist.Length; j++)
                 {
-                    if (TempMeasurementlist[j].Observation.PointNo == cID)
+                    if (j == i && TempMeasurementlist[j].Observation.PointNo == cID)
                     {
                         Result.MeasurementList[i].Observation.Hz = TempMeasurementlist[j].Observation.Hz;
                         Result.MeasurementList[i].Observation.V = TempMeasurementlist[j].Observation.V;
@@ -768,7 +768,7 @@ namespace TortaDex.StationSetup
                     rVg = rm;
                     // Each orientation difference is weighted by its horizontal grid distance rm,
                     // so far targets count more.
-                    rPhi = IxmeTix.Berechnung.CCalc.AnpassungWinkel(rt - MeasurementArray[i].Observation.Hz) - ra_horizontweight;
+                    rPhi = IxmeTix.Berechnung.CCalc.AnpassungWinkel(IxmeTix.Berechnung.CCalc.AnpassungWinkel(rt - MeasurementArray[i].Observation.Hz) - ra_horizontweight + Math.PI) - Math.PI;
                     rVgm = rVgm + (rVg * rPhi);
                     rSIGt = rSIGt + rVg;
                     if (UseScale == true)
@@ -825,7 +825,7 @@ namespace TortaDex.StationSetup
                 Resid.PktNr = MeasurementArray[i].Point.PointNo;
                 double horGemessen = IxmeTix.Berechnung.CCalc.AnpassungWinkel(rt - MeasurementArray[i].Observation.Hz);
                 // The direction residual is this target's orientation minus the adopted one.
-                Resid.dHz = horGemessen - TransformationsPar.rPhi1;
+                Resid.dHz = IxmeTix.Berechnung.CCalc.AnpassungWinkel(horGemessen - TransformationsPar.rPhi1 + Math.PI) - Math.PI;
                 Measurement cMeasurement = null;
                 for (int m = 0; m < MeasurementArray.Length; m++)
                 {
@@ -887,6 +887,10 @@ namespace TortaDex.StationSetup
                     Meas.Observation.SD = (S1 / S2) * S3;
                     MeasListElevation.Add(Meas);
                 }
+                else
+                {
+                    Meas.Observation.SD = Meas.Observation.SD * ProjectionCorrections(Parameters.UseHeightReduction, Parameters.MediumHeight, Parameters.UseGKReduktion, Parameters.DistanceToMainMeridian, 1.0);
+                }
             }
 
             Measurement[] MeasurementForElevationList = MeasListElevation.ToArray();
@@ -930,7 +934,7 @@ namespace TortaDex.StationSetup
                 string cID = Result.MeasurementList[i].Observation.PointNo;
                 for (int j = 0; j < TempMeasurementlist.Length; j++)
                 {
-                    if (TempMeasurementlist[j].Observation.PointNo == cID)
+                    if (j == i && TempMeasurementlist[j].Observation.PointNo == cID)
                     {
                         Result.MeasurementList[i].Observation.Hz = TempMeasurementlist[j].Observation.Hz;
                         Result.MeasurementList[i].Observation.V = TempMeasurementlist[j].Observation.V;
@@ -1201,7 +1205,7 @@ namespace TortaDex.StationSetup
                 Ergebnis[i].RichtungGemessen = MeasurementList[i].Observation.Hz;
                 Ergebnis[i].t_ik = gemessenRichtung[i];
                 Ergebnis[i].t_iOK = IxmeTix.Berechnung.CCalc.AnpassungWinkel(MeasurementList[i].Observation.Hz + Orientierung);
-                Ergebnis[i].Verbesserung = Ergebnis[i].t_ik - Ergebnis[i].t_iOK;
+                Ergebnis[i].Verbesserung = IxmeTix.Berechnung.CCalc.AnpassungWinkel(Ergebnis[i].t_ik - Ergebnis[i].t_iOK + Math.PI) - Math.PI;
                 Ergebnis[i].dQuer = Ergebnis[i].Verbesserung * Querkomponente[i];
             }
 
