@@ -13,8 +13,8 @@ namespace TortaDex.StationSetup
         /// </summary>
         int code;
         /// <summary>
-        /// The Message property hides Exception.Message, so code that sees only the base type reads
-        /// the base message, not this one.
+        /// The Message property hides Exception.Message; the constructor with a message also passes
+        /// it to the base, so code that sees only the base type reads the same text.
         /// </summary>
         string message;
 
@@ -48,9 +48,10 @@ namespace TortaDex.StationSetup
         /// <param name="Message">Nachricht des Fehlers</param>
         /// <param name="ErrorCode">Fehlercode</param>
         public StationSetup_Exception(string Message, int ErrorCode)
+            : base(Message)
         {
-            // The base constructor is not given the message, so Exception.Message keeps its
-            // default text.
+            // The base constructor is given the message, so Exception.Message carries the same
+            // text.
             this.ErrorCode = ErrorCode;
             this.Message = Message;
         }
