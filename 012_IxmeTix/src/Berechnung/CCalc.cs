@@ -143,9 +143,13 @@ namespace IxmeTix.Berechnung
                     // Oriented direction is normalised by CheckAngle so it is comparable with the
                     // bearing from Riwi2.
                     Ergebnis[i].t_iOK = Toolbox.CConvert.CheckAngle(Transformpunkte[i].Hz + Orientierung, Toolbox.AngleFormat.rad);
-                    // The difference is not wrapped, so a bearing near 0 against an oriented
-                    // direction near 2·PI yields about ±2·PI instead of a small value.
+                    // The difference is wrapped into [−PI, PI], so a bearing near 0 against an
+                    // oriented direction near 2·PI yields a small value.
                     Ergebnis[i].Verbesserung = Ergebnis[i].t_ik - Ergebnis[i].t_iOK;
+                    if (Ergebnis[i].Verbesserung > Math.PI)
+                        Ergebnis[i].Verbesserung -= 2 * Math.PI;
+                    else if (Ergebnis[i].Verbesserung < -Math.PI)
+                        Ergebnis[i].Verbesserung += 2 * Math.PI;
                     // Converts the angular residual in radians into a lateral offset in metres at
                     // the target: 0.0001 rad at 200 m gives 0.02 m.
                     Ergebnis[i].dQuer = Ergebnis[i].Verbesserung * dQuer[i];
@@ -338,9 +342,8 @@ namespace IxmeTix.Berechnung
                 };
                 dDeltaY = 0.0;
                 dDeltaX = 0.0;
-                // Runs over iMaxCountTargets − 1 entries only, so the last target is left out of
-                // the spread.
-                for (i = 0; i <= iMaxCountTargets - 2; i++)
+                // Runs over all iMaxCountTargets entries, so every target enters the spread.
+                for (i = 0; i <= iMaxCountTargets - 1; i++)
                 {
                     dWink = DiffWinkelInnenWinkel(dTZiel[i], dHzZiel[i], 2 * Math.PI);
                     while (dWink >= 2 * Math.PI)
@@ -480,11 +483,9 @@ namespace IxmeTix.Berechnung
                     double P2_x_quell = MeasPoints[1].HW_Quellsystem;
                     double P2_y_ziel = MeasPoints[1].RW_Zielsystem;
                     double P2_x_ziel = MeasPoints[1].HW_Zielsystem;
-                    // Riwi2 takes (East, North) order, but North is passed first here, so the
-                    // angle is measured with axes swapped; both bearings are swapped the same way,
-                    // and the difference changes only its sign convention.
-                    double riwiZiel = IxmeTix.Berechnung.CCalc.Riwi2(P1_x_ziel, P1_y_ziel, P2_x_ziel, P2_y_ziel);
-                    double riwiQuell = IxmeTix.Berechnung.CCalc.Riwi2(P1_x_quell, P1_y_quell, P2_x_quell, P2_y_quell);
+                    // Riwi2 takes (East, North) order, and East is passed first here.
+                    double riwiZiel = IxmeTix.Berechnung.CCalc.Riwi2(P1_y_ziel, P1_x_ziel, P2_y_ziel, P2_x_ziel);
+                    double riwiQuell = IxmeTix.Berechnung.CCalc.Riwi2(P1_y_quell, P1_x_quell, P2_y_quell, P2_x_quell);
                     epsilon = riwiZiel - riwiQuell;
                 }
             }
@@ -548,10 +549,10 @@ namespace IxmeTix.Berechnung
                     p0.dEast = 0;
                     p0.dNorth = 0;
                     p0.dHeight = 0;
-                    // This overload passes 1.0 as scale and always 0.13 as refraction coefficient;
-                    // the Refraktion parameter is not used in this computation.
+                    // This overload passes 1.0 as scale and the Refraktion parameter as refraction
+                    // coefficient.
                     CCalc.polarAnhaengen3D(p0, 3, MeasPoints[i].SD, MeasPoints[i].V, Instrumentenhoehe,
-                                               MeasPoints[i].Tafelhoehe, ref p, 1.0, 0.13);
+                                               MeasPoints[i].Tafelhoehe, ref p, 1.0, Refraktion);
                     HoehenDiff = MeasPoints[i].Hoehe - p.dHeight;
                     // Distance standard deviation: 1 mm + 1e-6·SD, e.g. 500 m gives 0.0015 m.
                     curH = DistStandardDev + MeasPoints[i].SD * decSTH0;
@@ -1047,9 +1048,8 @@ namespace IxmeTix.Berechnung
                 else
                     return 2 * Math.PI;
             }
-            // The height difference includes i and t, but the 3D distance uses the bare points, so
-            // i ≠ t makes the ratio slightly inconsistent.
-            return Math.Acos(dh / Abstand3D(p1, p2));
+            // The height difference and the 3D distance both include i and t.
+            return Math.Acos(dh / Abstand3D(P1, P2));
         }
         #endregion
 
@@ -1394,7 +1394,7 @@ namespace IxmeTix.Berechnung
             while (e < 0)
                 e = e + 2 * Math.PI;
             ret = d * Math.Sin(e);
-            polarAnhaengen3D(p1, Riwi(p1,p2), ret, Vertikalwinkel(p1,0,p2,0), 0, 0, ref p);
+            polarAnhaengen3D(p1, Riwi(p1,p2), d, Vertikalwinkel(p1,0,p2,0), 0, 0, ref p);
             return ret;
         }
         #endregion
@@ -1661,7 +1661,7 @@ namespace IxmeTix.Berechnung
             ASCOEF = 1.0 / 12 * Math.Pow(BB, 2) / Math.Pow(AA, 3) * (2 * Math.Pow(AA, 3) * Math.Pow(DS, 3) - 12 *
                      SA + 12 * AA * DS * CSAS - 3 * SA * CSAS + 3 * AA * DS);
             BSCOEF = 1.0 / 72 * (Math.Pow(BB, 3)) / Math.Pow(AA, 4) * (3 * Math.Pow(AA, 4) * Math.Pow(DS, 4) + 36 * Math.Pow(AA, 2) * Math.Pow(DS, 2) * CSAS - 60 *
-                      CSAS - 72 * AA * SA - 18 * AA * DS * SA * CSAS + 9 * Math.Pow(DS, 2) * Math.Pow(AA, 2) - 9 * Math.Cos(Math.Pow(AA * DS, 2)) - 4 * Math.Cos(Math.Pow(AA * DS, 3)) + 73);
+                      CSAS - 72 * AA * SA - 18 * AA * DS * SA * CSAS + 9 * Math.Pow(DS, 2) * Math.Pow(AA, 2) - 9 * Math.Pow(CSAS, 2) - 4 * Math.Pow(CSAS, 3) + 73);
             AXC = BB / 2 * (Math.Pow(DS, 2) + 2 * (CSAS - 1) / (Math.Pow(AA, 2)));
             DX = DS - ASCOEF;
             DY = AXC - BSCOEF;
