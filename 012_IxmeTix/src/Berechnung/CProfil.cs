@@ -734,10 +734,9 @@ namespace IxmeTix.Berechnung
                                 }
                                 else
                                 {
-                                    // Without a rotation field, drehwinkel is NaN, not zero. Code
-                                    // that rotates by it (for example rotationpunkt in
-                                    // DoUmformung) then produces NaN coordinates.
-                                    item.drehwinkel = double.NaN;
+                                    // Without a rotation field, drehwinkel is zero, i.e. the
+                                    // profile is not rotated.
+                                    item.drehwinkel = 0.0;
                                     item.profilname = data[3].Trim();
                                     if (item.profilname.StartsWith("\""))
                                     {
@@ -1558,8 +1557,8 @@ namespace IxmeTix.Berechnung
 
             /// <summary>
             /// Horizontal offset at a station. Inside a range it is that range's value; in a gap it
-            /// is weighted by station like the profile points. Returns NaN when CCommon.isNull
-            /// treats the station as zero, and 0 outside all ranges.
+            /// is weighted by station like the profile points. Returns NaN for a NaN station, and 0
+            /// outside all ranges.
             /// </summary>
             public double GetAbrueckung(double station)
             {
@@ -1568,7 +1567,7 @@ namespace IxmeTix.Berechnung
                 double deltaAbwSp1 = 0.0;
                 double deltaAbwSp2 = 0.0;
 
-                if (CCommon.isNull(station))
+                if (double.IsNaN(station))
                     return double.NaN;
 
                 if (SucheProfil(station, ref sp1, ref sp2) != RETURNCODE.OK)
@@ -2112,6 +2111,8 @@ namespace IxmeTix.Berechnung
 
                 for (int i = 0; i < verzug.Count; i++)
                 {
+                    if (verzug[i].type != ElementType.Arc && verzug[i].type != ElementType.Line)
+                        continue;
                     CRegelprofil.CElementProfil el = new CRegelprofil.CElementProfil();
                     if (verzug[i].type == ElementType.Arc)
                     {
@@ -3524,7 +3525,7 @@ namespace IxmeTix.Berechnung
                     {
                         if (this.element[element].art == GERADE)
                         {
-                            if (CCalc.lotNach2D(this.element[element].p1, CCalc.Riwi(this.element[element].p1, this.element[element].p2), vp, ref lotHalbierende) == RETURNCODE.OK && CCalc.Abstand2D(this.element[element].p1, lotHalbierende) <= CCalc.Abstand2D(this.element[element].p1, this.element[element].p2))
+                            if (CCalc.lotNach2D(this.element[element].p1, CCalc.Riwi(this.element[element].p1, this.element[element].p2), vp, ref lotHalbierende) == RETURNCODE.OK && CCalc.Abstand2D(this.element[element].p1, lotHalbierende) <= CCalc.Abstand2D(this.element[element].p1, this.element[element].p2) && CCalc.Abstand2D(this.element[element].p2, lotHalbierende) <= CCalc.Abstand2D(this.element[element].p1, this.element[element].p2))
                             {
                                 uv = CCalc.Abstand2D(lotHalbierende, vp);
 
@@ -3790,7 +3791,7 @@ namespace IxmeTix.Berechnung
                                     anzLinienGefunden += 1;
                                 }
 
-                                if (CCalc.testeWinkel(element[n].dRiwiStart, element[n].dRiwiEnde, CCalc.AnpassungWinkel(CCalc.Riwi(T, S2))) == RETURNCODE.OK)
+                                if (anzLinienGefunden < 2 && CCalc.testeWinkel(element[n].dRiwiStart, element[n].dRiwiEnde, CCalc.AnpassungWinkel(CCalc.Riwi(T, S2))) == RETURNCODE.OK)
                                 {
                                     double riwi = CCalc.Riwi(T, S2);
 
@@ -3969,7 +3970,7 @@ namespace IxmeTix.Berechnung
 
             /// <summary>
             /// One range of the directory: the profile applies from stationVon to stationBis, with
-            /// a horizontal offset and a rotation in radians (NaN when the file gave none).
+            /// a horizontal offset and a rotation in radians (zero when the file gave none).
             /// </summary>
             public class CElementProfilVerzeichnis
             {
