@@ -156,7 +156,7 @@ namespace AlneLor.Data.Common.GO
         {
             bool result = true;
             MemGaugeExtElem ee = null;
-            // Unlike the cant check, this one resets every status to Normal first, so the marks
+            // Like the cant check, this one resets every status to Normal first, so the marks
             // reflect only this run.
             _isSorted = true;
             _errors.Clear();
