@@ -57,7 +57,8 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
       }
       catch (Exception)
       {
-        System.Diagnostics.Debugger.Break();
+        if (System.Diagnostics.Debugger.IsAttached)
+          System.Diagnostics.Debugger.Break();
         throw;
       }
 
