@@ -51,7 +51,8 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
             }
             catch (Exception)
             {
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
                 // The exception is rethrown unchanged, so callers see the original error; the
                 // result is true whenever no exception escapes.
                 throw;
