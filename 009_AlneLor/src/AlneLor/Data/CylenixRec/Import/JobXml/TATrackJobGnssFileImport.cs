@@ -59,7 +59,8 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
             }
             catch (Exception)
             {
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
                 throw;
             }
 
