@@ -70,7 +70,8 @@ namespace AlneLor.Data.TrackSurvey.Import
 					} catch { }
 					throw;
 				} catch(Exception) {
-					System.Diagnostics.Debugger.Break();
+					if(System.Diagnostics.Debugger.IsAttached)
+						System.Diagnostics.Debugger.Break();
 					try {
 						m_job.Delete();
 					} catch { }
