@@ -19,11 +19,11 @@ namespace Tests.AlneLorReport
             return names;
         }
 
-        // The tables are created in key order; the single-column index statement of TableBase is
-        // not SQLite syntax (given SQL, kept as written), so creation stops at the first table that
-        // asks for one, TotalstationSetup, after its table exists.
+        // The tables are created in key order, with their indexes; the main point layout puts its
+        // foreign key clauses amid the column definitions (given SQL, kept as written), which SQLite
+        // refuses, so creation stops at the first table of that layout, SurveyStakeoutPoint.
         [Fact]
-        public void ATrackSurveyProjectGetsItsTablesUpToTheFirstIndexStatement()
+        public void ATrackSurveyProjectGetsItsTablesUpToTheFirstMainPointTable()
         {
             using (var connection = new SQLiteConnection("Data Source=:memory:;Version=3"))
             {
@@ -31,8 +31,8 @@ namespace Tests.AlneLorReport
                 using (var command = connection.CreateCommand())
                 {
                     var e = Assert.Throws<SQLiteException>(() => TrackSurveySetup.CreateTrackSurveyTables(command, ProjectType.TRACKSURVEY, ProjectPlatform.Desktop, CultureInfo.InvariantCulture.NumberFormat));
-                    Assert.Contains("near \"IF\"", e.Message);
-                    Assert.Equal(new[] { "TableWeather", "TotalstationSetup", "sqlite_sequence", "tblJob" }, Tables(command));
+                    Assert.Contains("near \"'StationActual'\"", e.Message);
+                    Assert.Equal(new[] { "ResectionResidual", "ResectionStdErrors", "TableWeather", "TotalstationSetup", "sqlite_sequence", "tblJob" }, Tables(command));
                     command.CommandText = "SELECT group_concat(name) FROM pragma_table_info('tblJob')";
                     Assert.StartsWith("Id,", (string)command.ExecuteScalar());
                 }
