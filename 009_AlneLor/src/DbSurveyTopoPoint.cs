@@ -60,7 +60,7 @@ internal class DbSurveyTopoPoint : DbSurveyAuxPoint, SurveyTopoPoint
 
     public bool HasEqualValues(SurveyTopoPoint other)
     {
-        // The cast to DbBasicAuxPoint throws when other is not backed by this database layer.
-        return base.HasEqualValues((DbBasicAuxPoint) other);
+        // The cast to DbSurveyAuxPoint throws when other is not backed by this database layer.
+        return base.HasEqualValues((DbSurveyAuxPoint) other);
     }
 }
