@@ -62,8 +62,8 @@ internal class DbSurveyControlPoint : DbSurveyAuxPoint, SurveyControlPoint
 
     public bool HasEqualValues(SurveyControlPoint other)
     {
-        // The cast requires other to be a DbBasicAuxPoint; other implementations of the interface
+        // The cast requires other to be a DbSurveyAuxPoint; other implementations of the interface
         // throw here.
-        return base.HasEqualValues((DbBasicAuxPoint) other);
+        return base.HasEqualValues((DbSurveyAuxPoint) other);
     }
 }
