@@ -106,6 +106,8 @@ internal abstract class DbTrackElementBase : ITrackElementBase, IIdentifiable
 		m_iTEIndex = a_iTEIndex;
 		m_cQualityReport = a_cQualityReport;
 
+		try
+		{
 		using (DbCommand cmd = m_cDb.DbManager.Open(true))
 		{
 			cmd.CommandText = Table.DefaultInsertQuery + " SELECT last_insert_rowid();";
@@ -129,7 +131,16 @@ internal abstract class DbTrackElementBase : ITrackElementBase, IIdentifiable
 			Table.CheckParameters(cmd);
 			Id = (int)(long)cmd.ExecuteScalar();
 		}
-		m_cDb.DbManager.Close();
+		}
+		catch
+		{
+			m_cDb.DbManager.RollBack = true;
+			throw;
+		}
+		finally
+		{
+			m_cDb.DbManager.Close();
+		}
 	}
 
 	internal void InitFromDb(int a_iId)
@@ -159,11 +170,22 @@ internal abstract class DbTrackElementBase : ITrackElementBase, IIdentifiable
 
 	public void Delete()
 	{
-		using (DbCommand cmd = m_cDb.DbManager.Open(true))
+		try
 		{
-			Table.DeleteEntryWithId(cmd, Id);
+			using (DbCommand cmd = m_cDb.DbManager.Open(true))
+			{
+				Table.DeleteEntryWithId(cmd, Id);
+			}
 		}
-		m_cDb.DbManager.Close();
+		catch
+		{
+			m_cDb.DbManager.RollBack = true;
+			throw;
+		}
+		finally
+		{
+			m_cDb.DbManager.Close();
+		}
 		Id = DbMisc.DefaultId;
 	}
 
