@@ -233,13 +233,9 @@ internal class
             }
 
             // Only the lowest bit of the stored Enabled value is set or cleared. The other bits
-            // loaded from the row are kept, because GetEnabled starts from 0 only for the bit
-            // being built.
+            // loaded from the row are kept, because GetEnabled starts from the stored value. For
+            // example, a loaded value of 6 with Enabled set to true becomes 7.
             IsEnabled = value;
-
-            // GetEnabled rebuilds the value from bit 0 alone, so any higher bits loaded by
-            // SetEnabled are lost on the first change. For example, a loaded value of 6 with
-            // Enabled set to true becomes 1.
             Enabled_i = GetEnabled();
         }
     }
@@ -1033,7 +1029,7 @@ internal class
 
     private int GetEnabled()
     {
-        var v = 0;
+        var v = mEnabled_i;
         AllocateEnabled(ref v, IsEnabled, 0);
         return v;
     }
