@@ -52,8 +52,7 @@ class VerticalAlignmentWriter
     /// <returns>true on success, false otherwise</returns>
     public bool Save(string filename)
     {
-        // An empty element list writes nothing and returns false. ResolveOutputPath runs outside
-        // the try block, so its exceptions reach the caller.
+        // An empty element list writes nothing and returns false, as does a missing folder.
         if ((_Elements.Count > 0) && (ResolveOutputPath(filename)))
         {
             try
@@ -124,12 +123,14 @@ class VerticalAlignmentWriter
         }
         catch (FileNotFoundException)
         {
-            // A file that does not exist yet is used as the target unchanged. Other exceptions,
-            // such as a missing directory, are not caught here.
+            // A file that does not exist yet is used as the target unchanged.
             _Filename = filename;
         }
+        catch (DirectoryNotFoundException)
+        {
+            return false;
+        }
 
-        // Always returns true, so callers cannot detect a rejected name through this result.
         return true; // and return
     }
 
