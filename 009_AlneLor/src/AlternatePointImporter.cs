@@ -48,7 +48,8 @@ internal class AlternatePointImporter
             Target target = XmlValues.SelectTarget(mapTargets, value, "centerXYZID");
             if (basicStationSetup == null || target == null || !record.Grid.IsDefined())
             {
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
             }
             else
             {
