@@ -52,7 +52,8 @@ internal class TiltAwarePointImporter
             Station station = XmlValues.SelectSetup(mapStations, value, "detectedPositionXYZID") as Station;
             if (station == null || target == null || !record.Grid.IsDefined())
             {
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
             }
             else
             {
