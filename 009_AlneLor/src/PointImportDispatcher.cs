@@ -62,7 +62,8 @@ internal class PointImportDispatcher
             // loop moves on to the next one.
             if (basicStationSetup == null || target == null || !record.Grid.IsDefined())
             {
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
             }
             else
             {
@@ -125,7 +126,8 @@ internal class PointImportDispatcher
             Target target = XmlValues.SelectTarget(mapTargets, value, "targetXYZID");
             if (basicStationSetup == null || target == null || !record.Grid.IsDefined())
             {
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
             }
             else
             {
