@@ -61,7 +61,8 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
                 // without creating a point.
                 if (setup == null || target == null || !pb.Grid.IsDefined())
                 {
-                    Debugger.Break();
+                    if (Debugger.IsAttached)
+                        Debugger.Break();
                     continue;
                 }
                 // The gon angle is converted to radians by dividing by 200/pi (about 63.662), e.g.
