@@ -30,10 +30,11 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
             ObservationRecordReader.ObservationRecord record = ObservationRecordReader.ReadObservationRecord(elemPointRecord);
             AlneLor.Data.Cylenix.BasicStationSetup basicStationSetup = XmlValues.SelectSetup(mapStations, elemPointRecord, "detectedPositionXYZID");
             AlneLor.Data.Cylenix.Target target = XmlValues.SelectTarget(mapTargets, elemPointRecord, "targetXYZID");
-            // A missing station or target skips the record after a debugger break.
+            // A missing station or target skips the record, after a break under a debugger.
             if (basicStationSetup == null || target == null)
             {
-                System.Diagnostics.Debugger.Break();
+                if (System.Diagnostics.Debugger.IsAttached)
+                    System.Diagnostics.Debugger.Break();
                 return;
             }
             AlneLor.Data.Cylenix.Weather weather = ((basicStationSetup != null) ? basicStationSetup.Weather : null);
