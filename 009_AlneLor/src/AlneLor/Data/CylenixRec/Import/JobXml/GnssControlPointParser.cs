@@ -43,7 +43,8 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
                     double num5 = AlneLor.TalvoDor.Util.Angels.CalculateDifferenceBetweenAngleGon(matchedRecord.Circle.Hz, record.Circle.Hz);
                     if (basicStationSetup == null || target == null || !record.Grid.IsDefined())
                     {
-                        System.Diagnostics.Debugger.Break();
+                        if (System.Diagnostics.Debugger.IsAttached)
+                            System.Diagnostics.Debugger.Break();
                     }
                     else
                     {
