@@ -42,7 +42,7 @@ class RefPointRecord2 : AlneLor.Data.Common.GVP.RefPoint
         m_DeltaLateralLeft = 0.0;
         m_DeltaLateralRight = 0.0;
         m_DeltaLateralPoleLeft = 0.0;
-        m_TableNameSuff = "_Ref_points";
+        m_TableNameSuff = " _Ref_points";
         if( undoEnabled ){
             undoStack = new DbUndoStack( m_DbCs.DbManager );
         }
@@ -62,7 +62,7 @@ class RefPointRecord2 : AlneLor.Data.Common.GVP.RefPoint
     {
         m_DbCs = profile;
         undoEnabled = recordDb;
-        m_TableNameSuff = "_Ref_points";
+        m_TableNameSuff = " _Ref_points";
         if( undoEnabled ){
             undoStack = new DbUndoStack( m_DbCs.DbManager );
         }
