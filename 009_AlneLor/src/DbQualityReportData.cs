@@ -595,9 +595,9 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
 
       try
       {
-        // Whatever GetTableName returns is placed in the SELECT column position. FromReader must
-        // read the columns it yields.
-        _dbCom.CommandText = "SELECT " + TrackSection.GetTableName() + " FROM Ril8838100s ORDER BY Description";
+        // GetTableName holds column definitions, not a column list, so all columns are selected;
+        // FromReader reads them by position.
+        _dbCom.CommandText = "SELECT * FROM Ril8838100s ORDER BY Description";
 
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
