@@ -1347,7 +1347,8 @@ internal class TrackMast : Mast, IIdentifiable
   /// <summary>Overwritten, aid method used for data containers.</summary>
   public override int GetHashCode()
   {
-    return ((this.RowId.GetHashCode() * 29 + this.ChainageValue.GetHashCode()) * 29 + this.PointName.GetHashCode());
+    // The hash uses the row id alone, matching Equals.
+    return this.RowId.GetHashCode();
   } // public override int GetHashCode()
 
   /// <summary>Creates a copy of this mast, stored for the given job.</summary>
