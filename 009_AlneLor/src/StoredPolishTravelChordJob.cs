@@ -804,15 +804,15 @@ internal class StoredPolishTravelChordJob : global::AlneLor.Data.QualityReport.P
     }
 
     /// <summary>
-    /// Calls Delete on the cached measure track only if it has been loaded. If measureTrackId is
-    /// set but the track was never read, only the id is cleared.
+    /// Calls Delete on the linked measure track, loading it first if it was never read, then
+    /// clears the id.
     /// </summary>
     private void ClearMeasureTrack()
     {
         if (measureTrackId != 0)
         {
-            if (measureTrack != null)
-                measureTrack.Delete();
+            if (MeasureTrack != null)
+                MeasureTrack.Delete();
             measureTrackId = 0;
         }
 
