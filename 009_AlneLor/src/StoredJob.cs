@@ -445,7 +445,10 @@ internal class StoredJob : IsvProRailJob, IIdentifiable
         set
         {
             // The previously linked measurement track is deleted from the database before the new
-            // one is linked, so the job owns its measurement track.
+            // one is linked, so the job owns its measurement track. Reassigning the linked track
+            // keeps it.
+            if (value is IIdentifiable linked && measurementTrackId != 0 && linked.Id == measurementTrackId)
+                return;
             ClearMeasurementTrack();
 
             if (value != null)
