@@ -935,14 +935,14 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
     }
 
     /// <summary>
-    /// Deletion only happens when the track object is loaded. A track that is only known by id is
-    /// unlinked but left in the database.
+    /// A track that is only known by id is loaded first, so it is deleted as well before it is
+    /// unlinked.
     /// </summary>
     private void DeleteMeasurementSplineTrack()
     {
-        if( measurementSplineTrackId != 0 && measurementSplineTrack != null )
+        if( measurementSplineTrackId != 0 && MeasurementSplineTrack != null )
         {
-            measurementSplineTrack.Delete();
+            MeasurementSplineTrack.Delete();
         }
         measurementSplineTrackId = 0;
         measurementSplineTrack = null;
