@@ -284,8 +284,9 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
         set
         {
             // The measurement spline track is owned by this job: the previous one is removed from
-            // the database before the new link is written. The setter always writes, even when the
-            // same track is assigned again.
+            // the database before the new link is written. Reassigning the linked track keeps it.
+            if( value is IIdentifiable linked && measurementSplineTrackId != 0 && linked.Id == measurementSplineTrackId )
+                return;
             DeleteMeasurementSplineTrack();
             AlneLor.Data.Common.SplineTrack splineTrack = value;
             if( splineTrack != null )
