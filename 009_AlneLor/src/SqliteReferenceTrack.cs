@@ -161,7 +161,10 @@ internal class SqliteReferenceTrack : ReferenceTrack, IIdentifiable
     set
     {
       // The old spline track is always deleted, even when the new value is null. Assigning null
-      // therefore removes the spline and writes splineTrackId 0.
+      // therefore removes the spline and writes splineTrackId 0. Reassigning the linked spline
+      // track keeps it.
+      if( value is IIdentifiable linked && splineTrackId != 0 && linked.Id == splineTrackId )
+        return;
       DeleteSplineTrack();
 
       if( value != null )
