@@ -1,0 +1,29 @@
+using System;
+using System.Data.SQLite;
+using Xunit;
+
+namespace Tests.AlneLorDb
+{
+    public class StationRecordTests
+    {
+        [Fact]
+        public void ChangingTheSerialKeepsTheStoredRowAndItsId()
+        {
+            using (var db = new TestDatabase("CREATE TABLE Totalstation (id INTEGER PRIMARY KEY, serial TEXT, devicename TEXT, firmware TEXT, " +
+                                             "nextservice TEXT, z REAL, h REAL, j REAL, n REAL, state INTEGER)"))
+            {
+                var record = new StationRecord(db.Context);
+                record.Init("S1", "TS16", "1.0", "2027-01", 0.2, 0.1, 0.0003, 0.0004);
+                int id = record.Id;
+                record.Serial = "S2";
+                Assert.Equal(id, record.Id);
+                using (var cmd = (SQLiteCommand)db.Context.DbManager.Open(false))
+                {
+                    cmd.CommandText = "SELECT group_concat(serial) FROM Totalstation";
+                    Assert.Equal("S2", Convert.ToString(cmd.ExecuteScalar()));
+                }
+                db.Context.DbManager.Close();
+            }
+        }
+    }
+}
