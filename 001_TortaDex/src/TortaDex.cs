@@ -388,6 +388,7 @@ namespace TortaDex
             sMessage = string.Empty;
         }
         public CylenixException(string Code, string Message)
+            : base(Message)
         {
             sCode = Code;
             sMessage = Message;
@@ -400,8 +401,8 @@ namespace TortaDex
             set { sCode = value; }
         }
         /// <summary>
-        /// This hides Exception.Message, so code holding the value as a plain Exception sees the
-        /// base message instead of this one.
+        /// This hides Exception.Message; the constructor with a message also passes it to the base,
+        /// so code holding the value as a plain Exception sees the same text.
         /// </summary>
         public string Message
         {
