@@ -565,8 +565,8 @@ namespace IxmeTix.Berechnung
     public class ProofeAxisException : System.Exception
     {
         /// <summary>
-        /// This private field is what the new Message property returns; it does not feed the base
-        /// Exception.Message.
+        /// This private field is what the new Message property returns; the constructors that take
+        /// a message also pass it to the base Exception.Message.
         /// </summary>
         private string message;
         private string code;
@@ -575,8 +575,8 @@ namespace IxmeTix.Berechnung
 
         /// <summary>
         /// The new keyword only hides the base member. Code that holds the exception as
-        /// System.Exception reads the base message, which never gets this text because no
-        /// constructor passes a message to base.
+        /// System.Exception reads the base message, which the constructors that take a message
+        /// also set.
         /// </summary>
         public new string Message
         {
@@ -648,6 +648,7 @@ namespace IxmeTix.Berechnung
         }
 
         public ProofeAxisException(string Message)
+            : base(Message)
         {
             this.message = Message;
             this.code = "";
@@ -681,6 +682,7 @@ namespace IxmeTix.Berechnung
         }
 
         public ProofeAxisException(string Message, string Code)
+            : base(Message)
         {
             this.message = Message;
             this.code = Code;
@@ -689,6 +691,7 @@ namespace IxmeTix.Berechnung
         }
 
         public ProofeAxisException(string Message, string Code, CProofAxis.GeometryElement GeometryElement)
+            : base(Message)
         {
             this.message = Message;
             this.code = Code;
@@ -700,6 +703,7 @@ namespace IxmeTix.Berechnung
         /// The only constructor that sets message, code, geometry type and index together.
         /// </summary>
         public ProofeAxisException(string Message, string Code, CProofAxis.GeometryElement GeometryElement, int Index)
+            : base(Message)
         {
             this.message = Message;
             this.code = Code;
@@ -728,6 +732,7 @@ namespace IxmeTix.Berechnung
         }
 
         public ProofeAxisException(string Message, CProofAxis.GeometryElement GeometryElement, int Index)
+            : base(Message)
         {
             this.message = Message;
             this.code = "";
