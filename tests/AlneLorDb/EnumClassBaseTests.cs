@@ -37,12 +37,7 @@ namespace Tests.AlneLorDb
             {
                 var result = new TableWeather().UpdateReferenceIfChanged(new Entry { Id = 5 }, null, 1, TableWeather.EColumns.Misc, db.Context.DbManager);
                 Assert.Null(result);
-                using (var command = db.Context.DbManager.Open(false))
-                {
-                    command.CommandText = "SELECT Misc FROM TableWeather WHERE Id = 1";
-                    Assert.IsType<System.DBNull>(command.ExecuteScalar());
-                }
-                db.Context.DbManager.Close();
+                Assert.IsType<System.DBNull>(db.Scalar("SELECT Misc FROM TableWeather WHERE Id = 1"));
             }
         }
     }

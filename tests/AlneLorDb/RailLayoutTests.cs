@@ -8,15 +8,6 @@ namespace Tests.AlneLorDb
         private const string Plans = "CREATE TABLE _Layout_plans (ID INTEGER PRIMARY KEY, Name TEXT, Enabled INTEGER, LeftAxisId INTEGER, " +
             "LeftHAlignmentId INTEGER, RightAxisId INTEGER, RightHAlignmentId INTEGER, RefPointsId INTEGER)";
 
-        private static object Scalar(TestDatabase db, string sql)
-        {
-            var cmd = db.Context.DbManager.Open(false);
-            cmd.CommandText = sql;
-            object value = cmd.ExecuteScalar();
-            db.Context.DbManager.Close();
-            return value;
-        }
-
         // A plan without children is inserted, renamed and deleted in the plans table.
         [Fact]
         public void APlanIsStoredRenamedAndDeleted()
@@ -27,10 +18,10 @@ namespace Tests.AlneLorDb
                 plan.Init("Plan A", false);
                 Assert.NotEqual(0, plan.Id);
                 plan.Name = "Plan B";
-                Assert.Equal("Plan B", Scalar(db, "SELECT Name FROM _Layout_plans WHERE ID = " + plan.Id));
+                Assert.Equal("Plan B", db.Scalar("SELECT Name FROM _Layout_plans WHERE ID = " + plan.Id));
 
                 plan.Delete();
-                Assert.Equal(0L, Scalar(db, "SELECT count(*) FROM _Layout_plans"));
+                Assert.Equal(0L, db.Scalar("SELECT count(*) FROM _Layout_plans"));
             }
         }
     }

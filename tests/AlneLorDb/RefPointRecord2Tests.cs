@@ -4,15 +4,6 @@ namespace Tests.AlneLorDb
 {
     public class RefPointRecord2Tests
     {
-        private static object Scalar(TestDatabase db, string sql)
-        {
-            var cmd = db.Context.DbManager.Open(false);
-            cmd.CommandText = sql;
-            object value = cmd.ExecuteScalar();
-            db.Context.DbManager.Close();
-            return value;
-        }
-
         // A stored GVP reference point takes a new chainage into its row and is deleted from it.
         [Fact]
         public void AStoredPointIsUpdatedAndDeleted()
@@ -24,10 +15,10 @@ namespace Tests.AlneLorDb
             {
                 var point = new RefPointRecord2(3, "L1", 10, 0.2, 0.1, "R1", 10, 0.5, 0.4, 0.3, false, db.Context);
                 point.ChainageLeft = 12.5;
-                Assert.Equal(12.5, Scalar(db, "SELECT ChainageLeft FROM _Ref_points WHERE ID = 3"));
+                Assert.Equal(12.5, db.Scalar("SELECT ChainageLeft FROM _Ref_points WHERE ID = 3"));
 
                 point.Delete();
-                Assert.Equal(0L, Scalar(db, "SELECT count(*) FROM _Ref_points"));
+                Assert.Equal(0L, db.Scalar("SELECT count(*) FROM _Ref_points"));
             }
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SQLite;
 using Xunit;
 
 namespace Tests.AlneLorDb
@@ -17,12 +16,7 @@ namespace Tests.AlneLorDb
                 int id = record.Id;
                 record.Serial = "S2";
                 Assert.Equal(id, record.Id);
-                using (var cmd = (SQLiteCommand)db.Context.DbManager.Open(false))
-                {
-                    cmd.CommandText = "SELECT group_concat(serial) FROM Totalstation";
-                    Assert.Equal("S2", Convert.ToString(cmd.ExecuteScalar()));
-                }
-                db.Context.DbManager.Close();
+                Assert.Equal("S2", Convert.ToString(db.Scalar("SELECT group_concat(serial) FROM Totalstation")));
             }
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SQLite;
 using Xunit;
 
 namespace Tests.AlneLorDb
@@ -18,12 +17,7 @@ namespace Tests.AlneLorDb
                 new StoredVerticalAlignment2(false, db.Context).Init(null, 200.0, 11.0, 5000.0);
                 // Zero-based position 0: the new element becomes the first one.
                 new StoredVerticalAlignment2(false, db.Context).Init(null, 0, 50.0, 9.5, 0.0);
-                using (var cmd = (SQLiteCommand)db.Context.DbManager.Open(false))
-                {
-                    cmd.CommandText = "SELECT group_concat(position) FROM (SELECT position FROM vert_align_element ORDER BY id)";
-                    Assert.Equal("2,3,1", Convert.ToString(cmd.ExecuteScalar()));
-                }
-                db.Context.DbManager.Close();
+                Assert.Equal("2,3,1", Convert.ToString(db.Scalar("SELECT group_concat(position) FROM (SELECT position FROM vert_align_element ORDER BY id)")));
             }
         }
     }

@@ -34,6 +34,18 @@ namespace Tests.AlneLorDb
 
         public DatabaseContext Context { get; }
 
+        /// <summary>The first value of a query, read through the context's manager.</summary>
+        public object Scalar(string sql)
+        {
+            using (var cmd = Context.DbManager.Open(false))
+            {
+                cmd.CommandText = sql;
+                object value = cmd.ExecuteScalar();
+                Context.DbManager.Close();
+                return value;
+            }
+        }
+
         private void Set(string field, object value)
         {
             typeof(DatabaseContext).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Context, value);
