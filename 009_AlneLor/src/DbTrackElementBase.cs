@@ -108,29 +108,29 @@ internal abstract class DbTrackElementBase : ITrackElementBase, IIdentifiable
 
 		try
 		{
-		using (DbCommand cmd = m_cDb.DbManager.Open(true))
-		{
-			cmd.CommandText = Table.DefaultInsertQuery + " SELECT last_insert_rowid();";
-			TableBase<TableTrackElement.EColumns>.AddStringParameter(cmd, TableTrackElement.EColumns.Id, null);
-			TableBase<TableTrackElement.EColumns>.AddObjectParameter(cmd, TableTrackElement.EColumns.MainpointBegin, a_cMainpointBegin);
-			TableBase<TableTrackElement.EColumns>.AddObjectParameter(cmd, TableTrackElement.EColumns.MainpointEnd, a_cMainpointEnd);
-			TableBase<TableTrackElement.EColumns>.AddObjectParameter(cmd, TableTrackElement.EColumns.QualityReport, a_cQualityReport);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.TrackelementIndex, a_iTEIndex);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.Length, a_dLength);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.Symbol, a_eElementSymbol);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.Radius, a_dRadius);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.RadiusBegin, a_dRadiusBegin);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.CantValue, a_dCantValue);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.RampRatio, a_dRampRatio);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.Slope, a_dSlope);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.TangentLengthBegin, a_dTangentLengthB);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.HeightBegin, a_dHeightBegin);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.ElementType, a_eElementType);
-			TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.RoundingTypeBegin, a_eRoundingTypeB);
-			TableBase<TableTrackElement.EColumns>.AddStringParameter(cmd, TableTrackElement.EColumns.Misc, null);
-			Table.CheckParameters(cmd);
-			Id = (int)(long)cmd.ExecuteScalar();
-		}
+			using (DbCommand cmd = m_cDb.DbManager.Open(true))
+			{
+				cmd.CommandText = Table.DefaultInsertQuery + " SELECT last_insert_rowid();";
+				TableBase<TableTrackElement.EColumns>.AddStringParameter(cmd, TableTrackElement.EColumns.Id, null);
+				TableBase<TableTrackElement.EColumns>.AddObjectParameter(cmd, TableTrackElement.EColumns.MainpointBegin, a_cMainpointBegin);
+				TableBase<TableTrackElement.EColumns>.AddObjectParameter(cmd, TableTrackElement.EColumns.MainpointEnd, a_cMainpointEnd);
+				TableBase<TableTrackElement.EColumns>.AddObjectParameter(cmd, TableTrackElement.EColumns.QualityReport, a_cQualityReport);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.TrackelementIndex, a_iTEIndex);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.Length, a_dLength);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.Symbol, a_eElementSymbol);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.Radius, a_dRadius);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.RadiusBegin, a_dRadiusBegin);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.CantValue, a_dCantValue);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.RampRatio, a_dRampRatio);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.Slope, a_dSlope);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.TangentLengthBegin, a_dTangentLengthB);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.HeightBegin, a_dHeightBegin);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.ElementType, a_eElementType);
+				TableBase<TableTrackElement.EColumns>.AddParameterValue(cmd, TableTrackElement.EColumns.RoundingTypeBegin, a_eRoundingTypeB);
+				TableBase<TableTrackElement.EColumns>.AddStringParameter(cmd, TableTrackElement.EColumns.Misc, null);
+				Table.CheckParameters(cmd);
+				Id = (int)(long)cmd.ExecuteScalar();
+			}
 		}
 		catch
 		{
