@@ -268,7 +268,7 @@ namespace IxmeTix.Berechnung
                     listOfKilometerBranch = value;
                     // The event fires only for a non-empty list; an empty result still replaces
                     // the previous findings.
-                    if (listOfKilometerBranch.Count > 0)
+                    if (listOfKilometerBranch.Count > 0 && GotKilometerBranches != null)
                     {
                         GotKilometerBranches(listOfKilometerBranch);
                     }
@@ -297,7 +297,7 @@ namespace IxmeTix.Berechnung
             set
             {
                     listOfDirectionKink = value;
-                    if (listOfDirectionKink.Count > 0)
+                    if (listOfDirectionKink.Count > 0 && GotDirectionKink != null)
                     {
                         GotDirectionKink(listOfDirectionKink);
                     }
@@ -324,7 +324,7 @@ namespace IxmeTix.Berechnung
             set
             {
                     listOfShortElements = value;
-                    if (listOfShortElements.Count > 0)
+                    if (listOfShortElements.Count > 0 && GotShortElements != null)
                     {
                         GotShortElements(listOfShortElements);
                     }
@@ -1069,10 +1069,10 @@ namespace IxmeTix.Berechnung
                 AxisMaxParameters axisParameters = GetMaxParameters();
                 if (gradBezugZuKmtr == false)
                 {
-                    // The gradient must start more than Tolerance before the first axis station.
+                    // The gradient must start no more than Tolerance after the first axis station.
                     // For example, with BeginAxis 100.0 and Tolerance 0.0005, a BeginGradient of
-                    // 99.999 passes, but 100.0 or 99.9996 throws.
-                    if (axisParameters.BeginGradient > axisParameters.BeginAxis - Math.Abs(this.Tolerance))
+                    // 100.0 or 100.0004 passes, but 100.001 throws.
+                    if (axisParameters.BeginGradient > axisParameters.BeginAxis + Math.Abs(this.Tolerance))
                     {
                         throw new ProofeAxisException("Gradient out of range",
                             "200708004",
@@ -1091,7 +1091,7 @@ namespace IxmeTix.Berechnung
                 {
                     // With gradBezugZuKmtr set, the same margins apply against the first and last
                     // station of the chainage line instead of the axis.
-                    if (axisParameters.BeginGradient > axisParameters.BeginChainage - Math.Abs(this.Tolerance))
+                    if (axisParameters.BeginGradient > axisParameters.BeginChainage + Math.Abs(this.Tolerance))
                     {
                         throw new ProofeAxisException("Gradient out of range",
                             "200708004",
@@ -1108,10 +1108,10 @@ namespace IxmeTix.Berechnung
                 }
                 if (ueBezugZuKmtr == false)
                 {
-                    // Cant follows the same rule as the gradient: it must begin more than
-                    // Tolerance before the start of its reference line and end no more than
+                    // Cant follows the same rule as the gradient: it must begin no more than
+                    // Tolerance after the start of its reference line and end no more than
                     // Tolerance after its end.
-                    if (axisParameters.BeginSuperElevation > axisParameters.BeginAxis - Math.Abs(this.Tolerance))
+                    if (axisParameters.BeginSuperElevation > axisParameters.BeginAxis + Math.Abs(this.Tolerance))
                     {
                         throw new ProofeAxisException("Superelevation out of range",
                             "200708005",
@@ -1128,7 +1128,7 @@ namespace IxmeTix.Berechnung
                 }
                 else
                 {
-                    if (axisParameters.BeginSuperElevation > axisParameters.BeginChainage - Math.Abs(this.Tolerance))
+                    if (axisParameters.BeginSuperElevation > axisParameters.BeginChainage + Math.Abs(this.Tolerance))
                     {
                         throw new ProofeAxisException("Superelevation out of range",
                             "200708005",
@@ -1150,7 +1150,7 @@ namespace IxmeTix.Berechnung
                 {
                     if (gaugeExpanZuKmtr == false)
                     {
-                        if (axisParameters.BeginGaugeExpansion > axisParameters.BeginAxis - Math.Abs(this.Tolerance))
+                        if (axisParameters.BeginGaugeExpansion > axisParameters.BeginAxis + Math.Abs(this.Tolerance))
                         {
                             throw new ProofeAxisException("Gauge expansion out of range",
                                 "200808002",
@@ -1167,7 +1167,7 @@ namespace IxmeTix.Berechnung
                     }
                     else
                     {
-                        if (axisParameters.BeginGaugeExpansion > axisParameters.BeginChainage - Math.Abs(this.Tolerance))
+                        if (axisParameters.BeginGaugeExpansion > axisParameters.BeginChainage + Math.Abs(this.Tolerance))
                         {
                             throw new ProofeAxisException("Gauge expansion out of range",
                                 "200808002",
@@ -1584,9 +1584,8 @@ namespace IxmeTix.Berechnung
         {
             try
             {
-                // The threshold is set to 0.05 on every call, so this check always uses 0.05,
-                // whatever the constructors or RootTest stored before.
-                this.MinimalElementLength = 0.05;
+                // The threshold is MinimalElementLength as stored by the constructors, RootTest
+                // or the property.
                 List<ShortElementsParameters> listOfShortElements = new List<ShortElementsParameters>();
 
                 for (int i = 0; i < Kilometrierungslinie.K.Count - 1; i++)
