@@ -153,11 +153,11 @@ namespace IxmeTix.Berechnung
             }
           }
 
-          // The direction is taken from the stationing route when one is configured, but at the
-          // already converted station value.
+          // The direction is taken from the axis, at the already converted station value when a
+          // stationing route is configured.
           if (trafoparam.HorAlignmentKmFile.Length > 0)
           {
-            kilometer.berechnePunkt(chainage, lateral, height, achsPkt, ref dRichtung);
+            achse.berechnePunkt(chainage, lateral, height, achsPkt, ref dRichtung);
           }
           else
           {
@@ -446,6 +446,7 @@ namespace IxmeTix.Berechnung
                         achse.berechneHoeheUndSteigung(chainage, ref dHochWert, ref dSteigung);
                         kilometer.Ueberhoehungswerte(chainageOrig, 1.5, trafoparam.NegativUeErlaubt, ref dKmtrUeWert, ref dUeberhoehungAchse, ref dKmtrUeWert1, ref dKmtrUeWert2);
                         achse.berechnePunktSenkGrad(dKreisbogen, lateral, height, ref dRiWi, GiVoPtTicket);
+                        achsPkt = GiVoPtTicket;
 
                         bPunktakzeptieren = true;
                     }
