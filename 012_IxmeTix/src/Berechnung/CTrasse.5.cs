@@ -118,8 +118,8 @@ namespace IxmeTix.Berechnung
                             // Example: R = -5000, s1 = 20 and s2 = -10 give lht = 2500 * 0.03 =
                             // 75. Both sides are equal.
                             lht1 = lht2 = -(H[index].radius) / 2 * (s1 - s2) / 1000;
-                            lt1 = Math.Sqrt(Math.Sqrt(lht1) + Math.Sqrt(lht1 * Math.Abs(s1) / 1000));
-                            lt2 = Math.Sqrt(Math.Sqrt(lht2) + Math.Sqrt(lht2 * Math.Abs(s2) / 1000));
+                            lt1 = Math.Sqrt(lht1 * lht1 + Math.Pow(lht1 * Math.Abs(s1) / 1000, 2));
+                            lt2 = Math.Sqrt(lht2 * lht2 + Math.Pow(lht2 * Math.Abs(s2) / 1000, 2));
                             break;
                     }
                 }
@@ -239,9 +239,9 @@ namespace IxmeTix.Berechnung
             double dRestmeter = H[0].station;
 
             H_i = new ELEMENT_HOEHE(0, 0, 0);
-            for (i = 1; i <= (this.anzH); i++)
+            for (i = 0; i < (this.anzH); i++)
             {
-                parameterTS(i + 1, ref H_i, ref lht1, ref lht2, ref s1, ref l1, ref l1_i_sGesamt, ref s2, ref l2, ref l2_i_sGesamt);
+                parameterTS(i, ref H_i, ref lht1, ref lht2, ref s1, ref l1, ref l1_i_sGesamt, ref s2, ref l2, ref l2_i_sGesamt);
                 // A missing curve length counts as zero, so the station then only has to lie in
                 // the straight grade before the point.
                 if (double.IsNaN(l1_i_sGesamt))
@@ -1196,9 +1196,9 @@ namespace IxmeTix.Berechnung
 
                         // i_sp and i_vor step over type 6 and 7 entries to the nearest real
                         // neighbour. They are then clamped to the bounds of U.
-                        while (U[i_sp].art == 6 || U[i_sp].art == 7)
+                        while (i_sp < U.Count - 1 && (U[i_sp].art == 6 || U[i_sp].art == 7))
                             i_sp += 1;
-                        while (U[i_vor].art == 6 || U[i_vor].art == 7)
+                        while (i_vor > 0 && (U[i_vor].art == 6 || U[i_vor].art == 7))
                             i_vor -= 1;
                         if (i_vor < 0)
                             i_vor = 0;
