@@ -390,6 +390,8 @@ public partial class CTrasse
                         double c0 = Math.Tan(tau1) / (3.0 * xs1 * xs1);
                         xall = dLaenge - 0.9 * c0 * c0 * Math.Pow(dLaenge, 5.0) + 5.175 * Math.Pow(c0, 4.0) * Math.Pow(dLaenge, 9.0) - 43.1948 * Math.Pow(c0, 6.0) * Math.Pow(dLaenge, 13.0) + 426.0564 * Math.Pow(c0, 8.0) * Math.Pow(dLaenge, 17.0);
                         yall = c0 * Math.Pow(xall, 3.0);
+                        if (!is0(xall))
+                            Radius = 1.0 / 6.0 * Math.Pow(1.0 + 9.0 * c0 * c0 * Math.Pow(xall, 4.0), 1.5) / (c0 * xall);
                         dx2 = xs1 - xall;
                         dy2 = ys1 - yall;
                         dlen = Math.Sqrt(Math.Pow(dx2,2.0)+Math.Pow(dy2,2.0));
@@ -434,6 +436,8 @@ public partial class CTrasse
                         double c0 = Math.Tan(Math.Atan(0.5 * xs1 / xr)) / (3.0 * xs1 * xs1);
                         xall = dLaenge - 0.9 * c0 * c0 * Math.Pow(dLaenge, 5.0) + 5.175 * Math.Pow(c0, 4.0) * Math.Pow(dLaenge, 9.0) - 43.1948 * Math.Pow(c0, 6.0) * Math.Pow(dLaenge, 13.0) + 426.0564 * Math.Pow(c0, 8.0) * Math.Pow(dLaenge, 17.0);
                         yall = c0 * Math.Pow(xall, 3.0);
+                        if (!is0(xall))
+                            Radius = 1.0 / 6.0 * Math.Pow(1.0 + 9.0 * c0 * c0 * Math.Pow(xall, 4.0), 1.5) / (c0 * xall);
                         CCommon.Coo3D p0 = new CCommon.Coo3D();
                         dx = xall;
                         dy = yall;
@@ -485,6 +489,8 @@ public partial class CTrasse
                         // and uses the factor 2.175.
                         xall = dLaenge - 0.9 * c0 * c0 * Math.Pow(dLaenge, 5.0) + 2.175 * Math.Pow(c0, 4.0) * Math.Pow(dLaenge, 9.0);
                         yall = c0 * Math.Pow(xall, 3.0);
+                        if (!is0(xall))
+                            Radius = 1.0 / 6.0 * Math.Pow(1.0 + 9.0 * c0 * c0 * Math.Pow(xall, 4.0), 1.5) / (c0 * xall);
                         dx2 = xs1 - xall;
                         dy2 = ys1 - yall;
                         dlen = Math.Sqrt(Math.Pow(dx2,2.0)+Math.Pow(dy2,2.0));
@@ -530,6 +536,8 @@ public partial class CTrasse
                         double c0 = Math.Tan(Math.Atan(0.5 * xs1 / xr)) / (3.0 * xs1 * xs1);
                         xall = dLaenge - 0.9 * c0 * c0 * Math.Pow(dLaenge, 5.0) + 2.175 * Math.Pow(c0, 4.0) * Math.Pow(dLaenge, 9.0);
                         yall = c0 * Math.Pow(xall, 3.0);
+                        if (!is0(xall))
+                            Radius = 1.0 / 6.0 * Math.Pow(1.0 + 9.0 * c0 * c0 * Math.Pow(xall, 4.0), 1.5) / (c0 * xall);
                         CCommon.Coo3D p0 = new CCommon.Coo3D();
                         dx = xall;
                         dy = yall;
