@@ -90,6 +90,10 @@ namespace Toolbox
 				sReturn = sReturn.Substring(0, sReturn.IndexOf("."));
 				sReturn = "." + CStrFunc.reverseStr(sReturn);
 			}
+			else
+			{
+				sReturn = "";
+			}
 			return sReturn;
 		}
 		
