@@ -13,6 +13,13 @@ namespace Toolbox
 		/// </summary>
 		private const double FASTNULL = 0.00000001;		// 0.00000001 = 10E-08
 		
+		private static NumberFormatInfo FormatWithSeparator(string Separator)
+		{
+			NumberFormatInfo nfi = (NumberFormatInfo)NumberFormatInfo.CurrentInfo.Clone();
+			nfi.NumberDecimalSeparator = Separator;
+			return nfi;
+		}
+		
 		// CHeckt ob Werte null sind
 		public static bool isNull(double dValue)
 		{
@@ -86,9 +93,9 @@ namespace Toolbox
 			{
 				char c = Convert.ToChar(Separator);
 				char[] sep = {c};
-				// The default ToString may use exponent notation, such as 1E-05, and then the
-				// split finds no separator.
-				string[] ret = value.ToString().Split(sep);
+				// The fixed-point format with the given separator avoids exponent notation, so the
+				// split finds the separator; it rounds no further than the default ToString.
+				string[] ret = value.ToString("0.###############", FormatWithSeparator(Separator)).Split(sep);
 				return Convert.ToDouble(ret[0]);
 			}
 			catch(Exception e)
@@ -136,7 +143,7 @@ namespace Toolbox
 			{
 				char c = Convert.ToChar(Separator);
 				char[] sep = {c};
-				string[] ret = value.ToString().Split(sep);
+				string[] ret = value.ToString(FormatWithSeparator(Separator)).Split(sep);
 				if(ret.Length>1)
 				{ 
 					return Convert.ToDouble(ret[1]); 
