@@ -153,7 +153,7 @@ namespace Brimeto.Rw.Core.ClearanceProfiles.Dynamic.Simulation
             // Extension order is [MinX side, MaxX side, MaxY side, MinY side], matching the first
             // to fourth edge series. The min sides are pushed outward by subtraction. Example:
             // MinX -1.6 with extension 0.05 gives -1.65.
-            this.ExtendedBounds = new Bounds2D(this.Bounds.MinX - extensions[0], this.Bounds.MinY - extensions[2], this.Bounds.MaxX + extensions[1], this.Bounds.MaxY + extensions[3]);
+            this.ExtendedBounds = new Bounds2D(this.Bounds.MinX - extensions[0], this.Bounds.MinY - extensions[3], this.Bounds.MaxX + extensions[1], this.Bounds.MaxY + extensions[2]);
 
             return interpolation;
         }
