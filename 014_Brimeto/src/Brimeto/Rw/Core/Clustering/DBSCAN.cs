@@ -98,7 +98,10 @@ namespace Brimeto.Rw.Core.Clustering
             // Any earlier run leaves labels behind, so they are reset; this discards a completed
             // result and the next full enumeration recomputes it.
             if (state != ClusterState.Initial)
+            {
                 ClearLabels();
+                state = ClusterState.Running;
+            }
 
             Queue<ClusterPoint<T>> seedSet = GetNeighborsAt(target);
             // The neighbor count includes the target itself when it is in the population, since
@@ -186,8 +189,8 @@ namespace Brimeto.Rw.Core.Clustering
                     Queue<ClusterPoint<T>> neighbors = GetNeighborsAt(point.Value);
                     if (neighbors.Count < MinPoints)
                     {
-                        // A point labeled noise here is never relabeled, even if a later cluster
-                        // reaches it.
+                        // A point labeled noise here is relabeled as a border point if a later
+                        // cluster reaches it.
                         point.ClusterId = InvalidLabel; // InvalidLabel => NOISE
                     }
                     else
@@ -237,9 +240,9 @@ namespace Brimeto.Rw.Core.Clustering
             {
                 ClusterPoint<T> point = seedSet.Dequeue();
 
-                // Skips points already in any cluster or marked noise, since every nonzero label
-                // is greater than NotLabeled.
-                if (point.ClusterId > NotLabeled)
+                // Skips points already in any cluster; points marked noise are taken in as
+                // border points.
+                if (point.ClusterId > NotLabeled && point.ClusterId != InvalidLabel)
                     continue;
 
                 // Set as cluster.
@@ -247,12 +250,12 @@ namespace Brimeto.Rw.Core.Clustering
 
                 Queue<ClusterPoint<T>> neighbors = GetNeighborsAt(point.Value);
                 // Border points get the label but do not spread the cluster further.
-                if (neighbors.Count <= MinPoints)
+                if (neighbors.Count < MinPoints)
                     continue;
                 
-                // Only unlabeled neighbors are queued; duplicates can still be queued and are
+                // Only unlabeled or noise neighbors are queued; duplicates can still be queued and are
                 // skipped when dequeued.
-                Enqueue(seedSet, neighbors.Where(p => p.ClusterId <= 0));
+                Enqueue(seedSet, neighbors.Where(p => p.ClusterId <= 0 || p.ClusterId == InvalidLabel));
             }
         }
 
