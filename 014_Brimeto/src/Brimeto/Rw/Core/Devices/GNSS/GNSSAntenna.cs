@@ -110,9 +110,9 @@ namespace Brimeto.Rw.Core.Devices.GNSS
             var trolley = this.FindDevicesByType<ITrolley>().FirstOrDefault();
             PickUpPoint pickUpPoint = trolley?.FindPupByDevice(this);
             if (pickUpPoint == null) return double.NaN;
-            // The phase centre offset is subtracted again, so the displayed height covers only the
-            // mechanical part above the pick-up point.
-            Point3D pupInLocalCS = pickUpPoint.CalculateFromOrigin(this.CalculateOffsetFromOriginToPhaseCenter()) - new Point3D(0, 0, PhaseCenterOffset);
+            // The displayed height covers the mechanical part above the pick-up point plus the
+            // phase centre offset.
+            Point3D pupInLocalCS = pickUpPoint.CalculateFromOrigin(this.CalculateOffsetFromOriginToPhaseCenter());
             return pupInLocalCS.Z;
         }
 
