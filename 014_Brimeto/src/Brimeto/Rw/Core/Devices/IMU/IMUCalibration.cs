@@ -287,8 +287,8 @@ namespace Brimeto.Rw.Core.Devices.IMU
       // recomputed without touching this instance.
       data.AddRange(imuData.Select(p => new TrolleyIMUDataPoint(p, p.Position)));
       var individualData = new ImuProcessingResult(_measurementLineList);
-      // GNSS data is not passed on, so the copy starts with GnssData.Empty.
-      return new IMUProcessorData(ReferenceGauge, CantBase, Lines, data, individualData)
+      // GNSS data is passed on, so the copy keeps the same GnssData.
+      return new IMUProcessorData(ReferenceGauge, CantBase, Lines, data, individualData, _gnssData)
       { StartStation = StartStation };
     }
 
