@@ -499,6 +499,7 @@ namespace Brimeto.Rw.Core.Devices.IMU
                             throw new ArgumentException(ResourceStrings.GetString(62942) + counter);
                     }
                 }
+                previous = val;
                 counter++;
             }
             // A constant sequence has no direction, so it cannot decide whether the track is
