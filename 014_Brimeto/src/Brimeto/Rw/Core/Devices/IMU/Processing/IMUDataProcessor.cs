@@ -308,7 +308,9 @@ namespace Brimeto.Rw.Core.Devices.IMU.Processing
             measurementData.MeasuredPoints.AddRange(newMeasuredPoints);
             // The start/end pairs must stay adjacent and in time order, because
             // GetAllMeasurementTimeIntervals pairs them by scanning in sequence.
-            measurementData.MeasuredPoints.Sort((a, b) => a.IMUData.TimeStamp.CompareTo(b.IMUData.TimeStamp));
+            List<MeasuredImuPoint> sortedMeasuredPoints = measurementData.MeasuredPoints.OrderBy(a => a.IMUData.TimeStamp).ToList();
+            measurementData.MeasuredPoints.Clear();
+            measurementData.MeasuredPoints.AddRange(sortedMeasuredPoints);
 
             ReferencePoints.AddRange(refPoints);
             ReferencePoints.Sort((a, b) => a.IMUData.TimeStamp.CompareTo(b.IMUData.TimeStamp));
@@ -332,10 +334,10 @@ namespace Brimeto.Rw.Core.Devices.IMU.Processing
 
             IMUTrack = IMUTrack.Create(Data, measurementData.MeasuredPoints.ToArray(), IMUTrackPointMinDistance, refGauge, refCantBase);
 
-            // This picks the first statistic whose start is at or before the earliest new point.
-            // First throws if no statistic matches, and the index [0] relies on refPoints being
+            // This picks the last statistic whose start is at or before the earliest new point.
+            // Last throws if no statistic matches, and the index [0] relies on refPoints being
             // non-empty, which the checks above ensure.
-            IMUStatistics measurementLineStatistic = Statistics.First(a => a.StartPoint.TimestampMs <= newMeasuredPoints[0].TimestampMs);
+            IMUStatistics measurementLineStatistic = Statistics.Last(a => a.StartPoint.TimestampMs <= newMeasuredPoints[0].TimestampMs);
             measurementLineStatistic.LineStatistics.Clear();
             // Only line statistics that lie wholly within the time span of the new reference
             // points replace the old ones.
