@@ -21,10 +21,10 @@ namespace Brimeto.Rw.Core.Devices.IMU.Processing.WithGnss
         public GpsPoint(Point3D position, double devHorizontal, double devVertical, int averagedPoints, DateTime time)
         {
             this.Position = position;
-            // Deviations of 100000000 or more are replaced by 5.0; NaN fails the comparison and is
-            // also replaced.
-            this.DeviationHorizontal = devHorizontal < 100000000 ? devHorizontal : 5.0;
-            this.DeviationVertical = devVertical < 100000000 ? devVertical : 5.0;
+            // Deviations of 100000000 or more are replaced by 5.0; NaN is kept so that an
+            // undefined point stays undefined.
+            this.DeviationHorizontal = devHorizontal < 100000000 || double.IsNaN(devHorizontal) ? devHorizontal : 5.0;
+            this.DeviationVertical = devVertical < 100000000 || double.IsNaN(devVertical) ? devVertical : 5.0;
             this.AveragedPoints = averagedPoints;
             this.Time = time;
         }
