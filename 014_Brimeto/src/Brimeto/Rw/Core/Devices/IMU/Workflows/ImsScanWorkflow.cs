@@ -141,6 +141,9 @@ namespace Brimeto.Rw.Core.Devices.IMU.Workflows
             }
 
             var result = await CalculateTrajectoryAsync(localDistantReferencePoints, progressCallback, ct).ConfigureAwait(false);
+            if (ct.IsCancellationRequested)
+                return;
+
             GlobalResult = result;
         }
 
@@ -320,6 +323,9 @@ namespace Brimeto.Rw.Core.Devices.IMU.Workflows
             // calculation still leaves them removed while GlobalResult keeps the old trajectory.
             localDistantReferencePoints.RemoveAll(i => pointIds.Contains(i.Id));
             var result = await CalculateTrajectoryAsync(localDistantReferencePoints, progress, ct).ConfigureAwait(false);
+            if (ct.IsCancellationRequested)
+                return;
+
             GlobalResult = result;
         }
 
@@ -351,10 +357,11 @@ namespace Brimeto.Rw.Core.Devices.IMU.Workflows
             if (!HasGnssPoints)
                 throw new InvalidOperationException();
 
-            // An empty selection resets GlobalResult to the local trajectory but leaves the stored
-            // selection unchanged.
+            // An empty selection resets GlobalResult to the local trajectory and clears the stored
+            // selection.
             if (gnssPoints == null || gnssPoints.Count == 0)
             {
+                localDistantReferencePoints.Clear();
                 GlobalResult = localResult;
                 return GlobalResult;
             }
