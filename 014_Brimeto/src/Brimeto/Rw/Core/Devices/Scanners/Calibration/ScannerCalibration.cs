@@ -357,7 +357,7 @@ namespace Brimeto.Rw.Core.Devices.Scanners.Calibration
         /// <summary>
         /// Kabsch fit of a rotation and translation that maps measured points onto reference
         /// points. With n pairs the covariance is H = sum(measured * reference^T) / n, built from
-        /// points taken as given and not centred first. Needs at least three non-collinear pairs
+        /// points centred on their centroids first. Needs at least three non-collinear pairs
         /// for a unique rotation; TryCalibrate rejects fewer than three reference points before
         /// calling here.
         /// </summary>
@@ -367,6 +367,14 @@ namespace Brimeto.Rw.Core.Devices.Scanners.Calibration
             double h11 = 0, h12 = 0, h13 = 0;
             double h21 = 0, h22 = 0, h23 = 0;
             double h31 = 0, h32 = 0, h33 = 0;
+
+            // Centroids of the measured and reference points
+            double cmx = 0, cmy = 0, cmz = 0, crx = 0, cry = 0, crz = 0;
+            for (int p = 0; p < dim; p++)
+            {
+                cmx += pts[p].Second.X / dim; cmy += pts[p].Second.Y / dim; cmz += pts[p].Second.Z / dim;
+                crx += pts[p].First.X / dim; cry += pts[p].First.Y / dim; crz += pts[p].First.Z / dim;
+            }
 
             // Accumulate the covariance of measured against reference points
             for (int p = 0; p < dim; p++)
@@ -384,6 +392,11 @@ namespace Brimeto.Rw.Core.Devices.Scanners.Calibration
                 h32 += measured.Z * reference.Y / dim;
                 h33 += measured.Z * reference.Z / dim;
             }
+
+            // Remove the centroid product so the covariance is that of the centred points
+            h11 -= cmx * crx; h12 -= cmx * cry; h13 -= cmx * crz;
+            h21 -= cmy * crx; h22 -= cmy * cry; h23 -= cmy * crz;
+            h31 -= cmz * crx; h32 -= cmz * cry; h33 -= cmz * crz;
 
             SVD svd = new SVD(new double[][] {   new []{h11, h12, h13},
                                                   new []{h21, h22, h23},
