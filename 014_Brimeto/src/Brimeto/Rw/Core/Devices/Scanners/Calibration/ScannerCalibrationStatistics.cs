@@ -345,7 +345,7 @@ namespace Brimeto.Rw.Core.Devices.Scanners.Calibration {
                 sb.AppendLine(string.Format(
                     fi, "{0} Spheres Left are: {1}"
                     , GetStatusSymbol(SpheresLeftRightStatus)
-                    , SpheresLeftRight ? "reversed" : "normal"
+                    , SpheresLeftRight ? "normal" : "reversed"
                 ));
             }
 
