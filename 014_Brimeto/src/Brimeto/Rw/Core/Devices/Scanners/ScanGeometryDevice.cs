@@ -271,9 +271,13 @@ namespace Brimeto.Rw.Core.Devices.Scanners
                 return false;
             }
 
-            // Equals compares the calibration but neither ScannerType nor the three rotations,
-            // unlike IsSimilarTo.
+            // Equals compares every field that GetHashCode mixes in, the calibration included.
             if (DeviceId != other.DeviceId)
+            {
+                return false;
+            }
+
+            if (ScannerType != other.ScannerType)
             {
                 return false;
             }
@@ -301,6 +305,21 @@ namespace Brimeto.Rw.Core.Devices.Scanners
             }
 
             if (!ScannerDh.Equals(other.ScannerDh))
+            {
+                return false;
+            }
+
+            if (!ScannerRotationX.Equals(other.ScannerRotationX))
+            {
+                return false;
+            }
+
+            if (!ScannerRotationY.Equals(other.ScannerRotationY))
+            {
+                return false;
+            }
+
+            if (!ScannerRotationZ.Equals(other.ScannerRotationZ))
             {
                 return false;
             }
