@@ -940,10 +940,10 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
             // cross-product magnitude of about 3e-8.
             if (curvatureaxis.SquaredLength() <= 1e-15)
             {
-                // The chord is left unnormalised here, while the circle branch yields a unit
+                // The chord is normalised here, as the circle branch also yields a unit
                 // vector. The later rotation matrix uses this vector directly as its second
                 // column.
-                yaxis = xaxis;
+                yaxis = xaxis.Normalize();
             }
             else
             {
