@@ -61,7 +61,7 @@ namespace Brimeto.Rw.Core.Hull
 				// the scan.
 				hashSet.Add(num3);
 				int num4 = triangleEdges[TriMesh.NextHalfEdge(num2)];
-				int i = num2 + 3 - num2 % 2;
+				int i = num2 + 3 - num2 % 3;
 				while (i < num)
 				{
 					if (triangleEdges[i] == num4)
@@ -320,10 +320,12 @@ namespace Brimeto.Rw.Core.Hull
 				int num = TriMesh.TriangleOfEdge(i);
 				stringBuilder.AppendFormat(NumberFormatInfo.InvariantInfo, "{0,4} {1,4} {2,4} {3,4} {4,8} {5,8}", new object[]
 				{
-					i,
 					this.triangleEdges[i],
-					this.adjacentTriangleEdges[i],
-					num
+					this.triangleEdges[TriMesh.NextHalfEdge(i)],
+					TriMesh.NextHalfEdge(i),
+					TriMesh.PreviousHalfEdge(i),
+					num,
+					this.adjacentTriangleEdges[i]
 				});
 				stringBuilder.AppendLine();
 				i++;
