@@ -123,8 +123,11 @@ namespace Brimeto.Rw.Core.IMU.AlignmentExternal
             Vector3D rate = AbsoluteRate * new Vector3D(Math.Cos(metadata.Latitude), 0, -Math.Sin(metadata.Latitude)), bias = Vector3D.Zero;
             Vector3D biasDifference = Vector3D.Undefined;
             double yaw = 0;
-            while (biasDifference.IsUndefined || biasDifference.Length() > 1e-12)
+            double previousDifference = double.MaxValue;
+            while (biasDifference.IsUndefined ||
+                   (biasDifference.Length() > 1e-12 && biasDifference.Length() < previousDifference))
             {
+                previousDifference = biasDifference.IsUndefined ? double.MaxValue : biasDifference.Length();
                 Vector3D sideOne = rotationMat * (gyrometerSide1 - bias);
                 Vector3D sideTwo = rotationMatSide2 * (gyrometerSide2 - bias);
                 double yawOne = -Math.Atan2(sideOne.Y, sideOne.X);
