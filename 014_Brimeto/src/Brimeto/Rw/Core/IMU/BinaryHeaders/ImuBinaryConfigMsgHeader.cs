@@ -47,9 +47,9 @@ namespace Brimeto.Rw.Core.IMU.BinaryHeaders
 			var longitude = BigEndian.Int64(buf, 8);
 			var altitude = BigEndian.Int32(buf, 16);
 
-			// Raw values are converted into radians here, but the sending constructor stores
-			// degrees, so Location units depend on which constructor built the object.
-			_location = new GeoLocation(Lci100N.FromRaw.Wgs84AngleRad(latitude), Lci100N.FromRaw.Wgs84AngleRad(longitude));
+			// Raw values are converted into radians and then into degrees, matching
+			// the units stored by the sending constructor.
+			_location = new GeoLocation(Lci100N.FromRaw.Wgs84AngleRad(latitude) * 180.0 / Math.PI, Lci100N.FromRaw.Wgs84AngleRad(longitude) * 180.0 / Math.PI);
 			_height = Lci100N.FromRaw.HeightMeter(altitude);
 		}
 
