@@ -112,7 +112,7 @@ namespace Brimeto.Rw.Core.IMU.Models.Config
         {
             var status = 0;
 
-            if ((a.Status == CalibrationHpOneSideStatus.Complete) && (b.Status == CalibrationHpOneSideStatus.Complete))
+            if ((a?.Status == CalibrationHpOneSideStatus.Complete) && (b?.Status == CalibrationHpOneSideStatus.Complete))
             {
                 if (a.Leveling==null || b.Leveling==null)
                     return CalibrationStatus.Incomplete;
