@@ -15,6 +15,6 @@ namespace Brimeto.Rw.Core.IMU.Models.Config
       DeltaYawNot180 = 8,
       PitchNotInversed = 16,
       RollNotInversed = 32,
-      MovementDuringLeveling = 40,
+      MovementDuringLeveling = 64,
    }
 }
