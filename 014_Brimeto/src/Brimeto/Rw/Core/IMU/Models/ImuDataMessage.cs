@@ -203,8 +203,8 @@ namespace Brimeto.Rw.Core.IMU.Models
         /// <returns>Return valid flag state</returns>
         public bool IsValid()
         {
-            // Other mechanization bits may be set as well. Only the DataValid bits are tested.
-            return ((MechanicalStatus & IMUMechanizationStatus.DataValid) == IMUMechanizationStatus.DataValid);
+            // Other mechanization bits may be set as well. Only the two-bit state is tested, and it must equal DataValid.
+            return ((MechanicalStatus & IMUMechanizationStatus.MechanicalNoGo) == IMUMechanizationStatus.DataValid);
         }
 
         /// <summary>
