@@ -49,9 +49,9 @@ namespace Brimeto.Rw.Core.Interpolation.Functions
             private set => dimension = value;
         }
         
-        public double MinX => Xs[0];
+        public double MinX => Ascending ? Xs[0] : Xs[Xs.Length - 1];
         
-        public double MaxX => Xs[Xs.Length - 1];
+        public double MaxX => Ascending ? Xs[Xs.Length - 1] : Xs[0];
    
         public abstract double[] Evaluate(double x);
         
