@@ -7,7 +7,7 @@ namespace Brimeto.Rw.Core.PatternMatching.Checkerboard
    {
       DetectionNotStarted = -1,
       Ok = 0,
-      Processing = 1,
+      Processing = -2,
       NotConverged = 1,
       LowCorrespondence = 2,
       NotEnoughPoints = 3,
