@@ -606,12 +606,12 @@ namespace Brimeto.Rw.Core.PatternMatching.Checkerboard
                     reflectionLow = kvp.Key;
                     assigned++;
                 }
-                else if (assigned == 1 && density >= 0.50f)
+                if (assigned == 1 && density >= 0.50f)
                 {
                     reflectionThreshold = kvp.Key;
                     assigned++;
                 }
-                else if (assigned == 2 && density >= 0.75f)
+                if (assigned == 2 && density >= 0.75f)
                 {
                     reflectionHigh = kvp.Key;
                     break;
