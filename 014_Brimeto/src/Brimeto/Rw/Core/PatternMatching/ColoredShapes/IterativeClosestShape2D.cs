@@ -221,13 +221,13 @@ namespace Brimeto.Rw.Core.PatternMatching.ColoredShapes
             if (R.Determinant() < 0)
                 R = matrixVSVD * FlipY * transposeMatrixU;
 
-            // The centroid shift is added to Translation as is, and only the rotation is
-            // accumulated, so the translation is not corrected for the new rotation.
-            var translation = new Vector2D(sumOfSource, sumOfTarget);
+            // The new rotation is applied about the origin, so the translation moves the rotated
+            // source centroid onto the target centroid, and the accumulated translation is rotated too.
+            var translation = new Vector2D(R * sumOfSource, sumOfTarget);
 
             // store our local changes in the main ICP algorithm
             this.Rotation *= R;
-            this.Translation += translation;
+            this.Translation = new Vector2D(Point2D.Zero, R * (Point2D.Zero + this.Translation)) + translation;
             ++this.IterationCount;
         }
 
