@@ -294,7 +294,7 @@ namespace Brimeto.Rw.Core.PatternMatching
             // match the order in which the increment was derived relative to the
             // already-transformed points.
             Rotation *= r;
-            Translation += t;
+            Translation = (Vector2D)(r * (new Point2D() + Translation) - new Point2D()) + t;
 
             IterationCount += 1;
 
