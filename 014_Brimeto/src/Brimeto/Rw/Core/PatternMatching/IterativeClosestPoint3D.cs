@@ -288,8 +288,8 @@ namespace Brimeto.Rw.Core.PatternMatching
             // Moves the rotated source centroid onto the reference centroid.
             var t = (Vector3D)(refPointCentroid - r * srcPointCentroid);
 
-            Rotation *= r;
-            Translation += t;
+            Rotation = r * Rotation;
+            Translation = (Vector3D)(r * (new Point3D() + Translation) - new Point3D()) + t;
 
             IterationCount += 1;
 
