@@ -314,8 +314,8 @@ namespace Brimeto.Rw.Core.PatternMatching.Shape3D
             Vector3D translation = (Vector3D)(iterateGeometryCenter - R * iterateShapeCenter);
             // This step's R is composed with the accumulated rotation, so each step's R only has
             // to correct what remains.
-            Rotation *= R;
-            Translation += translation;
+            Rotation = R * Rotation;
+            Translation = (Vector3D)(R * (default(Point3D) + Translation)) + translation;
             IterationCount++;
             // Mean weight per point; with Gaussian or linear weights it lies in [0, 1], and 1
             // means every point sits on the shape.
