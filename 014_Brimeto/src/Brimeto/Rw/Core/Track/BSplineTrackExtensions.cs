@@ -118,8 +118,8 @@ namespace Brimeto.Rw.Core.Track
             }
 
             // Test
-            double d1Distance = Point3D.Distance(test1, validMin.TrackCenter);
-            double d2Distance = Point3D.Distance(test2, validMax.TrackCenter);
+            double d1Distance = Point3D.Distance(direction == Direction.Ascending ? test1 : test2, validMin.TrackCenter);
+            double d2Distance = Point3D.Distance(direction == Direction.Ascending ? test2 : test1, validMax.TrackCenter);
 
             ITrackInfo local = track.EvaluateAtLocalStation(track.LocalBeginStation);
             // An end of this track that lies closer to the other track than the clamped projection
@@ -266,8 +266,8 @@ namespace Brimeto.Rw.Core.Track
                 return false;
             }
 
-            double d1Distance = Point3D.Distance(start, validMin.TrackCenter);
-            double d2Distance = Point3D.Distance(end, validMax.TrackCenter);
+            double d1Distance = Point3D.Distance(direction == Direction.Ascending ? start : end, validMin.TrackCenter);
+            double d2Distance = Point3D.Distance(direction == Direction.Ascending ? end : start, validMax.TrackCenter);
 
             ITrackInfo local2 = track.EvaluateAtLocalStation(track.LocalBeginStation);
             ILocalTrackProjectionResult pt2 = other.LocalTrackProjection.Project(local2.TrackCenter, perpendicularToGradient);
