@@ -135,8 +135,8 @@ namespace Brimeto.Rw.Core.Track.Chainage
             get
             {
                 // Only an overlength start is shown in overlength notation. The returned value is
-                // always the lower plain station, whichever raw value was passed first.
-                return IsOverLength ? new Station(PlainStartStation).ToOverlengthNotation() : 
+                // always the raw start station, which is the higher plain station for an overlength.
+                return IsOverLength ? new Station(PlainEndStation).ToOverlengthNotation() : 
                     new Station(PlainStartStation);
             }
         }
