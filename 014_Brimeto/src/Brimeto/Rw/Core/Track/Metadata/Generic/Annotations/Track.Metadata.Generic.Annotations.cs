@@ -30,9 +30,8 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.Annotations
         /// </summary>
         internal int GetSerializedSize()
         {
-            // The 8 bytes cover the header: two marker bytes, one type byte and a 4-byte size,
-            // plus one byte not written by Serialize.
-            return 8 + this.GetSizeInBytesOfCustomData();
+            // The 7 bytes cover the header: two marker bytes, one type byte and a 4-byte size.
+            return 7 + this.GetSizeInBytesOfCustomData();
         }
 
         internal int Serialize(byte[] buffer, int offset)
