@@ -24,6 +24,18 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
 
         public double DirectionChange => this.directionChange;
 
+        public override bool Equals(HorizontalTrackElement other)
+        {
+            return base.Equals(other)
+                && other is HorizontalDirectionChangeElement element
+                && element.directionChange.Equals(this.directionChange);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode() ^ this.directionChange.GetHashCode();
+        }
+
         public override string ToString()
         {
             // Invariant culture keeps the decimal separator fixed; the stored change is scaled to
