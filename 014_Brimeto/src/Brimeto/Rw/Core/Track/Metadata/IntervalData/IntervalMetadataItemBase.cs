@@ -62,9 +62,9 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
             double start = chainageConversion(this.LocalStartChainage);
             double end = chainageConversion(this.LocalEndChainage);
 
-            // Converted ends that come out equal take the else branch, so the reversal hook also
-            // runs for them.
-            if (start < end)
+            // Converted ends that come out equal take the first branch, so the reversal hook does
+            // not run for them.
+            if (start <= end)
             {
                 this.LocalStartChainage = start;
                 this.LocalEndChainage = end;
