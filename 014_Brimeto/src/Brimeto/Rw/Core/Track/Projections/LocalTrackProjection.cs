@@ -71,15 +71,17 @@ namespace Brimeto.Rw.Core.Track.Projections
 				}
 				lock (_syncRoot)
 				{
-					if (_projectionLeft == null)
+					projectionLeft = _projectionLeft;
+					if (projectionLeft == null)
 					{
 						// The boolean chooses the projection mode, and it is true only for the
 						// right projection, which perpendicularToGradient selects.
-						_projectionLeft = BSplineProjection.CreateProjection(_track.ReferenceSpline, false, _lookupPrecision, _maxTreeDepth);
-						_projectionLeft.ProjectionPrecision = _projectionPrecision;
+						projectionLeft = BSplineProjection.CreateProjection(_track.ReferenceSpline, false, _lookupPrecision, _maxTreeDepth);
+						projectionLeft.ProjectionPrecision = _projectionPrecision;
+						_projectionLeft = projectionLeft;
 					}
 				}
-				return _projectionLeft;
+				return projectionLeft;
 			}
 		}
 
@@ -94,13 +96,15 @@ namespace Brimeto.Rw.Core.Track.Projections
 				}
 				lock (_syncRoot)
 				{
-					if (_projectionRight == null)
+					projectionRight = _projectionRight;
+					if (projectionRight == null)
 					{
-						_projectionRight = BSplineProjection.CreateProjection(_track.ReferenceSpline, true, _lookupPrecision, _maxTreeDepth);
-						_projectionRight.ProjectionPrecision = _projectionPrecision;
+						projectionRight = BSplineProjection.CreateProjection(_track.ReferenceSpline, true, _lookupPrecision, _maxTreeDepth);
+						projectionRight.ProjectionPrecision = _projectionPrecision;
+						_projectionRight = projectionRight;
 					}
 				}
-				return _projectionRight;
+				return projectionRight;
 			}
 		}
 
