@@ -199,7 +199,7 @@ namespace Brimeto.Rw.Core.Track.Projections
         }
 
         /// <summary>
-        /// Projects the measured point, then moves it along the track by the device's lateral
+        /// Projects the measured point, then moves it along the track by the device's forward
         /// offset and projects again. The second projection's station is the one used.
         /// </summary>
         private bool TryProjectAboveMeasureRail(BSplineTrack track, out ITrackProjectionResult result)
@@ -215,9 +215,9 @@ namespace Brimeto.Rw.Core.Track.Projections
                 {
                     throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, ExceptionTexts.UnexpectedEnumValue, heightSide, positionSide, result.LocalStation), nameof(track));
                 }
-                // The sign of Y depends on which rail is fixed, because the trolley frame is
+                // The sign of X depends on which rail is fixed, because the trolley frame is
                 // flipped relative to chainage when the right rail is fixed.
-                double dist = fixedSideIsLeftInPushingDirection ? relativeDevicePosition.Y : -relativeDevicePosition.Y;
+                double dist = fixedSideIsLeftInPushingDirection ? relativeDevicePosition.X : -relativeDevicePosition.X;
                 // A device mounted exactly on the T-intersect line needs no second projection.
                 if (dist.Equals(0.0))
                 {
@@ -236,10 +236,10 @@ namespace Brimeto.Rw.Core.Track.Projections
             CoordinateSystem3D local = fixedSideIsLeftInPushingDirection ?
                 new CoordinateSystem3D(+result.DirectionForward, measuredInclinationCw) :
                 new CoordinateSystem3D(-result.DirectionForward, measuredInclinationCw);
-            // Removes the device's forward and vertical offset to get the rail point under the T
+            // Removes the device's lateral and vertical offset to get the rail point under the T
             // intersect. The subtraction uses the frame axes as they are, so the
             // clockwise-to-counterclockwise sign flip appears as a minus.
-            Point3D p2 = result.OriginalPoint - relativeDevicePosition.X * local.Axis1 - relativeDevicePosition.Z * local.Axis3; // cw to ccw is a sign difference
+            Point3D p2 = result.OriginalPoint - relativeDevicePosition.Y * local.Axis1 - relativeDevicePosition.Z * local.Axis3; // cw to ccw is a sign difference
             GaugeExtensionDetails ext = result.GaugeExtension;
             // Gauge extension (widening) is taken from the design at this station and removed, so
             // that the track centre is placed on the unwidened axis.
