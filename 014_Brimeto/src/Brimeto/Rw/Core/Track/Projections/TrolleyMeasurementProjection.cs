@@ -224,9 +224,9 @@ namespace Brimeto.Rw.Core.Track.Projections
         private static Point3D GetElevationReferencePoint(ILocalTrackInfo info)
         {
             // Half-width from the track axis to the rail, blending reference gauge and cant base.
-            // Example: 1.435 and 1.500 give 1.435 + 0.0325 = 1.4675. With no reference side, the
+            // Example: 1.435 and 1.500 give (1.435 + 0.0325) / 2 = 0.73375. With no reference side, the
             // lower of the two points is used.
-            double refgauge = info.ReferenceGauge + ((info.CantBase - info.ReferenceGauge) / 2.0);
+            double refgauge = (info.ReferenceGauge + ((info.CantBase - info.ReferenceGauge) / 2.0)) / 2.0;
             Side heightReference = info.HeightReferenceRail;
             if (heightReference == Side.Left)
             {
