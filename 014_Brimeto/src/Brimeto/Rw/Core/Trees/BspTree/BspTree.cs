@@ -198,6 +198,11 @@ namespace Brimeto.Rw.Core.Trees.BspTree
                     // always takes the positive branch, including region leaves.
                     if (tree.PositiveChild != null)
                     {
+                        if (tree.PositiveChild.IsRegion)
+                        {
+                            return PointPosition.Outside;
+                        }
+
                         return GetPointPosition(tree.PositiveChild, point);
                     }
 
@@ -222,6 +227,13 @@ namespace Brimeto.Rw.Core.Trees.BspTree
             var returnValue = new List<LineSegment2D>();
 
             var startPoint = line.StartPoint;
+
+            if (arrangedEdges.Count == 0)
+            {
+                returnValue.Add(line);
+
+                return returnValue;
+            }
 
             while (!startPoint.Equals(line.EndPoint))
             {
@@ -275,11 +287,15 @@ namespace Brimeto.Rw.Core.Trees.BspTree
 
                 startPoint = otherPoint;
 
-                // Stopping once every overlap is used means the gap after the last overlap is
-                // never emitted. An empty input list emits the single segment from the start point
-                // to the undefined point.
+                // Once every overlap is used, the gap after the last overlap is emitted. An empty
+                // input list is handled before the loop and returns the whole line.
                 if (arrangedEdges.Count == 0)
                 {
+                    if (!startPoint.Equals(line.EndPoint))
+                    {
+                        returnValue.Add(new LineSegment2D(startPoint, line.EndPoint));
+                    }
+
                     break;
                 }
             }
@@ -502,9 +518,10 @@ namespace Brimeto.Rw.Core.Trees.BspTree
 
             if (points.Count == 2)
             {
-                // The overlap's direction follows the order in which the points were found, so it
-                // may be opposite to either input segment.
-                overlappingLine = new LineSegment2D(points[0], points[1]);
+                // The overlap is oriented along splittingLine's direction.
+                overlappingLine = points[0].Distance(splittingLine.StartPoint) <= points[1].Distance(splittingLine.StartPoint)
+                    ? new LineSegment2D(points[0], points[1])
+                    : new LineSegment2D(points[1], points[0]);
             }
 
             return overlappingLine;
