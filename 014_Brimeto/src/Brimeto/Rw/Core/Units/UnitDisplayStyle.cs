@@ -110,9 +110,8 @@ namespace Brimeto.Rw.Core.Units
             // Group 1 holds the number; a comma is taken as decimal separator.
             double num = double.Parse(m.Groups[1].Value.Replace(',', '.'),
                 CultureInfo.InvariantCulture);
-            // Group 5 does not exist in the built pattern, so its value is always empty and the
-            // display unit is always used.
-            string unitSymbol = m.Groups[5].Value;
+            // Group 2 holds the optional unit symbol; when it is empty the display unit is used.
+            string unitSymbol = m.Groups[2].Value;
             Unit style;
             if (string.IsNullOrEmpty(unitSymbol))
             {
@@ -168,11 +167,11 @@ namespace Brimeto.Rw.Core.Units
         private static Regex GetAngleRegex(IEnumerable<Unit> units)
         {
             var pattern = string.Join("|", units.Select(a => Regex.Escape(a.Symbol())).ToArray());
-            const string trailing = ")?";
-            // The number needs at least one digit after an optional point, such as 5, .5 or 12.5.
+            const string trailing = "))?";
+            // The number needs at least one digit after an optional point or comma, such as 5, .5 or 12.5.
             // The gap before the unit skips characters except digits 1 to 9, so spaces or zeros
-            // may stand between. Only the start is anchored.
-            const string head = @"^([+-]?[0-9]*\.?[0-9]+)[^1-9]*(";
+            // may stand between; it is taken only together with a unit. Only the start is anchored.
+            const string head = @"^([+-]?[0-9]*[.,]?[0-9]+)(?:[^1-9]*?(";
             string regex = head + pattern + trailing;
 
             return new Regex(regex);
