@@ -11,8 +11,8 @@ namespace Brimeto.Rw.Core.Utils
     public sealed class OnlineStatistics
     {
         /// <summary>
-        /// Index i is the number of decimal places passed to ToStringPerDim; a value outside 0 to 8
-        /// throws IndexOutOfRangeException. Rows 5 to 8 zero-pad min, mean and max to 2 to 5 digits
+        /// Rows 0 to 4 hold 4 down to 0 decimal places, chosen by the decimal places passed to
+        /// ToStringPerDim; a value outside 0 to 8 throws IndexOutOfRangeException. Rows 5 to 8 zero-pad min, mean and max to 2 to 5 digits
         /// instead of adding decimals.
         /// </summary>
         private static readonly string[] StandardFormatStrings = new string[9]
@@ -277,7 +277,7 @@ namespace Brimeto.Rw.Core.Utils
             }
 
             // decimalPlaces must be 0 to 8 to select a row of StandardFormatStrings.
-            var format = StandardFormatStrings[decimalPlaces];
+            var format = StandardFormatStrings[decimalPlaces >= 0 && decimalPlaces <= 4 ? 4 - decimalPlaces : decimalPlaces];
             stringBuilder.AppendFormat(NumberFormatInfo.InvariantInfo, format, Min[dimension], Mean[dimension],
                 SampleStandardDeviation[dimension], Max[dimension]);
             return stringBuilder.ToString();
