@@ -90,7 +90,7 @@ namespace Brimeto.Rw.Core.Utils
             lastFound = first;
 
             // Return the closest
-            return (value - array[first] < array[last] - value) ? first : last;
+            return (Math.Abs(value - array[first]) < Math.Abs(array[last] - value)) ? first : last;
         }
 
         internal int GallopSearch(double value)
