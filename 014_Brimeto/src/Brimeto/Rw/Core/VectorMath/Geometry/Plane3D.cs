@@ -91,8 +91,8 @@ namespace Brimeto.Rw.Core.VectorMath.Geometry
                 return Line3D.Undefined;
             }
             Vector3D intersectionDirection = NormalVector.CrossProduct(plane.NormalVector);
-            // Parallel or coincident planes give a zero cross product, and no single line exists.
-            if (intersectionDirection.SquaredLength() <= 0.0)
+            // Parallel or coincident planes give a zero or near-zero cross product, and no single line exists.
+            if (intersectionDirection.SquaredLength() <= 1e-15)
             {
                 return Line3D.Undefined;
             }
