@@ -510,7 +510,7 @@ namespace Brimeto.Rw.Core.VectorMath.Geometry
 			List<LineSegment2D> segments = new List<LineSegment2D>();
 			if (!startInside && !endInside)
 			{
-				for (int j = 0; j < intersections.Count; j += 2)
+				for (int j = 0; j < intersections.Count - 1; j += 2)
 				{
 					segments.Add(new LineSegment2D(intersections[j], intersections[j + 1]));
 				}
@@ -522,7 +522,10 @@ namespace Brimeto.Rw.Core.VectorMath.Geometry
 				{
 					segments.Add(new LineSegment2D(intersections[k], intersections[k + 1]));
 				}
-				segments.Add(new LineSegment2D(intersections[intersections.Count - 1], end));
+				if (intersections.Count > 0)
+				{
+					segments.Add(new LineSegment2D(intersections[intersections.Count - 1], end));
+				}
 			}
 			if (!endInside)
 			{
@@ -530,10 +533,10 @@ namespace Brimeto.Rw.Core.VectorMath.Geometry
 				{
 					segments.Add(new LineSegment2D(intersections[0], intersections[1]));
 				}
-				else
+				else if (intersections.Count > 0)
 				{
 					segments.Add(new LineSegment2D(start, intersections[0]));
-					for (int m = 1; m < intersections.Count; m += 2)
+					for (int m = 1; m < intersections.Count - 1; m += 2)
 					{
 						segments.Add(new LineSegment2D(intersections[m], intersections[m + 1]));
 					}
