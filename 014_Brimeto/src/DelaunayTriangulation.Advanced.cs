@@ -165,10 +165,11 @@ internal sealed class VertexChain
                 }
             }
 
-            // A walk that ended without a junction is mirrored back to the start, e.g. 3,4,5
+            // A walk that ended without a junction away from the start is mirrored back to it, e.g. 3,4,5
             // becomes 3,4,5,4,3, so the chain is closed.
-            for (int index = indexPath.Count - 2; index >= 0; --index)
-                indexPath.Add(indexPath[index]);
+            if (indexPath[indexPath.Count - 1] != startIndex)
+                for (int index = indexPath.Count - 2; index >= 0; --index)
+                    indexPath.Add(indexPath[index]);
 
             multiEdge = new VertexChain(indexPath);
             return true;
