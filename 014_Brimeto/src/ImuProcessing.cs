@@ -121,7 +121,7 @@ internal static class ImuProcessing
       {
         current.IsOpen = false;
         stopIndices.Remove(currentIndex);
-        i--;
+        i = Math.Max(i - 2, -1);
       }
     }
   }
