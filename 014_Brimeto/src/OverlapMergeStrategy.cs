@@ -34,7 +34,8 @@ internal class OverlapMergeStrategy : ImuMergeStrategy
             const double targetControlPointDeltaMaxSq = 3 * 3;
             if (distSq <= targetControlPointDeltaMaxSq)
             {
-                startPlane.SignedDistance(modelPos);
+                if (startPlane.SignedDistance(modelPos) > 0)
+                    continue;
             }
 
             yield return dataPoint;
