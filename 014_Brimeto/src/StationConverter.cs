@@ -49,7 +49,7 @@ internal static class StationConverter
       kilometre = ToKilometre(interval.Max * unit.ConversionFactor());
       // Only values past the start of that kilometre count as overlength. Lower values fall back
       // to plain splitting.
-      return station.Value > 1000 * kilometre;
+      return station.Value * unit.ConversionFactor() > 1000 * kilometre;
     }
     kilometre = 0;
     return false;
