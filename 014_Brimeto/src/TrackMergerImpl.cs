@@ -120,8 +120,8 @@ internal abstract class TrackMergerImpl : ITrackMergeProvider
         // Throws if the left track yields no cant values.
         result.RemoveAt(result.Count - 1);
 
-        // Skip the first value of the right track.
-        Boolean first = true;
+        // The first value of the right track takes the place of the removed junction value.
+        Boolean first = false;
         t = stitch.RightKnotTransform;
         foreach (InclinationAndGauge iag in right.EnumerateInclinationAndGaugeValues())
         {
