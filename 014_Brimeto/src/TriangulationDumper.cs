@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using Brimeto.Rw.Core.Hull;
 using Brimeto.Rw.Core.Hull.DelaunayInternal;
@@ -28,7 +29,7 @@ internal static class TriangulationDumper
             dedges[i] = new DelaunayEdge(i, halfedges[i], halfedges[j], 0.0);
         }
 
-        return DumpMesh(points, halfedges, dedges);
+        return DumpMesh(points, Enumerable.Range(0, points.Count), dedges);
     }
 
     public static string DumpMesh(
