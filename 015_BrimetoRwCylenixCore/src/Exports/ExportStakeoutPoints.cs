@@ -17,7 +17,7 @@ namespace Brimeto.Rw.Cylenix.Core.Exports
         /// </summary>
         public static readonly Dictionary<string, string[]> DefaultHeaders = new Dictionary<string, string[]>()
         { 
-            { "de", new [] {  "Name", "Code", "Soll-Station", "Ist-Station", "Soll-Q", "Ist-Q", "Soll-H", "Ist-H", "Soll-Rechtswert", "Soll-Hochwert", "Soll-Hoehe", "Ist-Rechtswert", "Ist-Hochwert", "Ist-Hoehe", "delta Rechtswert", "delta Hochwert", "delta Hoehe", "Sollueberhoehung" } },
+            { "de", new [] {  "Name", "Code", "Soll-Station", "Ist-Station", "Soll-Q", "Soll-H", "Ist-Q", "Ist-H", "Soll-Rechtswert", "Soll-Hochwert", "Soll-Hoehe", "Ist-Rechtswert", "Ist-Hochwert", "Ist-Hoehe", "delta Rechtswert", "delta Hochwert", "delta Hoehe", "Sollueberhoehung" } },
             { "en", new [] {  "Name", "Code", "Chainage (ref)", "Chainage (meas)", "Horizontal offset (ref)", "Vertical offset (ref)", "Horizontal offset (meas)", "Vertical offset (meas)", "Easting (ref)", "Northing (ref)", "Elevation (ref)", "Easting (meas)", "Northing (meas)", "Elevation (meas)", "dEast", "dNorth", "dElevation", "Design cant" } }
         };
         /// <summary>
