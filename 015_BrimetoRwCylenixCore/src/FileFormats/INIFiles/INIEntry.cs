@@ -38,7 +38,7 @@ namespace Brimeto.Rw.Cylenix.Core.FileFormats.INIFiles
 		internal INIEntry(INISection Section, string Name, params string[] Values)
 			: this(Section, Name)
 		{
-            _Values = new Collection<string>(Values);
+            _Values = new Collection<string>(new System.Collections.Generic.List<string>(Values));
 		}
 
 		/// <summary>
