@@ -133,9 +133,9 @@ namespace Brimeto.Rw.Cylenix.Core.FileFormats.INIFiles
 				int val;
 				try
 				{
-					// Items are parsed as short with the current culture, so values outside -32768
-					// to 32767 or unparsable items become 0.
-					val = short.Parse(cb[i]);
+					// Items are parsed as int with the current culture, so unparsable items
+					// become 0.
+					val = int.Parse(cb[i]);
 				}
 				catch
 				{
