@@ -48,11 +48,20 @@ namespace Brimeto.Rw.GO.Plugin.Management.Psr
             foreach (string assemblyPath in PsrClientList.GetFilesRecursive(pluginDir, "*" + PsrClientList.PSR_PLUGIN_FILE_NAME))
             {
                 Assembly assembly = Assembly.LoadFrom(assemblyPath);
-                // GetTypes throws if any type in the library cannot be loaded, and that exception
-                // escapes the constructor.
-                foreach (Type type in assembly.GetTypes())
+                // GetTypes throws if any type in the library cannot be loaded; the types that did
+                // load are still examined.
+                Type[] types;
+                try
                 {
-                    if (type.IsClass)
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    types = ex.Types.Where(t => t != null).ToArray();
+                }
+                foreach (Type type in types)
+                {
+                    if (type.IsClass && !type.IsAbstract)
                     {
                         // Interfaces are matched by full name rather than by type identity, so a
                         // plugin built against its own copy of the contract assembly is still
@@ -60,8 +69,9 @@ namespace Brimeto.Rw.GO.Plugin.Management.Psr
                         if ((from i in type.GetInterfaces() where i.FullName == typeof(IPsrClientPlugin).FullName select i).FirstOrDefault() != null)
                         {
                             // Requires a public parameterless constructor on the plugin class; a
-                            // throwing constructor stops the whole load.
-                            IPsrClientPlugin instance = (IPsrClientPlugin)Activator.CreateInstance(type);
+                            // throwing constructor stops the whole load. A plugin whose interface matches
+                            // by name only is not the host's type, so it is skipped.
+                            IPsrClientPlugin instance = Activator.CreateInstance(type) as IPsrClientPlugin;
                             // The first plugin found with a given GUID wins and later duplicates
                             // are silently dropped, so the order of the file search decides which
                             // one is kept.
