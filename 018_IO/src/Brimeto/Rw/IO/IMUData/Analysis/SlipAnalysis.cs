@@ -66,6 +66,8 @@ namespace Brimeto.Rw.IO.IMUData.Analysis
                         else
                             SlipDetector.IsEnabled = true;
                     }
+                    else
+                        SlipDetector.IsEnabled = true;
                     // A LevelingAvailable event raised by the MotionDetector update above may
                     // already have replaced SlipDetector with a recreated one.
                     SlipDetector.Update(imudata);
