@@ -57,8 +57,9 @@ namespace Brimeto.Rw.IO.Track.Factory
 
             // Both reference rails must be defined at the first shared location, because they seed
             // the rail info at parameter 0.
-            if (start.HeightReferenceRail == Core.Side.None ||
-                start.PositionReferenceRail == Core.Side.None)
+            var seed = direction == Core.Direction.Forwards ? start : end;
+            if (seed.HeightReferenceRail == Core.Side.None ||
+                seed.PositionReferenceRail == Core.Side.None)
             {
                 throw new ArgumentException("reference track must have defined reference rail at start location.");
             }
@@ -81,18 +82,25 @@ namespace Brimeto.Rw.IO.Track.Factory
                     end.PositionReferenceRail.Opposite()));
             }
 
-            // Rail changes are carried over as they are; only the rail info at the start is
-            // mirrored for opposite directions.
+            // Rail changes are mirrored for opposite directions, like the rail info at the
+            // start. There the rails that hold after a change along the measured track are the
+            // ones before it along the reference track, so the previous change's rails are taken;
+            // the reference track's first rail info has none and is skipped.
+            ILocalTrackInfo previousChange = null;
             foreach (var railChange in refTrack.EnumerateReferenceRailChanges())
             {
+                var rails = direction == Core.Direction.Forwards ? railChange : previousChange;
+                previousChange = railChange;
+
                 ITrackProjectionResult result;
                 // Rail changes that do not project onto the measured track are skipped.
-                if (!measuredTrack.TryProject(true, railChange.TrackCenter, true, out result))
+                if (rails == null || !measuredTrack.TryProject(true, railChange.TrackCenter, true, out result))
                     continue;
 
                 var railInfo = new LocalReferenceRailInfo(
-                    result.ParametricSplineLocation, railChange.HeightReferenceRail,
-                    railChange.PositionReferenceRail);
+                    result.ParametricSplineLocation,
+                    direction == Core.Direction.Forwards ? rails.HeightReferenceRail : rails.HeightReferenceRail.Opposite(),
+                    direction == Core.Direction.Forwards ? rails.PositionReferenceRail : rails.PositionReferenceRail.Opposite());
 
                 localReferences.Add(railInfo);
             }
