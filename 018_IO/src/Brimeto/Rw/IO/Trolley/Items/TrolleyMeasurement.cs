@@ -72,9 +72,8 @@ namespace Brimeto.Rw.IO.Trolley.Items
       /// <inheritdoc />
       public override ITrolleyItem Clone()
       {
-         // The clone is built without the point number, so the copy ends up with an empty
-         // PointNumber.
-         return new TrolleyMeasurement(this.TimeStamp, this.Odometer, this.InclinationCw, this.Gauge);
+         // The clone is built with the point number, so the copy keeps the same PointNumber.
+         return new TrolleyMeasurement(this.PointNumber, this.TimeStamp, this.Odometer, this.InclinationCw, this.Gauge);
       }
 
       /// <inheritdoc />
