@@ -91,7 +91,7 @@ public class HttpTileMapImageProvider
         if (File.Exists(pathToMapTile) && File.Exists(pathToTxtFile))
         {
             // verify the file is still valid, if not continue with the download
-            if (long.TryParse(File.ReadLines(pathToTxtFile).First(), out var expireDateValue))
+            if (long.TryParse(File.ReadLines(pathToTxtFile).FirstOrDefault(), out var expireDateValue))
             {
                 if (DateTime.FromFileTimeUtc(expireDateValue) > DateTime.Now)
                 {
