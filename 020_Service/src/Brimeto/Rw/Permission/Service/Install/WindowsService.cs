@@ -262,7 +262,10 @@ public class WindowsService : ServiceBase
     protected override void OnStop()
     {
         Log.Info("SERVICE STOP :: Closing service host");
-        ServiceHost?.Close();
+        if (ServiceHost?.State == CommunicationState.Faulted)
+            ServiceHost?.Abort();
+        else
+            ServiceHost?.Close();
         // Clearing the host means a later OnStart finds no previous host to close.
         ServiceHost = null;
     }
