@@ -115,6 +115,7 @@ internal static class ServiceInstaller2
                 {
                     Log.Info($"  STOP: Waiting for service to be {ServiceControllerStatus.Stopped}...");
                     controller.Stop();
+                    controller.WaitForStatus(ServiceControllerStatus.Stopped);
                 }
             }
         }
