@@ -43,7 +43,8 @@ namespace Tests.Geodetic
         {
             Assert.Equal("https://www.google.de/maps/place/13°0'0.0\"+1°0'0.0\"",
                 MapLinks.GoogleMaps(12.99999 * Math.PI / 180, Math.PI / 180).OriginalString);
-            Assert.Throws<ArgumentOutOfRangeException>(() => MapLinks.GoogleMaps(-0.1, 0.1));
+            Assert.Equal("https://www.google.de/maps/place/-5°43'46.5\"+5°43'46.5\"",
+                MapLinks.GoogleMaps(-0.1, 0.1).OriginalString);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Brimeto.Rw.WELTAREL.Transforms
         /// <summary>
         /// Rounds to 0.1 second before splitting, so 12.99999° becomes 46800.0 s and reads
         /// 13°0'0.0" rather than 12°59'60.0". NaN and infinity pass through with the unit marks
-        /// appended; negative values throw, so southern or western positions are rejected.
+        /// appended; negative values get a leading minus sign for southern or western positions.
         /// </summary>
         private static string ToDms(double degree) // degrees (°), minutes ('), seconds ("), with 0.1 seconds resolution
         {
@@ -46,7 +46,7 @@ namespace Brimeto.Rw.WELTAREL.Transforms
             if (double.IsNaN(degree) || double.IsInfinity(degree))
                 return degree.ToString(numberFormatInfo) + @"°'""";
             if (degree < 0)
-                throw new ArgumentOutOfRangeException(nameof(degree), $"{nameof(degree)} = {degree} is negative");
+                return "-" + ToDms(-degree);
             double rest = Math.Round(degree * 3600, 1);
             int deg = (int)Math.Floor(rest / 3600);
             rest -= deg * 3600;
