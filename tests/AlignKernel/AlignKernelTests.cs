@@ -109,6 +109,31 @@ namespace Tests.AlignKernel
             Assert.Equal(0.5, jump.Length, 6);
         }
 
+        [Fact]
+        public void J13_ProofAxisRootTestUsesTheGivenMinimalElementLength()
+        {
+            // gradient and cant begin at the axis start; no handler is subscribed; with a minimal
+            // element length of 70 the 60 m clothoid at 100 is short
+            CTrasse trasse = Alignment();
+            CCylenixCheckRoute check = new CCylenixCheckRoute(trasse, trasse);
+
+            check.RootTest(trasse, trasse, 0.0005, 1.5708E-06, 70.0);
+
+            Assert.Contains(check.ListOfShortElements, e => e.GeometryElement == CProofAxis.GeometryElement.Axis && Math.Abs(e.Station - 100.0) < 1e-6);
+        }
+
+        [Fact]
+        public void J12_CantMainPointsWithAClosingTypeSevenEntry()
+        {
+            CTrasse trasse = new CTrasse();
+            trasse.lesenUeberhoehung(TempFile("0 -0.75 0 0.75 0 0\n100 -0.75 0 0.75 0 0\n160 -0.75 0.12 0.75 0 0\n260 -0.75 0.12 0.75 0 7\n"));
+
+            List<CTrasse.ELEMENT_HPTPKT> points = trasse.getListOfUeHauptpunkte();
+
+            Assert.Contains(points, m => Math.Abs(m.station - 100.0) < 1e-6);
+            Assert.Contains(points, m => Math.Abs(m.station - 160.0) < 1e-6);
+        }
+
         [Theory]
         [InlineData(4.0, 0.0, 1.0, 0.0)]
         [InlineData(10.0 + 2.5 * Math.PI, 0.1, 0.0, 5.1)]
@@ -206,6 +231,24 @@ namespace Tests.AlignKernel
             Assert.Equal(100.0, Toolbox.CConvert.AngleConversion.DegToGrd(90.0), 9);
             Assert.Equal(Math.PI, Toolbox.CConvert.AngleConversion.GrdToRad(200.0), 12);
             Assert.Equal(180.0, Toolbox.CConvert.AngleConversion.RadToDeg(Math.PI), 9);
+        }
+
+        [Theory]
+        [InlineData(0.00001, ".", 0.0)]
+        [InlineData(12.5, ",", 12.0)]
+        [InlineData(2.99999999999, ".", 2.0)]
+        public void J19_PreDecimalSplitsAtTheGivenSeparator(double value, string separator, double expected)
+        {
+            CultureInfo old = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                Assert.Equal(expected, Toolbox.CMathFunc.GetPreDecimal(value, separator));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = old;
+            }
         }
 
         public static IEnumerable<object[]> MalformedBands()
