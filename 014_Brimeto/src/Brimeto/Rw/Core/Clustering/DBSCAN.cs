@@ -123,9 +123,8 @@ namespace Brimeto.Rw.Core.Clustering
                 point.ClusterId = 222;
 
                 Queue<ClusterPoint<T>> tempPointSet = GetNeighborsAt(point.Value);
-                // Expansion requires strictly more than MinPoints neighbors, while the seed check
-                // above needs only MinPoints.
-                if (tempPointSet.Count <= MinPoints) continue;
+                // Expansion needs MinPoints neighbors, the same as the seed check above.
+                if (tempPointSet.Count < MinPoints) continue;
 
                 Enqueue(seedSet, tempPointSet.Where(p => p.ClusterId != 222));
             }
