@@ -69,6 +69,35 @@ namespace Tests.CoreDevices
             Assert.False(geometry[0].IsCalibrated());
         }
 
+        // The same spheres, but every measured point also sits 3 cm right and 2 cm up of where
+        // the turn alone puts it: the fitted rotation still is the 0.01 rad turn.
+        [Fact]
+        public void ScannerCalibrationRecoversTheTurnOfShiftedMeasurements()
+        {
+            var track = Straight();
+            var geometry = Geometry();
+            var right = new Vector3D(0, -1, 0);
+            var up = new Vector3D(0, 0, 1);
+            var turn = Matrix3D.Rotate(up, 0.01);
+            var calibration = new ScannerCalibration(geometry, 0);
+            var relatives = new[] { new Vector3D(-2, 0, 1), new Vector3D(3, 0, 2), new Vector3D(0.5, 0, 4), new Vector3D(-1, 0, -0.4) };
+            for (int i = 0; i < relatives.Length; i++)
+            {
+                var scanner = track.LocalTrack.EvaluateAtLocalStation(40 + 5 * i).LeftRailAtInnerEdge + 0.7 * right + 0.5 * up;
+                var r = relatives[i];
+                var m = turn.Transpose() * r;
+                var measured = scanner + (m.X + 0.03) * right + m.Y * new Vector3D(1, 0, 0) + (m.Z + 0.02) * up;
+                foreach (var run in new[] { "A", "B" })
+                    calibration.AddMeasurementPoint(run, "P" + i, scanner + r.X * right + r.Z * up, track, geometry, measured);
+            }
+
+            Assert.True(calibration.TryCalibrate());
+
+            Assert.Equal(turn.M12, calibration.Rotation.M12, 6);
+            Assert.Equal(turn.M21, calibration.Rotation.M21, 6);
+            Assert.Equal(1, calibration.Rotation.M33, 6);
+        }
+
         [Fact]
         public void TooFewOrUnevenlyMeasuredReferencePointsAreRefused()
         {
