@@ -31,6 +31,21 @@ namespace Tests.CoreVectors
             Assert.Equal(new[] { new Point2D(10, 10), new Point2D(10, 11), new Point2D(11, 10) }, second);
         }
 
+        // Five points 1 m apart, eps 1.1 with 3 points per cluster: the end points are border
+        // points and the inner ones have exactly 3 neighbours, so the chain is one cluster, also
+        // after a lookup at a lone spot and when walked from a point.
+        [Fact]
+        public void DbscanKeepsAChainInOneCluster()
+        {
+            var points = Enumerable.Range(0, 5).Select(i => new Point2D(i, 0)).ToArray();
+            var dbscan = new Dbscan<Point2D>(1.1, Point2D.Distance, 3, points);
+
+            Assert.Equal(points, dbscan.EnumerateClusters().Single());
+            Assert.Empty(dbscan.EnumerateClusterAt(new Point2D(10, 10)));
+            Assert.Equal(points, dbscan.EnumerateClusters().Single());
+            Assert.Equal(5, dbscan.EnumerateClusterAt(new Point2D(1, 0)).Count());
+        }
+
         [Fact]
         public void KdTreeReturnsTheNearestOfAGrid()
         {
