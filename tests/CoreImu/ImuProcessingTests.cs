@@ -103,6 +103,17 @@ namespace Tests.CoreImu
                 Assert.InRange(odometers[i] - odometers[i - 1], 0, Speed / Rate + 1e-9);
         }
     
+        // The odometer rises to 10 m, drops back to 9.8 m and rises on: the track refuses the
+        // reversal, though every value stays above the first one.
+        [Fact]
+        public void ImuTrackRefusesAnOdometerThatTurnsBack()
+        {
+            var odometers = Enumerable.Range(0, 41).Select(i => i == 21 ? 9.8 : i * 0.5);
+            var data = odometers.Select((o, i) => new TrolleyIMUDataPoint(i * 0.5, o, o, 1.435, 0, 0, 0, new Point3D(o, 0, 0))).ToList();
+
+            Assert.Throws<ArgumentException>(() => IMUTrack.Create(data, 0.5, 1.435, 1.5));
+        }
+
         // The preparation for the scan workflow calibrates roll and pitch and refuses lines
         // without a valid calibration.
         [Fact]
