@@ -47,6 +47,28 @@ namespace Tests.CoreDevices
             Assert.Equal(-1.5 - 0.1301, simulation.ExtendedBounds.MinX, 3);
         }
     
+        // J27: a straight track through a vertical sag of radius 200 m. The pins sit 1²/400 m
+        // above the track (bogie chord) and the body middle 5²/400 m more, 0.065 m in all; the
+        // body ends, 7 m from the middle, lie 7²/400 - 0.065 = 0.0575 m below it. The profile
+        // widens by these at the top and at the bottom.
+        [Fact]
+        public void ThrowSimulationInASagWidensTopAndBottomByTheirOwnThrow()
+        {
+            var points = new List<TrackDataPoint>();
+            for (double s = 0; s <= 120.001; s += 2)
+                points.Add(new TrackDataPoint(s, 0, 10 + (s - 60) * (s - 60) / 400, 0, 1.435, Side.Left, Side.Left));
+            var sag = new LocalBSplineTrack(points, BSplineTrackSource.GenericCsvImport, 1.435, 1.5, 0, double.NaN);
+            var wagon = new Wagon(14, new Bogie(2), 2, new Bogie(2), 2);
+            var simulation = new ThrowSimulation(new WagonComposition(new[] { wagon }), sag, new Bounds2D(-1.5, 0, 1.5, 4));
+
+            var throws = simulation.Simulate(50, 70, new Progress<int>(), CancellationToken.None).Evaluate(60);
+
+            Assert.Equal(0.065, throws[2], 1e-3);
+            Assert.Equal(0.0575, throws[3], 1e-3);
+            Assert.Equal(4.065, simulation.ExtendedBounds.MaxY, 1e-3);
+            Assert.Equal(-0.0575, simulation.ExtendedBounds.MinY, 1e-3);
+        }
+
         // J27: the same curve as a track and a 3 m x 4 m profile; the BVG wagon (pins DZA 10 m,
         // bogies RiD 2 m, inner length GSL 14 m, outer KL 16 m) sweeps it at chainage 60. Left the
         // body middle reaches 0.1301 m inside; right the outer wagon's ends (8 m from the middle)
