@@ -116,7 +116,7 @@ namespace Brimeto.Rw.Core.IMU.Models
 		public bool HasError() => MechanicalStatus.HasFlag(IMUMechanizationStatus.MechanicalNoGo) || ConfigStatus.HasFlag(IMUConfigurationStatus.ConfigMsgError);
 		public bool IsInitializing() => (MechanicalStatus & IMUMechanizationStatus.MechanicalNoGo) == 0;
 		public bool HasWarning() => MechanicalStatus.HasFlag(IMUMechanizationStatus.MechanicalWarning) || ConfigStatus.HasFlag(IMUConfigurationStatus.EarthRateNotPlausible);
-		public bool IsValid() => MechanicalStatus.HasFlag(IMUMechanizationStatus.DataValid);
+		public bool IsValid() => (MechanicalStatus & IMUMechanizationStatus.MechanicalNoGo) == IMUMechanizationStatus.DataValid;
 		public ImuDataMessage GetDataTransferObject() => new ImuDataMessage
 		{
 			TimestampMs = TimestampMs,
