@@ -52,6 +52,25 @@ namespace Tests.CoreDevices
             Assert.Equal(49.75, trolley.TotalPosition.Z, 9);
         }
 
+        // J25: three points on a straight section 10 m apart give the same rail point as the
+        // unit heading +X ("against" with the fixed rail on the right keeps the point order).
+        [Fact]
+        public void AStraightSectionGivesTheSameRailPointAsItsUnitHeading()
+        {
+            var trolley = Trolley();
+            trolley.PickUpPointCenter.OffsetX = -1.2;
+            trolley.PickUpPointCenter.OffsetY = 0.1;
+            var prism = new Prism { PickUpPoint = trolley.PickUpPointCenter };
+            trolley.CalculateTotalPosition(prism, new Point3D(100, 200, 50), new Vector3D(1, 0, 0));
+            var expected = trolley.TotalPosition;
+
+            trolley.CalculateTotalPosition(prism, new Point3D(100, 200, 50), new Point3D(110, 200, 50), new Point3D(120, 200, 50), 0, GEDOCE20.PointDirection.AgainstMovementDirection);
+
+            Assert.Equal(expected.X, trolley.TotalPosition.X, 9);
+            Assert.Equal(expected.Y, trolley.TotalPosition.Y, 9);
+            Assert.Equal(expected.Z, trolley.TotalPosition.Z, 9);
+        }
+
         // J25: movable rail centre seen from the fixed inner edge: -(1.437 + (1.5 - 1.435) / 2)
         // = -1.4695 in the trolley frame; in the movement frame with the fixed rail on the right
         // the half turn about Z mirrors it to +1.4695. To and From are inverse.
