@@ -61,6 +61,29 @@ namespace Tests.CoreDevices
             Assert.Equal(2, detector.CheckerBoardCenter.Z, 3);
         }
 
+        // J28: the same scan with saturated reflections, dark 6000 (a few 5000 + k·37) and bright
+        // 40000: the 6000 bin reaches both 25 % and 50 %, the 40000 bin 75 %.
+        [Fact]
+        public void CheckerboardDetectorFindsTheBoardWhenOneBinHoldsTwoQuartiles()
+        {
+            var points = new List<ScanPoint3D>();
+            int n = 0;
+            for (double u = -0.15; u <= 0.25001; u += 0.005)
+                for (double v = -0.15; v <= 0.15001; v += 0.005)
+                {
+                    bool black = u < 0.15 ? (u < 0) == (v < 0) : v >= 0;
+                    ushort reflection = (ushort)(!black ? 40000 : n++ % 20 == 0 ? 5000 + (n / 20 % 10) * 37 : 6000);
+                    points.Add(new ScanPoint3D(1 + u, 5, 2 + v, reflection));
+                }
+
+            var detector = new CheckerboardDetector(points, 0.3, false);
+            detector.RunDetection();
+
+            Assert.Equal(CheckerBoardDetectorResult.Success, detector.State);
+            Assert.Equal(1, detector.CheckerBoardCenter.X, 3);
+            Assert.Equal(2, detector.CheckerBoardCenter.Z, 3);
+        }
+
         [Fact]
         public void CheckerboardDetectorRefusesTooFewPointsAndAFlatReflection()
         {
