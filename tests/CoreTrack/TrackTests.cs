@@ -8,6 +8,8 @@ using Brimeto.Rw.Core.Track.Factory;
 using Brimeto.Rw.Core.Track.Geometry;
 using Brimeto.Rw.Core.Track.Metadata;
 using Brimeto.Rw.Core.Track.Metadata.ChainageData;
+using Brimeto.Rw.Core.Track.Metadata.Generic;
+using Brimeto.Rw.Core.Track.Metadata.Generic.Annotations;
 using Brimeto.Rw.Core.Track.Metadata.IntervalData;
 using Brimeto.Rw.Core.Track.Projections;
 using Brimeto.Rw.Core.VectorMath;
@@ -67,6 +69,18 @@ namespace Tests.CoreTrack
             Assert.Equal(1075, again.GlobalStation.Value, 1);
             Assert.Equal(metadata.ChainageItems, copy.Metadata.ChainageItems);
             Assert.Equal(metadata.IntervalItems, copy.Metadata.IntervalItems);
+        }
+
+        // J21: a track with one point annotation is written to bytes and read back.
+        [Fact]
+        public void J21_TrackAnnotationsRoundTrip()
+        {
+            var annotations = new TrackAnnotationMetadata(new TrackAnnotation[] { new TrackPointAnnotation(40, "km 1.04", "KM") });
+            BSplineTrack track = Track(StraightAndArc(0), 1000, new TrackMetadata(null, null, new GenericMetadata[] { annotations }));
+
+            byte[] bytes = BSplineTrack.ToBytes(track);
+            Assert.Equal(bytes.Length, BSplineTrack.FromBytes(bytes, 0, out BSplineTrack copy));
+            Assert.Equal(annotations, Assert.Single(copy.Metadata.GenericItems));
         }
 
         [Theory]
