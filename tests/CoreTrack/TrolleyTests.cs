@@ -36,6 +36,20 @@ namespace Tests.CoreTrack
             Assert.Equal(0, projection.DeltaTrackCenter(true).Height, 4);
             Assert.Equal(0, projection.DeltaGauge(), 6);
         }
+
+        // J25: the prism sits 0.2 m ahead of, 0.05 m left of and 0.1 m above the T intersect on the fixed (left) rail.
+        [Fact]
+        public void J25_PrismOffsetFromTheTIntersectIsRemoved()
+        {
+            BSplineTrack track = StraightTrack();
+            Point3D rail = track.EvaluateAtLocalStation(30).LeftRailAtInnerEdge;
+            var measurement = new TrolleyMeasurement(new Point3D(rail.X + 0.2, rail.Y + 0.05, rail.Z + 0.1), new Vector3D(0.2, -0.05, 0.1), 1.435, 0, Side.Left, true);
+
+            Assert.True(measurement.TryProjectAndExtrapolate(track, out TrolleyMeasurementProjection projection));
+            Assert.Equal(30, projection.ReferenceTrackInfo.LocalStation, 3);
+            Assert.Equal(0, projection.DeltaTrackCenter(true).Lateral, 4);
+            Assert.Equal(0, projection.DeltaTrackCenter(true).Height, 4);
+        }
     
         // Prisms every 0.5 m: every other one is too close for the spline and is projected onto it.
         [Fact]
