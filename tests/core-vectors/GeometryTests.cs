@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Brimeto.Rw.Core.Clustering;
 using Brimeto.Rw.Core.Trees;
+using Brimeto.Rw.Core.Trees.BspTree;
 using Brimeto.Rw.Core.VectorMath;
 using Brimeto.Rw.Core.VectorMath.Geometry;
 using Xunit;
@@ -56,6 +58,38 @@ namespace Tests.CoreVectors
 
             Assert.Equal(73, tree.NearestNeighbor(new[] { 3.2, 6.9 }));
             Assert.Equal(0, tree.NearestNeighbor(new[] { -5.0, -5.0 }));
+        }
+
+        private static LineSegment2D Segment(double x1, double y1, double x2, double y2) => new LineSegment2D(new Point2D(x1, y1), new Point2D(x2, y2));
+
+        // The square (0,0)-(4,4), counter-clockwise; its tree splits first along the bottom edge.
+        private static BspTree Square() => BspTree.ConstructTree(new List<LineSegment2D> { Segment(0, 0, 4, 0), Segment(4, 0, 4, 4), Segment(4, 4, 0, 4), Segment(0, 4, 0, 0) });
+
+        [Fact]
+        public void BspTreePointOnTheBottomLineBeyondTheSquareIsOutside()
+        {
+            Assert.Equal(PointPosition.Outside, BspTree.GetPointPosition(Square(), new Point2D(6, 0)));
+        }
+
+        // Edges along the bottom line: one runs into the square's bottom edge, one leaves it at the corner (4,0), one
+        // lies wholly beyond it.
+        [Fact]
+        public void BspTreeFilesTheOverlapsAndTheGapsOfCollinearEdges()
+        {
+            var positive = new List<LineSegment2D>();
+            var negative = new List<LineSegment2D>();
+            var same = new List<LineSegment2D>();
+            var different = new List<LineSegment2D>();
+
+            BspTree.GetPartition(Square(), Segment(-2, 0, 2, 0), positive, negative, same, different);
+            BspTree.GetPartition(Square(), Segment(2, 0, 6, 0), positive, negative, same, different);
+            BspTree.GetPartition(Square(), Segment(6, 0, 8, 0), positive, negative, same, different);
+
+            Assert.Equal(new[] { Segment(0, 0, 2, 0), Segment(2, 0, 4, 0) }, same);
+            Assert.Empty(different);
+            Assert.Contains(Segment(-2, 0, 0, 0), positive);
+            Assert.Contains(Segment(4, 0, 6, 0), positive);
+            Assert.Contains(Segment(6, 0, 8, 0), positive);
         }
 
         // The chord of TrackChord and the end lines of BSplineMerging rest on these.
