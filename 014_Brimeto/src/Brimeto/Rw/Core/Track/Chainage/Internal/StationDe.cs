@@ -66,7 +66,7 @@ namespace Brimeto.Rw.Core.Track.Chainage.Internal
 				if (si.MaxType == StationIntervalBoundaryType.OverlengthStart)
 				{
 					hundredMeterStations = ComputeHundredMeterStations(si.Max * unit.ConversionFactor());
-					return s.Value > (100*hundredMeterStations);
+					return s.Value * unit.ConversionFactor() > (100*hundredMeterStations);
 				}
 
 				hundredMeterStations = 0;
