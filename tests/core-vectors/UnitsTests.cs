@@ -39,6 +39,16 @@ namespace Tests.CoreVectors
             Assert.True(angle.IsUndefined);
         }
 
+        // J32: a unit typed after the number wins over the display unit, and a comma is a decimal
+        // point.
+        [Theory]
+        [InlineData("1500 mm", 1.5)]
+        [InlineData("2,5", 2.5)]
+        public void DisplayStyleParsesTheTypedUnitAndADecimalComma(string text, double expectedMeters)
+        {
+            Assert.Equal(expectedMeters, new UnitDisplayStyle(Unit.Meter, 3).Parse(text), 12);
+        }
+
         // J30: what the German station formatter writes ("12.3 + 45.68", "1.0 + 250.00" in overlength,
         // "-1.2 + -34.50") parses back to the same station.
         [Theory]
