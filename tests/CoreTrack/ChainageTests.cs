@@ -56,6 +56,17 @@ namespace Tests.CoreTrack
             Assert.EndsWith(expectedEnd, text);
         }
 
+        // J32: 1190 m, just before the overlength, shown in feet takes the overlength split as it
+        // does in metres ("1.0 + 190", "0 + 1190").
+        [Theory]
+        [InlineData(GlobalStationFormat.Germany, "3.8 + 104.20")]
+        [InlineData(GlobalStationFormat.Scandinavia, "2 + 1904.20")]
+        public void J32_StationBeforeAnOverlengthInFeetTakesTheOverlengthSplit(GlobalStationFormat format, string expected)
+        {
+            var station = new Station(1190, false, Overlength());
+            Assert.Equal(expected, station.Format(format, new UnitDisplayStyle(Unit.Foot, 2), CultureInfo.InvariantCulture));
+        }
+
         [Theory]
         [InlineData(1197)] // in the void of the equation
         [InlineData(1500)] // beyond the end
