@@ -16,11 +16,11 @@ namespace Tests.CoreTrack
     public class MergeTests
     {
         // A straight track along +x from x0 to x1 at height 10.
-        private static BSplineTrack Straight(double x0, double x1, double y = 0)
+        private static BSplineTrack Straight(double x0, double x1, double y = 0, double cant = 0, double gauge = 1.435)
         {
             var points = new List<TrackDataPoint>();
             for (double x = x0; x <= x1 + 1e-9; x += 2)
-                points.Add(new TrackDataPoint(x, y, 10, 0, 1.435, Side.Left, Side.Left));
+                points.Add(new TrackDataPoint(x, y, 10, cant, gauge, Side.Left, Side.Left));
             var local = new LocalBSplineTrack(points, BSplineTrackSource.GenericCsvImport, 1.435, 1.5, 0, double.NaN);
             var chainage = new ChainageLine(points.Select(p => p.GetPoint()), x0, x1);
             return new BSplineTrack(local, chainage);
@@ -41,6 +41,25 @@ namespace Tests.CoreTrack
             Assert.Equal(194, merged.LocalEndStation - merged.LocalBeginStation, 1);
             Assert.True(merged.TryProject(false, new Point3D(97, 1, 10), true, out ITrackProjectionResult result));
             Assert.Equal(-1, result.MeasureOffsetToCenter(true, true).Lateral, 3);
+        }
+
+        // J32: a 3 m gap is bridged from the cant and gauge of the left end to those of the right
+        // start, so both ends keep their own values.
+        [Fact]
+        public void J32_GapBridgeKeepsTheCantAndGaugeOfBothEnds()
+        {
+            var first = new TrackSegment("a", Straight(0, 100));
+            var second = new TrackSegment("b", Straight(103, 203, cant: 0.02, gauge: 1.445));
+
+            Assert.True(TrackMerge.TryCreate(first, second, TrackMergeSettings.Default, out TrackMerge merge));
+            BSplineTrack merged = merge.CreateTrack(TrackMergeStrategy.StandardSymmetric);
+            ITrackInfo leftEnd = merged.EvaluateAtLocalStation(merged.LocalBeginStation + 100);
+            ITrackInfo rightStart = merged.EvaluateAtLocalStation(merged.LocalBeginStation + 103);
+
+            Assert.Equal(0, leftEnd.Inclination, 3);
+            Assert.Equal(1.435, leftEnd.Gauge, 3);
+            Assert.Equal(0.02, rightStart.Inclination, 3);
+            Assert.Equal(1.445, rightStart.Gauge, 3);
         }
 
         [Fact]
