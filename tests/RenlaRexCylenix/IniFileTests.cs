@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Brimeto.Rw.Cylenix.Core.FileFormats.INIFiles;
 using Xunit;
@@ -37,6 +38,22 @@ namespace Tests.RenlaRexCylenix
             var ini = new INIFile();
             ini.Load(_file, true);
             Assert.Equal("1", ini["A"]["key"].Value);
+        }
+
+        [Fact]
+        public void EntryCreatedWithValuesTakesMoreValues()
+        {
+            INIEntry entry = new INIFile().CreateSection("Sounds").CreateEntry("Alias", "Beep");
+            entry.Add("Stop");
+            Assert.Equal(new[] { "Beep", "Stop" }, entry.Values);
+        }
+
+        [Fact]
+        public void IntListKeepsValuesBeyondTheShortRange()
+        {
+            var ini = new SimpleIniFile(_file);
+            ini.SetValueIntList("Scanner", "Limits", new List<int> { 40000, -40000, 7 });
+            Assert.Equal(new[] { 40000, -40000, 7 }, ini.GetValueIntList("Scanner", "Limits", new List<int> { 0, 0, 0 }));
         }
     }
 }
