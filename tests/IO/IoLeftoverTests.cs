@@ -18,6 +18,7 @@ using Brimeto.Rw.IO.CsvFiles.ClearanceProfiles;
 using Brimeto.Rw.IO.CsvFiles.Track;
 using Brimeto.Rw.IO.IMUData;
 using Brimeto.Rw.IO.IMUData.Analysis;
+using Brimeto.Rw.IO.Track.Factory;
 using Xunit;
 
 namespace Tests.IO
@@ -66,6 +67,23 @@ namespace Tests.IO
             Assert.Equal(0, double.Parse(rows[1][9], CultureInfo.InvariantCulture), 6);
         }
 
+        // J33: the reference track runs the other way, from x = 100 to 0, and its height reference
+        // rail changes from left to right at x = 50; seen from the measured track both sides swap.
+        [Fact]
+        public void J33_CustomReferencesFromAnOppositeReferenceTrack()
+        {
+            var points = Enumerable.Range(0, 21)
+                .Select(i => new TrackDataPoint(100 - 5 * i, 0, 10, 0, 1.435, i < 10 ? Side.Left : Side.Right, Side.Left)).ToList();
+            var reference = new BSplineTrack(new LocalBSplineTrack(points, BSplineTrackSource.GenericCsvImport, 1.435, 1.5, 0, double.NaN),
+                new ChainageLine(points.Select(p => p.GetPoint()), 2000, 2100));
+
+            BSplineTrack track = BSplineTrackFactory.CreateTrackWithCustomReferences(StraightTrack(0), reference);
+
+            ITrackInfo before = track.EvaluateAtLocalStation(25), after = track.EvaluateAtLocalStation(75);
+            Assert.Equal((Side.Left, Side.Right), (before.HeightReferenceRail, before.PositionReferenceRail));
+            Assert.Equal((Side.Right, Side.Right), (after.HeightReferenceRail, after.PositionReferenceRail));
+        }
+
         // J33: slip analysis of an IMU recording at 100 Hz whose odometer runs evenly at 30 ticks
         // a message with the trolley not accelerating, then jumps by 3000 ticks at 3 s; inside a
         // pause region the jump is not reported.
@@ -73,6 +91,29 @@ namespace Tests.IO
         [InlineData(false)]
         [InlineData(true)]
         public void J33_SlipAnalysisReportsAnOdometerJump(bool paused)
+        {
+            var pauses = paused ? new[] { new LongInterval(2500, 3500) } : new LongInterval[0];
+            SlipInfo[] slips;
+            using (var reader = new IMUBinaryReader2(OdometerJumpRecording()))
+            {
+                Assert.Equal(100, reader.ImuFrequency);
+                slips = new SlipAnalysis().Analyze(reader, pauses).ToArray();
+            }
+
+            Assert.Equal(!paused, slips.Any(s => s.Status == SlipDetectionStatus.SlipDetected && s.TimestampMs == 3000));
+        }
+
+        // J33: the same recording with a pause region that ends between two messages, before the
+        // jump.
+        [Fact]
+        public void J33_SlipAnalysisReportsAJumpAfterAPauseRegion()
+        {
+            using (var reader = new IMUBinaryReader2(OdometerJumpRecording()))
+                Assert.Contains(new SlipAnalysis().Analyze(reader, new[] { new LongInterval(500, 1505) }),
+                    s => s.Status == SlipDetectionStatus.SlipDetected && s.TimestampMs == 3000);
+        }
+
+        private static MemoryStream OdometerJumpRecording()
         {
             var recording = new MemoryStream();
             var id = new byte[4];
@@ -87,16 +128,7 @@ namespace Tests.IO
                 recording.Write(raw, 0, raw.Length);
             }
             recording.Position = 0;
-
-            var pauses = paused ? new[] { new LongInterval(2500, 3500) } : new LongInterval[0];
-            SlipInfo[] slips;
-            using (var reader = new IMUBinaryReader2(recording))
-            {
-                Assert.Equal(100, reader.ImuFrequency);
-                slips = new SlipAnalysis().Analyze(reader, pauses).ToArray();
-            }
-
-            Assert.Equal(!paused, slips.Any(s => s.Status == SlipDetectionStatus.SlipDetected && s.TimestampMs == 3000));
+            return recording;
         }
 
         // J32: a CSV of clearance widenings (global chainage; left; right; top; optional bottom in m)
