@@ -271,55 +271,16 @@ namespace Brimeto.Rw.Core.Devices.Scanners
                 return false;
             }
 
-            // Equals compares every field that GetHashCode mixes in, the calibration included.
-            if (DeviceId != other.DeviceId)
-            {
-                return false;
-            }
-
-            if (ScannerType != other.ScannerType)
-            {
-                return false;
-            }
-
-            if (ScannerSerialNo != other.ScannerSerialNo)
+            // Equals compares every field that GetHashCode mixes in: the fields IsSimilarTo
+            // compares, the serial number strictly, and the calibration.
+            if (!IsSimilarTo(other))
             {
                 return false;
             }
 
             // Serial numbers and names are compared ordinally, case sensitive; two null values are
             // equal.
-            if (!string.Equals(ConfigName, other.ConfigName))
-            {
-                return false;
-            }
-
-            if (!ScannerDq.Equals(other.ScannerDq))
-            {
-                return false;
-            }
-
-            if (!ScannerDs.Equals(other.ScannerDs))
-            {
-                return false;
-            }
-
-            if (!ScannerDh.Equals(other.ScannerDh))
-            {
-                return false;
-            }
-
-            if (!ScannerRotationX.Equals(other.ScannerRotationX))
-            {
-                return false;
-            }
-
-            if (!ScannerRotationY.Equals(other.ScannerRotationY))
-            {
-                return false;
-            }
-
-            if (!ScannerRotationZ.Equals(other.ScannerRotationZ))
+            if (ScannerSerialNo != other.ScannerSerialNo)
             {
                 return false;
             }
