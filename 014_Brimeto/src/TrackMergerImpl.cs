@@ -121,7 +121,6 @@ internal abstract class TrackMergerImpl : ITrackMergeProvider
         result.RemoveAt(result.Count - 1);
 
         // The first value of the right track takes the place of the removed junction value.
-        Boolean first = false;
         t = stitch.RightKnotTransform;
         foreach (InclinationAndGauge iag in right.EnumerateInclinationAndGaugeValues())
         {
@@ -130,13 +129,8 @@ internal abstract class TrackMergerImpl : ITrackMergeProvider
             if (newParamLocation < rightBegin)
                 continue; //ignore val
 
-            if (first)
-                first = false;
-            else
-            {
-                result.Add(new InclinationAndGauge(
-                    newParamLocation, iag.Inclination, iag.Gauge)); ;
-            }
+            result.Add(new InclinationAndGauge(
+                newParamLocation, iag.Inclination, iag.Gauge));
         }
         return result;
     }
