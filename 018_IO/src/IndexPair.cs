@@ -1,6 +1,0 @@
-internal struct IndexPair
-{
-    public int First;
-
-    public int Second;
-}
