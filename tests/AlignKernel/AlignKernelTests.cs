@@ -42,7 +42,7 @@ namespace Tests.AlignKernel
         [InlineData(50.0, 1000.0, 2050.0, 101.15385, 0.0)]
         [InlineData(130.0, 1000.25, 2129.998125, 102.72648, 0.06)]
         [InlineData(210.0, 1011.10343, 2209.04522, 102.2, 0.12)]
-        public void J12_CoordinatesHeightAndCantAtChainage(double station, double east, double north, double height, double cant)
+        public void CoordinatesHeightAndCantAtChainage(double station, double east, double north, double height, double cant)
         {
             CTrasse trasse = Alignment();
             CCommon.Coo3D p = new CCommon.Coo3D();
@@ -61,7 +61,7 @@ namespace Tests.AlignKernel
         [InlineData(50.0, 3.0)]
         [InlineData(130.0, -1.5)]
         [InlineData(210.0, 2.0)]
-        public void J12_PointBackToChainageAndOffset(double station, double offset)
+        public void PointBackToChainageAndOffset(double station, double offset)
         {
             CTrasse trasse = Alignment();
             CCommon.Coo3D p = new CCommon.Coo3D();
@@ -74,7 +74,7 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
-        public void J12_CompoundKoreaTransitionKeepsItsType()
+        public void CompoundKoreaTransitionKeepsItsType()
         {
             // a Korean cubic parabola (15) between R 1000 and R 500 is computed as a clothoid; the
             // element must keep its type so that a second call gives the same point
@@ -92,7 +92,7 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
-        public void J13_ProofAxisReportsKilometreJump()
+        public void ProofAxisReportsKilometreJump()
         {
             // the clothoid ends at 160, the arc is given from 160.5: a jump of 0.5
             string axis = TempFile(File.ReadAllText(Data("axis.tdt")).Replace("160.000 1001.998572", "160.500 1001.998572"));
@@ -110,7 +110,7 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
-        public void J13_ProofAxisRootTestUsesTheGivenMinimalElementLength()
+        public void ProofAxisRootTestUsesTheGivenMinimalElementLength()
         {
             // gradient and cant begin at the axis start; no handler is subscribed; with a minimal
             // element length of 70 the 60 m clothoid at 100 is short
@@ -123,7 +123,7 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
-        public void J12_CantMainPointsWithAClosingTypeSevenEntry()
+        public void CantMainPointsWithAClosingTypeSevenEntry()
         {
             CTrasse trasse = new CTrasse();
             trasse.lesenUeberhoehung(TempFile("0 -0.75 0 0.75 0 0\n100 -0.75 0 0.75 0 0\n160 -0.75 0.12 0.75 0 0\n260 -0.75 0.12 0.75 0 7\n"));
@@ -137,7 +137,7 @@ namespace Tests.AlignKernel
         [Theory]
         [InlineData(4.0, 0.0, 1.0, 0.0)]
         [InlineData(10.0 + 2.5 * Math.PI, 0.1, 0.0, 5.1)]
-        public void J14_StandardProfilePointAtDevelopedLength(double abwicklung, double ueber, double dy, double dz)
+        public void StandardProfilePointAtDevelopedLength(double abwicklung, double ueber, double dy, double dz)
         {
             // floor from (5, 0) to (-5, 0), then a half circle R 5 around (0, 0) over the crown
             CProfil.CSollProfilverzeichnis.CRegelprofil profil = new CProfil.CSollProfilverzeichnis.CRegelprofil();
@@ -156,7 +156,7 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
-        public void J15_CylenixCalcTransformAndMainPoints()
+        public void CylenixCalcTransformAndMainPoints()
         {
             CCylenixCalc calc = new CCylenixCalc(false, false, false, false, false, false,
                 Data("axis.tdt"), "", Data("gradient.hdt"), Data("cant.udt"),
@@ -174,7 +174,7 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
-        public void J18_FreeStationFromObservations()
+        public void FreeStationFromObservations()
         {
             // station (1000, 2000, 100), instrument height 1.5, orientation unknown 0.3 rad
             double e0 = 1000, n0 = 2000, h0 = 100, hi = 1.5, orientation = 0.3;
@@ -202,7 +202,7 @@ namespace Tests.AlignKernel
         [Theory]
         [InlineData("de-DE", "1.5", "1,5")]
         [InlineData("en-US", "1,5", "1.5")]
-        public void J19_DecimalSeparatorFollowsCulture(string culture, string input, string expected)
+        public void DecimalSeparatorFollowsCulture(string culture, string input, string expected)
         {
             CultureInfo old = Thread.CurrentThread.CurrentCulture;
             try
@@ -220,13 +220,13 @@ namespace Tests.AlignKernel
         [InlineData(-10.0, Toolbox.AngleFormat.gon, 390.0)]
         [InlineData(370.0, Toolbox.AngleFormat.deg, 10.0)]
         [InlineData(100.0, Toolbox.AngleFormat.gon, 100.0)]
-        public void J19_CheckAngleWrapsOneTurn(double angle, Toolbox.AngleFormat format, double expected)
+        public void CheckAngleWrapsOneTurn(double angle, Toolbox.AngleFormat format, double expected)
         {
             Assert.Equal(expected, Toolbox.CConvert.CheckAngle(angle, format), 9);
         }
 
         [Fact]
-        public void J19_AngleConversionsAgree()
+        public void AngleConversionsAgree()
         {
             Assert.Equal(100.0, Toolbox.CConvert.AngleConversion.DegToGrd(90.0), 9);
             Assert.Equal(Math.PI, Toolbox.CConvert.AngleConversion.GrdToRad(200.0), 12);
@@ -237,7 +237,7 @@ namespace Tests.AlignKernel
         [InlineData(0.00001, ".", 0.0)]
         [InlineData(12.5, ",", 12.0)]
         [InlineData(2.99999999999, ".", 2.0)]
-        public void J19_PreDecimalSplitsAtTheGivenSeparator(double value, string separator, double expected)
+        public void PreDecimalSplitsAtTheGivenSeparator(double value, string separator, double expected)
         {
             CultureInfo old = Thread.CurrentThread.CurrentCulture;
             try

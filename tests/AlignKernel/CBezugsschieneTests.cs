@@ -9,7 +9,7 @@ namespace Tests.AlignKernel
     public class CBezugsschieneTests
     {
         [Fact]
-        public void J15_StraightBeforeACurveTakesTheSideOfThatCurve()
+        public void StraightBeforeACurveTakesTheSideOfThatCurve()
         {
             // straight 0–100, left arc R -300 100–200, right arc R 300 200–300, no cant: the
             // stretch of the straight and the left arc has the left rail as reference rail

@@ -14,7 +14,7 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
-        public void J15_TransformReadsCantFromTheChainageLineWhenCantRefersToIt()
+        public void TransformReadsCantFromTheChainageLineWhenCantRefersToIt()
         {
             // cant referred to the chainage line (here the same file as the axis): the axis holds no
             // cant, so the rail cant must come from the chainage line

@@ -9,7 +9,7 @@ namespace Tests.AlignKernel
     public class CProfilTests
     {
         [Fact]
-        public void J14_DirectoryLineWithoutRotationGivesAProfilePoint()
+        public void DirectoryLineWithoutRotationGivesAProfilePoint()
         {
             // directory range 0–100 with four fields (no rotation) on profile RP1: floor from (5, 0) to
             // (-5, 0), half circle R 5 around (0, 0) over the crown (300 to 100 gon)

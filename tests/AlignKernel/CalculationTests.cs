@@ -7,7 +7,7 @@ namespace Tests.AlignKernel
     public class CalculationTests
     {
         [Fact]
-        public void J18_OrientationAtKnownStationAcrossNorthStaysNearZero()
+        public void OrientationAtKnownStationAcrossNorthStaysNearZero()
         {
             // station (1000, 2000, 100), orientation 0: the single orientations are +0.0002 and
             // -0.0002 rad, i.e. on either side of the 0/2π boundary; their mean is 0

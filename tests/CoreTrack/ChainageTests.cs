@@ -20,7 +20,7 @@ namespace Tests.CoreTrack
         private static ChainageLine Void() => new ChainageLine(Line, new[] { 1000d, 1200, 1400 }, new[] { 0d, -5, 0 });
 
         [Fact]
-        public void J22_GlobalAndInternalStationAcrossAnEquation()
+        public void GlobalAndInternalStationAcrossAnEquation()
         {
             ChainageLine line = Void();
             Assert.True(line.HasStationEquations);
@@ -31,7 +31,7 @@ namespace Tests.CoreTrack
         }
 
         [Fact]
-        public void J22_OverlengthLabelsOccurTwice()
+        public void OverlengthLabelsOccurTwice()
         {
             ChainageLine line = Overlength();
             Station first = line.ConvertInternalToGlobalStation(1203, false);
@@ -49,7 +49,7 @@ namespace Tests.CoreTrack
         [Theory]
         [InlineData(GlobalStationFormat.Germany, " + 204.999")]
         [InlineData(GlobalStationFormat.Scandinavia, " + 1204.999")]
-        public void J22_OverlengthStationIsNotRoundedOntoTheEquation(GlobalStationFormat format, string expectedEnd)
+        public void OverlengthStationIsNotRoundedOntoTheEquation(GlobalStationFormat format, string expectedEnd)
         {
             var station = new Station(1204.99996, true, new ChainageLine(Line, new[] { 1100d, 1200, 1300 }, new[] { 0d, 5, 0 }));
             string text = station.Format(format, new UnitDisplayStyle(Unit.Meter, 3), CultureInfo.InvariantCulture);
@@ -61,7 +61,7 @@ namespace Tests.CoreTrack
         [Theory]
         [InlineData(GlobalStationFormat.Germany, "3.8 + 104.20")]
         [InlineData(GlobalStationFormat.Scandinavia, "2 + 1904.20")]
-        public void J32_StationBeforeAnOverlengthInFeetTakesTheOverlengthSplit(GlobalStationFormat format, string expected)
+        public void StationBeforeAnOverlengthInFeetTakesTheOverlengthSplit(GlobalStationFormat format, string expected)
         {
             var station = new Station(1190, false, Overlength());
             Assert.Equal(expected, station.Format(format, new UnitDisplayStyle(Unit.Foot, 2), CultureInfo.InvariantCulture));
@@ -70,7 +70,7 @@ namespace Tests.CoreTrack
         [Theory]
         [InlineData(1197)] // in the void of the equation
         [InlineData(1500)] // beyond the end
-        public void J22_StationWithoutPositionIsRefused(double value)
+        public void StationWithoutPositionIsRefused(double value)
         {
             ChainageLine line = Void();
             Assert.ThrowsAny<ArgumentException>(() => line.ConvertGlobalToInternalStation(new Station(value), false));

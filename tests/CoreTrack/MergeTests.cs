@@ -30,7 +30,7 @@ namespace Tests.CoreTrack
         [InlineData(TrackMergeStrategy.StandardSymmetric)]
         [InlineData(TrackMergeStrategy.PreferLeftTrack)]
         [InlineData(TrackMergeStrategy.PreferRightTrack)]
-        public void J23_OverlappingTracksMergeIntoOne(TrackMergeStrategy strategy)
+        public void OverlappingTracksMergeIntoOne(TrackMergeStrategy strategy)
         {
             var first = new TrackSegment("a", Straight(0, 100));
             var second = new TrackSegment("b", Straight(94, 194));
@@ -46,7 +46,7 @@ namespace Tests.CoreTrack
         // J32: a 3 m gap is bridged from the cant and gauge of the left end to those of the right
         // start, so both ends keep their own values.
         [Fact]
-        public void J32_GapBridgeKeepsTheCantAndGaugeOfBothEnds()
+        public void GapBridgeKeepsTheCantAndGaugeOfBothEnds()
         {
             var first = new TrackSegment("a", Straight(0, 100));
             var second = new TrackSegment("b", Straight(103, 203, cant: 0.02, gauge: 1.445));
@@ -63,7 +63,7 @@ namespace Tests.CoreTrack
         }
 
         [Fact]
-        public void J23_TrackComparedWithItselfHasNoDeltas()
+        public void TrackComparedWithItselfHasNoDeltas()
         {
             BSplineTrack track = Straight(0, 100);
             ITrackInfo info = track.EvaluateAtLocalStation(40);
@@ -76,7 +76,7 @@ namespace Tests.CoreTrack
         }
 
         [Fact]
-        public void J23_ParallelTrackComparesWithItsOffset()
+        public void ParallelTrackComparesWithItsOffset()
         {
             Assert.True(TrackInfoComparison.TryCompare(Straight(0, 100).EvaluateAtLocalStation(40), Straight(0, 100, 0.5), true, true,
                                                        out TrackInfoComparison comparison));

@@ -40,7 +40,7 @@ namespace Tests.CoreTrack
         }
 
         [Fact]
-        public void J21_TrackOnLineAndArcEvaluatesProjectsAndRoundTrips()
+        public void TrackOnLineAndArcEvaluatesProjectsAndRoundTrips()
         {
             var metadata = new TrackMetadata(
                 new ChainageMetadataItemBase[] { new TrackMainPoint(50, TrackMainPointClass.Horizontal, TrackMainPointType.UEBEGINN), new VerticalIntersectionPoint(60, 2000, 10) },
@@ -73,7 +73,7 @@ namespace Tests.CoreTrack
 
         // J21: a track with one point annotation is written to bytes and read back.
         [Fact]
-        public void J21_TrackAnnotationsRoundTrip()
+        public void TrackAnnotationsRoundTrip()
         {
             var annotations = new TrackAnnotationMetadata(new TrackAnnotation[] { new TrackPointAnnotation(40, "km 1.04", "KM") });
             BSplineTrack track = Track(StraightAndArc(0), 1000, new TrackMetadata(null, null, new GenericMetadata[] { annotations }));
@@ -86,7 +86,7 @@ namespace Tests.CoreTrack
         [Theory]
         [InlineData(-5)] // before the begin
         [InlineData(130)] // beyond the end of the arc
-        public void J21_PointBeyondTheTrackDoesNotProject(double x)
+        public void PointBeyondTheTrackDoesNotProject(double x)
         {
             BSplineTrack track = Track(StraightAndArc(0), 1000);
             Assert.False(track.TryProject(false, new Point3D(x, x < 0 ? 0 : 60, 10), true, out _));
@@ -96,7 +96,7 @@ namespace Tests.CoreTrack
         [Theory]
         [InlineData(0.5, true)]
         [InlineData(3, false)]
-        public void J21_ProjectionExtrapolatesUpToTheLimit(double beyond, bool projects)
+        public void ProjectionExtrapolatesUpToTheLimit(double beyond, bool projects)
         {
             BSplineTrack track = Track(StraightAndArc(0), 1000);
             bool result = track.TryProjectAndExtrapolate(true, new Point3D(-beyond, 0.2, 10), true, 1.0, out ITrackProjectionResult projection);

@@ -23,7 +23,7 @@ namespace Tests.CoreTrack
 
         // J25: a prism on the fixed (left) rail, measured 10 mm right of the design rail, pushed in chainage direction.
         [Fact]
-        public void J25_PrismMeasurementProjectsOntoStraightTrack()
+        public void PrismMeasurementProjectsOntoStraightTrack()
         {
             BSplineTrack track = StraightTrack();
             Point3D rail = track.EvaluateAtLocalStation(30).LeftRailAtInnerEdge;
@@ -39,7 +39,7 @@ namespace Tests.CoreTrack
 
         // J25: the prism sits 0.2 m ahead of, 0.05 m left of and 0.1 m above the T intersect on the fixed (left) rail.
         [Fact]
-        public void J25_PrismOffsetFromTheTIntersectIsRemoved()
+        public void PrismOffsetFromTheTIntersectIsRemoved()
         {
             BSplineTrack track = StraightTrack();
             Point3D rail = track.EvaluateAtLocalStation(30).LeftRailAtInnerEdge;
@@ -53,7 +53,7 @@ namespace Tests.CoreTrack
     
         // Prisms every 0.5 m: every other one is too close for the spline and is projected onto it.
         [Fact]
-        public void J25_PrismReductionPlacesEveryPrismOnTheTrackCentre()
+        public void PrismReductionPlacesEveryPrismOnTheTrackCentre()
         {
             var prisms = Enumerable.Range(0, 41).Select(i => new TrackDataPoint(0.5 * i, 0, 10, 0, 1.435, Side.Left, Side.Left)).ToList();
             var reduction = new Brimeto.Rw.Core.Track.Prism.PrismReduction(prisms, true, new Vector2D(0.05, 0.2), true, 1.435, 1.5,

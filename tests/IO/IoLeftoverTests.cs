@@ -43,7 +43,7 @@ namespace Tests.IO
 
         // J32: the distance of a neighbouring track 4 m beside the reference, rows at 25 m.
         [Fact]
-        public void J32_TrackDistanceWriterRowsOfTheNeighbourTrack()
+        public void TrackDistanceWriterRowsOfTheNeighbourTrack()
         {
             string path = TempFile();
             using (var writer = new TrackDistanceWriter("ref", "design", "cmp", "as built", "P", path,
@@ -70,7 +70,7 @@ namespace Tests.IO
         // J33: the reference track runs the other way, from x = 100 to 0, and its height reference
         // rail changes from left to right at x = 50; seen from the measured track both sides swap.
         [Fact]
-        public void J33_CustomReferencesFromAnOppositeReferenceTrack()
+        public void CustomReferencesFromAnOppositeReferenceTrack()
         {
             var points = Enumerable.Range(0, 21)
                 .Select(i => new TrackDataPoint(100 - 5 * i, 0, 10, 0, 1.435, i < 10 ? Side.Left : Side.Right, Side.Left)).ToList();
@@ -90,7 +90,7 @@ namespace Tests.IO
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public void J33_SlipAnalysisReportsAnOdometerJump(bool paused)
+        public void SlipAnalysisReportsAnOdometerJump(bool paused)
         {
             var pauses = paused ? new[] { new LongInterval(2500, 3500) } : new LongInterval[0];
             SlipInfo[] slips;
@@ -106,7 +106,7 @@ namespace Tests.IO
         // J33: the same recording with a pause region that ends between two messages, before the
         // jump.
         [Fact]
-        public void J33_SlipAnalysisReportsAJumpAfterAPauseRegion()
+        public void SlipAnalysisReportsAJumpAfterAPauseRegion()
         {
             using (var reader = new IMUBinaryReader2(OdometerJumpRecording()))
                 Assert.Contains(new SlipAnalysis().Analyze(reader, new[] { new LongInterval(500, 1505) }),
@@ -134,7 +134,7 @@ namespace Tests.IO
         // J32: a CSV of clearance widenings (global chainage; left; right; top; optional bottom in m)
         // on a 3 m x 4 m profile, rows out of order.
         [Fact]
-        public void J32_CsvDynamicClearanceProfileWidensTheProfile()
+        public void CsvDynamicClearanceProfileWidensTheProfile()
         {
             string path = TempFile("# widening\n1090;0.1;0.2;0.3;0.05\n1010;0.1;0.2;0.3\n");
             var inner = StraightLinesClearanceProfile.Create("rect", new[] { new[] { -1.5, 0 }, new[] { 1.5, 0 }, new[] { 1.5, 4.0 }, new[] { -1.5, 4.0 } });

@@ -72,7 +72,7 @@ namespace Tests.IO
             "1;9000000;6;P2\n";
 
         [Fact]
-        public void J31_TrolleyLogRemoveReverseDriveSaveAndReadBack()
+        public void TrolleyLogRemoveReverseDriveSaveAndReadBack()
         {
             string path = TempFile(TrolleyLog), saved = TempFile();
             try
@@ -100,7 +100,7 @@ namespace Tests.IO
         [InlineData("0;1000000;x;0.01;1.435\n")] // malformed number
         [InlineData("5;1000000;1\n")] // unknown item type
         [InlineData("0;1000000;1;0.01;0\n")] // gauge must be positive
-        public void J31_TrolleyLogBadLineIsRefused(string line)
+        public void TrolleyLogBadLineIsRefused(string line)
         {
             string path = TempFile(line);
             try
@@ -122,7 +122,7 @@ namespace Tests.IO
             string.Format(CultureInfo.InvariantCulture, "3;{0};{1};T;{2};205;50.5;0.0003;20;100;10;0.5;0.01;0.02;{3};0;1\n", line, point, x, adapter);
 
         [Fact]
-        public void J31_RecJobFileLinesAndObservations()
+        public void RecJobFileLinesAndObservations()
         {
             string text = Setup + Trolley + Reference + Observation("A", "1", 101) + Observation("A", "2", 102) +
                           Observation("A", "3", 103) + "7;ignored\n" + Observation("B", "4", 104);
@@ -149,7 +149,7 @@ namespace Tests.IO
         [InlineData("x;1;2\n", typeof(InvalidDataException))] // record type not a number
         [InlineData("3;A;1;T;1;2;3;0;0;0;0;0;0;0;9;0;1\n", typeof(InvalidDataException))] // unknown prism adapter
         [InlineData("3;A;1;T;1;2;3;0;0;0;0;0;0;0;2;0;1\n" + "0;L2;TS2;0;0;0;0;0;0;0;0;0\n" + "3;A;2;T;1;2;3;0;0;0;0;0;0;0;2;0;1\n", typeof(NotSupportedException))] // line code again after a new setup
-        public void J31_RecJobFileBadRecordIsRefused(string records, Type exception)
+        public void RecJobFileBadRecordIsRefused(string records, Type exception)
         {
             var text = Setup + Trolley + records;
             Assert.Throws(exception, () => CylenixRecJobFileReader.Load(new MemoryStream(Encoding.UTF8.GetBytes(text))));
@@ -174,7 +174,7 @@ namespace Tests.IO
         }
 
         [Fact]
-        public void J31_TrackDataFileWriteAndRead()
+        public void TrackDataFileWriteAndRead()
         {
             var data = new RecTrackData { Name = "Track 1", ReferenceGauge = 1.435, CantBase = 1.5 };
             data.Data.Add(new RecTrackDataRow("12", "B", 10, 20, 3, 1.436, -0.01, 120.5, Side.Right, Side.Left));
@@ -195,7 +195,7 @@ namespace Tests.IO
         [InlineData("[Header]\nFormatVersion: 1.1\nCantBase: 1.5\n[TrackData]\n1;A;0;0;0;1.435;0;0;Left;Left\n2;A;1;0;0;1.435;0;1;Left;Left\n", typeof(InvalidDataException))]
         [InlineData("[Header]\nFormatVersion: 1.1\nReferenceGauge: 1.435\nCantBase: 1.5\n[TrackData]\n1;A;0;0;0;1.435;0;0;Left\n", typeof(InvalidDataException))]
         [InlineData("[Header]\nColour: red\n", typeof(InvalidDataException))]
-        public void J31_TrackDataFileBadContentIsRefused(string text, Type exception)
+        public void TrackDataFileBadContentIsRefused(string text, Type exception)
         {
             Assert.Throws(exception, () => ReadTrackData(Encoding.UTF8.GetBytes(text)));
         }
@@ -215,7 +215,7 @@ namespace Tests.IO
         }
 
         [Fact]
-        public void J32_TrackWriterRowsAtTheStep()
+        public void TrackWriterRowsAtTheStep()
         {
             string[] lines = WriteTrackCsv(StraightTrack(), 25).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.StartsWith(";Format:Metric;DecimalPoint:.", lines[0].TrimStart('\uFEFF'));
@@ -227,7 +227,7 @@ namespace Tests.IO
         }
 
         [Fact]
-        public void J32_ScanSectionRoundTrip()
+        public void ScanSectionRoundTrip()
         {
             var track = StraightTrack();
             var points = new[] { new ScanSectionPoint(-1.5f, 0.2f, 0.01f, 0x1200), new ScanSectionPoint(2.25f, 4f, -0.02f, 0xff00) };
@@ -250,7 +250,7 @@ namespace Tests.IO
         }
 
         [Fact]
-        public void J32_ReferencePointsReaderAndRepeatedId()
+        public void ReferencePointsReaderAndRepeatedId()
         {
             var text = "# reference points\nA1;100.5;200.25;10\nA2;101;201;11;code\n";
             var points = ReferencePointsReader.ReadReferencePoints(new MemoryStream(Encoding.UTF8.GetBytes(text)));
@@ -261,7 +261,7 @@ namespace Tests.IO
         }
 
         [Fact]
-        public void J32_PtsRoundTripWithCoordinatesInTheThousands()
+        public void PtsRoundTripWithCoordinatesInTheThousands()
         {
             var stream = new MemoryStream();
             using (var writer = new PtsWriter(stream, 1))
@@ -276,7 +276,7 @@ namespace Tests.IO
         // ---- J33 track factories and IMU gauge merge ----
 
         [Fact]
-        public void J33_TrackFromCompleteTrackFile()
+        public void TrackFromCompleteTrackFile()
         {
             string csv = WriteTrackCsv(StraightTrack(), 5);
             BSplineTrack track = BSplineTrackFactory.CreateTrackFromCompleteTrack(
@@ -291,7 +291,7 @@ namespace Tests.IO
         }
 
         [Fact]
-        public void J33_TimeDependentGaugeMerge()
+        public void TimeDependentGaugeMerge()
         {
             // IMU: no header parts, the begin-of-data id, then a message every 10 ms with the
             // odometer counting 1 per ms; the trolley clock runs 500 ms ahead and its gauge grows
@@ -327,7 +327,7 @@ namespace Tests.IO
         }
 
         [Fact]
-        public void J33_ImuRecordingWithUnknownHeaderPartIsRefused()
+        public void ImuRecordingWithUnknownHeaderPartIsRefused()
         {
             var bytes = new byte[8];
             BigEndian.WriteInt32(bytes, 0, 3);

@@ -45,7 +45,7 @@ namespace Tests.JalneLin
         [Theory]
         [InlineData(50.0, 1000.0, 2050.0, 101.15385, 0.0)]
         [InlineData(210.0, 1011.10343, 2209.04522, 102.2, 0.12)]
-        public void J16_FactoryAlignmentGivesCoordinatesAtChainage(double chainage, double east, double north, double height, double cant)
+        public void FactoryAlignmentGivesCoordinatesAtChainage(double chainage, double east, double north, double height, double cant)
         {
             TrafoResult r = Create(Settings()).Align2Cart(chainage, 0, 0, 1.435, 1.5);
 
@@ -59,7 +59,7 @@ namespace Tests.JalneLin
         [Theory]
         [InlineData(50.0, 3.0)]
         [InlineData(210.0, -1.5)]
-        public void J16_Cart2AlignGivesStationAndOffsetBack(double station, double offset)
+        public void Cart2AlignGivesStationAndOffsetBack(double station, double offset)
         {
             AlignmentCalculator a = new AlignmentCalculator(true, false, false, false, false, false,
                 Data("axis.tdt"), "", Data("gradient.hdt"), Data("cant.udt"), "", VerticalCurveType.PARABOLA, 100);
@@ -76,7 +76,7 @@ namespace Tests.JalneLin
 
         // Span centre 50, length 40, midspan 20 mm: at 60 the parabola gives 0.02 − 0.02·10²/20² = 0.015.
         [Fact]
-        public void J16_PrecamberFileRaisesHeights()
+        public void PrecamberFileRaisesHeights()
         {
             string prc = Path.GetTempFileName();
             File.WriteAllText(prc, "50.000 0.0200 40.000\n");
@@ -92,7 +92,7 @@ namespace Tests.JalneLin
 
         // Finland: rail height offset 0.1 scaled by cos(asin(cant / base)) = cos(asin(0.08)).
         [Fact]
-        public void J16_FinlandHeightOffsetVariantRaisesByScaledOffset()
+        public void FinlandHeightOffsetVariantRaisesByScaledOffset()
         {
             AlignmentSettings settings = Settings();
             settings.FinnlandRailHeightOffset = 0.1;
@@ -105,7 +105,7 @@ namespace Tests.JalneLin
         }
 
         [Fact]
-        public void J16_StationOutsideTheAlignmentGivesNoPoint()
+        public void StationOutsideTheAlignmentGivesNoPoint()
         {
             TrafoResult r = Create(Settings()).Align2Cart(500.0, 0, 0, 1.435, 1.5);
 
@@ -113,7 +113,7 @@ namespace Tests.JalneLin
         }
 
         [Fact]
-        public void J16_FactoryRefusesUnsupportedUses()
+        public void FactoryRefusesUnsupportedUses()
         {
             IAlignment a = Create(Settings());
             AlignmentSettings infinite = Settings();
@@ -125,7 +125,7 @@ namespace Tests.JalneLin
         }
 
         [Fact]
-        public void J17_ExportedBandFilesReadBackUnchanged()
+        public void ExportedBandFilesReadBackUnchanged()
         {
             string prefix = Path.Combine(Path.GetTempPath(), "jalnelin_" + Guid.NewGuid().ToString("N"));
             new AlignmentExport(new Alignment(Files(), Settings())).SaveAll(prefix);
@@ -154,7 +154,7 @@ namespace Tests.JalneLin
         }
 
         [Fact]
-        public void J17_TrimNeedsBothStationsOrNeither()
+        public void TrimNeedsBothStationsOrNeither()
         {
             AlignmentExport export = new AlignmentExport(new Alignment(Files(), Settings()));
 
@@ -164,7 +164,7 @@ namespace Tests.JalneLin
         // The converted track runs through the alignment's reference line points (at 210 the arc
         // point), keeps its chainage and cant, and carries the horizontal main points 100 and 160.
         [Fact]
-        public void J17_ConvertedTrackEvaluatesAtChainage()
+        public void ConvertedTrackEvaluatesAtChainage()
         {
             Alignment converted = new Alignment(Files(), Settings()).ConvertToBSplineTrackAlignment(1.435, 1.5, null, null, null);
             Brimeto.Rw.Core.Track.BSplineTrack track = converted.GetBSplineTrack();
@@ -192,7 +192,7 @@ namespace Tests.JalneLin
 
         // The whole alignment converts: its end 200 + 150 + 100 is sampled once, not twice.
         [Fact]
-        public void J17_WholeAlignmentConvertsToTrack()
+        public void WholeAlignmentConvertsToTrack()
         {
             Brimeto.Rw.Core.Track.BSplineTrack track = OwnAlignment().ConvertToBSplineTrackAlignment(1.435, 1.5, null, null, null).GetBSplineTrack();
             Brimeto.Rw.Core.Track.ITrackInfo info = track.EvaluateAtLocalStation(300.0);
@@ -204,7 +204,7 @@ namespace Tests.JalneLin
 
         // Trimmed to 360–440 the closing straight carries radii of -100000; all four lines read back.
         [Fact]
-        public void J17_TrimmedTdtExportReadsBackWhole()
+        public void TrimmedTdtExportReadsBackWhole()
         {
             string file = Path.GetTempFileName();
             new AlignmentExport(OwnAlignment()).SaveTdt(file, 360, 440);

@@ -20,7 +20,7 @@ namespace Tests.Service
         private static CmTime Time(DateTime t) => new CmTime { Year = t.Year, Month = t.Month, Day = t.Day, Hours = t.Hour, Minutes = t.Minute, Seconds = t.Second };
 
         [Fact]
-        public void J4_InstallStopsWhereThisMachineHasNoServiceControlManager()
+        public void InstallStopsWhereThisMachineHasNoServiceControlManager()
         {
             Assert.Throws<NotImplementedException>(() => ServiceInstaller2.Install());
         }

@@ -55,7 +55,7 @@ namespace Tests.Service
         private static Process Own => Process.GetCurrentProcess();
 
         [Fact]
-        public void J2_SelfHostedServiceAnswersAWcfClientOnItsPort()
+        public void SelfHostedServiceAnswersAWcfClientOnItsPort()
         {
             Assert.Equal(Addresses.Port, Addresses.GetAddress().Port);
             Assert.True(host.Register(Own));
@@ -63,7 +63,7 @@ namespace Tests.Service
         }
 
         [Fact]
-        public void J3_RegisteredClientIsDeniedByBothProvidersAndAnswersCarryTheServiceId()
+        public void RegisteredClientIsDeniedByBothProvidersAndAnswersCarryTheServiceId()
         {
             Assert.True(host.Register(Own));
             Assert.True(host.Register(Own));
@@ -85,7 +85,7 @@ namespace Tests.Service
         [InlineData(BadRegistration.DeadProcess)]
         [InlineData(BadRegistration.StartClaimedAfterRealStart)]
         [InlineData(BadRegistration.MissingDataDir)]
-        public void J3_RegistrationIsRefused(BadRegistration bad)
+        public void RegistrationIsRefused(BadRegistration bad)
         {
             using (var child = Process.Start(new ProcessStartInfo("sleep", "30") { UseShellExecute = false }))
             {
@@ -107,7 +107,7 @@ namespace Tests.Service
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
-        public void J3_WrongServiceIdOrUnregisteredProcessGetsNoModulesAndNoGrant(bool wrongServiceId)
+        public void WrongServiceIdOrUnregisteredProcessGetsNoModulesAndNoGrant(bool wrongServiceId)
         {
             var serviceId = wrongServiceId ? Guid.NewGuid() : AppIdentity.EcosystemServiceId;
             var pid = wrongServiceId ? Own.Id : int.MaxValue;
@@ -117,7 +117,7 @@ namespace Tests.Service
         }
 
         [Fact]
-        public void J5_ExitedClientIsPurgedAndCanNoLongerRegister()
+        public void ExitedClientIsPurgedAndCanNoLongerRegister()
         {
             using (var child = Process.Start(new ProcessStartInfo("sleep", "30") { UseShellExecute = false }))
             {
