@@ -5,7 +5,7 @@ namespace Tests.AlneLorBase
 {
     public class DataCheckerTests
     {
-        // J40: the Rec import cleans every name it reads with the SQL escape; a name with a space
+        // The Rec import cleans every name it reads with the SQL escape; a name with a space
         // keeps it, and the surrounding line breaks of the element text are trimmed away
         [Fact]
         public void SqlEscapeKeepsASpaceInANameAndTrimsTheLineBreaksAround()

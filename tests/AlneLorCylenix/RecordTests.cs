@@ -60,7 +60,7 @@ namespace Tests.AlneLorCylenix
         }
 
         /// <summary>
-        /// J40: the Rec measure XML import makes its job through DbRecordData; its element names are
+        /// The Rec measure XML import makes its job through DbRecordData; its element names are
         /// hidden, so it finds no station and reports the file as failed.
         /// </summary>
         [Fact]

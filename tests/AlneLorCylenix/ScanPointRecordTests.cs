@@ -6,7 +6,7 @@ namespace Tests.AlneLorCylenix
 {
     public class ScanPointRecordTests
     {
-        // J40: a new scan point is inserted with its values in their columns and loads back by its id
+        // A new scan point is inserted with its values in their columns and loads back by its id
         [Fact]
         public void ANewScanPointIsStoredAndLoadsBackByItsId()
         {

@@ -31,7 +31,7 @@ namespace Tests.AlneLorCylenix
             File.Delete(_file);
         }
 
-        // J40: a TA job file is detected as such, its project type read; the TA import takes the job
+        // A TA job file is detected as such, its project type read; the TA import takes the job
         // name of the settings, finds or makes the job's reference point list and stops at the
         // hidden path of the job file's version.
         [Fact]
@@ -61,7 +61,7 @@ namespace Tests.AlneLorCylenix
             Assert.Equal(ImportErrorType.FILE_CORRUPT, e.ErrorType);
         }
 
-        // J40: the point source reads the coordinate records it claims with the job's point record
+        // The point source reads the coordinate records it claims with the job's point record
         // parser; its element names are hidden, so the backsight is kept under the record's name
         // with undefined coordinates (neither coordinate element is found)
         [Fact]

@@ -24,7 +24,7 @@ namespace Tests.AlneLorCylenix
             "abacksightid INTEGER, aerrorstatus INTEGER, astarteast REAL, astartnorth REAL, astartelevation REAL, astartchainage REAL, " +
             "astartglobalchainage REAL, aendeast REAL, aendnorth REAL, aendelevation REAL, aendchainage REAL, aendglobalchainage REAL, aisadded INTEGER)";
 
-        // J39: the copy writes each job and mast field into the destination and reads them back
+        // The copy writes each job and mast field into the destination and reads them back
         // through the job; listing the source jobs stops at the hidden job query.
         [Fact]
         public void JobAndMastFieldAreStoredAndReadBackUntilTheHiddenJobList()
@@ -64,7 +64,7 @@ namespace Tests.AlneLorCylenix
             }
         }
 
-        // J44: the mast-field writer puts the header, the name and one line per alignment line.
+        // The mast-field writer puts the header, the name and one line per alignment line.
         [Fact]
         public void MastFieldIsWrittenWithItsAlignmentLines()
         {

@@ -65,7 +65,7 @@ namespace Tests.AlneLorIms
         }
 
         /// <summary>
-        /// The destination side of J39's IMS copy: job, measure line with its raw IMS data, a line point and a
+        /// The destination side of the IMS copy: job, measure line with its raw IMS data, a line point and a
         /// job point go in through CylenixImsDataFactory and come back through the job; the project-wide job
         /// list (GetSourceJobInfo) stops at its hidden query. Tables as the records name their columns.
         /// </summary>

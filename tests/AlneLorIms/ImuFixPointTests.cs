@@ -8,7 +8,7 @@ namespace Tests.AlneLorIms
 {
     public class ImuFixPointTests
     {
-        // J39: a new fix point is inserted with its values in their columns and loads back by its key
+        // A new fix point is inserted with its values in their columns and loads back by its key
         [Fact]
         public void ANewFixPointIsStoredAndLoadsBackByItsKey()
         {

@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests.AlneLorIms
 {
     /// <summary>
-    /// J39 tamping: the import and the merger on in-memory projects.
+    /// Tamping: the import and the merger on in-memory projects.
     /// </summary>
     public class TampMergerTests
     {

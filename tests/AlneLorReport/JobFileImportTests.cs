@@ -29,7 +29,7 @@ namespace Tests.AlneLorReport
             return "<record oid=\"" + oid + "\"><id>t" + oid + "</id><VertexXml>" + version + "</VertexXml></record>";
         }
 
-        // J40: a job file of the current version without a licence entry: the warranty check
+        // A job file of the current version without a licence entry: the warranty check
         // refuses it before any job is made.
         [Fact]
         public void ImportRefusesAJobFileWithoutAValidLicence()

@@ -19,7 +19,7 @@ namespace Tests.AlneLorReport
             return xml;
         }
 
-        // J40: the warranty check of a track-survey job file refuses a file whose licence entry is
+        // The warranty check of a track-survey job file refuses a file whose licence entry is
         // missing or cannot be decrypted (the key is hidden); the import stops there.
         [Theory]
         [InlineData(null, typeof(ArgumentNullException))]

@@ -13,7 +13,7 @@ namespace Tests.AlneLorReport
     /// </summary>
     public class QualityReportDbTests
     {
-        // J41: a track master made by the container is stored and comes back through the
+        // A track master made by the container is stored and comes back through the
         // container's list; deleting it stops at its records' table, whose name is hidden.
         [Fact]
         public void ATrackMasterIsStoredAndListedUpToItsHiddenRecordTable()

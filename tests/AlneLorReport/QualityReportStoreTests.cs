@@ -40,7 +40,7 @@ namespace Tests.AlneLorReport
             return context;
         }
 
-        // J41: a new electronic quality report goes to its table with a null id for the database to
+        // A new electronic quality report goes to its table with a null id for the database to
         // assign; the table's own schema (given SQL: Id INTEGER NOT NULL, no key) refuses that,
         // which is where storing a report stops here.
         [Fact]

@@ -9,7 +9,7 @@ namespace Tests.AlneLorReport
     /// </summary>
     public class TrackSectionTests
     {
-        // J41: a section is created, its CalcAll flag changed, and it is loaded back by id.
+        // A section is created, its CalcAll flag changed, and it is loaded back by id.
         [Fact]
         public void ASectionIsStoredChangedAndLoadedBack()
         {

@@ -29,7 +29,7 @@ namespace Tests.CoreDevices
 
         private static LocalBSplineTrack Curve() => new LocalBSplineTrack(CurvePoints(), BSplineTrackSource.GenericCsvImport, 1.435, 1.5, 0, double.NaN);
 
-        // J27: one wagon, bogie pins 10 m apart, 2 m overhang, 2 m bogies, on R = 100 m, profile
+        // One wagon, bogie pins 10 m apart, 2 m overhang, 2 m bogies, on R = 100 m, profile
         // ±1.5 m wide. The pins sit sqrt(100² - 1²) from the centre, the body middle at
         // Rm = sqrt(100² - 1 - 5²) = 99.8699, so the inner profile edge there lies 0.1301 m inside;
         // the outer edge at a body end lies at sqrt((Rm + 1.5)² + 7²) = 101.6113, 0.1113 m outside.
@@ -47,7 +47,7 @@ namespace Tests.CoreDevices
             Assert.Equal(-1.5 - 0.1301, simulation.ExtendedBounds.MinX, 3);
         }
     
-        // J27: a straight track through a vertical sag of radius 200 m. The pins sit 1²/400 m
+        // A straight track through a vertical sag of radius 200 m. The pins sit 1²/400 m
         // above the track (bogie chord) and the body middle 5²/400 m more, 0.065 m in all; the
         // body ends, 7 m from the middle, lie 7²/400 - 0.065 = 0.0575 m below it. The profile
         // widens by these at the top and at the bottom.
@@ -69,7 +69,7 @@ namespace Tests.CoreDevices
             Assert.Equal(-0.0575, simulation.ExtendedBounds.MinY, 1e-3);
         }
 
-        // J27: the same curve as a track and a 3 m x 4 m profile; the BVG wagon (pins DZA 10 m,
+        // The same curve as a track and a 3 m x 4 m profile; the BVG wagon (pins DZA 10 m,
         // bogies RiD 2 m, inner length GSL 14 m, outer KL 16 m) sweeps it at chainage 60. Left the
         // body middle reaches 0.1301 m inside; right the outer wagon's ends (8 m from the middle)
         // reach sqrt((99.8699 + 1.5)² + 8²) - 101.5 = 0.1851 m outside.

@@ -25,7 +25,7 @@ namespace Tests.CoreDevices
             };
         }
 
-        // J25: prism on the centre pick-up point. x = OffsetX + (TrolleyGauge - ReferenceGauge)
+        // Prism on the centre pick-up point. x = OffsetX + (TrolleyGauge - ReferenceGauge)
         // + gauge adapter (ReferenceGauge - 1) = -1.2 + 0.005 + 0.435 = -0.76; z = 0.25.
         // Measured prism at (100, 200, 50), track heading +X (side axis -Y, up +Z): the rail
         // point is the prism minus its offset turned into the track frame: (100, 199.24, 49.75).
@@ -52,7 +52,7 @@ namespace Tests.CoreDevices
             Assert.Equal(49.75, trolley.TotalPosition.Z, 9);
         }
 
-        // J25: three points on a straight section 10 m apart give the same rail point as the
+        // Three points on a straight section 10 m apart give the same rail point as the
         // unit heading +X ("against" with the fixed rail on the right keeps the point order).
         [Fact]
         public void AStraightSectionGivesTheSameRailPointAsItsUnitHeading()
@@ -71,7 +71,7 @@ namespace Tests.CoreDevices
             Assert.Equal(expected.Z, trolley.TotalPosition.Z, 9);
         }
 
-        // J25: movable rail centre seen from the fixed inner edge: -(1.437 + (1.5 - 1.435) / 2)
+        // Movable rail centre seen from the fixed inner edge: -(1.437 + (1.5 - 1.435) / 2)
         // = -1.4695 in the trolley frame; in the movement frame with the fixed rail on the right
         // the half turn about Z mirrors it to +1.4695. To and From are inverse.
         [Theory]

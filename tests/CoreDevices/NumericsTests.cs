@@ -9,7 +9,7 @@ namespace Tests.CoreDevices
 {
     public class NumericsTests
     {
-        // J29: A = [[3, 0], [4, 5]]: AᵀA = [[25, 20], [20, 25]] has eigenvalues 45 and 5, so the
+        // A = [[3, 0], [4, 5]]: AᵀA = [[25, 20], [20, 25]] has eigenvalues 45 and 5, so the
         // singular values are 3√5 and √5; A·(1, 1) = (3, 9).
         [Fact]
         public void SvdOfASmallMatrixMatchesTheHandWorkedValues()
@@ -29,7 +29,7 @@ namespace Tests.CoreDevices
             Assert.Equal(1, new SVD(new[] { new[] { 1.0, 2 }, new[] { 2.0, 4 } }).Rank());
         }
 
-        // J29: target = R·source + t with R a 30° turn about Z and t = (10, 20, 5).
+        // target = R·source + t with R a 30° turn about Z and t = (10, 20, 5).
         [Fact]
         public void RigidBodyRegressionRecoversAKnownRotationAndOffset()
         {
@@ -51,7 +51,7 @@ namespace Tests.CoreDevices
             Assert.Throws<ArgumentException>(() => RigidBodyRegression.GetTransformation3D(doublets.Take(2), out rotation, out scale, out offset));
         }
 
-        // J29: the same pairs in 2D (the 4-parameter Helmert path) with a scale of 1.5.
+        // The same pairs in 2D (the 4-parameter Helmert path) with a scale of 1.5.
         [Fact]
         public void RigidBodyRegression2DRecoversScale()
         {
@@ -67,7 +67,7 @@ namespace Tests.CoreDevices
             Assert.Equal(2, offset.Y, 9);
         }
 
-        // J29: Nelder-Mead on (x - 1)² + 2 (y + 2)² from (5, 5).
+        // Nelder-Mead on (x - 1)² + 2 (y + 2)² from (5, 5).
         [Fact]
         public void SimplexFindsTheMinimumOfAQuadratic()
         {

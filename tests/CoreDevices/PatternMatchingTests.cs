@@ -11,7 +11,7 @@ namespace Tests.CoreDevices
 {
     public class PatternMatchingTests
     {
-        // J28: the reference is the source turned by 2° and shifted by (0.05, -0.03); starting
+        // The reference is the source turned by 2° and shifted by (0.05, -0.03); starting
         // from no turn and no shift, ICP finds both.
         [Fact]
         public void IterativeClosestPoint2DRecoversAKnownRotationAndShift()
@@ -34,7 +34,7 @@ namespace Tests.CoreDevices
             Assert.Equal(1.0, icp.Correspondence, 6);
         }
 
-        // J28: a 0.3 m checkerboard in the plane y = 5 centred on (1, 5, 2), black top right and
+        // A 0.3 m checkerboard in the plane y = 5 centred on (1, 5, 2), black top right and
         // bottom left (the straight board's layout), scanned with an extra strip right of the
         // board (half dark, half bright) that moves the centroid of the cloud by 0.05 m; the
         // detector still finds the board centre.
@@ -61,7 +61,7 @@ namespace Tests.CoreDevices
             Assert.Equal(2, detector.CheckerBoardCenter.Z, 3);
         }
 
-        // J28: the same scan with saturated reflections, dark 6000 (a few 5000 + k·37) and bright
+        // The same scan with saturated reflections, dark 6000 (a few 5000 + k·37) and bright
         // 40000: the 6000 bin reaches both 25 % and 50 %, the 40000 bin 75 %.
         [Fact]
         public void CheckerboardDetectorFindsTheBoardWhenOneBinHoldsTwoQuartiles()

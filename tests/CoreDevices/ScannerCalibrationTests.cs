@@ -28,7 +28,7 @@ namespace Tests.CoreDevices
             return new ScanGeometry(new[] { device }) { TowerPositionOnTrolley = ScanGeometry.TowerPosition.Center };
         }
 
-        // J26: reference spheres in the scan plane at stations 40..55 of a straight level track
+        // Reference spheres in the scan plane at stations 40..55 of a straight level track
         // (+x); the scanner, 0.7 m right of the left rail's inner edge and 0.5 m up, sees each of
         // them turned by -0.01 rad about its vertical axis (right, forward, up frame). Two
         // measurements per sphere; the calibration finds the 0.01 rad turn back.

@@ -31,7 +31,7 @@ namespace Tests.CoreImu
             return m;
         }
 
-        // J24 (motion detection): ten seconds standing still give one leveling with the mean gravity.
+        // Motion detection: ten seconds standing still give one leveling with the mean gravity.
         [Fact]
         public void StandingStillForTenSecondsGivesALeveling()
         {
@@ -70,7 +70,7 @@ namespace Tests.CoreImu
             Assert.Equal((aligning ? 1 : 0) + (expected == MotionDetectorStatus.Idle ? 0 : 1), resets);
         }
     
-        // J24 (slip detection): a trolley speeding up to 1 m/s; its odometer agrees with the
+        // Slip detection: a trolley speeding up to 1 m/s; its odometer agrees with the
         // accelerometers unless the wheel slips (the odometer jumps ahead in one message).
         [Theory]
         [InlineData(0.0, SlipDetectionStatus.AllFine)]

@@ -33,7 +33,7 @@ namespace Tests.CoreImu
             return new IMUPointInfo(no, type, (int)Math.Round(seconds * 1000), "", (int)Math.Round(meters * RawPerMeter), 0);
         }
 
-        // J24: ten metres straight at 1 m/s, heading 0.3 rad, between two reference points 10.05 m
+        // Ten metres straight at 1 m/s, heading 0.3 rad, between two reference points 10.05 m
         // apart in another direction. The aligner rotates and scales until the residuals at both
         // reference points add up to at most 0.1 mm; a straight run integrates exactly, so every
         // point lies on the line between them within that.

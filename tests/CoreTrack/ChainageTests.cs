@@ -56,7 +56,7 @@ namespace Tests.CoreTrack
             Assert.EndsWith(expectedEnd, text);
         }
 
-        // J32: 1190 m, just before the overlength, shown in feet takes the overlength split as it
+        // 1190 m, just before the overlength, shown in feet takes the overlength split as it
         // does in metres ("1.0 + 190", "0 + 1190").
         [Theory]
         [InlineData(GlobalStationFormat.Germany, "3.8 + 104.20")]

@@ -43,7 +43,7 @@ namespace Tests.CoreTrack
             Assert.Equal(-1, result.MeasureOffsetToCenter(true, true).Lateral, 3);
         }
 
-        // J32: a 3 m gap is bridged from the cant and gauge of the left end to those of the right
+        // A 3 m gap is bridged from the cant and gauge of the left end to those of the right
         // start, so both ends keep their own values.
         [Fact]
         public void GapBridgeKeepsTheCantAndGaugeOfBothEnds()

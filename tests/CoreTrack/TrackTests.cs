@@ -71,7 +71,7 @@ namespace Tests.CoreTrack
             Assert.Equal(metadata.IntervalItems, copy.Metadata.IntervalItems);
         }
 
-        // J21: a track with one point annotation is written to bytes and read back.
+        // A track with one point annotation is written to bytes and read back.
         [Fact]
         public void TrackAnnotationsRoundTrip()
         {

@@ -21,7 +21,7 @@ namespace Tests.CoreTrack
             return new BSplineTrack(local, new ChainageLine(points.Select(p => p.GetPoint()), 500, 600));
         }
 
-        // J25: a prism on the fixed (left) rail, measured 10 mm right of the design rail, pushed in chainage direction.
+        // A prism on the fixed (left) rail, measured 10 mm right of the design rail, pushed in chainage direction.
         [Fact]
         public void PrismMeasurementProjectsOntoStraightTrack()
         {
@@ -37,7 +37,7 @@ namespace Tests.CoreTrack
             Assert.Equal(0, projection.DeltaGauge(), 6);
         }
 
-        // J25: the prism sits 0.2 m ahead of, 0.05 m left of and 0.1 m above the T intersect on the fixed (left) rail.
+        // The prism sits 0.2 m ahead of, 0.05 m left of and 0.1 m above the T intersect on the fixed (left) rail.
         [Fact]
         public void PrismOffsetFromTheTIntersectIsRemoved()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Geodetic
 {
-    // J46. The code looks for its data under the written-in path C:\ProgramData\Brimeto\GeoData; on this
+    // The code looks for its data under the written-in path C:\ProgramData\Brimeto\GeoData; on this
     // machine that is a folder of that literal name under the current directory, which these tests make and remove.
     public class CoordinateSystemDatabaseTests
     {

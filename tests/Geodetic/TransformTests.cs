@@ -8,7 +8,7 @@ namespace Tests.Geodetic
 {
     public class TransformTests
     {
-        // J47: the stand-in engine builds a transformer that refuses every transformation.
+        // The stand-in engine builds a transformer that refuses every transformation.
         [Fact]
         public void TryReturnsFalseWhenTheEngineRefuses()
         {
@@ -28,7 +28,7 @@ namespace Tests.Geodetic
             Assert.IsType(expected, Record.Exception(() => Csib.Create(base64)));
         }
 
-        // J48: 48.137154° N, 11.576124° E given in radians.
+        // 48.137154° N, 11.576124° E given in radians.
         [Fact]
         public void MapLinksPointAtTheGivenPlace()
         {

@@ -41,7 +41,7 @@ namespace Tests.IO
             return path;
         }
 
-        // J32: the distance of a neighbouring track 4 m beside the reference, rows at 25 m.
+        // The distance of a neighbouring track 4 m beside the reference, rows at 25 m.
         [Fact]
         public void TrackDistanceWriterRowsOfTheNeighbourTrack()
         {
@@ -67,7 +67,7 @@ namespace Tests.IO
             Assert.Equal(0, double.Parse(rows[1][9], CultureInfo.InvariantCulture), 6);
         }
 
-        // J33: the reference track runs the other way, from x = 100 to 0, and its height reference
+        // The reference track runs the other way, from x = 100 to 0, and its height reference
         // rail changes from left to right at x = 50; seen from the measured track both sides swap.
         [Fact]
         public void CustomReferencesFromAnOppositeReferenceTrack()
@@ -84,7 +84,7 @@ namespace Tests.IO
             Assert.Equal((Side.Right, Side.Right), (after.HeightReferenceRail, after.PositionReferenceRail));
         }
 
-        // J33: slip analysis of an IMU recording at 100 Hz whose odometer runs evenly at 30 ticks
+        // Slip analysis of an IMU recording at 100 Hz whose odometer runs evenly at 30 ticks
         // a message with the trolley not accelerating, then jumps by 3000 ticks at 3 s; inside a
         // pause region the jump is not reported.
         [Theory]
@@ -103,7 +103,7 @@ namespace Tests.IO
             Assert.Equal(!paused, slips.Any(s => s.Status == SlipDetectionStatus.SlipDetected && s.TimestampMs == 3000));
         }
 
-        // J33: the same recording with a pause region that ends between two messages, before the
+        // The same recording with a pause region that ends between two messages, before the
         // jump.
         [Fact]
         public void SlipAnalysisReportsAJumpAfterAPauseRegion()
@@ -131,7 +131,7 @@ namespace Tests.IO
             return recording;
         }
 
-        // J32: a CSV of clearance widenings (global chainage; left; right; top; optional bottom in m)
+        // A CSV of clearance widenings (global chainage; left; right; top; optional bottom in m)
         // on a 3 m x 4 m profile, rows out of order.
         [Fact]
         public void CsvDynamicClearanceProfileWidensTheProfile()

@@ -54,7 +54,7 @@ namespace Tests.IO
             return path;
         }
 
-        // ---- J31 trolley log ----
+        // ---- trolley log ----
 
         // type;time[us];odometer;... : two synchronization points, a scanner stop/start pair and
         // measurements that drive back from 3 m to 2.5 m before going on.
@@ -113,7 +113,7 @@ namespace Tests.IO
             }
         }
 
-        // ---- J31 Rec job file ----
+        // ---- Rec job file ----
 
         private const string Setup = "0;L1;TS1;100;200;50;1.6;12.5;0.0003;1;0;1\n";
         private const string Trolley = "10;0;1.5;L1;0.1;0.2;0.25;0.12;0.75;0.8\n";
@@ -155,7 +155,7 @@ namespace Tests.IO
             Assert.Throws(exception, () => CylenixRecJobFileReader.Load(new MemoryStream(Encoding.UTF8.GetBytes(text))));
         }
 
-        // ---- J31 track data file (internal class) ----
+        // ---- track data file (internal class) ----
 
         private static readonly Type TrackDataFile = typeof(RecTrackData).Assembly.GetType("TrackDataFile", true);
 
@@ -200,7 +200,7 @@ namespace Tests.IO
             Assert.Throws(exception, () => ReadTrackData(Encoding.UTF8.GetBytes(text)));
         }
 
-        // ---- J32 exports and binary sections ----
+        // ---- exports and binary sections ----
 
         private static string WriteTrackCsv(BSplineTrack track, double step)
         {
@@ -273,7 +273,7 @@ namespace Tests.IO
             Assert.Equal(0.75, point.Intensity, 4);
         }
 
-        // ---- J33 track factories and IMU gauge merge ----
+        // ---- track factories and IMU gauge merge ----
 
         [Fact]
         public void TrackFromCompleteTrackFile()

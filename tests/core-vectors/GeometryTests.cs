@@ -12,7 +12,7 @@ namespace Tests.CoreVectors
 {
     public class GeometryTests
     {
-        // J20: two dense groups 10 m apart and one lone point; eps 1.5 with 3 points per cluster.
+        // Two dense groups 10 m apart and one lone point; eps 1.5 with 3 points per cluster.
         [Fact]
         public void DbscanFindsTwoClustersAndLeavesTheLonePointOut()
         {

@@ -8,7 +8,7 @@ namespace Tests.CoreVectors
 {
     public class NumericsTests
     {
-        // J29: fs = 4 Hz, corner 1 Hz, Q = 1/sqrt(2): cos(omega) = 0, alpha = sqrt(2)/2, so
+        // fs = 4 Hz, corner 1 Hz, Q = 1/sqrt(2): cos(omega) = 0, alpha = sqrt(2)/2, so
         // b0 = b2 = 1 - sqrt(2)/2, b1 = 2 - sqrt(2), a1 = 0, a2 = 3 - 2 sqrt(2) (all over a0).
         [Fact]
         public void LowPassStepResponseMatchesTheHandWorkedBiquad()
@@ -25,7 +25,7 @@ namespace Tests.CoreVectors
             Assert.Throws<ArgumentException>(() => new IIRLowPassFilter(4, 2.5, 1));
         }
 
-        // J29: cos(2 pi n / 4) over four complex samples puts 4/2 into bins 1 and 3; with the
+        // cos(2 pi n / 4) over four complex samples puts 4/2 into bins 1 and 3; with the
         // default 1/sqrt(N) scaling that is 1, and the inverse gives the signal back.
         [Fact]
         public void FftOfACosineHitsItsBinsAndInvertsBack()

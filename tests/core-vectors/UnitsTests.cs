@@ -7,7 +7,7 @@ namespace Tests.CoreVectors
 {
     public class UnitsTests
     {
-        // J30: 100 gon = 90 degrees, shown in degree-minute-second form and in a unit display style.
+        // 100 gon = 90 degrees, shown in degree-minute-second form and in a unit display style.
         [Fact]
         public void AngleAndDistanceConversionAndDisplay()
         {
@@ -39,7 +39,7 @@ namespace Tests.CoreVectors
             Assert.True(angle.IsUndefined);
         }
 
-        // J32: a unit typed after the number wins over the display unit, and a comma is a decimal
+        // A unit typed after the number wins over the display unit, and a comma is a decimal
         // point.
         [Theory]
         [InlineData("1500 mm", 1.5)]
@@ -49,7 +49,7 @@ namespace Tests.CoreVectors
             Assert.Equal(expectedMeters, new UnitDisplayStyle(Unit.Meter, 3).Parse(text), 12);
         }
 
-        // J30: what the German station formatter writes ("12.3 + 45.68", "1.0 + 250.00" in overlength,
+        // What the German station formatter writes ("12.3 + 45.68", "1.0 + 250.00" in overlength,
         // "-1.2 + -34.50") parses back to the same station.
         [Theory]
         [InlineData(12345.68, false)]
