@@ -23,7 +23,7 @@ using Xunit;
 
 namespace Tests.IO
 {
-    public class IoLeftoverTests
+    public class IoTrackSlipAndClearanceTests
     {
         // A straight track along X from 0 to 100 m at lateral position y, global stations 1000..1100.
         private static BSplineTrack StraightTrack(double y)
