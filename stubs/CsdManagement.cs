@@ -1,4 +1,4 @@
-// Stand-in for the native coordinate-system database manager (CsdManagement) that the 003 wrapper calls through
+// Stand-in for the native coordinate-system database manager (CsdManagement) that the CsdManagement wrapper calls through
 // CsdManagementPINVOKE. The native library and its database engine are not part of this code base. Only the entry
 // points the wrappers call are here. A database text "loads" as a database with no records: list calls succeed with
 // an empty list, every lookup, import or export answers CSM_E_NOTFOUND, and record and container getters answer
@@ -10,7 +10,7 @@ namespace Brimeto.CsdManagementWrapper
 {
 public static class CsdManagementPINVOKE
 {
-    // csmErrorCode values of the wrapper (003 csmErrorCode.cs).
+    // csmErrorCode values of the wrapper (csmErrorCode.cs).
     private const int CsmOk = 0, CsmNotFound = 2;
 
     private static bool databaseLoaded, tdtdLoaded;

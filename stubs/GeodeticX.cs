@@ -1,4 +1,4 @@
-// Stand-in for the native geodetic transformation engine (GeodeticX) that the 002 wrapper calls through
+// Stand-in for the native geodetic transformation engine (GeodeticX) that the GeodeticX wrapper calls through
 // GeodeticXPINVOKE. The engine is not part of this code base. Only the entry points the wrappers call are here.
 // Pointer cells are real native cells; geoCreateTransformer puts one stand-in transformer in its cell, and that
 // transformer refuses every call (gecTransformNotInit) with zero outputs. Everything else answers empty: zero,
@@ -10,7 +10,7 @@ namespace Brimeto.GeodeticXWrapper
 {
 public static class GeodeticXPINVOKE
 {
-    // geoErrorCode values of the wrapper (002 geoErrorCode.cs).
+    // geoErrorCode values of the wrapper (geoErrorCode.cs).
     private const int GecSuccess = 0, GecErrorUnspecified = 1, GecTransformNotInit = 3;
 
     private static readonly IntPtr RefusingTransformer = Marshal.AllocHGlobal(IntPtr.Size);
