@@ -52,7 +52,7 @@ namespace OBVALIA
             {
                 // Values are scaled by 1000 for plotting. The y range is taken over the whole run,
                 // not per section, so all gauge charts of one report share the same scale.
-                double[] allDeltaGaugeValues = reportcontent.RecordList.Select((record) => (double)record.DeltaGauge.Value * 1000).ToArray();
+                double[] allDeltaGaugeValues = reportcontent.RecordList.Select((record) => record.DeltaGauge.Value * 1000).ToArray();
                 double maxDeltaGauge = Math.Ceiling(allDeltaGaugeValues.Max());
                 double minDeltaGauge = Math.Floor(allDeltaGaugeValues.Min());
 
@@ -64,8 +64,8 @@ namespace OBVALIA
 
                     string chartName = $"Szerokość [{(lowerThreshold).ToString("0.00")}; {(upperThreshold).ToString("0.00")}]";
 
-                    double[] deltaGauge = partialRecords.Select((record) => (double)record.DeltaGauge.Value * 1000).ToArray();
-                    double[] chainageRange = partialRecords.Select((record) => (((double)record.Chainage) / 1000)).ToArray();
+                    double[] deltaGauge = partialRecords.Select((record) => record.DeltaGauge.Value * 1000).ToArray();
+                    double[] chainageRange = partialRecords.Select((record) => (record.Chainage / 1000)).ToArray();
 
                     Chart chart = DrawChart(document, minDeltaGauge, maxDeltaGauge, chartName, lowerThreshold, upperThreshold);
                     AddSeriesWithConstantThreshold(chart, deltaGauge, lowerThreshold, upperThreshold, chainageGreaterThanKm);
@@ -104,8 +104,8 @@ namespace OBVALIA
 
                 foreach (List<ReportObject> partialRecords in chunks)
                 {
-                    double[] measuredCant = partialRecords.Select((record) => (double)record.MeasuredCant.Value * 1000).ToArray();
-                    double[] designedCant = partialRecords.Select((record) => (double)record.DesignedCant.Value * 1000).ToArray();
+                    double[] measuredCant = partialRecords.Select((record) => record.MeasuredCant.Value * 1000).ToArray();
+                    double[] designedCant = partialRecords.Select((record) => record.DesignedCant.Value * 1000).ToArray();
 
                     // The cant range is taken per section around the designed cant plus the
                     // limits, with 1 unit of margin on each side, and is widened to include the
@@ -125,7 +125,7 @@ namespace OBVALIA
 
                     Chart chart = DrawChart(document, minValue, maxValue, chartName, lowerThreshold, upperThreshold);
 
-                    double[] chainageRange = partialRecords.Select((record) => ((double)record.Chainage) / 1000).ToArray();
+                    double[] chainageRange = partialRecords.Select((record) => record.Chainage / 1000).ToArray();
 
                     AddSeriesForCant(chart, partialRecords, lowerThreshold, upperThreshold, chainageGreaterThanKm);
                     AddXSeries(chart, chainageRange, chainageGreaterThanKm);
@@ -143,7 +143,7 @@ namespace OBVALIA
             {
                 // NaN twist values are dropped before Max and Min, since a single NaN would make
                 // the axis bounds NaN. The plotted series itself keeps them.
-                List<double> lista = reportcontent.RecordList.Select((record) => (double)record.Twist.Value * 1000).ToList();
+                List<double> lista = reportcontent.RecordList.Select((record) => record.Twist.Value * 1000).ToList();
                 lista.RemoveAll(item => double.IsNaN(item));
                 double[] allTwistValues = lista.ToArray();
 
@@ -156,8 +156,8 @@ namespace OBVALIA
                     int upperThreshold = thresholdElement.TwistThreshold;
                     string chartName = $"Wichrowatość [{(lowerThreshold).ToString("0.00")}; {(upperThreshold).ToString("0.00")}]";
 
-                    double[] twist = partialRecords.Select((record) => (double)record.Twist.Value * 1000).ToArray();
-                    double[] chainageRange = partialRecords.Select((record) => (((double)record.Chainage) / 1000)).ToArray();
+                    double[] twist = partialRecords.Select((record) => record.Twist.Value * 1000).ToArray();
+                    double[] chainageRange = partialRecords.Select((record) => (record.Chainage / 1000)).ToArray();
 
                     Chart chart = DrawChart(document, minTwist, maxTwist, chartName, lowerThreshold, upperThreshold);
                     AddSeriesWithConstantThreshold(chart, twist, lowerThreshold, upperThreshold, chainageGreaterThanKm);
@@ -175,7 +175,7 @@ namespace OBVALIA
             if(reportcontent.RecordList.Select((record) => record.Gradient).ToArray().Count() > 0)
             {
                 // As for twist, NaN is removed only for the scale calculation.
-                List<double> lista = reportcontent.RecordList.Select((record) => ((double)record.Gradient.Value * 1000)).ToList();
+                List<double> lista = reportcontent.RecordList.Select((record) => (record.Gradient.Value * 1000)).ToList();
                 lista.RemoveAll(item => double.IsNaN(item));
 
                 double[] allGradientValues = lista.ToArray();
@@ -189,8 +189,8 @@ namespace OBVALIA
                     int upperThreshold = thresholdElement.GradientThreshold;
                     string chartName = $"Gradient [{(lowerThreshold).ToString("0.00")}; {(upperThreshold).ToString("0.00")}]";
 
-                    double[] gradient = partialRecords.Select((record) => (double)record.Gradient.Value * 1000).ToArray();
-                    double[] chainageRange = partialRecords.Select((record) => (((double)record.Chainage) / 1000)).ToArray();
+                    double[] gradient = partialRecords.Select((record) => record.Gradient.Value * 1000).ToArray();
+                    double[] chainageRange = partialRecords.Select((record) => (record.Chainage / 1000)).ToArray();
 
                     Chart chart = DrawChart(document, minGradient, maxGradient, chartName, lowerThreshold, upperThreshold);
                     AddSeriesWithConstantThreshold(chart, gradient, lowerThreshold, upperThreshold, chainageGreaterThanKm);
@@ -213,10 +213,10 @@ namespace OBVALIA
                     int upperThreshold = thresholdElement.VerticalWavinessThreshold;
                     string chartName = $"Nierówność pionowa [{(lowerThreshold).ToString("0.00")}; {(upperThreshold).ToString("0.00")}]";
 
-                    double[] designedVersine = partialRecords.Select((record) => (double)record.VerticalVersaineDesignedLeft.Value * 1000).ToArray();
+                    double[] designedVersine = partialRecords.Select((record) => record.VerticalVersaineDesignedLeft.Value * 1000).ToArray();
                     // The left-rail value is plotted as a deviation and is added to the designed
                     // versine in AddSeriesForVersineDeviation.
-                    double[] measuredVersine = partialRecords.Select((record) => (double)record.VerticalVersaineDeviationLeft.Value * 1000).ToArray();
+                    double[] measuredVersine = partialRecords.Select((record) => record.VerticalVersaineDeviationLeft.Value * 1000).ToArray();
 
                     // NaN is replaced by 0 so that the limit and measured sums below, and the
                     // range from CalculateMaxValue and CalculateMinValue, stay numeric.
@@ -233,7 +233,7 @@ namespace OBVALIA
                     }
 
 
-                    double[] chainageRange = partialRecords.Select((record) => (((double)record.Chainage) / 1000)).ToArray();
+                    double[] chainageRange = partialRecords.Select((record) => (record.Chainage / 1000)).ToArray();
 
                     double maxValue = CalculateMaxValue(designedVersine, measuredVersine, upperThreshold);
                     double minValue = CalculateMinValue(designedVersine, measuredVersine, lowerThreshold);
@@ -260,8 +260,8 @@ namespace OBVALIA
                     int upperThreshold = thresholdElement.HorizontalWavinessThreshold;
                     string chartName = $"Nierówność pozioma [{(lowerThreshold).ToString("0.00")}; {(upperThreshold).ToString("0.00")}]";
 
-                    double[] designedVersine = chunks[i].Select((record) => (double)record.HorizontalVersaineDesignedLeft.Value * 1000).ToArray();
-                    double[] measuredVersine = chunks[i].Select((record) => (double)record.HorizontalVersaineDeviationLeft.Value * 1000).ToArray();
+                    double[] designedVersine = chunks[i].Select((record) => record.HorizontalVersaineDesignedLeft.Value * 1000).ToArray();
+                    double[] measuredVersine = chunks[i].Select((record) => record.HorizontalVersaineDeviationLeft.Value * 1000).ToArray();
 
 
                     for (int w = 0; w < designedVersine.Count(); w++)
@@ -277,7 +277,7 @@ namespace OBVALIA
                         }
                     }
 
-                    double[] chainageRange = chunks[i].Select((record) => (((double)record.Chainage) / 1000)).ToArray();
+                    double[] chainageRange = chunks[i].Select((record) => (record.Chainage / 1000)).ToArray();
 
                     double maxValue = CalculateMaxValue(designedVersine, measuredVersine, upperThreshold);
                     double minValue = CalculateMinValue(designedVersine, measuredVersine, lowerThreshold);
@@ -464,7 +464,7 @@ namespace OBVALIA
         /// </summary>
         private void AddSeriesForCant(Chart chart, List<ReportObject> values, int lowerThreshold, int upperThreshold, bool chainageGreaterThanKm)
         {
-            double[] designedCant = values.Select((elem) => (double)elem.DesignedCant.Value * 1000).ToArray();
+            double[] designedCant = values.Select((elem) => elem.DesignedCant.Value * 1000).ToArray();
 
             Series designedCantSeries = chart.SeriesCollection.AddSeries();
             designedCantSeries.LineFormat.Color = MigraDocCore.DocumentObjectModel.Colors.DarkBlue;
@@ -480,7 +480,7 @@ namespace OBVALIA
             // takes the first branch, and only a shorter last section is padded.
             if (((values.Count() == chainageDivisionIndex) && chainageGreaterThanKm == true) || chainageGreaterThanKm == false)
             {
-                designedCantSeries.Add(values.Select((elem) => (double)elem.DesignedCant.Value * 1000).ToArray());
+                designedCantSeries.Add(values.Select((elem) => elem.DesignedCant.Value * 1000).ToArray());
 
                 if (upperThreshold != 0 && lowerThreshold != 0)
                 {
@@ -512,11 +512,11 @@ namespace OBVALIA
                     lowerThresholdSeries.Add(tempL);
                 }
 
-                measuredCantSeries.Add(values.Select((elem) => (double)elem.MeasuredCant.Value * 1000).ToArray());
+                measuredCantSeries.Add(values.Select((elem) => elem.MeasuredCant.Value * 1000).ToArray());
             }
             else
             {
-                designedCantSeries.Add(values.Select((elem) => (double)elem.DesignedCant.Value * 1000).ToArray());
+                designedCantSeries.Add(values.Select((elem) => elem.DesignedCant.Value * 1000).ToArray());
 
                 if (upperThreshold != 0 && lowerThreshold != 0)
                 {
@@ -555,7 +555,7 @@ namespace OBVALIA
                 {
                     if (i < values.Count())
                     {
-                        measuredCantSeries.Add(values.Select((elem) => (double)elem.MeasuredCant.Value * 1000).ToArray()[i]);
+                        measuredCantSeries.Add(values.Select((elem) => elem.MeasuredCant.Value * 1000).ToArray()[i]);
                     }
                     else
                     {
