@@ -5,10 +5,6 @@ using MigraDocCore.DocumentObjectModel.Tables;
 
 namespace OBVALIA
 {
-    using OBVALIA;
-    using MigraDocCore.DocumentObjectModel;
-    using MigraDocCore.DocumentObjectModel.Tables;
-
     /// <summary>
     /// Writes the tolerance summary and one table row per record; measured values arrive in metres
     /// and are shown in millimetres.
