@@ -50,7 +50,7 @@ namespace Brimeto.Rw.WELTAREL.CoordinateSystems
       if (ReferenceEquals(this, other)) return true;
       // Equal only when both the name and the EPSG code match. Names are compared ordinally and
       // case-sensitively, and two empty ellipsoids with different codes are not equal.
-      return (Name == other.Name) && (Epsg == other.Epsg); ;
+      return (Name == other.Name) && (Epsg == other.Epsg);
     }
 
     /// <inheritdoc/>
