@@ -35,19 +35,19 @@ namespace Brimeto.Rw.StationSetup
 
 		public void Add(T item)
 		{
-			object newitems = new object[] { item };
-			object olditems = new object[] { };
+			object[] newitems = new object[] { item };
+			object[] olditems = new object[] { };
 			_internallist.Add(item);
-			CollectionChanged(this, new CustomNotifyCollectionChangedArgs((object[])olditems, (object[])newitems));
+			CollectionChanged(this, new CustomNotifyCollectionChangedArgs(olditems, newitems));
 		}
 
 		public void Clear()
 		{
 			// The items are copied before clearing, because afterwards the old contents are gone.
-			object olditems = _internallist.Select(item => (object)item).ToArray();
-			object newitems = new object[] { };
+			object[] olditems = _internallist.Select(item => (object)item).ToArray();
+			object[] newitems = new object[] { };
 			_internallist.Clear();
-			CollectionChanged(this, new CustomNotifyCollectionChangedArgs((object[])olditems, (object[])newitems));
+			CollectionChanged(this, new CustomNotifyCollectionChangedArgs(olditems, newitems));
 		}
 
 		public bool Contains(T item)
@@ -62,11 +62,11 @@ namespace Brimeto.Rw.StationSetup
 
 		public bool Remove(T item)
 		{
-			object olditems = new object[] { item };
-			object newitems = new object[] { };
+			object[] olditems = new object[] { item };
+			object[] newitems = new object[] { };
 			bool result = _internallist.Remove(item);
 			// The event is raised even when the item was not found and nothing was removed.
-			CollectionChanged(this, new CustomNotifyCollectionChangedArgs((object[])olditems, (object[])newitems));
+			CollectionChanged(this, new CustomNotifyCollectionChangedArgs(olditems, newitems));
 			return result;
 		}
 
@@ -87,20 +87,20 @@ namespace Brimeto.Rw.StationSetup
 
 		public void Insert(int index, T item)
 		{
-			object newitems = new object[] { item };
-			object olditems = new object[] { };
+			object[] newitems = new object[] { item };
+			object[] olditems = new object[] { };
 			_internallist.Insert(index, item);
-			CollectionChanged(this, new CustomNotifyCollectionChangedArgs((object[])olditems, (object[])newitems));
+			CollectionChanged(this, new CustomNotifyCollectionChangedArgs(olditems, newitems));
 		}
 
 		public void RemoveAt(int index)
 		{
 			// The item is read first, so an invalid index throws before any event is raised.
 			var item = _internallist[index];
-			object olditems = new object[] { item };
-			object newitems = new object[] { };
+			object[] olditems = new object[] { item };
+			object[] newitems = new object[] { };
 			_internallist.RemoveAt(index);
-			CollectionChanged(this, new CustomNotifyCollectionChangedArgs((object[])olditems, (object[])newitems));
+			CollectionChanged(this, new CustomNotifyCollectionChangedArgs(olditems, newitems));
 		}
 
 		public T this[int index]
@@ -108,12 +108,12 @@ namespace Brimeto.Rw.StationSetup
 			get { return _internallist[index]; }
 			set
 			{
-				object newitems = new object[] { value };
+				object[] newitems = new object[] { value };
 				// The replaced item is captured before the overwrite, so listeners receive both
 				// old and new values.
-				object olditems = new object[] { _internallist[index] };
+				object[] olditems = new object[] { _internallist[index] };
 				_internallist[index] = value;
-				CollectionChanged(this, new CustomNotifyCollectionChangedArgs((object[])olditems, (object[])newitems));
+				CollectionChanged(this, new CustomNotifyCollectionChangedArgs(olditems, newitems));
 			}
 		}
 	}
