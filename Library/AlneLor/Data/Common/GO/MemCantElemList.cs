@@ -223,7 +223,7 @@ namespace AlneLor.Data.Common.GO
                     // which is above 0.010 at 10 promille. The distance stays above zero here only
                     // while the list is in order, except for a duplicate, which leads to division
                     // by zero.
-                    if ((double)(maxDiff / dist) > slopeLimit)
+                    if (maxDiff / dist > slopeLimit)
                     {
                         _errors.Add(new Error.Error("", -7, i));
                         Get(i).Status = ErrorStatus.Unacceptable;
