@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using AlneLor.TalvoDor.Constants;
 
 namespace AlneLor.Data.Common.GO
 {
@@ -56,7 +57,7 @@ namespace AlneLor.Data.Common.GO
             hAElem.North = axElem.StartNorthing;
             // The divisor is 200/π, so the direction is converted from gon to radians; for
             // example, 100 gon becomes π/2, about 1.5708.
-            hAElem.Bearing = axElem.StartDirection / 63.66197723675813;
+            hAElem.Bearing = axElem.StartDirection / Geometry.RHO;
             hAElem.Length = axElem.Length;
             hAElem.StartRadius = axElem.StartRadius;
             // The end radius is copied into the controller's Endradius field, which is spelled
@@ -80,7 +81,7 @@ namespace AlneLor.Data.Common.GO
             axElem.StartNorthing = haElem.North;
             // Multiplying by 200/π converts the bearing back to gon and reverses the division in
             // AxisElem2SurvComElem.
-            axElem.StartDirection = haElem.Bearing * 63.66197723675813;
+            axElem.StartDirection = haElem.Bearing * Geometry.RHO;
             axElem.Length = haElem.Length;
             axElem.StartRadius = haElem.StartRadius;
             axElem.EndRadius = haElem.Endradius;
