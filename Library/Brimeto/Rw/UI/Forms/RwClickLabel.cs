@@ -105,12 +105,12 @@ namespace Brimeto.Rw.UI.Forms
 
         private void InitializeComponent()
         {
-            (this).SuspendLayout();
+            this.SuspendLayout();
             // 
             // RwClickLabel
             // 
             this.Size = new System.Drawing.Size(100, 21);
-            (this).ResumeLayout(false);
+            this.ResumeLayout(false);
 
         }
 
