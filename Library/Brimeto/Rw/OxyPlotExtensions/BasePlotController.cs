@@ -71,15 +71,12 @@ public sealed class BasePlotController : PlotController
     {
         lock (GetSyncRoot(view))
         {
-            lock (GetSyncRoot(view))
+            if (_mouseWheelHandler != null)
             {
-                if (_mouseWheelHandler != null)
-                {
-                    return _mouseWheelHandler(view, args) || base.HandleMouseWheel(view, args);
-                }
-
-                return base.HandleMouseWheel(view, args);
+                return _mouseWheelHandler(view, args) || base.HandleMouseWheel(view, args);
             }
+
+            return base.HandleMouseWheel(view, args);
         }
     }
 
