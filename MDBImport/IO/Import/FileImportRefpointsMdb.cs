@@ -96,11 +96,8 @@ namespace MDBImport.IO.Import
                 return false;
             }
 
-            string tmpFile = _TmpFile;
-
-
             // Datei im PruefungSin-Format auf Temp-Verzeichnis schreiben
-            success = reader.WriteToFile(tmpFile, "", dlg.SelectedCoordSystem, dlg.SelectedHeightSystem);
+            success = reader.WriteToFile(_TmpFile, "", dlg.SelectedCoordSystem, dlg.SelectedHeightSystem);
 
             if (!success)
             {
