@@ -59,13 +59,9 @@ internal class LocalTrackPlaneProjectionResult : ILocalTrackPlaneProjectionResul
 
 	public CoordinateOffset3D MeasureOffset(Point3D fromPoint, bool accountForGradient, bool subtractActualCant)
 	{
-		Vector3D directionForward = DirectionForward;
-		bool flag = accountForGradient;
-		bool flag2 = subtractActualCant;
-		double inclination = Inclination;
 		// The axes built here need not be orthonormal once gradient and cant are applied, so the
 		// offset comes from solving a linear system and not from dot products.
-		TrackGeometryBase.BuildTrackFrame(directionForward, flag, flag2, inclination, out var xAxis, out var yAxis, out var zAxis);
+		TrackGeometryBase.BuildTrackFrame(DirectionForward, accountForGradient, subtractActualCant, Inclination, out var xAxis, out var yAxis, out var zAxis);
 		// The columns are the frame axes; solving M·c = point − fromPoint gives the point's
 		// coordinates c along those axes.
 		SVD sVD = new SVD(new double[3][]
