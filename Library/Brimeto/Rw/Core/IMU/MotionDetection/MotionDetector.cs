@@ -292,7 +292,7 @@ namespace Brimeto.Rw.Core.IMU.MotionDetection
             }
 
             // Allowed odometer difference depending on the alignment mode.
-            int issueBufferedTime = _isAligning ? MinDistanceDifferenceMovedWhileAligning : MinDistanceDifferenceMovedWhileNotAligning;
+            int allowedOdometerDifference = _isAligning ? MinDistanceDifferenceMovedWhileAligning : MinDistanceDifferenceMovedWhileNotAligning;
 
             // Available Samples:
             // Only valid odometer difference, this only considers odometer data.
@@ -300,7 +300,7 @@ namespace Brimeto.Rw.Core.IMU.MotionDetection
             string reasonResetting;
             // Outside alignment the limit is 0, so any odometer change resets the window. While
             // aligning, up to 5 counts are tolerated.
-            if (odometerDelta > issueBufferedTime)
+            if (odometerDelta > allowedOdometerDifference)
             {
                 reasonResetting = string.Format(CultureInfo.InvariantCulture, resMotDet.Resetting_Odometer_InstabilityDetected_0_f2, odometerDelta);
                 ResetWithReason(reasonResetting);
