@@ -69,8 +69,8 @@ internal static class StationConverter
     bool appendUnit)
   {
     decimal km;
-    decimal num;
-    station.SplitStation(displayStyle, out km, out num);
+    decimal metres;
+    station.SplitStation(displayStyle, out km, out metres);
     StringBuilder stringBuilder = new StringBuilder();
     stringBuilder.Append(km.ToString(provider));
     stringBuilder.Append(' ');
@@ -78,9 +78,9 @@ internal static class StationConverter
     stringBuilder.Append(' ');
     // When km is negative and the metres are not, a minus is written after the plus so the sign
     // survives.
-    if (km < 0M && num >= 0M)
+    if (km < 0M && metres >= 0M)
       stringBuilder.Append('-');
-    stringBuilder.Append(num.ToString(provider));
+    stringBuilder.Append(metres.ToString(provider));
     if (appendUnit)
     {
       stringBuilder.Append(' ');
@@ -93,47 +93,47 @@ internal static class StationConverter
   {
     // Commas are read as decimal points, because parsing uses the invariant culture.
     string input = text.Trim().Replace(',', '.').Replace(ResourceStrings.GetString(50096), "");
-    Match match1 = StationConverter.StationPattern.Match(input);
-    bool flag;
-    if (match1.Success)
+    Match match = StationConverter.StationPattern.Match(input);
+    bool parsed;
+    if (match.Success)
     {
       IFormatProvider invariantInfo = NumberFormatInfo.InvariantInfo;
-      double num1 = 0.0;
-      double num2 = double.Parse(match1.Groups[2].Value, invariantInfo);
-      bool flag1 = false;
-      if (match1.Groups[1].Success)
+      double kilometres = 0.0;
+      double metres = double.Parse(match.Groups[2].Value, invariantInfo);
+      bool isOverlength = false;
+      if (match.Groups[1].Success)
       {
-        string kilometrePart = match1.Groups[1].Value;
-        num2 = kilometrePart[kilometrePart.Length - 1] == '-' ? -num2 : num2;
-        num1 = double.Parse(kilometrePart.Substring(0, kilometrePart.Length - 1), invariantInfo);
+        string kilometrePart = match.Groups[1].Value;
+        metres = kilometrePart[kilometrePart.Length - 1] == '-' ? -metres : metres;
+        kilometres = double.Parse(kilometrePart.Substring(0, kilometrePart.Length - 1), invariantInfo);
         // Kilometre and metre parts with opposite signs are rejected.
-        if (num1 < 0.0 && num2 > 0.0 || num1 > 0.0 && num2 < 0.0)
+        if (kilometres < 0.0 && metres > 0.0 || kilometres > 0.0 && metres < 0.0)
         {
           station = new global::Brimeto.Rw.Core.Track.Station();
           return false;
         }
         // A metre part of 1000 or more can only come from an overlength section.
-        flag1 = Math.Abs(num2) >= 1000.0;
+        isOverlength = Math.Abs(metres) >= 1000.0;
       }
-      double value = 1000.0 * num1 + num2;
+      double value = 1000.0 * kilometres + metres;
       // An overlength position below 1000 cannot exist, so the text is refused.
-      if (flag1 && value < 1000.0)
+      if (isOverlength && value < 1000.0)
       {
         station = new global::Brimeto.Rw.Core.Track.Station();
-        flag = false;
+        parsed = false;
       }
       else
       {
-        station = new global::Brimeto.Rw.Core.Track.Station(value, flag1, null);
-        flag = true;
+        station = new global::Brimeto.Rw.Core.Track.Station(value, isOverlength, null);
+        parsed = true;
       }
     }
     else
     {
       station = new global::Brimeto.Rw.Core.Track.Station();
-      flag = false;
+      parsed = false;
     }
-    return flag;
+    return parsed;
   }
 
   private static readonly Regex StationPattern = new Regex(ResourceStrings.GetString(50102));
