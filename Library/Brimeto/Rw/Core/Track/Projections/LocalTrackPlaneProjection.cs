@@ -100,9 +100,9 @@ namespace Brimeto.Rw.Core.Track.Projections
 			double num2 = plane3D2.SignedDistance(point);
 			// Each pass moves the station by the plane distance scaled to track length and stops
 			// once the point is within 0.0001 of the plane.
-			while (Math.Abs(num2) >= 0.0001)
+			while (Math.Abs(num2) >= ProjectionPrecision)
 			{
-				if (++num > 100)
+				if (++num > MaxIterations)
 				{
 					result = null;
 					return false;
@@ -142,9 +142,9 @@ namespace Brimeto.Rw.Core.Track.Projections
 			int num = 0;
 			int num2 = 0;
 			double num3 = absolutePlane.SignedDistance(localTrackInfo.TrackCenter);
-			while (Math.Abs(num3) >= 0.0001)
+			while (Math.Abs(num3) >= ProjectionPrecision)
 			{
-				if (++num > 100)
+				if (++num > MaxIterations)
 				{
 					result = null;
 					return false;
