@@ -58,7 +58,7 @@ namespace Brimeto.Rw.Core.Filter
 		}
 
 		public ScanSectionPointFilter()
-			: this(0.001, -32768, -5000)
+			: this(DefaultResolution, DefaultXOffset, DefaultYOffset)
 		{
 		}
 

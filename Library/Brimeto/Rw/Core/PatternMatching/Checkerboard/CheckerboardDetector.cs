@@ -494,7 +494,7 @@ namespace Brimeto.Rw.Core.PatternMatching.Checkerboard
 
             if (pointCount > maxCount)
             {
-                selectedPoints = GetLimitedPointSelection(points, 1000);
+                selectedPoints = GetLimitedPointSelection(points, maxCount);
             }
             else
             {

@@ -44,9 +44,9 @@ namespace Brimeto.Rw.Core.Track.Projections
 			{
 				// Changing the precision drops both cached projections under the lock, so the next
 				// access rebuilds them with the new value.
-				if (value < 1E-05)
+				if (value < DefaultProjectionPrecision)
 				{
-					string message = string.Format(CultureInfo.InvariantCulture, "Setting ProjectionPrecision to a value below 1E-5 is discouraged, because this will likely not work: {0}. Use a value at or above default {1}", value, 1E-05);
+					string message = string.Format(CultureInfo.InvariantCulture, "Setting ProjectionPrecision to a value below 1E-5 is discouraged, because this will likely not work: {0}. Use a value at or above default {1}", value, DefaultProjectionPrecision);
 					throw new ArgumentOutOfRangeException("value", message);
 				}
 				lock (_syncRoot)
@@ -109,20 +109,20 @@ namespace Brimeto.Rw.Core.Track.Projections
 		}
 
 		public LocalTrackProjection(LocalBSplineTrack track)
-			: this(track, 1E-05, 1.0, 15)
+			: this(track, DefaultProjectionPrecision, DefaultLookupPrecision, DefaultMaxTreeDepth)
 		{
 		}
 
 		public LocalTrackProjection(LocalBSplineTrack track, double projectionPrecision)
-			: this(track, projectionPrecision, 1.0, 15)
+			: this(track, projectionPrecision, DefaultLookupPrecision, DefaultMaxTreeDepth)
 		{
 		}
 
 		public LocalTrackProjection(LocalBSplineTrack track, double projectionPrecision, double lookupPrecision, int maxTreeDepth)
 		{
-			if (projectionPrecision < 1E-05)
+			if (projectionPrecision < DefaultProjectionPrecision)
 			{
-				string message = string.Format(CultureInfo.InvariantCulture, "Setting projection precision to a value below 1E-5 is discouraged, because this will likely not work: {0}. Use a value at or above the default {1}", projectionPrecision, 1E-05);
+				string message = string.Format(CultureInfo.InvariantCulture, "Setting projection precision to a value below 1E-5 is discouraged, because this will likely not work: {0}. Use a value at or above the default {1}", projectionPrecision, DefaultProjectionPrecision);
 				throw new ArgumentOutOfRangeException("projectionPrecision", message);
 			}
 			// Both the lookup precision range (0.1 to 100) and the tree depth range (5 to 24) are
