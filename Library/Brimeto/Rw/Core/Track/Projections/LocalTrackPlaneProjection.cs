@@ -92,23 +92,23 @@ namespace Brimeto.Rw.Core.Track.Projections
 				throw new ArgumentException("Invalid point");
 			}
 			ILocalTrackProjectionResult localTrackProjectionResult = _fastProjection.Project(point, perpendicularToGradient: true);
-			int num = 0;
+			int iterations = 0;
 			double localStation = localTrackProjectionResult.LocalStation;
 			ILocalTrackInfo localTrackInfo = _localTrack.EvaluateAtLocalStation(localStation);
-			Plane3D plane3D = PlaneRelativeToFixedSide;
-			Plane3D plane3D2 = CreateRelativePlane(localTrackInfo, plane3D, FixedSide);
-			double num2 = plane3D2.SignedDistance(point);
+			Plane3D planeRelativeToFixedSide = PlaneRelativeToFixedSide;
+			Plane3D relativePlane = CreateRelativePlane(localTrackInfo, planeRelativeToFixedSide, FixedSide);
+			double signedDistance = relativePlane.SignedDistance(point);
 			// Each pass moves the station by the plane distance scaled to track length and stops
 			// once the point is within 0.0001 of the plane.
-			while (Math.Abs(num2) >= ProjectionPrecision)
+			while (Math.Abs(signedDistance) >= ProjectionPrecision)
 			{
-				if (++num > MaxIterations)
+				if (++iterations > MaxIterations)
 				{
 					result = null;
 					return false;
 				}
-				double num3 = AdjustSignedDistanceToStationOffset(num2);
-				localStation += num3;
+				double stationOffset = AdjustSignedDistanceToStationOffset(signedDistance);
+				localStation += stationOffset;
 				// Leaving the range through a point that lies beyond the end plane means there is
 				// no solution; otherwise the station is clamped to the end and the search
 				// continues.
@@ -118,12 +118,12 @@ namespace Brimeto.Rw.Core.Track.Projections
 					return false;
 				}
 				localTrackInfo = _localTrack.EvaluateAtLocalStation(localStation);
-				plane3D2 = CreateRelativePlane(localTrackInfo, plane3D, FixedSide);
-				num2 = plane3D2.SignedDistance(point);
+				relativePlane = CreateRelativePlane(localTrackInfo, planeRelativeToFixedSide, FixedSide);
+				signedDistance = relativePlane.SignedDistance(point);
 			}
 			// The stored iteration count is the number of correction steps taken, so it is zero
 			// when the first guess already lies within tolerance.
-			result = new LocalTrackPlaneProjectionResult(point, localTrackInfo, plane3D2, num);
+			result = new LocalTrackPlaneProjectionResult(point, localTrackInfo, relativePlane, iterations);
 			return true;
 		}
 
@@ -139,47 +139,47 @@ namespace Brimeto.Rw.Core.Track.Projections
 			// The start is the projection of the plane's anchor point, so the first guess lies
 			// near the wanted crossing.
 			ILocalTrackInfo localTrackInfo = _fastProjection.Project(point, perpendicularToGradient: true);
-			int num = 0;
-			int num2 = 0;
-			double num3 = absolutePlane.SignedDistance(localTrackInfo.TrackCenter);
-			while (Math.Abs(num3) >= ProjectionPrecision)
+			int iterations = 0;
+			int clampCount = 0;
+			double signedDistance = absolutePlane.SignedDistance(localTrackInfo.TrackCenter);
+			while (Math.Abs(signedDistance) >= ProjectionPrecision)
 			{
-				if (++num > MaxIterations)
+				if (++iterations > MaxIterations)
 				{
 					result = null;
 					return false;
 				}
-				double num4 = Vector3D.DotProduct(localTrackInfo.DirectionForward, absolutePlane.NormalVector);
+				double directionDotNormal = Vector3D.DotProduct(localTrackInfo.DirectionForward, absolutePlane.NormalVector);
 				// If the track runs less than 60 degrees off the plane normal, the Newton step
 				// would grow too large, so the search gives up.
-				if (Math.Abs(num4) < 0.5)
+				if (Math.Abs(directionDotNormal) < 0.5)
 				{
 					result = null;
 					return false;
 				}
-				double num5 = (0.0 - num3) / num4;
-				double localStation = localTrackInfo.LocalStation + num5;
+				double stationStep = (0.0 - signedDistance) / directionDotNormal;
+				double localStation = localTrackInfo.LocalStation + stationStep;
 				if (localStation < localBeginStation)
 				{
 					localStation = localBeginStation;
-					num2++;
+					clampCount++;
 				}
 				else if (localStation > localEndStation)
 				{
 					localStation = localEndStation;
-					num2++;
+					clampCount++;
 				}
 				// Being clamped to an end twice means the crossing lies outside the track, which
 				// would otherwise keep hitting the limit until the iteration cap.
-				if (num2 >= 2)
+				if (clampCount >= 2)
 				{
 					result = null;
 					return false;
 				}
 				localTrackInfo = _localTrack.EvaluateAtLocalStation(localStation);
-				num3 = absolutePlane.SignedDistance(localTrackInfo.TrackCenter);
+				signedDistance = absolutePlane.SignedDistance(localTrackInfo.TrackCenter);
 			}
-			result = new LocalTrackPlaneProjectionResult(point, localTrackInfo, absolutePlane, num);
+			result = new LocalTrackPlaneProjectionResult(point, localTrackInfo, absolutePlane, iterations);
 			return true;
 		}
 
