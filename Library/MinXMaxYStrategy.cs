@@ -10,8 +10,7 @@ using Brimeto.Rw.Core.VectorMath;
 /// </summary>
 internal sealed class MinXMaxYStrategy : IPointSelectionStrategy {
     public Point2D Select(IEnumerable<Point2D> points, Point2D start) {
-        double x1 = start.X;
-        double x2 = x1;
+        double x2 = start.X;
         double y = start.Y;
         foreach (Point2D point in points) {
             x2 = Math.Min(x2, point.X);

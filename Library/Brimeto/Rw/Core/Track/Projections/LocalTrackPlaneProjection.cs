@@ -263,9 +263,8 @@ namespace Brimeto.Rw.Core.Track.Projections
 			default:
 				throw new ArgumentException("Unsupported fixed side " + fixedSide);
 			}
-			Plane3D plane3D = plane;
-			Vector3D direction = matrix3D * plane3D.NormalVector;
-			return new Plane3D(matrix3D * plane3D.Point + point, direction);
+			Vector3D direction = matrix3D * plane.NormalVector;
+			return new Plane3D(matrix3D * plane.Point + point, direction);
 		}
 	}
 }
