@@ -28,89 +28,89 @@ namespace Brimeto.Rw.Core.VectorMath.Geometry
 		/// </summary>
 		public static (Type type, int direction) Classify(IList<Point2D> points)
 		{
-			int num = points.Count;
-			if (num < 3)
+			int count = points.Count;
+			if (count < 3)
 			{
 				return (Type.LessThanThreePoints, 0);
 			}
-			int num2 = 0;
-			bool flag = false;
-			Vector2D vector2D = new Vector2D(points[num - 1], points[0]);
-			double num3 = 0.0;
-			for (int i = 0; i < num; i++)
+			int direction = 0;
+			bool hasMixedTurns = false;
+			Vector2D previousEdge = new Vector2D(points[count - 1], points[0]);
+			double lastCrossProduct = 0.0;
+			for (int i = 0; i < count; i++)
 			{
-				Vector2D vector2D2 = new Vector2D(points[i], points[(i + 1) % num]);
-				double num4 = Vector2D.CrossProduct(vector2D, vector2D2);
-				if (num4 * num3 < 0.0)
+				Vector2D edge = new Vector2D(points[i], points[(i + 1) % count]);
+				double crossProduct = Vector2D.CrossProduct(previousEdge, edge);
+				if (crossProduct * lastCrossProduct < 0.0)
 				{
-					flag = true;
+					hasMixedTurns = true;
 				}
-				if (vector2D.Y <= 0.0)
+				if (previousEdge.Y <= 0.0)
 				{
-					if (vector2D2.Y > 0.0 && num4 > 0.0)
+					if (edge.Y > 0.0 && crossProduct > 0.0)
 					{
-						num2++;
+						direction++;
 					}
 				}
-				else if (vector2D2.Y <= 0.0 && num4 < 0.0)
+				else if (edge.Y <= 0.0 && crossProduct < 0.0)
 				{
-					num2--;
+					direction--;
 				}
-				vector2D = vector2D2;
-				// Collinear edges (zero cross product) leave num3 unchanged, so a straight run
+				previousEdge = edge;
+				// Collinear edges (zero cross product) leave lastCrossProduct unchanged, so a straight run
 				// between two turns is not read as a sign change.
-				if (num4 != 0.0)
+				if (crossProduct != 0.0)
 				{
-					num3 = num4;
+					lastCrossProduct = crossProduct;
 				}
 			}
-			if (Math.Abs(num2) != 1)
+			if (Math.Abs(direction) != 1)
 			{
-				return (Type.Complex, num2);
+				return (Type.Complex, direction);
 			}
-			if (!flag)
+			if (!hasMixedTurns)
 			{
-				return (Type.SimpleConvex, num2);
+				return (Type.SimpleConvex, direction);
 			}
 			// Only reached for a single turn with mixed convex and reflex corners. Each edge is
 			// tested against every later non-adjacent edge, which is O(n²).
-			for (int num5 = 0; num5 < num; num5++)
+			for (int edgeIndex = 0; edgeIndex < count; edgeIndex++)
 			{
-				Point2D p = points[num5];
-				Point2D point2D = points[(num5 + 1) % num];
-				double num6 = 0.0;
-				for (int j = num5 + 1; j < num; j++)
+				Point2D p = points[edgeIndex];
+				Point2D edgeEnd = points[(edgeIndex + 1) % count];
+				double previousSideOfLine = 0.0;
+				for (int j = edgeIndex + 1; j < count; j++)
 				{
-					int num7 = (j + 1) % num;
+					int next = (j + 1) % count;
 					// For the first edge, the last edge shares vertex 0, so it is adjacent and
 					// skipped.
-					if (num7 == 0 && num5 == 0)
+					if (next == 0 && edgeIndex == 0)
 					{
 						break;
 					}
-					Point2D point2D2 = points[num7];
-					double num8 = (point2D2.X - point2D.X) * (p.Y - point2D.Y) - (point2D2.Y - point2D.Y) * (p.X - point2D.X);
-					// num8 is the side of edge num5's line that points[num7] lies on. Edge j can
+					Point2D otherEnd = points[next];
+					double sideOfLine = (otherEnd.X - edgeEnd.X) * (p.Y - edgeEnd.Y) - (otherEnd.Y - edgeEnd.Y) * (p.X - edgeEnd.X);
+					// sideOfLine is the side of edge edgeIndex's line that points[next] lies on. Edge j can
 					// only cross that line when the sign changes or hits zero, so only then is the
-					// segment test run. j > num5 + 1 skips the neighbouring edge, which shares
-					// point2D.
-					if (num8 * num6 <= 0.0 && j > num5 + 1)
+					// segment test run. j > edgeIndex + 1 skips the neighbouring edge, which shares
+					// edgeEnd.
+					if (sideOfLine * previousSideOfLine <= 0.0 && j > edgeIndex + 1)
 					{
 						Point2D lp = points[j];
-						if (LineSegment2D.DoLineSegmentsIntersect(p, point2D, lp, point2D2))
+						if (LineSegment2D.DoLineSegmentsIntersect(p, edgeEnd, lp, otherEnd))
 						{
-							Point2D point2D3 = Line2D.Intersect(p, point2D, lp, point2D2);
+							Point2D intersection = Line2D.Intersect(p, edgeEnd, lp, otherEnd);
 							// A crossing at a shared vertex does not make the polygon complex.
-							if (!point2D3.Equals(p) && !point2D3.Equals(point2D) && !point2D3.Equals(lp) && !point2D3.Equals(point2D2) && point2D3 != Point2D.Undefined)
+							if (!intersection.Equals(p) && !intersection.Equals(edgeEnd) && !intersection.Equals(lp) && !intersection.Equals(otherEnd) && intersection != Point2D.Undefined)
 							{
-								return (Type.Complex, num2);
+								return (Type.Complex, direction);
 							}
 						}
 					}
-					num6 = num8;
+					previousSideOfLine = sideOfLine;
 				}
 			}
-			return (Type.SimpleConcave, num2);
+			return (Type.SimpleConcave, direction);
 		}
 
 		public Polygon2D(Point2D[] vertices)
