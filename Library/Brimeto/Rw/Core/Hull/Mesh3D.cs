@@ -37,8 +37,8 @@ namespace Brimeto.Rw.Core.Hull
 		/// </summary>
 		private static int[] ComputeAdjacentEdges(int[] triangleEdges, int numberOfVertices)
 		{
-			int num = triangleEdges.Length;
-			if (num % 3 != 0)
+			int edgeCount = triangleEdges.Length;
+			if (edgeCount % 3 != 0)
 			{
 				throw new ArgumentException("Triangle indices not multiple of 3");
 			}
@@ -47,48 +47,48 @@ namespace Brimeto.Rw.Core.Hull
 			{
 				return Array.Empty<int>();
 			}
-			HashSet<int> hashSet = new HashSet<int>();
-			int[] result = Mesh3D.Fill(num, -1);
-			int num2 = 0;
-			while (num2 < num)
+			HashSet<int> usedVertices = new HashSet<int>();
+			int[] result = Mesh3D.Fill(edgeCount, -1);
+			int edge = 0;
+			while (edge < edgeCount)
 			{
-				int num3 = triangleEdges[num2];
-				if (num3 < 0 || num3 >= numberOfVertices)
+				int startVertex = triangleEdges[edge];
+				if (startVertex < 0 || startVertex >= numberOfVertices)
 				{
-					throw new ArgumentException(string.Format("Bad vertex index {0}, must be between 0 and {1}", num3, numberOfVertices));
+					throw new ArgumentException(string.Format("Bad vertex index {0}, must be between 0 and {1}", startVertex, numberOfVertices));
 				}
 				// Records every vertex used so that unreferenced vertices can be detected after
 				// the scan.
-				hashSet.Add(num3);
-				int num4 = triangleEdges[TriMesh.NextHalfEdge(num2)];
-				int i = num2 + 3 - num2 % 3;
-				while (i < num)
+				usedVertices.Add(startVertex);
+				int endVertex = triangleEdges[TriMesh.NextHalfEdge(edge)];
+				int i = edge + 3 - edge % 3;
+				while (i < edgeCount)
 				{
-					if (triangleEdges[i] == num4)
+					if (triangleEdges[i] == endVertex)
 					{
 						// A second half-edge running in the same direction between the same
 						// vertices means the two triangles have opposite winding.
-						if (triangleEdges[TriMesh.PreviousHalfEdge(i)] == num3)
+						if (triangleEdges[TriMesh.PreviousHalfEdge(i)] == startVertex)
 						{
-							throw new ArgumentException(string.Format("Non-orientable edge {0} to {1}", num3, num4));
+							throw new ArgumentException(string.Format("Non-orientable edge {0} to {1}", startVertex, endVertex));
 						}
 						// Only a half-edge running the opposite way, end to start, counts as the
 						// twin.
-						if (triangleEdges[TriMesh.NextHalfEdge(i)] == num3)
+						if (triangleEdges[TriMesh.NextHalfEdge(i)] == startVertex)
 						{
-							result[num2] = i;
-							result[i] = num2;
+							result[edge] = i;
+							result[i] = edge;
 						}
 					}
 					i++;
 				}
-				num2++;
+				edge++;
 			}
 			// Every supplied vertex must be referenced by at least one triangle, so isolated
 			// points are rejected.
-			if (hashSet.Count != numberOfVertices)
+			if (usedVertices.Count != numberOfVertices)
 			{
-				throw new ArgumentException(string.Format("Vertex count mismatch: found {0}, was provided {1}", hashSet.Count, numberOfVertices));
+				throw new ArgumentException(string.Format("Vertex count mismatch: found {0}, was provided {1}", usedVertices.Count, numberOfVertices));
 			}
 			return result;
 		}
@@ -387,59 +387,59 @@ namespace Brimeto.Rw.Core.Hull
 				throw new ArgumentNullException("r");
 			}
 			NumberFormatInfo numberFormatInfo = NumberFormatInfo.InvariantInfo;
-			List<Point3D> list = new List<Point3D>();
-			List<int> list2 = new List<int>();
-			string text;
-			while ((text = r.ReadLine()) != null)
+			List<Point3D> vertices = new List<Point3D>();
+			List<int> triangleEdges = new List<int>();
+			string line;
+			while ((line = r.ReadLine()) != null)
 			{
-				if (text.Length != 0)
+				if (line.Length != 0)
 				{
-					string[] array = text.Split(new char[]
+					string[] fields = line.Split(new char[]
 					{
 						';'
 					});
 					// Each line must have a one-character tag and exactly three fields.
-					if (array.Length != 4 || array[0].Length != 1)
+					if (fields.Length != 4 || fields[0].Length != 1)
 					{
-						throw new InvalidDataException(text);
+						throw new InvalidDataException(line);
 					}
-					char c = array[0][0];
+					char c = fields[0][0];
 					if (c != 't')
 					{
 						if (c != 'v')
 						{
-							throw new InvalidDataException(text);
+							throw new InvalidDataException(line);
 						}
-						double num;
-						double num2;
-						double num3;
-						if (!double.TryParse(array[1], NumberStyles.Float, numberFormatInfo, out num) || !double.TryParse(array[2], NumberStyles.Float, numberFormatInfo, out num2) || !double.TryParse(array[3], NumberStyles.Float, numberFormatInfo, out num3))
+						double x;
+						double y;
+						double z;
+						if (!double.TryParse(fields[1], NumberStyles.Float, numberFormatInfo, out x) || !double.TryParse(fields[2], NumberStyles.Float, numberFormatInfo, out y) || !double.TryParse(fields[3], NumberStyles.Float, numberFormatInfo, out z))
 						{
-							throw new InvalidDataException(text);
+							throw new InvalidDataException(line);
 						}
-						list.Add(new Point3D(num, num2, num3));
+						vertices.Add(new Point3D(x, y, z));
 					}
 					else
 					{
-						int item;
-						int item2;
-						int item3;
-						if (!int.TryParse(array[1], NumberStyles.Integer, numberFormatInfo, out item) || !int.TryParse(array[2], NumberStyles.Integer, numberFormatInfo, out item2) || !int.TryParse(array[3], NumberStyles.Integer, numberFormatInfo, out item3))
+						int i;
+						int j;
+						int k;
+						if (!int.TryParse(fields[1], NumberStyles.Integer, numberFormatInfo, out i) || !int.TryParse(fields[2], NumberStyles.Integer, numberFormatInfo, out j) || !int.TryParse(fields[3], NumberStyles.Integer, numberFormatInfo, out k))
 						{
-							throw new InvalidDataException(text);
+							throw new InvalidDataException(line);
 						}
-						list2.Add(item);
-						list2.Add(item2);
-						list2.Add(item3);
+						triangleEdges.Add(i);
+						triangleEdges.Add(j);
+						triangleEdges.Add(k);
 					}
 				}
 			}
-			if (list.Count == 0)
+			if (vertices.Count == 0)
 			{
 				throw new InvalidDataException("No vertices");
 			}
 			// Index range, orientation and unused-vertex checks are left to the constructor.
-			return new Mesh3D(list.ToArray(), list2.ToArray());
+			return new Mesh3D(vertices.ToArray(), triangleEdges.ToArray());
 		}
 	}
 }
