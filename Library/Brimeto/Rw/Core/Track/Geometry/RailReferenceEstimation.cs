@@ -133,7 +133,7 @@ namespace Brimeto.Rw.Core.Track.Geometry
 			List<LocalReferenceRailInfo>	refRailInfos
 		)
 		{
-			foreach (var i in Check_ing_MiddleSide(refRailInfos))
+			foreach (var i in IndicesWithMiddleSide(refRailInfos))
 			{
 				int	iNearestHeight   = IndexOf(refRailInfos, i, HasSidedHeightReference);
 				int	iNearestPosition = IndexOf(refRailInfos, i, HasSidedPositionReference);
@@ -160,7 +160,7 @@ namespace Brimeto.Rw.Core.Track.Geometry
 			Side							side
 		)
 		{
-			foreach (var i in Check_ing_MiddleSide(refRailInfos))
+			foreach (var i in IndicesWithMiddleSide(refRailInfos))
 			{
 				LocalReferenceRailInfo	rri = refRailInfos[i];
 
@@ -170,7 +170,7 @@ namespace Brimeto.Rw.Core.Track.Geometry
 			return	RemoveFollowedDuplicates(refRailInfos);
 		}
 
-		private static IEnumerable<int> Check_ing_MiddleSide(List<LocalReferenceRailInfo> railInfos)
+		private static IEnumerable<int> IndicesWithMiddleSide(List<LocalReferenceRailInfo> railInfos)
 		{
 			for (int i = 0; i < railInfos.Count; ++i)
 			{
