@@ -78,9 +78,9 @@ internal sealed class BSplineTrackExtensionData : GenericMetadata
         return true;
     }
 
-    internal override GenericMetadata Copy2()
+    internal override GenericMetadata Copy()
     {
-        // Copy2 clones each array, so the copy does not share arrays with this instance, unlike
+        // Copy clones each array, so the copy does not share arrays with this instance, unlike
         // the constructor.
         var d1 = (double[])this.knots.Clone();
         var d2 = (double[])this.coefficients.Clone();

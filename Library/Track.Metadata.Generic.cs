@@ -122,7 +122,7 @@ internal sealed class StringDictionaryMetadata : GenericMetadata, IReadOnlyDicti
     }
 
 
-    internal override GenericMetadata Copy2()
+    internal override GenericMetadata Copy()
     {
         // The wrapped dictionary is shared, not copied; this is sound only as long as no instance
         // mutates it, as WithEntry builds a new one.

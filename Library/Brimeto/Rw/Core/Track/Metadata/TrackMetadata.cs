@@ -37,7 +37,7 @@ namespace Brimeto.Rw.Core.Track.Metadata
         public TrackMetadata(TrackMetadata other, Func<double, double> chainageConversion)
             : this(other._chainageItems.Select(i => i.Clone()),
                    other._intervalItems.Select(i => i.Clone()),
-                   other._genericItems.Where(g => g.SupportsTransform).Select(g => g.Copy2()))
+                   other._genericItems.Where(g => g.SupportsTransform).Select(g => g.Copy()))
         {
             foreach (ChainageMetadataItemBase item in _chainageItems)
                 item.TransformChainage(chainageConversion);

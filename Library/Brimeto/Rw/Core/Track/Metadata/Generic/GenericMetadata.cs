@@ -37,7 +37,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic
 
         internal abstract void Transform(Func<double, double> station);
 
-        internal abstract GenericMetadata Copy2();
+        internal abstract GenericMetadata Copy();
 
         public override string ToString() => string.Format(NumberFormatInfo.InvariantInfo, "Type: {0}, typeVersion: {1})", this.MetadataType, this.TypeVersion);
 
@@ -203,7 +203,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic
             throw new NotSupportedException();
         }
 
-        internal override GenericMetadata Copy2()
+        internal override GenericMetadata Copy()
         {
             var bytes = (byte[]) this.bytes.Clone();
             return new OpaqueMetadata(this.SizeInBytes, this.MetadataType, this.TypeVersion, bytes);

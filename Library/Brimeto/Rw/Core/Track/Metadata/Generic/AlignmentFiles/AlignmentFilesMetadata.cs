@@ -156,7 +156,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.AlignmentFiles
         /// <summary>
         /// Deep copy: each entry duplicates its content bytes.
         /// </summary>
-        internal sealed override GenericMetadata Copy2()
+        internal sealed override GenericMetadata Copy()
         {
             var array = _entries.Select(x => x.Copy()).ToArray();
             return new AlignmentFilesMetadata(TrackType, array);

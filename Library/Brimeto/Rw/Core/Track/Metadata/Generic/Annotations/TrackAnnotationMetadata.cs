@@ -90,7 +90,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.Annotations
         /// Deep copy: every annotation is copied, so the copy shares no instances with this
         /// metadata.
         /// </summary>
-        internal override GenericMetadata Copy2()
+        internal override GenericMetadata Copy()
         {
             int size = this.Annotations.Length;
             TrackAnnotation[] copyArray = new TrackAnnotation[size];

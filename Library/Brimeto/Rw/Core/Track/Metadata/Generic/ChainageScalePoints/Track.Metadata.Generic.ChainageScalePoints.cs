@@ -44,7 +44,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.ChainageScalePoints
 
         /// <summary>
         /// The stored array itself is returned, so callers can change points without revalidation;
-        /// Copy2 makes its own array for that reason.
+        /// Copy makes its own array for that reason.
         /// </summary>
         public ChainageScalePoint[] ScalePoints => this.scalePoints;
 
@@ -94,7 +94,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.ChainageScalePoints
         {
         }
 
-        internal override GenericMetadata Copy2()
+        internal override GenericMetadata Copy()
         {
             var count = this.scalePoints.Length;
             var scalePoints = new ChainageScalePoint[count];

@@ -188,7 +188,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.HeightOffset
             throw new NotSupportedException();
         }
 
-        internal override GenericMetadata Copy2()
+        internal override GenericMetadata Copy()
         {
             var pts = new List<TrackHeightOffsetMetadataItem>(this.items.Length);
             pts.AddRange(this.items.Select(v => v.Clone()));

@@ -113,7 +113,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.ParallelOffset
             throw new NotSupportedException();
         }
 
-        internal override GenericMetadata Copy2()
+        internal override GenericMetadata Copy()
         {
             // The copy is made from the getters, so it carries the same four values and a new
             // instance with its own base data.

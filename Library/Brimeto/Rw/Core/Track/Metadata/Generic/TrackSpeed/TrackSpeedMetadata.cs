@@ -126,7 +126,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.TrackSpeed
         /// Passing the items back through the constructor re-validates them. Being a struct, each
         /// item is copied by value.
         /// </summary>
-        internal override GenericMetadata Copy2()
+        internal override GenericMetadata Copy()
         {
             return new TrackSpeedMetadata(this.Items, this.StationRefersToChainageLine);
         }
