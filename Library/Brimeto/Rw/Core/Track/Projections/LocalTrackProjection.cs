@@ -159,14 +159,14 @@ namespace Brimeto.Rw.Core.Track.Projections
 			BSplineProjection bSplineProjection = (perpendicularToGradient ? ProjectionRight : ProjectionLeft);
 			BSplineProjectionResult bSplineProjectionResult = bSplineProjection.Project(point, extrapolateEnds);
 			double parametricT = bSplineProjectionResult.ParametricSplineLocation;
-			double num = track.ParametricToChainage(parametricT);
-			BSplineProjectionResult result2;
+			double chainage = track.ParametricToChainage(parametricT);
+			BSplineProjectionResult correctedResult;
 			// When the horizontal data supports projection correction, it may refine the spline
 			// result, and the parametric location is taken from that refined result.
-			if (track.GetHorizontalTrackData() is ProjectionCorrection correction && correction.TryProjectOntoSpline(bSplineProjection, bSplineProjectionResult, num, out result2))
+			if (track.GetHorizontalTrackData() is ProjectionCorrection correction && correction.TryProjectOntoSpline(bSplineProjection, bSplineProjectionResult, chainage, out correctedResult))
 			{
-				parametricT = result2.ParametricSplineLocation;
-				bSplineProjectionResult = result2;
+				parametricT = correctedResult.ParametricSplineLocation;
+				bSplineProjectionResult = correctedResult;
 			}
 			// Without extrapolation the evaluation stays within the spline; with it, points past
 			// the ends get track data extended beyond them.
