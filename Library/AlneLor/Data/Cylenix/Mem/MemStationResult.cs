@@ -10,62 +10,62 @@ public class MemStationResult : StationResult
     /// <summary>
     /// member variable
     /// </summary>
-    private double ied;
+    private double _orientation;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iee;
+    private double _scale;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ief;
+    private double _meanPointError;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ieg;
+    private double _standardDeviationEast;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ieh;
+    private double _standardDeviationNorth;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iei;
+    private double _meanPointErrorWolf;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iej;
+    private double _standardDeviationEastWolf;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iek;
+    private double _standardDeviationNorthWolf;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iel;
+    private double _standardDeviationElevationWolf;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iem;
+    private double _standardDeviationElevation;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ien;
+    private double _standardDeviationOrientation;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ieo;
+    private double _standardDeviationScale;
 
     #endregion
 
@@ -89,8 +89,8 @@ public class MemStationResult : StationResult
     {
         // Stored in radians as given; the setter neither checks the value nor wraps it into one
         // full circle.
-        get => ied;
-        set => ied = value;
+        get => _orientation;
+        set => _orientation = value;
     }
 
     /// <summary>
@@ -99,8 +99,8 @@ public class MemStationResult : StationResult
     public override double Scale
     {
         // A unitless factor, so 1.0 means no scale change. The value is stored without any check.
-        get => iee;
-        set => iee = value;
+        get => _scale;
+        set => _scale = value;
     }
 
     /// <summary>
@@ -110,8 +110,8 @@ public class MemStationResult : StationResult
     {
         // Global mean point error in metres. Any double is accepted, including a negative value or
         // NaN.
-        get => ief;
-        set => ief = value;
+        get => _meanPointError;
+        set => _meanPointError = value;
     }
 
     /// <summary>
@@ -119,8 +119,8 @@ public class MemStationResult : StationResult
     /// </summary>
     public override double StandardDeviationEast
     {
-        get => ieg;
-        set => ieg = value;
+        get => _standardDeviationEast;
+        set => _standardDeviationEast = value;
     }
 
     /// <summary>
@@ -128,8 +128,8 @@ public class MemStationResult : StationResult
     /// </summary>
     public override double StandardDeviationNorth
     {
-        get => ieh;
-        set => ieh = value;
+        get => _standardDeviationNorth;
+        set => _standardDeviationNorth = value;
     }
 
     /// <summary>
@@ -139,8 +139,8 @@ public class MemStationResult : StationResult
     {
         // The _Wolf members hold a second, separately computed set of accuracy values. Nothing
         // here ties them to the plain values, so callers must set both sets.
-        get => iei;
-        set => iei = value;
+        get => _meanPointErrorWolf;
+        set => _meanPointErrorWolf = value;
     }
 
     /// <summary>
@@ -148,8 +148,8 @@ public class MemStationResult : StationResult
     /// </summary>
     public override double StandardDeviationEast_Wolf
     {
-        get => iej;
-        set => iej = value;
+        get => _standardDeviationEastWolf;
+        set => _standardDeviationEastWolf = value;
     }
 
     /// <summary>
@@ -157,8 +157,8 @@ public class MemStationResult : StationResult
     /// </summary>
     public override double StandardDeviationNorth_Wolf
     {
-        get => iek;
-        set => iek = value;
+        get => _standardDeviationNorthWolf;
+        set => _standardDeviationNorthWolf = value;
     }
 
     /// <summary>
@@ -166,8 +166,8 @@ public class MemStationResult : StationResult
     /// </summary>
     public override double StandardDeviationElevation_Wolf
     {
-        get => iel;
-        set => iel = value;
+        get => _standardDeviationElevationWolf;
+        set => _standardDeviationElevationWolf = value;
     }
 
     /// <summary>
@@ -175,8 +175,8 @@ public class MemStationResult : StationResult
     /// </summary>
     public override double StandardDeviationElevation
     {
-        get => iem;
-        set => iem = value;
+        get => _standardDeviationElevation;
+        set => _standardDeviationElevation = value;
     }
 
     /// <summary>
@@ -186,8 +186,8 @@ public class MemStationResult : StationResult
     {
         // Unlike the metre-based deviations above, this one is in decimal minutes of a full-circle
         // bearing.
-        get => ien;
-        set => ien = value;
+        get => _standardDeviationOrientation;
+        set => _standardDeviationOrientation = value;
     }
 
     /// <summary>
@@ -197,8 +197,8 @@ public class MemStationResult : StationResult
     {
         // Given in ppm, while Scale is a unitless factor. For example, 5 ppm matches a change of
         // 0.000005 in Scale.
-        get => ieo;
-        set => ieo = value;
+        get => _standardDeviationScale;
+        set => _standardDeviationScale = value;
     }
 
     #endregion

@@ -13,97 +13,97 @@ public class MemStationSetup : StationSetup
     /// <summary>
     /// member variable
     /// </summary>
-    private string iep;
+    private string _stationName;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private string ieq;
+    private string _stationCode;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ier;
+    private double _instrumentHeight;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ies;
+    private double _scaleFactor;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iet;
+    private double _projectionScale;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ieu;
+    private double _hzOrientation;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iev;
+    private double _rawElevation;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private bool iew;
+    private bool _elevComp;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private ScaleFactorType iex;
+    private ScaleFactorType _scaleType;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private ResectionType iey;
+    private ResectionType _resecType;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private Tribrach iez;
+    private Tribrach _tribrach;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private Weather ifa;
+    private Weather _weather;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private Totalstation ifb;
+    private Totalstation _totalStation;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private DateTime ifc;
+    private DateTime _date;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private readonly List<BackSight> ifd;
+    private readonly List<BackSight> _backSights;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private string ife;
+    private string _name;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iff;
+    private double _east;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifg;
+    private double _north;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifh;
+    private double _elevation;
 
     #endregion
 
@@ -116,7 +116,7 @@ public class MemStationSetup : StationSetup
     {
         // The list is created only here and the field is readonly, so BackSights is never null.
         // Callers add and remove items through the same instance.
-        ifd = [];
+        _backSights = [];
     }
 
     #endregion
@@ -128,8 +128,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override string StationName
     {
-        get => iep;
-        set => iep = value;
+        get => _stationName;
+        set => _stationName = value;
     }
 
     /// <summary>
@@ -137,8 +137,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override string StationCode
     {
-        get => ieq;
-        set => ieq = value;
+        get => _stationCode;
+        set => _stationCode = value;
     }
 
     /// <summary>
@@ -146,8 +146,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override double InstrumentHeight
     {
-        get => ier;
-        set => ier = value;
+        get => _instrumentHeight;
+        set => _instrumentHeight = value;
     }
 
     /// <summary>
@@ -157,8 +157,8 @@ public class MemStationSetup : StationSetup
     {
         // The value is stored exactly as given and never reduced again here. Callers must pass an
         // already reduced factor, or it gets applied twice.
-        get => ies;
-        set => ies = value;
+        get => _scaleFactor;
+        set => _scaleFactor = value;
     }
 
     /// <summary>
@@ -166,8 +166,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override double ProjectionScale
     {
-        get => iet;
-        set => iet = value;
+        get => _projectionScale;
+        set => _projectionScale = value;
     }
 
     /// <summary>
@@ -176,8 +176,8 @@ public class MemStationSetup : StationSetup
     public override double HzOrientation
     {
         // Stored in radians, matching the unit used by the station result orientation.
-        get => ieu;
-        set => ieu = value;
+        get => _hzOrientation;
+        set => _hzOrientation = value;
     }
 
     /// <summary>
@@ -185,8 +185,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override double RawElevation
     {
-        get => iev;
-        set => iev = value;
+        get => _rawElevation;
+        set => _rawElevation = value;
     }
 
     /// <summary>
@@ -194,8 +194,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override bool ElevComp
     {
-        get => iew;
-        set => iew = value;
+        get => _elevComp;
+        set => _elevComp = value;
     }
 
     /// <summary>
@@ -203,8 +203,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override ScaleFactorType ScaleType
     {
-        get => iex;
-        set => iex = value;
+        get => _scaleType;
+        set => _scaleType = value;
     }
 
     /// <summary>
@@ -212,8 +212,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override ResectionType ResecType
     {
-        get => iey;
-        set => iey = value;
+        get => _resecType;
+        set => _resecType = value;
     }
 
     /// <summary>
@@ -221,8 +221,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override Tribrach Tribrach
     {
-        get => iez;
-        set => iez = value;
+        get => _tribrach;
+        set => _tribrach = value;
     }
 
     /// <summary>
@@ -230,8 +230,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override Weather Weather
     {
-        get => ifa;
-        set => ifa = value;
+        get => _weather;
+        set => _weather = value;
     }
 
     /// <summary>
@@ -239,8 +239,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override Totalstation TotalStation
     {
-        get => ifb;
-        set => ifb = value;
+        get => _totalStation;
+        set => _totalStation = value;
     }
 
     /// <summary>
@@ -249,14 +249,14 @@ public class MemStationSetup : StationSetup
     public override DateTime Date
     {
         // DateTime is a value type, so this reads DateTime.MinValue until it is set.
-        get => ifc;
-        set => ifc = value;
+        get => _date;
+        set => _date = value;
     }
 
     /// <summary>
     /// Rückblickliste mit Rückblickziel-Information
     /// </summary>
-    public override List<BackSight> BackSights => ifd;
+    public override List<BackSight> BackSights => _backSights;
 
     /// <summary>
     /// Stationsname
@@ -265,8 +265,8 @@ public class MemStationSetup : StationSetup
     {
         // Name and StationName are separate fields. Only the long Init sets both to the same
         // value.
-        get => ife;
-        set => ife = value;
+        get => _name;
+        set => _name = value;
     }
 
     /// <summary>
@@ -274,8 +274,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override double East
     {
-        get => iff;
-        set => iff = value;
+        get => _east;
+        set => _east = value;
     }
 
     /// <summary>
@@ -283,8 +283,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override double North
     {
-        get => ifg;
-        set => ifg = value;
+        get => _north;
+        set => _north = value;
     }
 
     /// <summary>
@@ -292,8 +292,8 @@ public class MemStationSetup : StationSetup
     /// </summary>
     public override double Elevation
     {
-        get => ifh;
-        set => ifh = value;
+        get => _elevation;
+        set => _elevation = value;
     }
 
     /// <summary>

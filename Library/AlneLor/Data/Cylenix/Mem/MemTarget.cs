@@ -10,27 +10,27 @@ public class MemTarget : Target
     /// <summary>
     /// member variable
     /// </summary>
-    private bool ifi;
+    private bool _activePrismCorrection;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private TargetTypeRw ifj;
+    private TargetTypeRw _targetType;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifk;
+    private double _height;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifl;
+    private double _prismConst;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifm;
+    private double _distanceOffset;
 
     #endregion
 
@@ -70,8 +70,8 @@ public class MemTarget : Target
     /// </summary>
     public override bool ActivePrismCorrection
     {
-        get => ifi;
-        set => ifi = value;
+        get => _activePrismCorrection;
+        set => _activePrismCorrection = value;
     }
 
     /// <summary>
@@ -79,8 +79,8 @@ public class MemTarget : Target
     /// </summary>
     public override TargetTypeRw TargetType
     {
-        get => ifj;
-        set => ifj = value;
+        get => _targetType;
+        set => _targetType = value;
     }
 
     /// <summary>
@@ -88,8 +88,8 @@ public class MemTarget : Target
     /// </summary>
     public override double Height
     {
-        get => ifk;
-        set => ifk = value;
+        get => _height;
+        set => _height = value;
     }
 
     /// <summary>
@@ -99,8 +99,8 @@ public class MemTarget : Target
     {
         // In metres, while DistanceOffset is in millimetres. For example, a constant of -0.03 m
         // equals -30 mm, so the two must not be mixed up.
-        get => ifl;
-        set => ifl = value;
+        get => _prismConst;
+        set => _prismConst = value;
     }
 
     /// <summary>
@@ -109,8 +109,8 @@ public class MemTarget : Target
     public override double DistanceOffset
     {
         // In millimetres, unlike the metre values of Height and PrismConst.
-        get => ifm;
-        set => ifm = value;
+        get => _distanceOffset;
+        set => _distanceOffset = value;
     }
 
     /// <summary>

@@ -10,87 +10,87 @@ public class MemTrolley : Trolley
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifv;
+    private double _version;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private string ifw;
+    private string _name;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifx;
+    private double _fixSideHorOffset;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ify;
+    private double _fixSideVertOffset;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifz;
+    private double _movingSideHorOffset;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double iga;
+    private double _movingSideVertOffset;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igb;
+    private double _centerHorOffset;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igc;
+    private double _centerVertOffset;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igd;
+    private double _jointDist;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ige;
+    private double _orientationFactPolynomA;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igf;
+    private double _orientationFactPolynomB;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igg;
+    private double _orientationFactPolynomC;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igh;
+    private double _deltaRightAdapterHeightOffset;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igi;
+    private double _deltaRightAdapterLateralOffset;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igj;
+    private double _deltaRightAdapterStationOffset;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igk;
+    private double _trolleyGauge;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private TrolleyTribrach igl;
+    private TrolleyTribrach _tribrach;
 
     #endregion
 
@@ -125,8 +125,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override string Name
     {
-        get => ifw;
-        set => ifw = value;
+        get => _name;
+        set => _name = value;
     }
 
     /// <summary>
@@ -136,8 +136,8 @@ public class MemTrolley : Trolley
     public override double FixSideHorOffset
     {
         // Horizontal offsets are in metres, measured from the optical line or bearing edge.
-        get => ifx;
-        set => ifx = value;
+        get => _fixSideHorOffset;
+        set => _fixSideHorOffset = value;
     }
 
     /// <summary>
@@ -147,8 +147,8 @@ public class MemTrolley : Trolley
     {
         // The vertical offset is measured down from the optical axis. For example, an instrument
         // height of 1.50 m and an offset of 0.20 m give a level height of 1.30 m.
-        get => ify;
-        set => ify = value;
+        get => _fixSideVertOffset;
+        set => _fixSideVertOffset = value;
     }
 
     /// <summary>
@@ -156,8 +156,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override double MovingSideHorOffset
     {
-        get => ifz;
-        set => ifz = value;
+        get => _movingSideHorOffset;
+        set => _movingSideHorOffset = value;
     }
 
     /// <summary>
@@ -165,8 +165,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override double MovingSideVertOffset
     {
-        get => iga;
-        set => iga = value;
+        get => _movingSideVertOffset;
+        set => _movingSideVertOffset = value;
     }
 
     /// <summary>
@@ -174,8 +174,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override double CenterHorOffset
     {
-        get => igb;
-        set => igb = value;
+        get => _centerHorOffset;
+        set => _centerHorOffset = value;
     }
 
     /// <summary>
@@ -183,8 +183,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override double CenterVertOffset
     {
-        get => igc;
-        set => igc = value;
+        get => _centerVertOffset;
+        set => _centerVertOffset = value;
     }
 
     /// <summary>
@@ -192,8 +192,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override double JointDist
     {
-        get => igd;
-        set => igd = value;
+        get => _jointDist;
+        set => _jointDist = value;
     }
 
     /// <summary>
@@ -202,8 +202,8 @@ public class MemTrolley : Trolley
     public override double OrientationFactPolynomA
     {
         // A, B and C are only stored here; nothing in this class evaluates them.
-        get => ige;
-        set => ige = value;
+        get => _orientationFactPolynomA;
+        set => _orientationFactPolynomA = value;
     }
 
     /// <summary>
@@ -211,8 +211,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override double OrientationFactPolynomB
     {
-        get => igf;
-        set => igf = value;
+        get => _orientationFactPolynomB;
+        set => _orientationFactPolynomB = value;
     }
 
     /// <summary>
@@ -220,8 +220,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override double OrientationFactPolynomC
     {
-        get => igg;
-        set => igg = value;
+        get => _orientationFactPolynomC;
+        set => _orientationFactPolynomC = value;
     }
 
     /// <summary>
@@ -230,8 +230,8 @@ public class MemTrolley : Trolley
     public override double DeltaRightAdapterHeightOffset
     {
         // Height, lateral and station offsets of the adapter are independent values in metres.
-        get => igh;
-        set => igh = value;
+        get => _deltaRightAdapterHeightOffset;
+        set => _deltaRightAdapterHeightOffset = value;
     }
 
     /// <summary>
@@ -239,8 +239,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override double DeltaRightAdapterLateralOffset
     {
-        get => igi;
-        set => igi = value;
+        get => _deltaRightAdapterLateralOffset;
+        set => _deltaRightAdapterLateralOffset = value;
     }
 
     /// <summary>
@@ -248,8 +248,8 @@ public class MemTrolley : Trolley
     /// </summary>
     public override double DeltaRightAdapterStationOffset
     {
-        get => igj;
-        set => igj = value;
+        get => _deltaRightAdapterStationOffset;
+        set => _deltaRightAdapterStationOffset = value;
     }
 
     /// <summary>
@@ -259,8 +259,8 @@ public class MemTrolley : Trolley
     {
         // Trolley gauge in metres. It is stored apart from the left and right horizontal offsets
         // and is not derived from them.
-        get => igk;
-        set => igk = value;
+        get => _trolleyGauge;
+        set => _trolleyGauge = value;
     }
 
     /// <summary>
@@ -268,14 +268,14 @@ public class MemTrolley : Trolley
     /// </summary>
     public override TrolleyTribrach Tribrach
     {
-        get => igl;
-        set => igl = value;
+        get => _tribrach;
+        set => _tribrach = value;
     }
 
     /// <summary>
     /// Parameter-Versionsnummer
     /// </summary>
-    public override double Version => ifv;
+    public override double Version => _version;
 
     /// <summary>
     /// Initialisierung der Werte. 
@@ -330,7 +330,7 @@ public class MemTrolley : Trolley
         DeltaRightAdapterHeightOffset = deltaRightAdapterHeightOffset;
         DeltaRightAdapterStationOffset = deltaRightAdapterStationOffset;
         // The field is written directly because Version has no setter.
-        ifv = version;
+        _version = version;
     }
 
     #endregion

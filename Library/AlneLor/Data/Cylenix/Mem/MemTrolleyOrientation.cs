@@ -10,27 +10,27 @@ public class MemTrolleyOrientation : TrolleyOrientation
     /// <summary>
     /// member variable
     /// </summary>
-    private Side igm;
+    private Side _fixSide;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private Side ign;
+    private Side _prismSide;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private Side igo;
+    private Side _heightRefSide;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private Side igp;
+    private Side _horRefSide;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private ChainageOrder igq;
+    private ChainageOrder _chainageOrder;
 
     #endregion
 
@@ -65,8 +65,8 @@ public class MemTrolleyOrientation : TrolleyOrientation
     /// </summary>
     public override Side FixSide
     {
-        get => igm;
-        set => igm = value;
+        get => _fixSide;
+        set => _fixSide = value;
     }
 
     /// <summary>
@@ -74,8 +74,8 @@ public class MemTrolleyOrientation : TrolleyOrientation
     /// </summary>
     public override Side PrismSide
     {
-        get => ign;
-        set => ign = value;
+        get => _prismSide;
+        set => _prismSide = value;
     }
 
     /// <summary>
@@ -83,8 +83,8 @@ public class MemTrolleyOrientation : TrolleyOrientation
     /// </summary>
     public override Side HeightRefSide
     {
-        get => igo;
-        set => igo = value;
+        get => _heightRefSide;
+        set => _heightRefSide = value;
     }
 
     /// <summary>
@@ -92,8 +92,8 @@ public class MemTrolleyOrientation : TrolleyOrientation
     /// </summary>
     public override Side HorRefSide
     {
-        get => igp;
-        set => igp = value;
+        get => _horRefSide;
+        set => _horRefSide = value;
     }
 
     /// <summary>
@@ -101,8 +101,8 @@ public class MemTrolleyOrientation : TrolleyOrientation
     /// </summary>
     public override ChainageOrder ChainageOrder
     {
-        get => igq;
-        set => igq = value;
+        get => _chainageOrder;
+        set => _chainageOrder = value;
     }
 
     /// <summary>

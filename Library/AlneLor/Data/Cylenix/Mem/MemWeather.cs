@@ -10,52 +10,52 @@ public class MemWeather : Weather
     /// <summary>
     /// member variable
     /// </summary>
-    private bool igr;
+    private bool _active;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igs;
+    private double _pressure;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igt;
+    private double _temperature;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private RefractionType igu;
+    private RefractionType _refractType;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igv;
+    private double _sdScale;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igw;
+    private double _refractionCoefficient;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double igx;
+    private double _ppm;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private bool igy;
+    private bool _applyPPMToRawDistances;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private bool igz;
+    private bool _applyRefractionCorrection;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private bool iha;
+    private bool _applyEarthCurvatureCorrection;
 
     #endregion
 
@@ -119,8 +119,8 @@ public class MemWeather : Weather
     /// </summary>
     public override bool Active
     {
-        get => igr;
-        set => igr = value;
+        get => _active;
+        set => _active = value;
     }
 
     /// <summary>
@@ -130,8 +130,8 @@ public class MemWeather : Weather
     {
         // Pressure in mbar and temperature in degrees Celsius. Neither value is checked for a
         // range.
-        get => igs;
-        set => igs = value;
+        get => _pressure;
+        set => _pressure = value;
     }
 
     /// <summary>
@@ -139,8 +139,8 @@ public class MemWeather : Weather
     /// </summary>
     public override double Temperature
     {
-        get => igt;
-        set => igt = value;
+        get => _temperature;
+        set => _temperature = value;
     }
 
     /// <summary>
@@ -148,8 +148,8 @@ public class MemWeather : Weather
     /// </summary>
     public override RefractionType RefractType
     {
-        get => igu;
-        set => igu = value;
+        get => _refractType;
+        set => _refractType = value;
     }
 
     /// <summary>
@@ -157,8 +157,8 @@ public class MemWeather : Weather
     /// </summary>
     public override double SdScale
     {
-        get => igv;
-        set => igv = value;
+        get => _sdScale;
+        set => _sdScale = value;
     }
 
     /// <summary>
@@ -168,8 +168,8 @@ public class MemWeather : Weather
     {
         // A plain number. The default of 0.13 is not applied here; it only holds when a caller
         // passes it.
-        get => igw;
-        set => igw = value;
+        get => _refractionCoefficient;
+        set => _refractionCoefficient = value;
     }
 
     /// <summary>
@@ -178,8 +178,8 @@ public class MemWeather : Weather
     public override double Ppm
     {
         // Only for the manual ppm setting. For example, 10 ppm over 100 m adds 1 mm.
-        get => igx;
-        set => igx = value;
+        get => _ppm;
+        set => _ppm = value;
     }
 
     /// <summary>
@@ -187,8 +187,8 @@ public class MemWeather : Weather
     /// </summary>
     public override bool ApplyPPMToRawDistances
     {
-        get => igy;
-        set => igy = value;
+        get => _applyPPMToRawDistances;
+        set => _applyPPMToRawDistances = value;
     }
 
     /// <summary>
@@ -196,8 +196,8 @@ public class MemWeather : Weather
     /// </summary>
     public override bool ApplyRefractionCorrection
     {
-        get => igz;
-        set => igz = value;
+        get => _applyRefractionCorrection;
+        set => _applyRefractionCorrection = value;
     }
 
     /// <summary>
@@ -205,8 +205,8 @@ public class MemWeather : Weather
     /// </summary>
     public override bool ApplyEarthCurvatureCorrection
     {
-        get => iha;
-        set => iha = value;
+        get => _applyEarthCurvatureCorrection;
+        set => _applyEarthCurvatureCorrection = value;
     }
 
     #endregion
