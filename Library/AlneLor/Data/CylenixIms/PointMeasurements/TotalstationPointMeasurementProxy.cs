@@ -11,9 +11,9 @@ namespace AlneLor.Data.CylenixIms.PointMeasurements
     internal class TotalstationPointMeasurementProxy : TotalstationProfilerPointMeasurement, IIdentifiable
     {
         #region private fields
-        private DatabaseContext mownr;
+        private DatabaseContext context;
 
-        private TotalstationMeasurement2 mowns;
+        private TotalstationMeasurement2 record;
         #endregion
         #region constructors
         /// <summary>
@@ -21,9 +21,9 @@ namespace AlneLor.Data.CylenixIms.PointMeasurements
         /// </summary>
         public TotalstationPointMeasurementProxy(DatabaseContext owner, bool isNew)
         {
-            mownr = owner;
+            context = owner;
 
-            mowns = new TotalstationMeasurement2(owner);
+            record = new TotalstationMeasurement2(owner);
         }
 
         /// <summary>
@@ -31,148 +31,148 @@ namespace AlneLor.Data.CylenixIms.PointMeasurements
         /// </summary>
         internal TotalstationPointMeasurementProxy(TotalstationMeasurement2 databaseObject, DatabaseContext owner)
         {
-            mownr = owner;
+            context = owner;
 
-            mowns = databaseObject;
+            record = databaseObject;
         }
         #endregion
 
         public override double Chainage
         {
-            get { return mowns.Chainage; }
-            set { mowns.Chainage = value; }
+            get { return record.Chainage; }
+            set { record.Chainage = value; }
         }
 
         public override double GlobalChainage
         {
-            get { return mowns.GlobalChainage; }
-            set { mowns.GlobalChainage = value; }
+            get { return record.GlobalChainage; }
+            set { record.GlobalChainage = value; }
         }
 
         public override string Code
         {
-            get { return mowns.Code; }
-            set { mowns.Code = value; }
+            get { return record.Code; }
+            set { record.Code = value; }
         }
 
         public override DateTime Timestamp
         {
-            get { return mowns.Timestamp; }
-            set { mowns.Timestamp = value; }
+            get { return record.Timestamp; }
+            set { record.Timestamp = value; }
         }
 
         public override TargetOffsetOrigin TotalstationOffsetOrigin
         {
-            get { return mowns.TotalstationOffsetOrigin; }
-            set { mowns.TotalstationOffsetOrigin = value; }
+            get { return record.TotalstationOffsetOrigin; }
+            set { record.TotalstationOffsetOrigin = value; }
         }
 
         public override Totalstation Totalstation
         {
-            get { return mowns.TotalStation; }
-            set { mowns.TotalStation = value; }
+            get { return record.TotalStation; }
+            set { record.TotalStation = value; }
         }
 
         public override Data.Cylenix.Calibration.TotalstationCalibration TotalstationCalibration
         {
-            get { return mowns.TotalStationCalibration; }
-            set { mowns.TotalStationCalibration = value; }
+            get { return record.TotalStationCalibration; }
+            set { record.TotalStationCalibration = value; }
         }
 
         public override Weather Weather
         {
-            get { return mowns.Weather; }
-            set { mowns.Weather = value; }
+            get { return record.Weather; }
+            set { record.Weather = value; }
         }
 
         public override Target Target
         {
-            get { return mowns.Target; }
-            set { mowns.Target = value; }
+            get { return record.Target; }
+            set { record.Target = value; }
         }
 
         public override TrolleyOrientation TrolleyOri
         {
-            get { return mowns.TrolleyOri; }
-            set { mowns.TrolleyOri = value; }
+            get { return record.TrolleyOri; }
+            set { record.TrolleyOri = value; }
         }
 
         public override double RefEast
         {
-            get { return mowns.RefEast; }
-            set { mowns.RefEast = value; }
+            get { return record.RefEast; }
+            set { record.RefEast = value; }
         }
 
         public override double RefNorth
         {
-            get { return mowns.RefNorth; }
-            set { mowns.RefNorth = value; }
+            get { return record.RefNorth; }
+            set { record.RefNorth = value; }
         }
 
         public override double RefElevation
         {
-            get { return mowns.RefElevation; }
-            set { mowns.RefElevation = value; }
+            get { return record.RefElevation; }
+            set { record.RefElevation = value; }
         }
 
         public override double DeltaLateral
         {
-            get { return mowns.DeltaLateral; }
-            set { mowns.DeltaLateral = value; }
+            get { return record.DeltaLateral; }
+            set { record.DeltaLateral = value; }
         }
 
         public override double DeltaHeight
         {
-            get { return mowns.DeltaHeight; }
-            set { mowns.DeltaHeight = value; }
+            get { return record.DeltaHeight; }
+            set { record.DeltaHeight = value; }
         }
 
         public override double Inclination
         {
-            get { return mowns.Inclination; }
-            set { mowns.Inclination = value; }
+            get { return record.Inclination; }
+            set { record.Inclination = value; }
         }
 
         public override double Gauge
         {
-            get { return mowns.Gauge; }
-            set { mowns.Gauge = value; }
+            get { return record.Gauge; }
+            set { record.Gauge = value; }
         }
 
         public override double CantMeas
         {
-            get { return mowns.CantMeas; }
-            set { mowns.CantMeas = value; }
+            get { return record.CantMeas; }
+            set { record.CantMeas = value; }
         }
 
         public override double CantRef
         {
-            get { return mowns.CantRef; }
-            set { mowns.CantRef = value; }
+            get { return record.CantRef; }
+            set { record.CantRef = value; }
         }
 
         public override string Name
         {
-            get { return mowns.Name; }
-            set { mowns.Name = value; }
+            get { return record.Name; }
+            set { record.Name = value; }
         }
 
         public override double East
         {
-            get { return mowns.East; }
-            set { mowns.East = value; }
+            get { return record.East; }
+            set { record.East = value; }
         }
 
         public override double North
         {
-            get { return mowns.North; }
-            set { mowns.North = value; }
+            get { return record.North; }
+            set { record.North = value; }
         }
 
         public override double Elevation
         {
-            get { return mowns.Elevation; }
-            set { mowns.Elevation = value; }
+            get { return record.Elevation; }
+            set { record.Elevation = value; }
         }
 
         /// <summary>
@@ -180,13 +180,13 @@ namespace AlneLor.Data.CylenixIms.PointMeasurements
         /// </summary>
         public int Id
         {
-            get { return mowns.Id; }
+            get { return record.Id; }
         }
 
         public override Tribrach Tribrach
         {
-            get { return mowns.Tribrach; }
-            set { mowns.Tribrach = value; }
+            get { return record.Tribrach; }
+            set { record.Tribrach = value; }
         }
 
         /// <summary>
@@ -195,43 +195,43 @@ namespace AlneLor.Data.CylenixIms.PointMeasurements
         /// </summary>
         public override double Sd
         {
-            get { return mowns.DistanceStdDev; }
-            set { mowns.DistanceStdDev = value; }
+            get { return record.DistanceStdDev; }
+            set { record.DistanceStdDev = value; }
         }
 
         public override double Hz
         {
-            get { return mowns.HorizontalAngle; }
-            set { mowns.HorizontalAngle = value; }
+            get { return record.HorizontalAngle; }
+            set { record.HorizontalAngle = value; }
         }
 
         public override double V
         {
-            get { return mowns.VerticalAngle; }
-            set { mowns.VerticalAngle = value; }
+            get { return record.VerticalAngle; }
+            set { record.VerticalAngle = value; }
         }
 
         public override double RawHz
         {
-            get { return mowns.RawHz; }
-            set { mowns.RawHz = value; }
+            get { return record.RawHz; }
+            set { record.RawHz = value; }
         }
 
         public override double RawV
         {
-            get { return mowns.RawV; }
-            set { mowns.RawV = value; }
+            get { return record.RawV; }
+            set { record.RawV = value; }
         }
 
         public override double OrientationHz
         {
-            get { return mowns.OrientationHz; }
-            set { mowns.OrientationHz = value; }
+            get { return record.OrientationHz; }
+            set { record.OrientationHz = value; }
         }
 
         public override void Init(double rEast, double rNorth, string name, string code, double rElevation, double deltaL, double deltaH, double incl, double east, double north, double elev, double gauge, double cantMeas, double cantRef, double sd, double hz, double v, double rawHz, double rawV, double orientHz, double chainage, double globalChainage, DateTime timestamp, TargetOffsetOrigin targetOffOrigin, Totalstation totalstation, Data.Cylenix.Calibration.TotalstationCalibration calibration, Tribrach tribrach, Target target, TrolleyOrientation trolleyOri, Weather weather)
         {
-            mowns.Init(rEast, rNorth, name, code, rElevation, deltaL, deltaH, incl, east, north, elev, gauge,
+            record.Init(rEast, rNorth, name, code, rElevation, deltaL, deltaH, incl, east, north, elev, gauge,
                 cantMeas, cantRef, sd, hz, v, rawHz, rawV, orientHz, chainage, globalChainage, timestamp, targetOffOrigin, totalstation, calibration, tribrach,
                 target, trolleyOri, weather);
         }
@@ -242,12 +242,12 @@ namespace AlneLor.Data.CylenixIms.PointMeasurements
         public override void Delete()
         {
             bool epochAssigned;
-            System.Data.Common.DbCommand cmd = mownr.DbManager.Open(true);
+            System.Data.Common.DbCommand cmd = context.DbManager.Open(true);
             try
             {
                 // The count is built by concatenating the record Id and the integer value of
                 // MeasurementType, both numeric, into the SQL text.
-                cmd.CommandText = "SELECT COUNT (*) FROM TotalstationProfilerEpochMeasurementView WHERE pgref = " + mowns.Id + " and pgtype = " + Convert.ToInt32(MeasurementType) + " and epochTableExists = True";
+                cmd.CommandText = "SELECT COUNT (*) FROM TotalstationProfilerEpochMeasurementView WHERE pgref = " + record.Id + " and pgtype = " + Convert.ToInt32(MeasurementType) + " and epochTableExists = True";
                 // The record is deleted only when the count is exactly 1; a count of 0 or of 2 or
                 // more leaves it in place without reporting anything to the caller.
                 epochAssigned = Convert.ToInt32(cmd.ExecuteScalar()) == 1;
@@ -259,18 +259,18 @@ namespace AlneLor.Data.CylenixIms.PointMeasurements
             }
             // The manager is closed only after the command is disposed, and this is skipped when
             // the query throws, because the exception leaves the method before this line.
-            mownr.DbManager.Close();
+            context.DbManager.Close();
             // Deletion runs after the connection opened for the count has been closed, so
-            // mowns.Delete works without that connection being open.
+            // record.Delete works without that connection being open.
             if (epochAssigned)
-                mowns.Delete();
+                record.Delete();
         }
 
         public override PointMeasurement Clone()
         {
             // The clone gets a new, empty TotalstationMeasurement2 on the same context, and Init
             // then copies the values over, so the two proxies never share one record.
-            TotalstationPointMeasurementProxy tmpClone = new TotalstationPointMeasurementProxy(this.mownr, false);
+            TotalstationPointMeasurementProxy tmpClone = new TotalstationPointMeasurementProxy(this.context, false);
             tmpClone.Init((TotalstationProfilerPointMeasurement)this);
             return tmpClone;
         }
@@ -280,7 +280,7 @@ namespace AlneLor.Data.CylenixIms.PointMeasurements
             // Equality is delegated to the wrapped record and receives the compared object
             // unchanged, so comparing two proxies depends on how TotalstationMeasurement2.Equals
             // treats a proxy argument.
-            return mowns.Equals(right);
+            return record.Equals(right);
         }
 
         public override int GetHashCode()
