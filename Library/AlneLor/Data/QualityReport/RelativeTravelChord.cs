@@ -498,9 +498,7 @@ namespace AlneLor.Data.QualityReport
         /// </summary>
         void SetRecsOptions(int recsOptions)
         {
-            int opt = recsOptions;
-            int memr = mRecsOptions;
-            if (opt != memr)
+            if (recsOptions != mRecsOptions)
             {
                 if (!IsUndoDisabled)
                     UndoStack.PushBack(StringTable.pao(51536)
