@@ -468,7 +468,7 @@ namespace AlneLor.Data.CylenixIms.Import
         /// </summary>
         private int CountMeasureLines(List<JobInfo> jobInfoList)
         {
-            int num = 0;
+            int count = 0;
 
             foreach (JobInfo jobInfo in jobInfoList)
             {
@@ -476,11 +476,11 @@ namespace AlneLor.Data.CylenixIms.Import
 
                 if (measureLineList != null)
                 {
-                    num += measureLineList.Count;
+                    count += measureLineList.Count;
                 }
             }
 
-            return num;
+            return count;
         }
 
         /// <summary>
@@ -558,23 +558,23 @@ namespace AlneLor.Data.CylenixIms.Import
         public bool Import(List<JobInfo> jobInfoList, Progress progress)
         {
             bool result = true;
-            int num = this.CountMeasureLines(jobInfoList);
+            int lineCount = this.CountMeasureLines(jobInfoList);
 
             // Clamps the count to 1 so that the step size is never a division by zero. With no
             // selected lines, progress goes straight from 0 to 100.
-            if (num <= 0)
+            if (lineCount <= 0)
             {
-                num = 1;
+                lineCount = 1;
             }
 
             // Step per measure line. For example, with 3 lines each step is 33.33, which reports
             // 33, 66 and 99 before the final 100.
-            double num2 = 100.0 / num;
-            double num3 = 0.0;
+            double progressStep = 100.0 / lineCount;
+            double progressValue = 0.0;
 
             if (progress != null)
             {
-                progress((int)num3);
+                progress((int)progressValue);
             }
 
             // All destination writes are batched inside the GroupUpdate scope. The base data
@@ -717,16 +717,16 @@ namespace AlneLor.Data.CylenixIms.Import
                             // Progress advances for every source line, including lines that are
                             // not selected. With unselected lines present, the sum can pass 100,
                             // so it is clamped.
-                            num3 += num2;
+                            progressValue += progressStep;
 
-                            if (num3 > 100.0)
+                            if (progressValue > 100.0)
                             {
-                                num3 = 100.0;
+                                progressValue = 100.0;
                             }
 
                             if (progress != null)
                             {
-                                progress((int)num3);
+                                progress((int)progressValue);
                             }
                         }
 

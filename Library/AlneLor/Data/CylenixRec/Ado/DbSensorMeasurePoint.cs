@@ -431,42 +431,42 @@ namespace AlneLor.Data.CylenixRec.Ado
 		{
 			using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
 			{
-				int num = 0;
-				int num2 = 0;
-				int num3 = 0;
-				int num4 = 0;
-				int num5 = 0;
-				int num6 = 0;
+				int weatherId = 0;
+				int trolleyId = 0;
+				int trolleyOriId = 0;
+				int targetId = 0;
+				int alignmentId = 0;
+				int stationId = 0;
 				// Station and alignment need their concrete record types to give an id. The other
 				// links only need IIdentifiable.
 				if (station is DbStation)
 				{
-					num6 = ((DbStation)station).Id;
+					stationId = ((DbStation)station).Id;
 				}
 				if (weather is IIdentifiable)
 				{
-					num = ((IIdentifiable)weather).Id;
+					weatherId = ((IIdentifiable)weather).Id;
 				}
 				if (trolley is IIdentifiable)
 				{
-					num2 = ((IIdentifiable)trolley).Id;
+					trolleyId = ((IIdentifiable)trolley).Id;
 				}
 				if (trolleyOri is IIdentifiable)
 				{
-					num3 = ((IIdentifiable)trolleyOri).Id;
+					trolleyOriId = ((IIdentifiable)trolleyOri).Id;
 				}
 				if (target is IIdentifiable)
 				{
-					num4 = ((IIdentifiable)target).Id;
+					targetId = ((IIdentifiable)target).Id;
 				}
 				if (alignment is AlignmentRecord)
 				{
-					num5 = ((AlignmentRecord)alignment).Id;
+					alignmentId = ((AlignmentRecord)alignment).Id;
 				}
 				// The timestamp is stored in the converter's database form and is not kept on this
 				// object.
-				string status = TimestampConverter.ToDB(timestamp);
-				dbCommand.CommandText = "INSERT INTO " + m_TableName + "(GaTriaId, Timestamp, Deleted, EdmDist, HorCircle, VertCircle, Inclination, Gauge, TrueChainage, GlobalChainage, WeatherId, TrolleyId, TrolleyOrientationId, TargetId, AlignmentId, Name, Code, LineName)VALUES(" + num6 + ", " + status + ", " + Convert.ToInt32(deleted) + ", " + edmDistance.ToString(_databaseAdoController.NumberFormat) + ", " + horCircle.ToString(_databaseAdoController.NumberFormat) + ", " + vertCircle.ToString(_databaseAdoController.NumberFormat) + ", " + inclination.ToString(_databaseAdoController.NumberFormat) + ", " + gauge.ToString(_databaseAdoController.NumberFormat) + ", " + truechainage.ToString(_databaseAdoController.NumberFormat) + ", " + globalChainage.ToString(_databaseAdoController.NumberFormat) + ", " + num + ", " + num2 + ", " + num3 + ", " + num4 + ", " + num5 + ", @Name, @Code, @LineName);";
+				string timestampText = TimestampConverter.ToDB(timestamp);
+				dbCommand.CommandText = "INSERT INTO " + m_TableName + "(GaTriaId, Timestamp, Deleted, EdmDist, HorCircle, VertCircle, Inclination, Gauge, TrueChainage, GlobalChainage, WeatherId, TrolleyId, TrolleyOrientationId, TargetId, AlignmentId, Name, Code, LineName)VALUES(" + stationId + ", " + timestampText + ", " + Convert.ToInt32(deleted) + ", " + edmDistance.ToString(_databaseAdoController.NumberFormat) + ", " + horCircle.ToString(_databaseAdoController.NumberFormat) + ", " + vertCircle.ToString(_databaseAdoController.NumberFormat) + ", " + inclination.ToString(_databaseAdoController.NumberFormat) + ", " + gauge.ToString(_databaseAdoController.NumberFormat) + ", " + truechainage.ToString(_databaseAdoController.NumberFormat) + ", " + globalChainage.ToString(_databaseAdoController.NumberFormat) + ", " + weatherId + ", " + trolleyId + ", " + trolleyOriId + ", " + targetId + ", " + alignmentId + ", @Name, @Code, @LineName);";
 				dbCommand.Parameters.Add(new SQLiteParameter("@Name", name));
 				dbCommand.Parameters.Add(new SQLiteParameter("@Code", code));
 				dbCommand.Parameters.Add(new SQLiteParameter("@LineName", measLine));
@@ -483,10 +483,10 @@ namespace AlneLor.Data.CylenixRec.Ado
 					m_EdmDist = edmDistance;
 					m_HorCircle = horCircle;
 					m_VertCircle = vertCircle;
-					m_WeatherId = num;
-					m_TargetId = num4;
-					m_TrolleyId = num2;
-					m_TrolleyOriId = num3;
+					m_WeatherId = weatherId;
+					m_TargetId = targetId;
+					m_TrolleyId = trolleyId;
+					m_TrolleyOriId = trolleyOriId;
 					m_Deleted = deleted;
 					m_Gauge = gauge;
 					m_Inclination = inclination;

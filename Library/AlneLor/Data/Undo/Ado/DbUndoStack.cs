@@ -81,18 +81,18 @@ namespace AlneLor.Data.Undo.Ado
                     // Each command is popped before it runs. If it throws, it and every command
                     // already run are gone from the stack, and the commands still below it stay
                     // there.
-                    UndoCommand ssv = m_stack.Pop();
-                    if (ssv != null)
+                    UndoCommand undoCommand = m_stack.Pop();
+                    if (undoCommand != null)
                     {
-                        if (ssv.HasText)
+                        if (undoCommand.HasText)
                         {
                             // The same DbCommand is reused for every entry, so its parameters must
                             // be cleared each time or they would pile up from earlier commands.
-                            cmd.CommandText = ssv.CommandText;
+                            cmd.CommandText = undoCommand.CommandText;
                             cmd.Parameters.Clear();
-                            if (ssv.HasParameters)
+                            if (undoCommand.HasParameters)
                             {
-                                foreach (Object o in ssv.Parameters)
+                                foreach (Object o in undoCommand.Parameters)
                                 {
                                     cmd.Parameters.Add(o);
                                 }

@@ -35,12 +35,12 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
                     ObservationRecordReader.ObservationRecord matchedRecord = ObservationRecordReader.ReadObservationRecord(xmlElement);
                     // Differences are matched minus control; for example, a matched east of 10.020
                     // against 10.000 gives +0.020.
-                    double num = matchedRecord.Grid.East - record.Grid.East;
-                    double num2 = matchedRecord.Grid.North - record.Grid.North;
-                    double num3 = matchedRecord.Grid.Elevation - record.Grid.Elevation;
-                    double num4 = matchedRecord.Grid.Dist2D(record.Grid);
+                    double deltaEast = matchedRecord.Grid.East - record.Grid.East;
+                    double deltaNorth = matchedRecord.Grid.North - record.Grid.North;
+                    double deltaElevation = matchedRecord.Grid.Elevation - record.Grid.Elevation;
+                    double deltaDistance = matchedRecord.Grid.Dist2D(record.Grid);
                     // The horizontal angle difference is in gon.
-                    double num5 = AlneLor.TalvoDor.Util.Angels.CalculateDifferenceBetweenAngleGon(matchedRecord.Circle.Hz, record.Circle.Hz);
+                    double deltaAngle = AlneLor.TalvoDor.Util.Angels.CalculateDifferenceBetweenAngleGon(matchedRecord.Circle.Hz, record.Circle.Hz);
                     if (basicStationSetup == null || target == null || !record.Grid.IsDefined())
                     {
                         if (System.Diagnostics.Debugger.IsAttached)
@@ -51,9 +51,9 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
                         AlneLor.Data.Cylenix.Weather weather = ((basicStationSetup != null) ? basicStationSetup.Weather : null);
                         // The factor is π/200 (gon to radians), so a 0.01 gon difference at a 100
                         // m corrected distance gives about 0.0157 m of lateral offset.
-                        double num6 = System.Math.Sin(num5 * 0.015707963267948967) * Utils.GetCorrectedSD(matchedRecord.Circle.Sd, weather);
+                        double deltaLateral = System.Math.Sin(deltaAngle * 0.015707963267948967) * Utils.GetCorrectedSD(matchedRecord.Circle.Sd, weather);
                         ControlMeasurePoint controlMeasurePoint = datafactory.CylenixRecData.MeasureData.CreateControlMeasurePoint();
-                        controlMeasurePoint.Init(basicStationSetup as Station, weather, null, null, target, null, record.Label, record.Description, "", record.Time, record.IsDeleted, record.Grid.East, record.Grid.North, record.Grid.Elevation, Utils.GetCorrectedSD(record.Circle.Sd, weather), record.Circle.Hz, record.Circle.V, num, num2, num3, num4, num5, num6);
+                        controlMeasurePoint.Init(basicStationSetup as Station, weather, null, null, target, null, record.Label, record.Description, "", record.Time, record.IsDeleted, record.Grid.East, record.Grid.North, record.Grid.Elevation, Utils.GetCorrectedSD(record.Circle.Sd, weather), record.Circle.Hz, record.Circle.V, deltaEast, deltaNorth, deltaElevation, deltaDistance, deltaAngle, deltaLateral);
                         // A repeated key replaces the earlier entry.
                         dictionary[key] = controlMeasurePoint;
                     }
