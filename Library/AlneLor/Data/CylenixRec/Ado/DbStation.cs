@@ -810,7 +810,7 @@ namespace AlneLor.Data.CylenixRec.Ado
                     {
                         while (dbReader.Read())
                         {
-                            retList.Add((BackSight)BackSightRecord.FromDataReader(dbReader, m_Dbc, m_UndoNeeded));
+                            retList.Add(BackSightRecord.FromDataReader(dbReader, m_Dbc, m_UndoNeeded));
                         }
                     }
                 }
@@ -856,7 +856,7 @@ namespace AlneLor.Data.CylenixRec.Ado
                     {
                         while (dbReader.Read())
                         {
-                            retList.Add((LineMeasurePoint)DbLinePoint.ReadPoint(dbReader, m_Dbc, m_UndoNeeded));
+                            retList.Add(DbLinePoint.ReadPoint(dbReader, m_Dbc, m_UndoNeeded));
                         }
                     }
                 }
@@ -897,7 +897,7 @@ namespace AlneLor.Data.CylenixRec.Ado
                     {
                         while (dbReader.Read())
                         {
-                            retList.Add((TopoMeasurePoint)DbTopoPointRecord.FromReader(dbReader, m_Dbc, m_UndoNeeded));
+                            retList.Add(DbTopoPointRecord.FromReader(dbReader, m_Dbc, m_UndoNeeded));
                         }
                     }
                 }
@@ -1089,7 +1089,7 @@ namespace AlneLor.Data.CylenixRec.Ado
                     {
                         while (dbReader.Read())
                         {
-                            retList.Add((ProfileMeasurePoint)StoredMeasurePoint2.ReadPoint(dbReader, m_Dbc, m_UndoNeeded));
+                            retList.Add(StoredMeasurePoint2.ReadPoint(dbReader, m_Dbc, m_UndoNeeded));
                         }
                     }
                 }
@@ -1693,7 +1693,7 @@ namespace AlneLor.Data.CylenixRec.Ado
                             Convert.ToBoolean(dbReader.GetInt32(18)),           // deleted
                             dbReader.GetInt32(19),                              // import map
                             dbc                                                 // dbc
-                ) : (DbStation)null;
+                ) : null;
         }
 
         internal static DbStation FindByName(string name, string userName, DatabaseContext dbc)
@@ -1720,7 +1720,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 
             dbc.DbManager.Close();
 
-            return id > 0 ? FindByRowId(id, userName, dbc) : (DbStation)null;
+            return id > 0 ? FindByRowId(id, userName, dbc) : null;
         }
 
         internal static DbStation FindByRowId(int id, string userName, DatabaseContext dbc)

@@ -21,7 +21,7 @@ namespace AlneLor.Data.CylenixRec.Misc {
                 // This type check is always true for a non-null element and false for null, so
                 // null entries are skipped.
                 if (station is Station) {
-                    Station s = (Station)station;
+                    Station s = station;
 
                     // check if any point is not deleted
                     bool containsPoint = s.ContainsMeasurePoints();

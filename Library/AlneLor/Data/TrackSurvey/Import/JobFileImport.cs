@@ -163,7 +163,7 @@ namespace AlneLor.Data.TrackSurvey.Import
 				// it is classified afterwards.
 				if(string.IsNullOrEmpty((string)name) == false && !XmlValueReader.boq(jnode)) {
 					this.xmlPoints[name] = jnode;
-					bool covered = this.jParser.DoClassification((AlneLor.Data.Cylenix.Import.JobXml.Types.StrID)id, (AlneLor.Data.Cylenix.Import.JobXml.Types.StrName)name, flags1, flags2, utmflags, jnode);
+					bool covered = this.jParser.DoClassification(id, name, flags1, flags2, utmflags, jnode);
 					if(!covered) {
 						// A name from the name list takes priority over every flag combination.
 						if(IsListedName(name)) {

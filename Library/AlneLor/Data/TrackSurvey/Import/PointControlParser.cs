@@ -49,7 +49,7 @@ namespace AlneLor.Data.TrackSurvey.Import
                 Target convertedTarget = XmlValueReader.ReadTarget(mapTargets, value, (string)StringTable.pao(30603));
                 // An incomplete record breaks into an attached debugger and is then skipped; with
                 // no debugger attached it is skipped silently.
-                if (convertedSetup == null || convertedTarget == (Target)null || !basicPoint.IsDefined())
+                if (convertedSetup == null || convertedTarget == null || !basicPoint.IsDefined())
                 {
                     if (System.Diagnostics.Debugger.IsAttached)
                         System.Diagnostics.Debugger.Break();

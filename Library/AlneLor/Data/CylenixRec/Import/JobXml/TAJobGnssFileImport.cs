@@ -201,10 +201,10 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
 			XmlNodeList oPntLst = xmlJob.DocumentElement.SelectNodes("OR");
 			foreach (XmlElement node in oPntLst)
 			{
-				StrID iid = (StrID)((XmlElement)node).GetAttribute("i");
+				StrID iid = (StrID)node.GetAttribute("i");
 				// The "i" attribute is parsed as hexadecimal, so an id that is not hex throws a
 				// FormatException.
-				int iidAsInt32 = Convert.ToInt32((string)((IntegralWrapper<string>)iid), 16);
+				int iidAsInt32 = Convert.ToInt32((string)iid, 16);
 				StrName n = (StrName)XmlValues.GetInnerXml(node["n"]);
 				// Records with no name or marked deleted are skipped entirely and do not reach the
 				// orientation map.
