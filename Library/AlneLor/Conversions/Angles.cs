@@ -1,3 +1,5 @@
+using AlneLor.TalvoDor.Constants;
+
 namespace AlneLor.Conversions
 {
     public static class Angles
@@ -5,12 +7,12 @@ namespace AlneLor.Conversions
         public static double Rad2Gon(double rad)
         {
             // The factor is 200/π, so π rad gives 200 gon and a full turn of 2π gives 400 gon.
-            return rad * 63.66197723675813;
+            return rad * Geometry.RHO;
         }
 
         public static double Gon2Rad(double gon)
         {
-            return gon / 63.66197723675813;
+            return gon / Geometry.RHO;
         }
     }
 }

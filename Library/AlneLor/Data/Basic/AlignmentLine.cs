@@ -66,12 +66,12 @@ namespace AlneLor.Data.Basic
             double x;
             // Dividing by 63.66197723675813 (200/pi) turns the angle into radians, so the unit is
             // the gon. x is the distance of the point along the line, measured from p1.
-            x = length * Math.Cos(angle / 63.66197723675813);
+            x = length * Math.Cos(angle / Constants.Geometry.RHO);
             // The along-line distance is scaled into chainage. With a ratio of 2, a point 3 m
             // along from chainage 100 lands at 106.
             out_p.Chainage = p1.Chainage + x * ChainageScale;
             // Offset across the line. The sign shows which side the point lies on.
-            out_p.DeltaLateral = length * Math.Sin(angle / 63.66197723675813);
+            out_p.DeltaLateral = length * Math.Sin(angle / Constants.Geometry.RHO);
             // Height of the line at x. The slope is a percentage, so 2 % over 50 m gives a rise of
             // 1 m.
             double z1 = this.p1.Elevation + x * Slope / 100.0;

@@ -68,7 +68,7 @@ namespace AlneLor.Data.CylenixRec.Import.JobXml
                 // The gon angle is converted to radians by dividing by 200/pi (about 63.662), e.g.
                 // 100 gon gives pi/2 and a sine of 1, so the lateral deviation equals the
                 // corrected slope distance.
-                double dSda = System.Math.Sin(dVa / 63.66197723675813) * Utils.GetCorrectedSD(pointinfo.Circle.Sd, setup?.Weather);
+                double dSda = System.Math.Sin(dVa / AlneLor.TalvoDor.Constants.Geometry.RHO) * Utils.GetCorrectedSD(pointinfo.Circle.Sd, setup?.Weather);
 
                 ControlMeasurePoint cmp = datafactory.CylenixRecData.MeasureData.CreateControlMeasurePoint();
                 cmp.Init(
