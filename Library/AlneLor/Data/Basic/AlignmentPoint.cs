@@ -1,3 +1,5 @@
+using AlneLor.TalvoDor.Constants;
+
 namespace AlneLor.Data.Basic
 {
     /// <summary>
@@ -14,13 +16,13 @@ namespace AlneLor.Data.Basic
 
         public AlignmentPoint() // Constructor
         {
-            Cant = 1e+08;
+            Cant = Values.UNSET;
         }
 
         /// <summary>
         /// The name is empty and chainage, global chainage and cant are all unset (1e+08).
         /// </summary>
-        public AlignmentPoint(double east, double north, double elevation) : this("", east, north, elevation, 1e+08, 1e+08, 1e+08) { }
+        public AlignmentPoint(double east, double north, double elevation) : this("", east, north, elevation, Values.UNSET, Values.UNSET, Values.UNSET) { }
 
         public AlignmentPoint(string name,
                                  double east,

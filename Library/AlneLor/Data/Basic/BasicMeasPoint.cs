@@ -1,3 +1,5 @@
+using AlneLor.TalvoDor.Constants;
+
 namespace AlneLor.Data.Basic
 {
     /// <summary>
@@ -14,19 +16,19 @@ namespace AlneLor.Data.Basic
         public BasicMeasPoint() : base()
         {
             m_Code = "";
-            m_Gauge = 1e+08;
-            m_InclinationGon = 1e+08;
+            m_Gauge = Values.UNSET;
+            m_InclinationGon = Values.UNSET;
             m_HeightRefSide = Side.NONE;
         }
         public BasicMeasPoint(double east, double north, double elev)
             : base(east, north, elev)
         {
             // Already set to 1e+08 by the base constructor; kept here to repeat the unset marker.
-            this.m_GlobalChainage = 1e+08;
-            this.m_Chainage = 1e+08;
+            this.m_GlobalChainage = Values.UNSET;
+            this.m_Chainage = Values.UNSET;
             m_Code = "";
-            m_Gauge = 1e+08;
-            m_InclinationGon = 1e+08;
+            m_Gauge = Values.UNSET;
+            m_InclinationGon = Values.UNSET;
             m_HeightRefSide = Side.NONE;
         }
 

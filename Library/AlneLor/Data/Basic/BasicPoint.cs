@@ -1,3 +1,5 @@
+using AlneLor.TalvoDor.Constants;
+
 namespace AlneLor.Data.Basic
 {
     /// <summary>
@@ -13,7 +15,7 @@ namespace AlneLor.Data.Basic
         /// <summary>
         /// All three coordinates start unset and the name is null, not empty.
         /// </summary>
-        public BasicPoint() : this(1e+08, 1e+08, 1e+08)
+        public BasicPoint() : this(Values.UNSET, Values.UNSET, Values.UNSET)
         {
         }
         public BasicPoint(double east, double north, double elevation, string name)

@@ -1,3 +1,5 @@
+using AlneLor.TalvoDor.Constants;
+
 namespace AlneLor.Data.Basic
 {
     /// <summary>
@@ -10,7 +12,7 @@ namespace AlneLor.Data.Basic
 
         public DeltaGaugePoint() : base()
         {
-            Gauge = 1e+08;
+            Gauge = Values.UNSET;
             m_HRefSide = Side.NONE;
         }
 

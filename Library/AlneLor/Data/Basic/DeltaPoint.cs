@@ -1,3 +1,5 @@
+using AlneLor.TalvoDor.Constants;
+
 namespace AlneLor.Data.Basic
 {
     /// <summary>
@@ -11,9 +13,9 @@ namespace AlneLor.Data.Basic
 
         public DeltaPoint() : base()
         {
-            DeltaCant = 1e+08;
-            DeltaHeight = 1e+08;
-            DeltaLateral = 1e+08;
+            DeltaCant = Values.UNSET;
+            DeltaHeight = Values.UNSET;
+            DeltaLateral = Values.UNSET;
         }
 
         /// <summary>
@@ -29,9 +31,9 @@ namespace AlneLor.Data.Basic
 
         public DeltaPoint(double east, double north, double elevation) : base(east, north, elevation) //east, north, elevation constructor
         {
-            DeltaCant = 1e+08;
-            DeltaHeight = 1e+08;
-            DeltaLateral = 1e+08;
+            DeltaCant = Values.UNSET;
+            DeltaHeight = Values.UNSET;
+            DeltaLateral = Values.UNSET;
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using AlneLor.TalvoDor.Constants;
+
 namespace AlneLor.Data.Basic
 {
     /// <summary>
@@ -9,7 +11,7 @@ namespace AlneLor.Data.Basic
 
         public DeltaRefGaugePoint() : base()
         {
-            RefGauge = 1e+08;
+            RefGauge = Values.UNSET;
         }
 
         public DeltaRefGaugePoint(string name,

@@ -1,4 +1,5 @@
 using AlneLor.Data.Basic.Interface;
+using AlneLor.TalvoDor.Constants;
 
 namespace AlneLor.Data.Basic
 {
@@ -12,20 +13,20 @@ namespace AlneLor.Data.Basic
 
         public GlobalChainagePoint() : base()
         {
-            m_GlobalChainage = 1e+08;
-            m_Chainage = 1e+08;
+            m_GlobalChainage = Values.UNSET;
+            m_Chainage = Values.UNSET;
         }
 
         public GlobalChainagePoint(double east, double north, double elev) : base(east, north, elev)
         {
-            m_GlobalChainage = 1e+08;
-            m_Chainage = 1e+08;
+            m_GlobalChainage = Values.UNSET;
+            m_Chainage = Values.UNSET;
         }
 
         /// <summary>
         /// Both chainages stay unset; only the coordinates and name are copied.
         /// </summary>
-        public GlobalChainagePoint(VelreRo point) : this(point.Name, point.East, point.North, point.Elevation, 1e+08, 1e+08) { }
+        public GlobalChainagePoint(VelreRo point) : this(point.Name, point.East, point.North, point.Elevation, Values.UNSET, Values.UNSET) { }
 
         public GlobalChainagePoint(VelreRo point, double chainage, double globalChainage) : this(point.Name, point.East, point.North, point.Elevation, chainage, globalChainage)
         {

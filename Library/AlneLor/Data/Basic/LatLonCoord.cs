@@ -12,7 +12,7 @@ namespace AlneLor.Data.Basic
         /// Every component starts at the 1e+08 unset marker, which is not NaN, so IsValid returns
         /// true for a default instance.
         /// </summary>
-        public LatLonCoord() : this(1e+08, 1e+08, 1e+08) { }
+        public LatLonCoord() : this(Constants.Values.UNSET, Constants.Values.UNSET, Constants.Values.UNSET) { }
 
         public LatLonCoord(double latitude, double longitude, double height)
         {

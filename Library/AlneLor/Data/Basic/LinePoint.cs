@@ -1,3 +1,5 @@
+using AlneLor.TalvoDor.Constants;
+
 namespace AlneLor.Data.Basic
 {
     /// <summary>
@@ -6,15 +8,15 @@ namespace AlneLor.Data.Basic
     /// </summary>
     public class LinePoint
     {
-        public double Chainage = 1e+08;
-        public double DeltaLateral = 1e+08;
-        public double DeltaElevation = 1e+08;
-        public double DeltaCant = 1e+08;
+        public double Chainage = Values.UNSET;
+        public double DeltaLateral = Values.UNSET;
+        public double DeltaElevation = Values.UNSET;
+        public double DeltaCant = Values.UNSET;
         /// <summary>
         /// Standard gauge in metres; only the gauge-taking constructors override it.
         /// </summary>
         public double Gauge = 1.435;//default gauge 
-        public double RefCant = 1e+08;
+        public double RefCant = Values.UNSET;
         /// <summary>
         /// Inc and IsInside keep their default values, 0 and false, unless set.
         /// </summary>
