@@ -89,7 +89,7 @@ namespace AlneLor.Data.QualityReport
         {
             get
             {
-                return this.dme(this.GaugeMeas, this.GaugeRef);
+                return this.Diff(this.GaugeMeas, this.GaugeRef);
             }
         }
 
@@ -97,7 +97,7 @@ namespace AlneLor.Data.QualityReport
         {
             get
             {
-                return this.dme(this.CantRef, this.CantMeas);
+                return this.Diff(this.CantRef, this.CantMeas);
             }
         }
 
@@ -105,7 +105,7 @@ namespace AlneLor.Data.QualityReport
         {
             get
             {
-                return this.dme(this.ElevationLeftRef, this.ElevationLeftMeas);
+                return this.Diff(this.ElevationLeftRef, this.ElevationLeftMeas);
             }
         }
 
@@ -113,7 +113,7 @@ namespace AlneLor.Data.QualityReport
         {
             get
             {
-                return this.dme(this.ElevationRightRef, this.ElevationRightMeas);
+                return this.Diff(this.ElevationRightRef, this.ElevationRightMeas);
             }
         }
 
@@ -121,7 +121,7 @@ namespace AlneLor.Data.QualityReport
         {
             get
             {
-                return this.dme(this.ShortHorChordRef, this.ShortHorChordMeas);
+                return this.Diff(this.ShortHorChordRef, this.ShortHorChordMeas);
             }
         }
 
@@ -129,7 +129,7 @@ namespace AlneLor.Data.QualityReport
         {
             get
             {
-                return this.dme(this.LongHorChordRef, this.LongHorChordMeas);
+                return this.Diff(this.LongHorChordRef, this.LongHorChordMeas);
             }
         }
 
@@ -137,7 +137,7 @@ namespace AlneLor.Data.QualityReport
         {
             get
             {
-                return this.dme(this.ShortHorVersineOverlappingRef, this.ShortHorVersineOverlappingMeas);
+                return this.Diff(this.ShortHorVersineOverlappingRef, this.ShortHorVersineOverlappingMeas);
             }
         }
 
@@ -145,7 +145,7 @@ namespace AlneLor.Data.QualityReport
         {
             get
             {
-                return this.dme(this.LongHorVersineOverlappingRef, this.LongHorVersineOverlappingMeas);
+                return this.Diff(this.LongHorVersineOverlappingRef, this.LongHorVersineOverlappingMeas);
             }
         }
 
@@ -156,7 +156,7 @@ namespace AlneLor.Data.QualityReport
         {
             get
             {
-                return this.dme(this.TwistMeas, this.TwistRef);
+                return this.Diff(this.TwistMeas, this.TwistRef);
             }
         }
 
@@ -165,7 +165,7 @@ namespace AlneLor.Data.QualityReport
         /// returns 100000000 as a marker, so callers comparing against tolerances see it as
         /// exceeded instead of getting NaN.
         /// </summary>
-        private double dme(double a, double b)
+        private double Diff(double a, double b)
         {
 
             if (!TalvoDor.Constants.Values.IsNan(a) && !TalvoDor.Constants.Values.IsNan(b))
