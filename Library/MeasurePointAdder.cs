@@ -90,9 +90,8 @@ internal class MeasurePointAdder
     AlneLor.Data.CylenixRec.TopoMeasurePoint data =
                         datafactory.CylenixRecData.MeasureData.CreateTopoMeasurePoint();
 
-    // Casting through object lets a setup that is not a Station give null here instead of failing
-    // to compile or throwing.
-    Station station = (object)setup as Station;
+    // A setup that is not a Station gives null here instead of throwing.
+    Station station = setup as Station;
 
     // The slope distance is corrected for the setup's weather before storing, while Hz and V are
     // stored as read.
@@ -149,7 +148,7 @@ internal class MeasurePointAdder
     AlneLor.Data.CylenixRec.TopoMeasurePoint data = 
                         datafactory.CylenixRecData.MeasureData.CreateTopoMeasurePoint();
 
-    Station station = (object)setup as Station;
+    Station station = setup as Station;
 
     data.Init(station, weather, trolley, trolleyorient, target, null, ptInfo.Label,
               ptInfo.Description, "", ptInfo.Time, ptInfo.IsDeleted, ptInfo.Grid.East, ptInfo.Grid.North, ptInfo.Grid.Elevation,

@@ -405,7 +405,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
         int value;
         // A record that does not implement IIdentifiable, or a null record, yields 0 as the parent
         // id written into the row.
-        var identifiable = (object)record as IIdentifiable;
+        var identifiable = record as IIdentifiable;
         if (identifiable != null)
             value = identifiable.Id;
         else

@@ -128,7 +128,7 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
 
         // The core id is taken from the project only when it implements IIdentifiable; otherwise
         // coreId keeps its prior value, 0 for a fresh instance.
-        IIdentifiable identifiable = (object)parent as IIdentifiable;
+        IIdentifiable identifiable = parent as IIdentifiable;
         if (identifiable != null)
             this.coreId = identifiable.Id;
 

@@ -132,7 +132,7 @@ internal class TrackPointRecord : MksRecord, IIdentifiable
   {
     // Any mks that does not implement IIdentifiable is stored with mksId 0. A null mks gives 0 as
     // well, because the as-cast yields null.
-    IIdentifiable identifiable = (object) mks as IIdentifiable;
+    IIdentifiable identifiable = mks as IIdentifiable;
     this.mksId = 0;
     if (identifiable != null)
       this.mksId = identifiable.Id;
