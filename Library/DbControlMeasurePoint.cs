@@ -103,7 +103,7 @@ internal class DbControlMeasurePoint : ControlMeasurePoint, IPointWeight
     /// The context's number format decides how doubles are written into SQL text. It must produce a
     /// decimal separator the database accepts, or stored values change or statements fail.
     /// </summary>
-    private IFormatProvider FormatInfo => (IFormatProvider)context.NumberFormat;
+    private IFormatProvider FormatInfo => context.NumberFormat;
 
     /// <summary>
     /// Doubles every single quote so a text value can sit inside a quoted SQL literal. A null input

@@ -187,8 +187,8 @@ internal class EnumTableHelper
         // so earlier values are not carried over.
         command.CommandText = "$usp_" + tableName + "($Value, $Text)";
         command.Parameters.Clear();
-        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", (object)num));
-        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Text", (object)name));
+        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", num));
+        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Text", name));
         command.Prepare();
         command.ExecuteNonQuery();
     }
@@ -205,9 +205,9 @@ internal class EnumTableHelper
         string name = value.ToString();
         command.CommandText = "$usp_" + tableName + "($Value, $Text, $Description)";
         command.Parameters.Clear();
-        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", (object)num));
-        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Text", (object)name));
-        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Description", (object)text));
+        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", num));
+        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Text", name));
+        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Description", text));
         command.Prepare();
         command.ExecuteNonQuery();
     }
@@ -220,7 +220,7 @@ internal class EnumTableHelper
         System.Data.Common.DbCommand dbCommand = command;
         dbCommand.CommandText = "SELECT Count(*) FROM " + tableName + " Where Value=$Value";
         command.Parameters.Clear();
-        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", (object)value));
+        command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", value));
         command.Prepare();
 
         // Count(*) comes back as a long; any count above zero means the value is present.

@@ -144,35 +144,35 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
                                      "refsideheight, refsidehor, pointtype, name, code, originname, originorigintype, " +
                                      "originProjectName, originProjectType, originTime, horlimit, verlimit, pointorder, " +
                                      "del, timestamp, rev) VALUES ('" + this.coreId.ToString() + "','" +
-                                     this.chainageValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.globalChainageValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.dCantValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.dqRawValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.dhRawValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.dqMeasValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.dhMeasValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.dqRampValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.dhRampValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.gaugeValue.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
+                                     this.chainageValue.ToString(this.parent.NumberFormat) + "','" +
+                                     this.globalChainageValue.ToString(this.parent.NumberFormat) + "','" +
+                                     this.dCantValue.ToString(this.parent.NumberFormat) + "','" +
+                                     this.dqRawValue.ToString(this.parent.NumberFormat) + "','" +
+                                     this.dhRawValue.ToString(this.parent.NumberFormat) + "','" +
+                                     this.dqMeasValue.ToString(this.parent.NumberFormat) + "','" +
+                                     this.dhMeasValue.ToString(this.parent.NumberFormat) + "','" +
+                                     this.dqRampValue.ToString(this.parent.NumberFormat) + "','" +
+                                     this.dhRampValue.ToString(this.parent.NumberFormat) + "','" +
+                                     this.gaugeValue.ToString(this.parent.NumberFormat) + "','" +
                                      Convert.ToInt32(this.heightRefSideValue) + "','" +
                                      Convert.ToInt32(this.horRefSideValue) + "','" +
                                      Convert.ToInt32(this.vorsysPointKind) + "',@name,@code,@originName,'" +
                                      Convert.ToInt32(this.origin.OriginType) + "',@originProjectName,'" +
                                      Convert.ToInt32(this.origin.ProjectType) + "','" + timestampAsString + "','" +
-                                     this.horizontalLimit.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.verticalLimit.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
-                                     this.order.ToString((IFormatProvider)this.parent.NumberFormat) + "','" +
+                                     this.horizontalLimit.ToString(this.parent.NumberFormat) + "','" +
+                                     this.verticalLimit.ToString(this.parent.NumberFormat) + "','" +
+                                     this.order.ToString(this.parent.NumberFormat) + "','" +
                                      Convert.ToInt32(this.isDeleted) + "','" +
                                      AlneLor.Conversions.TimestampConverter.ToLongDB(this.pointTimestamp) + "','" +
                                      this.revision + "')";
 
-            pameterCmd.Parameters.Add((object)new System.Data.SQLite.SQLiteParameter("@name", (object)this.pointName));
-            pameterCmd.Parameters.Add((object)new System.Data
-                .SQLite.SQLiteParameter("@code", (object)this.pointCode));
-            pameterCmd.Parameters.Add((object)new System.Data.SQLite
-                .SQLiteParameter("@originName", (object)this.origin.Name));
-            pameterCmd.Parameters.Add((object)new System.Data
-                .SQLite.SQLiteParameter("@originProjectName", (object)this.origin.ProjectName));
+            pameterCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@name", this.pointName));
+            pameterCmd.Parameters.Add(new System.Data
+                .SQLite.SQLiteParameter("@code", this.pointCode));
+            pameterCmd.Parameters.Add(new System.Data.SQLite
+                .SQLiteParameter("@originName", this.origin.Name));
+            pameterCmd.Parameters.Add(new System.Data
+                .SQLite.SQLiteParameter("@originProjectName", this.origin.ProjectName));
             // Only when a row was inserted is the new row id read back; if nothing was inserted,
             // id stays 0 and later UPDATE and DELETE statements match no row.
             if (pameterCmd.ExecuteNonQuery() != 0)
@@ -210,7 +210,7 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             // The undo entry is pushed before the field changes, so it captures the old name;
             // replaying it restores the value that was current before this set.
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET name=@name WHERE id=" + this.id.ToString(), (object)new System.Data.SQLite.SQLiteParameter("@name", (object)this.pointName));
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET name=@name WHERE id=" + this.id.ToString(), new System.Data.SQLite.SQLiteParameter("@name", this.pointName));
             // The stored name is the validated form, which may differ from value; a later set with
             // the same raw value is therefore not caught by the equality check above and writes
             // again.
@@ -219,7 +219,7 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             try
             {
                 dbCommand.CommandText = "UPDATE " + this.tableName + " SET name=@name WHERE id=" + this.id.ToString();
-                dbCommand.Parameters.Add((object)new System.Data.SQLite.SQLiteParameter("@name", (object)this.pointName));
+                dbCommand.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@name", this.pointName));
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -243,13 +243,13 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (!(value != this.pointCode))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET code=@code WHERE id=" + this.id.ToString(), (object)new System.Data.SQLite.SQLiteParameter("@code", (object)this.pointCode));
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET code=@code WHERE id=" + this.id.ToString(), new System.Data.SQLite.SQLiteParameter("@code", this.pointCode));
             this.pointCode = AlneLor.Data.Helper.DataChecker.CreateValidCode(value);
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
                 dbCommand.CommandText = "UPDATE " + this.tableName + " SET code=@code WHERE id=" + this.id.ToString();
-                dbCommand.Parameters.Add((object)new System.Data.SQLite.SQLiteParameter("@code", (object)this.pointCode));
+                dbCommand.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@code", this.pointCode));
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -278,12 +278,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             // is formatted with the context's number format, so the undo text only parses if that
             // format writes a dot decimal separator that SQLite accepts.
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET ch=" + this.chainageValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET ch=" + this.chainageValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.chainageValue = value;
             System.Data.Common.DbCommand pameterCmd = this.parent.DbManager.Open(true);
             try
             {
-                pameterCmd.CommandText = "UPDATE " + this.tableName + " SET ch=" + this.chainageValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                pameterCmd.CommandText = "UPDATE " + this.tableName + " SET ch=" + this.chainageValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 pameterCmd.ExecuteNonQuery();
             }
             finally
@@ -307,12 +307,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (AlneLor.TalvoDor.Constants.Values.IsEqual(value, this.globalChainageValue))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET globalch=" + this.globalChainageValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET globalch=" + this.globalChainageValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.globalChainageValue = value;
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
-                dbCommand.CommandText = "UPDATE " + this.tableName + " SET globalch=" + this.globalChainageValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                dbCommand.CommandText = "UPDATE " + this.tableName + " SET globalch=" + this.globalChainageValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -336,12 +336,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (AlneLor.TalvoDor.Constants.Values.IsEqual(value, this.dCantValue))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET dc=" + this.dCantValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET dc=" + this.dCantValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.dCantValue = value;
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
-                dbCommand.CommandText = "UPDATE " + this.tableName + " SET dc=" + this.dCantValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                dbCommand.CommandText = "UPDATE " + this.tableName + " SET dc=" + this.dCantValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -365,12 +365,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (AlneLor.TalvoDor.Constants.Values.IsEqual(value, this.dqRawValue))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET refDqRaw=" + this.dqRawValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET refDqRaw=" + this.dqRawValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.dqRawValue = value;
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
-                dbCommand.CommandText = "UPDATE " + this.tableName + " SET refDqRaw=" + this.dqRawValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                dbCommand.CommandText = "UPDATE " + this.tableName + " SET refDqRaw=" + this.dqRawValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -394,12 +394,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (AlneLor.TalvoDor.Constants.Values.IsEqual(value, this.dhRawValue))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET refDhRaw=" + this.dhRawValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET refDhRaw=" + this.dhRawValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.dhRawValue = value;
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
-                dbCommand.CommandText = "UPDATE " + this.tableName + " SET refDhRaw=" + this.dhRawValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                dbCommand.CommandText = "UPDATE " + this.tableName + " SET refDhRaw=" + this.dhRawValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -423,12 +423,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (AlneLor.TalvoDor.Constants.Values.IsEqual(value, this.dqMeasValue))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET inputDqMeas=" + this.dqMeasValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET inputDqMeas=" + this.dqMeasValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.dqMeasValue = value;
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
-                dbCommand.CommandText = "UPDATE " + this.tableName + " SET inputDqMeas=" + this.dqMeasValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                dbCommand.CommandText = "UPDATE " + this.tableName + " SET inputDqMeas=" + this.dqMeasValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -452,12 +452,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (AlneLor.TalvoDor.Constants.Values.IsEqual(value, this.dhMeasValue))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET inputDhMeas=" + this.dhMeasValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET inputDhMeas=" + this.dhMeasValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.dhMeasValue = value;
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
-                dbCommand.CommandText = "UPDATE " + this.tableName + " SET inputDhMeas=" + this.dhMeasValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                dbCommand.CommandText = "UPDATE " + this.tableName + " SET inputDhMeas=" + this.dhMeasValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -481,12 +481,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (AlneLor.TalvoDor.Constants.Values.IsEqual(value, this.dqRampValue))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET outputDqRamp=" + this.dqRampValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET outputDqRamp=" + this.dqRampValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.dqRampValue = value;
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
-                dbCommand.CommandText = "UPDATE " + this.tableName + " SET outputDqRamp=" + this.dqRampValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                dbCommand.CommandText = "UPDATE " + this.tableName + " SET outputDqRamp=" + this.dqRampValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -510,12 +510,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (AlneLor.TalvoDor.Constants.Values.IsEqual(value, this.dhRampValue))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET outputDhRamp=" + this.dhRampValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET outputDhRamp=" + this.dhRampValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.dhRampValue = value;
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
-                dbCommand.CommandText = "UPDATE " + this.tableName + " SET outputDhRamp=" + this.dhRampValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                dbCommand.CommandText = "UPDATE " + this.tableName + " SET outputDhRamp=" + this.dhRampValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 dbCommand.ExecuteNonQuery();
             }
             finally
@@ -539,12 +539,12 @@ internal class StoredTampPoint : AlneLor.Data.CylenixTamp.TampPoint, IIdentifiab
             if (AlneLor.TalvoDor.Constants.Values.IsEqual(value, this.gaugeValue))
                 return;
             if (this.undoEnabled)
-                this.undoStack.PushBack("UPDATE " + this.tableName + " SET gauge=" + this.gaugeValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
+                this.undoStack.PushBack("UPDATE " + this.tableName + " SET gauge=" + this.gaugeValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString());
             this.gaugeValue = value;
             System.Data.Common.DbCommand dbCommand = this.parent.DbManager.Open(true);
             try
             {
-                dbCommand.CommandText = "UPDATE " + this.tableName + " SET gauge=" + this.gaugeValue.ToString((IFormatProvider)this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
+                dbCommand.CommandText = "UPDATE " + this.tableName + " SET gauge=" + this.gaugeValue.ToString(this.parent.NumberFormat) + " WHERE id=" + this.id.ToString();
                 dbCommand.ExecuteNonQuery();
             }
             finally
