@@ -306,17 +306,16 @@ internal class ResectionResidualRecord : ResectionResidual, IDeletable, IIdentif
 		AngleResidual circle,
 		int dimension)
 	{
-		// The nullable or wrapped residual values are cast to double. A missing value throws here,
-		// before anything is written to the database.
+		// A null coordinates or circle throws here, before anything is written to the database.
 		Init(
 			setup,
 			name,
-			(double)coordinates.East,
-			(double)coordinates.North,
-			(double)coordinates.Elevation,
-			(double)circle.CircleHz,
-			(double)circle.CircleV,
-			(double)circle.SlopeDistance,
+			coordinates.East,
+			coordinates.North,
+			coordinates.Elevation,
+			circle.CircleHz,
+			circle.CircleV,
+			circle.SlopeDistance,
 			dimension);
 	}
 

@@ -354,7 +354,7 @@ internal class SqlRampPoint : RampPoint, IIdentifiable
   public override int GetHashCode()
   {
     // Uses the same Id as Equals, so equal points hash alike.
-    return (int)id;
+    return id;
   }
 
   #endregion

@@ -78,7 +78,7 @@ internal class StationXmlReader
             }
             // The entry is keyed by IDName, so a duplicate IDName replaces the earlier station in
             // the dictionary while both stay in Stations.
-            dictionary[strID] = (BasicStationSetup)station;
+            dictionary[strID] = station;
         }
         return dictionary;
     }
