@@ -3498,8 +3498,7 @@ internal class ChordPointRecord : TravelChordRecordSpline, IIdentifiable
 
     private int CalculateIntId()
     {
-        int num = 0;
-        return num;
+        return 0;
     }
     /// <summary>
     /// Changes the int id and writes it to the row. The old value is pushed first, so undo restores

@@ -284,8 +284,7 @@ internal partial class DbPsrDataRecord : PsrDataRecord, IIdentifiable
 
     private int BuildFlags()
     {
-        var flags = 0;
-        return flags;
+        return 0;
     }
 
     private void SaveFlags(int flags)

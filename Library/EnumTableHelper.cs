@@ -217,8 +217,7 @@ internal class EnumTableHelper
     /// </summary>
     private static bool ValueExists(System.Data.Common.DbCommand command, string tableName, int value)
     {
-        System.Data.Common.DbCommand dbCommand = command;
-        dbCommand.CommandText = "SELECT Count(*) FROM " + tableName + " Where Value=$Value";
+        command.CommandText = "SELECT Count(*) FROM " + tableName + " Where Value=$Value";
         command.Parameters.Clear();
         command.Parameters.Add(new System.Data.SQLite.SQLiteParameter("$Value", value));
         command.Prepare();

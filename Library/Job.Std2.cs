@@ -387,8 +387,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
 
     int GetPrimJobState()
     {
-        int rtn = 0;
-        return rtn;
+        return 0;
     }
 
     /// <summary>

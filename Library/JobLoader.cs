@@ -50,8 +50,7 @@ internal class JobLoader
 	{
 		Job	Jobs( string name )
 		{
-			var pos		= jobs.Find( (d) => d.Name == name );
-			return pos;
+			return jobs.Find( (d) => d.Name == name );
 		}
 
 		string		rName	= vName;

@@ -544,8 +544,7 @@ internal class JobRecord2 : Job, IIdentifiable
 
 	private int ReadPointTypesField()
 	{
-		int v = 0;
-		return v;
+		return 0;
 	}
 
 	private bool IsPointTypesField(int v, int k)

@@ -776,8 +776,7 @@ this.tableName;
     /// </summary>
     private int GetDefaultKmIndex()
     {
-        int value = 0;
-        return value;
+        return 0;
     }
     /// <summary>
     /// Identity is the database id alone. Two entries not yet inserted both have id 0 and compare
