@@ -85,16 +85,16 @@ internal class StationXmlReader
 
     private StationParseResult ParseStation(XmlElement xmlElement)
     {
-        string attribute = xmlElement.GetAttribute("IDName");
-        string attribute2 = xmlElement.GetAttribute("ID");
+        string idName = xmlElement.GetAttribute("IDName");
+        string id = xmlElement.GetAttribute("ID");
         StrName strName = (StrName)XmlValues.GetNodeValue(xmlElement["InstrumentType"]);
-        string name = "";
-        double num = 1.0;
-        double num2 = 0.0;
+        string code = "";
+        double scaleFactor = 1.0;
+        double instrumentHeight = 0.0;
         Target target = XmlValues.SelectTarget(this.targets, xmlElement, "targetXYZID");
         if (target != null)
         {
-            num2 = target.Height;
+            instrumentHeight = target.Height;
         }
         ScaleFactorType scaleFactorType = ScaleFactorType.FIXED;
         StrName strName2 = strName;
@@ -102,32 +102,32 @@ internal class StationXmlReader
         int num3 = 4;
         Weather weather = null;
         BasicPoint coordinateXYZ = this.GetInstrumentPosition(strName2);
-        double num4 = 0.0;
-        double num5 = 1.0;
-        bool isPolar = false;
-        double num6 = 0.0;
-        double num7 = 0.0;
-        double num8 = 0.0;
-        double num9 = 0.0;
+        double hzOrientation = 0.0;
+        double projectionFactor = 1.0;
+        bool elevationComputed = false;
+        double east = 0.0;
+        double north = 0.0;
+        double elevation = 0.0;
+        double rawElevation = 0.0;
         // Coordinates stay at zero when the instrument position is undefined; the elevation is
         // passed twice.
         if (coordinateXYZ != null && coordinateXYZ.IsDefined())
         {
-            num6 = coordinateXYZ.East;
-            num7 = coordinateXYZ.North;
-            num8 = coordinateXYZ.Elevation;
-            num9 = coordinateXYZ.Elevation;
+            east = coordinateXYZ.East;
+            north = coordinateXYZ.North;
+            elevation = coordinateXYZ.Elevation;
+            rawElevation = coordinateXYZ.Elevation;
         }
-        bool isAreaBsl = false;
+        bool deleted = false;
         // The date is read from the ID attribute.
-        DateTime date = AlneLor.Conversions.TimestampConverter.ConvertTimeStamp(attribute2);
+        DateTime date = AlneLor.Conversions.TimestampConverter.ConvertTimeStamp(id);
         ResectionType resectionType = (ResectionType)num3;
         Station station = this.dataFactory.CylenixRecData.MeasureData.CreateStation();
-        station.Init(this.job, (string)strName2, name, date, num2, resectionType, isPolar, scaleFactorType, num, num5, num4, num6, num7, num8, num9, weather, isAreaBsl);
+        station.Init(this.job, (string)strName2, code, date, instrumentHeight, resectionType, elevationComputed, scaleFactorType, scaleFactor, projectionFactor, hzOrientation, east, north, elevation, rawElevation, weather, deleted);
         return new StationParseResult
         {
             Station = station,
-            Key = attribute
+            Key = idName
         };
     }
 
