@@ -97,11 +97,8 @@ internal class StationXmlReader
             instrumentHeight = target.Height;
         }
         ScaleFactorType scaleFactorType = ScaleFactorType.FIXED;
-        StrName strName2 = strName;
-        // Resection type is always built from the value 4 and cast to the enum.
-        int num3 = 4;
         Weather weather = null;
-        BasicPoint coordinateXYZ = this.GetInstrumentPosition(strName2);
+        BasicPoint coordinateXYZ = this.GetInstrumentPosition(strName);
         double hzOrientation = 0.0;
         double projectionFactor = 1.0;
         bool elevationComputed = false;
@@ -121,9 +118,9 @@ internal class StationXmlReader
         bool deleted = false;
         // The date is read from the ID attribute.
         DateTime date = AlneLor.Conversions.TimestampConverter.ConvertTimeStamp(id);
-        ResectionType resectionType = (ResectionType)num3;
+        ResectionType resectionType = ResectionType.FROM_SC_FILE;
         Station station = this.dataFactory.CylenixRecData.MeasureData.CreateStation();
-        station.Init(this.job, (string)strName2, code, date, instrumentHeight, resectionType, elevationComputed, scaleFactorType, scaleFactor, projectionFactor, hzOrientation, east, north, elevation, rawElevation, weather, deleted);
+        station.Init(this.job, (string)strName, code, date, instrumentHeight, resectionType, elevationComputed, scaleFactorType, scaleFactor, projectionFactor, hzOrientation, east, north, elevation, rawElevation, weather, deleted);
         return new StationParseResult
         {
             Station = station,
