@@ -303,8 +303,8 @@ internal class TrackSurveyImporter {
 		AlneLor.Data.Cylenix.Target target = df.Cylenix.CreateTarget();
 		target.Init( backsight.Target );
 		BacksightCore result = df.TrackSurveyData.CreateSetupBacksight() as BacksightCore;
-		// The priority is fixed at 3 and the description is empty for every imported backsight.
-		result.Setup( setupId, (Priority)3, backsight.Name, string.Empty, backsight.East, backsight.North, backsight.Elevation, dimension, backsight.Enabled, target );
+		// The priority is fixed at Critical and the description is empty for every imported backsight.
+		result.Setup( setupId, Priority.Critical, backsight.Name, string.Empty, backsight.East, backsight.North, backsight.Elevation, dimension, backsight.Enabled, target );
 		return result;
 	}
 	private static void CreateSetupObservation(AlneLor.Data.DataFactory df, AlneLor.Data.Cylenix.BackSight backsight, BacksightCore setupBacksight){
