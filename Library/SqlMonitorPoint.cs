@@ -47,25 +47,25 @@ internal sealed class SqlMonitorPoint : MonitorPoint, IIdentifiable, IEquatable<
         SetRightFromParameter(rights);
     }
 
-    public override void Init(MonitorTrackJob monitorTrackJob, string text, string text2, string text3, double num, double num2, double num3)
+    public override void Init(MonitorTrackJob monitorTrackJob, string name, string code, string code2, double east, double north, double elevation)
     {
-        Init_imp(monitorTrackJob, text, text2, text3, num, num2, num3);
+        Init_imp(monitorTrackJob, name, code, code2, east, north, elevation);
     }
 
     /// <summary>
     /// Inserts a new row and only then learns its id; until the insert succeeds the id stays 0, and
     /// Delete and the setters then target no existing row.
     /// </summary>
-    private void Init_imp(MonitorTrackJob monitorTrackJob, string text, string text2, string text3, double num, double num2, double num3)
+    private void Init_imp(MonitorTrackJob monitorTrackJob, string name, string code, string code2, double east, double north, double elevation)
     {
         // The values are cleaned before the insert, so the row holds the cleaned text and not the
         // raw arguments.
-        this.name = DataChecker.CreateValidPointName(text);
-        this.code = DataChecker.CreateValidCode(text2);
-        this.code2 = DataChecker.CreateValidCode(text3);
-        this.east = num;
-        this.north = num2;
-        this.elevation = num3;
+        this.name = DataChecker.CreateValidPointName(name);
+        this.code = DataChecker.CreateValidCode(code);
+        this.code2 = DataChecker.CreateValidCode(code2);
+        this.east = east;
+        this.north = north;
+        this.elevation = elevation;
         // A job that is null or does not implement IIdentifiable is stored with job id 0.
         int jobId = 0;
         var identifiable = monitorTrackJob as IIdentifiable;
@@ -285,9 +285,9 @@ internal sealed class SqlMonitorPoint : MonitorPoint, IIdentifiable, IEquatable<
         }
     }
 
-    private void SetRightFromParameter(int num)
+    private void SetRightFromParameter(int rights)
     {
-        this.rights = num;
+        this.rights = rights;
     }
 
     /// <summary>

@@ -168,20 +168,20 @@ internal sealed class SqlMonitorTrack : MonitorTrack, IIdentifiable, IEquatable<
         }
     }
 
-    public override void Init(MonitorTrackJob monitorTrackJob, string text, DateTime dateTime)
+    public override void Init(MonitorTrackJob monitorTrackJob, string name, DateTime timestamp)
     {
-        InitInternal(monitorTrackJob, text, dateTime);
+        InitInternal(monitorTrackJob, name, timestamp);
     }
 
     /// <summary>
     /// Rights are built before the insert from the current flags; on a fresh object both flags are
     /// false, so the stored value is 0.
     /// </summary>
-    private void InitInternal(MonitorTrackJob monitorTrackJob, string text, DateTime dateTime)
+    private void InitInternal(MonitorTrackJob monitorTrackJob, string name, DateTime timestamp)
     {
         this.rights = this.BuildRights();
-        this.name = DataChecker.CreateValidName(text);
-        this.timestamp = dateTime;
+        this.name = DataChecker.CreateValidName(name);
+        this.timestamp = timestamp;
         int jobId = 0;
         var identifiable = monitorTrackJob as IIdentifiable;
         if (identifiable != null)
@@ -248,11 +248,11 @@ internal sealed class SqlMonitorTrack : MonitorTrack, IIdentifiable, IEquatable<
     /// Bit 0 holds the reference-track flag and bit 1 the disable-in-graphic flag; for example 3
     /// sets both. Any other bits are kept in the raw value.
     /// </summary>
-    private void SetRightFromParameter(int num)
+    private void SetRightFromParameter(int rights)
     {
-        this.isReferenceTrack = this.GetRight(num, 0);
-        this.disableInGraphic = this.GetRight(num, 1);
-        this.rights = num;
+        this.isReferenceTrack = this.GetRight(rights, 0);
+        this.disableInGraphic = this.GetRight(rights, 1);
+        this.rights = rights;
     }
 
     /// <summary>
@@ -261,25 +261,25 @@ internal sealed class SqlMonitorTrack : MonitorTrack, IIdentifiable, IEquatable<
     /// </summary>
     private int BuildRights()
     {
-        int num = 0;
-        this.SetRight(ref num, this.isReferenceTrack, 0);
-        this.SetRight(ref num, this.disableInGraphic, 1);
-        return num;
+        int rights = 0;
+        this.SetRight(ref rights, this.isReferenceTrack, 0);
+        this.SetRight(ref rights, this.disableInGraphic, 1);
+        return rights;
     }
 
-    private bool GetRight(int num, int num2)
+    private bool GetRight(int rights, int bit)
     {
-        return (num & 1 << num2) != 0;
+        return (rights & 1 << bit) != 0;
     }
 
-    private void SetRight(ref int num, bool flag, int num2)
+    private void SetRight(ref int rights, bool flag, int bit)
     {
         if (flag)
         {
-            num |= 1 << num2;
+            rights |= 1 << bit;
             return;
         }
-        num &= ~(1 << num2);
+        rights &= ~(1 << bit);
     }
 
     public override void Delete()
