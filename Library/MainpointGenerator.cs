@@ -9,8 +9,8 @@ using Brimeto.Rw.JalneLin.Mainpoints;
 internal static class MainpointGenerator
 {
 	/// <summary>
-	/// Tolerances for chainage conversion. The lookup helpers use these values as literals, so
-	/// changing a constant here does not change their behaviour.
+	/// Tolerances for chainage conversion: the lookup helpers retry this far ahead of and behind
+	/// a chainage that does not convert.
 	/// </summary>
 	private const double SmallTolerance = 0.0005;
 
@@ -386,14 +386,14 @@ internal static class MainpointGenerator
 			// Retry slightly ahead of and behind the input for values that lie just off a
 			// converter boundary. At ±0.0005 the result is not shifted back, so it can differ from
 			// the exact mapping by up to that amount.
-			bool flag2 = MainpointGenerator.TryInternalToLocalChainage(a + 0.0005, m, out p);
+			bool flag2 = MainpointGenerator.TryInternalToLocalChainage(a + SmallTolerance, m, out p);
 			if (flag2)
 			{
 				result = true;
 			}
 			else
 			{
-				bool flag3 = MainpointGenerator.TryInternalToLocalChainage(a - 0.0005, m, out p);
+				bool flag3 = MainpointGenerator.TryInternalToLocalChainage(a - SmallTolerance, m, out p);
 				if (flag3)
 				{
 					result = true;
@@ -403,18 +403,18 @@ internal static class MainpointGenerator
 					// At ±0.01 the offset is removed from the result. For example, 100.000 fails,
 					// but 100.010 maps to 250.010, so 250.000 is returned. This assumes a
 					// one-to-one slope near the point.
-					bool flag4 = MainpointGenerator.TryInternalToLocalChainage(a + 0.01, m, out p);
+					bool flag4 = MainpointGenerator.TryInternalToLocalChainage(a + LargeTolerance, m, out p);
 					if (flag4)
 					{
-						p -= 0.01;
+						p -= LargeTolerance;
 						result = true;
 					}
 					else
 					{
-						bool flag5 = MainpointGenerator.TryInternalToLocalChainage(a - 0.01, m, out p);
+						bool flag5 = MainpointGenerator.TryInternalToLocalChainage(a - LargeTolerance, m, out p);
 						if (flag5)
 						{
-							p += 0.01;
+							p += LargeTolerance;
 							result = true;
 						}
 						else
@@ -457,32 +457,32 @@ internal static class MainpointGenerator
 		else
 		{
 			// Same retry ladder as TryGetLocalChainage, but in the other conversion direction.
-			bool flag2 = MainpointGenerator.TryLocalToInternalChainage(a + 0.0005, m, out p);
+			bool flag2 = MainpointGenerator.TryLocalToInternalChainage(a + SmallTolerance, m, out p);
 			if (flag2)
 			{
 				result = true;
 			}
 			else
 			{
-				bool flag3 = MainpointGenerator.TryLocalToInternalChainage(a - 0.0005, m, out p);
+				bool flag3 = MainpointGenerator.TryLocalToInternalChainage(a - SmallTolerance, m, out p);
 				if (flag3)
 				{
 					result = true;
 				}
 				else
 				{
-					bool flag4 = MainpointGenerator.TryLocalToInternalChainage(a + 0.01, m, out p);
+					bool flag4 = MainpointGenerator.TryLocalToInternalChainage(a + LargeTolerance, m, out p);
 					if (flag4)
 					{
-						p -= 0.01;
+						p -= LargeTolerance;
 						result = true;
 					}
 					else
 					{
-						bool flag5 = MainpointGenerator.TryLocalToInternalChainage(a - 0.01, m, out p);
+						bool flag5 = MainpointGenerator.TryLocalToInternalChainage(a - LargeTolerance, m, out p);
 						if (flag5)
 						{
-							p += 0.01;
+							p += LargeTolerance;
 							result = true;
 						}
 						else
