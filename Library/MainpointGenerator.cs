@@ -16,41 +16,41 @@ internal static class MainpointGenerator
 
 	private const double LargeTolerance = 0.01;
 
-	internal static IEnumerable<MainpointElement> BuildMainpoints(IAlignment a, VerticalCurveType m)
+	internal static IEnumerable<MainpointElement> BuildMainpoints(IAlignment alignment, VerticalCurveType curveType)
 	{
 		// A null alignment and a TrackAlignment are both rejected.
-		bool flag = a == null || a is TrackAlignment;
+		bool flag = alignment == null || alignment is TrackAlignment;
 		if (flag)
 		{
 			throw new ArgumentException();
 		}
 		// The three sources are concatenated and then ordered by ChainageGeom. Their relative
 		// order is kept only for equal keys.
-		return MainpointGenerator.GeometryMainpoints(a).Concat(MainpointGenerator.RampMainpoints(a)).Concat(MainpointGenerator.VerticalCurveMainpoints(a, m)).OrderBy(x => x.ChainageGeom);
+		return MainpointGenerator.GeometryMainpoints(alignment).Concat(MainpointGenerator.RampMainpoints(alignment)).Concat(MainpointGenerator.VerticalCurveMainpoints(alignment, curveType)).OrderBy(x => x.ChainageGeom);
 	}
 
-	internal static IEnumerable<MainpointElement> GeometryMainpoints(IAlignment a)
+	internal static IEnumerable<MainpointElement> GeometryMainpoints(IAlignment alignment)
 	{
-		bool flag = a == null || a is TrackAlignment;
+		bool flag = alignment == null || alignment is TrackAlignment;
 		if (flag)
 		{
 			throw new ArgumentException();
 		}
 		Dictionary<ChainageSpan, double> keyStations = new Dictionary<ChainageSpan, double>();
-		AlignmentCalculator calculator = a as AlignmentCalculator;
+		AlignmentCalculator calculator = alignment as AlignmentCalculator;
 		if (calculator != null)
 		{
 			foreach (ChainageSpan span in calculator.GetChainageJumps())
 			{
 				double station;
-				if (MainpointGenerator.TryGetLocalChainage(span.PaddedStart, a, out station))
+				if (MainpointGenerator.TryGetLocalChainage(span.PaddedStart, alignment, out station))
 				{
 					// Jumps whose padded start cannot be converted get no key station.
 					keyStations.Add(span, station);
 				}
 			}
 		}
-		List<TrackElementMainpoints> list = MainpointGenerator.CurveElements(a).ToList();
+		List<TrackElementMainpoints> list = MainpointGenerator.CurveElements(alignment).ToList();
 		for (int i = 1; i < list.Count; i++)
 		{
 			TrackElementMainpoints startElement = list[i - 1];
@@ -68,27 +68,27 @@ internal static class MainpointGenerator
 		}
 	}
 
-	private static IEnumerable<TrackElementMainpoints> CurveElements(IAlignment a)
+	private static IEnumerable<TrackElementMainpoints> CurveElements(IAlignment alignment)
 	{
 		// Curve mainpoints require at least one horizontal element. An empty or missing list
 		// throws.
-		bool flag = a.Axis == null || a.Axis.K == null || a.Axis.K.Count == 0;
+		bool flag = alignment.Axis == null || alignment.Axis.K == null || alignment.Axis.K.Count == 0;
 		if (flag)
 		{
 			throw new ArgumentException();
 		}
-		foreach (CTrasse.ELEMENT_KURVE c in a.Axis.K)
+		foreach (CTrasse.ELEMENT_KURVE c in alignment.Axis.K)
 		{
 			double station = c.station;
 			double num;
 			HorizontalTrackElementType art = (HorizontalTrackElementType)c.art;
 			// If the element start cannot be converted, the element end is tried and then stepped
 			// back by the length. Elements where both fail are left out.
-			if (MainpointGenerator.TryGetInternalChainage(station, a, out num))
+			if (MainpointGenerator.TryGetInternalChainage(station, alignment, out num))
 			{
 				yield return new TrackElementMainpoints(station, num, art, c.laenge, c.radius1, c.radius2);
 			}
-			else if (MainpointGenerator.TryGetInternalChainage(station + c.laenge, a, out num))
+			else if (MainpointGenerator.TryGetInternalChainage(station + c.laenge, alignment, out num))
 			{
 				num -= c.laenge;
 				yield return new TrackElementMainpoints(c.station, num, art, c.laenge, c.radius1, c.radius2);
@@ -96,16 +96,16 @@ internal static class MainpointGenerator
 		}
 	}
 
-	internal static IEnumerable<MainpointElement> RampMainpoints(IAlignment a)
+	internal static IEnumerable<MainpointElement> RampMainpoints(IAlignment alignment)
 	{
-		bool flag = a == null || a is TrackAlignment;
+		bool flag = alignment == null || alignment is TrackAlignment;
 		if (flag)
 		{
 			throw new ArgumentException();
 		}
 		// Points are sorted by X. The first and last are used only as neighbours for
 		// classification and are never emitted themselves.
-		List<CantRampPoint> list = MainpointGenerator.CantElements(a).OrderBy(x => x.X).ToList();
+		List<CantRampPoint> list = MainpointGenerator.CantElements(alignment).OrderBy(x => x.X).ToList();
 		int count = list.Count;
 		for (int i = 1; i < count - 1; i++)
 		{
@@ -122,30 +122,30 @@ internal static class MainpointGenerator
 		}
 	}
 
-	private static IEnumerable<CantRampPoint> CantElements(IAlignment a)
+	private static IEnumerable<CantRampPoint> CantElements(IAlignment alignment)
 	{
 		// The cant source is chosen by CantRef2Chainage, so only one of the two lists is ever
 		// read.
-		bool flag = !a.CantRef2Chainage && a.Axis != null && a.Axis.U != null;
+		bool flag = !alignment.CantRef2Chainage && alignment.Axis != null && alignment.Axis.U != null;
 		if (flag)
 		{
-			foreach (CTrasse.ELEMENT_UEBER eu in a.Axis.U)
+			foreach (CTrasse.ELEMENT_UEBER eu in alignment.Axis.U)
 			{
 				double num;
-				if (!MainpointGenerator.TryGetInternalChainage(eu.station, a, out num))
+				if (!MainpointGenerator.TryGetInternalChainage(eu.station, alignment, out num))
 				{
 					num = double.NaN;
 				}
 				yield return new CantRampPoint(eu.station, num, eu.ueber1, eu.ueber2, (CantTrackElementRampType)eu.art);
 			}
 		}
-		bool flag2 = a.CantRef2Chainage && a.Chainage != null && a.Chainage.U != null;
+		bool flag2 = alignment.CantRef2Chainage && alignment.Chainage != null && alignment.Chainage.U != null;
 		if (flag2)
 		{
-			foreach (CTrasse.ELEMENT_UEBER eu2 in a.Chainage.U)
+			foreach (CTrasse.ELEMENT_UEBER eu2 in alignment.Chainage.U)
 			{
 				double num2;
-				if (!MainpointGenerator.TryGetLocalChainage(eu2.station, a, out num2))
+				if (!MainpointGenerator.TryGetLocalChainage(eu2.station, alignment, out num2))
 				{
 					num2 = double.NaN;
 				}
@@ -154,14 +154,14 @@ internal static class MainpointGenerator
 		}
 	}
 
-	internal static IEnumerable<MainpointElement> VerticalCurveMainpoints(IAlignment a, VerticalCurveType m)
+	internal static IEnumerable<MainpointElement> VerticalCurveMainpoints(IAlignment alignment, VerticalCurveType curveType)
 	{
-		bool flag = a == null || a is TrackAlignment;
+		bool flag = alignment == null || alignment is TrackAlignment;
 		if (flag)
 		{
 			throw new ArgumentException();
 		}
-		List<CurveTransitionPoint> list = MainpointGenerator.HeightElements(a).ToList();
+		List<CurveTransitionPoint> list = MainpointGenerator.HeightElements(alignment).ToList();
 		// The gaps must be filled before the loop below, because CurveMainpoints reads the
 		// neighbours at i-1 and i+1.
 		MainpointGenerator.FillStartGap(list);
@@ -179,7 +179,7 @@ internal static class MainpointGenerator
 			}
 			else if (0 < i && i < count - 1)
 			{
-				foreach (MainpointElement item in MainpointGenerator.CurveMainpoints(a, m, list, i))
+				foreach (MainpointElement item in MainpointGenerator.CurveMainpoints(alignment, curveType, list, i))
 				{
 					yield return item;
 				}
@@ -193,12 +193,12 @@ internal static class MainpointGenerator
 	/// 200 and the entry before it has Y 150, then X becomes 1150. Nothing happens if no point is
 	/// valid or the first point is already valid.
 	/// </summary>
-	private static void FillStartGap(IList<CurveTransitionPoint> a)
+	private static void FillStartGap(IList<CurveTransitionPoint> points)
 	{
 		int num = -1;
-		for (int i = 0; i < a.Count; i++)
+		for (int i = 0; i < points.Count; i++)
 		{
-			CurveTransitionPoint point = a[i];
+			CurveTransitionPoint point = points[i];
 			if (point.IsValid)
 			{
 				num = i;
@@ -208,20 +208,20 @@ internal static class MainpointGenerator
 		bool flag = num <= 0;
 		if (!flag)
 		{
-			CurveTransitionPoint previous = a[num - 1];
-			CurveTransitionPoint first = a[num];
+			CurveTransitionPoint previous = points[num - 1];
+			CurveTransitionPoint first = points[num];
 			bool flag2 = double.IsNaN(previous.X);
 			if (flag2)
 			{
 				double num3 = first.Y - previous.Y;
 				double num4 = first.X - num3;
-				a[num - 1] = new CurveTransitionPoint(num4, previous.Y, previous.UsesYAxis, previous.Height, previous.Radius);
+				points[num - 1] = new CurveTransitionPoint(num4, previous.Y, previous.UsesYAxis, previous.Height, previous.Radius);
 			}
 			else
 			{
 				double num5 = first.X - previous.X;
 				double num6 = first.Y - num5;
-				a[num - 1] = new CurveTransitionPoint(previous.X, num6, previous.UsesYAxis, previous.Height, previous.Radius);
+				points[num - 1] = new CurveTransitionPoint(previous.X, num6, previous.UsesYAxis, previous.Height, previous.Radius);
 			}
 		}
 	}
@@ -231,47 +231,47 @@ internal static class MainpointGenerator
 	/// using that point's X-to-Y offset. Nothing happens if no point is valid or the last point is
 	/// already valid.
 	/// </summary>
-	private static void FillEndGap(IList<CurveTransitionPoint> a)
+	private static void FillEndGap(IList<CurveTransitionPoint> points)
 	{
 		int num = -1;
-		for (int i = a.Count - 1; i >= 0; i--)
+		for (int i = points.Count - 1; i >= 0; i--)
 		{
-			CurveTransitionPoint point = a[i];
+			CurveTransitionPoint point = points[i];
 			if (point.IsValid)
 			{
 				num = i;
 				break;
 			}
 		}
-		bool flag = num < 0 || num >= a.Count - 1;
+		bool flag = num < 0 || num >= points.Count - 1;
 		if (!flag)
 		{
-			CurveTransitionPoint last = a[num];
-			CurveTransitionPoint next = a[num + 1];
+			CurveTransitionPoint last = points[num];
+			CurveTransitionPoint next = points[num + 1];
 			bool flag2 = double.IsNaN(next.X);
 			if (flag2)
 			{
 				double num3 = next.Y - last.Y;
 				double num4 = last.X + num3;
-				a[num + 1] = new CurveTransitionPoint(num4, next.Y, next.UsesYAxis, next.Height, next.Radius);
+				points[num + 1] = new CurveTransitionPoint(num4, next.Y, next.UsesYAxis, next.Height, next.Radius);
 			}
 			else
 			{
 				double num5 = next.X - last.X;
 				double num6 = last.Y + num5;
-				a[num + 1] = new CurveTransitionPoint(next.X, num6, next.UsesYAxis, next.Height, next.Radius);
+				points[num + 1] = new CurveTransitionPoint(next.X, num6, next.UsesYAxis, next.Height, next.Radius);
 			}
 		}
 	}
 
-	private static IEnumerable<MainpointElement> CurveMainpoints(IAlignment a, VerticalCurveType m, List<CurveTransitionPoint> p, int s)
+	private static IEnumerable<MainpointElement> CurveMainpoints(IAlignment alignment, VerticalCurveType curveType, List<CurveTransitionPoint> points, int index)
 	{
-		CurveTransitionPoint point = p[s];
+		CurveTransitionPoint point = points[index];
 		double before;
 		double after;
 		// If the offsets cannot be derived, this point yields nothing at all, not even its crest
 		// point.
-		if (!point.TryGetCurveOffsets(p[s - 1], p[s + 1], m, out before, out after))
+		if (!point.TryGetCurveOffsets(points[index - 1], points[index + 1], curveType, out before, out after))
 		{
 			yield break;
 		}
@@ -282,7 +282,7 @@ internal static class MainpointGenerator
 		{
 			double start = point.Y - before;
 			double other;
-			if (MainpointGenerator.TryGetLocalChainage(start, a, out other))
+			if (MainpointGenerator.TryGetLocalChainage(start, alignment, out other))
 			{
 				yield return new MainpointElement(start, other, MainpointType.AA, MainpointClass.HeightByCP);
 			}
@@ -296,7 +296,7 @@ internal static class MainpointGenerator
 		{
 			double start2 = point.X - before;
 			double other2;
-			if (MainpointGenerator.TryGetInternalChainage(start2, a, out other2))
+			if (MainpointGenerator.TryGetInternalChainage(start2, alignment, out other2))
 			{
 				yield return new MainpointElement(other2, start2, MainpointType.AA, MainpointClass.HeightByCP);
 			}
@@ -314,7 +314,7 @@ internal static class MainpointGenerator
 		{
 			double end = point.Y + after;
 			double other3;
-			if (MainpointGenerator.TryGetLocalChainage(end, a, out other3))
+			if (MainpointGenerator.TryGetLocalChainage(end, alignment, out other3))
 			{
 				yield return new MainpointElement(end, other3, MainpointType.AE, MainpointClass.HeightByCP);
 			}
@@ -328,7 +328,7 @@ internal static class MainpointGenerator
 		{
 			double end2 = point.X + after;
 			double other4;
-			if (MainpointGenerator.TryGetInternalChainage(end2, a, out other4))
+			if (MainpointGenerator.TryGetInternalChainage(end2, alignment, out other4))
 			{
 				yield return new MainpointElement(other4, end2, MainpointType.AE, MainpointClass.HeightByCP);
 			}
@@ -340,15 +340,15 @@ internal static class MainpointGenerator
 		}
 	}
 
-	private static IEnumerable<CurveTransitionPoint> HeightElements(IAlignment a)
+	private static IEnumerable<CurveTransitionPoint> HeightElements(IAlignment alignment)
 	{
-		bool flag = a.Axis != null && a.Axis.H != null;
+		bool flag = alignment.Axis != null && alignment.Axis.H != null;
 		if (flag)
 		{
-			foreach (CTrasse.ELEMENT_HOEHE eh in a.Axis.H)
+			foreach (CTrasse.ELEMENT_HOEHE eh in alignment.Axis.H)
 			{
 				double num;
-				if (!MainpointGenerator.TryGetInternalChainage(eh.station, a, out num))
+				if (!MainpointGenerator.TryGetInternalChainage(eh.station, alignment, out num))
 				{
 					num = double.NaN;
 				}
@@ -358,13 +358,13 @@ internal static class MainpointGenerator
 				yield return new CurveTransitionPoint(eh.station, num, false, eh.hoehe, eh.radius);
 			}
 		}
-		bool flag2 = a.Chainage != null && a.Chainage.H != null;
+		bool flag2 = alignment.Chainage != null && alignment.Chainage.H != null;
 		if (flag2)
 		{
-			foreach (CTrasse.ELEMENT_HOEHE eh2 in a.Chainage.H)
+			foreach (CTrasse.ELEMENT_HOEHE eh2 in alignment.Chainage.H)
 			{
 				double num2;
-				if (!MainpointGenerator.TryGetLocalChainage(eh2.station, a, out num2))
+				if (!MainpointGenerator.TryGetLocalChainage(eh2.station, alignment, out num2))
 				{
 					num2 = double.NaN;
 				}
@@ -373,9 +373,9 @@ internal static class MainpointGenerator
 		}
 	}
 
-	private static bool TryGetLocalChainage(double a, IAlignment m, out double p)
+	private static bool TryGetLocalChainage(double chainage, IAlignment alignment, out double converted)
 	{
-		bool flag = MainpointGenerator.TryInternalToLocalChainage(a, m, out p);
+		bool flag = MainpointGenerator.TryInternalToLocalChainage(chainage, alignment, out converted);
 		bool result;
 		if (flag)
 		{
@@ -386,14 +386,14 @@ internal static class MainpointGenerator
 			// Retry slightly ahead of and behind the input for values that lie just off a
 			// converter boundary. At ±0.0005 the result is not shifted back, so it can differ from
 			// the exact mapping by up to that amount.
-			bool flag2 = MainpointGenerator.TryInternalToLocalChainage(a + SmallTolerance, m, out p);
+			bool flag2 = MainpointGenerator.TryInternalToLocalChainage(chainage + SmallTolerance, alignment, out converted);
 			if (flag2)
 			{
 				result = true;
 			}
 			else
 			{
-				bool flag3 = MainpointGenerator.TryInternalToLocalChainage(a - SmallTolerance, m, out p);
+				bool flag3 = MainpointGenerator.TryInternalToLocalChainage(chainage - SmallTolerance, alignment, out converted);
 				if (flag3)
 				{
 					result = true;
@@ -403,18 +403,18 @@ internal static class MainpointGenerator
 					// At ±0.01 the offset is removed from the result. For example, 100.000 fails,
 					// but 100.010 maps to 250.010, so 250.000 is returned. This assumes a
 					// one-to-one slope near the point.
-					bool flag4 = MainpointGenerator.TryInternalToLocalChainage(a + LargeTolerance, m, out p);
+					bool flag4 = MainpointGenerator.TryInternalToLocalChainage(chainage + LargeTolerance, alignment, out converted);
 					if (flag4)
 					{
-						p -= LargeTolerance;
+						converted -= LargeTolerance;
 						result = true;
 					}
 					else
 					{
-						bool flag5 = MainpointGenerator.TryInternalToLocalChainage(a - LargeTolerance, m, out p);
+						bool flag5 = MainpointGenerator.TryInternalToLocalChainage(chainage - LargeTolerance, alignment, out converted);
 						if (flag5)
 						{
-							p += LargeTolerance;
+							converted += LargeTolerance;
 							result = true;
 						}
 						else
@@ -428,27 +428,27 @@ internal static class MainpointGenerator
 		return result;
 	}
 
-	private static bool TryInternalToLocalChainage(double a, IAlignment m, out double p)
+	private static bool TryInternalToLocalChainage(double chainage, IAlignment alignment, out double converted)
 	{
 		// NaN short-circuits here, so unresolved chainages stay NaN through the retries.
-		bool flag = double.IsNaN(a);
+		bool flag = double.IsNaN(chainage);
 		bool result;
 		if (flag)
 		{
-			p = double.NaN;
+			converted = double.NaN;
 			result = false;
 		}
 		else
 		{
-			p = m.InternalToLocalChainage(a);
-			result = !double.IsNaN(p);
+			converted = alignment.InternalToLocalChainage(chainage);
+			result = !double.IsNaN(converted);
 		}
 		return result;
 	}
 
-	private static bool TryGetInternalChainage(double a, IAlignment m, out double p)
+	private static bool TryGetInternalChainage(double chainage, IAlignment alignment, out double converted)
 	{
-		bool flag = MainpointGenerator.TryLocalToInternalChainage(a, m, out p);
+		bool flag = MainpointGenerator.TryLocalToInternalChainage(chainage, alignment, out converted);
 		bool result;
 		if (flag)
 		{
@@ -457,32 +457,32 @@ internal static class MainpointGenerator
 		else
 		{
 			// Same retry ladder as TryGetLocalChainage, but in the other conversion direction.
-			bool flag2 = MainpointGenerator.TryLocalToInternalChainage(a + SmallTolerance, m, out p);
+			bool flag2 = MainpointGenerator.TryLocalToInternalChainage(chainage + SmallTolerance, alignment, out converted);
 			if (flag2)
 			{
 				result = true;
 			}
 			else
 			{
-				bool flag3 = MainpointGenerator.TryLocalToInternalChainage(a - SmallTolerance, m, out p);
+				bool flag3 = MainpointGenerator.TryLocalToInternalChainage(chainage - SmallTolerance, alignment, out converted);
 				if (flag3)
 				{
 					result = true;
 				}
 				else
 				{
-					bool flag4 = MainpointGenerator.TryLocalToInternalChainage(a + LargeTolerance, m, out p);
+					bool flag4 = MainpointGenerator.TryLocalToInternalChainage(chainage + LargeTolerance, alignment, out converted);
 					if (flag4)
 					{
-						p -= LargeTolerance;
+						converted -= LargeTolerance;
 						result = true;
 					}
 					else
 					{
-						bool flag5 = MainpointGenerator.TryLocalToInternalChainage(a - LargeTolerance, m, out p);
+						bool flag5 = MainpointGenerator.TryLocalToInternalChainage(chainage - LargeTolerance, alignment, out converted);
 						if (flag5)
 						{
-							p += LargeTolerance;
+							converted += LargeTolerance;
 							result = true;
 						}
 						else
@@ -496,19 +496,19 @@ internal static class MainpointGenerator
 		return result;
 	}
 
-	private static bool TryLocalToInternalChainage(double a, IAlignment m, out double p)
+	private static bool TryLocalToInternalChainage(double chainage, IAlignment alignment, out double converted)
 	{
-		bool flag = double.IsNaN(a);
+		bool flag = double.IsNaN(chainage);
 		bool result;
 		if (flag)
 		{
-			p = double.NaN;
+			converted = double.NaN;
 			result = false;
 		}
 		else
 		{
-			p = m.LocalToInternalChainage(a);
-			result = !double.IsNaN(p);
+			converted = alignment.LocalToInternalChainage(chainage);
+			result = !double.IsNaN(converted);
 		}
 		return result;
 	}
