@@ -28,34 +28,34 @@ internal class BearingAdjustedAlignment : HeightOffsetAlignment
         // point as it is.
         if (!double.IsNaN(result.RefCant) && result.RefCant > 1E-05)
         {
-            double num = Math.Asin(result.RefCant / vehicleHeight);
-            double num2 = Bearing(result.Station);
+            double cantAngle = Math.Asin(result.RefCant / vehicleHeight);
+            double bearing = Bearing(result.Station);
             // Cant 0.15 over vehicle height 1.5 gives sin 0.1, a shift of 0.16.
-            double num3 = 1.6 * Math.Sin(num);
+            double shift = 1.6 * Math.Sin(cantAngle);
             // Bearing in gon turned to radians: 100 gon gives pi/2.
-            double num4 = num2 * (System.Math.PI / 200.0);
+            double direction = bearing * (System.Math.PI / 200.0);
             if (result.HeightRefLine == Direction.LEFT)
             {
                 // Quarter turn toward the reference rail side, wrapped back into 0 to 2pi.
-                num4 += 0.5 * System.Math.PI;
-                if (num4 > 2.0 * System.Math.PI)
+                direction += 0.5 * System.Math.PI;
+                if (direction > 2.0 * System.Math.PI)
                 {
-                    num4 -= 2.0 * System.Math.PI;
+                    direction -= 2.0 * System.Math.PI;
                 }
             }
             else
             {
-                num4 -= 0.5 * System.Math.PI;
-                if (num4 < 0.0)
+                direction -= 0.5 * System.Math.PI;
+                if (direction < 0.0)
                 {
-                    num4 += 2.0 * System.Math.PI;
+                    direction += 2.0 * System.Math.PI;
                 }
             }
             // East takes the sine and north the cosine because the bearing is measured from north.
-            double num5 = num3 * Math.Sin(num4);
-            double num6 = num3 * Math.Cos(num4);
-            result.RefLinePoint.East += num5;
-            result.RefLinePoint.North += num6;
+            double deltaEast = shift * Math.Sin(direction);
+            double deltaNorth = shift * Math.Cos(direction);
+            result.RefLinePoint.East += deltaEast;
+            result.RefLinePoint.North += deltaNorth;
         }
 
         return result;

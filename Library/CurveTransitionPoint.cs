@@ -47,9 +47,9 @@ internal struct CurveTransitionPoint
     tangentH2 = 0.0;
     if (this.Radius.Equals(0.0) || double.IsNaN(this.Radius))
       return false;
-    double num3 = this.UsesYAxis ? this.Y - previous.Y : this.X - previous.X;
-    double num4 = this.UsesYAxis ? next.Y - this.Y : next.X - this.X;
-    if (num3 <= 0.0 || num4 <= 0.0)
+    double previousRun = this.UsesYAxis ? this.Y - previous.Y : this.X - previous.X;
+    double nextRun = this.UsesYAxis ? next.Y - this.Y : next.X - this.X;
+    if (previousRun <= 0.0 || nextRun <= 0.0)
       return false;
     double length1 = this.Height - previous.Height;
     double length2 = next.Height - this.Height;
@@ -58,21 +58,21 @@ internal struct CurveTransitionPoint
       // Parabolic form: T = R/2 · |grade change|. Example: R = 2000 with grades going from 0.01 to
       // −0.005 gives T = 1000 · 0.015 = 15, the same on both sides.
       case VerticalCurveType.TRANSITION:
-        double num5 = length1 / num3;
-        double num6 = length2 / num4 - num5;
-        tangentH1 = Math.Abs(this.Radius / 2.0 * num6);
+        double previousGrade = length1 / previousRun;
+        double gradeChange = length2 / nextRun - previousGrade;
+        tangentH1 = Math.Abs(this.Radius / 2.0 * gradeChange);
         tangentH2 = tangentH1;
-        return !num6.Equals(0.0);
+        return !gradeChange.Equals(0.0);
       case VerticalCurveType.UNROUNDED:
         // Circular form: T = R · tan(Δ/2) along the tangents. This is projected onto the
         // horizontal using each side's own inclination, so the two tangent lengths can differ.
-        double num7 = Math.Atan2(length1, num3);
-        double num8 = Math.Atan2(length2, num4);
-        double num9 = num8 - num7;
-        double num10 = Math.Abs(this.Radius * Math.Tan(num9 / 2.0));
-        tangentH1 = num10 * Math.Cos(num7);
-        tangentH2 = num10 * Math.Cos(num8);
-        return !num9.Equals(0.0);
+        double previousInclination = Math.Atan2(length1, previousRun);
+        double nextInclination = Math.Atan2(length2, nextRun);
+        double inclinationChange = nextInclination - previousInclination;
+        double tangent = Math.Abs(this.Radius * Math.Tan(inclinationChange / 2.0));
+        tangentH1 = tangent * Math.Cos(previousInclination);
+        tangentH2 = tangent * Math.Cos(nextInclination);
+        return !inclinationChange.Equals(0.0);
       default:
         throw new ArgumentException(curveType.ToString());
     }

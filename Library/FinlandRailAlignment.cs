@@ -40,11 +40,11 @@ internal class FinlandRailAlignment : HeightOffsetAlignment
         initialResult = result.Clone();
         if (!double.IsNaN(result.RefCant))
         {
-            double num = Math.Asin(result.RefCant / vehicleHeight);
+            double cantAngle = Math.Asin(result.RefCant / vehicleHeight);
             // Offset 0.1 with cant 0.15 and vehicle height 1.5 gives 0.1 times cos(asin(0.1)),
             // about 0.0995.
-            double num2 = heightOffset * Math.Cos(num);
-            result.RefLinePoint.Elevation += num2;
+            double elevationOffset = heightOffset * Math.Cos(cantAngle);
+            result.RefLinePoint.Elevation += elevationOffset;
         }
         return result;
     }

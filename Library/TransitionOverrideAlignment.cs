@@ -58,7 +58,7 @@ internal class TransitionOverrideAlignment : HeightOffsetAlignment
                 continue;
             }
 
-            double num = curve.station + curve.laenge;
+            double curveEnd = curve.station + curve.laenge;
             int count2 = Calculator.Achse.U.Count;
             for (int j = 1; j < count2; j++)
             {
@@ -66,7 +66,7 @@ internal class TransitionOverrideAlignment : HeightOffsetAlignment
                 CTrasse.ELEMENT_UEBER cantEnd = Calculator.Achse.U[j];
                 // A matching cant pair starts and ends within 0.001 of the curve and swaps cant
                 // from one value to the other, in either direction.
-                if (Math.Abs(cantStart.station - curve.station) < 0.001 && Math.Abs(cantEnd.station - num) < 0.001 && ((cantStart.ueber1 > 0.0001 && Math.Abs(cantStart.ueber2) < 0.0001 && Math.Abs(cantEnd.ueber1) < 0.0001 && cantEnd.ueber2 > 0.0001) || (Math.Abs(cantStart.ueber1) < 0.0001 && cantStart.ueber2 > 0.0001 && cantEnd.ueber1 > 0.0001 && Math.Abs(cantEnd.ueber2) < 0.0001)))
+                if (Math.Abs(cantStart.station - curve.station) < 0.001 && Math.Abs(cantEnd.station - curveEnd) < 0.001 && ((cantStart.ueber1 > 0.0001 && Math.Abs(cantStart.ueber2) < 0.0001 && Math.Abs(cantEnd.ueber1) < 0.0001 && cantEnd.ueber2 > 0.0001) || (Math.Abs(cantStart.ueber1) < 0.0001 && cantStart.ueber2 > 0.0001 && cantEnd.ueber1 > 0.0001 && Math.Abs(cantEnd.ueber2) < 0.0001)))
                 {
                     hasCantTransition = true;
                     transitionStarts.Add(cantStart.station);
@@ -81,15 +81,15 @@ internal class TransitionOverrideAlignment : HeightOffsetAlignment
         TrafoResult result = base.Align2Cart(horPosEast, horPosNorth, level, geoidHeight, vehicleHeight);
         initialResult = result.Clone();
         CTrasse.CALC_ISOLAGE cALC_ISOLAGE = CTrasse.CALC_ISOLAGE.ERROR;
-        double banking = 0.0;
-        double banking2 = 0.0;
-        double banking3 = 0.0;
-        double banking4 = 0.0;
+        double cantRight = 0.0;
+        double cantLeft = 0.0;
+        double nominalCant = 0.0;
+        double lift = 0.0;
         try
         {
-            // A failed cant lookup is ignored, so banking stays 0 and the elevation correction
+            // A failed cant lookup is ignored, so the cant values stay 0 and the elevation correction
             // then has no effect.
-            Calculator.Achse.ErmittleUe(result.Station, ref banking, ref banking2, ref banking3, ref banking4, ref cALC_ISOLAGE);
+            Calculator.Achse.ErmittleUe(result.Station, ref cantRight, ref cantLeft, ref nominalCant, ref lift, ref cALC_ISOLAGE);
         }
         catch
         {
@@ -105,14 +105,14 @@ internal class TransitionOverrideAlignment : HeightOffsetAlignment
             // Bounds are exclusive; stations on a transition's start or end are left unchanged.
             if (result.Station > transitionStarts[i] && result.Station < transitionEnds[i])
             {
-                double num = banking;
+                double cant = cantRight;
                 // The cant value used depends on which rail is the height reference.
                 if (result.HeightRefLine == 0)
                 {
-                    num = banking2;
+                    cant = cantLeft;
                 }
 
-                result.RefLinePoint.Elevation -= num;
+                result.RefLinePoint.Elevation -= cant;
                 // Only the first matching transition applies, even when transitions overlap.
                 break;
             }
