@@ -53,7 +53,7 @@ internal class TransitionOverrideAlignment : HeightOffsetAlignment
             CTrasse.ELEMENT_KURVE curve = Calculator.Achse.K[i];
             // Only curves of type 14 with both radii nonzero and of opposite sign, which makes a
             // reverse curve, are checked.
-            if (curve.art != 14 || !(Math.Abs(curve.radius1) > 0.0001) || !(Math.Abs(curve.radius2) > 0.0001) || Math.Sign(curve.radius1) == Math.Sign(curve.radius2))
+            if (curve.art != (int)AlignmentElement.Wiener_Bogen || !(Math.Abs(curve.radius1) > 0.0001) || !(Math.Abs(curve.radius2) > 0.0001) || Math.Sign(curve.radius1) == Math.Sign(curve.radius2))
             {
                 continue;
             }
@@ -107,7 +107,7 @@ internal class TransitionOverrideAlignment : HeightOffsetAlignment
             {
                 double cant = cantRight;
                 // The cant value used depends on which rail is the height reference.
-                if (result.HeightRefLine == 0)
+                if (result.HeightRefLine == Direction.LEFT)
                 {
                     cant = cantLeft;
                 }

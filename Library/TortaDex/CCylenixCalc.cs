@@ -310,7 +310,7 @@ namespace TortaDex
             }
             for (int i = 0; i < Achse.K.Count; i++)
             {
-                if (Achse.K[i].art == 14)
+                if (Achse.K[i].art == (int)AlignmentElement.Wiener_Bogen)
                 {
                     return true;
                 }

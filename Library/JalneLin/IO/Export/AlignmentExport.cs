@@ -9,6 +9,7 @@ using JalneLin.Calculations;
 using IxmeTix.Berechnung;
 using Brimeto.Rw.JalneLin.Interfaces;
 using Brimeto.Rw.JalneLin.IO.Export;
+using Brimeto.Rw.Core.Units;
 
 namespace JalneLin.IO.Export
 {
@@ -315,7 +316,7 @@ namespace JalneLin.IO.Export
                                                 horAlignment.Station,
                                                 horAlignment.East,
                                                 horAlignment.North,
-                                                horAlignment.Bearing * 63.66197723675813,
+                                                horAlignment.Bearing * UnitConversion.Angles.ToGon,
                                                 (int)horAlignment.Element,
                                                 horAlignment.Length,
                                                 horAlignment.StartRadius,
