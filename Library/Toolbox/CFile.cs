@@ -274,7 +274,7 @@ namespace Toolbox
 			int Unitvalue = (int)((Math.Log10(size)/Math.Log10(2.0d)/10.0d + ValueOfLogBaseTwoForHalfAUnit));
 			unit = (UNITBYTES)Unitvalue;
 			// Example: 1536 gives log2 about 10.58, unit KB, value 1536 / 1024 = 1.5.
-			return (double)((double)(size)/(double)(1L<<(Unitvalue*10)));
+			return (double)(size)/(double)(1L<<(Unitvalue*10));
 		}
 		
 		/// <summary>

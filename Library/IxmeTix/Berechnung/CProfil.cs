@@ -631,8 +631,8 @@ namespace IxmeTix.Berechnung
             {
                 int iret = -1;
 
-                this.typAufwUmform = (int)TYP_AUFW_UMFORM_STANDARD;
-                this.typAufwUmform = (int)TYP_AUFW_UMFORM_GEWICHTET_MITTELN;
+                this.typAufwUmform = TYP_AUFW_UMFORM_STANDARD;
+                this.typAufwUmform = TYP_AUFW_UMFORM_GEWICHTET_MITTELN;
                 foreach (CElementProfilVerzeichnis item in ElementProfilverzeichnis)
                 {
                     this.itemProfilList.Add(item);

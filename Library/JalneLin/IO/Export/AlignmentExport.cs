@@ -350,7 +350,7 @@ namespace JalneLin.IO.Export
                     var result = string.Format(CultureInfo.InvariantCulture, "{0:f3} {1:f3} {2:f3}",
                                                 verAlignment.Station,
                                                 verAlignment.Height,
-                                                ((object)elements.Last() == (object)verAlignment) ? 999d : verAlignment.Radius);
+                                                (elements.Last() == verAlignment) ? 999d : verAlignment.Radius);
                     sw.WriteLine(result);
                 }
             }
