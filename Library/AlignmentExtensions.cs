@@ -178,9 +178,8 @@ internal static class AlignmentExtensions
     {
         VerticalIntersectionPoint lastElement = null;
         var allElements = new List<VerticalTrackElement>();
-        foreach (var el in alignment.GetVerticalIntersectionPoints())
+        foreach (var currentElement in alignment.GetVerticalIntersectionPoints())
         {
-            var currentElement = el;
             if (lastElement != null)
             {
                 double startChainage    = lastElement.LocalChainage;

@@ -102,8 +102,7 @@ internal static class MainpointBuilder
         {
             if ( mainPoint.typ != CTrasse.HAUPTPKTBEZ.NONE )
             {
-                var hMainPoint = mainPoint;
-                mainPoints.Add( new MainpointElement( hMainPoint, CCylenixCalc.ALIGNMENT_TYPE.HORIZONTAL ) );
+                mainPoints.Add( new MainpointElement( mainPoint, CCylenixCalc.ALIGNMENT_TYPE.HORIZONTAL ) );
             }
         }
 
@@ -113,8 +112,7 @@ internal static class MainpointBuilder
             // Vertical GF and GT points are left out, as are points without a station.
             if ( mainPoint.typ is not (CTrasse.HAUPTPKTBEZ.GF or CTrasse.HAUPTPKTBEZ.GT) && !mainPoint.station.Equals( double.NaN ) )
             {
-                var hMainPoint = mainPoint;
-                mainPoints.Add( new MainpointElement( hMainPoint, CCylenixCalc.ALIGNMENT_TYPE.VERTICAL ) );
+                mainPoints.Add( new MainpointElement( mainPoint, CCylenixCalc.ALIGNMENT_TYPE.VERTICAL ) );
             }
         }
 
@@ -124,8 +122,7 @@ internal static class MainpointBuilder
             // Cant UT and UF points are left out, as are points without a station.
             if ( mainPoint.typ is not (CTrasse.HAUPTPKTBEZ.UT or CTrasse.HAUPTPKTBEZ.UF) && !mainPoint.station.Equals( double.NaN ) )
             {
-                var hMainPoint = mainPoint;
-                mainPoints.Add( new MainpointElement( hMainPoint, CCylenixCalc.ALIGNMENT_TYPE.CANT ) );
+                mainPoints.Add( new MainpointElement( mainPoint, CCylenixCalc.ALIGNMENT_TYPE.CANT ) );
             }
         }
 

@@ -303,7 +303,6 @@ namespace TortaDex
         /// </summary>
         private bool Check_WienerBogenAvailable(CTrasse Achse)
         {
-            bool flag = false;
             if (Achse == null)
             {
                 return false;
@@ -315,7 +314,7 @@ namespace TortaDex
                     return true;
                 }
             }
-            return flag;
+            return false;
         }
 
         /// <summary>

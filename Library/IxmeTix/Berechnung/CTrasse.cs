@@ -1503,8 +1503,7 @@ namespace IxmeTix.Berechnung
 
             // This is the cross product, which is not divided by the segment length. For example,
             // begin (0,0), end (0,10) and point (3,5) give 3*10 - 5*0 = 30.
-            double value = (east - eastBegin) * (deltaN) - (north - northBegin) * (deltaE);
-            return value;
+            return (east - eastBegin) * (deltaN) - (north - northBegin) * (deltaE);
         }
 
         /// <summary>
@@ -1528,8 +1527,7 @@ namespace IxmeTix.Berechnung
 
             // This is the same cross product divided by the segment length, so it gives the signed
             // perpendicular distance. For the example above it gives 3.
-            double value = ((east - eastBegin) * (deltaN) - (north - northBegin) * (deltaE)) / (deltaEN);
-            return value;
+            return ((east - eastBegin) * (deltaN) - (north - northBegin) * (deltaE)) / (deltaEN);
         }
         #endregion
         

@@ -281,8 +281,7 @@ namespace IxmeTix.Berechnung
         internal double CalculateBearing(double Station)
         {
             double t = Station / Laenge;
-            double returnValue = KH1 * Station + (K[11] + t * (K[12] + t * (K[13] + t * (K[14] + t * (K[15] + K[16] * t))))) * Math.Pow(t, 3);
-            return returnValue;
+            return KH1 * Station + (K[11] + t * (K[12] + t * (K[13] + t * (K[14] + t * (K[15] + K[16] * t))))) * Math.Pow(t, 3);
         }
 
         /// <summary>

@@ -307,9 +307,8 @@ namespace JalneLin.IO.Export
             using (var sw = new StreamWriter(filename, false, Encoding.ASCII))
             {
                 sw.WriteLine(@"VERSION 1");
-                foreach (var hoRealignment in elements)
+                foreach (var horAlignment in elements)
                 {
-                    var horAlignment = hoRealignment;
                     // Bearing is scaled by the constant before formatting, and the element type is
                     // written as its integer enum value.
                     var result = string.Format(CultureInfo.InvariantCulture, "{0,-10:f3} {1,10:f3} {2,10:f3} {3,10:f4} {4} {5,10:f3} {6,10:f3} {7,10:f3}",
@@ -344,9 +343,8 @@ namespace JalneLin.IO.Export
                 // The first line holds the record count minus one. For example, 5 records write
                 // "4".
                 sw.WriteLine(elements.Count() - 1);
-                foreach (var vertAlignment in elements)
+                foreach (var verAlignment in elements)
                 {
-                    var verAlignment = vertAlignment;
                     var result = string.Format(CultureInfo.InvariantCulture, "{0:f3} {1:f3} {2:f3}",
                                                 verAlignment.Station,
                                                 verAlignment.Height,
@@ -371,9 +369,8 @@ namespace JalneLin.IO.Export
             }
             using (var sw = new StreamWriter(filename, false, Encoding.ASCII))
             {
-                foreach (var cantAlignment in elements)
+                foreach (var caAlignment in elements)
                 {
-                    var caAlignment = cantAlignment;
                     // The element type is written as its integer enum value. The cant fields use
                     // InvariantCulture like the other formats.
                     var result = string.Format(CultureInfo.InvariantCulture, "{0,-10:f3} {1,10:f3} {2,10:f3} {3,10:f3} {4:f3} {5,10}",
