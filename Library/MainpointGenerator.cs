@@ -19,8 +19,7 @@ internal static class MainpointGenerator
 	internal static IEnumerable<MainpointElement> BuildMainpoints(IAlignment alignment, VerticalCurveType curveType)
 	{
 		// A null alignment and a TrackAlignment are both rejected.
-		bool flag = alignment == null || alignment is TrackAlignment;
-		if (flag)
+		if (alignment == null || alignment is TrackAlignment)
 		{
 			throw new ArgumentException();
 		}
@@ -31,8 +30,7 @@ internal static class MainpointGenerator
 
 	internal static IEnumerable<MainpointElement> GeometryMainpoints(IAlignment alignment)
 	{
-		bool flag = alignment == null || alignment is TrackAlignment;
-		if (flag)
+		if (alignment == null || alignment is TrackAlignment)
 		{
 			throw new ArgumentException();
 		}
@@ -72,8 +70,7 @@ internal static class MainpointGenerator
 	{
 		// Curve mainpoints require at least one horizontal element. An empty or missing list
 		// throws.
-		bool flag = alignment.Axis == null || alignment.Axis.K == null || alignment.Axis.K.Count == 0;
-		if (flag)
+		if (alignment.Axis == null || alignment.Axis.K == null || alignment.Axis.K.Count == 0)
 		{
 			throw new ArgumentException();
 		}
@@ -98,8 +95,7 @@ internal static class MainpointGenerator
 
 	internal static IEnumerable<MainpointElement> RampMainpoints(IAlignment alignment)
 	{
-		bool flag = alignment == null || alignment is TrackAlignment;
-		if (flag)
+		if (alignment == null || alignment is TrackAlignment)
 		{
 			throw new ArgumentException();
 		}
@@ -126,8 +122,7 @@ internal static class MainpointGenerator
 	{
 		// The cant source is chosen by CantRef2Chainage, so only one of the two lists is ever
 		// read.
-		bool flag = !alignment.CantRef2Chainage && alignment.Axis != null && alignment.Axis.U != null;
-		if (flag)
+		if (!alignment.CantRef2Chainage && alignment.Axis != null && alignment.Axis.U != null)
 		{
 			foreach (CTrasse.ELEMENT_UEBER eu in alignment.Axis.U)
 			{
@@ -139,8 +134,7 @@ internal static class MainpointGenerator
 				yield return new CantRampPoint(eu.station, num, eu.ueber1, eu.ueber2, (CantTrackElementRampType)eu.art);
 			}
 		}
-		bool flag2 = alignment.CantRef2Chainage && alignment.Chainage != null && alignment.Chainage.U != null;
-		if (flag2)
+		if (alignment.CantRef2Chainage && alignment.Chainage != null && alignment.Chainage.U != null)
 		{
 			foreach (CTrasse.ELEMENT_UEBER eu2 in alignment.Chainage.U)
 			{
@@ -156,8 +150,7 @@ internal static class MainpointGenerator
 
 	internal static IEnumerable<MainpointElement> VerticalCurveMainpoints(IAlignment alignment, VerticalCurveType curveType)
 	{
-		bool flag = alignment == null || alignment is TrackAlignment;
-		if (flag)
+		if (alignment == null || alignment is TrackAlignment)
 		{
 			throw new ArgumentException();
 		}
@@ -210,8 +203,7 @@ internal static class MainpointGenerator
 		{
 			CurveTransitionPoint previous = points[num - 1];
 			CurveTransitionPoint first = points[num];
-			bool flag2 = double.IsNaN(previous.X);
-			if (flag2)
+			if (double.IsNaN(previous.X))
 			{
 				double num3 = first.Y - previous.Y;
 				double num4 = first.X - num3;
@@ -248,8 +240,7 @@ internal static class MainpointGenerator
 		{
 			CurveTransitionPoint last = points[num];
 			CurveTransitionPoint next = points[num + 1];
-			bool flag2 = double.IsNaN(next.X);
-			if (flag2)
+			if (double.IsNaN(next.X))
 			{
 				double num3 = next.Y - last.Y;
 				double num4 = last.X + num3;
@@ -342,8 +333,7 @@ internal static class MainpointGenerator
 
 	private static IEnumerable<CurveTransitionPoint> HeightElements(IAlignment alignment)
 	{
-		bool flag = alignment.Axis != null && alignment.Axis.H != null;
-		if (flag)
+		if (alignment.Axis != null && alignment.Axis.H != null)
 		{
 			foreach (CTrasse.ELEMENT_HOEHE eh in alignment.Axis.H)
 			{
@@ -358,8 +348,7 @@ internal static class MainpointGenerator
 				yield return new CurveTransitionPoint(eh.station, num, false, eh.hoehe, eh.radius);
 			}
 		}
-		bool flag2 = alignment.Chainage != null && alignment.Chainage.H != null;
-		if (flag2)
+		if (alignment.Chainage != null && alignment.Chainage.H != null)
 		{
 			foreach (CTrasse.ELEMENT_HOEHE eh2 in alignment.Chainage.H)
 			{
@@ -375,9 +364,8 @@ internal static class MainpointGenerator
 
 	private static bool TryGetLocalChainage(double chainage, IAlignment alignment, out double converted)
 	{
-		bool flag = MainpointGenerator.TryInternalToLocalChainage(chainage, alignment, out converted);
 		bool result;
-		if (flag)
+		if (MainpointGenerator.TryInternalToLocalChainage(chainage, alignment, out converted))
 		{
 			result = true;
 		}
@@ -386,15 +374,13 @@ internal static class MainpointGenerator
 			// Retry slightly ahead of and behind the input for values that lie just off a
 			// converter boundary. At ±0.0005 the result is not shifted back, so it can differ from
 			// the exact mapping by up to that amount.
-			bool flag2 = MainpointGenerator.TryInternalToLocalChainage(chainage + SmallTolerance, alignment, out converted);
-			if (flag2)
+			if (MainpointGenerator.TryInternalToLocalChainage(chainage + SmallTolerance, alignment, out converted))
 			{
 				result = true;
 			}
 			else
 			{
-				bool flag3 = MainpointGenerator.TryInternalToLocalChainage(chainage - SmallTolerance, alignment, out converted);
-				if (flag3)
+				if (MainpointGenerator.TryInternalToLocalChainage(chainage - SmallTolerance, alignment, out converted))
 				{
 					result = true;
 				}
@@ -403,16 +389,14 @@ internal static class MainpointGenerator
 					// At ±0.01 the offset is removed from the result. For example, 100.000 fails,
 					// but 100.010 maps to 250.010, so 250.000 is returned. This assumes a
 					// one-to-one slope near the point.
-					bool flag4 = MainpointGenerator.TryInternalToLocalChainage(chainage + LargeTolerance, alignment, out converted);
-					if (flag4)
+					if (MainpointGenerator.TryInternalToLocalChainage(chainage + LargeTolerance, alignment, out converted))
 					{
 						converted -= LargeTolerance;
 						result = true;
 					}
 					else
 					{
-						bool flag5 = MainpointGenerator.TryInternalToLocalChainage(chainage - LargeTolerance, alignment, out converted);
-						if (flag5)
+						if (MainpointGenerator.TryInternalToLocalChainage(chainage - LargeTolerance, alignment, out converted))
 						{
 							converted += LargeTolerance;
 							result = true;
@@ -431,9 +415,8 @@ internal static class MainpointGenerator
 	private static bool TryInternalToLocalChainage(double chainage, IAlignment alignment, out double converted)
 	{
 		// NaN short-circuits here, so unresolved chainages stay NaN through the retries.
-		bool flag = double.IsNaN(chainage);
 		bool result;
-		if (flag)
+		if (double.IsNaN(chainage))
 		{
 			converted = double.NaN;
 			result = false;
@@ -448,39 +431,34 @@ internal static class MainpointGenerator
 
 	private static bool TryGetInternalChainage(double chainage, IAlignment alignment, out double converted)
 	{
-		bool flag = MainpointGenerator.TryLocalToInternalChainage(chainage, alignment, out converted);
 		bool result;
-		if (flag)
+		if (MainpointGenerator.TryLocalToInternalChainage(chainage, alignment, out converted))
 		{
 			result = true;
 		}
 		else
 		{
 			// Same retry ladder as TryGetLocalChainage, but in the other conversion direction.
-			bool flag2 = MainpointGenerator.TryLocalToInternalChainage(chainage + SmallTolerance, alignment, out converted);
-			if (flag2)
+			if (MainpointGenerator.TryLocalToInternalChainage(chainage + SmallTolerance, alignment, out converted))
 			{
 				result = true;
 			}
 			else
 			{
-				bool flag3 = MainpointGenerator.TryLocalToInternalChainage(chainage - SmallTolerance, alignment, out converted);
-				if (flag3)
+				if (MainpointGenerator.TryLocalToInternalChainage(chainage - SmallTolerance, alignment, out converted))
 				{
 					result = true;
 				}
 				else
 				{
-					bool flag4 = MainpointGenerator.TryLocalToInternalChainage(chainage + LargeTolerance, alignment, out converted);
-					if (flag4)
+					if (MainpointGenerator.TryLocalToInternalChainage(chainage + LargeTolerance, alignment, out converted))
 					{
 						converted -= LargeTolerance;
 						result = true;
 					}
 					else
 					{
-						bool flag5 = MainpointGenerator.TryLocalToInternalChainage(chainage - LargeTolerance, alignment, out converted);
-						if (flag5)
+						if (MainpointGenerator.TryLocalToInternalChainage(chainage - LargeTolerance, alignment, out converted))
 						{
 							converted += LargeTolerance;
 							result = true;
@@ -498,9 +476,8 @@ internal static class MainpointGenerator
 
 	private static bool TryLocalToInternalChainage(double chainage, IAlignment alignment, out double converted)
 	{
-		bool flag = double.IsNaN(chainage);
 		bool result;
-		if (flag)
+		if (double.IsNaN(chainage))
 		{
 			converted = double.NaN;
 			result = false;
