@@ -66,7 +66,7 @@ namespace Toolbox
 			// "01022020"; '-' is not in the list.
 			char[] deleteChars = {'.',',','/',':','\\'};
 			string[] hello = value.Split(deleteChars);
-			string returnvalue = "";;
+			string returnvalue = "";
 			for (int i = 0; i < hello.Length; i++)
 			{
 				returnvalue = returnvalue + hello[i];

@@ -65,12 +65,12 @@ namespace IxmeTix.Berechnung
         public VORTRIEBSRICHTUNG vortriebsrichtung
         {
             get { return iVortriebsrichtung; }
-            set { iVortriebsrichtung = value; ; }
+            set { iVortriebsrichtung = value; }
         }
         public TRANSFORMATION berechnungSenkGrad
         {
             get { return iBerechnungSenkGrad; }
-            set { iBerechnungSenkGrad = value; ; }
+            set { iBerechnungSenkGrad = value; }
         }
         public double profildrehung
         {
