@@ -1,4 +1,4 @@
 /// <summary>
 /// A unary operation on a double.
 /// </summary>
-internal delegate double DoubleOperation(double p0);
+internal delegate double DoubleOperation(double value);

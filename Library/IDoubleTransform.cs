@@ -3,5 +3,5 @@
 /// </summary>
 internal interface IDoubleTransform
 {
-	FunctionalChainageRange GetRange(double p0);
+	FunctionalChainageRange GetRange(double chainage);
 }
