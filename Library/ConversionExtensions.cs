@@ -8,34 +8,34 @@ using Brimeto.Rw.Core.Track;
 using Brimeto.Rw.Core.Track.Factory;
 using Brimeto.Rw.Core.VectorMath;
 using Direction = TortaDex.Direction;
-using VerticalCurveType_8to3 = Brimeto.Rw.Core.Track.Metadata.IntervalData.VerticalCurveType;
-using TrackMainPointClass_8to3 = Brimeto.Rw.Core.Track.Metadata.ChainageData.TrackMainPointClass;
+using CoreVerticalCurveType = Brimeto.Rw.Core.Track.Metadata.IntervalData.VerticalCurveType;
+using CoreTrackMainPointClass = Brimeto.Rw.Core.Track.Metadata.ChainageData.TrackMainPointClass;
 
 
 internal static class ConversionExtensions
 {
-	internal static VerticalCurveType_8to3 ToCoreVerticalCurveType
+	internal static CoreVerticalCurveType ToCoreVerticalCurveType
 	(
 		this Brimeto.Rw.JalneLin.VerticalCurveType verticalCurveType
 	)
 	{
 		switch ( verticalCurveType )
 		{
-			case Brimeto.Rw.JalneLin.VerticalCurveType.PARABOLA: return VerticalCurveType_8to3.PARABOLA;
-			case Brimeto.Rw.JalneLin.VerticalCurveType.CIRCLE: return VerticalCurveType_8to3.CIRCLE;
+			case Brimeto.Rw.JalneLin.VerticalCurveType.PARABOLA: return CoreVerticalCurveType.PARABOLA;
+			case Brimeto.Rw.JalneLin.VerticalCurveType.CIRCLE: return CoreVerticalCurveType.CIRCLE;
 			default: throw new ArgumentOutOfRangeException ( "VerticalCurveType" );
 		}
 	}
 
 	internal static Brimeto.Rw.JalneLin.VerticalCurveType ToJalneLinVerticalCurveType
 	(
-		this VerticalCurveType_8to3 verticalCurveType
+		this CoreVerticalCurveType verticalCurveType
 	)
 	{
 		switch ( verticalCurveType )
 		{
-			case VerticalCurveType_8to3.PARABOLA: return Brimeto.Rw.JalneLin.VerticalCurveType.PARABOLA;
-			case VerticalCurveType_8to3.CIRCLE: return Brimeto.Rw.JalneLin.VerticalCurveType.CIRCLE;
+			case CoreVerticalCurveType.PARABOLA: return Brimeto.Rw.JalneLin.VerticalCurveType.PARABOLA;
+			case CoreVerticalCurveType.CIRCLE: return Brimeto.Rw.JalneLin.VerticalCurveType.CIRCLE;
 			default: throw new ArgumentOutOfRangeException ( "VerticalCurveType" );
 		}
 	}
@@ -100,13 +100,13 @@ internal static class ConversionExtensions
 		return new Point3D ( point.East, point.North, point.Elevation );
 	}
 
-	internal static TrackMainPointClass_8to3 ToTrackMainPointClass ( this CCylenixCalc.ALIGNMENT_TYPE alignmentType )
+	internal static CoreTrackMainPointClass ToTrackMainPointClass ( this CCylenixCalc.ALIGNMENT_TYPE alignmentType )
 	{
 		switch ( alignmentType )
 		{
-			case CCylenixCalc.ALIGNMENT_TYPE.HORIZONTAL: return TrackMainPointClass_8to3.Horizontal;
-			case CCylenixCalc.ALIGNMENT_TYPE.VERTICAL: return TrackMainPointClass_8to3.Vertical;
-			case CCylenixCalc.ALIGNMENT_TYPE.CANT: return TrackMainPointClass_8to3.Cant;
+			case CCylenixCalc.ALIGNMENT_TYPE.HORIZONTAL: return CoreTrackMainPointClass.Horizontal;
+			case CCylenixCalc.ALIGNMENT_TYPE.VERTICAL: return CoreTrackMainPointClass.Vertical;
+			case CCylenixCalc.ALIGNMENT_TYPE.CANT: return CoreTrackMainPointClass.Cant;
 			default: throw new ArgumentOutOfRangeException ( ResourceStrings.GetString ( 22598 ) );
 		}
 	}

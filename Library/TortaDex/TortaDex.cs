@@ -893,7 +893,7 @@ namespace TortaDex
         /// </summary>
         KubParabel_Korea = 15,
 
-        // Names 008 (alignment trim, AlignTools) gives the element types; the arc forms and the
+        // Names the JalneLin alignment trim and AlignTools give the element types; the arc forms and the
         // spiral start have no band code of their own.
         HASStraight = Gerade,
         CurveArc = Kreisbogen,

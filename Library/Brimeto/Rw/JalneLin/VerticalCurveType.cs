@@ -7,7 +7,7 @@ public enum VerticalCurveType
 {
 	CIRCLE = 1,
 	PARABOLA = 2,
-	// names 018 uses
+	// names the IO track builder (DesignAlignmentTrackBuilder) uses
 	Parabolic = PARABOLA,
 	CircularArc = CIRCLE
 }
