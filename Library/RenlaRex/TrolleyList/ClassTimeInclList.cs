@@ -61,7 +61,7 @@ namespace RenlaRex.TrolleyList
 				ClassTimerIncl obj2 = this[i + 1];
 				// Only gaps wider than 1.5 steps are filled; normal jitter keeps the original
 				// point.
-				if ((double)(obj2.Timer - obj.Timer) > 1.5 * (double)num)
+				if (obj2.Timer - obj.Timer > 1.5 * num)
 				{
 					long num2 = 0L;
 					while (num2 < obj2.Timer - obj.Timer)

@@ -30,7 +30,7 @@ namespace RenlaRex.TrolleyList
 				// Centres the taps on zero; with an even NTabs the centre falls half a tap early.
 				int num2 = i - (NTabs - 1) / 2;
 				// At offset 0 the sinc limit ω/π is used to avoid dividing by zero.
-				double num3 = ((num2 == 0) ? (num / System.Math.PI) : (System.Math.Sin(num2 * num) / (double)num2 / System.Math.PI));
+				double num3 = ((num2 == 0) ? (num / System.Math.PI) : (System.Math.Sin(num2 * num) / num2 / System.Math.PI));
 				list.Add(num3);
 				double num4 = 1.0;
 				switch (typ)
@@ -40,15 +40,15 @@ namespace RenlaRex.TrolleyList
 					list2.Add(1.0);
 					break;
 				case FilterType.Bartlett:
-					num4 = 1.0 - 2.0 * System.Math.Abs(num2) / (double)NTabs;
+					num4 = 1.0 - 2.0 * System.Math.Abs(num2) / NTabs;
 					list2.Add(num4);
 					break;
 				case FilterType.Hanning:
-					num4 = 0.5 + 0.5 * System.Math.Cos(6.2831853071795862 * (double)num2 / (double)NTabs);
+					num4 = 0.5 + 0.5 * System.Math.Cos(6.2831853071795862 * num2 / NTabs);
 					list2.Add(num4);
 					break;
 				case FilterType.Hamming:
-					num4 = 0.54 + 0.46 * System.Math.Cos(6.2831853071795862 * (double)num2 / (double)NTabs);
+					num4 = 0.54 + 0.46 * System.Math.Cos(6.2831853071795862 * num2 / NTabs);
 					list2.Add(num4);
 					break;
 				}

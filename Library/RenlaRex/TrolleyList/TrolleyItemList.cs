@@ -317,7 +317,7 @@ namespace RenlaRex.TrolleyList
 					// take the later row's values to avoid dividing by zero. Example: Odo 10 and
 					// 20, target 12.5 gives 0.25.
 					num = ((!(System.Math.Abs(trolleyItem.Odo - obj.Odo) < 1E-06)) ? ((_it.Odo - obj.Odo) / (trolleyItem.Odo - obj.Odo)) : 1.0);
-					_it.Timer = (long)((double)obj.Timer + (double)(trolleyItem.Timer - obj.Timer) * num);
+					_it.Timer = (long)(obj.Timer + (trolleyItem.Timer - obj.Timer) * num);
 					_it.Incl = obj.Incl + (trolleyItem.Incl - obj.Incl) * num;
 					_it.Gauge = obj.Gauge + (trolleyItem.Gauge - obj.Gauge) * num;
 				}
@@ -360,7 +360,7 @@ namespace RenlaRex.TrolleyList
 					TrolleyItem trolleyItem3 = this[num - 1];
 					double num2 = 0.0;
 					num2 = ((!(System.Math.Abs(trolleyItem2.Odo - trolleyItem3.Odo) < 1E-06)) ? ((trolleyItem.Odo - trolleyItem3.Odo) / (trolleyItem2.Odo - trolleyItem3.Odo)) : 1.0);
-					trolleyItem.Timer = (long)((double)trolleyItem3.Timer + (double)(trolleyItem2.Timer - trolleyItem3.Timer) * num2);
+					trolleyItem.Timer = (long)(trolleyItem3.Timer + (trolleyItem2.Timer - trolleyItem3.Timer) * num2);
 				}
 				Insert(num, trolleyItem);
 				return;
@@ -399,7 +399,7 @@ namespace RenlaRex.TrolleyList
 					continue;
 				}
 				// Example: 100000 units give 0.1 s, and an Odo step of 0.2 gives a speed of 2.
-				double num6 = (double)(trolleyItem2.Timer - trolleyItem.Timer) / 1000000.0;
+				double num6 = (trolleyItem2.Timer - trolleyItem.Timer) / 1000000.0;
 				if (num6 > 0.0)
 				{
 					double num7 = (trolleyItem2.Odo - trolleyItem.Odo) / num6;
@@ -411,7 +411,7 @@ namespace RenlaRex.TrolleyList
 			{
 				return false;
 			}
-			vel = num2 / (double)list.Count;
+			vel = num2 / list.Count;
 			double num8 = 0.0;
 			foreach (double item in list)
 			{
@@ -419,7 +419,7 @@ namespace RenlaRex.TrolleyList
 				double num10 = System.Math.Pow(num9, 2.0);
 				num8 += num10;
 			}
-			sigma = System.Math.Sqrt(num8 / (double)list.Count);
+			sigma = System.Math.Sqrt(num8 / list.Count);
 			return true;
 		}
 

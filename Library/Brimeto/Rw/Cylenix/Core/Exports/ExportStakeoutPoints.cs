@@ -45,8 +45,8 @@ namespace Brimeto.Rw.Cylenix.Core.Exports
         /// <summary>
         /// Uses the English header set with the default invariant converters.
         /// </summary>
-        public ExportStakeoutPoints() : this((String[])DefaultHeaders["en"], null, null) { }
-        public ExportStakeoutPoints(DistanceConverter DC, AngleConverter AC) : this((String[])DefaultHeaders["en"], DC, AC) { }
+        public ExportStakeoutPoints() : this(DefaultHeaders["en"], null, null) { }
+        public ExportStakeoutPoints(DistanceConverter DC, AngleConverter AC) : this(DefaultHeaders["en"], DC, AC) { }
         public ExportStakeoutPoints(String[] Headers) : this(Headers, null, null) { }
         public ExportStakeoutPoints(String[] Headers, DistanceConverter DC, AngleConverter AC)
         {

@@ -13,7 +13,7 @@ namespace Brimeto.Rw.IO.CsvFiles.ReferencePoints
 		private readonly string _code;
 
 		public ReferencePoint(string id, Point3D point)
-			: this(id, point, (string)null)
+			: this(id, point, null)
 		{
 		}
 

@@ -46,7 +46,7 @@ namespace Brimeto.Rw.IO.Trolley.Items.Base
         public override string ToString()
         {
             // TimeStamp is in microseconds, so 125500000 gives 125.5 seconds and minute 02.
-            double seconds = ((double)this.TimeStamp / 1000000.0);
+            double seconds = (this.TimeStamp / 1000000.0);
             return String.Format(CultureInfo.InvariantCulture, "{0:d2}:{1:d6.3f}: {2}", (int)(seconds / 60), seconds % 60, this.Type);
         }
     }
