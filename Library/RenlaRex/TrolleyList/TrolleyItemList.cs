@@ -312,11 +312,10 @@ namespace RenlaRex.TrolleyList
 				else
 				{
 					TrolleyItem obj = this[i - 1];
-					double num = 0.0;
 					// Fraction of the way from the previous row; equal Odo values (within 1e-6)
 					// take the later row's values to avoid dividing by zero. Example: Odo 10 and
 					// 20, target 12.5 gives 0.25.
-					num = ((!(System.Math.Abs(trolleyItem.Odo - obj.Odo) < 1E-06)) ? ((_it.Odo - obj.Odo) / (trolleyItem.Odo - obj.Odo)) : 1.0);
+					double num = ((!(System.Math.Abs(trolleyItem.Odo - obj.Odo) < 1E-06)) ? ((_it.Odo - obj.Odo) / (trolleyItem.Odo - obj.Odo)) : 1.0);
 					_it.Timer = (long)(obj.Timer + (trolleyItem.Timer - obj.Timer) * num);
 					_it.Incl = obj.Incl + (trolleyItem.Incl - obj.Incl) * num;
 					_it.Gauge = obj.Gauge + (trolleyItem.Gauge - obj.Gauge) * num;
@@ -345,9 +344,7 @@ namespace RenlaRex.TrolleyList
 			for (int num = 0; num < Count; num++)
 			{
 				TrolleyItem trolleyItem2 = this[num];
-				double odo = trolleyItem.Odo;
-				double odo2 = trolleyItem2.Odo;
-				if (!(odo <= odo2))
+				if (!(trolleyItem.Odo <= trolleyItem2.Odo))
 				{
 					continue;
 				}
@@ -358,8 +355,7 @@ namespace RenlaRex.TrolleyList
 				else
 				{
 					TrolleyItem trolleyItem3 = this[num - 1];
-					double num2 = 0.0;
-					num2 = ((!(System.Math.Abs(trolleyItem2.Odo - trolleyItem3.Odo) < 1E-06)) ? ((trolleyItem.Odo - trolleyItem3.Odo) / (trolleyItem2.Odo - trolleyItem3.Odo)) : 1.0);
+					double num2 = ((!(System.Math.Abs(trolleyItem2.Odo - trolleyItem3.Odo) < 1E-06)) ? ((trolleyItem.Odo - trolleyItem3.Odo) / (trolleyItem2.Odo - trolleyItem3.Odo)) : 1.0);
 					trolleyItem.Timer = (long)(trolleyItem3.Timer + (trolleyItem2.Timer - trolleyItem3.Timer) * num2);
 				}
 				Insert(num, trolleyItem);
@@ -415,9 +411,7 @@ namespace RenlaRex.TrolleyList
 			double num8 = 0.0;
 			foreach (double item in list)
 			{
-				double num9 = item - vel;
-				double num10 = System.Math.Pow(num9, 2.0);
-				num8 += num10;
+				num8 += System.Math.Pow(item - vel, 2.0);
 			}
 			sigma = System.Math.Sqrt(num8 / list.Count);
 			return true;
@@ -455,8 +449,7 @@ namespace RenlaRex.TrolleyList
 			for (int i = 0; i < trList.Count; i++)
 			{
 				TrolleyItem trolleyItem = new TrolleyItem(trList[i]);
-				long timer = trolleyItem.Timer;
-				trolleyItem.Timer = timer + num2;
+				trolleyItem.Timer += num2;
 				trolleyItemList.Add(trolleyItem);
 			}
 			return trolleyItemList;
@@ -535,9 +528,7 @@ namespace RenlaRex.TrolleyList
 						num++;
 						break;
 					}
-					double odo = this[num].Odo;
-					double odo2 = this[num2].Odo;
-					if (odo > odo2)
+					if (this[num].Odo > this[num2].Odo)
 					{
 						TrolleyItem trolleyItem = this[num];
 						this[num] = this[num2];
