@@ -21,51 +21,51 @@ namespace RenlaRex.TrolleyList
 		{
 			// Angular cut-off in radians per sample, 2π·fc/fs; e.g. fc 5, fs 100 gives about
 			// 0.314.
-			double num = 6.2831853071795862 * captureFrequency / sampleFrequency;
-			List<double> list = new List<double>();
-			List<double> list2 = new List<double>();
-			List<double> list3 = new List<double>();
+			double omega = 6.2831853071795862 * captureFrequency / sampleFrequency;
+			List<double> sincValues = new List<double>();
+			List<double> windowValues = new List<double>();
+			List<double> coefficients = new List<double>();
 			for (int i = 0; i < NTabs; i++)
 			{
 				// Centres the taps on zero; with an even NTabs the centre falls half a tap early.
-				int num2 = i - (NTabs - 1) / 2;
+				int offset = i - (NTabs - 1) / 2;
 				// At offset 0 the sinc limit ω/π is used to avoid dividing by zero.
-				double num3 = ((num2 == 0) ? (num / System.Math.PI) : (System.Math.Sin(num2 * num) / num2 / System.Math.PI));
-				list.Add(num3);
-				double num4 = 1.0;
+				double sinc = ((offset == 0) ? (omega / System.Math.PI) : (System.Math.Sin(offset * omega) / offset / System.Math.PI));
+				sincValues.Add(sinc);
+				double window = 1.0;
 				switch (typ)
 				{
 				// Rechteck and any unknown type use a rectangular window of all ones.
 				default:
-					list2.Add(1.0);
+					windowValues.Add(1.0);
 					break;
 				case FilterType.Bartlett:
-					num4 = 1.0 - 2.0 * System.Math.Abs(num2) / NTabs;
-					list2.Add(num4);
+					window = 1.0 - 2.0 * System.Math.Abs(offset) / NTabs;
+					windowValues.Add(window);
 					break;
 				case FilterType.Hanning:
-					num4 = 0.5 + 0.5 * System.Math.Cos(6.2831853071795862 * num2 / NTabs);
-					list2.Add(num4);
+					window = 0.5 + 0.5 * System.Math.Cos(6.2831853071795862 * offset / NTabs);
+					windowValues.Add(window);
 					break;
 				case FilterType.Hamming:
-					num4 = 0.54 + 0.46 * System.Math.Cos(6.2831853071795862 * num2 / NTabs);
-					list2.Add(num4);
+					window = 0.54 + 0.46 * System.Math.Cos(6.2831853071795862 * offset / NTabs);
+					windowValues.Add(window);
 					break;
 				}
-				list3.Add(num3 * num4);
+				coefficients.Add(sinc * window);
 			}
-			double num5 = 0.0;
-			foreach (double item in list3)
+			double sum = 0.0;
+			foreach (double item in coefficients)
 			{
-				num5 += item;
+				sum += item;
 			}
 			// Normalisation; a tap sum of zero gives infinite coefficients.
-			double num6 = 1.0 / num5;
-			for (int j = 0; j < list3.Count; j++)
+			double scale = 1.0 / sum;
+			for (int j = 0; j < coefficients.Count; j++)
 			{
-				list3[j] *= num6;
+				coefficients[j] *= scale;
 			}
-			return list3;
+			return coefficients;
 		}
 	}
 }
