@@ -30,12 +30,12 @@ namespace RenlaRex.TrolleyList
 					dValue[j2] = dValue[j2 - 1];
 				}
 				dValue[0] = this[i].Incl;
-				double num2 = 0.0;
+				double sum = 0.0;
 				for (int k = 0; k < ListH2.Count; k++)
 				{
-					num2 += ListH2[k] * dValue[k];
+					sum += ListH2[k] * dValue[k];
 				}
-				result[i].Incl = num2;
+				result[i].Incl = sum;
 			}
 			return result;
 		}
@@ -49,27 +49,27 @@ namespace RenlaRex.TrolleyList
 		{
 			// The step is truncated to whole milliseconds and clamped to at least 1 so the fill
 			// loop always advances.
-			long num = (long)(1000.0 / sampleRate);
-			if (num < 1)
+			long step = (long)(1000.0 / sampleRate);
+			if (step < 1)
 			{
-				num = 1L;
+				step = 1L;
 			}
 			ClassTimeInclList result = new ClassTimeInclList();
 			for (int i = 0; i < Count - 1; i++)
 			{
-				ClassTimerIncl obj = this[i];
-				ClassTimerIncl obj2 = this[i + 1];
+				ClassTimerIncl current = this[i];
+				ClassTimerIncl next = this[i + 1];
 				// Only gaps wider than 1.5 steps are filled; normal jitter keeps the original
 				// point.
-				if (obj2.Timer - obj.Timer > 1.5 * num)
+				if (next.Timer - current.Timer > 1.5 * step)
 				{
-					long num2 = 0L;
-					while (num2 < obj2.Timer - obj.Timer)
+					long offset = 0L;
+					while (offset < next.Timer - current.Timer)
 					{
 						// Filled points get Ixorg -1 so they never map back to a source record;
 						// they carry the next point's inclination.
-						result.Add(new ClassTimerIncl(-1, obj.Timer + num2, obj2.Incl));
-						num2 += num;
+						result.Add(new ClassTimerIncl(-1, current.Timer + offset, next.Incl));
+						offset += step;
 					}
 				}
 				else

@@ -382,8 +382,8 @@ namespace RenlaRex.TrolleyList
 			}
 			vel = 0.0;
 			sigma = 0.0;
-			double num2 = 0.0;
-			List<double> list = new List<double>();
+			double speedSum = 0.0;
+			List<double> speeds = new List<double>();
 			for (int j = 0; j < trolleyItemList.Count - 1; j++)
 			{
 				TrolleyItem trolleyItem = trolleyItemList[j];
@@ -395,25 +395,25 @@ namespace RenlaRex.TrolleyList
 					continue;
 				}
 				// Example: 100000 units give 0.1 s, and an Odo step of 0.2 gives a speed of 2.
-				double num6 = (trolleyItem2.Timer - trolleyItem.Timer) / 1000000.0;
-				if (num6 > 0.0)
+				double seconds = (trolleyItem2.Timer - trolleyItem.Timer) / 1000000.0;
+				if (seconds > 0.0)
 				{
-					double num7 = (trolleyItem2.Odo - trolleyItem.Odo) / num6;
-					list.Add(num7);
-					num2 += num7;
+					double speed = (trolleyItem2.Odo - trolleyItem.Odo) / seconds;
+					speeds.Add(speed);
+					speedSum += speed;
 				}
 			}
-			if (list.Count == 0)
+			if (speeds.Count == 0)
 			{
 				return false;
 			}
-			vel = num2 / list.Count;
-			double num8 = 0.0;
-			foreach (double item in list)
+			vel = speedSum / speeds.Count;
+			double squareSum = 0.0;
+			foreach (double item in speeds)
 			{
-				num8 += System.Math.Pow(item - vel, 2.0);
+				squareSum += System.Math.Pow(item - vel, 2.0);
 			}
-			sigma = System.Math.Sqrt(num8 / list.Count);
+			sigma = System.Math.Sqrt(squareSum / speeds.Count);
 			return true;
 		}
 
@@ -425,14 +425,14 @@ namespace RenlaRex.TrolleyList
 		{
 			err = 0;
 			TrolleyItemList trolleyItemList = new TrolleyItemList();
-			long num = 0L;
+			long triggerTimer = 0L;
 			for (int i = 0; i < trList.Count; i++)
 			{
 				if (trList[i].SyncFlag != 3)
 				{
 					continue;
 				}
-				num = trList[i].Timer;
+				triggerTimer = trList[i].Timer;
 				if (i > 10)
 				{
 					err = 1;
@@ -440,16 +440,16 @@ namespace RenlaRex.TrolleyList
 				}
 				break;
 			}
-			if (num == 0L)
+			if (triggerTimer == 0L)
 			{
 				err = 2;
 				return trolleyItemList;
 			}
-			long num2 = timerTrigger - num;
+			long shift = timerTrigger - triggerTimer;
 			for (int i = 0; i < trList.Count; i++)
 			{
 				TrolleyItem trolleyItem = new TrolleyItem(trList[i]);
-				trolleyItem.Timer += num2;
+				trolleyItem.Timer += shift;
 				trolleyItemList.Add(trolleyItem);
 			}
 			return trolleyItemList;
