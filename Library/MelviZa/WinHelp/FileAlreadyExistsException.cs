@@ -7,7 +7,7 @@ namespace MelviZa.WinHelp
 	/// </summary>
 	public class FileAlreadyExistsException : System.Exception
 	{
-		private readonly string ep;
+		private readonly string _filename;
 		public FileAlreadyExistsException(string fileName)
         : this("File already exists.", fileName)
 		{
@@ -15,14 +15,14 @@ namespace MelviZa.WinHelp
 
 		public FileAlreadyExistsException(string errorMessage, string fileName) :base(errorMessage)
         {
-			ep = fileName;
+			_filename = fileName;
         }
 
 		public FileAlreadyExistsException(string errorMessage, string fileName, System.Exception innerEx) :base(errorMessage, innerEx)
         {
-			ep = fileName;
+			_filename = fileName;
         }
 
-        public string Filename => ep;
+        public string Filename => _filename;
     }
 }
