@@ -88,7 +88,7 @@ namespace RenlaRex.TrolleyList
 			omax = double.MinValue;
 			foreach (TrolleyItem i in this)
 			{
-				if (i.SyncFlag == 2 || i.SyncFlag == 3)
+				if (i.SyncFlag == (int)SyncFlag.TriggerStart || i.SyncFlag == (int)SyncFlag.TriggerPause)
 				{
 					continue;
 				}
@@ -428,7 +428,7 @@ namespace RenlaRex.TrolleyList
 			long triggerTimer = 0L;
 			for (int i = 0; i < trList.Count; i++)
 			{
-				if (trList[i].SyncFlag != 3)
+				if (trList[i].SyncFlag != (int)SyncFlag.TriggerPause)
 				{
 					continue;
 				}
