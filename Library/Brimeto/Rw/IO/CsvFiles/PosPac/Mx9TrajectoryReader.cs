@@ -31,14 +31,14 @@ namespace Brimeto.Rw.IO.CsvFiles.PosPac
 				throw new InvalidDataException(string.Join(";", fields));
 			}
 			
-			if (!double.TryParse(fields[0], NumberStyles.Float, this.NumberFormatInfo, out double time))
+			if (!double.TryParse(fields[TimeColumn], NumberStyles.Float, this.NumberFormatInfo, out double time))
 			{
 				throw new InvalidDataException(string.Join(";", fields));
 			}
-			if (!double.TryParse(fields[12], NumberStyles.Float, this.NumberFormatInfo, out double heading)
-				|| !double.TryParse(fields[13], NumberStyles.Float, this.NumberFormatInfo, out double lat)
-				|| !double.TryParse(fields[14], NumberStyles.Float, this.NumberFormatInfo, out double lon)
-				|| !double.TryParse(fields[15], NumberStyles.Float, this.NumberFormatInfo, out double height))
+			if (!double.TryParse(fields[HeadingColumn], NumberStyles.Float, this.NumberFormatInfo, out double heading)
+				|| !double.TryParse(fields[LatColumn], NumberStyles.Float, this.NumberFormatInfo, out double lat)
+				|| !double.TryParse(fields[LonColumn], NumberStyles.Float, this.NumberFormatInfo, out double lon)
+				|| !double.TryParse(fields[HeightColumn], NumberStyles.Float, this.NumberFormatInfo, out double height))
 			{
 				throw new InvalidDataException(string.Join(";", fields));
 			}
