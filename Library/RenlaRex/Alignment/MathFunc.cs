@@ -296,7 +296,7 @@ namespace RenlaRex.Alignment
             if (t > 2.0 * Math.PI) t -= 2.0 * Math.PI;
             // Converts radians to gon: 2π rad = 400 gon, so 1 rad ≈ 63.662 gon; a direction along
             // +y (t = π/2) gives 100 gon.
-            return t * 63.66197723675813;
+            return t * av;
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace RenlaRex.Alignment
             // y is the offset r(1 − cos τ), with the sign of r giving the side.
             y = 1 / ro - Math.Cos(tau) / ro;
             // Winkel umrechnen in Neugrad
-            tau = tau * 63.66197723675813;		
+            tau = tau * av;		
         }
 
 
@@ -593,7 +593,7 @@ namespace RenlaRex.Alignment
                 }
             } while (fabs(k3) >= 0.0001);
             // Winkeländerung
-            tau = (t * a + s * System.Math.Pow(t, 3.0) / 3.0) * 63.66197723675813;
+            tau = (t * a + s * System.Math.Pow(t, 3.0) / 3.0) * av;
         }
 
 
@@ -688,7 +688,7 @@ namespace RenlaRex.Alignment
             a[2] = c[2] = 0;
             a[3] = c[3] = (ro2 - ro1) / laenge / laenge;
             a[4] = c[4] = -(ro2 - ro1) / 2.0 / System.Math.Pow(laenge, 3);
-            tau = (a[1] * bo + a[2] * System.Math.Pow(bo, 2) + a[3] * System.Math.Pow(bo, 3) + a[4] * System.Math.Pow(bo, 4)) * 63.66197723675813;	// Tangentenwinkel
+            tau = (a[1] * bo + a[2] * System.Math.Pow(bo, 2) + a[3] * System.Math.Pow(bo, 3) + a[4] * System.Math.Pow(bo, 4)) * av;	// Tangentenwinkel
             y = 0;
             x = bo;
             hilf = -1;
@@ -1108,7 +1108,7 @@ namespace RenlaRex.Alignment
                 stat_min = T[k].Stat + T[k].L;
                 // A direction difference near 400 gon is the same direction after a full turn, so
                 // both |d| and |d − 400| are tested.
-                quer = fabs(phiE - T[k].PHI) * 63.66197723675813;
+                quer = fabs(phiE - T[k].PHI) * av;
                 if (quer > deltaRi && fabs(quer - 400.0) > deltaRi)
                     throw new System.ArithmeticException("Die Richtungsabweichung des Endpunktes von Element Nr. " + k.ToString() + " in Bezug auf den Anfangspunkt von Element Nr. " + (k+1) + " übersteigt die zugelassene Toleranz!");
 
@@ -1227,7 +1227,7 @@ namespace RenlaRex.Alignment
             x0 = E[khilf].X + x * Math.Cos(E[khilf].PHI) - y * Math.Sin(E[khilf].PHI);
             // Direction in gon, folded into [0, 400) by % and the correction below; % keeps the
             // sign of the dividend, so a negative sum stays negative until 400 is added.
-            t0 = (E[khilf].PHI * 63.66197723675813 + tau) % 400;
+            t0 = (E[khilf].PHI * av + tau) % 400;
             if (t0 < 0)
                 t0 = t0 + 400.0; 
 
@@ -1394,7 +1394,7 @@ namespace RenlaRex.Alignment
                     if (fabs(quer) >= fabs(lotfuss)) continue;
                     lotfuss = quer;
                     km = E[sig].Stat + dStat;
-                    riwi = E[sig].PHI * 63.66197723675813; //PhiGon
+                    riwi = E[sig].PHI * av; //PhiGon
                     continue;
                 }
                 if (E[sig].Kennung == 'B'){		// bei einem Kreisbogen
@@ -1404,7 +1404,7 @@ namespace RenlaRex.Alignment
                     double distS = 0;
                     double r1, Xrs, yrs;
                     r1 = E[sig].R1;
-                    dPhi = (E[sig].PHI - Math.PI / 2.0 * Sgn(r1)) * 63.66197723675813 % 400;	// Richtung von Y zu Rs
+                    dPhi = (E[sig].PHI - Math.PI / 2.0 * Sgn(r1)) * av % 400;	// Richtung von Y zu Rs
                     if (dPhi < 0) dPhi += 400;
 
                     // The circle centre lies r1 to the side of the start tangent; the sign of r1
@@ -1495,7 +1495,7 @@ namespace RenlaRex.Alignment
                     if (!re.Equals(0)) radius = 1 / re;
                     else radius = E[sig].R1;
                     km = E[sig].Stat + dStat;
-                    riwi = tau * 63.66197723675813 % 400;
+                    riwi = tau * av % 400;
                     if (riwi < 0) riwi = riwi + 400;
                 }
             }
