@@ -193,8 +193,7 @@ namespace Brimeto.Rw.IO.Track.Factory
             measuredStations.Add(measuredStations[measuredStations.Count - 1] + 1);
             designStations.Add(designStations[designStations.Count - 1] + 1);
 
-            var x = new LinearInterpolation(measuredStations.ToArray(), designStations.ToArray());
-            return x;
+            return new LinearInterpolation(measuredStations.ToArray(), designStations.ToArray());
         }
 
         [Obsolete("use CreateTrack(Func<int, bool> progressCallback) instead")]
