@@ -1,4 +1,4 @@
-// Values read from one element of a Rec measure file (the limit holders are in RMatrix.cs).
+// Values read from one element of a Rec measure file (the limit holders are in Limits.cs).
 
 /// <summary>
 /// Profiler constants of a trolley; no profiler is made while Radius is NaN.
