@@ -10,42 +10,42 @@ internal class TotalStationInfo : Totalstation
     /// <summary>
     /// member variable
     /// </summary>
-    private string ifn;
+    private string _serial;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private string ifo;
+    private string _deviceName;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private string ifp;
+    private string _firmware;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifq;
+    private double _trunnionAxisHeight;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifr;
+    private double _adapterHeight;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ifs;
+    private double _collimationError;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private double ift;
+    private double _indexError;
 
     /// <summary>
     /// member variable
     /// </summary>
-    private string ifu;
+    private string _nextServiceTime;
 
     #endregion
 
@@ -58,8 +58,8 @@ internal class TotalStationInfo : Totalstation
     {
         // This class has no constructor, so all strings stay null and all numbers stay 0 until
         // Init or the setters run.
-        get => ifn;
-        set => ifn = value;
+        get => _serial;
+        set => _serial = value;
     }
 
     /// <summary>
@@ -67,8 +67,8 @@ internal class TotalStationInfo : Totalstation
     /// </summary>
     public override string DeviceName
     {
-        get => ifo;
-        set => ifo = value;
+        get => _deviceName;
+        set => _deviceName = value;
     }
 
     /// <summary>
@@ -76,8 +76,8 @@ internal class TotalStationInfo : Totalstation
     /// </summary>
     public override string Firmware
     {
-        get => ifp;
-        set => ifp = value;
+        get => _firmware;
+        set => _firmware = value;
     }
 
     /// <summary>
@@ -86,8 +86,8 @@ internal class TotalStationInfo : Totalstation
     public override double TrunnionAxisHeight
     {
         // Both heights are in metres. The two error values carry no unit here.
-        get => ifq;
-        set => ifq = value;
+        get => _trunnionAxisHeight;
+        set => _trunnionAxisHeight = value;
     }
 
     /// <summary>
@@ -95,8 +95,8 @@ internal class TotalStationInfo : Totalstation
     /// </summary>
     public override double AdapterHeight
     {
-        get => ifr;
-        set => ifr = value;
+        get => _adapterHeight;
+        set => _adapterHeight = value;
     }
 
     /// <summary>
@@ -104,8 +104,8 @@ internal class TotalStationInfo : Totalstation
     /// </summary>
     public override double CollimationError
     {
-        get => ifs;
-        set => ifs = value;
+        get => _collimationError;
+        set => _collimationError = value;
     }
 
     /// <summary>
@@ -113,8 +113,8 @@ internal class TotalStationInfo : Totalstation
     /// </summary>
     public override double IndexError
     {
-        get => ift;
-        set => ift = value;
+        get => _indexError;
+        set => _indexError = value;
     }
 
     /// <summary>
@@ -123,8 +123,8 @@ internal class TotalStationInfo : Totalstation
     public override string NextServiceTime
     {
         // Kept as free text and never parsed as a date.
-        get => ifu;
-        set => ifu = value;
+        get => _nextServiceTime;
+        set => _nextServiceTime = value;
     }
 
     /// <summary>
