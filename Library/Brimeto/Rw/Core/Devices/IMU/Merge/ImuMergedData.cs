@@ -17,11 +17,11 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 	/// </summary>
 	public class ImuMergedData
 	{
-		private readonly ImuDataSegment[] eis;
-		private readonly ImuDataSegment[] eit;
-		private readonly ImuMergeSettings eiu;
-		private readonly IImuMergeStrategy eiv;
-		private readonly bool eiw;
+		private readonly ImuDataSegment[] connectedSegments;
+		private readonly ImuDataSegment[] unconnectedSegments;
+		private readonly ImuMergeSettings mergeSettings;
+		private readonly IImuMergeStrategy mergeStrategy;
+		private readonly bool allConnected;
 
 		/// <summary>
 		/// Create merged data by using defaults for Settings and Strategy.
@@ -202,16 +202,16 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		#endregion
 
 		/// <summary>
-		/// Receives the list emptied by Connect, so eit holds only the segments that could not be
+		/// Receives the list emptied by Connect, so unconnectedSegments holds only the segments that could not be
 		/// joined and validity means that list is empty.
 		/// </summary>
 		private ImuMergedData(List<ImuDataSegment> connected, List<ImuDataSegment> unconnected, ImuMergeSettings settings, IImuMergeStrategy strategy)
 		{
-			eis = connected.ToArray();
-			eit = unconnected.ToArray();
-			eiu = settings;
-			eiv = strategy;
-			eiw = unconnected.Count == 0;
+			connectedSegments = connected.ToArray();
+			unconnectedSegments = unconnected.ToArray();
+			mergeSettings = settings;
+			mergeStrategy = strategy;
+			allConnected = unconnected.Count == 0;
 		}
 
 		/// <summary>
@@ -219,7 +219,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		/// </summary>
 		public ImuMergeSettings Settings
 		{
-			get { return eiu; }
+			get { return mergeSettings; }
 		}
 
 		/// <summary>
@@ -227,7 +227,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		/// </summary>
 		public IImuMergeStrategy Strategy
 		{
-			get { return eiv; }
+			get { return mergeStrategy; }
 		}
 
 		/// <summary>
@@ -235,7 +235,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		/// </summary>
 		public bool IsValid
 		{
-			get { return eiw; }
+			get { return allConnected; }
 		}
 
 		/// <summary>
@@ -243,7 +243,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		/// </summary>
 		public IEnumerable<IImuProcessingResult> ConnectedResults
 		{
-			get { return eis.Select(a => a.Data); }
+			get { return connectedSegments.Select(a => a.Data); }
 		}
 
 		/// <summary>
@@ -251,7 +251,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		/// </summary>
 		public string StartPointNumber
 		{
-			get { return eis[0].StartPtNo; }
+			get { return connectedSegments[0].StartPtNo; }
 		}
 
 		/// <summary>
@@ -259,7 +259,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		/// </summary>
 		public string EndPointNumber
 		{
-			get { return eis.Last().EndPtNo; }
+			get { return connectedSegments.Last().EndPtNo; }
 		}
 
 		/// <summary>
@@ -269,7 +269,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		{
 			// Segments without a stored connection, normally the last one in the chain, are
 			// skipped, so there are at most count minus one entries.
-			get { return eis.Select(a => a.Connection).Where(a => a != null); }
+			get { return connectedSegments.Select(a => a.Connection).Where(a => a != null); }
 		}
 
 		/// <summary>
@@ -277,7 +277,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		/// </summary>
 		public IEnumerable<IImuProcessingResult> LeftOverResults
 		{
-			get { return eit.Select(a => a.Data); }
+			get { return unconnectedSegments.Select(a => a.Data); }
 		}
 
 		/// <summary>
@@ -287,13 +287,13 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		{
 			get
 			{
-				if (eit.Length == 0)
+				if (unconnectedSegments.Length == 0)
 					return null;
 
 				// Only left overs against connected segments are considered here, without the
 				// reverted pass against other left overs used by FindBestConnection.
 				const bool nonReverted = false;
-				return GetBestConnection(eit, eis, nonReverted, Settings);
+				return GetBestConnection(unconnectedSegments, connectedSegments, nonReverted, Settings);
 			}
 		}
 
@@ -302,7 +302,7 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		/// </summary>
 		public BSplineTrack GetMergedTrack()
 		{
-			return Strategy.Merge(eis, Settings);
+			return Strategy.Merge(connectedSegments, Settings);
 		}
 
 		/// <summary>
@@ -329,11 +329,11 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 
 			// Matching is by reference on the processing result, so an equal but distinct instance
 			// is rejected.
-			var unconnected = eit.FirstOrDefault(a => a.Data == leftOver);
+			var unconnected = unconnectedSegments.FirstOrDefault(a => a.Data == leftOver);
 			if (unconnected == null)
 				throw new ArgumentException("given result is not a potential candidate to connect");
 
-			var potentiallyBestConnection = FindBestConnection(unconnected, eit, eis, Settings);
+			var potentiallyBestConnection = FindBestConnection(unconnected, unconnectedSegments, connectedSegments, Settings);
 			offset = potentiallyBestConnection.Offset;
 			directionAngle = potentiallyBestConnection.DirectionAngle;
 
@@ -352,11 +352,11 @@ namespace Brimeto.Rw.Core.Devices.IMU.Merge
 		{
 			if (IsValid)
 			{
-				var resultsInString = string.Join(", ", eis.Select(a => a.ToString()).ToArray());
+				var resultsInString = string.Join(", ", connectedSegments.Select(a => a.ToString()).ToArray());
 				return "[SUCCESS: Connected results " + resultsInString + "]";
 			}
 
-			// Not valid means eit is non-empty, so this property never returns null here.
+			// Not valid means unconnectedSegments is non-empty, so this property never returns null here.
 			var bestLeftOver = BestLeftOverConnection;
 			if (bestLeftOver.IsValid)
 				return string.Format("[SUCCESS: whole merged track from {0} to {1} merged]",
