@@ -23,10 +23,10 @@ internal class
     {
         Initialize();
 
-        DataAccess = inDataAccess;
+        databaseContext = inDataAccess;
         UndoEnabled = true;
         // Each record keeps its own undo stack on the context's database manager.
-        UndoStack = new DbUndoStack(DataAccess.DbManager);
+        UndoStack = new DbUndoStack(databaseContext.DbManager);
     }
 
 #region constructors
@@ -146,7 +146,7 @@ internal class
             }
 
             PointName = DataChecker.CreateValidPointName(value);
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText = "UPDATE " + TableName + " SET Name=@Name WHERE rowid=" + mId;
                 c.Parameters.Add(
@@ -158,7 +158,7 @@ internal class
 
             // Close is called after the using block as well as the command's own dispose. Every
             // writer in this class pairs Open(true) with this Close.
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -183,13 +183,13 @@ internal class
             }
 
             FaceValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText = "UPDATE " + TableName + " SET Face=" + FaceValue + " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -211,13 +211,13 @@ internal class
             }
 
             DimensionValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText = "UPDATE " + TableName + " SET Dimension=" + DimensionValue + " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -255,24 +255,24 @@ internal class
 
             if (UndoEnabled)
             {
-                // Doubles are written with DataAccess.NumberFormat so that the decimal separator
+                // Doubles are written with databaseContext.NumberFormat so that the decimal separator
                 // in the SQL text does not depend on the current culture.
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET East=" + EastValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             EastValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
-                    "UPDATE " + TableName + " SET East=" + EastValue.ToString(DataAccess.NumberFormat) +
+                    "UPDATE " + TableName + " SET East=" + EastValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -291,20 +291,20 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET North=" + mNorth.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             mNorth = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
-                    "UPDATE " + TableName + " SET North=" + mNorth.ToString(DataAccess.NumberFormat) +
+                    "UPDATE " + TableName + " SET North=" + mNorth.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -323,20 +323,20 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET Elevation=" + ElevationValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             ElevationValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
-                    "UPDATE " + TableName + " SET Elevation=" + ElevationValue.ToString(DataAccess.NumberFormat) +
+                    "UPDATE " + TableName + " SET Elevation=" + ElevationValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -355,21 +355,21 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET HorCircle=" + HorCircleValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             HorCircleValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
                     "UPDATE " + TableName + " SET HorCircle=" +
-                    HorCircleValue.ToString(DataAccess.NumberFormat) +
+                    HorCircleValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -388,21 +388,21 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET VertCircle=" + VertCircleValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             VertCircleValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
                     "UPDATE " + TableName + " SET VertCircle=" +
-                    VertCircleValue.ToString(DataAccess.NumberFormat) +
+                    VertCircleValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -421,21 +421,21 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET EdmDist=" + EdmDistValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             EdmDistValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
                     "UPDATE " + TableName + " SET EdmDist=" +
-                    EdmDistValue.ToString(DataAccess.NumberFormat) +
+                    EdmDistValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -454,21 +454,21 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET LocalEast=" + LocalEastValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             LocalEastValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
                     "UPDATE " + TableName + " SET LocalEast=" +
-                    LocalEastValue.ToString(DataAccess.NumberFormat) +
+                    LocalEastValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -487,21 +487,21 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET localnorth=" + LocalNorthValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             LocalNorthValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
                     "UPDATE " + TableName + " SET localnorth=" +
-                    LocalNorthValue.ToString(DataAccess.NumberFormat) +
+                    LocalNorthValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -520,21 +520,21 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET Localelevation=" + LocalElevationValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             LocalElevationValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
                     "UPDATE " + TableName + " SET Localelevation=" +
-                    LocalElevationValue.ToString(DataAccess.NumberFormat) +
+                    LocalElevationValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -543,7 +543,7 @@ internal class
     /// <summary> Delete backsight </summary>
     public override void Delete()
     {
-        using (var c = DataAccess.DbManager.Open(true))
+        using (var c = databaseContext.DbManager.Open(true))
         {
             // The undo stack records nothing here. The object keeps its id and cached values after
             // the row is gone.
@@ -551,7 +551,7 @@ internal class
             c.ExecuteNonQuery();
         }
 
-        DataAccess.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
 
     /// <summary> Weather </summary>
@@ -563,7 +563,7 @@ internal class
             // tried again on the next read.
             if (mWeather == null && mWeatherId > 0)
             {
-                mWeather = DataAccess.Factory.GetWeather(mWeatherId);
+                mWeather = databaseContext.Factory.GetWeather(mWeatherId);
             }
 
             return mWeather;
@@ -586,13 +586,13 @@ internal class
 
                     mWeather = value;
 
-                    using (var c = DataAccess.DbManager.Open(true))
+                    using (var c = databaseContext.DbManager.Open(true))
                     {
                         c.CommandText = "UPDATE " + TableName + " SET WeatherId=" + mWeatherId + " WHERE rowid=" + mId;
                         c.ExecuteNonQuery();
                     }
 
-                    DataAccess.DbManager.Close();
+                    databaseContext.DbManager.Close();
                 }
             }
         }
@@ -607,7 +607,7 @@ internal class
             // also triggers a lookup.
             if (mTarget == null && mTargetId != 0)
             {
-                mTarget = DataAccess.Factory.GetTarget(mTargetId);
+                mTarget = databaseContext.Factory.GetTarget(mTargetId);
             }
 
             return mTarget;
@@ -630,13 +630,13 @@ internal class
 
                     mTarget = value;
 
-                    using (var c = DataAccess.DbManager.Open(true))
+                    using (var c = databaseContext.DbManager.Open(true))
                     {
                         c.CommandText = "UPDATE " + TableName + " SET TargetId=" + mTargetId + " WHERE rowid=" + mId;
                         c.ExecuteNonQuery();
                     }
 
-                    DataAccess.DbManager.Close();
+                    databaseContext.DbManager.Close();
                 }
             }
         }
@@ -759,7 +759,7 @@ internal class
         // which may differ from inName.
         PointName = DataChecker.CreateValidPointName(inName);
         DbCommand c;
-        using (c = DataAccess.DbManager.Open(true))
+        using (c = databaseContext.DbManager.Open(true))
         {
             // The date is written as the value returned by TimestampConverter.ToDB without quotes,
             // while the name goes through a parameter.
@@ -775,20 +775,20 @@ internal class
                 inStationId + "," +
                 inTargetId + "," +
                 inWeatherId + "," +
-                inHorCircle.ToString(DataAccess.NumberFormat) + "," +
-                inVertCircle.ToString(DataAccess.NumberFormat) + "," +
-                inEdmDist.ToString(DataAccess.NumberFormat) + "," +
+                inHorCircle.ToString(databaseContext.NumberFormat) + "," +
+                inVertCircle.ToString(databaseContext.NumberFormat) + "," +
+                inEdmDist.ToString(databaseContext.NumberFormat) + "," +
                 inFace + "," +
                 inDimension + "," +
                 Convert.ToInt32(inEnabled) + "," +
-                inEast.ToString(DataAccess.NumberFormat) + "," +
-                inNorth.ToString(DataAccess.NumberFormat) + "," +
-                inElevation.ToString(DataAccess.NumberFormat) + "," +
-                inLocalEast.ToString(DataAccess.NumberFormat) + "," +
-                inLocalNorth.ToString(DataAccess.NumberFormat) + "," +
-                inLocalElevation.ToString(DataAccess.NumberFormat) + "," +
-                inGauge.ToString(DataAccess.NumberFormat) + "," +
-                inAlpha.ToString(DataAccess.NumberFormat) +
+                inEast.ToString(databaseContext.NumberFormat) + "," +
+                inNorth.ToString(databaseContext.NumberFormat) + "," +
+                inElevation.ToString(databaseContext.NumberFormat) + "," +
+                inLocalEast.ToString(databaseContext.NumberFormat) + "," +
+                inLocalNorth.ToString(databaseContext.NumberFormat) + "," +
+                inLocalElevation.ToString(databaseContext.NumberFormat) + "," +
+                inGauge.ToString(databaseContext.NumberFormat) + "," +
+                inAlpha.ToString(databaseContext.NumberFormat) +
                 ")";
             c.Parameters.Add(new SQLiteParameter("@Name", PointName));
 
@@ -821,7 +821,7 @@ internal class
             }
         }
 
-        DataAccess.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
 
     /// <summary> Undoing stack </summary>
@@ -830,7 +830,7 @@ internal class
         get
         {
             var r = UndoStack;
-            UndoStack = new DbUndoStack(DataAccess.DbManager);
+            UndoStack = new DbUndoStack(databaseContext.DbManager);
             return r;
         }
     }
@@ -862,20 +862,20 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + "  SET Gauge=" + GaugeValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             GaugeValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
-                    "UPDATE " + TableName + "  SET Gauge=" + GaugeValue.ToString(DataAccess.NumberFormat) +
+                    "UPDATE " + TableName + "  SET Gauge=" + GaugeValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -894,20 +894,20 @@ internal class
             {
                 UndoStack.PushBack(
                     "UPDATE " + TableName + " SET Alpha=" + AlphaValue.ToString(
-                        DataAccess.NumberFormat) + " WHERE rowid=" +
+                        databaseContext.NumberFormat) + " WHERE rowid=" +
                     mId);
             }
 
             AlphaValue = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText =
-                    "UPDATE " + TableName + " SET Alpha=" + AlphaValue.ToString(DataAccess.NumberFormat) +
+                    "UPDATE " + TableName + " SET Alpha=" + AlphaValue.ToString(databaseContext.NumberFormat) +
                     " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -915,7 +915,7 @@ internal class
     /// <returns>Backsight</returns>
     public override BackSight Clone()
     {
-        var v = new BackSightRecord(DataAccess);
+        var v = new BackSightRecord(databaseContext);
         v.InsertNew(
             PointName,
             MeasuredAt,
@@ -954,14 +954,14 @@ internal class
         Target v = null;
         if (b.Target != null)
         {
-            v = DataAccess.Factory.GetTarget();
+            v = databaseContext.Factory.GetTarget();
             v.Init(b.Target);
         }
 
         Weather w = null;
         if (b.Weather != null)
         {
-            w = new DbWeather(DataAccess);
+            w = new DbWeather(databaseContext);
             w.Init(b.Weather);
         }
 
@@ -1007,13 +1007,13 @@ internal class
             }
 
             mEnabled_i = value;
-            using (var c = DataAccess.DbManager.Open(true))
+            using (var c = databaseContext.DbManager.Open(true))
             {
                 c.CommandText = "UPDATE " + TableName + " SET Enabled=" + mEnabled_i + " WHERE rowid=" + mId;
                 c.ExecuteNonQuery();
             }
 
-            DataAccess.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1155,7 +1155,7 @@ internal class
         return null;
     }
 
-    private DatabaseContext DataAccess;
+    private DatabaseContext databaseContext;
     private int mId;
     private int mTargetId;
     private int mStationId;

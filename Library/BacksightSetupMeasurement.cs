@@ -13,17 +13,17 @@ using AlneLor.Data.CylenixIms.PointMeasurements;
 /// </summary>
 internal class BacksightSetupMeasurement : TotalstationSetupMeasurementBacksight, IIdentifiable
 {
-    private DatabaseContext mCylenixIms;
+    private DatabaseContext context;
     private bool mUseCache;
 
     private BacksightCore mOperations;
 
     public BacksightSetupMeasurement( DatabaseContext a_cylenixIms, bool a_useCache )
     {
-        mCylenixIms = a_cylenixIms;
+        context = a_cylenixIms;
         mUseCache = a_useCache;
 
-        mOperations = new BacksightCore( mCylenixIms, mUseCache );
+        mOperations = new BacksightCore( context, mUseCache );
     }
 
     public override void Init( TotalstationSetupMeasurement a_parentSetup, string a_name, string a_code, double a_east, double a_north, double a_elevation, PointDimension a_dimension, bool a_enabled, Target a_target )
@@ -42,7 +42,7 @@ internal class BacksightSetupMeasurement : TotalstationSetupMeasurementBacksight
     {
         // A fresh target is created and filled from the source, so the stored backsight gets its
         // own target rather than sharing the source's.
-        Target target = mCylenixIms.Factory.GetTarget();
+        Target target = context.Factory.GetTarget();
 
         target.Init( a_setupBacksight.Target );
 
@@ -54,7 +54,7 @@ internal class BacksightSetupMeasurement : TotalstationSetupMeasurementBacksight
         {
             // Each item stores itself during Init with this backsight as parent; nothing is kept
             // in a local list, and GetObservations reads them back through the core.
-            BacksightObservationItem internalObservation = new BacksightObservationItem( mCylenixIms, mUseCache );
+            BacksightObservationItem internalObservation = new BacksightObservationItem( context, mUseCache );
             internalObservation.Init( this, observation );
         }
     }

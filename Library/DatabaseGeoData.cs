@@ -13,7 +13,7 @@ using GVP = AlneLor.Data.Common.GVP;
 /// </summary>
 internal class DatabaseGeoData : GeoData
 {
-    private DatabaseContext FWorkRD;
+    private DatabaseContext databaseContext;
     private bool FBinary;
     private OpenConfiguration FConfig;
 
@@ -23,7 +23,7 @@ internal class DatabaseGeoData : GeoData
     /// </summary>
     public DatabaseGeoData(bool abinary, DatabaseContext wrd, OpenConfiguration aconfig)
     {
-        FWorkRD = wrd;
+        databaseContext = wrd;
         FBinary = abinary;
         FConfig = aconfig;
     }
@@ -35,7 +35,7 @@ internal class DatabaseGeoData : GeoData
             List<Axis> result = new List<Axis>();
             // Open(true) hands out a command on the managed connection. Every path below ends with
             // Close, so each Open is matched by one Close.
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 command.CommandText = "SELECT ID, NAME, AXIS_TYPE, RD_ID, USE_FOR_DESIGN FROM ALIGNMENTS ORDER BY NAME";
@@ -44,7 +44,7 @@ internal class DatabaseGeoData : GeoData
                     using (DbDataReader reader = command.ExecuteReader())
                     {
                         while (reader.Read())
-                            result.Add(new SqlAxis(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), reader.GetInt32(3), reader.GetInt32(4), FBinary, FWorkRD));
+                            result.Add(new SqlAxis(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), reader.GetInt32(3), reader.GetInt32(4), FBinary, databaseContext));
                     }
                 }
                 catch (Exception e)
@@ -52,8 +52,8 @@ internal class DatabaseGeoData : GeoData
                     // On a read failure the rollback flag is set before the connection is closed,
                     // so that Close ends the work without keeping changes. The exception is then
                     // rethrown, and the Close after the try block is not reached.
-                    FWorkRD.DbManager.RollBack = true;
-                    FWorkRD.DbManager.Close();
+                    databaseContext.DbManager.RollBack = true;
+                    databaseContext.DbManager.Close();
                     throw;
                 }
             }
@@ -63,7 +63,7 @@ internal class DatabaseGeoData : GeoData
                     ((IDisposable)command).Dispose();
             }
             // Close runs only after the reader and the command have been disposed.
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
@@ -73,7 +73,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<GaugeExt> result = new List<GaugeExt>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // This query has no ORDER BY, so the order of the list is whatever the database
@@ -82,7 +82,7 @@ internal class DatabaseGeoData : GeoData
                 using (DbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
-                        result.Add(new GaugeRecord(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), FBinary, FWorkRD));
+                        result.Add(new GaugeRecord(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), FBinary, databaseContext));
                 }
             }
             finally
@@ -90,7 +90,7 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
@@ -100,7 +100,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<Cant> result = new List<Cant>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // This query has no ORDER BY, so the order of the cant list is not fixed.
@@ -108,7 +108,7 @@ internal class DatabaseGeoData : GeoData
                 using (DbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
-                        result.Add(new DbCant(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), FBinary, FWorkRD));
+                        result.Add(new DbCant(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), FBinary, databaseContext));
                 }
             }
             finally
@@ -116,7 +116,7 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
@@ -126,7 +126,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<RefPointList> result = new List<RefPointList>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // This query is unsorted. The constant false passed to the record is the same for
@@ -135,7 +135,7 @@ internal class DatabaseGeoData : GeoData
                 using (DbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
-                        result.Add(new StoredRefPointList(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), reader.GetInt32(3), reader.GetInt32(4), false, FBinary, FWorkRD));
+                        result.Add(new StoredRefPointList(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), reader.GetInt32(3), reader.GetInt32(4), false, FBinary, databaseContext));
                 }
             }
             finally
@@ -143,7 +143,7 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
@@ -153,14 +153,14 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<Precamber> result = new List<Precamber>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 command.CommandText = "SELECT ID, NAME, AXIS FROM PRECAMBER ORDER BY NAME";
                 using (DbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
-                        result.Add(new DbPrecamber(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), FBinary, FWorkRD));
+                        result.Add(new DbPrecamber(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), FBinary, databaseContext));
                 }
             }
             finally
@@ -168,7 +168,7 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
@@ -181,7 +181,7 @@ internal class DatabaseGeoData : GeoData
     {
         get
         {
-            return FWorkRD.Factory.GetAlignments();
+            return databaseContext.Factory.GetAlignments();
         }
     }
 
@@ -190,7 +190,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<AlignmentRecord2> result = new List<AlignmentRecord2>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // The column list comes from AlignmentRecord2, so the select list and
@@ -199,7 +199,7 @@ internal class DatabaseGeoData : GeoData
                 using (DbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
-                        result.Add(AlignmentRecord2.FromDataReader(reader, FWorkRD, FBinary));
+                        result.Add(AlignmentRecord2.FromDataReader(reader, databaseContext, FBinary));
                 }
             }
             finally
@@ -207,7 +207,7 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
@@ -217,14 +217,14 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<VerticalAlignment> result = new List<VerticalAlignment>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 command.CommandText = "SELECT ID, NAME, RD_ID, USE_FOR_DESIGN FROM VERTICAL_ALIGNMENTS ORDER BY NAME";
                 using (DbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
-                        result.Add(new StoredVerticalAlignment(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), reader.GetInt32(3), FBinary, FWorkRD));
+                        result.Add(new StoredVerticalAlignment(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), reader.GetInt32(3), FBinary, databaseContext));
                 }
             }
             finally
@@ -234,7 +234,7 @@ internal class DatabaseGeoData : GeoData
             }
             // The connection is closed before the loop, so each Refresh runs after this reader is
             // gone rather than while it is still open.
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             // Every item was created as a StoredVerticalAlignment in the loop above, so the cast
             // always succeeds.
             foreach (VerticalAlignment v in result)
@@ -250,36 +250,36 @@ internal class DatabaseGeoData : GeoData
     /// </summary>
     public override Axis CreateAxis()
     {
-        return new SqlAxis(FBinary, FWorkRD);
+        return new SqlAxis(FBinary, databaseContext);
     }
     public override AxisElement CreateAxisElement()
     {
-        return new AxisRecord(FBinary, FWorkRD);
+        return new AxisRecord(FBinary, databaseContext);
     }
     public override Cant CreateCant()
     {
-        return new DbCant(FBinary, FWorkRD);
+        return new DbCant(FBinary, databaseContext);
     }
     public override CantElement CreateCantElement()
     {
-        return new CantRecord(FBinary, FWorkRD);
+        return new CantRecord(FBinary, databaseContext);
     }
     public override GaugeExt CreateGaugeExt()
     {
-        return new GaugeRecord(FBinary, FWorkRD);
+        return new GaugeRecord(FBinary, databaseContext);
     }
     public override GaugeExtElement CreateGaugeExtElement()
     {
-        return new UndoableGaugeElement(FBinary, FWorkRD);
+        return new UndoableGaugeElement(FBinary, databaseContext);
     }
 
     public override VerticalAlignmentElement CreateVerticalAlignmentElement()
     {
-        return new StoredVerticalAlignment2(FBinary, FWorkRD);
+        return new StoredVerticalAlignment2(FBinary, databaseContext);
     }
     public override VerticalAlignment CreateVerticalAlignment()
     {
-        return new StoredVerticalAlignment(FBinary, FWorkRD);
+        return new StoredVerticalAlignment(FBinary, databaseContext);
     }
 
     /// <summary>
@@ -288,36 +288,36 @@ internal class DatabaseGeoData : GeoData
     /// </summary>
     public override Alignment CreateAlignment()
     {
-        return FWorkRD.Factory.GetAlignment();
+        return databaseContext.Factory.GetAlignment();
     }
 
 
     public override RefPointList CreateRefPointList()
     {
-        return new StoredRefPointList(FBinary, FWorkRD);
+        return new StoredRefPointList(FBinary, databaseContext);
     }
 
     public override RefPoint CreateRefPoint()
     {
-        return new StoredRefPoint(FBinary, FWorkRD);
+        return new StoredRefPoint(FBinary, databaseContext);
     }
 
     public override Precamber CreatePrecamber()
     {
-        return new DbPrecamber(FBinary, FWorkRD);
+        return new DbPrecamber(FBinary, databaseContext);
     }
     public override PrecamberElement CreatePrecamberElement()
     {
-        return new DbPrecamberElement(FBinary, FWorkRD);
+        return new DbPrecamberElement(FBinary, databaseContext);
     }
 
     public override MainPoint CreateMainPoint()
     {
-        return new MainPointRecord(FBinary, FWorkRD);
+        return new MainPointRecord(FBinary, databaseContext);
     }
     public override MainPointList CreateMainPointList()
     {
-        return new DbMainPointList(FBinary, FWorkRD);
+        return new DbMainPointList(FBinary, databaseContext);
     }
 
 
@@ -330,19 +330,19 @@ internal class DatabaseGeoData : GeoData
         int i = 0;
         if (c is DbCant)
             i = ((DbCant)c).Id;
-        DbCommand command = FWorkRD.DbManager.Open(true);
+        DbCommand command = databaseContext.DbManager.Open(true);
         CantElement result = null;
         try
         {
             // x is written with the context's number format, so the decimal separator in the SQL
             // text does not depend on the thread culture.
             command.CommandText = "SELECT " + CantRecord.GetTableName() + " FROM CANT_ELEM WHERE CANT_ID = " + i.ToString() +
-                " AND " + x.ToString(FWorkRD.NumberFormat) + " BETWEEN START_POS AND END_POS ORDER BY ELEM_ID";
+                " AND " + x.ToString(databaseContext.NumberFormat) + " BETWEEN START_POS AND END_POS ORDER BY ELEM_ID";
             using (DbDataReader reader = command.ExecuteReader())
             {
                 // Only the first matching row is used. With no match the result stays null.
                 if (reader.Read())
-                    result = CantRecord.FromReader(reader, FWorkRD, FBinary);
+                    result = CantRecord.FromReader(reader, databaseContext, FBinary);
             }
         }
         finally
@@ -350,12 +350,12 @@ internal class DatabaseGeoData : GeoData
             if (command != null)
                 ((IDisposable)command).Dispose();
         }
-        FWorkRD.DbManager.Close();
+        databaseContext.DbManager.Close();
         return result;
     }
     public override Cant GetCant(string name)
     {
-        DbCommand command = FWorkRD.DbManager.Open(true);
+        DbCommand command = databaseContext.DbManager.Open(true);
         Cant result = null;
         try
         {
@@ -371,7 +371,7 @@ internal class DatabaseGeoData : GeoData
                 // If several cants share a name, only the first row the engine returns is used.
                 // With no match the method returns null.
                 if (reader.Read())
-                    result = new DbCant(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), FBinary, FWorkRD);
+                    result = new DbCant(reader.GetInt32(0), reader.GetString(1), reader.GetInt32(2), FBinary, databaseContext);
             }
         }
         finally
@@ -379,7 +379,7 @@ internal class DatabaseGeoData : GeoData
             if (command != null)
                 ((IDisposable)command).Dispose();
         }
-        FWorkRD.DbManager.Close();
+        databaseContext.DbManager.Close();
         return result;
     }
     public override bool AlignmentAffected(Axis a)
@@ -392,7 +392,7 @@ internal class DatabaseGeoData : GeoData
             // result is false.
             if (ax.IsPersisted)
             {
-                DbCommand command = FWorkRD.DbManager.Open(true);
+                DbCommand command = databaseContext.DbManager.Open(true);
                 try
                 {
                     // The result is true when either an alignment row references this axis or cant
@@ -410,7 +410,7 @@ internal class DatabaseGeoData : GeoData
                     if (command != null)
                         ((IDisposable)command).Dispose();
                 }
-                FWorkRD.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
         return result;
@@ -423,7 +423,7 @@ internal class DatabaseGeoData : GeoData
             StoredVerticalAlignment va = (StoredVerticalAlignment)a;
             if (va.IsPersisted)
             {
-                DbCommand command = FWorkRD.DbManager.Open(true);
+                DbCommand command = databaseContext.DbManager.Open(true);
                 try
                 {
                     // This is the same scalar test as above. Any element row with a positive ID
@@ -436,7 +436,7 @@ internal class DatabaseGeoData : GeoData
                     if (command != null)
                         ((IDisposable)command).Dispose();
                 }
-                FWorkRD.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
         return result;
@@ -450,7 +450,7 @@ internal class DatabaseGeoData : GeoData
             // The check is skipped for a cant without an ID, and such a cant counts as unaffected.
             if (cn.HasId)
             {
-                DbCommand command = FWorkRD.DbManager.Open(true);
+                DbCommand command = databaseContext.DbManager.Open(true);
                 try
                 {
                     command.CommandText = "SELECT ID FROM CANT_ELEM WHERE CANT_ID =" + cn.Id.ToString();
@@ -461,7 +461,7 @@ internal class DatabaseGeoData : GeoData
                     if (command != null)
                         ((IDisposable)command).Dispose();
                 }
-                FWorkRD.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
         return result;
@@ -474,7 +474,7 @@ internal class DatabaseGeoData : GeoData
             GaugeRecord g = (GaugeRecord)a;
             if (g.HasId)
             {
-                DbCommand command = FWorkRD.DbManager.Open(true);
+                DbCommand command = databaseContext.DbManager.Open(true);
                 try
                 {
                     command.CommandText = "SELECT ID FROM SIDEWAYS_ELEM WHERE SIDEWAYS_ID =" + g.Id.ToString();
@@ -485,7 +485,7 @@ internal class DatabaseGeoData : GeoData
                     if (command != null)
                         ((IDisposable)command).Dispose();
                 }
-                FWorkRD.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
         return result;
@@ -499,7 +499,7 @@ internal class DatabaseGeoData : GeoData
             // For precamber, an ID above zero stands for a stored list.
             if (p.Id > 0)
             {
-                DbCommand command = FWorkRD.DbManager.Open(true);
+                DbCommand command = databaseContext.DbManager.Open(true);
                 try
                 {
                     command.CommandText = "SELECT ID FROM PRECAMBER_ELEMENTS WHERE LIST_ID =" + p.Id.ToString();
@@ -510,7 +510,7 @@ internal class DatabaseGeoData : GeoData
                     if (command != null)
                         ((IDisposable)command).Dispose();
                 }
-                FWorkRD.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
         return result;
@@ -524,7 +524,7 @@ internal class DatabaseGeoData : GeoData
             // For speed lists, an ID above zero stands for a stored list.
             if (p.Id > 0)
             {
-                DbCommand command = FWorkRD.DbManager.Open(true);
+                DbCommand command = databaseContext.DbManager.Open(true);
                 try
                 {
                     command.CommandText = "SELECT ID FROM SPEED_ELEM WHERE SPEED_ID =" + p.Id.ToString();
@@ -535,7 +535,7 @@ internal class DatabaseGeoData : GeoData
                     if (command != null)
                         ((IDisposable)command).Dispose();
                 }
-                FWorkRD.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
         return result;
@@ -548,7 +548,7 @@ internal class DatabaseGeoData : GeoData
             StoredRefPointList p = (StoredRefPointList)a;
             if (p.HasId)
             {
-                DbCommand command = FWorkRD.DbManager.Open(true);
+                DbCommand command = databaseContext.DbManager.Open(true);
                 try
                 {
                     command.CommandText = "SELECT ID FROM REF_POINT_ELEM WHERE REF_POINT_LIST_ID =" + p.Id.ToString();
@@ -559,14 +559,14 @@ internal class DatabaseGeoData : GeoData
                     if (command != null)
                         ((IDisposable)command).Dispose();
                 }
-                FWorkRD.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
         return result;
     }
     public override SplineTrack CreateSplineTrack()
     {
-        return new StoredSplineTrack(FWorkRD, FBinary);
+        return new StoredSplineTrack(databaseContext, FBinary);
     }
 
     public override List<SplineTrack> SplineTracks
@@ -574,7 +574,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<SplineTrack> result = new List<SplineTrack>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // The columns are constants. Every row of SPLINE_TRACKS_MAIN yields a track with
@@ -587,13 +587,13 @@ internal class DatabaseGeoData : GeoData
                     using (DbDataReader reader = command.ExecuteReader())
                     {
                         while (reader.Read())
-                            result.Add(StoredSplineTrack.FromReader(reader,  FWorkRD, FBinary));
+                            result.Add(StoredSplineTrack.FromReader(reader,  databaseContext, FBinary));
                     }
                 }
                 catch (Exception e)
                 {
-                    FWorkRD.DbManager.RollBack = true;
-                    FWorkRD.DbManager.Close();
+                    databaseContext.DbManager.RollBack = true;
+                    databaseContext.DbManager.Close();
                     throw;
                 }
             }
@@ -602,14 +602,14 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
 
     public override ReferenceTrack CreateReferenceTrack()
     {
-        return FWorkRD.Factory.GetReferenceTrack();
+        return databaseContext.Factory.GetReferenceTrack();
     }
 
 
@@ -617,7 +617,7 @@ internal class DatabaseGeoData : GeoData
     {
         get
         {
-            return FWorkRD.Factory.GetReferenceTracks();
+            return databaseContext.Factory.GetReferenceTracks();
         }
     }
 
@@ -626,7 +626,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<SqliteReferenceTrack> result = new List<SqliteReferenceTrack>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // The column list comes from SqliteReferenceTrack, keeping the select list in step
@@ -637,13 +637,13 @@ internal class DatabaseGeoData : GeoData
                     using (DbDataReader reader = command.ExecuteReader())
                     {
                         while (reader.Read())
-                            result.Add(SqliteReferenceTrack.FromReader(reader, FWorkRD, FBinary));
+                            result.Add(SqliteReferenceTrack.FromReader(reader, databaseContext, FBinary));
                     }
                 }
                 catch (Exception e)
                 {
-                    FWorkRD.DbManager.RollBack = true;
-                    FWorkRD.DbManager.Close();
+                    databaseContext.DbManager.RollBack = true;
+                    databaseContext.DbManager.Close();
                     throw;
                 }
             }
@@ -652,18 +652,18 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
     public override SpeedList CreateSpeedList()
     {
-        return new DbSpeedList(FWorkRD, FBinary);
+        return new DbSpeedList(databaseContext, FBinary);
     }
 
     public override SpeedElement CreateSpeedElement()
     {
-        return new DbSpeedElement(FWorkRD, FBinary);
+        return new DbSpeedElement(databaseContext, FBinary);
     }
 
     public override List<SpeedList> SpeedLists
@@ -671,7 +671,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<SpeedList> result = new List<SpeedList>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // The table name comes from DbSpeedList, so this query and the record class use
@@ -682,13 +682,13 @@ internal class DatabaseGeoData : GeoData
                     using (DbDataReader reader = command.ExecuteReader())
                     {
                         while (reader.Read())
-                            result.Add(DbSpeedList.FromReader(reader, FWorkRD, FBinary));
+                            result.Add(DbSpeedList.FromReader(reader, databaseContext, FBinary));
                     }
                 }
                 catch (Exception e)
                 {
-                    FWorkRD.DbManager.RollBack = true;
-                    FWorkRD.DbManager.Close();
+                    databaseContext.DbManager.RollBack = true;
+                    databaseContext.DbManager.Close();
                     throw;
                 }
             }
@@ -697,18 +697,18 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
 
     public override HeightPosRefList CreateHeightPosRefList()
     {
-        return new HeightPosRefListRecord(FWorkRD);
+        return new HeightPosRefListRecord(databaseContext);
     }
     public override HeightPosRefElement CreateHeightPosRefElement()
     {
-        return new HeightPosRefElementRecord(FWorkRD);
+        return new HeightPosRefElementRecord(databaseContext);
     }
 
     public override List<HeightPosRefList> HeightPosRefLists
@@ -716,7 +716,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<HeightPosRefList> result = new List<HeightPosRefList>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // The select list comes from HeightPosRefListRecord, which also reads the row, so
@@ -727,13 +727,13 @@ internal class DatabaseGeoData : GeoData
                     using (DbDataReader reader = command.ExecuteReader())
                     {
                         while (reader.Read())
-                            result.Add(HeightPosRefListRecord.FromReader(reader, FWorkRD));
+                            result.Add(HeightPosRefListRecord.FromReader(reader, databaseContext));
                     }
                 }
                 catch (Exception e)
                 {
-                    FWorkRD.DbManager.RollBack = true;
-                    FWorkRD.DbManager.Close();
+                    databaseContext.DbManager.RollBack = true;
+                    databaseContext.DbManager.Close();
                     throw;
                 }
             }
@@ -742,7 +742,7 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
@@ -752,7 +752,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<GVP.LayoutPlan> result = new List<GVP.LayoutPlan>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // This query is unsorted. USE_FOR_DESIGN is stored as an integer and becomes true
@@ -762,7 +762,7 @@ internal class DatabaseGeoData : GeoData
                 {
                     while (reader.Read())
                         result.Add(new RailLayout(reader.GetInt32(0), reader.GetString(1), Convert.ToBoolean(reader.GetInt32(2)), reader.GetInt32(3),
-                            reader.GetInt32(4), reader.GetInt32(5), reader.GetInt32(6), reader.GetInt32(7), FBinary, FWorkRD));
+                            reader.GetInt32(4), reader.GetInt32(5), reader.GetInt32(6), reader.GetInt32(7), FBinary, databaseContext));
                 }
             }
             finally
@@ -770,42 +770,42 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
 
     public override GVP.RefPointList CreateGVPRefPointList()
     {
-        return new GvpRefPointListEntity(FBinary, FWorkRD);
+        return new GvpRefPointListEntity(FBinary, databaseContext);
     }
 
     public override GVP.RefPoint CreateGVPRefPoint()
     {
-        return new RefPointRecord2(FBinary, FWorkRD);
+        return new RefPointRecord2(FBinary, databaseContext);
     }
 
     public override GVP.Axis CreateGVPAxis()
     {
-        return new SqliteAxis(FBinary, FWorkRD);
+        return new SqliteAxis(FBinary, databaseContext);
     }
 
     public override GVP.AxisElement CreateGVPAxisElement()
     {
-        return new DbAxisElement(FBinary, FWorkRD);
+        return new DbAxisElement(FBinary, databaseContext);
     }
     public override GVP.VerticalAlignment CreateGVPVerticalAlignment()
     {
-        return new GvpVerticalAlignmentEntity(FBinary, FWorkRD);
+        return new GvpVerticalAlignmentEntity(FBinary, databaseContext);
     }
     public override GVP.VerticalAlignmentElement CreateGVPVerticalAlignmentElement()
     {
-        return new GvpVerticalAlignmentElementEntity(FBinary, FWorkRD);
+        return new GvpVerticalAlignmentElementEntity(FBinary, databaseContext);
     }
 
     public override GVP.LayoutPlan CreateLayoutPlan()
     {
-        return new RailLayout(FBinary, FWorkRD);
+        return new RailLayout(FBinary, databaseContext);
     }
 
     public override List<MainPointList> MainPoints
@@ -813,7 +813,7 @@ internal class DatabaseGeoData : GeoData
         get
         {
             List<MainPointList> result = new List<MainPointList>();
-            DbCommand command = FWorkRD.DbManager.Open(true);
+            DbCommand command = databaseContext.DbManager.Open(true);
             try
             {
                 // Main point lists are sorted by name. Only the ID and the name are loaded here.
@@ -823,13 +823,13 @@ internal class DatabaseGeoData : GeoData
                     using (DbDataReader reader = command.ExecuteReader())
                     {
                         while (reader.Read())
-                            result.Add(new DbMainPointList(reader.GetInt32(0), reader.GetString(1), FBinary, FWorkRD));
+                            result.Add(new DbMainPointList(reader.GetInt32(0), reader.GetString(1), FBinary, databaseContext));
                     }
                 }
                 catch (Exception e)
                 {
-                    FWorkRD.DbManager.RollBack = true;
-                    FWorkRD.DbManager.Close();
+                    databaseContext.DbManager.RollBack = true;
+                    databaseContext.DbManager.Close();
                     throw;
                 }
             }
@@ -838,7 +838,7 @@ internal class DatabaseGeoData : GeoData
                 if (command != null)
                     ((IDisposable)command).Dispose();
             }
-            FWorkRD.DbManager.Close();
+            databaseContext.DbManager.Close();
             return result;
         }
     }
@@ -863,7 +863,7 @@ internal class DatabaseGeoData : GeoData
     internal override bool IsAlignmentUsed(int id)
     {
         bool result = false;
-        DbCommand command = FWorkRD.DbManager.Open(true);
+        DbCommand command = databaseContext.DbManager.Open(true);
         try
         {
             if(!result)
@@ -935,7 +935,7 @@ internal class DatabaseGeoData : GeoData
             if (command != null)
                 ((IDisposable)command).Dispose();
         }
-        FWorkRD.DbManager.Close();
+        databaseContext.DbManager.Close();
         return result;
     }
 
@@ -958,7 +958,7 @@ internal class DatabaseGeoData : GeoData
     internal override bool IsReferenceTrackUsed(int id)
     {
         bool result = false;
-        DbCommand command = FWorkRD.DbManager.Open(true);
+        DbCommand command = databaseContext.DbManager.Open(true);
         try
         {
             if (!result && (FConfig.ProjectType == ProjectType.GEDOIMS))
@@ -1021,7 +1021,7 @@ internal class DatabaseGeoData : GeoData
             if (command != null)
                 ((IDisposable)command).Dispose();
         }
-        FWorkRD.DbManager.Close();
+        databaseContext.DbManager.Close();
         return result;
     }
 

@@ -5,7 +5,7 @@ using AlneLor.Data.CylenixTamp;
 
 internal class DatabaseTampData : CylenixTampData
 {
-	private DatabaseContext dataFactory;
+	private DatabaseContext context;
 
 	/// <summary>
 	/// Passed to every created project and point, so all objects from this instance share the
@@ -15,23 +15,23 @@ internal class DatabaseTampData : CylenixTampData
 
 	public DatabaseTampData(bool isSource, DatabaseContext df)
 	{
-		dataFactory = df;
+		context = df;
 		asSource = isSource;
 	}
 
 	public override CylenixTampProject CreateCylenixTampProject()
 	{
-		return new SqliteTampProject(asSource, dataFactory);
+		return new SqliteTampProject(asSource, context);
 	}
 
 	public override TampPoint CreateTampPoint()
 	{
-		return new StoredTampPoint(dataFactory, asSource);
+		return new StoredTampPoint(context, asSource);
 	}
 
 	public override RampPoint CreateRampPoint()
 	{
-		return new SqlRampPoint(dataFactory, asSource);
+		return new SqlRampPoint(context, asSource);
 	}
 
 	/// <summary>
@@ -43,7 +43,7 @@ internal class DatabaseTampData : CylenixTampData
 		get
 		{
 			var list = new List<CylenixTampProject>();
-			DbCommand command = dataFactory.DbManager.Open(true);
+			DbCommand command = context.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(124469);
@@ -51,7 +51,7 @@ internal class DatabaseTampData : CylenixTampData
 				{
 					while (dataReader.Read())
 					{
-						list.Add(SqliteTampProject.CreateFromReader(dataReader, dataFactory, asSource));
+						list.Add(SqliteTampProject.CreateFromReader(dataReader, context, asSource));
 					}
 				}
 			}
@@ -59,15 +59,15 @@ internal class DatabaseTampData : CylenixTampData
 			{
 				// On failure the open work is marked for rollback and closed before rethrowing; on
 				// success it is closed after the reader and command are disposed.
-				dataFactory.DbManager.RollBack = true;
-				dataFactory.DbManager.Close();
+				context.DbManager.RollBack = true;
+				context.DbManager.Close();
 				throw;
 			}
 			finally
 			{
 				command?.Dispose();
 			}
-			dataFactory.DbManager.Close();
+			context.DbManager.Close();
 			return list;
 		}
 	}

@@ -16,7 +16,7 @@ internal class DbMainPointList : MainPointList
     private int m_MpId;
     private string m_MpName;
 
-    private DatabaseContext m_pDbLinker;
+    private DatabaseContext context;
     private bool m_bDbUse;
     protected string tableName;
     protected DbUndoStack undoStack;
@@ -26,9 +26,9 @@ internal class DbMainPointList : MainPointList
     #region Fost Call
     public DbMainPointList(bool db_use, DatabaseContext pDbLinker)
     {
-        m_pDbLinker = pDbLinker;
+        context = pDbLinker;
         m_bDbUse = db_use;
-        undoStack = new DbUndoStack(m_pDbLinker.DbManager);
+        undoStack = new DbUndoStack(context.DbManager);
         InitMember();
     }
     #endregion
@@ -63,7 +63,7 @@ internal class DbMainPointList : MainPointList
     {
         // Every Open here is matched by a Close after the using block. On failure, RollBack is set
         // and Close is called before rethrowing, so the shared manager is not left open.
-        using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+        using (DbCommand pCmd = context.DbManager.Open(true))
         {
             try
             {
@@ -79,12 +79,12 @@ internal class DbMainPointList : MainPointList
             }
             catch (Exception)
             {
-                m_pDbLinker.DbManager.RollBack = true;
-                m_pDbLinker.DbManager.Close();
+                context.DbManager.RollBack = true;
+                context.DbManager.Close();
                 throw;
             }
         }
-        m_pDbLinker.DbManager.Close();
+        context.DbManager.Close();
     }
 
     #region override methods
@@ -101,7 +101,7 @@ internal class DbMainPointList : MainPointList
     }
     private void Init_(string name)
     {
-        using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+        using (DbCommand pCmd = context.DbManager.Open(true))
         {
             // INSERT OR IGNORE writes no row when the insert is ignored. In that case the id stays
             // 0 and no undo step is pushed.
@@ -126,7 +126,7 @@ internal class DbMainPointList : MainPointList
                 }
             }
         }
-        m_pDbLinker.DbManager.Close();
+        context.DbManager.Close();
     }
     #endregion
 
@@ -136,14 +136,14 @@ internal class DbMainPointList : MainPointList
         get { return m_MpName; }
         set
         {
-            using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+            using (DbCommand pCmd = context.DbManager.Open(true))
             {
                 pCmd.CommandText = "UPDATE " + tableName + " SET name = @Name WHERE mp_id = @Id";
                 pCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@Name", value));
                 pCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@Id", m_MpId));
                 pCmd.ExecuteNonQuery();
             }
-            m_pDbLinker.DbManager.Close();
+            context.DbManager.Close();
             m_MpName = value;
         }
     }
@@ -162,7 +162,7 @@ internal class DbMainPointList : MainPointList
             // An unbound list returns an empty collection without touching the database.
             if (m_MpId != 0)
             {
-                using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+                using (DbCommand pCmd = context.DbManager.Open(true))
                 {
                     try
                     {
@@ -178,18 +178,18 @@ internal class DbMainPointList : MainPointList
                             {
                                 MainPointType flag = (MainPointType)Enum.ToObject(typeof(MainPointType), pDbReader.GetInt32(3));
                                 MainPointClass cant = (MainPointClass)Enum.ToObject(typeof(MainPointClass), pDbReader.GetInt32(4));
-                                pMainPlanePoints.Add(new MainPointRecord(pDbReader.GetInt32(0), pDbReader.GetInt32(1), pDbReader.GetDouble(2), flag, cant, pDbReader.GetString(5), Convert.ToBoolean(pDbReader.GetInt32(6)), true, this.m_pDbLinker));
+                                pMainPlanePoints.Add(new MainPointRecord(pDbReader.GetInt32(0), pDbReader.GetInt32(1), pDbReader.GetDouble(2), flag, cant, pDbReader.GetString(5), Convert.ToBoolean(pDbReader.GetInt32(6)), true, this.context));
                             }
                         }
                     }
                     catch (Exception)
                     {
-                        m_pDbLinker.DbManager.RollBack = true;
-                        m_pDbLinker.DbManager.Close();
+                        context.DbManager.RollBack = true;
+                        context.DbManager.Close();
                         throw;
                     }
                 }
-                m_pDbLinker.DbManager.Close();
+                context.DbManager.Close();
             }
             return pMainPlanePoints;
         }
@@ -204,7 +204,7 @@ internal class DbMainPointList : MainPointList
 
         if (m_MpId != 0)
         {
-            using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+            using (DbCommand pCmd = context.DbManager.Open(true))
             {
                 try
                 {
@@ -215,26 +215,26 @@ internal class DbMainPointList : MainPointList
                     double lower = chainage - _ChainDiff;
                     pCmd.CommandText = "SELECT mpp_id,mp_id,sp_value,flags,cant_type FROM lV2 WHERE mp_id = "
                         + m_MpId.ToString() + " AND sp_value < " 
-                        + upper.ToString(m_pDbLinker.NumberFormat) + " AND sp_value > " 
-                        + lower.ToString(m_pDbLinker.NumberFormat) + " LIMIT 1";
+                        + upper.ToString(context.NumberFormat) + " AND sp_value > " 
+                        + lower.ToString(context.NumberFormat) + " LIMIT 1";
                     using (DbDataReader pDbReader = pCmd.ExecuteReader())
                     {
                         if (pDbReader.Read())
                         {
                             MainPointType flag = (MainPointType)Enum.ToObject(typeof(MainPointType), pDbReader.GetInt32(3));
                             MainPointClass cant = (MainPointClass)Enum.ToObject(typeof(MainPointClass), pDbReader.GetInt32(4));
-                            pMainPlanePoint = new MainPointRecord(pDbReader.GetInt32(0), pDbReader.GetInt32(1), pDbReader.GetDouble(2), flag, cant, pDbReader.GetString(5), Convert.ToBoolean(pDbReader.GetInt32(6)), true, this.m_pDbLinker);                               
+                            pMainPlanePoint = new MainPointRecord(pDbReader.GetInt32(0), pDbReader.GetInt32(1), pDbReader.GetDouble(2), flag, cant, pDbReader.GetString(5), Convert.ToBoolean(pDbReader.GetInt32(6)), true, this.context);                               
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    m_pDbLinker.DbManager.RollBack = true;
-                    m_pDbLinker.DbManager.Close();
+                    context.DbManager.RollBack = true;
+                    context.DbManager.Close();
                     throw;
                 }
             }
-            m_pDbLinker.DbManager.Close();
+            context.DbManager.Close();
         }
         // Returns null when nothing lies within the band or the list is unbound.
         return pMainPlanePoint;
@@ -250,12 +250,12 @@ internal class DbMainPointList : MainPointList
 
         if (m_MpId != 0)
         {
-            using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+            using (DbCommand pCmd = context.DbManager.Open(true))
             {
                 try
                 {
                     pCmd.CommandText = StringTable.pao(189227)
-                        + chainage.ToString(m_pDbLinker.NumberFormat) + StringTable.pao(189258)
+                        + chainage.ToString(context.NumberFormat) + StringTable.pao(189258)
                         + m_MpId.ToString()
                         + " AND isMax = " + Convert.ToInt32(false).ToString() 
                         + " LIMIT 1";
@@ -266,18 +266,18 @@ internal class DbMainPointList : MainPointList
                         {
                             MainPointType flag = (MainPointType)Enum.ToObject(typeof(MainPointType), pDbReader.GetInt32(3));
                             MainPointClass cant = (MainPointClass)Enum.ToObject(typeof(MainPointClass), pDbReader.GetInt32(4));
-                            pMainPlanePoint = new MainPointRecord(pDbReader.GetInt32(0), pDbReader.GetInt32(1), pDbReader.GetDouble(2), flag, cant, pDbReader.GetString(5), pDbReader.GetDouble(7), Convert.ToBoolean(pDbReader.GetInt32(6)), true, this.m_pDbLinker);                               
+                            pMainPlanePoint = new MainPointRecord(pDbReader.GetInt32(0), pDbReader.GetInt32(1), pDbReader.GetDouble(2), flag, cant, pDbReader.GetString(5), pDbReader.GetDouble(7), Convert.ToBoolean(pDbReader.GetInt32(6)), true, this.context);                               
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    m_pDbLinker.DbManager.RollBack = true;
-                    m_pDbLinker.DbManager.Close();
+                    context.DbManager.RollBack = true;
+                    context.DbManager.Close();
                     throw;
                 }
             }
-            m_pDbLinker.DbManager.Close();
+            context.DbManager.Close();
         }
         return pMainPlanePoint;
     }
@@ -294,12 +294,12 @@ internal class DbMainPointList : MainPointList
         {
             DeleteMainPoints();
 
-            using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+            using (DbCommand pCmd = context.DbManager.Open(true))
             {
                 pCmd.CommandText = StringTable.pao(189299) + m_MpId.ToString() + StringTable.pao(189335);
                 pCmd.ExecuteNonQuery();
             }
-            m_pDbLinker.DbManager.Close();
+            context.DbManager.Close();
         }
         m_MpId = 0;
     }
@@ -312,7 +312,7 @@ internal class DbMainPointList : MainPointList
     **************************************************/
     public override void DeleteMainPoints()
     {
-        using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+        using (DbCommand pCmd = context.DbManager.Open(true))
         {
             try
             {
@@ -325,12 +325,12 @@ internal class DbMainPointList : MainPointList
             }
             catch (Exception)
             {
-                m_pDbLinker.DbManager.RollBack = true;
-                m_pDbLinker.DbManager.Close();
+                context.DbManager.RollBack = true;
+                context.DbManager.Close();
                 throw;
             }
         }
-        m_pDbLinker.DbManager.Close();
+        context.DbManager.Close();
     }
     #endregion
 

@@ -21,19 +21,19 @@ internal class DbPrecamber : Precamber, IIdentifiable
     private int m_ciId;
     private int m_Flag;
     
-    private DatabaseContext m_pDbLinker;
+    private DatabaseContext context;
     #endregion
 
     #region constructor
     #region Fost Call
     public DbPrecamber(bool db_use, DatabaseContext pDbLinker)
     {
-        m_pDbLinker = pDbLinker;
+        context = pDbLinker;
         undoEnabled = db_use;
         // The undo stack exists only when db_use is true. Every PushBack is guarded by undoEnabled
         // for that reason.
         if (db_use == true)
-            undoStack = new DbUndoStack(m_pDbLinker.DbManager);
+            undoStack = new DbUndoStack(context.DbManager);
         InitMember();
     }
     #endregion
@@ -42,10 +42,10 @@ internal class DbPrecamber : Precamber, IIdentifiable
     {
         dtbl_name = "cinterval";
         m_Name = "";
-        m_pDbLinker = pDlblinker;
+        context = pDlblinker;
         undoEnabled = db_use;
         if (db_use == true)
-            undoStack = new DbUndoStack(m_pDbLinker.DbManager);
+            undoStack = new DbUndoStack(context.DbManager);
         Init(ci_id);
     }
 
@@ -53,10 +53,10 @@ internal class DbPrecamber : Precamber, IIdentifiable
     {
         dtbl_name = "cinterval";
         m_Name = "";
-        m_pDbLinker = pDlblinker;
+        context = pDlblinker;
         undoEnabled = db_use;
         if (db_use == true)
-            undoStack = new DbUndoStack(m_pDbLinker.DbManager);
+            undoStack = new DbUndoStack(context.DbManager);
 
         m_ciId = PcID;
         m_Name = name;
@@ -69,7 +69,7 @@ internal class DbPrecamber : Precamber, IIdentifiable
     /// </summary>
     private void Init(int ci_id)
     {
-        using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+        using (DbCommand pCmd = context.DbManager.Open(true))
         {
             pCmd.CommandText = "SELECT name, flags FROM " + dtbl_name + " WHERE ci_id = " + ci_id + StringTable.pao(189421);
 
@@ -83,7 +83,7 @@ internal class DbPrecamber : Precamber, IIdentifiable
                 }
             }
         }
-        m_pDbLinker.DbManager.Close();
+        context.DbManager.Close();
     }
 
     private void InitMember()
@@ -108,13 +108,13 @@ internal class DbPrecamber : Precamber, IIdentifiable
                 // with the same raw value may still write again.
                 m_Name = DataChecker.CreateValidName(value);
 
-                using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+                using (DbCommand pCmd = context.DbManager.Open(true))
                 {
                     pCmd.CommandText = "UPDATE " + dtbl_name + " SET name = @Name WHERE ci_id = " + m_ciId;
                     pCmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@Name", m_Name));
                     pCmd.ExecuteNonQuery();
                 }
-                m_pDbLinker.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -186,7 +186,7 @@ internal class DbPrecamber : Precamber, IIdentifiable
                                 );
 
             m_Flag = flag;
-            using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+            using (DbCommand pCmd = context.DbManager.Open(true))
             {
                 pCmd.CommandText =
                     "UPDATE " + dtbl_name + " " +
@@ -199,7 +199,7 @@ internal class DbPrecamber : Precamber, IIdentifiable
 
                 pCmd.ExecuteNonQuery();
             }
-            m_pDbLinker.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -227,7 +227,7 @@ internal class DbPrecamber : Precamber, IIdentifiable
     /// </summary>
     public override void Delete()
     {
-        using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+        using (DbCommand pCmd = context.DbManager.Open(true))
         {
             pCmd.CommandText = StringTable.pao(188962) + m_ciId.ToString() + StringTable.pao(188999);
             pCmd.ExecuteNonQuery();
@@ -236,17 +236,17 @@ internal class DbPrecamber : Precamber, IIdentifiable
             pCmd.CommandText = StringTable.pao(189036) + m_ciId.ToString();
             pCmd.ExecuteNonQuery();
         }
-        m_pDbLinker.DbManager.Close();
+        context.DbManager.Close();
         m_ciId = 0;
     }
     public override void DeleteElements()
     {
-        using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+        using (DbCommand pCmd = context.DbManager.Open(true))
         {
             pCmd.CommandText = "DELETE FROM 'precamberElement' WHERE ci_id = " + m_ciId.ToString() + StringTable.pao(189097);
             pCmd.ExecuteNonQuery();
         }
-        m_pDbLinker.DbManager.Close();
+        context.DbManager.Close();
     }
     #endregion
 
@@ -266,7 +266,7 @@ internal class DbPrecamber : Precamber, IIdentifiable
         SetFlag(GetFlag());
         m_Name = _name;
 
-        using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+        using (DbCommand pCmd = context.DbManager.Open(true))
         {
             pCmd.CommandText = "INSERT OR IGNORE INTO " + dtbl_name + " (name, flags) VALUES (@Name, " + m_Flag.ToString() + ")";
 
@@ -279,7 +279,7 @@ internal class DbPrecamber : Precamber, IIdentifiable
                 m_ciId = Convert.ToInt32(pCmd.ExecuteScalar());
             }
         }
-        m_pDbLinker.DbManager.Close();
+        context.DbManager.Close();
     }
     #endregion
 
@@ -293,7 +293,7 @@ internal class DbPrecamber : Precamber, IIdentifiable
 
             // Elements are listed in pe_id order, which is their insertion order, and not in
             // chainage order.
-            using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+            using (DbCommand pCmd = context.DbManager.Open(true))
             {
                 try
                 {
@@ -304,18 +304,18 @@ internal class DbPrecamber : Precamber, IIdentifiable
                         while (pDbReader.Read())
                         {
                             PrecamberCalcMethod method = (PrecamberCalcMethod)Enum.ToObject(typeof(PrecamberCalcMethod), pDbReader.GetInt32(6));
-                            p_pElements.Add(new DbPrecamberElement(pDbReader.GetInt32(0), pDbReader.GetInt32(1), pDbReader.GetDouble(2), pDbReader.GetDouble(3), pDbReader.GetDouble(4), pDbReader.GetDouble(5), method, undoEnabled, m_pDbLinker));
+                            p_pElements.Add(new DbPrecamberElement(pDbReader.GetInt32(0), pDbReader.GetInt32(1), pDbReader.GetDouble(2), pDbReader.GetDouble(3), pDbReader.GetDouble(4), pDbReader.GetDouble(5), method, undoEnabled, context));
                         }
                     }
                 }
                 catch (Exception)
                 {
-                    m_pDbLinker.DbManager.RollBack = true;
-                    m_pDbLinker.DbManager.Close();
+                    context.DbManager.RollBack = true;
+                    context.DbManager.Close();
                     throw;
                 }
             }
-            m_pDbLinker.DbManager.Close();
+            context.DbManager.Close();
 
             return p_pElements;
         }

@@ -28,7 +28,7 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
     private double m_Length;
     private double m_Midspan;
     private PrecamberCalcMethod m_Method;
-    private DatabaseContext m_pDbLinker;
+    private DatabaseContext context;
     ChainageRange m_ChainageRange;
     #endregion
 
@@ -36,10 +36,10 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
     #region Fost Call
     public DbPrecamberElement(bool db_use, DatabaseContext pDbLinker)
     {
-        m_pDbLinker = pDbLinker;
+        context = pDbLinker;
         undoEnabled = db_use;
         if (db_use == true)
-            undoStack = new DbUndoStack(m_pDbLinker.DbManager);
+            undoStack = new DbUndoStack(context.DbManager);
 
         // A parameterless element has ids 0 and no ChainageRange until Init runs.
         ResetIds();
@@ -50,10 +50,10 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
     {
         dtbl_name = "precamberElement";
         
-        m_pDbLinker = pDbLinker;
+        context = pDbLinker;
         undoEnabled = db_use;
         if (db_use == true)
-            undoStack = new DbUndoStack(m_pDbLinker.DbManager);
+            undoStack = new DbUndoStack(context.DbManager);
 
         m_peId = peID;
         m_ciId = ciID;
@@ -123,12 +123,12 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
                 undoStack.PushBack("UPDATE " + dtbl_name + " SET flags = " + m_Flag.ToString() + " WHERE pe_id = " + m_peId.ToString());
             
             m_Flag = flag;
-            using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+            using (DbCommand pCmd = context.DbManager.Open(true))
             {
                 pCmd.CommandText = "UPDATE " + dtbl_name + " SET flags = " + m_Flag.ToString() + " WHERE pe_id = " + m_peId.ToString();
                 pCmd.ExecuteNonQuery();
             }
-            m_pDbLinker.DbManager.Close();
+            context.DbManager.Close();
         }
     }
     private int CreateFlag()
@@ -152,12 +152,12 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
 
     public override void Delete()
     {
-        using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+        using (DbCommand pCmd = context.DbManager.Open(true))
         {
             pCmd.CommandText = "DELETE FROM " + dtbl_name + " WHERE pe_id = " + m_peId.ToString() + StringTable.pao(189798);
             pCmd.ExecuteNonQuery();
         }
-        m_pDbLinker.DbManager.Close();
+        context.DbManager.Close();
         m_peId = 0;
     }
     #endregion
@@ -175,15 +175,15 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
             {
                 // The undo SQL holds the old chainage and must be built before m_CHA is assigned.
                 if (undoEnabled == true)
-                    undoStack.PushBack("UPDATE " + dtbl_name + " SET PE_STA = " + m_CHA.ToString(m_pDbLinker.NumberFormat) + " WHERE PE_ID = " + m_peId);
+                    undoStack.PushBack("UPDATE " + dtbl_name + " SET PE_STA = " + m_CHA.ToString(context.NumberFormat) + " WHERE PE_ID = " + m_peId);
 
                 m_CHA = value;
-                using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+                using (DbCommand pCmd = context.DbManager.Open(true))
                 {
-                    pCmd.CommandText = "UPDATE " + dtbl_name + " SET PE_STA = " + m_CHA.ToString(m_pDbLinker.NumberFormat) + " WHERE PE_ID = " + m_peId;
+                    pCmd.CommandText = "UPDATE " + dtbl_name + " SET PE_STA = " + m_CHA.ToString(context.NumberFormat) + " WHERE PE_ID = " + m_peId;
                     pCmd.ExecuteNonQuery();
                 }
-                m_pDbLinker.DbManager.Close();
+                context.DbManager.Close();
                 // The range depends on Chainage and Length, so it is rebuilt after each of those
                 // changes.
                 CreateChainageRange();
@@ -199,15 +199,15 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
             if (!Constants.Values.IsEqual(value, m_GLOCHA))
             {
                 if (undoEnabled == true)
-                    undoStack.PushBack("UPDATE " + dtbl_name + " SET integ_sta = " + m_GLOCHA.ToString(m_pDbLinker.NumberFormat) + " WHERE PE_ID = " + m_peId);
+                    undoStack.PushBack("UPDATE " + dtbl_name + " SET integ_sta = " + m_GLOCHA.ToString(context.NumberFormat) + " WHERE PE_ID = " + m_peId);
 
                 m_GLOCHA = value;
-                using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+                using (DbCommand pCmd = context.DbManager.Open(true))
                 {
-                    pCmd.CommandText = "UPDATE " + dtbl_name + " SET integ_sta = " + m_GLOCHA.ToString(m_pDbLinker.NumberFormat) + " WHERE PE_ID = " + m_peId;
+                    pCmd.CommandText = "UPDATE " + dtbl_name + " SET integ_sta = " + m_GLOCHA.ToString(context.NumberFormat) + " WHERE PE_ID = " + m_peId;
                     pCmd.ExecuteNonQuery();
                 }
-                m_pDbLinker.DbManager.Close();
+                context.DbManager.Close();
                 // Rebuilding here repeats the same range, since GlobalChainage does not enter
                 // CreateChainageRange.
                 CreateChainageRange();
@@ -223,15 +223,15 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
             if (!Constants.Values.IsEqual(value, m_Length))
             {
                 if (undoEnabled == true)
-                    undoStack.PushBack("UPDATE " + dtbl_name + " SET integ_length = " + m_Length.ToString(m_pDbLinker.NumberFormat) + " WHERE PE_ID = " + m_peId);
+                    undoStack.PushBack("UPDATE " + dtbl_name + " SET integ_length = " + m_Length.ToString(context.NumberFormat) + " WHERE PE_ID = " + m_peId);
 
                 m_Length = value;
-                using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+                using (DbCommand pCmd = context.DbManager.Open(true))
                 {
-                    pCmd.CommandText = "UPDATE " + dtbl_name + " SET integ_length = " + m_Length.ToString(m_pDbLinker.NumberFormat) + " WHERE PE_ID = " + m_peId;
+                    pCmd.CommandText = "UPDATE " + dtbl_name + " SET integ_length = " + m_Length.ToString(context.NumberFormat) + " WHERE PE_ID = " + m_peId;
                     pCmd.ExecuteNonQuery();
                 }
-                m_pDbLinker.DbManager.Close();
+                context.DbManager.Close();
                 CreateChainageRange();
             }
         }
@@ -245,16 +245,16 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
             if (!Constants.Values.IsEqual(value, m_Midspan))
             {
                 if (undoEnabled == true)
-                    undoStack.PushBack("UPDATE " + dtbl_name + " SET MIDSPAN = " + m_Midspan.ToString(m_pDbLinker.NumberFormat) + " WHERE PE_ID = " + m_peId);
+                    undoStack.PushBack("UPDATE " + dtbl_name + " SET MIDSPAN = " + m_Midspan.ToString(context.NumberFormat) + " WHERE PE_ID = " + m_peId);
 
                 m_Midspan = value;
-                using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+                using (DbCommand pCmd = context.DbManager.Open(true))
                 {
-                    pCmd.CommandText = "UPDATE " + dtbl_name + " SET MIDSPAN = " + m_Midspan.ToString(m_pDbLinker.NumberFormat) + " WHERE PE_ID = " + m_peId;
+                    pCmd.CommandText = "UPDATE " + dtbl_name + " SET MIDSPAN = " + m_Midspan.ToString(context.NumberFormat) + " WHERE PE_ID = " + m_peId;
                     pCmd.ExecuteNonQuery();
                 }
                 // Midspan does not affect the range, so it is not rebuilt here.
-                m_pDbLinker.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -275,12 +275,12 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
                     undoStack.PushBack("UPDATE " + dtbl_name + " SET MethodOfVCC_Interval = " + (int)curr + " WHERE PE_ID = " + m_peId);
 
                 m_Method = value;
-                using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+                using (DbCommand pCmd = context.DbManager.Open(true))
                 {
                     pCmd.CommandText = "UPDATE " + dtbl_name + " SET MethodOfVCC_Interval = " + (int)m_Method + " WHERE PE_ID = " + m_peId;
                     pCmd.ExecuteNonQuery();
                 }
-                m_pDbLinker.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -313,17 +313,17 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
         m_Length = length;
         m_Midspan = midspan;
 
-        using (DbCommand pCmd = m_pDbLinker.DbManager.Open(true))
+        using (DbCommand pCmd = context.DbManager.Open(true))
         {
             // Columns PE_STA and integ_sta receive the chainage and the global chainage, the
             // columns the Chainage and GlobalChainage setters write.
             pCmd.CommandText = "INSERT OR IGNORE INTO " + dtbl_name
                 + " (ci_id, PE_STA, integ_sta, integ_length, MIDSPAN, MethodOfVCC_Interval, flags)"
                 + " VALUES (" + m_ciId.ToString() + ","
-                + m_CHA.ToString(m_pDbLinker.NumberFormat) + ","
-                + m_GLOCHA.ToString(m_pDbLinker.NumberFormat) + ","
-                + m_Length.ToString(m_pDbLinker.NumberFormat) + ","
-                + m_Midspan.ToString(m_pDbLinker.NumberFormat) + ","
+                + m_CHA.ToString(context.NumberFormat) + ","
+                + m_GLOCHA.ToString(context.NumberFormat) + ","
+                + m_Length.ToString(context.NumberFormat) + ","
+                + m_Midspan.ToString(context.NumberFormat) + ","
                 + Convert.ToInt32(m_Method).ToString() + ","
                 + m_Flag.ToString() + ")";
 
@@ -333,7 +333,7 @@ internal class DbPrecamberElement : PrecamberElement, IIdentifiable
                 m_peId = Convert.ToInt32(pCmd.ExecuteScalar());
             }
         }
-        m_pDbLinker.DbManager.Close();
+        context.DbManager.Close();
 
         //始点終点を算出
         CreateChainageRange();

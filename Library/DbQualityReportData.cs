@@ -11,7 +11,7 @@ using AlneLor.Data.QualityReport;
 /// </summary>
 class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
 {
-  private DatabaseContext _sqlite;
+  private DatabaseContext databaseContext;
   /// <summary>
   /// Set once from the constructor's pTest argument and passed unchanged to every object this class
   /// reads or creates.
@@ -24,7 +24,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// </summary>
   public DbQualityReportData(bool pTest, DatabaseContext pSqlite)
   {
-    _sqlite = pSqlite;
+    databaseContext = pSqlite;
     IncludeDeleted = pTest;
   }
   #endregion
@@ -40,7 +40,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
       List<TravelChord> _vlist = new List<TravelChord>();
       // Each read of this property runs a new query and builds a new list. Callers that read it in
       // a loop query the database every time.
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
 
       try
       {
@@ -51,13 +51,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
           while (_dr.Read())
-            _vlist.Add((TravelChord)DbTravelChord.FromReader(_dr, _sqlite, IncludeDeleted));
+            _vlist.Add((TravelChord)DbTravelChord.FromReader(_dr, databaseContext, IncludeDeleted));
         }
       }
       catch (Exception)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
       }
       finally
       {
@@ -67,7 +67,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
 
       // Closes the connection on the normal path. The failure path has already closed it in the
       // catch block.
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -81,7 +81,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<TravelChordSpline> _vlist = new List<TravelChordSpline>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
 
       try
       {
@@ -92,13 +92,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
           while (_dr.Read())
-            _vlist.Add((TravelChordSpline)TravelChordSplineRecord.FromReader(_dr, _sqlite, IncludeDeleted));
+            _vlist.Add((TravelChordSpline)TravelChordSplineRecord.FromReader(_dr, databaseContext, IncludeDeleted));
         }
       }
       catch (Exception)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
       }
       finally
       {
@@ -106,7 +106,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -120,7 +120,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<Mks> _vlist = new List<Mks>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
 
       try
       {
@@ -129,13 +129,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
           while (_dr.Read())
-            _vlist.Add((Mks)MksSettingsStore.FromReader(_dr, _sqlite, IncludeDeleted));
+            _vlist.Add((Mks)MksSettingsStore.FromReader(_dr, databaseContext, IncludeDeleted));
         }
       }
       catch (Exception)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
       }
       finally
       {
@@ -143,7 +143,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -157,7 +157,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<SpeedRaiser> _vlist = new List<SpeedRaiser>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
 
       try
       {
@@ -172,13 +172,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           // Under the catch above, that leaves the list holding only the rows before it.
           while (_dr.Read())
             _vlist.Add((SpeedRaiser)new SpeedRaiserEntry(_dr.GetInt32(0), _dr.GetString(1), _dr.GetString(2), _dr.GetInt32(3),
-                                                         _dr.GetInt32(4), IncludeDeleted, _sqlite));
+                                                         _dr.GetInt32(4), IncludeDeleted, databaseContext));
         }
       }
       catch (Exception)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
       }
       finally
       {
@@ -186,7 +186,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -201,7 +201,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<Tuc> _vlist = new List<Tuc>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
 
       try
       {
@@ -213,13 +213,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
         {
           while (_dr.Read())
             _vlist.Add((Tuc)new SqliteTuc(_dr.GetInt32(0), _dr.GetString(1), _dr.GetString(2), _dr.GetInt32(3),
-                                          _dr.GetInt32(4), IncludeDeleted, _sqlite));
+                                          _dr.GetInt32(4), IncludeDeleted, databaseContext));
         }
       }
       catch (Exception)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
       }
       finally
       {
@@ -227,7 +227,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -241,7 +241,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   {
     // The factory methods only construct objects and do not touch the database here. Each new
     // object receives the shared context and the IncludeDeleted flag.
-    return new DbTravelChord(IncludeDeleted, _sqlite);
+    return new DbTravelChord(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -250,7 +250,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override TravelChordRecord CreateTravelChordRecord()
   {
-    return new TravelChordEntry(IncludeDeleted, _sqlite);
+    return new TravelChordEntry(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -259,7 +259,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override TravelChordSpline CreateTravelChordSpline()
   {
-    return new TravelChordSplineRecord(IncludeDeleted, _sqlite);
+    return new TravelChordSplineRecord(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -268,7 +268,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override TravelChordRecordSpline CreateTravelChordRecordSpline()
   {
-    return new ChordPointRecord(IncludeDeleted, _sqlite);
+    return new ChordPointRecord(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -279,7 +279,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   {
     // SqlRelativeTravelChord and DbTravelChordRecord take only the context, so the IncludeDeleted
     // flag is not passed to them.
-    return new SqlRelativeTravelChord(_sqlite);
+    return new SqlRelativeTravelChord(databaseContext);
   }
 
   /// <summary>
@@ -288,7 +288,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override RelativeTravelChordRecord CreateRelativeTravelChordRecord()
   {
-    return new DbTravelChordRecord(_sqlite);
+    return new DbTravelChordRecord(databaseContext);
   }
 
   /// <summary>
@@ -299,7 +299,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<RelativeTravelChord> _vlist = new List<RelativeTravelChord>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
 
       try
       {
@@ -315,13 +315,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           while (_dr.Read())
             _vlist.Add((RelativeTravelChord)new SqlRelativeTravelChord(_dr.GetInt32(0), _dr.GetString(1), _dr.GetString(2), _dr.GetDouble(3),
                                                                        _dr.GetDouble(4), _dr.GetDouble(5), _dr.GetDouble(6),
-                                                                       _dr.GetDouble(7), _dr.GetDouble(8), _dr.GetDouble(9), _dr.GetInt32(10), _sqlite));
+                                                                       _dr.GetDouble(7), _dr.GetDouble(8), _dr.GetDouble(9), _dr.GetInt32(10), databaseContext));
         }
       }
       catch (Exception)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
       }
       finally
       {
@@ -329,7 +329,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -341,7 +341,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override Mks CreateMks()
   {
-    return new MksSettingsStore(IncludeDeleted, _sqlite);
+    return new MksSettingsStore(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -350,7 +350,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override MksRecord CreateMksRecord()
   {
-    return new TrackPointRecord(IncludeDeleted, _sqlite);
+    return new TrackPointRecord(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -359,7 +359,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override SpeedRaiser CreateSpeedRaiser()
   {
-    return new SpeedRaiserEntry(IncludeDeleted, _sqlite);
+    return new SpeedRaiserEntry(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -368,7 +368,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override SpeedRaiserRecord CreateSpeedRaiserRecord()
   {
-    return new PersistentSpeedRaiserRecord(IncludeDeleted, _sqlite);
+    return new PersistentSpeedRaiserRecord(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -377,7 +377,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override Tuc CreateTucRail()
   {
-    return new SqliteTuc(IncludeDeleted, _sqlite);
+    return new SqliteTuc(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -388,7 +388,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   {
     // This constructor takes the context first and the flag second, the reverse of most of the
     // other factories.
-    return new TrackSectionRecord(_sqlite, IncludeDeleted);
+    return new TrackSectionRecord(databaseContext, IncludeDeleted);
   }
 
   /// <summary>
@@ -397,7 +397,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override SlabTrack CreateSlabTrack()
   {
-    return new PersistentSlabTrack(IncludeDeleted, _sqlite);
+    return new PersistentSlabTrack(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -406,7 +406,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override SlabTrackRecord CreateSlabTrackRecord()
   {
-    return new PersistentSlabTrackPoint(IncludeDeleted, _sqlite);
+    return new PersistentSlabTrackPoint(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -417,7 +417,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<SlabTrack> _vlist = new List<SlabTrack>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
       // Never changes from 0 in this getter, so the rethrown message always starts with "0 ___ ".
       int _n = 0;
 
@@ -430,13 +430,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
           while (_dr.Read())
-            _vlist.Add((SlabTrack)PersistentSlabTrack.FromReader(_dr, _sqlite, IncludeDeleted));
+            _vlist.Add((SlabTrack)PersistentSlabTrack.FromReader(_dr, databaseContext, IncludeDeleted));
         }
       }
       catch (Exception _e)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
         throw new Exception(_n.ToString() + " ___ " + _e.ToString());
       }
       finally
@@ -445,7 +445,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -457,7 +457,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override SlabTrackRil2018 CreateSlabTrackRil2018()
   {
-    return new SlabTrackReport(IncludeDeleted, _sqlite);
+    return new SlabTrackReport(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -466,7 +466,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override SlabTrackRil2018Record CreateSlabTrackRil2018Record()
   {
-    return new SlabTrackPointRecord(IncludeDeleted, _sqlite);
+    return new SlabTrackPointRecord(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -477,7 +477,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<SlabTrackRil2018> _vlist = new List<SlabTrackRil2018>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
       int _n = 0;
 
       try
@@ -489,13 +489,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
           while (_dr.Read())
-            _vlist.Add((SlabTrackRil2018)SlabTrackReport.FromDataReader(_dr, _sqlite, IncludeDeleted));
+            _vlist.Add((SlabTrackRil2018)SlabTrackReport.FromDataReader(_dr, databaseContext, IncludeDeleted));
         }
       }
       catch (Exception _e)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
         throw new Exception(_n.ToString() + " ___ " + _e.ToString());
       }
       finally
@@ -504,7 +504,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -516,7 +516,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override TrackMaster CreateTrackMaster()
   {
-    return new PersistentTrackMaster(IncludeDeleted, _sqlite);
+    return new PersistentTrackMaster(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -525,7 +525,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override TrackMasterRecord CreateTrackMasterRecord()
   {
-    return new TrackMasterEntry(IncludeDeleted, _sqlite);
+    return new TrackMasterEntry(IncludeDeleted, databaseContext);
   }
 
   /// <summary>
@@ -536,7 +536,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<TrackMaster> _vlist = new List<TrackMaster>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
 
       try
       {
@@ -552,14 +552,14 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           {
             _vlist.Add((TrackMaster)new PersistentTrackMaster(_dr.GetInt32(0), _dr.GetString(1), _dr.GetString(2), _dr.GetInt32(3), _dr.GetDouble(4),
                                                               _dr.GetDouble(5), _dr.GetDouble(6), _dr.GetDouble(7), _dr.GetDouble(8), _dr.GetDouble(9),
-                                                              _dr.GetDouble(10), _dr.GetDouble(11), _dr.GetInt32(12), IncludeDeleted, _sqlite));
+                                                              _dr.GetDouble(10), _dr.GetDouble(11), _dr.GetInt32(12), IncludeDeleted, databaseContext));
           }
         }
       }
       catch (Exception)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
       }
       finally
       {
@@ -567,7 +567,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -580,7 +580,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   public override Ril8838100 CreateRil8838100()
   {
     // TrackSection takes its arguments in the order context, flag.
-    return new TrackSection(_sqlite, IncludeDeleted);
+    return new TrackSection(databaseContext, IncludeDeleted);
   }
 
   /// <summary>
@@ -591,7 +591,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<Ril8838100> _vlist = new List<Ril8838100>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
 
       try
       {
@@ -602,13 +602,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
           while (_dr.Read())
-            _vlist.Add((Ril8838100)TrackSection.FromReader(_dr, _sqlite, IncludeDeleted));
+            _vlist.Add((Ril8838100)TrackSection.FromReader(_dr, databaseContext, IncludeDeleted));
         }
       }
       catch (Exception)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
       }
       finally
       {
@@ -616,7 +616,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -629,7 +629,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   public override PolishTravelChordJob CreatePolishTravelChordJob()
   {
     // The job and record constructors below take their arguments in the order context, flag.
-    return new StoredPolishTravelChordJob(_sqlite, IncludeDeleted);
+    return new StoredPolishTravelChordJob(databaseContext, IncludeDeleted);
   }
 
   /// <summary>
@@ -638,7 +638,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override PolishTravelChordRecord CreatePolishTravelChordRecord()
   {
-    return new PolishTravelChordEntry(_sqlite, IncludeDeleted);
+    return new PolishTravelChordEntry(databaseContext, IncludeDeleted);
   }
 
   /// <summary>
@@ -649,7 +649,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<PolishTravelChordJob> _vlist = new List<PolishTravelChordJob>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
       int _n = 0;
 
       try
@@ -660,13 +660,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
           while (_dr.Read())
-            _vlist.Add((PolishTravelChordJob)StoredPolishTravelChordJob.FromDataReader(_dr, _sqlite, IncludeDeleted));
+            _vlist.Add((PolishTravelChordJob)StoredPolishTravelChordJob.FromDataReader(_dr, databaseContext, IncludeDeleted));
         }
       }
       catch (Exception _e)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
         throw new Exception(_n.ToString() + " ___ " + _e.ToString());
       }
       finally
@@ -675,7 +675,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }
@@ -687,7 +687,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override IsvProRailJob CreateIsvProRailJob()
   {
-    return new StoredJob(_sqlite, IncludeDeleted);
+    return new StoredJob(databaseContext, IncludeDeleted);
   }
 
   /// <summary>
@@ -696,7 +696,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
   /// <returns></returns>
   public override IsvProRailRecord CreateIsvProRailRecord()
   {
-    return new RailQualityRecord(_sqlite, IncludeDeleted);
+    return new RailQualityRecord(databaseContext, IncludeDeleted);
   }
 
   /// <summary>
@@ -707,7 +707,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
     get
     {
       List<IsvProRailJob> _vlist = new List<IsvProRailJob>();
-      var _dbCom = _sqlite.DbManager.Open(true);
+      var _dbCom = databaseContext.DbManager.Open(true);
       int _n = 0;
 
       try
@@ -719,13 +719,13 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
           while (_dr.Read())
-            _vlist.Add((IsvProRailJob)StoredJob.FromReader(_dr, _sqlite, IncludeDeleted));
+            _vlist.Add((IsvProRailJob)StoredJob.FromReader(_dr, databaseContext, IncludeDeleted));
         }
       }
       catch (Exception _e)
       {
-        _sqlite.DbManager.RollBack = true;
-        _sqlite.DbManager.Close();
+        databaseContext.DbManager.RollBack = true;
+        databaseContext.DbManager.Close();
         throw new Exception(_n.ToString() + " ___ " + _e.ToString());
       }
       finally
@@ -734,7 +734,7 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
           _dbCom.Dispose();
       }
 
-      _sqlite.DbManager.Close();
+      databaseContext.DbManager.Close();
 
       return _vlist;
     }

@@ -12,9 +12,9 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
 {
     private static readonly TableReportSetup reportSetupTable = new TableReportSetup();
 
-    private DatabaseContext ado;
+    private DatabaseContext context;
 
-    private DbManager dbManager => ado.DbManager;
+    private DbManager dbManager => context.DbManager;
 
     public static TableReportSetup table => reportSetupTable;
 
@@ -73,7 +73,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
 
     public DbReportSetup(DatabaseContext manager)
     {
-        ado = manager;
+        context = manager;
         Id = DbMisc.DefaultId;
     }
 
@@ -91,7 +91,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
 
     public void LoadById(int id)
     {
-        reportSetupTable.ReadEntryById(ado.DbManager, id, ReadData);
+        reportSetupTable.ReadEntryById(context.DbManager, id, ReadData);
     }
 
     private void ReadData(DbDataReader reader)
@@ -151,21 +151,21 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
         mRefPoints = refPoints;
         mMisc = misc;
 
-        DbCommand command = ado.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
             Id = (int)InsertNewReportSetup(command, name, timeStmap, qualityreport, job, track, hash, refPoints, entrySource, misc);
         }
         catch (Exception)
         {
-            ado.DbManager.RollBack = true;
+            context.DbManager.RollBack = true;
             throw;
         }
         finally
         {
             command?.Dispose();
             // The manager is closed whether or not the insert throws.
-            ado.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -193,7 +193,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
 
     public void Delete()
     {
-        DbCommand command = ado.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
             command.CommandText = "VACUUM";
@@ -205,13 +205,13 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
         }
         catch (Exception)
         {
-            ado.DbManager.RollBack = true;
+            context.DbManager.RollBack = true;
             throw;
         }
         finally
         {
             command?.Dispose();
-            ado.DbManager.Close();
+            context.DbManager.Close();
         }
         // After deletion the object carries the default id again, so later setters would address
         // that id instead of the removed row.
@@ -222,7 +222,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
         try
         {
             List<AnalysisTopoPoint> analysisTopoPoints = GetAnalysisTopoPoints();
-            DbMisc.DeleteEntriesFromList(() => DbAnalysisTopoRecord.LoadAll(ado, analysisTopoPoints));
+            DbMisc.DeleteEntriesFromList(() => DbAnalysisTopoRecord.LoadAll(context, analysisTopoPoints));
             // Topo records are loaded from the topo point list captured before any deletion,
             // because once the topo points are gone no record could be found for them; this line
             // must stay ahead of the topo point deletion.
@@ -241,7 +241,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
     /// Create a new ReportSetup entry and add it to the returned List.
     /// The new entry is created for each ReportSetup entry in the database which has the passed qualityreport as reference.
     /// </summary>
-    public static List<ReportSetup> ListForQualityReport(DatabaseContext ado, Qualityreport qualityreport)
+    public static List<ReportSetup> ListForQualityReport(DatabaseContext context, Qualityreport qualityreport)
     {
         // A null report gives null, not an empty list, so callers must check for both.
         if (qualityreport == null)
@@ -252,7 +252,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
         List<ReportSetup> resultList = new List<ReportSetup>();
         try
         {
-            using (DbCommand command = ado.DbManager.Open(true))
+            using (DbCommand command = context.DbManager.Open(true))
             {
                 int userIndex = DbMisc.GetObjectId(qualityreport);
                 table.ApplySelectFromWhereIdIsCommand(command, TableReportSetup.EColumns.Qualityreport, userIndex);
@@ -262,7 +262,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
                     {
                         if (reader != null)
                         {
-                            ReportSetup resultRecord = FromReader(ado, reader);
+                            ReportSetup resultRecord = FromReader(context, reader);
                             resultList.Add(resultRecord);
                         }
                     }
@@ -273,12 +273,12 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
         {
             // A failed read marks the shared manager for rollback before the exception is
             // rethrown; Close in finally then runs with that flag set.
-            ado.DbManager.RollBack = true;
+            context.DbManager.RollBack = true;
             throw;
         }
         finally
         {
-            ado.DbManager.Close();
+            context.DbManager.Close();
         }
 
         return resultList;
@@ -293,7 +293,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
 
     public void InvalidateDeltas()
     {
-        List<AnalysisStakeoutPoint> analysisStakeoutPoints = DbAnalysisStakeoutPoint.LoadAll(ado, this);
+        List<AnalysisStakeoutPoint> analysisStakeoutPoints = DbAnalysisStakeoutPoint.LoadAll(context, this);
         foreach (AnalysisStakeoutPoint analysisStakeoutPoint in analysisStakeoutPoints)
         {
             analysisStakeoutPoint.InvalidateDeltas();
@@ -301,7 +301,7 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
         List<AnalysisTopoPoint> analysisTopoPoints = GetAnalysisTopoPoints();
         // Topo records hang off the topo points, not off the setup, so the points are loaded first
         // and their records are looked up from that list.
-        List<AnalysisTopoRecord> left = DbAnalysisTopoRecord.LoadAll(ado, analysisTopoPoints);
+        List<AnalysisTopoRecord> left = DbAnalysisTopoRecord.LoadAll(context, analysisTopoPoints);
         foreach (AnalysisTopoRecord analysisTopoRecord in left)
         {
             analysisTopoRecord.InvalidateDeltas();
@@ -358,29 +358,29 @@ internal class DbReportSetup : ReportSetup, ISetup, IIdentifiable
     #region private database access functions
     private JobRecord ReadObjJob(int id)
     {
-        return JobRecord.FetchById(ado, id);
+        return JobRecord.FetchById(context, id);
     }
 
     private QualityReportRecord ReadObjQualityreport(int id)
     {
-        return QualityReportRecord.GetById(ado, id);
+        return QualityReportRecord.GetById(context, id);
     }
     #endregion
 
     private RefPointList ReadObjRefPoints(int id)
     {
-        return StoredRefPointList.LoadRootList(ado, id);
+        return StoredRefPointList.LoadRootList(context, id);
     }
     private List<AnalysisTopoPoint> GetAnalysisTopoPoints()
     {
-        return DbAnalysisTopoPoint.LoadAll(ado, this);
+        return DbAnalysisTopoPoint.LoadAll(context, this);
     }
     private List<AnalysisStakeoutPoint> GetAnalysisStakeoutPoints()
     {
-        return DbAnalysisStakeoutPoint.LoadAll(ado, this);
+        return DbAnalysisStakeoutPoint.LoadAll(context, this);
     }
     private List<ReportEntry> GetReportEntries()
     {
-        return SurveyReportEntry.LoadAllForSetup(ado, this);
+        return SurveyReportEntry.LoadAllForSetup(context, this);
     }
 }

@@ -7,28 +7,28 @@ using AlneLor.Data.Transformation;
 /// </summary>
 internal class DbTrafoData : TrafoData
 {
-    private DatabaseContext _dbSchema;
+    private DatabaseContext context;
     private bool _checkData;
 
     public DbTrafoData(DatabaseContext dbSchema, bool checkData)
     {
-        _dbSchema = dbSchema;
+        context = dbSchema;
         _checkData = checkData;
     }
 
     public override TrafoJob CreateTrafoJob()
     {
-        return new TrafoJobRecord(_dbSchema, _checkData);
+        return new TrafoJobRecord(context, _checkData);
     }
 
     public override TrafoMeasurePoint CreateTrafoMeasurePoint()
     {
-        return new StoredMeasurePoint(_dbSchema, _checkData);
+        return new StoredMeasurePoint(context, _checkData);
     }
 
     public override TrafoResultPoint CreateTrafoResultPoint()
     {
-        return new TrackPoint(_dbSchema, _checkData);
+        return new TrackPoint(context, _checkData);
     }
 
     /// <summary>
@@ -39,7 +39,7 @@ internal class DbTrafoData : TrafoData
     {
         List<TrafoJob> objList = new List<TrafoJob>();
 
-        System.Data.Common.DbCommand dbCommand = _dbSchema.DbManager.Open(true);
+        System.Data.Common.DbCommand dbCommand = context.DbManager.Open(true);
         try
         {
             dbCommand.CommandText =
@@ -50,7 +50,7 @@ internal class DbTrafoData : TrafoData
             {
                 while (dbDataReader.Read())
                 {
-                    objList.Add(TrafoJobRecord.FromReader(dbDataReader, _dbSchema, _checkData));
+                    objList.Add(TrafoJobRecord.FromReader(dbDataReader, context, _checkData));
                 }
             }
         }
@@ -58,8 +58,8 @@ internal class DbTrafoData : TrafoData
         {
             // Before closing, the manager is flagged for rollback so the failed read does not
             // commit. The exception is then rethrown unchanged.
-            _dbSchema.DbManager.RollBack = true;
-            _dbSchema.DbManager.Close();
+            context.DbManager.RollBack = true;
+            context.DbManager.Close();
             throw;
         }
         finally
@@ -70,7 +70,7 @@ internal class DbTrafoData : TrafoData
         }
         // The close happens only after the reader has been disposed and the loop has finished, so
         // every row has been read before the connection goes away.
-        _dbSchema.DbManager.Close();
+        context.DbManager.Close();
 
         return objList;
     }

@@ -16,7 +16,7 @@ using AlneLor.TalvoDor.Constants;
 /// </summary>
 internal class DbTravelChord : TravelChord, IIdentifiable
 {
-    private DatabaseContext _dbwrap;
+    private DatabaseContext databaseContext;
 
     /// <summary>
     /// Setters read this flag before touching UndoStack, so UndoStack stays null whenever this is
@@ -146,13 +146,13 @@ internal class DbTravelChord : TravelChord, IIdentifiable
     {
         // Constructor for an instance that has no row yet. _id stays 0 until Init inserts a row
         // and reads back the new Id.
-        _dbwrap = database;
+        databaseContext = database;
         UndoEnabled = undoEnabled;
         if (undoEnabled)
         {
             // The undo stack shares the context's DbManager, so the restore statements run against
             // the same database the setters write to.
-            UndoStack = new DbUndoStack(_dbwrap.DbManager);
+            UndoStack = new DbUndoStack(databaseContext.DbManager);
         }
 
         // Only the state, the Id and the two horizontal ratios get defaults here. Every other
@@ -190,11 +190,11 @@ internal class DbTravelChord : TravelChord, IIdentifiable
         // Constructor used by FromReader for a row that already exists. The reference track is
         // kept as an Id only and is loaded the first time ReferenceTrack is read.
         _tableName = "TravelChord";
-        _dbwrap = database;
+        databaseContext = database;
         UndoEnabled = undoEnabled;
         if (undoEnabled)
         {
-            UndoStack = new DbUndoStack(_dbwrap.DbManager);
+            UndoStack = new DbUndoStack(databaseContext.DbManager);
         }
 
         _id = id;
@@ -287,7 +287,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
 
         // Open(true) hands back a command on an open connection. Close is called after the command
         // is disposed.
-        DbCommand insertCommand = _dbwrap.DbManager.Open(true);
+        DbCommand insertCommand = databaseContext.DbManager.Open(true);
         try
         {
             // The order of the values must follow GetColumnList exactly, because the columns are
@@ -301,35 +301,35 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                                         ") values (@Name, @DataSourceString, " +
                                         _referenceTrackId +
                                         ", " +
-                                        _shortHorChordLength.ToString(_dbwrap.NumberFormat) +
+                                        _shortHorChordLength.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _longHorChordLength.ToString(_dbwrap.NumberFormat) +
+                                        _longHorChordLength.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _shortHorChordRatio.ToString(_dbwrap.NumberFormat) +
+                                        _shortHorChordRatio.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _shortHorChordRatio2.ToString(_dbwrap.NumberFormat) +
+                                        _shortHorChordRatio2.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _longHorChordRatio.ToString(_dbwrap.NumberFormat) +
+                                        _longHorChordRatio.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _longHorChordRatio2.ToString(_dbwrap.NumberFormat) +
+                                        _longHorChordRatio2.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _shortVertChordLength.ToString(_dbwrap.NumberFormat) +
+                                        _shortVertChordLength.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _longVertChordLength.ToString(_dbwrap.NumberFormat) +
+                                        _longVertChordLength.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _shortVertChordRatio.ToString(_dbwrap.NumberFormat) +
+                                        _shortVertChordRatio.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _shortVertChordRatio2.ToString(_dbwrap.NumberFormat) +
+                                        _shortVertChordRatio2.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _longVertChordRatio.ToString(_dbwrap.NumberFormat) +
+                                        _longVertChordRatio.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _longVertChordRatio2.ToString(_dbwrap.NumberFormat) +
+                                        _longVertChordRatio2.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _twistRatio.ToString(_dbwrap.NumberFormat) +
+                                        _twistRatio.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _twistRatio2.ToString(_dbwrap.NumberFormat) +
+                                        _twistRatio2.ToString(databaseContext.NumberFormat) +
                                         ", " +
-                                        _subLength.ToString(_dbwrap.NumberFormat) +
+                                        _subLength.ToString(databaseContext.NumberFormat) +
                                         ", " +
                                         _property + ")";
             // Name and DataSourceString are free text, so they are bound as parameters instead of
@@ -358,7 +358,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
             insertCommand?.Dispose();
         }
 
-        _dbwrap.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
 
     /// <summary>
@@ -368,13 +368,13 @@ internal class DbTravelChord : TravelChord, IIdentifiable
     {
         // Removes only the result records that belong to this check. The settings row stays, and
         // _id keeps its value.
-        using (DbCommand command = _dbwrap.DbManager.Open(true))
+        using (DbCommand command = databaseContext.DbManager.Open(true))
         {
             command.CommandText = "delete from TravelChordRecord where TravelChord=" + _id;
             command.ExecuteNonQuery();
         }
 
-        _dbwrap.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
 
     /// <summary>
@@ -384,7 +384,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
     {
         // Child records are deleted before the settings row, so no TravelChordRecord is left
         // pointing at a missing TravelChord Id.
-        using (DbCommand command = _dbwrap.DbManager.Open(true))
+        using (DbCommand command = databaseContext.DbManager.Open(true))
         {
             command.CommandText = "delete from TravelChordRecord where TravelChord=" +
                                   _id;
@@ -397,7 +397,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
             command.ExecuteNonQuery();
         }
 
-        _dbwrap.DbManager.Close();
+        databaseContext.DbManager.Close();
 
         // Reset to 0 so the instance no longer refers to the deleted row. Any later update would
         // then match no row.
@@ -432,7 +432,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                 // the row.
                 _name = DataChecker.CreateValidName(value);
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " + _tableName + " set Name=@Name where Id=" + _id;
                     command.Parameters.Add(
@@ -442,7 +442,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -552,7 +552,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
 
             if (_referenceTrackId != 0)
             {
-                _referenceTrack = _dbwrap.Factory.GetReferenceTrack(_referenceTrackId);
+                _referenceTrack = databaseContext.Factory.GetReferenceTrack(_referenceTrackId);
             }
 
             return _referenceTrack;
@@ -584,7 +584,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
             // does not reload it.
             _referenceTrack = value;
             _referenceTrackId = identifiable.Id;
-            using (DbCommand command = _dbwrap.DbManager.Open(true))
+            using (DbCommand command = databaseContext.DbManager.Open(true))
             {
                 command.CommandText = "update " +
                                       _tableName +
@@ -595,7 +595,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                 command.ExecuteNonQuery();
             }
 
-            _dbwrap.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -623,7 +623,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                 }
 
                 _dataSourceString = value;
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " + _tableName + " set DataSourceString=@DataSourceString where Id=" +
                                           _id;
@@ -635,7 +635,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -651,7 +651,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
         get
         {
             var result = new List<TravelChordRecord>();
-            using (DbCommand command = _dbwrap.DbManager.Open(true))
+            using (DbCommand command = databaseContext.DbManager.Open(true))
             {
                 command.CommandText = TravelChordEntry.GetSelectPrefix() + " where TravelChord=" + _id + " order by Sta";
                 try
@@ -661,7 +661,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         while (reader.Read())
                         {
                             // Each record inherits this instance's undo setting and context.
-                            result.Add(TravelChordEntry.ReadFromReader(reader, _dbwrap, UndoEnabled));
+                            result.Add(TravelChordEntry.ReadFromReader(reader, databaseContext, UndoEnabled));
                         }
                     }
                 }
@@ -669,15 +669,15 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                 {
                     // The rollback flag is set before Close, so a failed read leaves no partial
                     // work committed. The exception is then rethrown to the caller.
-                    _dbwrap.DbManager.RollBack = true;
-                    _dbwrap.DbManager.Close();
+                    databaseContext.DbManager.RollBack = true;
+                    databaseContext.DbManager.Close();
                     throw;
                 }
             }
 
             // Reached only after a successful read, because the catch block has already closed and
             // rethrown.
-            _dbwrap.DbManager.Close();
+            databaseContext.DbManager.Close();
 
             return result;
         }
@@ -705,7 +705,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set ShortHorChordLength=" +
-                        _shortHorChordLength.ToString(_dbwrap.NumberFormat) +
+                        _shortHorChordLength.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
@@ -714,18 +714,18 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                 // field and not value.
                 _shortHorChordLength = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set ShortHorChordLength=" +
-                                          _shortHorChordLength.ToString(_dbwrap.NumberFormat) +
+                                          _shortHorChordLength.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -747,25 +747,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set LongHorChordLength=" +
-                        _longHorChordLength.ToString(_dbwrap.NumberFormat) +
+                        _longHorChordLength.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _longHorChordLength = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set LongHorChordLength=" +
-                                          _longHorChordLength.ToString(_dbwrap.NumberFormat) +
+                                          _longHorChordLength.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -787,25 +787,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set ShortHorChordRatio=" +
-                        _shortHorChordRatio.ToString(_dbwrap.NumberFormat) +
+                        _shortHorChordRatio.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _shortHorChordRatio = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set ShortHorChordRatio=" +
-                                          _shortHorChordRatio.ToString(_dbwrap.NumberFormat) +
+                                          _shortHorChordRatio.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -827,25 +827,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set ShortHorChordRatio2=" +
-                        _shortHorChordRatio2.ToString(_dbwrap.NumberFormat) +
+                        _shortHorChordRatio2.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _shortHorChordRatio2 = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set ShortHorChordRatio2=" +
-                                          _shortHorChordRatio2.ToString(_dbwrap.NumberFormat) +
+                                          _shortHorChordRatio2.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -867,25 +867,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set LongHorChordRatio=" +
-                        _longHorChordRatio.ToString(_dbwrap.NumberFormat) +
+                        _longHorChordRatio.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _longHorChordRatio = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set LongHorChordRatio=" +
-                                          _longHorChordRatio.ToString(_dbwrap.NumberFormat) +
+                                          _longHorChordRatio.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -907,25 +907,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set LongHorChordRatio2=" +
-                        _longHorChordRatio2.ToString(_dbwrap.NumberFormat) +
+                        _longHorChordRatio2.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _longHorChordRatio2 = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set LongHorChordRatio2=" +
-                                          _longHorChordRatio2.ToString(_dbwrap.NumberFormat) +
+                                          _longHorChordRatio2.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -947,25 +947,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set ShortVertChordLength=" +
-                        _shortVertChordLength.ToString(_dbwrap.NumberFormat) +
+                        _shortVertChordLength.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _shortVertChordLength = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set ShortVertChordLength=" +
-                                          _shortVertChordLength.ToString(_dbwrap.NumberFormat) +
+                                          _shortVertChordLength.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -987,25 +987,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set LongVertChordLength=" +
-                        _longVertChordLength.ToString(_dbwrap.NumberFormat) +
+                        _longVertChordLength.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _longVertChordLength = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set LongVertChordLength=" +
-                                          _longVertChordLength.ToString(_dbwrap.NumberFormat) +
+                                          _longVertChordLength.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -1027,25 +1027,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set ShortVertChordRatio=" +
-                        _shortVertChordRatio.ToString(_dbwrap.NumberFormat) +
+                        _shortVertChordRatio.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _shortVertChordRatio = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set ShortVertChordRatio=" +
-                                          _shortVertChordRatio.ToString(_dbwrap.NumberFormat) +
+                                          _shortVertChordRatio.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -1067,25 +1067,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set ShortVertChordRatio2=" +
-                        _shortVertChordRatio2.ToString(_dbwrap.NumberFormat) +
+                        _shortVertChordRatio2.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _shortVertChordRatio2 = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set ShortVertChordRatio2=" +
-                                          _shortVertChordRatio2.ToString(_dbwrap.NumberFormat) +
+                                          _shortVertChordRatio2.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -1107,25 +1107,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set LongVertChordRatio=" +
-                        _longVertChordRatio.ToString(_dbwrap.NumberFormat) +
+                        _longVertChordRatio.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _longVertChordRatio = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set LongVertChordRatio=" +
-                                          _longVertChordRatio.ToString(_dbwrap.NumberFormat) +
+                                          _longVertChordRatio.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -1147,25 +1147,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set LongVertChordRatio2=" +
-                        _longVertChordRatio2.ToString(_dbwrap.NumberFormat) +
+                        _longVertChordRatio2.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _longVertChordRatio2 = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set LongVertChordRatio2=" +
-                                          _longVertChordRatio2.ToString(_dbwrap.NumberFormat) +
+                                          _longVertChordRatio2.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -1189,25 +1189,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set TwistRatio=" +
-                        _twistRatio.ToString(_dbwrap.NumberFormat) +
+                        _twistRatio.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _twistRatio = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set TwistRatio=" +
-                                          _twistRatio.ToString(_dbwrap.NumberFormat) +
+                                          _twistRatio.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -1230,25 +1230,25 @@ internal class DbTravelChord : TravelChord, IIdentifiable
                         "update " +
                         _tableName +
                         " set TwistRatio2=" +
-                        _twistRatio2.ToString(_dbwrap.NumberFormat) +
+                        _twistRatio2.ToString(databaseContext.NumberFormat) +
                         " where Id=" +
                         _id);
                 }
 
                 _twistRatio2 = value;
 
-                using (DbCommand command = _dbwrap.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "update " +
                                           _tableName +
                                           " set TwistRatio2=" +
-                                          _twistRatio2.ToString(_dbwrap.NumberFormat) +
+                                          _twistRatio2.ToString(databaseContext.NumberFormat) +
                                           " where Id=" +
                                           _id;
                     command.ExecuteNonQuery();
                 }
 
-                _dbwrap.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -1300,7 +1300,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
 
         _property = iState;
 
-        using (DbCommand command2 = _dbwrap.DbManager.Open(true))
+        using (DbCommand command2 = databaseContext.DbManager.Open(true))
         {
             command2.CommandText = "update " +
                                    _tableName +
@@ -1311,7 +1311,7 @@ internal class DbTravelChord : TravelChord, IIdentifiable
             command2.ExecuteNonQuery();
         }
 
-        _dbwrap.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 	/// Supplies the DbManager that opens commands and the NumberFormat used to write numbers into
 	/// SQL text. Every setter and Init go through it, so it must be set before any of them run.
 	/// </summary>
-	private DatabaseContext master;
+	private DatabaseContext context;
 	protected bool undoEnabled;
 	protected DbUndoStack undoStack;
 	private int id;
@@ -39,13 +39,13 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 	/// </summary>
 	string tableName = "RTTC";
 
-	//constructor for using by master
-	public DbTravelChordRecord(DatabaseContext master)
+	//constructor for using by context
+	public DbTravelChordRecord(DatabaseContext context)
 	{
 		// Undo starts off. undoStack is pushed to only while undoEnabled is true, so the flag must
 		// not be turned on before a stack is assigned.
 		undoEnabled = false;
-		this.master = master;
+		this.context = context;
 	}
 
 	//constructor for using by local objects, while last parameter are Master
@@ -74,7 +74,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 		this.slope = slope;
 		hRef = href;
 		undoEnabled = false;
-		master = a_master;
+		context = a_master;
 	}
 
 	//Helper
@@ -117,7 +117,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 		this.slope = slope;
 		hRef = href;
 		// From here on Init writes a new row, so calling it twice stores the point twice.
-		var com = master.DbManager.Open(true);
+		var com = context.DbManager.Open(true);
 		try
 		{
 			//command
@@ -142,18 +142,18 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 				secId.ToString() + "," +
 				"$name," +
 				"$code," +
-				this.chainage.ToString(master.NumberFormat) + "," +
-				this.globalChainage.ToString(master.NumberFormat) + "," +
-				horVersineLongChord.ToString(master.NumberFormat) + "," +
-				horVersineShortChord.ToString(master.NumberFormat) + "," +
-				vertVersineLongChord.ToString(master.NumberFormat) + "," +
-				vertVersineShortChord.ToString(master.NumberFormat) + "," +
-				this.radius.ToString(master.NumberFormat) + "," +
-				this.curvature.ToString(master.NumberFormat) + "," +
-				this.twist.ToString(master.NumberFormat) + "," +
-				this.measCant.ToString(master.NumberFormat) + "," +
-				this.measGauge.ToString(master.NumberFormat) + "," +
-				this.slope.ToString(master.NumberFormat) + "," +
+				this.chainage.ToString(context.NumberFormat) + "," +
+				this.globalChainage.ToString(context.NumberFormat) + "," +
+				horVersineLongChord.ToString(context.NumberFormat) + "," +
+				horVersineShortChord.ToString(context.NumberFormat) + "," +
+				vertVersineLongChord.ToString(context.NumberFormat) + "," +
+				vertVersineShortChord.ToString(context.NumberFormat) + "," +
+				this.radius.ToString(context.NumberFormat) + "," +
+				this.curvature.ToString(context.NumberFormat) + "," +
+				this.twist.ToString(context.NumberFormat) + "," +
+				this.measCant.ToString(context.NumberFormat) + "," +
+				this.measGauge.ToString(context.NumberFormat) + "," +
+				this.slope.ToString(context.NumberFormat) + "," +
 				Convert.ToInt32(hRef) + ")";
 
 			//params
@@ -169,7 +169,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 		{
 			if (com != null) ((IDisposable)com).Dispose();
 		}
-		master.DbManager.Close();
+		context.DbManager.Close();
 	}
 
 	//----
@@ -194,7 +194,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 				name = DataChecker.CreateValidPointName(value);
 				// The command is disposed in the finally block. The connection is closed only
 				// after the finally block, once the update has returned normally.
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
 					com.CommandText = "UPDATE " + tableName + " SET Name = $name where Id = " + id.ToString();   //qry 
@@ -205,7 +205,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -226,7 +226,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 					undoStack.PushBack("UPDATE " + tableName + " SET Code = $code where Id = " + id.ToString(), new SQLiteParameter("$code", code));
 				// undo
 				code = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
 					com.CommandText = "UPDATE " + tableName + " SET Code = $code where Id = " + id.ToString();   //qry
@@ -237,7 +237,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -257,20 +257,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET Chainage = " + chainage.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET Chainage = " + chainage.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				chainage = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET Chainage = " + chainage.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry
+					com.CommandText = "UPDATE " + tableName + " SET Chainage = " + chainage.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -288,20 +288,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET GlobalChainage = " + globalChainage.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET GlobalChainage = " + globalChainage.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				globalChainage = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET GlobalChainage = " + globalChainage.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry 
+					com.CommandText = "UPDATE " + tableName + " SET GlobalChainage = " + globalChainage.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry 
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -319,20 +319,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET PrHorVersineLongChord = " + horVersineLongChord.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET PrHorVersineLongChord = " + horVersineLongChord.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				horVersineLongChord = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET PrHorVersineLongChord = " + horVersineLongChord.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry 
+					com.CommandText = "UPDATE " + tableName + " SET PrHorVersineLongChord = " + horVersineLongChord.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry 
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -350,20 +350,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET PrHorVersineShortChord = " + horVersineShortChord.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET PrHorVersineShortChord = " + horVersineShortChord.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				horVersineShortChord = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET PrHorVersineShortChord = " + horVersineShortChord.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry 
+					com.CommandText = "UPDATE " + tableName + " SET PrHorVersineShortChord = " + horVersineShortChord.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry 
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -380,20 +380,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET PrVertVersineLongChord = " + vertVersineLongChord.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET PrVertVersineLongChord = " + vertVersineLongChord.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				vertVersineLongChord = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET PrVertVersineLongChord = " + vertVersineLongChord.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry 
+					com.CommandText = "UPDATE " + tableName + " SET PrVertVersineLongChord = " + vertVersineLongChord.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry 
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -411,20 +411,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET PrVertVersineShortChord = " + vertVersineShortChord.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET PrVertVersineShortChord = " + vertVersineShortChord.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				vertVersineShortChord = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET PrVertVersineShortChord = " + vertVersineShortChord.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry 
+					com.CommandText = "UPDATE " + tableName + " SET PrVertVersineShortChord = " + vertVersineShortChord.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry 
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -442,20 +442,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET Radius = " + radius.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET Radius = " + radius.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				radius = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET Radius = " + radius.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry 
+					com.CommandText = "UPDATE " + tableName + " SET Radius = " + radius.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry 
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -473,20 +473,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET Curvature = " + curvature.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET Curvature = " + curvature.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				curvature = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET Curvature = " + curvature.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry
+					com.CommandText = "UPDATE " + tableName + " SET Curvature = " + curvature.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -503,20 +503,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET Twist = " + twist.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET Twist = " + twist.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				twist = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET Twist = " + twist.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry 
+					com.CommandText = "UPDATE " + tableName + " SET Twist = " + twist.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry 
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -534,20 +534,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET MeasCant = " + measCant.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET MeasCant = " + measCant.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				measCant = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET MeasCant = " + measCant.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry
+					com.CommandText = "UPDATE " + tableName + " SET MeasCant = " + measCant.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -565,20 +565,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET MeasGauge = " + measGauge.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET MeasGauge = " + measGauge.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				measGauge = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET MeasGauge = " + measGauge.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry
+					com.CommandText = "UPDATE " + tableName + " SET MeasGauge = " + measGauge.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -595,20 +595,20 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 			{
 				// undo
 				if (undoEnabled)
-					undoStack.PushBack("UPDATE " + tableName + " SET Slope = " + slope.ToString(master.NumberFormat) + " where Id = " + id.ToString());
+					undoStack.PushBack("UPDATE " + tableName + " SET Slope = " + slope.ToString(context.NumberFormat) + " where Id = " + id.ToString());
 				// undo
 				slope = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
-					com.CommandText = "UPDATE " + tableName + " SET Slope = " + slope.ToString(master.NumberFormat) + " where Id = " + id.ToString();   //qry
+					com.CommandText = "UPDATE " + tableName + " SET Slope = " + slope.ToString(context.NumberFormat) + " where Id = " + id.ToString();   //qry
 					com.ExecuteNonQuery();
 				}
 				finally
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}
@@ -633,7 +633,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 					undoStack.PushBack("UPDATE " + tableName + " SET HRef = " + Convert.ToInt32(hRef).ToString() + " where Id = " + id.ToString());
 				// undo
 				hRef = value;
-				var com = master.DbManager.Open(true);
+				var com = context.DbManager.Open(true);
 				try
 				{
 					com.CommandText = "UPDATE " + tableName + " SET HRef = " + Convert.ToInt32(hRef).ToString() + " where Id = " + id.ToString();   //qry
@@ -643,7 +643,7 @@ internal class DbTravelChordRecord : AlneLor.Data.QualityReport.RelativeTravelCh
 				{
 					if (com != null) ((IDisposable)com).Dispose();
 				}
-				master.DbManager.Close();
+				context.DbManager.Close();
 
 			}
 		}

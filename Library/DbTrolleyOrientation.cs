@@ -10,7 +10,7 @@ using AlneLor.TalvoDor.Constants;
 /// </summary>
 internal class DbTrolleyOrientation : AlneLor.Data.Cylenix.TrolleyOrientation, IIdentifiable
 {
-    private DatabaseContext way_;
+    private DatabaseContext context;
     private int id_;
     private Side fixSide_;
     private Side prismSide_;
@@ -18,7 +18,7 @@ internal class DbTrolleyOrientation : AlneLor.Data.Cylenix.TrolleyOrientation, I
     private Side horRefSide_;
     private ChainageOrder chainageOrder_;
 
-    public DbTrolleyOrientation(DatabaseContext way) { Initialize(); way_ = way; }
+    public DbTrolleyOrientation(DatabaseContext way) { Initialize(); context = way; }
     /// <summary>
     /// Loads the row with this id; if no row matches, the fields keep their Initialize defaults and
     /// Id stays -1.
@@ -48,7 +48,7 @@ internal class DbTrolleyOrientation : AlneLor.Data.Cylenix.TrolleyOrientation, I
     /// </summary>
     private void Init(int id)
     {
-        using (DbCommand cmd = way_.DbManager.Open(true)) {
+        using (DbCommand cmd = context.DbManager.Open(true)) {
             cmd.CommandText = "SELECT fix_side,prism_side,height_ref_side,hor_ref_side, chainage_order "
                               + "FROM Orientation WHERE id=" + id + ";";
             using (DbDataReader reader = cmd.ExecuteReader()) {
@@ -64,7 +64,7 @@ internal class DbTrolleyOrientation : AlneLor.Data.Cylenix.TrolleyOrientation, I
         }
         // Close is called after the using block has disposed the command, so the manager sees the
         // command released first.
-        way_.DbManager.Close();
+        context.DbManager.Close();
     }
 
     private void Initialize()
@@ -136,7 +136,7 @@ internal class DbTrolleyOrientation : AlneLor.Data.Cylenix.TrolleyOrientation, I
     public override void Init(Side fixSide, Side prismSide, Side heightRefSide, Side horRefSide, ChainageOrder chainageOrder)
     {
         object id=null;
-        using (DbCommand cmd = way_.DbManager.Open(true)) {
+        using (DbCommand cmd = context.DbManager.Open(true)) {
             cmd.CommandText = "SELECT id "
                               + "FROM Orientation "
                               + "WHERE "
@@ -148,7 +148,7 @@ internal class DbTrolleyOrientation : AlneLor.Data.Cylenix.TrolleyOrientation, I
              id= cmd.ExecuteScalar();
 
         }
-        way_.DbManager.Close();
+        context.DbManager.Close();
 
 
         // ExecuteScalar gives null when no row matches and DBNull when the id column is null; both
@@ -172,7 +172,7 @@ internal class DbTrolleyOrientation : AlneLor.Data.Cylenix.TrolleyOrientation, I
     /// </summary>
     private void InsertItem(Side fixSide, Side prismSide, Side heightRefSide, Side horRefSide, ChainageOrder chainageOrder)
     {
-        using (DbCommand cmd = way_.DbManager.Open(true)) {
+        using (DbCommand cmd = context.DbManager.Open(true)) {
             cmd.CommandText = "INSERT INTO Orientation "
                 + "(fix_side,prism_side,height_ref_side,hor_ref_side,chainage_order)"
                 + "VALUES ("
@@ -191,7 +191,7 @@ internal class DbTrolleyOrientation : AlneLor.Data.Cylenix.TrolleyOrientation, I
                     id_ = Convert.ToInt32(cmd.ExecuteScalar());
                 }
         }
-        way_.DbManager.Close();
+        context.DbManager.Close();
     }
 
     public int Id => id_;
@@ -225,7 +225,7 @@ internal class DbTrolleyOrientation : AlneLor.Data.Cylenix.TrolleyOrientation, I
 /// </summary>
 internal class DbWeather:AlneLor.Data.Cylenix.Weather,IIdentifiable
 {
-    private DatabaseContext way_;
+    private DatabaseContext context;
     private int id_;
     private const string TABLE_NAME = "weather";
     private int settings_;
@@ -244,7 +244,7 @@ internal class DbWeather:AlneLor.Data.Cylenix.Weather,IIdentifiable
     protected double ppmValue = 1e+8;
 
     public DbWeather(DatabaseContext way) { 
-        way_ = way;
+        context = way;
         Initialize();
     }
 
@@ -314,21 +314,21 @@ internal class DbWeather:AlneLor.Data.Cylenix.Weather,IIdentifiable
         settings_ = PackSettings();
         object id = null;
 
-        using (DbCommand cmd = way_.DbManager.Open(true)) {
+        using (DbCommand cmd = context.DbManager.Open(true)) {
             // Doubles are compared with SQL equality on their formatted text. A value that does
             // not survive the round trip through that format will not match its stored row, and a
             // new row is inserted every time.
             cmd.CommandText = "SELECT id FROM " + TABLE_NAME + " WHERE "
                 + "settings=" + settings_.ToString() + " AND "
-                + "pressure=" + pressure.ToString(way_.NumberFormat) + " AND "
-                + "temperature=" + temperature.ToString(way_.NumberFormat) + " AND "
-                + "sd_scale=" + sdScale.ToString(way_.NumberFormat) + " AND "
-                + "ref_coef=" + refractCoefficient.ToString(way_.NumberFormat) + " AND "
-                + "ppm=" + ppm.ToString(way_.NumberFormat) + " AND "
+                + "pressure=" + pressure.ToString(context.NumberFormat) + " AND "
+                + "temperature=" + temperature.ToString(context.NumberFormat) + " AND "
+                + "sd_scale=" + sdScale.ToString(context.NumberFormat) + " AND "
+                + "ref_coef=" + refractCoefficient.ToString(context.NumberFormat) + " AND "
+                + "ppm=" + ppm.ToString(context.NumberFormat) + " AND "
                 + "refract_type=" + Convert.ToInt32(refractType).ToString() + ";";
             id=cmd.ExecuteScalar();
         }
-        way_.DbManager.Close();
+        context.DbManager.Close();
 
         if (!(id is DBNull) && id !=null) {
             id_ = Convert.ToInt32(id);
@@ -364,24 +364,24 @@ internal class DbWeather:AlneLor.Data.Cylenix.Weather,IIdentifiable
         // Settings are repacked here so the inserted bits follow the flags passed in.
         settings_ = PackSettings();
 
-        using (DbCommand cmd = way_.DbManager.Open(true)) {
+        using (DbCommand cmd = context.DbManager.Open(true)) {
             cmd.CommandText = "INSERT INTO " + GetTableName() + " "
                               + "(settings,pressure,temperature,refract_type,sd_scale,ref_coef,ppm)"
                               + "VALUES ("
                               + settings_ + ","
-                              + pressure.ToString(way_.NumberFormat) + ","
-                              + temperature.ToString(way_.NumberFormat) + ","
+                              + pressure.ToString(context.NumberFormat) + ","
+                              + temperature.ToString(context.NumberFormat) + ","
                               + Convert.ToInt32(refractType).ToString() + ","
-                              + sdScaleValue.ToString(way_.NumberFormat)+","
-                              + refractionCoefficientValue.ToString(way_.NumberFormat)+","
-                              + ppmValue.ToString(way_.NumberFormat)
+                              + sdScaleValue.ToString(context.NumberFormat)+","
+                              + refractionCoefficientValue.ToString(context.NumberFormat)+","
+                              + ppmValue.ToString(context.NumberFormat)
                               + ");";
             if (cmd.ExecuteNonQuery() != 0) {
                 cmd.CommandText = "SELECT last_insert_rowid()";
                 id_ = Convert.ToInt32(cmd.ExecuteScalar());
             }
         }
-        way_.DbManager.Close();
+        context.DbManager.Close();
     }
 
 

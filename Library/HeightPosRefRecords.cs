@@ -22,7 +22,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 
 	private int pOrder;
 
-	private DatabaseContext pHandler;
+	private DatabaseContext context;
 
 	private string pName;
 
@@ -45,14 +45,14 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 	public HeightPosRefElementRecord(DatabaseContext handler)
 	{
 		pBaseCommand = "[dbo_heightposrefs]";
-		pHandler = handler;
+		context = handler;
 	}
 
 	public HeightPosRefElementRecord(int elementid, int listid, string name, string code, double chainage,
 		double glchainage, double schainage, AlneLor.Side heightref, AlneLor.Side posref, int order, DatabaseContext handler)
 	{
 		pBaseCommand = "[dbo_heightposrefs]";
-		pHandler = handler;
+		context = handler;
 		pElementID = elementid;
 		pListID = listid;
 		pName = name;
@@ -87,7 +87,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			if (value != pName)
 			{
 				pName = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
@@ -102,7 +102,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -116,7 +116,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			if (value != pCode)
 			{
 				pCode = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
@@ -131,7 +131,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -147,12 +147,12 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			if (!value.IsEqual(pChainage))
 			{
 				pChainage = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
 					_cmd.CommandText = "UPDATE " + pBaseCommand + " " +
-					"SET [VALUE1] = " + pChainage.ToString(pHandler.NumberFormat) + " " +
+					"SET [VALUE1] = " + pChainage.ToString(context.NumberFormat) + " " +
 					"WHERE [HPID] = " + pElementID.ToString();
 					_cmd.ExecuteNonQuery();
 				}
@@ -161,7 +161,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -175,12 +175,12 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			if (!value.IsEqual(pGlobalChainage))
 			{
 				pGlobalChainage = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
 					_cmd.CommandText = "UPDATE " + pBaseCommand + " " +
-					"SET [VALUE2] = " + pGlobalChainage.ToString(pHandler.NumberFormat) + " " +
+					"SET [VALUE2] = " + pGlobalChainage.ToString(context.NumberFormat) + " " +
 					"WHERE [HPID] = " + pElementID.ToString();
 					_cmd.ExecuteNonQuery();
 				}
@@ -189,7 +189,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -203,12 +203,12 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			if (!value.IsEqual(pSpecialChainage))
 			{
 				pSpecialChainage = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
 					_cmd.CommandText = "UPDATE " + pBaseCommand + " " +
-					"SET [VALUE3] = " + pSpecialChainage.ToString(pHandler.NumberFormat) + " " +
+					"SET [VALUE3] = " + pSpecialChainage.ToString(context.NumberFormat) + " " +
 					"WHERE [HPID] = " + pElementID.ToString();
 					_cmd.ExecuteNonQuery();
 				}
@@ -217,7 +217,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -231,7 +231,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			if (value != pHeightRef)
 			{
 				pHeightRef = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
@@ -245,7 +245,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -259,7 +259,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			if (value != pPosRef)
 			{
 				pPosRef = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
@@ -273,7 +273,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -286,7 +286,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 
 	public override void Delete()
 	{
-		DbCommand _cmd = pHandler.DbManager.Open(true);
+		DbCommand _cmd = context.DbManager.Open(true);
 
 		try
 		{
@@ -299,7 +299,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			if (_cmd != null) _cmd.Dispose();
 		}
 
-		pHandler.DbManager.Close();
+		context.DbManager.Close();
 
 		// Resetting the id to 0 makes later property setters update no row.
 		pElementID = 0;
@@ -326,7 +326,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 		// a valid owner.
 		IIdentifiable _c = list as IIdentifiable;
 		if (_c != null) pListID = _c.Id;
-		DbCommand _cmd = pHandler.DbManager.Open(true);
+		DbCommand _cmd = context.DbManager.Open(true);
 
 		try
 		{
@@ -334,9 +334,9 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			// match SelectColumns.
 			_cmd.CommandText =
 				"INSERT INTO " + pBaseCommand + " (" + SelectColumns() + ") VALUES " +
-				"(NULL, " + pListID.ToString() + ", @p1, @p2, " + pChainage.ToString(pHandler.NumberFormat) + ", " +
-				pGlobalChainage.ToString(pHandler.NumberFormat) + ", " +
-				pSpecialChainage.ToString(pHandler.NumberFormat) + ", " +
+				"(NULL, " + pListID.ToString() + ", @p1, @p2, " + pChainage.ToString(context.NumberFormat) + ", " +
+				pGlobalChainage.ToString(context.NumberFormat) + ", " +
+				pSpecialChainage.ToString(context.NumberFormat) + ", " +
 				Convert.ToInt32(pHeightRef).ToString() + ", " +
 				Convert.ToInt32(pPosRef).ToString() + ", " +
 				Convert.ToInt32(pOrder).ToString() + ")";
@@ -356,7 +356,7 @@ internal class HeightPosRefElementRecord : HeightPosRefElement, IIdentifiable
 			if (_cmd != null) _cmd.Dispose();
 		}
 
-		pHandler.DbManager.Close();
+		context.DbManager.Close();
 	}
 
 	public static string SelectColumns()
@@ -396,7 +396,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 
 	private int pOrder;
 
-	private DatabaseContext pHandler;
+	private DatabaseContext context;
 
 	private string pName;
 
@@ -407,13 +407,13 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 	public HeightPosRefListRecord(DatabaseContext handler)
 	{
 		pBaseCommand = "[dbo_heightposreflists]";
-		pHandler = handler;
+		context = handler;
 	}
 
 	public HeightPosRefListRecord(int listid, string name, int order, DatabaseContext handler)
 	{
 		pBaseCommand = "[dbo_heightposreflists]";
-		pHandler = handler;
+		context = handler;
 		pListID = listid;
 		pName = name;
 		pOrder = order;
@@ -441,7 +441,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 			if (value != pName)
 			{
 				pName = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
@@ -456,7 +456,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -464,7 +464,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 	public override List<AlneLor.Data.Common.HeightPosRefElement> GetHeightPosRefElements()
 	{
 		List<AlneLor.Data.Common.HeightPosRefElement> _l = new List<AlneLor.Data.Common.HeightPosRefElement>();
-		DbCommand _cmd = pHandler.DbManager.Open(true);
+		DbCommand _cmd = context.DbManager.Open(true);
 
 		try
 		{
@@ -475,7 +475,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 			{
 				while (_r.Read())
 				{
-					_l.Add(HeightPosRefElementRecord.FromReader(_r, pHandler));
+					_l.Add(HeightPosRefElementRecord.FromReader(_r, context));
 				}
 			}
 		}
@@ -483,8 +483,8 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 		{
 			// On a read failure the manager is flagged for rollback and closed before rethrowing,
 			// so the normal Close below is reached only on success.
-			pHandler.DbManager.RollBack = true;
-			pHandler.DbManager.Close();
+			context.DbManager.RollBack = true;
+			context.DbManager.Close();
 			throw;
 		}
 		finally
@@ -492,13 +492,13 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 			if (_cmd != null) _cmd.Dispose();
 		}
 
-		pHandler.DbManager.Close();
+		context.DbManager.Close();
 		return _l;
 	}
 
 	public override void Delete()
 	{
-		DbCommand _cmd = pHandler.DbManager.Open(true);
+		DbCommand _cmd = context.DbManager.Open(true);
 
 		try
 		{
@@ -516,7 +516,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 			if (_cmd != null) _cmd.Dispose();
 		}
 
-		pHandler.DbManager.Close();
+		context.DbManager.Close();
 
 		// After deletion the id is reset to 0, so later updates on this object match no row.
 		pListID = 0;
@@ -533,7 +533,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 
 		foreach (HeightPosRefElement _e in list.GetHeightPosRefElements())
 		{
-			HeightPosRefElementRecord _n = new HeightPosRefElementRecord(pHandler);
+			HeightPosRefElementRecord _n = new HeightPosRefElementRecord(context);
 			// Each copied element is inserted under the new list id, so this must run after
 			// InitLocal has set pListID.
 			_n.Init(this, _e);
@@ -542,7 +542,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 
 	public override void ClearElements()
 	{
-		DbCommand _cmd = pHandler.DbManager.Open(true);
+		DbCommand _cmd = context.DbManager.Open(true);
 
 		try
 		{
@@ -559,7 +559,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 			if (_cmd != null) _cmd.Dispose();
 		}
 
-		pHandler.DbManager.Close();
+		context.DbManager.Close();
 	}
 
 	#endregion
@@ -570,7 +570,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 	{
 		pOrder = 0;
 		pName = name;
-		DbCommand _cmd = pHandler.DbManager.Open(true);
+		DbCommand _cmd = context.DbManager.Open(true);
 
 		try
 		{
@@ -592,7 +592,7 @@ internal class HeightPosRefListRecord : HeightPosRefList, IIdentifiable
 			if (_cmd != null) _cmd.Dispose();
 		}
 
-		pHandler.DbManager.Close();
+		context.DbManager.Close();
 	}
 
 	public static string SelectColumns()
@@ -657,7 +657,7 @@ internal class MainPointRecord : MainPoint
 
 	protected int pointId;
 
-	private DatabaseContext pHandler;
+	private DatabaseContext context;
 
 	private bool pUseUndo;
 
@@ -683,7 +683,7 @@ internal class MainPointRecord : MainPoint
 
 	public MainPointRecord(bool useundo, DatabaseContext handler)
 	{
-		pHandler = handler;
+		context = handler;
 		pUseUndo = useundo;
 		InitLocal();
 	}
@@ -725,20 +725,20 @@ internal class MainPointRecord : MainPoint
 
 		// The undo stack exists only when undo is enabled; with useundo false every undo push is
 		// skipped and UndoContainer returns null.
-		if (pUseUndo) undoStack = new AlneLor.Data.Undo.Ado.DbUndoStack(pHandler.DbManager);
+		if (pUseUndo) undoStack = new AlneLor.Data.Undo.Ado.DbUndoStack(context.DbManager);
 	}
 
 	private void InitLocal(MainPointList list, double chainage, AlneLor.MainPointType type,
 		AlneLor.MainPointClass mainpointclass, string name)
 	{
-		using (DbCommand _cmd = pHandler.DbManager.Open(true))
+		using (DbCommand _cmd = context.DbManager.Open(true))
 		{
 			int _listId = 0;
 			DbMainPointList _l = list as DbMainPointList;
 			if (_l != null) _listId = _l.Id;
 
 			_cmd.CommandText = "INSERT INTO " + tableName + " ([PLISTID], [VALUE1], [GROUP2], [GROUP3], [TEXT], [GROUP1]) VALUES " +
-				"(" + _listId.ToString() + ", " + chainage.ToString(pHandler.NumberFormat) + ", " +
+				"(" + _listId.ToString() + ", " + chainage.ToString(context.NumberFormat) + ", " +
 				Convert.ToInt32(type).ToString() + ", " +
 				Convert.ToInt32(mainpointclass).ToString() + ", @p1, " +
 				Convert.ToInt32(deleted).ToString() + ")";
@@ -764,7 +764,7 @@ internal class MainPointRecord : MainPoint
 			}
 		}
 
-		pHandler.DbManager.Close();
+		context.DbManager.Close();
 	}
 
 	#endregion
@@ -789,15 +789,15 @@ internal class MainPointRecord : MainPoint
 				// so replaying it restores the previous value; moving this after the assignment
 				// would record the new value and make undo a no-op.
 				if (pUseUndo) undoStack.PushBack("UPDATE " + tableName + " " +
-					"SET [VALUE1] = " + chainage.ToString(pHandler.NumberFormat) + " " +
+					"SET [VALUE1] = " + chainage.ToString(context.NumberFormat) + " " +
 					"WHERE [PID] = " + pointId.ToString());
 				chainage = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
 					_cmd.CommandText = "UPDATE " + tableName + " " +
-						"SET [VALUE1] = " + chainage.ToString(pHandler.NumberFormat) + " " +
+						"SET [VALUE1] = " + chainage.ToString(context.NumberFormat) + " " +
 						"WHERE [PID] = " + pointId.ToString();
 					_cmd.ExecuteNonQuery();
 				}
@@ -806,7 +806,7 @@ internal class MainPointRecord : MainPoint
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -825,7 +825,7 @@ internal class MainPointRecord : MainPoint
 					"SET [GROUP2] = " + Convert.ToInt32(pointType).ToString() + " " +
 					"WHERE [PID] = " + pointId.ToString());
 				pointType = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
@@ -839,14 +839,14 @@ internal class MainPointRecord : MainPoint
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
 
 	public override void Delete()
 	{
-		DbCommand _cmd = pHandler.DbManager.Open(true);
+		DbCommand _cmd = context.DbManager.Open(true);
 
 		try
 		{
@@ -856,8 +856,8 @@ internal class MainPointRecord : MainPoint
 		}
 		catch (Exception)
 		{
-			pHandler.DbManager.RollBack = true;
-			pHandler.DbManager.Close();
+			context.DbManager.RollBack = true;
+			context.DbManager.Close();
 			throw;
 		}
 		finally
@@ -865,7 +865,7 @@ internal class MainPointRecord : MainPoint
 			if (_cmd != null) _cmd.Dispose();
 		}
 
-		pHandler.DbManager.Close();
+		context.DbManager.Close();
 	}
 
 	public override double Distance
@@ -888,7 +888,7 @@ internal class MainPointRecord : MainPoint
 					"SET [GROUP1] = " + Convert.ToInt32(deleted).ToString() + " " +
 					"WHERE [PID] = " + pointId.ToString());
 				deleted = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
@@ -902,7 +902,7 @@ internal class MainPointRecord : MainPoint
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -931,7 +931,7 @@ internal class MainPointRecord : MainPoint
 					"SET [GROUP3] = " + Convert.ToInt32(pointClass).ToString() + " " +
 					"WHERE [PID] = " + pointId.ToString());
 				pointClass = value;
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
@@ -945,7 +945,7 @@ internal class MainPointRecord : MainPoint
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}
@@ -967,7 +967,7 @@ internal class MainPointRecord : MainPoint
 				// may differ from what was assigned; the next comparison is against this validated
 				// text.
 				pointName = AlneLor.Data.Helper.DataChecker.CreateValidPointName(value);
-				DbCommand _cmd = pHandler.DbManager.Open(true);
+				DbCommand _cmd = context.DbManager.Open(true);
 
 				try
 				{
@@ -982,7 +982,7 @@ internal class MainPointRecord : MainPoint
 					if (_cmd != null) _cmd.Dispose();
 				}
 
-				pHandler.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 	}

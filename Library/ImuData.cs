@@ -15,7 +15,7 @@ internal class DbCoordinatePointMeasurement : CoordinatePointMeasurement, IIdent
     /// <summary>
     /// Datenbankkontext
     /// </summary>
-    private DatabaseContext _sqLiteUtils;
+    private DatabaseContext databaseContext;
 
     /// <summary>
     /// Zugrunde liegende Messung
@@ -30,13 +30,13 @@ internal class DbCoordinatePointMeasurement : CoordinatePointMeasurement, IIdent
     /// <param name="sqLiteUtils"></param>
     public DbCoordinatePointMeasurement(PointCoordinate coordinatePointMeasurement, DatabaseContext sqLiteUtils)
     {
-        _sqLiteUtils = sqLiteUtils;
+        databaseContext = sqLiteUtils;
         _coordinatePointMeasurement = coordinatePointMeasurement;
     }
 
     public DbCoordinatePointMeasurement(DatabaseContext sqLiteUtils, bool init)
     {
-        _sqLiteUtils = sqLiteUtils;
+        databaseContext = sqLiteUtils;
         // The init flag is passed straight to the new stored PointCoordinate; Clone passes false
         // so that it can fill the copy through Init.
         _coordinatePointMeasurement = new PointCoordinate(sqLiteUtils, init);
@@ -65,7 +65,7 @@ internal class DbCoordinatePointMeasurement : CoordinatePointMeasurement, IIdent
     public override void Delete()
     {
         bool exist = false;
-        using (var cmd = _sqLiteUtils.DbManager.Open(true))
+        using (var cmd = databaseContext.DbManager.Open(true))
         {
             // The stored measurement is deleted only when sqlite_master lists a table named
             // "CP_Measurements" + id + "_" + the numeric measurement type. For example, id 12
@@ -78,7 +78,7 @@ internal class DbCoordinatePointMeasurement : CoordinatePointMeasurement, IIdent
         }
         // Close is called outside the using block, after the command has been disposed, and before
         // Delete runs on the wrapped measurement, which opens its own command.
-        _sqLiteUtils.DbManager.Close();
+        databaseContext.DbManager.Close();
 
         if (exist)
             _coordinatePointMeasurement.Delete();
@@ -128,7 +128,7 @@ internal class DbCoordinatePointMeasurement : CoordinatePointMeasurement, IIdent
     {
         // The copy gets a new, empty stored measurement, created with init false, and is then
         // filled from this instance. It does not share the wrapped object with the original.
-        DbCoordinatePointMeasurement coordinatePointMeasurementEx = new DbCoordinatePointMeasurement(_sqLiteUtils, false);
+        DbCoordinatePointMeasurement coordinatePointMeasurementEx = new DbCoordinatePointMeasurement(databaseContext, false);
 
         coordinatePointMeasurementEx.Init(this);
 
@@ -164,7 +164,7 @@ internal class DbGnssPointMeasurement : GnssPointMeasurement, IIdentifiable
     /// <summary>
     /// Datenbankkontext
     /// </summary>
-    private DatabaseContext _sqLiteUtils;
+    private DatabaseContext databaseContext;
 
     /// <summary>
     /// Zugrunde liegende Messung
@@ -179,13 +179,13 @@ internal class DbGnssPointMeasurement : GnssPointMeasurement, IIdentifiable
     /// <param name="sqLiteUtils"></param>
     public DbGnssPointMeasurement(StoredGnssMeasurement gnssPointMeasurement, DatabaseContext sqLiteUtils)
     {
-        _sqLiteUtils = sqLiteUtils;
+        databaseContext = sqLiteUtils;
         _gnssPointMeasurement = gnssPointMeasurement;
     }
 
     public DbGnssPointMeasurement(DatabaseContext sqLiteUtils, bool init)
     {
-        _sqLiteUtils = sqLiteUtils;
+        databaseContext = sqLiteUtils;
         // Here too the init flag goes to the new stored GNSS measurement; Clone passes false.
         _gnssPointMeasurement = new StoredGnssMeasurement(sqLiteUtils, init);
     }
@@ -238,7 +238,7 @@ internal class DbGnssPointMeasurement : GnssPointMeasurement, IIdentifiable
     public override void Delete()
     {
         bool exist = false;
-        using (var cmd = _sqLiteUtils.DbManager.Open(true))
+        using (var cmd = databaseContext.DbManager.Open(true))
         {
             // The name pattern and existence check are the same as in the coordinate wrapper, but
             // they use the Gnss type value, so each measurement type checks its own table.
@@ -248,7 +248,7 @@ internal class DbGnssPointMeasurement : GnssPointMeasurement, IIdentifiable
         }
         // The database is closed before the wrapped measurement deletes itself, so the two
         // accesses do not overlap.
-        _sqLiteUtils.DbManager.Close();
+        databaseContext.DbManager.Close();
 
         if (exist)
             _gnssPointMeasurement.Delete();
@@ -536,7 +536,7 @@ internal class DbGnssPointMeasurement : GnssPointMeasurement, IIdentifiable
     {
         // The copy is built on a new stored measurement and filled from this instance through
         // Init.
-        DbGnssPointMeasurement gnssPointMeasurementEx = new DbGnssPointMeasurement(_sqLiteUtils, false);
+        DbGnssPointMeasurement gnssPointMeasurementEx = new DbGnssPointMeasurement(databaseContext, false);
 
         gnssPointMeasurementEx.Init(this);
 
@@ -576,7 +576,7 @@ internal class DbProfilerPointMeasurement : ProfilerPointMeasurement, IIdentifia
     /// <summary>
     /// Datenbankkontext
     /// </summary>
-    private DatabaseContext _sqLiteUtils;
+    private DatabaseContext databaseContext;
 
     /// <summary>
     /// Zugrunde liegende Messung
@@ -592,7 +592,7 @@ internal class DbProfilerPointMeasurement : ProfilerPointMeasurement, IIdentifia
     /// <param name="sqLiteUtils"></param>
     internal DbProfilerPointMeasurement(ProfilerPoint profilerPointMeasurement, DatabaseContext sqLiteUtils)
     {
-        _sqLiteUtils = sqLiteUtils;
+        databaseContext = sqLiteUtils;
         _profilerPointMeasurement = profilerPointMeasurement;
     }
 
@@ -603,7 +603,7 @@ internal class DbProfilerPointMeasurement : ProfilerPointMeasurement, IIdentifia
     /// <param name="init"></param>
     public DbProfilerPointMeasurement(DatabaseContext sqLiteUtils, bool init)
     {
-        _sqLiteUtils = sqLiteUtils;
+        databaseContext = sqLiteUtils;
         _profilerPointMeasurement = new ProfilerPoint(sqLiteUtils, init);
     }
 
@@ -655,7 +655,7 @@ internal class DbProfilerPointMeasurement : ProfilerPointMeasurement, IIdentifia
     public override void Delete()
     {
         bool exist = false;
-        using (var cmd = _sqLiteUtils.DbManager.Open(true))
+        using (var cmd = databaseContext.DbManager.Open(true))
         {
             // The name pattern and existence check are the same as in the other wrappers, but they
             // use the Profiler type value.
@@ -664,7 +664,7 @@ internal class DbProfilerPointMeasurement : ProfilerPointMeasurement, IIdentifia
             exist = Convert.ToInt32(cmd.ExecuteScalar()) == 1;
         }
         // The database is closed before the wrapped profiler point runs its own Delete.
-        _sqLiteUtils.DbManager.Close();
+        databaseContext.DbManager.Close();
 
         if (exist)
             _profilerPointMeasurement.Delete();
@@ -716,7 +716,7 @@ internal class DbProfilerPointMeasurement : ProfilerPointMeasurement, IIdentifia
     {
         // The copy is built on a new stored profiler point and filled from this instance through
         // Init.
-        DbProfilerPointMeasurement profilerPointMeasurementEx = new DbProfilerPointMeasurement(_sqLiteUtils, false);
+        DbProfilerPointMeasurement profilerPointMeasurementEx = new DbProfilerPointMeasurement(databaseContext, false);
 
         profilerPointMeasurementEx.Init(this);
 
@@ -956,7 +956,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
     /// <summary>
     /// Datenbankspeicher
     /// </summary>
-    private DatabaseContext _sqLiteUtils;
+    private DatabaseContext databaseContext;
 
     /// <summary>
     /// Kennzeichen für neue Datensätze
@@ -1043,7 +1043,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
     {
         // The second flag is accepted but not kept here; the isNew field is not set by either
         // constructor.
-        _sqLiteUtils = sqLiteUtils;
+        databaseContext = sqLiteUtils;
     }
 
     /// <summary>
@@ -1137,7 +1137,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
         _deltaLateral = deltaLateral;
         _deltaElevation = deltaElevation;
         _timestamp = timestamp;
-        using (var cmd = _sqLiteUtils.DbManager.Open(true))
+        using (var cmd = databaseContext.DbManager.Open(true))
         {
             // The table name is "_" followed by the numeric RelativeCoordinate type. The column
             // list comes from TableName() and must match the order of the VALUES. Name and code
@@ -1145,7 +1145,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
             // so that the decimal separator suits SQL. For example, 12.5 must be written as
             // "12.5", not "12,5". The timestamp is stored as the long value from
             // TimestampConverter.ToLongDB.
-            cmd.CommandText = "INSERT INTO " + _tableSuffixMeaMeth + " (" + TableName() + ") VALUES (@name, @code, " + _chainage.ToString(_sqLiteUtils.NumberFormat) + ", " + _globalChainage.ToString(_sqLiteUtils.NumberFormat) + ", " + _east.ToString(_sqLiteUtils.NumberFormat) + ", " + _north.ToString(_sqLiteUtils.NumberFormat) + ", " + _elevation.ToString(_sqLiteUtils.NumberFormat) + ", " + _deltaLateral.ToString(_sqLiteUtils.NumberFormat) + ", " + _deltaElevation.ToString(_sqLiteUtils.NumberFormat) + ", " + TimestampConverter.ToLongDB(_timestamp).ToString() + ", " + _attributeFlags + ");";
+            cmd.CommandText = "INSERT INTO " + _tableSuffixMeaMeth + " (" + TableName() + ") VALUES (@name, @code, " + _chainage.ToString(databaseContext.NumberFormat) + ", " + _globalChainage.ToString(databaseContext.NumberFormat) + ", " + _east.ToString(databaseContext.NumberFormat) + ", " + _north.ToString(databaseContext.NumberFormat) + ", " + _elevation.ToString(databaseContext.NumberFormat) + ", " + _deltaLateral.ToString(databaseContext.NumberFormat) + ", " + _deltaElevation.ToString(databaseContext.NumberFormat) + ", " + TimestampConverter.ToLongDB(_timestamp).ToString() + ", " + _attributeFlags + ");";
             cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@name", _name));
             cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@code", _code));
 
@@ -1162,7 +1162,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
         }
         // The connection is closed after the using block has disposed the command; every setter
         // below follows this same open, execute, dispose, close order.
-        _sqLiteUtils.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
 
 
@@ -1184,7 +1184,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
                 return;
 
             _code = value;
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
                 // Only the row with this instance's id is changed. While the id is still 0, the
                 // UPDATE matches no row and only the field changes.
@@ -1193,7 +1193,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1214,15 +1214,15 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
             _chainage = value;
 
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
                 // The number is formatted with the context's NumberFormat so that the SQL literal
                 // uses the expected decimal separator.
-                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET chainage = " + _chainage.ToString(_sqLiteUtils.NumberFormat) + " WHERE m_id = " + _id.ToString();
+                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET chainage = " + _chainage.ToString(databaseContext.NumberFormat) + " WHERE m_id = " + _id.ToString();
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1243,13 +1243,13 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
             _globalChainage = value;
 
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
-                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET globalChainage = " + _globalChainage.ToString(_sqLiteUtils.NumberFormat) + @" WHERE m_id = " + _id.ToString();
+                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET globalChainage = " + _globalChainage.ToString(databaseContext.NumberFormat) + @" WHERE m_id = " + _id.ToString();
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1269,13 +1269,13 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
             _deltaLateral = value;
 
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
-                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET deltaLateral = " + _deltaLateral.ToString(_sqLiteUtils.NumberFormat) + " WHERE m_id = " + _id.ToString();
+                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET deltaLateral = " + _deltaLateral.ToString(databaseContext.NumberFormat) + " WHERE m_id = " + _id.ToString();
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1295,13 +1295,13 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
             _deltaElevation = value;
 
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
-                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET deltaElevation = " + _deltaElevation.ToString(_sqLiteUtils.NumberFormat) + " WHERE m_id = " + _id.ToString();
+                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET deltaElevation = " + _deltaElevation.ToString(databaseContext.NumberFormat) + " WHERE m_id = " + _id.ToString();
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1322,7 +1322,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
         // already deleted.
         while (_id != 0)
         {
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
                 // The row is deleted only when a table named "CP_Measurements" + id + "_" + the
                 // numeric measurement type exists. When that table is missing, nothing is deleted,
@@ -1336,7 +1336,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
                     cmd.ExecuteNonQuery();
                 }
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
             // The id is set to 0 after the check whether or not a row was deleted, so a second
             // Delete call does nothing.
             _id = 0;
@@ -1360,14 +1360,14 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
                 return;
 
             _name = value;
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
                 cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET name = @name WHERE m_id = " + _id.ToString();
                 cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@name", _name));
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1387,13 +1387,13 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
             _east = value;
 
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
-                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET east = " + _east.ToString(_sqLiteUtils.NumberFormat) + " WHERE m_id = " + _id.ToString();
+                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET east = " + _east.ToString(databaseContext.NumberFormat) + " WHERE m_id = " + _id.ToString();
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1413,13 +1413,13 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
             _north = value;
 
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
-                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET north = " + _north.ToString(_sqLiteUtils.NumberFormat) + " WHERE m_id = " + _id.ToString();
+                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET north = " + _north.ToString(databaseContext.NumberFormat) + " WHERE m_id = " + _id.ToString();
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1439,13 +1439,13 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
             _elevation = value;
 
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
-                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET elevation = " + _elevation.ToString(_sqLiteUtils.NumberFormat) + " WHERE m_id = " + _id.ToString();
+                cmd.CommandText = @"UPDATE " + _tableSuffixMeaMeth + " SET elevation = " + _elevation.ToString(databaseContext.NumberFormat) + " WHERE m_id = " + _id.ToString();
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1465,7 +1465,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
             _timestamp = value;
 
-            using (var cmd = _sqLiteUtils.DbManager.Open(true))
+            using (var cmd = databaseContext.DbManager.Open(true))
             {
                 // The timestamp is stored in the same long format that InitIntern inserts and that
                 // FromReader reads back through ConvertTimeStamp.
@@ -1473,7 +1473,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
 
                 cmd.ExecuteNonQuery();
             }
-            _sqLiteUtils.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
     }
 
@@ -1500,7 +1500,7 @@ internal class DbRelativeCoordinatePointMeasurement : RelativeCoordinatePointMea
         // The copy gets the same database context, and Init(this) then fills it. That call goes
         // through the base class, which is expected to end in the overridden Init and so insert a
         // new row with its own id.
-        var retVal = new DbRelativeCoordinatePointMeasurement(_sqLiteUtils, isNew);
+        var retVal = new DbRelativeCoordinatePointMeasurement(databaseContext, isNew);
 
         retVal.Init(this);
         return retVal;

@@ -10,7 +10,7 @@ using Values = AlneLor.TalvoDor.Constants.Values;
 
 class ImuPointRecord : ImuPoint, IIdentifiable
 {
-    private DatabaseContext mStorage;
+    private DatabaseContext context;
     protected bool isReadOnly;
     private int mnId;
     private int mnState;
@@ -54,7 +54,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
     /// </summary>
     public ImuPointRecord(DatabaseContext storage, bool bReadOnly)
     {
-        mStorage = storage;
+        context = storage;
         isReadOnly = bReadOnly;
     }
 
@@ -112,16 +112,16 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfChainage = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET Chainage = " +
-									mfChainage.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+									mfChainage.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
                 // The connection is closed after the using block has disposed the command. If
                 // ExecuteNonQuery throws, this Close is skipped while the field already holds the
                 // new value.
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -138,13 +138,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfGlobalChainage = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET GlobalChainage = " +
-									mfGlobalChainage.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+									mfGlobalChainage.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -160,13 +160,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             if (false == Values.IsEqual(value, mfTrackAzimuth))
             {
                 mfTrackAzimuth = value;
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET TrackAzimuth = " +
-                                mfTrackAzimuth.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+                                mfTrackAzimuth.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -183,13 +183,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfCant = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET Cant = " +
-									   mfCant.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+									   mfCant.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -206,13 +206,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfRefCant = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET RefCant = " +
-									mfRefCant.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+									mfRefCant.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -229,13 +229,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfInclination = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET Inclination = " +
-                                        mfInclination.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+                                        mfInclination.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -252,13 +252,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfGauge = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET Gauge = " +
-								mfGauge.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+								mfGauge.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -275,13 +275,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfOdometerMeter = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET OdometerMeter = " +
-								mfOdometerMeter.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+								mfOdometerMeter.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -296,7 +296,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             if( null == mTrolley )
             {
                 if (mnTrolleyId > 0)
-                    mTrolley = mStorage.Factory.GetTrolley(mnTrolleyId);
+                    mTrolley = context.Factory.GetTrolley(mnTrolleyId);
             }
 
             return mTrolley;
@@ -318,13 +318,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                     mnTrolleyId = pId.Id;
                 }
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET Trolley_Id = " +
                                         mnTrolleyId.ToString() + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -336,7 +336,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             if( null == mTrolleyOrientation )
             {
                 if (mnTrolleyOrientationId > 0)
-                    mTrolleyOrientation = mStorage.Factory.GetTrolleyOrientation(mnTrolleyOrientationId);
+                    mTrolleyOrientation = context.Factory.GetTrolleyOrientation(mnTrolleyOrientationId);
             }
 
             return mTrolleyOrientation;
@@ -354,13 +354,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                     mnTrolleyOrientationId = pId.Id;
                 }
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET TrolleyOrientation_Id = " +
                                         mnTrolleyOrientationId.ToString() + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -372,7 +372,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             if( null == mTrolleyCalibration )
             {
                 if( mnTrolleyCalibrationId > 0 )
-                    mTrolleyCalibration = mStorage.Factory.GetTrolleyCalibration(mnTrolleyCalibrationId);
+                    mTrolleyCalibration = context.Factory.GetTrolleyCalibration(mnTrolleyCalibrationId);
             }
 
             return mTrolleyCalibration;
@@ -390,13 +390,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                     mnTrolleyCalibrationId = pId.Id;
                 }
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET TrolleyCalibration_Id = " +
 									mnTrolleyCalibrationId.ToString() + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -408,7 +408,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             if( null == mImu )
             {
                 if (mnImuId > 0)
-                    mImu = mStorage.Factory.GetImu(mnImuId);
+                    mImu = context.Factory.GetImu(mnImuId);
             }
 
             return mImu;
@@ -426,13 +426,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                     mnImuId = pId.Id;
                 }
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET Imu_Id = " +
 					mnImuId.ToString() + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -448,7 +448,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                     // The loaded calibration is wrapped in a DbImuCalibrationResult carrying this
                     // record's storage and read-only flag, rather than used directly as the
                     // factory returns it.
-                    mImuCalibration = new DbImuCalibrationResult(mStorage.Factory.GetPrism(mnImuCalibrationId), mStorage, isReadOnly);
+                    mImuCalibration = new DbImuCalibrationResult(context.Factory.GetPrism(mnImuCalibrationId), context, isReadOnly);
                 }
             }
 
@@ -466,13 +466,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                 mnImuCalibrationId = (mImuCalibration as IIdentifiable).Id;
             }
 
-            using (DbCommand cmd = mStorage.DbManager.Open(true))
+            using (DbCommand cmd = context.DbManager.Open(true))
             {
                 cmd.CommandText = "UPDATE " + strTableName + " SET ImuCalibration_Id = " +
 					mnImuCalibrationId.ToString() + " WHERE Id = " + mnId.ToString();
                 cmd.ExecuteNonQuery();
             }
-            mStorage.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -490,13 +490,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mpointUsageType = value; 
 
-                using ( DbCommand cmd = mStorage.DbManager.Open(true) )
+                using ( DbCommand cmd = context.DbManager.Open(true) )
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET PointUsageType = " + 
                                         Convert.ToInt32(mpointUsageType).ToString() + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -511,7 +511,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                 {
                     // The measure point is loaded through StoredMeasurePoint3 and shares this
                     // record's read-only flag.
-                    mMeasurepoint = StoredMeasurePoint3.FindById(mnMeasurepointId, mStorage, isReadOnly);
+                    mMeasurepoint = StoredMeasurePoint3.FindById(mnMeasurepointId, context, isReadOnly);
                 }
             }
 
@@ -528,13 +528,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                 mnMeasurepointId = (mMeasurepoint as IIdentifiable).Id;
             }
 
-            using ( DbCommand cmd = mStorage.DbManager.Open(true) )
+            using ( DbCommand cmd = context.DbManager.Open(true) )
             {
                 cmd.CommandText = "UPDATE " + strTableName + " SET Measurepoint_Id = " + 
 					mnMeasurepointId.ToString() + " WHERE Id = " + mnId.ToString();
                 cmd.ExecuteNonQuery();
             }
-            mStorage.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -552,7 +552,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                 // something different from what was assigned. The comparison above uses the raw
                 // value, so assigning the same raw name again writes again if cleaning changed it.
                 mstrName = DataChecker.CreateValidPointName(value);
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     // The name goes in as a parameter because it is free text, unlike the numeric
                     // columns that are formatted inline.
@@ -560,7 +560,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
                     cmd.Parameters.Add(new SQLiteParameter("@zName", mstrName));
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -577,13 +577,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfEast = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET East = " +
-								mfEast.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+								mfEast.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -600,13 +600,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfNorth = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET North = " +
-					mfNorth.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+					mfNorth.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -623,13 +623,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfElevation = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET Elevation = " +
-					mfElevation.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+					mfElevation.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -638,14 +638,14 @@ class ImuPointRecord : ImuPoint, IIdentifiable
     {
         if (mnId > 0)
         {
-            using (DbCommand cmd = mStorage.DbManager.Open(true))
+            using (DbCommand cmd = context.DbManager.Open(true))
             {
                 // Only rows whose MTstate is 1 are removed; mnId is reset to 0 either way, so
                 // afterwards this instance no longer maps to a row even if the row stayed.
                 cmd.CommandText = "DELETE FROM " + strTableName + " WHERE Id = " + mnId.ToString() + " AND MTstate = 1";
                 cmd.ExecuteNonQuery();
             }
-            mStorage.DbManager.Close();
+            context.DbManager.Close();
             // With mnId at 0, later setters issue UPDATE ... WHERE Id = 0 and Delete does nothing.
             mnId = 0;
         }
@@ -779,7 +779,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
 
         mnTimestamp = nTimestamp;
 
-        using ( DbCommand cmd = mStorage.DbManager.Open(true) )
+        using ( DbCommand cmd = context.DbManager.Open(true) )
         {
             // The value order here must match GetInsertColumns exactly, position by position;
             // adding or moving a column means changing both places together. The name is passed as
@@ -787,21 +787,21 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             // decimal separator stays valid in SQL.
             cmd.CommandText = "INSERT INTO " + strTableName + " (" + GetInsertColumns() + ") VALUES ( " +
                                 nLineId.ToString() + " , " +
-                                mfChainage.ToString(mStorage.NumberFormat) + ", " +
-                                mfGlobalChainage.ToString(mStorage.NumberFormat) + ", " +
+                                mfChainage.ToString(context.NumberFormat) + ", " +
+                                mfGlobalChainage.ToString(context.NumberFormat) + ", " +
                                 "@zName, " +
-                                mfEast.ToString(mStorage.NumberFormat) + ", " +
-                                mfNorth.ToString(mStorage.NumberFormat) + ", " +
-                                mfElevation.ToString(mStorage.NumberFormat) + ", " +
-                                mfInclination.ToString(mStorage.NumberFormat) + ", " +
-                                mfGauge.ToString(mStorage.NumberFormat) + ", " +
-                                mfOdometerMeter.ToString(mStorage.NumberFormat) + ", " +
+                                mfEast.ToString(context.NumberFormat) + ", " +
+                                mfNorth.ToString(context.NumberFormat) + ", " +
+                                mfElevation.ToString(context.NumberFormat) + ", " +
+                                mfInclination.ToString(context.NumberFormat) + ", " +
+                                mfGauge.ToString(context.NumberFormat) + ", " +
+                                mfOdometerMeter.ToString(context.NumberFormat) + ", " +
                                 mnTimestamp.ToString() + ", " +
-                                mfCant.ToString(mStorage.NumberFormat) + ", " +
-                                mfRefCant.ToString(mStorage.NumberFormat) + ", " +
-                                mfDeltaLateral.ToString(mStorage.NumberFormat) + ", " +
-                                mfDeltaHeight.ToString(mStorage.NumberFormat) + ", " +
-                                mfTrackAzimuth.ToString(mStorage.NumberFormat) + ", " +
+                                mfCant.ToString(context.NumberFormat) + ", " +
+                                mfRefCant.ToString(context.NumberFormat) + ", " +
+                                mfDeltaLateral.ToString(context.NumberFormat) + ", " +
+                                mfDeltaHeight.ToString(context.NumberFormat) + ", " +
+                                mfTrackAzimuth.ToString(context.NumberFormat) + ", " +
                                 mnTrolleyId.ToString() + ", " +
                                 mnTrolleyOrientationId.ToString() + ", " +
                                 mnTrolleyCalibrationId.ToString() + ", " +
@@ -822,7 +822,7 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             }
         }
 
-        mStorage.DbManager.Close();
+        context.DbManager.Close();
     }
 
     static public ImuPointRecord CreateFromReader(DbDataReader reader, DatabaseContext storage, bool bReadOnly)
@@ -854,13 +854,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfDeltaLateral = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET DeltaLateral = " +
-									mfDeltaLateral.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+									mfDeltaLateral.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -877,13 +877,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mfDeltaHeight = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET DeltaHeight = " +
-									mfDeltaHeight.ToString(mStorage.NumberFormat) + " WHERE Id = " + mnId.ToString();
+									mfDeltaHeight.ToString(context.NumberFormat) + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -902,13 +902,13 @@ class ImuPointRecord : ImuPoint, IIdentifiable
             {
                 mnTimestamp = value;
 
-                using (DbCommand cmd = mStorage.DbManager.Open(true))
+                using (DbCommand cmd = context.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTableName + " SET Timestamp = " +
 									mnTimestamp.ToString() + " WHERE Id = " + mnId.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                mStorage.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }

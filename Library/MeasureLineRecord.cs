@@ -8,7 +8,7 @@ using System.Data.Common;
 /// </summary>
 class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentifiable
 {
-  private DatabaseContext mConnector;
+  private DatabaseContext context;
   protected bool isLoaded;
 
   int idKey;
@@ -43,7 +43,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
   /// </summary>
   public MeasureLineRecord(DatabaseContext aConnector, bool aReadOnly)
   {
-    mConnector = aConnector;
+    context = aConnector;
     isLoaded = aReadOnly;
 
   }
@@ -215,7 +215,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
         idTrack = value;
         // The field is updated before the write; if ExecuteNonQuery throws, the object already
         // holds the new value while the row keeps the old one, and Close is not reached.
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           command.CommandText = UPDATE_OP + tableName + SET_OP + "idTrack" + EQUAL_OP +
@@ -226,7 +226,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -241,13 +241,13 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, meterageKM))
       {
         meterageKM = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           // Numbers are formatted with the connector's NumberFormat so the decimal separator
           // written into the SQL text does not depend on the current culture.
           command.CommandText = UPDATE_OP + tableName + SET_OP + "meterageKM" + EQUAL_OP +
-            meterageKM.ToString(mConnector.NumberFormat)
+            meterageKM.ToString(context.NumberFormat)
               + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
           command.ExecuteNonQuery();
         }
@@ -255,7 +255,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -268,11 +268,11 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, meterageScale))
       {
         meterageScale = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           command.CommandText = UPDATE_OP + tableName + SET_OP + "meterageScale" + EQUAL_OP +
-            meterageScale.ToString(mConnector.NumberFormat)
+            meterageScale.ToString(context.NumberFormat)
               + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
           command.ExecuteNonQuery();
         }
@@ -280,7 +280,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -293,18 +293,18 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, sensorsAverageVelocity))
       {
         sensorsAverageVelocity = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           command.CommandText = UPDATE_OP + tableName + SET_OP + "sensorsAverageVelocity" + EQUAL_OP +
-            sensorsAverageVelocity.ToString(mConnector.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
+            sensorsAverageVelocity.ToString(context.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
           command.ExecuteNonQuery();
         }
         finally
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -317,18 +317,18 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, sensorsMaxVelocity))
       {
         sensorsMaxVelocity = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           command.CommandText = UPDATE_OP + tableName + SET_OP + "sensorsMaxVelocity" + EQUAL_OP +
-            sensorsMaxVelocity.ToString(mConnector.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
+            sensorsMaxVelocity.ToString(context.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
           command.ExecuteNonQuery();
         }
         finally
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -341,18 +341,18 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, sensorsElevation))
       {
         sensorsElevation = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           command.CommandText = UPDATE_OP + tableName + SET_OP + "sensorsElevation" + EQUAL_OP +
-            sensorsElevation.ToString(mConnector.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
+            sensorsElevation.ToString(context.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
           command.ExecuteNonQuery();
         }
         finally
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -365,18 +365,18 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, sensorsGeometrySide))
       {
         sensorsGeometrySide = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           command.CommandText = UPDATE_OP + tableName + SET_OP + "sensorsGeometrySide" + EQUAL_OP +
-            sensorsGeometrySide.ToString(mConnector.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
+            sensorsGeometrySide.ToString(context.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
           command.ExecuteNonQuery();
         }
         finally
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -389,18 +389,18 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, sensorsGeometrySideAngle))
       {
         sensorsGeometrySideAngle = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           command.CommandText = UPDATE_OP + tableName + SET_OP + "sensorsGeometrySideAngle" + EQUAL_OP +
-            sensorsGeometrySideAngle.ToString(mConnector.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
+            sensorsGeometrySideAngle.ToString(context.NumberFormat) + COND_OP + "idKey" + EQUAL_OP + idKey.ToString();
           command.ExecuteNonQuery();
         }
         finally
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -413,7 +413,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (value != alarms)
       {
         alarms = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           command.CommandText = UPDATE_OP + tableName + SET_OP + "alarms" + EQUAL_OP +
@@ -424,7 +424,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -437,7 +437,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (value != timestamp)
       {
         timestamp = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           // Timestamps are stored as the long produced by ToLongDB and read back through
@@ -450,7 +450,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }
@@ -511,20 +511,20 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
     alarms = aAlarms;
     timestamp = aTimestamp;
     
-    DbCommand command = mConnector.DbManager.Open(true);
+    DbCommand command = context.DbManager.Open(true);
     try
     {
       command.CommandText = INSERT_OP + tableName + 
         ITEMS_OP + "(" + SelectColumns() + ")"
         + VALUES_OP + "(" +
         idTrack.ToString() + ", " +
-        meterageKM.ToString(mConnector.NumberFormat) + ", " +
-        meterageScale.ToString(mConnector.NumberFormat) + ", " +
-        sensorsAverageVelocity.ToString(mConnector.NumberFormat) + ", " +
-        sensorsMaxVelocity.ToString(mConnector.NumberFormat) + ", " +
-        sensorsElevation.ToString(mConnector.NumberFormat) + ", " +
-        sensorsGeometrySide.ToString(mConnector.NumberFormat) + ", " +
-        sensorsGeometrySideAngle.ToString(mConnector.NumberFormat) + ", " +
+        meterageKM.ToString(context.NumberFormat) + ", " +
+        meterageScale.ToString(context.NumberFormat) + ", " +
+        sensorsAverageVelocity.ToString(context.NumberFormat) + ", " +
+        sensorsMaxVelocity.ToString(context.NumberFormat) + ", " +
+        sensorsElevation.ToString(context.NumberFormat) + ", " +
+        sensorsGeometrySide.ToString(context.NumberFormat) + ", " +
+        sensorsGeometrySideAngle.ToString(context.NumberFormat) + ", " +
         alarms.ToString() + ", " +
         TimestampConverter.ToLongDB(timestamp).ToString() + ", " +
         mSgpStatus.ToString() + ")";
@@ -543,12 +543,12 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
     {
       command.Dispose();
     }
-    mConnector.DbManager.Close();
+    context.DbManager.Close();
   }
 
   public override void Delete()
   {
-    DbCommand command = mConnector.DbManager.Open(true);
+    DbCommand command = context.DbManager.Open(true);
     try
     {
       command.CommandText = DELETE_OP + tableName +
@@ -559,7 +559,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
     {
       command.Dispose();
     }
-    mConnector.DbManager.Close();
+    context.DbManager.Close();
     // Resetting the key to 0 means later setter calls on this object address idKey 0 instead of
     // the deleted row.
     idKey = 0;
@@ -574,7 +574,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
       if (value != mSgpStatus)
       {
         mSgpStatus = value;
-        DbCommand command = mConnector.DbManager.Open(true);
+        DbCommand command = context.DbManager.Open(true);
         try
         {
           command.CommandText = UPDATE_OP + tableName + SET_OP + "sgpStatus" + EQUAL_OP +
@@ -585,7 +585,7 @@ class MeasureLineRecord : AlneLor.Data.CylenixIms.MeasureLineStatistic, IIdentif
         {
           command.Dispose();
         }
-        mConnector.DbManager.Close();
+        context.DbManager.Close();
       }
     }
   }

@@ -14,7 +14,7 @@ using AlneLor.Data.Helper;
 /// </summary>
 internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
 {
-    private DatabaseContext m_db_job_cast;
+    private DatabaseContext context;
     private bool m_get_station_rec;
     private int m_job_number;
     private int m_station_count;
@@ -32,7 +32,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
 
     public MeasurementJob(DatabaseContext jbCast, bool getSttRec)
     {
-        m_db_job_cast = jbCast;
+        context = jbCast;
         m_get_station_rec = getSttRec;
         // Sets all ids and counts to their "not loaded" values; call Init to load or create the
         // row.
@@ -52,7 +52,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
         // passed value is assigned.
         m_timestamp = System.DateTime.Now;
         m_table_name = LocalConstWords.Cylenix_job;
-        m_db_job_cast = jbCast;
+        context = jbCast;
         m_get_station_rec = getSttRec;
         ResetMemberVar();
         //--------------------------------
@@ -113,7 +113,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
             // same value.
             m_Name = DataChecker.CreateValidName(value);
 
-            using (System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true))
+            using (System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true))
             {
                 sqlCmd.CommandText = "UPDATE " + LocalConstWords.Cylenix_job + " SET "
                 + LocalConstWords.Cylenix_name + "=" + LocalConstWords.Cylenix_AtName
@@ -126,7 +126,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
             }
             // Close is called after the command is disposed, matching the order used by every
             // database access in this class.
-            m_db_job_cast.DbManager.Close();
+            context.DbManager.Close();
         }
     }
     public override bool Deleted
@@ -141,7 +141,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
                 //the information will be set directly into the database
 
                 m_Deleted = value;
-                using (System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true))
+                using (System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true))
                 {
                     sqlCmd.CommandText = "UPDATE " + LocalConstWords.Cylenix_job + " SET "
                     + LocalConstWords.Cylenix_deleted + "=" + Convert.ToInt32(m_Deleted).ToString()
@@ -149,7 +149,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
                     + "=" + m_job_number.ToString();
                     sqlCmd.ExecuteNonQuery();
                 }
-                m_db_job_cast.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -181,7 +181,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
         // no stations the count is 0, so the null array is never indexed.
         if (index < m_station_count)
         {
-            rtnStation = DbStation.FindById(m_station_numbers[index], m_db_job_cast);
+            rtnStation = DbStation.FindById(m_station_numbers[index], context);
         }//end if (index < staten)
         // A station row that no longer loads as valid is reported as missing rather than returned.
         if (null == rtnStation || !rtnStation.IsValid)
@@ -198,7 +198,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
         {
             List<Station> rtnList = new List<Station>();
 
-            using (System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true))
+            using (System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true))
             {
                 sqlCmd.CommandText = "SELECT "
                     + DbStation.DbQueryOrder() + @" FROM " + LocalConstWords.Cylenix_station +
@@ -210,7 +210,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
                     {
                         while (sqlReader.Read())
                         {
-                            rtnList.Add(DbStation.FromDataReader(sqlReader, m_db_job_cast));
+                            rtnList.Add(DbStation.FromDataReader(sqlReader, context));
                         }
                     }//end using
                 }
@@ -218,12 +218,12 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
                 {
                     // On a failed read the pending transaction is marked for rollback and the
                     // connection closed before the exception is passed on.
-                    m_db_job_cast.DbManager.RollBack = true;
-                    m_db_job_cast.DbManager.Close();
+                    context.DbManager.RollBack = true;
+                    context.DbManager.Close();
                     throw;
                 }
             }
-            m_db_job_cast.DbManager.Close();
+            context.DbManager.Close();
 
             return rtnList;
         }
@@ -278,7 +278,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
         // initial -1.
         if (index < m_scan_count)
         {
-            rtnScan = new StoredScan(m_scan_numbers[index], m_db_job_cast, m_get_station_rec);
+            rtnScan = new StoredScan(m_scan_numbers[index], context, m_get_station_rec);
             // A scan whose row cannot be loaded yields null instead of an unsaved object.
             return rtnScan.IsSaved ? rtnScan : null;
         }
@@ -309,14 +309,14 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
             if (m_record_type != value)
             {
                 m_record_type = value;
-                using (System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true))
+                using (System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true))
                 {
                     sqlCmd.CommandText = "UPDATE " + m_table_name + " SET "
                         + LocalConstWords.Cylenix_job_type + "=" + Convert.ToInt32(m_record_type).ToString()
                     + @" WHERE " + LocalConstWords.Cylenix_id + "=" + m_job_number.ToString();
                     sqlCmd.ExecuteNonQuery();
                 }
-                m_db_job_cast.DbManager.Close();
+                context.DbManager.Close();
             }//end if (m_record_type!=value)
         }//end set
     }
@@ -339,7 +339,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
                 //instead of updating the object
                 //the information will be set directly into the database
                 m_timestamp = value;
-                using (System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true))
+                using (System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true))
                 {
                     sqlCmd.CommandText = "UPDATE " + m_table_name + " SET "
                         + LocalConstWords.Cylenix_timestamp + "="
@@ -347,7 +347,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
                     + @" WHERE " + LocalConstWords.Cylenix_id + "=" + m_job_number.ToString();
                     sqlCmd.ExecuteNonQuery();
                 }
-                m_db_job_cast.DbManager.Close();
+                context.DbManager.Close();
             }//end if (tmstmp!=value)
         }//end set
     }
@@ -368,14 +368,14 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
                 //instead of updating the object
                 //the information will be set directly into the database
                 m_job_status = value;
-                using (System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true))
+                using (System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true))
                 {
                     sqlCmd.CommandText = "UPDATE " + m_table_name + " SET "
                     + LocalConstWords.Cylenix_job_state + "=" + m_job_status.ToString()
                     + @" WHERE " + LocalConstWords.Cylenix_id + "=" + m_job_number.ToString();
                     sqlCmd.ExecuteNonQuery();
                 }
-                m_db_job_cast.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -421,7 +421,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
         // A new job starts with state 0.
         m_job_status = GetPrimJobState();
 
-        System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true);
+        System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true);
         try
         {
             string mtx = " WHERE " + LocalConstWords.Cylenix_name + "=" + LocalConstWords.Cylenix_AtName;
@@ -489,33 +489,33 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
             // connection is closed only afterwards.
             using (sqlCmd) { }
         }
-        m_db_job_cast.DbManager.Close();
+        context.DbManager.Close();
     }
 
     private int ReadStationCount()
     {
-        using (System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true))
+        using (System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true))
         {
             sqlCmd.CommandText = "SELECT COUNT(*) FROM " + LocalConstWords.Cylenix_station
                 + " WHERE " + LocalConstWords.Cylenix_job_id + "=" + m_job_number + ";";
 
             m_station_count = Convert.ToInt32(sqlCmd.ExecuteScalar());
         }
-        m_db_job_cast.DbManager.Close();
+        context.DbManager.Close();
 
         return m_station_count;
     }
 
     private int ReadScanCount()
     {
-        using (System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true))
+        using (System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true))
         {
             sqlCmd.CommandText = "SELECT COUNT(*) FROM " + StoredScan.sm_ScanTable
                 + " WHERE " + LocalConstWords.Cylenix_job_id + "=" + m_job_number + ";";
 
             m_scan_count = Convert.ToInt32(sqlCmd.ExecuteScalar());
         }
-        m_db_job_cast.DbManager.Close();
+        context.DbManager.Close();
 
         return m_scan_count;
     }
@@ -539,7 +539,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
             return;
         }
 
-        System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true);
+        System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true);
         try
         {
             sqlCmd.CommandText = "SELECT " + LocalConstWords.Cylenix_id + " FROM "
@@ -560,7 +560,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
         {
             using (sqlCmd) { }
         }
-        m_db_job_cast.DbManager.Close();
+        context.DbManager.Close();
     }
 
 
@@ -582,7 +582,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
             return;
         }
 
-        System.Data.Common.DbCommand sqlCmd = m_db_job_cast.DbManager.Open(true);
+        System.Data.Common.DbCommand sqlCmd = context.DbManager.Open(true);
         try
         {
             sqlCmd.CommandText = "SELECT " + LocalConstWords.Cylenix_id + " FROM " + StoredScan.sm_ScanTable
@@ -600,7 +600,7 @@ internal class MeasurementJob : AlneLor.Data.CylenixRec.Job
         {
             using (sqlCmd) { }
         }
-        m_db_job_cast.DbManager.Close();
+        context.DbManager.Close();
     }
 
 

@@ -32,7 +32,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 	/// Supplies the connection manager, the number format used when writing doubles into
 	/// statements, and the factory for reference tracks.
 	/// </summary>
-	private DatabaseContext _ado;
+	private DatabaseContext databaseContext;
 	/// <summary>
 	/// Fixed at construction. Records returned by GetRecords are created with the same setting.
 	/// </summary>
@@ -147,11 +147,11 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 	/// </summary>
 	public PersistentSlabTrack(bool useUndo, DatabaseContext ado)
 	{
-		_ado = ado;
+		databaseContext = ado;
 		UndoEnabled = useUndo;
 
 		if (useUndo)
-			UndoStack = new DbUndoStack(_ado.DbManager);
+			UndoStack = new DbUndoStack(databaseContext.DbManager);
 		ResetIdentity();
 	}
 
@@ -354,7 +354,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 
 		// Open(true) returns a command on the shared connection. Every path below must end in
 		// DbManager.Close, or the connection stays open.
-		var command = _ado.DbManager.Open(true);
+		var command = databaseContext.DbManager.Open(true);
 		try
 		{
 			// _id and filter are ints, so only digits enter the statement text.
@@ -459,7 +459,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 									  reader.GetString(85),
 									  reader.GetInt32(86),
 									  UndoEnabled,
-									  _ado) as SlabTrackRecord);
+									  databaseContext) as SlabTrackRecord);
 				}
 			}
 		}
@@ -468,8 +468,8 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			// On any read or construction error, the pending work is marked for rollback and the
 			// connection is closed before rethrowing. The finally block still disposes the
 			// command.
-			_ado.DbManager.RollBack = true;
-			_ado.DbManager.Close();
+			databaseContext.DbManager.RollBack = true;
+			databaseContext.DbManager.Close();
 			throw;
 		}
 		finally
@@ -477,7 +477,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			command?.Dispose();
 		}
 		// Reached only on success. The command has already been disposed by finally at this point.
-		_ado.DbManager.Close();
+		databaseContext.DbManager.Close();
 
 		return result;
 	}
@@ -557,7 +557,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 		_selectionMask = selectionMask;
 		// Unlike GetRecords, there is no rollback on failure in this and the other setters. An
 		// exception skips Close and passes straight to the caller.
-		var command = _ado.DbManager.Open(true);
+		var command = databaseContext.DbManager.Open(true);
 		try
 		{
 			command.CommandText = StringTable.pao(53199) + TABLE + StringTable.pao(53191) + _selectionMask +
@@ -569,7 +569,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			command?.Dispose();
 		}
 
-		_ado.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 	#endregion
@@ -593,7 +593,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 									new SQLiteParameter(StringTable.pao(52746), _name));
 			// Memory and database receive the cleaned name, not the value as given.
 			_name = DataChecker.CreateValidName(value);
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -608,7 +608,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -626,7 +626,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(52739) + TABLE + StringTable.pao(52763) + _id,
 									new SQLiteParameter(StringTable.pao(52798), _datasource));
 			_datasource = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -640,7 +640,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -656,7 +656,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 		{
 			if (_referenceTrack == null)
 				if (_referenceTrackId != 0)
-					_referenceTrack = _ado.Factory.GetReferenceTrack(_referenceTrackId);
+					_referenceTrack = databaseContext.Factory.GetReferenceTrack(_referenceTrackId);
 			return _referenceTrack;
 		}
 		set
@@ -672,7 +672,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				// after this.
 				_referenceTrack = value;
 				_referenceTrackId = id.Id;
-				var command = _ado.DbManager.Open(true);
+				var command = databaseContext.DbManager.Open(true);
 				try
 				{
 					command.CommandText = StringTable.pao(52791) + TABLE + StringTable.pao(52815) + _referenceTrackId + StringTable.pao(52804) +
@@ -684,7 +684,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 					command?.Dispose();
 				}
 
-				_ado.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -704,7 +704,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(52823) + TABLE + StringTable.pao(52847) + _id,
 									new SQLiteParameter(StringTable.pao(52850), _company));
 			_company = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -718,7 +718,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -735,7 +735,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(52875) + TABLE + StringTable.pao(52867) + _id,
 									new SQLiteParameter(StringTable.pao(52902), _slabTrackConstructionType));
 			_slabTrackConstructionType = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -749,7 +749,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -767,7 +767,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(52927) + TABLE + StringTable.pao(52919) + _id,
 									new SQLiteParameter(StringTable.pao(52954), _description));
 			_description = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -781,7 +781,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -798,7 +798,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(52947) + TABLE + StringTable.pao(52971) + _id,
 									new SQLiteParameter(StringTable.pao(49422), _measureDate));
 			_measureDate = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -812,7 +812,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -829,7 +829,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(49415) + TABLE + StringTable.pao(49439) + _id,
 									new SQLiteParameter(StringTable.pao(49442), _measuredBy));
 			_measuredBy = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -843,7 +843,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -860,7 +860,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(49467) + TABLE + StringTable.pao(49459) + _id,
 									new SQLiteParameter(StringTable.pao(49494), _acceptedDate));
 			_acceptedDate = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -874,7 +874,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -891,7 +891,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(49519) + TABLE + StringTable.pao(49511) + _id,
 									new SQLiteParameter(StringTable.pao(49546), _acceptedBy));
 			_acceptedBy = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -905,7 +905,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -922,7 +922,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(49539) + TABLE + StringTable.pao(49563) + _id,
 									new SQLiteParameter(StringTable.pao(49598), _instrument));
 			_instrument = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -936,7 +936,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -953,13 +953,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			// write.
 			if (value.Equals(_zeroChainage)) return;
 			if (UndoEnabled)
-				UndoStack.PushBack(StringTable.pao(49591) + TABLE + StringTable.pao(49615) + _zeroChainage.ToString(_ado.NumberFormat) +
+				UndoStack.PushBack(StringTable.pao(49591) + TABLE + StringTable.pao(49615) + _zeroChainage.ToString(databaseContext.NumberFormat) +
 									StringTable.pao(49604) + _id);
 			_zeroChainage = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
-				command.CommandText = StringTable.pao(49591) + TABLE + StringTable.pao(49615) + _zeroChainage.ToString(_ado.NumberFormat) +
+				command.CommandText = StringTable.pao(49591) + TABLE + StringTable.pao(49615) + _zeroChainage.ToString(databaseContext.NumberFormat) +
 									  StringTable.pao(49604) + _id;
 				command.ExecuteNonQuery();
 			}
@@ -968,7 +968,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -985,7 +985,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(49623) + TABLE + StringTable.pao(49647) + Convert.ToInt32(_reportType) +
 									StringTable.pao(49636) + _id);
 			_reportType = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49623) + TABLE + StringTable.pao(49647) + Convert.ToInt32(_reportType) +
@@ -997,7 +997,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1013,13 +1013,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_minSleeperDistance)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49655) + TABLE + StringTable.pao(49167) +
-									_minSleeperDistance.ToString(_ado.NumberFormat) + StringTable.pao(49156) + _id);
+									_minSleeperDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49156) + _id);
 			_minSleeperDistance = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49655) + TABLE + StringTable.pao(49167) +
-									  _minSleeperDistance.ToString(_ado.NumberFormat) + StringTable.pao(49156) + _id;
+									  _minSleeperDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49156) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1027,7 +1027,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1043,13 +1043,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_maxSleeperDistance)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49175) + TABLE + StringTable.pao(49199) +
-									_maxSleeperDistance.ToString(_ado.NumberFormat) + StringTable.pao(49188) + _id);
+									_maxSleeperDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49188) + _id);
 			_maxSleeperDistance = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49175) + TABLE + StringTable.pao(49199) +
-									  _maxSleeperDistance.ToString(_ado.NumberFormat) + StringTable.pao(49188) + _id;
+									  _maxSleeperDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49188) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1057,7 +1057,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1072,13 +1072,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceSleeperDistance)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49207) + TABLE + StringTable.pao(49231) +
-									_toleranceSleeperDistance.ToString(_ado.NumberFormat) + StringTable.pao(49220) + _id);
+									_toleranceSleeperDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49220) + _id);
 			_toleranceSleeperDistance = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49207) + TABLE + StringTable.pao(49231) +
-									  _toleranceSleeperDistance.ToString(_ado.NumberFormat) + StringTable.pao(49220) + _id;
+									  _toleranceSleeperDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49220) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1086,7 +1086,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1106,7 +1106,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(49239) + TABLE + StringTable.pao(49263) +
 									_everyNthSleeperMeasured + StringTable.pao(49252) + _id);
 			_everyNthSleeperMeasured = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49239) + TABLE + StringTable.pao(49263) +
@@ -1118,7 +1118,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1134,13 +1134,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_minMeasPointDistance)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49271) + TABLE + StringTable.pao(49295) +
-									_minMeasPointDistance.ToString(_ado.NumberFormat) + StringTable.pao(49284) + _id);
+									_minMeasPointDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49284) + _id);
 			_minMeasPointDistance = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49271) + TABLE + StringTable.pao(49295) +
-									  _minMeasPointDistance.ToString(_ado.NumberFormat) + StringTable.pao(49284) + _id;
+									  _minMeasPointDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49284) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1148,7 +1148,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1164,13 +1164,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_maxMeasPointDistance)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49303) + TABLE + StringTable.pao(49327) +
-									_maxMeasPointDistance.ToString(_ado.NumberFormat) + StringTable.pao(49316) + _id);
+									_maxMeasPointDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49316) + _id);
 			_maxMeasPointDistance = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49303) + TABLE + StringTable.pao(49327) +
-									  _maxMeasPointDistance.ToString(_ado.NumberFormat) + StringTable.pao(49316) + _id;
+									  _maxMeasPointDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49316) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1178,7 +1178,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1193,13 +1193,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceMeasPointDistance)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49335) + TABLE + StringTable.pao(49359) +
-									_toleranceMeasPointDistance.ToString(_ado.NumberFormat) + StringTable.pao(49348) + _id);
+									_toleranceMeasPointDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49348) + _id);
 			_toleranceMeasPointDistance = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49335) + TABLE + StringTable.pao(49359) +
-									  _toleranceMeasPointDistance.ToString(_ado.NumberFormat) + StringTable.pao(49348) + _id;
+									  _toleranceMeasPointDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(49348) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1207,7 +1207,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1222,7 +1222,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(49367) + TABLE + StringTable.pao(49391) +
 									Convert.ToInt32(_calculationStartType) + StringTable.pao(49380) + _id);
 			_calculationStartType = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49367) + TABLE + StringTable.pao(49391) +
@@ -1234,7 +1234,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1250,13 +1250,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_calculationStartChainage)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49399) + TABLE + StringTable.pao(49935) +
-									_calculationStartChainage.ToString(_ado.NumberFormat) + StringTable.pao(49924) + _id);
+									_calculationStartChainage.ToString(databaseContext.NumberFormat) + StringTable.pao(49924) + _id);
 			_calculationStartChainage = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49399) + TABLE + StringTable.pao(49935) +
-									  _calculationStartChainage.ToString(_ado.NumberFormat) + StringTable.pao(49924) + _id;
+									  _calculationStartChainage.ToString(databaseContext.NumberFormat) + StringTable.pao(49924) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1264,7 +1264,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1281,7 +1281,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(49943) + TABLE + StringTable.pao(49967) + _id,
 									new SQLiteParameter(StringTable.pao(49970), _calculationStartPointName));
 			_calculationStartPointName = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -1295,7 +1295,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1310,7 +1310,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(49995) + TABLE + StringTable.pao(49987) + Convert.ToInt32(_signOfDifferences) +
 									StringTable.pao(50008) + _id);
 			_signOfDifferences = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49995) + TABLE + StringTable.pao(49987) + Convert.ToInt32(_signOfDifferences) +
@@ -1322,7 +1322,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1339,7 +1339,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50027) + TABLE + StringTable.pao(50019) + _decPlacesCount + StringTable.pao(50040) + _id);
 			_decPlacesCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50027) + TABLE + StringTable.pao(50019) + _decPlacesCount + StringTable.pao(50040) + _id;
@@ -1350,7 +1350,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1365,7 +1365,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(50059) + TABLE + StringTable.pao(50051) + Convert.ToInt32(_gaugeErrorDistribution) +
 									StringTable.pao(50072) + _id);
 			_gaugeErrorDistribution = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50059) + TABLE + StringTable.pao(50051) +
@@ -1377,7 +1377,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1411,13 +1411,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceDeltaHeight)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50091) + TABLE + StringTable.pao(50083) +
-									_toleranceDeltaHeight.ToString(_ado.NumberFormat) + StringTable.pao(50104) + _id);
+									_toleranceDeltaHeight.ToString(databaseContext.NumberFormat) + StringTable.pao(50104) + _id);
 			_toleranceDeltaHeight = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50091) + TABLE + StringTable.pao(50083) +
-									  _toleranceDeltaHeight.ToString(_ado.NumberFormat) + StringTable.pao(50104) + _id;
+									  _toleranceDeltaHeight.ToString(databaseContext.NumberFormat) + StringTable.pao(50104) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1425,7 +1425,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1441,13 +1441,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceDeltaLateral)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50123) + TABLE + StringTable.pao(50115) +
-									_toleranceDeltaLateral.ToString(_ado.NumberFormat) + StringTable.pao(50136) + _id);
+									_toleranceDeltaLateral.ToString(databaseContext.NumberFormat) + StringTable.pao(50136) + _id);
 			_toleranceDeltaLateral = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50123) + TABLE + StringTable.pao(50115) +
-									  _toleranceDeltaLateral.ToString(_ado.NumberFormat) + StringTable.pao(50136) + _id;
+									  _toleranceDeltaLateral.ToString(databaseContext.NumberFormat) + StringTable.pao(50136) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1455,7 +1455,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1471,13 +1471,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceDeltaCantMin)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50155) + TABLE + StringTable.pao(50147) +
-									_toleranceDeltaCantMin.ToString(_ado.NumberFormat) + StringTable.pao(50168) + _id);
+									_toleranceDeltaCantMin.ToString(databaseContext.NumberFormat) + StringTable.pao(50168) + _id);
 			_toleranceDeltaCantMin = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50155) + TABLE + StringTable.pao(50147) +
-									  _toleranceDeltaCantMin.ToString(_ado.NumberFormat) + StringTable.pao(50168) + _id;
+									  _toleranceDeltaCantMin.ToString(databaseContext.NumberFormat) + StringTable.pao(50168) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1485,7 +1485,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1497,13 +1497,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceDeltaCantMax)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49675) + TABLE + StringTable.pao(49667) +
-									_toleranceDeltaCantMax.ToString(_ado.NumberFormat) + StringTable.pao(49688) + _id);
+									_toleranceDeltaCantMax.ToString(databaseContext.NumberFormat) + StringTable.pao(49688) + _id);
 			_toleranceDeltaCantMax = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49675) + TABLE + StringTable.pao(49667) +
-									  _toleranceDeltaCantMax.ToString(_ado.NumberFormat) + StringTable.pao(49688) + _id;
+									  _toleranceDeltaCantMax.ToString(databaseContext.NumberFormat) + StringTable.pao(49688) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1511,7 +1511,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1526,13 +1526,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceDeltaGaugeMin)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49707) + TABLE + StringTable.pao(49699) +
-									_toleranceDeltaGaugeMin.ToString(_ado.NumberFormat) + StringTable.pao(49720) + _id);
+									_toleranceDeltaGaugeMin.ToString(databaseContext.NumberFormat) + StringTable.pao(49720) + _id);
 			_toleranceDeltaGaugeMin = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49707) + TABLE + StringTable.pao(49699) +
-									  _toleranceDeltaGaugeMin.ToString(_ado.NumberFormat) + StringTable.pao(49720) + _id;
+									  _toleranceDeltaGaugeMin.ToString(databaseContext.NumberFormat) + StringTable.pao(49720) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1540,7 +1540,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1556,13 +1556,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceDeltaGaugeMax)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49739) + TABLE + StringTable.pao(49731) +
-									_toleranceDeltaGaugeMax.ToString(_ado.NumberFormat) + StringTable.pao(49752) + _id);
+									_toleranceDeltaGaugeMax.ToString(databaseContext.NumberFormat) + StringTable.pao(49752) + _id);
 			_toleranceDeltaGaugeMax = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49739) + TABLE + StringTable.pao(49731) +
-									  _toleranceDeltaGaugeMax.ToString(_ado.NumberFormat) + StringTable.pao(49752) + _id;
+									  _toleranceDeltaGaugeMax.ToString(databaseContext.NumberFormat) + StringTable.pao(49752) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1570,7 +1570,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1585,13 +1585,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceTwist)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49771) + TABLE + StringTable.pao(49763) +
-									_toleranceTwist.ToString(_ado.NumberFormat) + StringTable.pao(49784) + _id);
+									_toleranceTwist.ToString(databaseContext.NumberFormat) + StringTable.pao(49784) + _id);
 			_toleranceTwist = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49771) + TABLE + StringTable.pao(49763) +
-									  _toleranceTwist.ToString(_ado.NumberFormat) + StringTable.pao(49784) + _id;
+									  _toleranceTwist.ToString(databaseContext.NumberFormat) + StringTable.pao(49784) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1599,7 +1599,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1615,13 +1615,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceGaugeChange)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49803) + TABLE + StringTable.pao(49795) +
-									_toleranceGaugeChange.ToString(_ado.NumberFormat) + StringTable.pao(49816) + _id);
+									_toleranceGaugeChange.ToString(databaseContext.NumberFormat) + StringTable.pao(49816) + _id);
 			_toleranceGaugeChange = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49803) + TABLE + StringTable.pao(49795) +
-									  _toleranceGaugeChange.ToString(_ado.NumberFormat) + StringTable.pao(49816) + _id;
+									  _toleranceGaugeChange.ToString(databaseContext.NumberFormat) + StringTable.pao(49816) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1629,7 +1629,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1645,13 +1645,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceShortVertChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49835) + TABLE + StringTable.pao(49827) +
-									_toleranceShortVertChord.ToString(_ado.NumberFormat) + StringTable.pao(49848) + _id);
+									_toleranceShortVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(49848) + _id);
 			_toleranceShortVertChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49835) + TABLE + StringTable.pao(49827) +
-									  _toleranceShortVertChord.ToString(_ado.NumberFormat) + StringTable.pao(49848) + _id;
+									  _toleranceShortVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(49848) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1659,7 +1659,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1674,13 +1674,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceLongVertChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49867) + TABLE + StringTable.pao(49859) +
-									_toleranceLongVertChord.ToString(_ado.NumberFormat) + StringTable.pao(49880) + _id);
+									_toleranceLongVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(49880) + _id);
 			_toleranceLongVertChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49867) + TABLE + StringTable.pao(49859) +
-									  _toleranceLongVertChord.ToString(_ado.NumberFormat) + StringTable.pao(49880) + _id;
+									  _toleranceLongVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(49880) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1688,7 +1688,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1704,13 +1704,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceShortHorChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(49899) + TABLE + StringTable.pao(49891) +
-									_toleranceShortHorChord.ToString(_ado.NumberFormat) + StringTable.pao(49912) + _id);
+									_toleranceShortHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(49912) + _id);
 			_toleranceShortHorChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(49899) + TABLE + StringTable.pao(49891) +
-									  _toleranceShortHorChord.ToString(_ado.NumberFormat) + StringTable.pao(49912) + _id;
+									  _toleranceShortHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(49912) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1718,7 +1718,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1734,13 +1734,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_toleranceLongHorChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50443) + TABLE + StringTable.pao(50435) +
-									_toleranceLongHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50456) + _id);
+									_toleranceLongHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50456) + _id);
 			_toleranceLongHorChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50443) + TABLE + StringTable.pao(50435) +
-									  _toleranceLongHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50456) + _id;
+									  _toleranceLongHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50456) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1748,7 +1748,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1763,13 +1763,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceDeltaHeight)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50475) + TABLE + StringTable.pao(50467) +
-									_usedPercentToleranceDeltaHeight.ToString(_ado.NumberFormat) + StringTable.pao(50488) + _id);
+									_usedPercentToleranceDeltaHeight.ToString(databaseContext.NumberFormat) + StringTable.pao(50488) + _id);
 			_usedPercentToleranceDeltaHeight = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50475) + TABLE + StringTable.pao(50467) +
-									  _usedPercentToleranceDeltaHeight.ToString(_ado.NumberFormat) + StringTable.pao(50488) + _id;
+									  _usedPercentToleranceDeltaHeight.ToString(databaseContext.NumberFormat) + StringTable.pao(50488) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1777,7 +1777,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1793,13 +1793,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceDeltaLateral)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50507) + TABLE + StringTable.pao(50499) +
-									_usedPercentToleranceDeltaLateral.ToString(_ado.NumberFormat) + StringTable.pao(50520) + _id);
+									_usedPercentToleranceDeltaLateral.ToString(databaseContext.NumberFormat) + StringTable.pao(50520) + _id);
 			_usedPercentToleranceDeltaLateral = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50507) + TABLE + StringTable.pao(50499) +
-									  _usedPercentToleranceDeltaLateral.ToString(_ado.NumberFormat) + StringTable.pao(50520) +
+									  _usedPercentToleranceDeltaLateral.ToString(databaseContext.NumberFormat) + StringTable.pao(50520) +
 									  _id;
 				command.ExecuteNonQuery();
 			}
@@ -1808,7 +1808,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1824,13 +1824,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceDeltaCant)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50539) + TABLE + StringTable.pao(50531) +
-									_usedPercentToleranceDeltaCant.ToString(_ado.NumberFormat) + StringTable.pao(50552) + _id);
+									_usedPercentToleranceDeltaCant.ToString(databaseContext.NumberFormat) + StringTable.pao(50552) + _id);
 			_usedPercentToleranceDeltaCant = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50539) + TABLE + StringTable.pao(50531) +
-									  _usedPercentToleranceDeltaCant.ToString(_ado.NumberFormat) + StringTable.pao(50552) + _id;
+									  _usedPercentToleranceDeltaCant.ToString(databaseContext.NumberFormat) + StringTable.pao(50552) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1838,7 +1838,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1853,13 +1853,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceDeltaGauge)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50571) + TABLE + StringTable.pao(50563) +
-									_usedPercentToleranceDeltaGauge.ToString(_ado.NumberFormat) + StringTable.pao(50584) + _id);
+									_usedPercentToleranceDeltaGauge.ToString(databaseContext.NumberFormat) + StringTable.pao(50584) + _id);
 			_usedPercentToleranceDeltaGauge = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50571) + TABLE + StringTable.pao(50563) +
-									  _usedPercentToleranceDeltaGauge.ToString(_ado.NumberFormat) + StringTable.pao(50584) + _id;
+									  _usedPercentToleranceDeltaGauge.ToString(databaseContext.NumberFormat) + StringTable.pao(50584) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1867,7 +1867,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1883,13 +1883,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceTwist)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50603) + TABLE + StringTable.pao(50595) +
-									_usedPercentToleranceTwist.ToString(_ado.NumberFormat) + StringTable.pao(50616) + _id);
+									_usedPercentToleranceTwist.ToString(databaseContext.NumberFormat) + StringTable.pao(50616) + _id);
 			_usedPercentToleranceTwist = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50603) + TABLE + StringTable.pao(50595) +
-									  _usedPercentToleranceTwist.ToString(_ado.NumberFormat) + StringTable.pao(50616) + _id;
+									  _usedPercentToleranceTwist.ToString(databaseContext.NumberFormat) + StringTable.pao(50616) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1897,7 +1897,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1912,13 +1912,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceGaugeChange)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50635) + TABLE + StringTable.pao(50627) +
-									_usedPercentToleranceGaugeChange.ToString(_ado.NumberFormat) + StringTable.pao(50648) + _id);
+									_usedPercentToleranceGaugeChange.ToString(databaseContext.NumberFormat) + StringTable.pao(50648) + _id);
 			_usedPercentToleranceGaugeChange = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50635) + TABLE + StringTable.pao(50627) +
-									  _usedPercentToleranceGaugeChange.ToString(_ado.NumberFormat) + StringTable.pao(50648) + _id;
+									  _usedPercentToleranceGaugeChange.ToString(databaseContext.NumberFormat) + StringTable.pao(50648) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -1926,7 +1926,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1941,14 +1941,14 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceShortVertChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50667) + TABLE + StringTable.pao(50659) +
-									_usedPercentToleranceShortVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50680) +
+									_usedPercentToleranceShortVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50680) +
 									_id);
 			_usedPercentToleranceShortVertChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50667) + TABLE + StringTable.pao(50659) +
-									  _usedPercentToleranceShortVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50680) +
+									  _usedPercentToleranceShortVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50680) +
 									  _id;
 				command.ExecuteNonQuery();
 			}
@@ -1957,7 +1957,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -1969,14 +1969,14 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceLongVertChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50187) + TABLE + StringTable.pao(50179) +
-									_usedPercentToleranceLongVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50200) +
+									_usedPercentToleranceLongVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50200) +
 									_id);
 			_usedPercentToleranceLongVertChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50187) + TABLE + StringTable.pao(50179) +
-									  _usedPercentToleranceLongVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50200) +
+									  _usedPercentToleranceLongVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50200) +
 									  _id;
 				command.ExecuteNonQuery();
 			}
@@ -1985,7 +1985,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2000,14 +2000,14 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceShortHorChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50219) + TABLE + StringTable.pao(50211) +
-									_usedPercentToleranceShortHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50232) +
+									_usedPercentToleranceShortHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50232) +
 									_id);
 			_usedPercentToleranceShortHorChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50219) + TABLE + StringTable.pao(50211) +
-									  _usedPercentToleranceShortHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50232) +
+									  _usedPercentToleranceShortHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50232) +
 									  _id;
 				command.ExecuteNonQuery();
 			}
@@ -2016,7 +2016,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2032,14 +2032,14 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_usedPercentToleranceLongHorChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50251) + TABLE + StringTable.pao(50243) +
-									_usedPercentToleranceLongHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50264) +
+									_usedPercentToleranceLongHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50264) +
 									_id);
 			_usedPercentToleranceLongHorChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50251) + TABLE + StringTable.pao(50243) +
-									  _usedPercentToleranceLongHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50264) +
+									  _usedPercentToleranceLongHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50264) +
 									  _id;
 				command.ExecuteNonQuery();
 			}
@@ -2048,7 +2048,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2063,13 +2063,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_lengthShortVertChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50283) + TABLE + StringTable.pao(50275) +
-									_lengthShortVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50296) + _id);
+									_lengthShortVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50296) + _id);
 			_lengthShortVertChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50283) + TABLE + StringTable.pao(50275) +
-									  _lengthShortVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50296) + _id;
+									  _lengthShortVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50296) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2077,7 +2077,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2093,13 +2093,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_lengthLongVertChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50315) + TABLE + StringTable.pao(50307) +
-									_lengthLongVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50328) + _id);
+									_lengthLongVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50328) + _id);
 			_lengthLongVertChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50315) + TABLE + StringTable.pao(50307) +
-									  _lengthLongVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50328) + _id;
+									  _lengthLongVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50328) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2107,7 +2107,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2122,13 +2122,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_lengthShortHorChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50347) + TABLE + StringTable.pao(50339) +
-									_lengthShortHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50360) + _id);
+									_lengthShortHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50360) + _id);
 			_lengthShortHorChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50347) + TABLE + StringTable.pao(50339) +
-									  _lengthShortHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50360) + _id;
+									  _lengthShortHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50360) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2136,7 +2136,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2152,13 +2152,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_lengthLongHorChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50379) + TABLE + StringTable.pao(50371) +
-									_lengthLongHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50392) + _id);
+									_lengthLongHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50392) + _id);
 			_lengthLongHorChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50379) + TABLE + StringTable.pao(50371) +
-									  _lengthLongHorChord.ToString(_ado.NumberFormat) + StringTable.pao(50392) + _id;
+									  _lengthLongHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50392) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2166,7 +2166,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2181,13 +2181,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_distToProofPointShortVertChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50411) + TABLE + StringTable.pao(50403) +
-									_distToProofPointShortVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50424) + _id);
+									_distToProofPointShortVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50424) + _id);
 			_distToProofPointShortVertChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50411) + TABLE + StringTable.pao(50403) +
-									  _distToProofPointShortVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50424) + _id;
+									  _distToProofPointShortVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50424) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2195,7 +2195,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2207,13 +2207,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_distToProofPointLongVertChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50955) + TABLE + StringTable.pao(50947) +
-									_distToProofPointLongVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50968) + _id);
+									_distToProofPointLongVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50968) + _id);
 			_distToProofPointLongVertChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50955) + TABLE + StringTable.pao(50947) +
-									  _distToProofPointLongVertChord.ToString(_ado.NumberFormat) + StringTable.pao(50968) + _id;
+									  _distToProofPointLongVertChord.ToString(databaseContext.NumberFormat) + StringTable.pao(50968) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2221,7 +2221,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2237,13 +2237,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_distToProofPointShortHorChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50987) + TABLE + StringTable.pao(50979) +
-									_distToProofPointShortHorChord.ToString(_ado.NumberFormat) + StringTable.pao(51000) + _id);
+									_distToProofPointShortHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(51000) + _id);
 			_distToProofPointShortHorChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50987) + TABLE + StringTable.pao(50979) +
-									  _distToProofPointShortHorChord.ToString(_ado.NumberFormat) + StringTable.pao(51000) + _id;
+									  _distToProofPointShortHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(51000) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2251,7 +2251,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2267,13 +2267,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_distToProofPointLongHorChord)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(51019) + TABLE + StringTable.pao(51011) +
-									_distToProofPointLongHorChord.ToString(_ado.NumberFormat) + StringTable.pao(51032) + _id);
+									_distToProofPointLongHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(51032) + _id);
 			_distToProofPointLongHorChord = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(51019) + TABLE + StringTable.pao(51011) +
-									  _distToProofPointLongHorChord.ToString(_ado.NumberFormat) + StringTable.pao(51032) + _id;
+									  _distToProofPointLongHorChord.ToString(databaseContext.NumberFormat) + StringTable.pao(51032) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2281,7 +2281,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2310,7 +2310,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(51051) + TABLE + StringTable.pao(51043) + Convert.ToInt32(_twistCalcMethod) +
 									StringTable.pao(51064) + _id);
 			_twistCalcMethod = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(51051) + TABLE + StringTable.pao(51043) + Convert.ToInt32(_twistCalcMethod) +
@@ -2322,7 +2322,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2337,14 +2337,14 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 		{
 			if (value.Equals(_twistCalcFixDistance)) return;
 			if (UndoEnabled)
-				UndoStack.PushBack(StringTable.pao(51083) + TABLE + StringTable.pao(51075) + _twistCalcFixDistance.ToString(_ado.NumberFormat) +
+				UndoStack.PushBack(StringTable.pao(51083) + TABLE + StringTable.pao(51075) + _twistCalcFixDistance.ToString(databaseContext.NumberFormat) +
 									StringTable.pao(51096) + _id);
 			_twistCalcFixDistance = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(51083) + TABLE + StringTable.pao(51075) +
-									  _twistCalcFixDistance.ToString(_ado.NumberFormat) + StringTable.pao(51096) + _id;
+									  _twistCalcFixDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(51096) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2352,7 +2352,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2387,7 +2387,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(51115) + TABLE + StringTable.pao(51107) + Convert.ToInt32(_gaugeChangeCalcMethod) +
 									StringTable.pao(51128) + _id);
 			_gaugeChangeCalcMethod = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(51115) + TABLE + StringTable.pao(51107) +
@@ -2399,7 +2399,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2415,13 +2415,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_gaugeChangeCalcFixDistance)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(51147) + TABLE + StringTable.pao(51139) +
-									_gaugeChangeCalcFixDistance.ToString(_ado.NumberFormat) + StringTable.pao(51160) + _id);
+									_gaugeChangeCalcFixDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(51160) + _id);
 			_gaugeChangeCalcFixDistance = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(51147) + TABLE + StringTable.pao(51139) +
-									  _gaugeChangeCalcFixDistance.ToString(_ado.NumberFormat) + StringTable.pao(51160) + _id;
+									  _gaugeChangeCalcFixDistance.ToString(databaseContext.NumberFormat) + StringTable.pao(51160) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2429,7 +2429,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2447,7 +2447,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(51179) + TABLE + StringTable.pao(51171) + _maxIterationsCorrectionList +
 									StringTable.pao(51192) + _id);
 			_maxIterationsCorrectionList = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(51179) + TABLE + StringTable.pao(51171) + _maxIterationsCorrectionList +
@@ -2459,7 +2459,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2474,13 +2474,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_lateralCorrectionMinValue)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50699) + TABLE + StringTable.pao(50691) +
-									_lateralCorrectionMinValue.ToString(_ado.NumberFormat) + StringTable.pao(50712) + _id);
+									_lateralCorrectionMinValue.ToString(databaseContext.NumberFormat) + StringTable.pao(50712) + _id);
 			_lateralCorrectionMinValue = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50699) + TABLE + StringTable.pao(50691) +
-									  _lateralCorrectionMinValue.ToString(_ado.NumberFormat) + StringTable.pao(50712) + _id;
+									  _lateralCorrectionMinValue.ToString(databaseContext.NumberFormat) + StringTable.pao(50712) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2488,7 +2488,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2504,13 +2504,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_lateralCorrectionMaxValue)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50731) + TABLE + StringTable.pao(50723) +
-									_lateralCorrectionMaxValue.ToString(_ado.NumberFormat) + StringTable.pao(50744) + _id);
+									_lateralCorrectionMaxValue.ToString(databaseContext.NumberFormat) + StringTable.pao(50744) + _id);
 			_lateralCorrectionMaxValue = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50731) + TABLE + StringTable.pao(50723) +
-									  _lateralCorrectionMaxValue.ToString(_ado.NumberFormat) + StringTable.pao(50744) + _id;
+									  _lateralCorrectionMaxValue.ToString(databaseContext.NumberFormat) + StringTable.pao(50744) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2518,7 +2518,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2533,13 +2533,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_heightCorrectionMinValue)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50763) + TABLE + StringTable.pao(50755) +
-									_heightCorrectionMinValue.ToString(_ado.NumberFormat) + StringTable.pao(50776) + _id);
+									_heightCorrectionMinValue.ToString(databaseContext.NumberFormat) + StringTable.pao(50776) + _id);
 			_heightCorrectionMinValue = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50763) + TABLE + StringTable.pao(50755) +
-									  _heightCorrectionMinValue.ToString(_ado.NumberFormat) + StringTable.pao(50776) + _id;
+									  _heightCorrectionMinValue.ToString(databaseContext.NumberFormat) + StringTable.pao(50776) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2547,7 +2547,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2563,13 +2563,13 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			if (value.Equals(_heightCorrectionMaxValue)) return;
 			if (UndoEnabled)
 				UndoStack.PushBack(StringTable.pao(50795) + TABLE + StringTable.pao(50787) +
-									_heightCorrectionMaxValue.ToString(_ado.NumberFormat) + StringTable.pao(50808) + _id);
+									_heightCorrectionMaxValue.ToString(databaseContext.NumberFormat) + StringTable.pao(50808) + _id);
 			_heightCorrectionMaxValue = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50795) + TABLE + StringTable.pao(50787) +
-									  _heightCorrectionMaxValue.ToString(_ado.NumberFormat) + StringTable.pao(50808) + _id;
+									  _heightCorrectionMaxValue.ToString(databaseContext.NumberFormat) + StringTable.pao(50808) + _id;
 				command.ExecuteNonQuery();
 			}
 			finally
@@ -2577,7 +2577,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2612,7 +2612,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(50827) + TABLE + StringTable.pao(50819) + _id,
 									new SQLiteParameter(StringTable.pao(50854), _fileNameLogoImageFile));
 			_fileNameLogoImageFile = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				var command2 = command;
@@ -2626,7 +2626,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2663,7 +2663,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(50879) + TABLE + StringTable.pao(50871) + _tolExceedDeltaLateralCount +
 									StringTable.pao(50892) + _id);
 			_tolExceedDeltaLateralCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50879) + TABLE + StringTable.pao(50871) + _tolExceedDeltaLateralCount +
@@ -2675,7 +2675,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2693,7 +2693,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(50911) + TABLE + StringTable.pao(50903) + _tolExceedShortHorChordCount +
 									StringTable.pao(50924) + _id);
 			_tolExceedShortHorChordCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50911) + TABLE + StringTable.pao(50903) + _tolExceedShortHorChordCount +
@@ -2705,7 +2705,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2723,7 +2723,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(50943) + TABLE + StringTable.pao(50935) + _tolExceedLongHorChordCount +
 									StringTable.pao(55564) + _id);
 			_tolExceedLongHorChordCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(50943) + TABLE + StringTable.pao(50935) + _tolExceedLongHorChordCount +
@@ -2735,7 +2735,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2753,7 +2753,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(55583) + TABLE + StringTable.pao(55575) + _tolExceedGaugeDiffCount +
 									StringTable.pao(55596) + _id);
 			_tolExceedGaugeDiffCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(55583) + TABLE + StringTable.pao(55575) + _tolExceedGaugeDiffCount +
@@ -2765,7 +2765,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2783,7 +2783,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(55615) + TABLE + StringTable.pao(55607) + _tolExceedGaugeChangeCount +
 									StringTable.pao(55628) + _id);
 			_tolExceedGaugeChangeCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(55615) + TABLE + StringTable.pao(55607) + _tolExceedGaugeChangeCount +
@@ -2795,7 +2795,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2813,7 +2813,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(55647) + TABLE + StringTable.pao(55639) + _tolExceedDeltaHeightCount +
 									StringTable.pao(55660) + _id);
 			_tolExceedDeltaHeightCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(55647) + TABLE + StringTable.pao(55639) + _tolExceedDeltaHeightCount +
@@ -2825,7 +2825,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2843,7 +2843,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(55679) + TABLE + StringTable.pao(55671) + _tolExceedShortVertChordCount +
 									StringTable.pao(55692) + _id);
 			_tolExceedShortVertChordCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(55679) + TABLE + StringTable.pao(55671) + _tolExceedShortVertChordCount +
@@ -2855,7 +2855,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2874,7 +2874,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(55711) + TABLE + StringTable.pao(55703) + _tolExceedLongVertChordCount +
 									StringTable.pao(55724) + _id);
 			_tolExceedLongVertChordCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(55711) + TABLE + StringTable.pao(55703) + _tolExceedLongVertChordCount +
@@ -2886,7 +2886,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2905,7 +2905,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(55743) + TABLE + StringTable.pao(55735) + _tolExceedDeltaCantCount +
 									StringTable.pao(55756) + _id);
 			_tolExceedDeltaCantCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(55743) + TABLE + StringTable.pao(55735) + _tolExceedDeltaCantCount +
@@ -2917,7 +2917,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -2932,7 +2932,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				UndoStack.PushBack(StringTable.pao(55775) + TABLE + StringTable.pao(55767) + _tolExceedTwistCount +
 									StringTable.pao(55788) + _id);
 			_tolExceedTwistCount = value;
-			var command = _ado.DbManager.Open(true);
+			var command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = StringTable.pao(55775) + TABLE + StringTable.pao(55767) + _tolExceedTwistCount +
@@ -2944,7 +2944,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				command?.Dispose();
 			}
 
-			_ado.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -3213,7 +3213,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 
 		// Inserts a new row. Nothing checks whether this object already has an id, so calling Init
 		// twice inserts two rows and keeps the second id.
-		var command = _ado.DbManager.Open(true);
+		var command = databaseContext.DbManager.Open(true);
 		try
 		{
 			// Numbers and enums are written into the statement text, and the string fields are
@@ -3227,27 +3227,27 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				StringTable.pao(55792) +
 				_referenceTrackId +
 				StringTable.pao(55314) +
-				_zeroChainage.ToString(_ado.NumberFormat) +
+				_zeroChainage.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
 				Convert.ToInt32(_reportType) +
 				StringTable.pao(55393) +
-				_minSleeperDistance.ToString(_ado.NumberFormat) +
+				_minSleeperDistance.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_maxSleeperDistance.ToString(_ado.NumberFormat) +
+				_maxSleeperDistance.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceSleeperDistance.ToString(_ado.NumberFormat) +
+				_toleranceSleeperDistance.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
 				_everyNthSleeperMeasured +
 				StringTable.pao(55393) +
-				_minMeasPointDistance.ToString(_ado.NumberFormat) +
+				_minMeasPointDistance.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_maxMeasPointDistance.ToString(_ado.NumberFormat) +
+				_maxMeasPointDistance.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceMeasPointDistance.ToString(_ado.NumberFormat) +
+				_toleranceMeasPointDistance.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
 				Convert.ToInt32(_calculationStartType) +
 				StringTable.pao(55393) +
-				_calculationStartChainage.ToString(_ado.NumberFormat) +
+				_calculationStartChainage.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55423) +
 				Convert.ToInt32(_signOfDifferences) +
 				StringTable.pao(55393) +
@@ -3255,83 +3255,83 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 				StringTable.pao(55393) +
 				Convert.ToInt32(_gaugeErrorDistribution) +
 				StringTable.pao(55393) +
-				_toleranceDeltaHeight.ToString(_ado.NumberFormat) +
+				_toleranceDeltaHeight.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceDeltaLateral.ToString(_ado.NumberFormat) +
+				_toleranceDeltaLateral.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceDeltaCantMin.ToString(_ado.NumberFormat) +
+				_toleranceDeltaCantMin.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceDeltaCantMax.ToString(_ado.NumberFormat) +
+				_toleranceDeltaCantMax.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceDeltaGaugeMin.ToString(_ado.NumberFormat) +
+				_toleranceDeltaGaugeMin.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceDeltaGaugeMax.ToString(_ado.NumberFormat) +
+				_toleranceDeltaGaugeMax.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceTwist.ToString(_ado.NumberFormat) +
+				_toleranceTwist.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceGaugeChange.ToString(_ado.NumberFormat) +
+				_toleranceGaugeChange.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceShortVertChord.ToString(_ado.NumberFormat) +
+				_toleranceShortVertChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceLongVertChord.ToString(_ado.NumberFormat) +
+				_toleranceLongVertChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceShortHorChord.ToString(_ado.NumberFormat) +
+				_toleranceShortHorChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_toleranceLongHorChord.ToString(_ado.NumberFormat) +
+				_toleranceLongHorChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceDeltaHeight.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceDeltaHeight.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceDeltaLateral.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceDeltaLateral.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceDeltaCant.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceDeltaCant.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceDeltaGauge.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceDeltaGauge.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceTwist.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceTwist.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceGaugeChange.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceGaugeChange.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceShortVertChord.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceShortVertChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceLongVertChord.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceLongVertChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceShortHorChord.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceShortHorChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_usedPercentToleranceLongHorChord.ToString(_ado.NumberFormat) +
+				_usedPercentToleranceLongHorChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_lengthShortVertChord.ToString(_ado.NumberFormat) +
+				_lengthShortVertChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_lengthLongVertChord.ToString(_ado.NumberFormat) +
+				_lengthLongVertChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_lengthShortHorChord.ToString(_ado.NumberFormat) +
+				_lengthShortHorChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_lengthLongHorChord.ToString(_ado.NumberFormat) +
+				_lengthLongHorChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_distToProofPointShortVertChord.ToString(_ado.NumberFormat) +
+				_distToProofPointShortVertChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_distToProofPointLongVertChord.ToString(_ado.NumberFormat) +
+				_distToProofPointLongVertChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_distToProofPointShortHorChord.ToString(_ado.NumberFormat) +
+				_distToProofPointShortHorChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_distToProofPointLongHorChord.ToString(_ado.NumberFormat) +
+				_distToProofPointLongHorChord.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
 				Convert.ToInt32(_twistCalcMethod) +
 				StringTable.pao(55393) +
-				_twistCalcFixDistance.ToString(_ado.NumberFormat) +
+				_twistCalcFixDistance.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
 				Convert.ToInt32(_gaugeChangeCalcMethod) +
 				StringTable.pao(55393) +
-				_gaugeChangeCalcFixDistance.ToString(_ado.NumberFormat) +
+				_gaugeChangeCalcFixDistance.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
 				_maxIterationsCorrectionList +
 				StringTable.pao(55393) +
-				_lateralCorrectionMinValue.ToString(_ado.NumberFormat) +
+				_lateralCorrectionMinValue.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_lateralCorrectionMaxValue.ToString(_ado.NumberFormat) +
+				_lateralCorrectionMaxValue.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_heightCorrectionMinValue.ToString(_ado.NumberFormat) +
+				_heightCorrectionMinValue.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55393) +
-				_heightCorrectionMaxValue.ToString(_ado.NumberFormat) +
+				_heightCorrectionMaxValue.ToString(databaseContext.NumberFormat) +
 				StringTable.pao(55409) +
 				_tolExceedDeltaLateralCount +
 				StringTable.pao(55393) +
@@ -3382,7 +3382,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			command?.Dispose();
 		}
 
-		_ado.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 
@@ -3393,7 +3393,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 	{
 		// Deletes the points first and then the report row, on one open connection. This order
 		// leaves no points whose report row is already gone.
-		var command = _ado.DbManager.Open(true);
+		var command = databaseContext.DbManager.Open(true);
 		try
 		{
 			command.CommandText =
@@ -3415,7 +3415,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 		{
 			command?.Dispose();
 		}
-		_ado.DbManager.Close();
+		databaseContext.DbManager.Close();
 		// Marks the object as no longer in the database. Setters called after this still run
 		// statements with id 0.
 		_id = 0;
@@ -3426,7 +3426,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 	/// </summary>
 	public override void DeleteRecords()
 	{
-		var command = _ado.DbManager.Open(true);
+		var command = databaseContext.DbManager.Open(true);
 		try
 		{
 			command.CommandText =
@@ -3440,7 +3440,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			command?.Dispose();
 		}
 
-		_ado.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 
@@ -3450,7 +3450,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 	/// <param name="id">Die Id des Datensatzes</param>
 	public override void DeleteRecords(int id)
 	{
-		var command = _ado.DbManager.Open(true);
+		var command = databaseContext.DbManager.Open(true);
 		try
 		{
 			command.CommandText =
@@ -3466,7 +3466,7 @@ internal class PersistentSlabTrack : SlabTrack, IIdentifiable
 			command?.Dispose();
 		}
 
-		_ado.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ using AlneLor.Data.Undo.Ado;
 /// </summary>
 internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
 {
-    private readonly DatabaseContext MPrjData;
+    private readonly DatabaseContext context;
     protected bool undoEnabled = false; //undo is enabled
     protected DbUndoStack undoStack;
 
@@ -195,10 +195,10 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
     /// </summary>
     public PersistentSlabTrackPoint(bool isUndoAvailable, DatabaseContext project)
     {
-        MPrjData = project;
+        context = project;
         this.undoEnabled = isUndoAvailable;
         if (isUndoAvailable)
-            undoStack = new DbUndoStack(MPrjData.DbManager);
+            undoStack = new DbUndoStack(context.DbManager);
         // _Id stays 0 until Insert reads back the new row id. Setters called before that target
         // "WHERE id =0".
         InitVariables();
@@ -498,14 +498,14 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
         _StationName = StationName;
         // GetVersion always returns 0, so a newly inserted row carries version 0.
         this._Version = GetVersion();
-        using (var command = MPrjData.DbManager.Open(true))
+        using (var command = context.DbManager.Open(true))
         {
             {
                 var withBlock = command;
-                // Numbers are formatted with MPrjData.NumberFormat so the decimal separator is the
+                // Numbers are formatted with context.NumberFormat so the decimal separator is the
                 // one the SQL text needs. Enums are written as their integer values. Text values
                 // are not written into the string; they go in as parameters.
-                withBlock.CommandText = "INSERT INTO " + mTableName + "" + value + "" + _Chainage.ToString(MPrjData.NumberFormat) + ", " + _GlobalChainage.ToString(MPrjData.NumberFormat) + ", " + Convert.ToInt32(_PointStatus) + ", " + _CorrectionLevel + "" + _MeasEastingAxis.ToString(MPrjData.NumberFormat) + ", " + _MeasNorthingAxis.ToString(MPrjData.NumberFormat) + ", " + _MeasElevationGradient.ToString(MPrjData.NumberFormat) + ", " + _MeasEastingLeftRail.ToString(MPrjData.NumberFormat) + ", " + _MeasNorthingLeftRail.ToString(MPrjData.NumberFormat) + ", " + _MeasElevationLeftRail.ToString(MPrjData.NumberFormat) + ", " + _MeasEastingRightRail.ToString(MPrjData.NumberFormat) + ", " + _MeasNorthingRightRail.ToString(MPrjData.NumberFormat) + ", " + _MeasElevationRightRail.ToString(MPrjData.NumberFormat) + ", " + Convert.ToInt32(_HeightRefSide) + ", " + Convert.ToInt32(_PositionRefSide) + ", " + _TrackAzimuth.ToString(MPrjData.NumberFormat) + ", " + _DeltaHeightGradient.ToString(MPrjData.NumberFormat) + ", " + _DeltaLateralLeftRail.ToString(MPrjData.NumberFormat) + ", " + _DeltaLateralAxis.ToString(MPrjData.NumberFormat) + ", " + _DeltaLateralRightRail.ToString(MPrjData.NumberFormat) + ", " + _RefCant.ToString(MPrjData.NumberFormat) + ", " + _MeasCant.ToString(MPrjData.NumberFormat) + ", " + _RefGauge.ToString(MPrjData.NumberFormat) + ", " + _MeasGauge.ToString(MPrjData.NumberFormat) + "" + _RefVersineGradientShortVertChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineGradientShortVertChord.ToString(MPrjData.NumberFormat) + ", " + _RefVersineLeftRailShortVertChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineLeftRailShortVertChord.ToString(MPrjData.NumberFormat) + ", " + _RefVersineRightRailShortVertChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineRightRailShortVertChord.ToString(MPrjData.NumberFormat) + "" + _RefVersineGradientLongVertChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineGradientLongVertChord.ToString(MPrjData.NumberFormat) + ", " + _RefVersineLeftRailLongVertChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineLeftRailLongVertChord.ToString(MPrjData.NumberFormat) + ", " + _RefVersineRightRailLongVertChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineRightRailLongVertChord.ToString(MPrjData.NumberFormat) + "" + _RefVersineAxisShortHorChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineAxisShortHorChord.ToString(MPrjData.NumberFormat) + ", " + _RefVersineLeftRailShortHorChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineLeftRailShortHorChord.ToString(MPrjData.NumberFormat) + ", " + _RefVersineRightRailShortHorChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineRightRailShortHorChord.ToString(MPrjData.NumberFormat) + "" + _RefVersineAxisLongHorChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineAxisLongHorChord.ToString(MPrjData.NumberFormat) + ", " + _RefVersineLeftRailLongHorChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineLeftRailLongHorChord.ToString(MPrjData.NumberFormat) + ", " + _RefVersineRightRailLongHorChord.ToString(MPrjData.NumberFormat) + ", " + _MeasVersineRightRailLongHorChord.ToString(MPrjData.NumberFormat) + "" + _NominalTwist.ToString(MPrjData.NumberFormat) + ", " + _ActualTwist.ToString(MPrjData.NumberFormat) + "" + _NominalGaugeChange.ToString(MPrjData.NumberFormat) + ", " + _ActualGaugeChange.ToString(MPrjData.NumberFormat) + ", " + _CorrLateralLeftRail.ToString(MPrjData.NumberFormat) + ", " + _CorrElevationLeftRail.ToString(MPrjData.NumberFormat) + ", " + _CorrLateralRightRail.ToString(MPrjData.NumberFormat) + ", " + _CorrElevationRightRail.ToString(MPrjData.NumberFormat) + ", " + _RefEastingAxis.ToString(MPrjData.NumberFormat) + ", " + _RefNorthingAxis.ToString(MPrjData.NumberFormat) + ", " + _RefElevationGradient.ToString(MPrjData.NumberFormat) + ", " + _RefEastingLeftRail.ToString(MPrjData.NumberFormat) + ", " + _RefNorthingLeftRail.ToString(MPrjData.NumberFormat) + ", " + _RefElevationLeftRail.ToString(MPrjData.NumberFormat) + ", " + _RefEastingRightRail.ToString(MPrjData.NumberFormat) + ", " + _RefNorthingRightRail.ToString(MPrjData.NumberFormat) + ", " + _RefElevationRightRail.ToString(MPrjData.NumberFormat) + "" + _Version + ");";
+                withBlock.CommandText = "INSERT INTO " + mTableName + "" + value + "" + _Chainage.ToString(context.NumberFormat) + ", " + _GlobalChainage.ToString(context.NumberFormat) + ", " + Convert.ToInt32(_PointStatus) + ", " + _CorrectionLevel + "" + _MeasEastingAxis.ToString(context.NumberFormat) + ", " + _MeasNorthingAxis.ToString(context.NumberFormat) + ", " + _MeasElevationGradient.ToString(context.NumberFormat) + ", " + _MeasEastingLeftRail.ToString(context.NumberFormat) + ", " + _MeasNorthingLeftRail.ToString(context.NumberFormat) + ", " + _MeasElevationLeftRail.ToString(context.NumberFormat) + ", " + _MeasEastingRightRail.ToString(context.NumberFormat) + ", " + _MeasNorthingRightRail.ToString(context.NumberFormat) + ", " + _MeasElevationRightRail.ToString(context.NumberFormat) + ", " + Convert.ToInt32(_HeightRefSide) + ", " + Convert.ToInt32(_PositionRefSide) + ", " + _TrackAzimuth.ToString(context.NumberFormat) + ", " + _DeltaHeightGradient.ToString(context.NumberFormat) + ", " + _DeltaLateralLeftRail.ToString(context.NumberFormat) + ", " + _DeltaLateralAxis.ToString(context.NumberFormat) + ", " + _DeltaLateralRightRail.ToString(context.NumberFormat) + ", " + _RefCant.ToString(context.NumberFormat) + ", " + _MeasCant.ToString(context.NumberFormat) + ", " + _RefGauge.ToString(context.NumberFormat) + ", " + _MeasGauge.ToString(context.NumberFormat) + "" + _RefVersineGradientShortVertChord.ToString(context.NumberFormat) + ", " + _MeasVersineGradientShortVertChord.ToString(context.NumberFormat) + ", " + _RefVersineLeftRailShortVertChord.ToString(context.NumberFormat) + ", " + _MeasVersineLeftRailShortVertChord.ToString(context.NumberFormat) + ", " + _RefVersineRightRailShortVertChord.ToString(context.NumberFormat) + ", " + _MeasVersineRightRailShortVertChord.ToString(context.NumberFormat) + "" + _RefVersineGradientLongVertChord.ToString(context.NumberFormat) + ", " + _MeasVersineGradientLongVertChord.ToString(context.NumberFormat) + ", " + _RefVersineLeftRailLongVertChord.ToString(context.NumberFormat) + ", " + _MeasVersineLeftRailLongVertChord.ToString(context.NumberFormat) + ", " + _RefVersineRightRailLongVertChord.ToString(context.NumberFormat) + ", " + _MeasVersineRightRailLongVertChord.ToString(context.NumberFormat) + "" + _RefVersineAxisShortHorChord.ToString(context.NumberFormat) + ", " + _MeasVersineAxisShortHorChord.ToString(context.NumberFormat) + ", " + _RefVersineLeftRailShortHorChord.ToString(context.NumberFormat) + ", " + _MeasVersineLeftRailShortHorChord.ToString(context.NumberFormat) + ", " + _RefVersineRightRailShortHorChord.ToString(context.NumberFormat) + ", " + _MeasVersineRightRailShortHorChord.ToString(context.NumberFormat) + "" + _RefVersineAxisLongHorChord.ToString(context.NumberFormat) + ", " + _MeasVersineAxisLongHorChord.ToString(context.NumberFormat) + ", " + _RefVersineLeftRailLongHorChord.ToString(context.NumberFormat) + ", " + _MeasVersineLeftRailLongHorChord.ToString(context.NumberFormat) + ", " + _RefVersineRightRailLongHorChord.ToString(context.NumberFormat) + ", " + _MeasVersineRightRailLongHorChord.ToString(context.NumberFormat) + "" + _NominalTwist.ToString(context.NumberFormat) + ", " + _ActualTwist.ToString(context.NumberFormat) + "" + _NominalGaugeChange.ToString(context.NumberFormat) + ", " + _ActualGaugeChange.ToString(context.NumberFormat) + ", " + _CorrLateralLeftRail.ToString(context.NumberFormat) + ", " + _CorrElevationLeftRail.ToString(context.NumberFormat) + ", " + _CorrLateralRightRail.ToString(context.NumberFormat) + ", " + _CorrElevationRightRail.ToString(context.NumberFormat) + ", " + _RefEastingAxis.ToString(context.NumberFormat) + ", " + _RefNorthingAxis.ToString(context.NumberFormat) + ", " + _RefElevationGradient.ToString(context.NumberFormat) + ", " + _RefEastingLeftRail.ToString(context.NumberFormat) + ", " + _RefNorthingLeftRail.ToString(context.NumberFormat) + ", " + _RefElevationLeftRail.ToString(context.NumberFormat) + ", " + _RefEastingRightRail.ToString(context.NumberFormat) + ", " + _RefNorthingRightRail.ToString(context.NumberFormat) + ", " + _RefElevationRightRail.ToString(context.NumberFormat) + "" + _Version + ");";
                 {
                     // The parameters are unnamed, so they bind by position. Their order must match
                     // the order of the text placeholders in the command text exactly. Moving one
@@ -545,7 +545,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
 
         // Close is called after the using block has disposed the command. Every write path in this
         // class follows the same order.
-        MPrjData.DbManager.Close();
+        context.DbManager.Close();
     }
     /// <summary>
     /// Id of the SlabTrackPointData
@@ -588,14 +588,14 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                 undoStack.PushBack("UPDATE " + mTableName + " SET version =" + System.Convert.ToInt32(_Version) + " WHERE id =" + Convert.ToInt32(_Id));
             _Version = value;
             // update only if value has changed
-            using (var command = MPrjData.DbManager.Open(true))
+            using (var command = context.DbManager.Open(true))
             {
                 // Any change to any attribute in a table shall result in a Version attribute change
                 command.CommandText = "UPDATE " + mTableName + " SET version =" + System.Convert.ToInt32(_Version) + " WHERE id =" + Convert.ToInt32(_Id);
                 command.ExecuteNonQuery();
             }
 
-            MPrjData.DbManager.Close();
+            context.DbManager.Close();
         }
     }
     #endregion
@@ -625,7 +625,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                 // undo step.
                 _PointName = AlneLor.Data.Helper.DataChecker.CreateValidPointName(value);
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock2 = command;
@@ -639,7 +639,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -664,7 +664,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                 // form.
                 _Code = AlneLor.Data.Helper.DataChecker.CreateValidCode(value);
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock3 = command;
@@ -676,7 +676,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -699,19 +699,19 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                 // The undo SQL embeds the old value formatted with NumberFormat. Undo therefore
                 // restores the value as formatted text, at the precision that format yields.
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CHAINAGE" + " =" + _Chainage.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CHAINAGE" + " =" + _Chainage.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 // The field is updated before the command is opened. If the UPDATE fails, memory
                 // and database disagree, and the undo stack already holds a step.
                 _Chainage = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "CHAINAGE" + " =" + _Chainage.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "CHAINAGE" + " =" + _Chainage.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -729,17 +729,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _GlobalChainage))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "GLOBAL_CHAINAGE" + " =" + _GlobalChainage.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "GLOBAL_CHAINAGE" + " =" + _GlobalChainage.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _GlobalChainage = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "GLOBAL_CHAINAGE" + " =" + _GlobalChainage.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "GLOBAL_CHAINAGE" + " =" + _GlobalChainage.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -767,14 +767,14 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                 undoStack.PushBack("UPDATE " + mTableName + " SET " + "POINT_STATUS" + " =" + Convert.ToInt32(_PointStatus) + " WHERE id =" + Convert.ToInt32(_Id));
             _PointStatus = value;
             // update only if value has changed
-            using (var command = MPrjData.DbManager.Open(true))
+            using (var command = context.DbManager.Open(true))
             {
                 // only if the value has changed
                 command.CommandText = "UPDATE " + mTableName + " SET " + "POINT_STATUS" + " =" + System.Convert.ToInt32(_PointStatus) + " WHERE id =" + Convert.ToInt32(_Id);
                 command.ExecuteNonQuery();
             }
 
-            MPrjData.DbManager.Close();
+            context.DbManager.Close();
         }
     }
     /// <summary>
@@ -800,14 +800,14 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                 undoStack.PushBack("UPDATE " + mTableName + " SET " + "CORRECTION_LEVEL" + " =" + Convert.ToInt32(_CorrectionLevel) + " WHERE id =" + Convert.ToInt32(_Id));
             _CorrectionLevel = value;
             // update only if value has changed
-            using (var command = MPrjData.DbManager.Open(true))
+            using (var command = context.DbManager.Open(true))
             {
                 // only if the value has changed
                 command.CommandText = "UPDATE " + mTableName + " SET " + "CORRECTION_LEVEL" + " =" + System.Convert.ToInt32(_CorrectionLevel) + " WHERE id =" + Convert.ToInt32(_Id);
                 command.ExecuteNonQuery();
             }
 
-            MPrjData.DbManager.Close();
+            context.DbManager.Close();
         }
     }
     /// <summary>
@@ -829,7 +829,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET MAST_NUMBER = @MAST_NUMBER WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("MAST_NUMBER", _MastNumber));
                 _MastNumber = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock4 = command;
@@ -841,7 +841,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -864,7 +864,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET SLEEPER_NUMBER = @SLEEPER_NUMBER WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("SLEEPER_NUMBER", _SleeperNumber));
                 _SleeperNumber = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock5 = command;
@@ -876,7 +876,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -894,17 +894,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasEastingAxis))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_EASTING_AXIS" + " =" + _MeasEastingAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_EASTING_AXIS" + " =" + _MeasEastingAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasEastingAxis = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_EASTING_AXIS" + " =" + _MeasEastingAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_EASTING_AXIS" + " =" + _MeasEastingAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -922,17 +922,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasNorthingAxis))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_NORTHING_AXIS" + " =" + _MeasNorthingAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_NORTHING_AXIS" + " =" + _MeasNorthingAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasNorthingAxis = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_NORTHING_AXIS" + " =" + _MeasNorthingAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_NORTHING_AXIS" + " =" + _MeasNorthingAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -950,17 +950,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasElevationGradient))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_GRADIENT" + " =" + _MeasElevationGradient.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_GRADIENT" + " =" + _MeasElevationGradient.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasElevationGradient = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_GRADIENT" + " =" + _MeasElevationGradient.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_GRADIENT" + " =" + _MeasElevationGradient.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -978,17 +978,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasEastingLeftRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_EASTING_LEFT_RAIL" + " =" + _MeasEastingLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_EASTING_LEFT_RAIL" + " =" + _MeasEastingLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasEastingLeftRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_EASTING_LEFT_RAIL" + " =" + _MeasEastingLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_EASTING_LEFT_RAIL" + " =" + _MeasEastingLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1006,17 +1006,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasNorthingLeftRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_NORTHING_LEFT_RAIL" + " =" + _MeasNorthingLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_NORTHING_LEFT_RAIL" + " =" + _MeasNorthingLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasNorthingLeftRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_NORTHING_LEFT_RAIL" + " =" + _MeasNorthingLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_NORTHING_LEFT_RAIL" + " =" + _MeasNorthingLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1034,17 +1034,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasElevationLeftRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_LEFT_RAIL" + " =" + _MeasElevationLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_LEFT_RAIL" + " =" + _MeasElevationLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasElevationLeftRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_LEFT_RAIL" + " =" + _MeasElevationLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_LEFT_RAIL" + " =" + _MeasElevationLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1062,17 +1062,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasEastingRightRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_EASTING_RIGHT_RAIL" + " =" + _MeasEastingRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_EASTING_RIGHT_RAIL" + " =" + _MeasEastingRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasEastingRightRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_EASTING_RIGHT_RAIL" + " =" + _MeasEastingRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_EASTING_RIGHT_RAIL" + " =" + _MeasEastingRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1090,17 +1090,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasNorthingRightRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_NORTHING_RIGHT_RAIL" + " =" + _MeasNorthingRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_NORTHING_RIGHT_RAIL" + " =" + _MeasNorthingRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasNorthingRightRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_NORTHING_RIGHT_RAIL" + " =" + _MeasNorthingRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_NORTHING_RIGHT_RAIL" + " =" + _MeasNorthingRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1118,17 +1118,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasElevationRightRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_RIGHT_RAIL" + " =" + _MeasElevationRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_RIGHT_RAIL" + " =" + _MeasElevationRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasElevationRightRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_RIGHT_RAIL" + " =" + _MeasElevationRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_ELEVATION_RIGHT_RAIL" + " =" + _MeasElevationRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1156,14 +1156,14 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                 undoStack.PushBack("UPDATE " + mTableName + " SET " + "HEIGHT_REF_SIDE" + " =" + Convert.ToInt32(_HeightRefSide) + " WHERE id =" + Convert.ToInt32(_Id));
             _HeightRefSide = value;
             // update only if value has changed
-            using (var command = MPrjData.DbManager.Open(true))
+            using (var command = context.DbManager.Open(true))
             {
                 // only if the value has changed
                 command.CommandText = "UPDATE " + mTableName + " SET " + "HEIGHT_REF_SIDE" + " =" + System.Convert.ToInt32(_HeightRefSide) + " WHERE id =" + Convert.ToInt32(_Id);
                 command.ExecuteNonQuery();
             }
 
-            MPrjData.DbManager.Close();
+            context.DbManager.Close();
         }
     }
     /// <summary>
@@ -1189,14 +1189,14 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                 undoStack.PushBack("UPDATE " + mTableName + " SET " + "POSITION_REF_SIDE" + " =" + Convert.ToInt32(_PositionRefSide) + " WHERE id =" + Convert.ToInt32(_Id));
             _PositionRefSide = value;
             // update only if value has changed
-            using (var command = MPrjData.DbManager.Open(true))
+            using (var command = context.DbManager.Open(true))
             {
                 // only if the value has changed
                 command.CommandText = "UPDATE " + mTableName + " SET " + "POSITION_REF_SIDE" + " =" + System.Convert.ToInt32(_PositionRefSide) + " WHERE id =" + Convert.ToInt32(_Id);
                 command.ExecuteNonQuery();
             }
 
-            MPrjData.DbManager.Close();
+            context.DbManager.Close();
         }
     }
     /// <summary>
@@ -1215,17 +1215,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _TrackAzimuth))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "TRACK_AZIMUTH" + " =" + _TrackAzimuth.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "TRACK_AZIMUTH" + " =" + _TrackAzimuth.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _TrackAzimuth = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "TRACK_AZIMUTH" + " =" + _TrackAzimuth.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "TRACK_AZIMUTH" + " =" + _TrackAzimuth.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1243,17 +1243,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _DeltaHeightGradient))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "DELTA_HEIGHT_GRADIENT" + " =" + _DeltaHeightGradient.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "DELTA_HEIGHT_GRADIENT" + " =" + _DeltaHeightGradient.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _DeltaHeightGradient = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "DELTA_HEIGHT_GRADIENT" + " =" + _DeltaHeightGradient.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "DELTA_HEIGHT_GRADIENT" + " =" + _DeltaHeightGradient.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1271,17 +1271,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _DeltaLateralLeftRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "DELTA_LATERAL_LEFT_RAIL" + " =" + _DeltaLateralLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "DELTA_LATERAL_LEFT_RAIL" + " =" + _DeltaLateralLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _DeltaLateralLeftRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "DELTA_LATERAL_LEFT_RAIL" + " =" + _DeltaLateralLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "DELTA_LATERAL_LEFT_RAIL" + " =" + _DeltaLateralLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1299,17 +1299,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _DeltaLateralAxis))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "DELTA_LATERAL_AXIS" + " =" + _DeltaLateralAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "DELTA_LATERAL_AXIS" + " =" + _DeltaLateralAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _DeltaLateralAxis = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "DELTA_LATERAL_AXIS" + " =" + _DeltaLateralAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "DELTA_LATERAL_AXIS" + " =" + _DeltaLateralAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1327,17 +1327,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _DeltaLateralRightRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "DELTA_LATERAL_RIGHT_RAIL" + " =" + _DeltaLateralRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "DELTA_LATERAL_RIGHT_RAIL" + " =" + _DeltaLateralRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _DeltaLateralRightRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "DELTA_LATERAL_RIGHT_RAIL" + " =" + _DeltaLateralRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "DELTA_LATERAL_RIGHT_RAIL" + " =" + _DeltaLateralRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1355,17 +1355,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefCant))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_CANT" + " =" + _RefCant.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_CANT" + " =" + _RefCant.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefCant = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_CANT" + " =" + _RefCant.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_CANT" + " =" + _RefCant.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1383,17 +1383,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasCant))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_CANT" + " =" + _MeasCant.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_CANT" + " =" + _MeasCant.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasCant = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_CANT" + " =" + _MeasCant.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_CANT" + " =" + _MeasCant.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1411,17 +1411,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefGauge))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_GAUGE" + " =" + _RefGauge.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_GAUGE" + " =" + _RefGauge.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefGauge = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_GAUGE" + " =" + _RefGauge.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_GAUGE" + " =" + _RefGauge.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1439,17 +1439,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasGauge))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_GAUGE" + " =" + _MeasGauge.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_GAUGE" + " =" + _MeasGauge.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasGauge = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_GAUGE" + " =" + _MeasGauge.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_GAUGE" + " =" + _MeasGauge.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1472,7 +1472,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET PROOF_POINT_NAME_SHORT_VERT_CHORD = @PROOF_POINT_NAME_SHORT_VERT_CHORD WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("PROOF_POINT_NAME_SHORT_VERT_CHORD", _ProofPointNameShortVertChord));
                 _ProofPointNameShortVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock6 = command;
@@ -1484,7 +1484,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1502,17 +1502,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineGradientShortVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_GRADIENT_SHORT_VERT_CHORD" + " =" + _RefVersineGradientShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_GRADIENT_SHORT_VERT_CHORD" + " =" + _RefVersineGradientShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineGradientShortVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_GRADIENT_SHORT_VERT_CHORD" + " =" + _RefVersineGradientShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_GRADIENT_SHORT_VERT_CHORD" + " =" + _RefVersineGradientShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1530,17 +1530,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineGradientShortVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_GRADIENT_SHORT_VERT_CHORD" + " =" + _MeasVersineGradientShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_GRADIENT_SHORT_VERT_CHORD" + " =" + _MeasVersineGradientShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineGradientShortVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_GRADIENT_SHORT_VERT_CHORD" + " =" + _MeasVersineGradientShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_GRADIENT_SHORT_VERT_CHORD" + " =" + _MeasVersineGradientShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1558,17 +1558,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineLeftRailShortVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_SHORT_VERT_CHORD" + " =" + _RefVersineLeftRailShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_SHORT_VERT_CHORD" + " =" + _RefVersineLeftRailShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineLeftRailShortVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_SHORT_VERT_CHORD" + " =" + _RefVersineLeftRailShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_SHORT_VERT_CHORD" + " =" + _RefVersineLeftRailShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1586,17 +1586,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineLeftRailShortVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_SHORT_VERT_CHORD" + " =" + _MeasVersineLeftRailShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_SHORT_VERT_CHORD" + " =" + _MeasVersineLeftRailShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineLeftRailShortVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_SHORT_VERT_CHORD" + " =" + _MeasVersineLeftRailShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_SHORT_VERT_CHORD" + " =" + _MeasVersineLeftRailShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1614,17 +1614,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineRightRailShortVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_SHORT_VERT_CHORD" + " =" + _RefVersineRightRailShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_SHORT_VERT_CHORD" + " =" + _RefVersineRightRailShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineRightRailShortVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_SHORT_VERT_CHORD" + " =" + _RefVersineRightRailShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_SHORT_VERT_CHORD" + " =" + _RefVersineRightRailShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1642,17 +1642,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineRightRailShortVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_SHORT_VERT_CHORD" + " =" + _MeasVersineRightRailShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_SHORT_VERT_CHORD" + " =" + _MeasVersineRightRailShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineRightRailShortVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_SHORT_VERT_CHORD" + " =" + _MeasVersineRightRailShortVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_SHORT_VERT_CHORD" + " =" + _MeasVersineRightRailShortVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1673,7 +1673,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET PROOF_POINT_NAME_LONG_VERT_CHORD = @PROOF_POINT_NAME_LONG_VERT_CHORD WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("PROOF_POINT_NAME_LONG_VERT_CHORD", _ProofPointNameLongVertChord));
                 _ProofPointNameLongVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock7 = command;
@@ -1685,7 +1685,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1703,17 +1703,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineGradientLongVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_GRADIENT_LONG_VERT_CHORD" + " =" + _RefVersineGradientLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_GRADIENT_LONG_VERT_CHORD" + " =" + _RefVersineGradientLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineGradientLongVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_GRADIENT_LONG_VERT_CHORD" + " =" + _RefVersineGradientLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_GRADIENT_LONG_VERT_CHORD" + " =" + _RefVersineGradientLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1731,17 +1731,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineGradientLongVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_GRADIENT_LONG_VERT_CHORD" + " =" + _MeasVersineGradientLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_GRADIENT_LONG_VERT_CHORD" + " =" + _MeasVersineGradientLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineGradientLongVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_GRADIENT_LONG_VERT_CHORD" + " =" + _MeasVersineGradientLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_GRADIENT_LONG_VERT_CHORD" + " =" + _MeasVersineGradientLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1759,17 +1759,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineLeftRailLongVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_LONG_VERT_CHORD" + " =" + _RefVersineLeftRailLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_LONG_VERT_CHORD" + " =" + _RefVersineLeftRailLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineLeftRailLongVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_LONG_VERT_CHORD" + " =" + _RefVersineLeftRailLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_LONG_VERT_CHORD" + " =" + _RefVersineLeftRailLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1787,17 +1787,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineLeftRailLongVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_LONG_VERT_CHORD" + " =" + _MeasVersineLeftRailLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_LONG_VERT_CHORD" + " =" + _MeasVersineLeftRailLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineLeftRailLongVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_LONG_VERT_CHORD" + " =" + _MeasVersineLeftRailLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_LONG_VERT_CHORD" + " =" + _MeasVersineLeftRailLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1815,17 +1815,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineRightRailLongVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_LONG_VERT_CHORD" + " =" + _RefVersineRightRailLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_LONG_VERT_CHORD" + " =" + _RefVersineRightRailLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineRightRailLongVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_LONG_VERT_CHORD" + " =" + _RefVersineRightRailLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_LONG_VERT_CHORD" + " =" + _RefVersineRightRailLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1843,17 +1843,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineRightRailLongVertChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_LONG_VERT_CHORD" + " =" + _MeasVersineRightRailLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_LONG_VERT_CHORD" + " =" + _MeasVersineRightRailLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineRightRailLongVertChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_LONG_VERT_CHORD" + " =" + _MeasVersineRightRailLongVertChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_LONG_VERT_CHORD" + " =" + _MeasVersineRightRailLongVertChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1874,7 +1874,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET PROOF_POINT_NAME_SHORT_HOR_CHORD = @PROOF_POINT_NAME_SHORT_HOR_CHORD WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("PROOF_POINT_NAME_SHORT_HOR_CHORD", _ProofPointNameShortHorChord));
                 _ProofPointNameShortHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock8 = command;
@@ -1886,7 +1886,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1904,17 +1904,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineAxisShortHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_AXIS_SHORT_HOR_CHORD" + " =" + _RefVersineAxisShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_AXIS_SHORT_HOR_CHORD" + " =" + _RefVersineAxisShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineAxisShortHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_AXIS_SHORT_HOR_CHORD" + " =" + _RefVersineAxisShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_AXIS_SHORT_HOR_CHORD" + " =" + _RefVersineAxisShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1932,17 +1932,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineAxisShortHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_AXIS_SHORT_HOR_CHORD" + " =" + _MeasVersineAxisShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_AXIS_SHORT_HOR_CHORD" + " =" + _MeasVersineAxisShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineAxisShortHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_AXIS_SHORT_HOR_CHORD" + " =" + _MeasVersineAxisShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_AXIS_SHORT_HOR_CHORD" + " =" + _MeasVersineAxisShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1960,17 +1960,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineLeftRailShortHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_SHORT_HOR_CHORD" + " =" + _RefVersineLeftRailShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_SHORT_HOR_CHORD" + " =" + _RefVersineLeftRailShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineLeftRailShortHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_SHORT_HOR_CHORD" + " =" + _RefVersineLeftRailShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_SHORT_HOR_CHORD" + " =" + _RefVersineLeftRailShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -1988,17 +1988,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineLeftRailShortHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_SHORT_HOR_CHORD" + " =" + _MeasVersineLeftRailShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_SHORT_HOR_CHORD" + " =" + _MeasVersineLeftRailShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineLeftRailShortHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_SHORT_HOR_CHORD" + " =" + _MeasVersineLeftRailShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_SHORT_HOR_CHORD" + " =" + _MeasVersineLeftRailShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2016,17 +2016,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineRightRailShortHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_SHORT_HOR_CHORD" + " =" + _RefVersineRightRailShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_SHORT_HOR_CHORD" + " =" + _RefVersineRightRailShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineRightRailShortHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_SHORT_HOR_CHORD" + " =" + _RefVersineRightRailShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_SHORT_HOR_CHORD" + " =" + _RefVersineRightRailShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2044,17 +2044,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineRightRailShortHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_SHORT_HOR_CHORD" + " =" + _MeasVersineRightRailShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_SHORT_HOR_CHORD" + " =" + _MeasVersineRightRailShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineRightRailShortHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_SHORT_HOR_CHORD" + " =" + _MeasVersineRightRailShortHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_SHORT_HOR_CHORD" + " =" + _MeasVersineRightRailShortHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2075,7 +2075,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET PROOF_POINT_NAME_LONG_HOR_CHORD = @PROOF_POINT_NAME_LONG_HOR_CHORD WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("PROOF_POINT_NAME_LONG_HOR_CHORD", _ProofPointNameLongHorChord));
                 _ProofPointNameLongHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock9 = command;
@@ -2087,7 +2087,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2105,17 +2105,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineAxisLongHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_AXIS_LONG_HOR_CHORD" + " =" + _RefVersineAxisLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_AXIS_LONG_HOR_CHORD" + " =" + _RefVersineAxisLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineAxisLongHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_AXIS_LONG_HOR_CHORD" + " =" + _RefVersineAxisLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_AXIS_LONG_HOR_CHORD" + " =" + _RefVersineAxisLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2133,17 +2133,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineAxisLongHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_AXIS_LONG_HOR_CHORD" + " =" + _MeasVersineAxisLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_AXIS_LONG_HOR_CHORD" + " =" + _MeasVersineAxisLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineAxisLongHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_AXIS_LONG_HOR_CHORD" + " =" + _MeasVersineAxisLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_AXIS_LONG_HOR_CHORD" + " =" + _MeasVersineAxisLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2161,17 +2161,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineLeftRailLongHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_LONG_HOR_CHORD" + " =" + _RefVersineLeftRailLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_LONG_HOR_CHORD" + " =" + _RefVersineLeftRailLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineLeftRailLongHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_LONG_HOR_CHORD" + " =" + _RefVersineLeftRailLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_LEFT_RAIL_LONG_HOR_CHORD" + " =" + _RefVersineLeftRailLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2189,17 +2189,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineLeftRailLongHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_LONG_HOR_CHORD" + " =" + _MeasVersineLeftRailLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_LONG_HOR_CHORD" + " =" + _MeasVersineLeftRailLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineLeftRailLongHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_LONG_HOR_CHORD" + " =" + _MeasVersineLeftRailLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_LEFT_RAIL_LONG_HOR_CHORD" + " =" + _MeasVersineLeftRailLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2217,17 +2217,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefVersineRightRailLongHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_LONG_HOR_CHORD" + " =" + _RefVersineRightRailLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_LONG_HOR_CHORD" + " =" + _RefVersineRightRailLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefVersineRightRailLongHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_LONG_HOR_CHORD" + " =" + _RefVersineRightRailLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_VERSINE_RIGHT_RAIL_LONG_HOR_CHORD" + " =" + _RefVersineRightRailLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2245,17 +2245,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _MeasVersineRightRailLongHorChord))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_LONG_HOR_CHORD" + " =" + _MeasVersineRightRailLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_LONG_HOR_CHORD" + " =" + _MeasVersineRightRailLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _MeasVersineRightRailLongHorChord = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_LONG_HOR_CHORD" + " =" + _MeasVersineRightRailLongHorChord.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "MEAS_VERSINE_RIGHT_RAIL_LONG_HOR_CHORD" + " =" + _MeasVersineRightRailLongHorChord.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2278,7 +2278,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET POINT_NAME_SHORT_VERT_CHORD_START = @POINT_NAME_SHORT_VERT_CHORD_START WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("POINT_NAME_SHORT_VERT_CHORD_START", _PointNameShortVertChordStart));
                 _PointNameShortVertChordStart = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock10 = command;
@@ -2290,7 +2290,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2311,7 +2311,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET POINT_NAME_SHORT_VERT_CHORD_END = @POINT_NAME_SHORT_VERT_CHORD_END WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("POINT_NAME_SHORT_VERT_CHORD_END", _PointNameShortVertChordEnd));
                 _PointNameShortVertChordEnd = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock11 = command;
@@ -2323,7 +2323,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2344,7 +2344,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET POINT_NAME_LONG_VERT_CHORD_START = @POINT_NAME_LONG_VERT_CHORD_START WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("POINT_NAME_LONG_VERT_CHORD_START", _PointNameLongVertChordStart));
                 _PointNameLongVertChordStart = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock12 = command;
@@ -2356,7 +2356,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2377,7 +2377,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET POINT_NAME_LONG_VERT_CHORD_END = @POINT_NAME_LONG_VERT_CHORD_END WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("POINT_NAME_LONG_VERT_CHORD_END", _PointNameLongVertChordEnd));
                 _PointNameLongVertChordEnd = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock13 = command;
@@ -2389,7 +2389,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2410,7 +2410,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET POINT_NAME_SHORT_HOR_CHORD_START = @POINT_NAME_SHORT_HOR_CHORD_START WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("POINT_NAME_SHORT_HOR_CHORD_START", _PointNameShortHorChordStart));
                 _PointNameShortHorChordStart = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock14 = command;
@@ -2422,7 +2422,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2443,7 +2443,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET POINT_NAME_SHORT_HOR_CHORD_END = @POINT_NAME_SHORT_HOR_CHORD_END WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("POINT_NAME_SHORT_HOR_CHORD_END", _PointNameShortHorChordEnd));
                 _PointNameShortHorChordEnd = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock15 = command;
@@ -2455,7 +2455,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2476,7 +2476,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET POINT_NAME_LONG_HOR_CHORD_START = @POINT_NAME_LONG_HOR_CHORD_START WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("POINT_NAME_LONG_HOR_CHORD_START", _PointNameLongHorChordStart));
                 _PointNameLongHorChordStart = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock16 = command;
@@ -2488,7 +2488,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2509,7 +2509,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET POINT_NAME_LONG_HOR_CHORD_END = @POINT_NAME_LONG_HOR_CHORD_END WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("POINT_NAME_LONG_HOR_CHORD_END", _PointNameLongHorChordEnd));
                 _PointNameLongHorChordEnd = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock17 = command;
@@ -2521,7 +2521,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2543,7 +2543,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET PROOF_POINT_NAME_TWIST = @PROOF_POINT_NAME_TWIST WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("PROOF_POINT_NAME_TWIST", _ProofPointNameTwist));
                 _ProofPointNameTwist = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock18 = command;
@@ -2555,7 +2555,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2573,17 +2573,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _NominalTwist))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "NOMINAL_TWIST" + " =" + _NominalTwist.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "NOMINAL_TWIST" + " =" + _NominalTwist.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _NominalTwist = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "NOMINAL_TWIST" + " =" + _NominalTwist.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "NOMINAL_TWIST" + " =" + _NominalTwist.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2601,17 +2601,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _ActualTwist))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "ACTUAL_TWIST" + " =" + _ActualTwist.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "ACTUAL_TWIST" + " =" + _ActualTwist.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _ActualTwist = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "ACTUAL_TWIST" + " =" + _ActualTwist.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "ACTUAL_TWIST" + " =" + _ActualTwist.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2632,7 +2632,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET PROOF_POINT_NAME_GAUGE_CHANGE = @PROOF_POINT_NAME_GAUGE_CHANGE WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("PROOF_POINT_NAME_GAUGE_CHANGE", _ProofPointNameGaugeChange));
                 _ProofPointNameGaugeChange = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock19 = command;
@@ -2644,7 +2644,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2662,17 +2662,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _NominalGaugeChange))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "NOMINAL_GAUGE_CHANGE" + " =" + _NominalGaugeChange.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "NOMINAL_GAUGE_CHANGE" + " =" + _NominalGaugeChange.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _NominalGaugeChange = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "NOMINAL_GAUGE_CHANGE" + " =" + _NominalGaugeChange.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "NOMINAL_GAUGE_CHANGE" + " =" + _NominalGaugeChange.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2690,17 +2690,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _ActualGaugeChange))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "ACTUAL_GAUGE_CHANGE" + " =" + _ActualGaugeChange.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "ACTUAL_GAUGE_CHANGE" + " =" + _ActualGaugeChange.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _ActualGaugeChange = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "ACTUAL_GAUGE_CHANGE" + " =" + _ActualGaugeChange.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "ACTUAL_GAUGE_CHANGE" + " =" + _ActualGaugeChange.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2719,17 +2719,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _CorrLateralLeftRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CORR_LATERAL_LEFT_RAIL" + " =" + _CorrLateralLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CORR_LATERAL_LEFT_RAIL" + " =" + _CorrLateralLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _CorrLateralLeftRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "CORR_LATERAL_LEFT_RAIL" + " =" + _CorrLateralLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "CORR_LATERAL_LEFT_RAIL" + " =" + _CorrLateralLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2744,17 +2744,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _CorrElevationLeftRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CORR_ELEVATION_LEFT_RAIL" + " =" + _CorrElevationLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CORR_ELEVATION_LEFT_RAIL" + " =" + _CorrElevationLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _CorrElevationLeftRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "CORR_ELEVATION_LEFT_RAIL" + " =" + _CorrElevationLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "CORR_ELEVATION_LEFT_RAIL" + " =" + _CorrElevationLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2769,17 +2769,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _CorrLateralRightRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CORR_LATERAL_RIGHT_RAIL" + " =" + _CorrLateralRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CORR_LATERAL_RIGHT_RAIL" + " =" + _CorrLateralRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _CorrLateralRightRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "CORR_LATERAL_RIGHT_RAIL" + " =" + _CorrLateralRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "CORR_LATERAL_RIGHT_RAIL" + " =" + _CorrLateralRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2794,17 +2794,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _CorrElevationRightRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CORR_ELEVATION_RIGHT_RAIL" + " =" + _CorrElevationRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "CORR_ELEVATION_RIGHT_RAIL" + " =" + _CorrElevationRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _CorrElevationRightRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "CORR_ELEVATION_RIGHT_RAIL" + " =" + _CorrElevationRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "CORR_ELEVATION_RIGHT_RAIL" + " =" + _CorrElevationRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2823,17 +2823,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefEastingAxis))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_EASTING_AXIS" + " =" + _RefEastingAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_EASTING_AXIS" + " =" + _RefEastingAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefEastingAxis = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_EASTING_AXIS" + " =" + _RefEastingAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_EASTING_AXIS" + " =" + _RefEastingAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2848,17 +2848,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefNorthingAxis))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_NORTHING_AXIS" + " =" + _RefNorthingAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_NORTHING_AXIS" + " =" + _RefNorthingAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefNorthingAxis = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_NORTHING_AXIS" + " =" + _RefNorthingAxis.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_NORTHING_AXIS" + " =" + _RefNorthingAxis.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2873,17 +2873,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefElevationGradient))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_ELEVATION_GRADIENT" + " =" + _RefElevationGradient.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_ELEVATION_GRADIENT" + " =" + _RefElevationGradient.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefElevationGradient = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_ELEVATION_GRADIENT" + " =" + _RefElevationGradient.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_ELEVATION_GRADIENT" + " =" + _RefElevationGradient.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2898,17 +2898,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefEastingLeftRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_EASTING_LEFT_RAIL" + " =" + _RefEastingLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_EASTING_LEFT_RAIL" + " =" + _RefEastingLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefEastingLeftRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_EASTING_LEFT_RAIL" + " =" + _RefEastingLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_EASTING_LEFT_RAIL" + " =" + _RefEastingLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2923,17 +2923,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefNorthingLeftRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_NORTHING_LEFT_RAIL" + " =" + _RefNorthingLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_NORTHING_LEFT_RAIL" + " =" + _RefNorthingLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefNorthingLeftRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_NORTHING_LEFT_RAIL" + " =" + _RefNorthingLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_NORTHING_LEFT_RAIL" + " =" + _RefNorthingLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2948,17 +2948,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefElevationLeftRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_ELEVATION_LEFT_RAIL" + " =" + _RefElevationLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_ELEVATION_LEFT_RAIL" + " =" + _RefElevationLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefElevationLeftRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_ELEVATION_LEFT_RAIL" + " =" + _RefElevationLeftRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_ELEVATION_LEFT_RAIL" + " =" + _RefElevationLeftRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2973,17 +2973,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefEastingRightRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_EASTING_RIGHT_RAIL" + " =" + _RefEastingRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_EASTING_RIGHT_RAIL" + " =" + _RefEastingRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefEastingRightRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_EASTING_RIGHT_RAIL" + " =" + _RefEastingRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_EASTING_RIGHT_RAIL" + " =" + _RefEastingRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -2998,17 +2998,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefNorthingRightRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_NORTHING_RIGHT_RAIL" + " =" + _RefNorthingRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_NORTHING_RIGHT_RAIL" + " =" + _RefNorthingRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefNorthingRightRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_NORTHING_RIGHT_RAIL" + " =" + _RefNorthingRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_NORTHING_RIGHT_RAIL" + " =" + _RefNorthingRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -3023,17 +3023,17 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, _RefElevationRightRail))
             {
                 if (undoEnabled)
-                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_ELEVATION_RIGHT_RAIL" + " =" + _RefElevationRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
+                    undoStack.PushBack("UPDATE " + mTableName + " SET " + "REF_ELEVATION_RIGHT_RAIL" + " =" + _RefElevationRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id));
                 _RefElevationRightRail = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     // only if the value has changed
-                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_ELEVATION_RIGHT_RAIL" + " =" + _RefElevationRightRail.ToString(MPrjData.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
+                    command.CommandText = "UPDATE " + mTableName + " SET " + "REF_ELEVATION_RIGHT_RAIL" + " =" + _RefElevationRightRail.ToString(context.NumberFormat) + " WHERE id =" + Convert.ToInt32(_Id);
                     command.ExecuteNonQuery();
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -3056,7 +3056,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     undoStack.PushBack("UPDATE " + mTableName + " SET STATION_NAME = @STATION_NAME WHERE id =" + Convert.ToInt32(_Id), new SQLiteParameter("STATION_NAME", _StationName));
                 _StationName = value;
                 // update only if value has changed
-                using (var command = MPrjData.DbManager.Open(true))
+                using (var command = context.DbManager.Open(true))
                 {
                     {
                         var withBlock20 = command;
@@ -3068,7 +3068,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
                     }
                 }
 
-                MPrjData.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -3087,7 +3087,7 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
     /// </summary>
     public override void Delete()
     {
-        using (var command = MPrjData.DbManager.Open(true))
+        using (var command = context.DbManager.Open(true))
         {
             try
             {
@@ -3101,14 +3101,14 @@ internal class PersistentSlabTrackPoint : SlabTrackRecord, IIdentifiable
             {
                 // On failure the manager is marked for rollback and closed before the exception is
                 // rethrown. The Close after the using block is then never reached.
-                MPrjData.DbManager.RollBack = true;
-                MPrjData.DbManager.Close();
+                context.DbManager.RollBack = true;
+                context.DbManager.Close();
                 throw;
             }
         }
 
         // Reached only on success. This is the normal close for the delete.
-        MPrjData.DbManager.Close();
+        context.DbManager.Close();
     }
     #endregion
 }

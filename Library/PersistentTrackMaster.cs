@@ -21,13 +21,13 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
     /// <param name="a_pcSafetyDb">安全設定。</param>
     public PersistentTrackMaster(bool a_bUndo, DatabaseContext a_pcSafetyDb)
     {
-        m_cSafetyDb = a_pcSafetyDb;
+        context = a_pcSafetyDb;
         undoEnabled = a_bUndo;
         if (a_bUndo)
         {
             // An undo stack exists only when a_bUndo is true. Every setter checks undoEnabled
             // before touching undoStack, so the two must stay in step.
-            undoStack = new DbUndoStack(m_cSafetyDb.DbManager);
+            undoStack = new DbUndoStack(context.DbManager);
         }
         // This instance has id 0 until Init inserts a row. Setters called before that update no
         // row.
@@ -60,11 +60,11 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             double a_dGaugeVariationBase, double a_dRelativeHeightVariationBase, double a_dTwistBase,
             int a_nOption, bool a_bUndo, DatabaseContext a_cSafetyDb)
     {
-        m_cSafetyDb = a_cSafetyDb;
+        context = a_cSafetyDb;
         undoEnabled = a_bUndo;
         if (a_bUndo)
         {
-            undoStack = new DbUndoStack(m_cSafetyDb.DbManager);
+            undoStack = new DbUndoStack(context.DbManager);
         }
         m_nId = a_nId;
         m_szName = a_szName;
@@ -106,7 +106,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
     private const string c_szTwistBaseColumn = "Speed";
     private const string c_szOptionColumn = "OffSet";
 
-    private DatabaseContext m_cSafetyDb;
+    private DatabaseContext context;
     protected bool undoEnabled;
     protected DbUndoStack undoStack;
     private int m_nId;
@@ -185,7 +185,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             m_nReferenceTrackId = cReferenceTrack.Id;
         }
 
-        DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+        DbCommand cc = context.DbManager.Open(true);
         try
         {
             // The reference-track id, the six lengths and thresholds, and the option are written
@@ -209,14 +209,14 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
                 + "@" + c_szNameColumn
                 + ",@" + c_szDataSourceColumn
                 + "," + m_nReferenceTrackId.ToString()
-                + "," + m_dShortVersineLength.ToString(m_cSafetyDb.NumberFormat)
-                + "," + m_dLongVersineLength.ToString(m_cSafetyDb.NumberFormat)
-                + "," + m_dShortOverlappingVersineLength.ToString(m_cSafetyDb.NumberFormat)
-                + "," + m_dLongOverlappingVersineLength.ToString(m_cSafetyDb.NumberFormat)
-                + "," + m_dVersineOverlappingRadius.ToString(m_cSafetyDb.NumberFormat)
-                + "," + m_dGaugeVariationBase.ToString(m_cSafetyDb.NumberFormat)
-                + "," + m_dRelativeHeightVariationBase.ToString(m_cSafetyDb.NumberFormat)
-                + "," + m_dTwistBase.ToString(m_cSafetyDb.NumberFormat)
+                + "," + m_dShortVersineLength.ToString(context.NumberFormat)
+                + "," + m_dLongVersineLength.ToString(context.NumberFormat)
+                + "," + m_dShortOverlappingVersineLength.ToString(context.NumberFormat)
+                + "," + m_dLongOverlappingVersineLength.ToString(context.NumberFormat)
+                + "," + m_dVersineOverlappingRadius.ToString(context.NumberFormat)
+                + "," + m_dGaugeVariationBase.ToString(context.NumberFormat)
+                + "," + m_dRelativeHeightVariationBase.ToString(context.NumberFormat)
+                + "," + m_dTwistBase.ToString(context.NumberFormat)
                 + "," + m_nOption.ToString()
                 + ")"
                 ;
@@ -242,7 +242,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
 
         // Close is only reached when both statements succeed. If one throws, the command is
         // disposed but the manager is left open.
-        m_cSafetyDb.DbManager.Close();
+        context.DbManager.Close();
     }
 
     #region 始終測点
@@ -260,7 +260,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (0 != m_nReferenceTrackId)
                 {
-                    m_rcReferenceTrack = m_cSafetyDb.Factory.GetReferenceTrack(m_nReferenceTrackId);
+                    m_rcReferenceTrack = context.Factory.GetReferenceTrack(m_nReferenceTrackId);
                 }
             }
             return m_rcReferenceTrack;
@@ -291,7 +291,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             m_rcReferenceTrack = value;
             m_nReferenceTrackId = cValue.Id;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText = "UPDATE main." + c_szTableName + " SET "
@@ -303,7 +303,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -333,7 +333,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             }
             m_szDataSource = value;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText =
@@ -347,7 +347,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -368,16 +368,16 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
                 // The old value is formatted with the same NumberFormat as the forward UPDATE.
                 // That keeps the undo statement parseable whatever the current culture is.
                 undoStack.PushBack("UPDATE main." + c_szTableName + " SET "
-                    + c_szShortVersineLengthColumn + "=" + m_dShortVersineLength.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szShortVersineLengthColumn + "=" + m_dShortVersineLength.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString());
             }
             m_dShortVersineLength = value;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText = "UPDATE main." + c_szTableName + " SET "
-                    + c_szShortVersineLengthColumn + "=" + m_dShortVersineLength.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szShortVersineLengthColumn + "=" + m_dShortVersineLength.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString();
                 cc.ExecuteNonQuery();
             }
@@ -385,7 +385,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -401,16 +401,16 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             if (undoEnabled)
             {
                 undoStack.PushBack("UPDATE main." + c_szTableName + " SET "
-                    + c_szLongVersineLengthColumn + "=" + m_dLongVersineLength.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szLongVersineLengthColumn + "=" + m_dLongVersineLength.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString());
             }
             m_dLongVersineLength = value;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText = "UPDATE main." + c_szTableName + " SET "
-                    + c_szLongVersineLengthColumn + "=" + m_dLongVersineLength.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szLongVersineLengthColumn + "=" + m_dLongVersineLength.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString();
                 cc.ExecuteNonQuery();
             }
@@ -418,7 +418,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -435,17 +435,17 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 undoStack.PushBack(
                     "UPDATE main." + c_szTableName + " SET "
-                    + c_szShortOverlappingVersineLengthColumn + "=" + m_dShortOverlappingVersineLength.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szShortOverlappingVersineLengthColumn + "=" + m_dShortOverlappingVersineLength.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString());
             }
             m_dShortOverlappingVersineLength = value;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText =
                     "UPDATE main." + c_szTableName + " SET "
-                    + c_szShortOverlappingVersineLengthColumn + "=" + m_dShortOverlappingVersineLength.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szShortOverlappingVersineLengthColumn + "=" + m_dShortOverlappingVersineLength.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString();
                 cc.ExecuteNonQuery();
             }
@@ -453,7 +453,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -469,16 +469,16 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             if (undoEnabled)
             {
                 undoStack.PushBack("UPDATE main." + c_szTableName + " SET "
-                    + c_szLongOverlappingVersineLengthColumn + "=" + m_dLongOverlappingVersineLength.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szLongOverlappingVersineLengthColumn + "=" + m_dLongOverlappingVersineLength.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString());
             }
             m_dLongOverlappingVersineLength = value;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText = "UPDATE main." + c_szTableName + " SET "
-                    + c_szLongOverlappingVersineLengthColumn + "=" + m_dLongOverlappingVersineLength.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szLongOverlappingVersineLengthColumn + "=" + m_dLongOverlappingVersineLength.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString();
                 cc.ExecuteNonQuery();
             }
@@ -486,7 +486,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -502,16 +502,16 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             if (undoEnabled)
             {
                 undoStack.PushBack("UPDATE main." + c_szTableName + " SET "
-                    + c_szVersineOverlappingRadiusColumn + "=" + m_dVersineOverlappingRadius.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szVersineOverlappingRadiusColumn + "=" + m_dVersineOverlappingRadius.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString());
             }
             m_dVersineOverlappingRadius = value;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText = "UPDATE main." + c_szTableName + " SET "
-                    + c_szVersineOverlappingRadiusColumn + "=" + m_dVersineOverlappingRadius.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szVersineOverlappingRadiusColumn + "=" + m_dVersineOverlappingRadius.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString();
                 cc.ExecuteNonQuery();
             }
@@ -519,7 +519,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -535,16 +535,16 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             if (undoEnabled)
             {
                 undoStack.PushBack("UPDATE main." + c_szTableName + " SET "
-                    + c_szRelativeHeightVariationBaseColumn + "=" + m_dRelativeHeightVariationBase.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szRelativeHeightVariationBaseColumn + "=" + m_dRelativeHeightVariationBase.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString());
             }
             m_dRelativeHeightVariationBase = value;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText = "UPDATE main." + c_szTableName + " SET "
-                    + c_szRelativeHeightVariationBaseColumn + "=" + m_dRelativeHeightVariationBase.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szRelativeHeightVariationBaseColumn + "=" + m_dRelativeHeightVariationBase.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString();
                 cc.ExecuteNonQuery();
             }
@@ -552,7 +552,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -568,16 +568,16 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             if (undoEnabled)
             {
                 undoStack.PushBack("UPDATE main." + c_szTableName + " SET "
-                    + c_szGaugeVariationBaseColumn + "=" + m_dGaugeVariationBase.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szGaugeVariationBaseColumn + "=" + m_dGaugeVariationBase.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString());
             }
             m_dGaugeVariationBase = value;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText = "UPDATE main." + c_szTableName + " SET "
-                    + c_szGaugeVariationBaseColumn + "=" + m_dGaugeVariationBase.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szGaugeVariationBaseColumn + "=" + m_dGaugeVariationBase.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString();
                 cc.ExecuteNonQuery();
             }
@@ -585,7 +585,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -601,16 +601,16 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             if (undoEnabled)
             {
                 undoStack.PushBack("UPDATE main." + c_szTableName + " SET "
-                    + c_szTwistBaseColumn + "=" + m_dTwistBase.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szTwistBaseColumn + "=" + m_dTwistBase.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString());
             }
             m_dTwistBase = value;
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText = "UPDATE main." + c_szTableName + " SET "
-                    + c_szTwistBaseColumn + "=" + m_dTwistBase.ToString(m_cSafetyDb.NumberFormat)
+                    + c_szTwistBaseColumn + "=" + m_dTwistBase.ToString(context.NumberFormat)
                     + " WHERE " + c_szIdColumn + "=" + m_nId.ToString();
                 cc.ExecuteNonQuery();
             }
@@ -618,7 +618,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -648,7 +648,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             // field always hold the same string.
             m_szName = DataChecker.CreateValidName(value);
 
-            DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+            DbCommand cc = context.DbManager.Open(true);
             try
             {
                 cc.CommandText =
@@ -662,7 +662,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             {
                 if (cc is IDisposable) (cc as IDisposable).Dispose();
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -679,7 +679,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
             // The command is disposed by the using block, but the manager's Close is called
             // separately. On error, Close runs inside the catch; on success, it runs after the
             // block.
-            using (DbCommand cc = m_cSafetyDb.DbManager.Open(true))
+            using (DbCommand cc = context.DbManager.Open(true))
             {
                 try
                 {
@@ -697,7 +697,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
                         {
                             // Each record receives this master's undo flag, so record edits are
                             // recorded for undo only when this master's edits are.
-                            lc.Add((TrackMasterRecord)TrackMasterEntry.FromDataReader(rdr, m_cSafetyDb, undoEnabled));
+                            lc.Add((TrackMasterRecord)TrackMasterEntry.FromDataReader(rdr, context, undoEnabled));
                         }
                     }
                 }
@@ -706,12 +706,12 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
                     // RollBack is set before Close so that a failed read, for example a row
                     // FromDataReader cannot convert, does not commit anything opened in this
                     // session. The exception is then rethrown unchanged.
-                    m_cSafetyDb.DbManager.RollBack = true;
-                    m_cSafetyDb.DbManager.Close();
+                    context.DbManager.RollBack = true;
+                    context.DbManager.Close();
                     throw;
                 }
             }
-            m_cSafetyDb.DbManager.Close();
+            context.DbManager.Close();
             return lc;
         }
     }
@@ -725,7 +725,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
     /// </summary>
     public override void Delete()
     {
-        DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+        DbCommand cc = context.DbManager.Open(true);
         try
         {
             // Child entries are deleted before the master row, so no entry is ever left pointing
@@ -744,7 +744,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
         {
             if (cc is IDisposable) (cc as IDisposable).Dispose();
         }
-        m_cSafetyDb.DbManager.Close();
+        context.DbManager.Close();
         // The id is reset only after both deletes have run. Any later setter or Records call then
         // targets id 0 and matches no row. Neither delete is pushed to the undo stack.
         m_nId = 0;
@@ -755,7 +755,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
     /// </summary>
     public override void DeleteRecords()
     {
-        using (DbCommand cc = m_cSafetyDb.DbManager.Open(true))
+        using (DbCommand cc = context.DbManager.Open(true))
         {
             // This uses the public Id, which returns the same m_nId that Delete filters on.
             cc.CommandText = "DELETE FROM main."
@@ -763,7 +763,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
                 + TrackMasterEntry.c_szTrackMasterColumn + "=" + Id.ToString() + SpecialRow.c_szSelectExpect;
             cc.ExecuteNonQuery();
         }
-        m_cSafetyDb.DbManager.Close();
+        context.DbManager.Close();
     }
 
     #endregion
@@ -807,7 +807,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
 
         m_nOption = a_nOption;
 
-        DbCommand cc = m_cSafetyDb.DbManager.Open(true);
+        DbCommand cc = context.DbManager.Open(true);
         try
         {
             cc.CommandText = "UPDATE main." + c_szTableName + " SET "
@@ -819,7 +819,7 @@ internal class PersistentTrackMaster : TrackMaster, IIdentifiable
         {
             if (cc is IDisposable) (cc as IDisposable).Dispose();
         }
-        m_cSafetyDb.DbManager.Close();
+        context.DbManager.Close();
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ internal class ProfilerPointAdapter : AlneLor.Data.Vorsys.VorsysProfilerPoint, I
     /// Database context handed in by the caller; it supplies the factory for trolley, target and
     /// profiler objects and is used when the linked survey point is loaded.
     /// </summary>
-    private DatabaseContext m_pnt;
+    private DatabaseContext databaseContext;
     /// <summary>
     /// Cache of the linked survey point; it stays null until the point is loaded or assigned.
     /// </summary>
@@ -31,7 +31,7 @@ internal class ProfilerPointAdapter : AlneLor.Data.Vorsys.VorsysProfilerPoint, I
     /// <param name="isdeep">indicates if linked points are loaded deep</param>
     public ProfilerPointAdapter(ProfilerPoint store, DatabaseContext ori, bool isdeep)
     {
-        m_pnt = ori;
+        databaseContext = ori;
         m_isDeep = isdeep;
         m_store = store;
     }
@@ -50,7 +50,7 @@ internal class ProfilerPointAdapter : AlneLor.Data.Vorsys.VorsysProfilerPoint, I
             if (esmp == null)
             {
                 if (m_store.Sequence != 0)
-                    m_vorsysPoint = SqlVorsysPoint.Load(m_store.Sequence, m_pnt, m_isDeep);
+                    m_vorsysPoint = SqlVorsysPoint.Load(m_store.Sequence, databaseContext, m_isDeep);
             }
             return m_vorsysPoint;
         }
@@ -94,25 +94,25 @@ internal class ProfilerPointAdapter : AlneLor.Data.Vorsys.VorsysProfilerPoint, I
         TrolleyOrientation estor = null;
         if (data.TrolleyOri != null)
         {
-            estor = this.m_pnt.Factory.GetTrolleyOrientation();
+            estor = this.databaseContext.Factory.GetTrolleyOrientation();
             estor.Init(data.TrolleyOri);
         }
         Target esot = null;
         if (data.Target != null)
         {
-            esot = this.m_pnt.Factory.GetTarget();
+            esot = this.databaseContext.Factory.GetTarget();
             esot.Init(data.Target);
         }
         Profiler esop = null;
         if (data.Profiler != null)
         {
-            esop = this.m_pnt.Factory.GetProfiler();
+            esop = this.databaseContext.Factory.GetProfiler();
             esop.Init(data.Profiler);
         }
         Trolley esot_ = null;
         if (data.Trolley != null)
         {
-            esot_ = this.m_pnt.Factory.GetTrolley();
+            esot_ = this.databaseContext.Factory.GetTrolley();
             esot_.Init(data.Trolley);
         }
         // Passes the source values and the freshly built objects on to the full Init below, which

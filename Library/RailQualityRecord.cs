@@ -19,7 +19,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 
 	//general
 	private int _id;
-	private DatabaseContext _dataManager;
+	private DatabaseContext databaseContext;
 
 	//MvIsvpr param
 	private double _chainage;
@@ -59,7 +59,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 
 	public RailQualityRecord(DatabaseContext dataManager, bool isReadOnly)
 	{
-		_dataManager = dataManager;
+		databaseContext = dataManager;
 	}
 	/// <summary>
 	/// Used when loading a row. It fills the fields directly, so nothing is written back to the
@@ -112,7 +112,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (_name != value)
 			{
 				_name = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
 					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_NAME} = @NAME WHERE Id = {_id}";
@@ -126,7 +126,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 				}
 				// Each setter opens and closes the connection for one UPDATE, so setting many
 				// properties costs one round trip each.
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -144,7 +144,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 				// The cleaned code is what gets stored and returned, but the change check compares
 				// the raw value with the stored code.
 				_code = DataChecker.CreateValidCode(value);
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
 					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_CODE} = @CODE WHERE Id = {_id}";
@@ -156,7 +156,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -174,12 +174,12 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _chainage))
 			{
 				_chainage = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
 					// The value is formatted into the SQL text with the context's NumberFormat
 					// rather than passed as a parameter.
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_CHAINAGE} = {_chainage.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_CHAINAGE} = {_chainage.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -187,7 +187,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -203,10 +203,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _globalChainage))
 			{
 				_globalChainage = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_GLOBAL_CHAINAGE} = {_globalChainage.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_GLOBAL_CHAINAGE} = {_globalChainage.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -214,7 +214,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -230,10 +230,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _refEast))
 			{
 				_refEast = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_E} = {_refEast.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_E} = {_refEast.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -241,7 +241,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -257,10 +257,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _refNorth))
 			{
 				_refNorth = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_N} = {_refNorth.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_N} = {_refNorth.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -268,7 +268,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -284,10 +284,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _refElevation))
 			{
 				_refElevation = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_EL} = {_refElevation.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_EL} = {_refElevation.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -295,7 +295,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -311,10 +311,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _east))
 			{
 				_east = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_CENTER_E} = {_east.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_CENTER_E} = {_east.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -322,7 +322,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -338,10 +338,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _north))
 			{
 				_north = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_CENTER_N} = {_north.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_CENTER_N} = {_north.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -349,7 +349,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -365,10 +365,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _elevation))
 			{
 				_elevation = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_ELEVATION} = {_elevation.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_ELEVATION} = {_elevation.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -376,7 +376,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -392,10 +392,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _deltaLateral))
 			{
 				_deltaLateral = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_DELTA_LATERAL_POSITION} = {_deltaLateral.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_DELTA_LATERAL_POSITION} = {_deltaLateral.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -403,7 +403,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -419,10 +419,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _deltaHeight))
 			{
 				_deltaHeight = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_DELTA_HEIGHT_POSITION} = {_deltaHeight.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_DELTA_HEIGHT_POSITION} = {_deltaHeight.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -430,7 +430,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -446,10 +446,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _measCant))
 			{
 				_measCant = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_MEASURED_CANT} = {_measCant.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_MEASURED_CANT} = {_measCant.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -457,7 +457,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -473,10 +473,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _refCant))
 			{
 				_refCant = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CANT} = {_refCant.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CANT} = {_refCant.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -484,7 +484,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -500,10 +500,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _refGauge))
 			{
 				_refGauge = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_GAUGE} = {_refGauge.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_GAUGE} = {_refGauge.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -511,7 +511,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -527,10 +527,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _measGauge))
 			{
 				_measGauge = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_MEASURED_GAUGE} = {_measGauge.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_MEASURED_GAUGE} = {_measGauge.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -538,7 +538,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -554,10 +554,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _refChordHorizontal))
 			{
 				_refChordHorizontal = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CHORD_HORIZONTAL} = {_refChordHorizontal.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CHORD_HORIZONTAL} = {_refChordHorizontal.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -565,7 +565,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -581,10 +581,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _refChordVertical))
 			{
 				_refChordVertical = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CHORD_VERTICAL} = {_refChordVertical.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CHORD_VERTICAL} = {_refChordVertical.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -592,7 +592,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -608,10 +608,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _measChordHorizontal))
 			{
 				_measChordHorizontal = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_MEASURED_CHORD_HORIZONTAL} = {_measChordHorizontal.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_MEASURED_CHORD_HORIZONTAL} = {_measChordHorizontal.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -619,7 +619,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -635,10 +635,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _measChordVertical))
 			{
 				_measChordVertical = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_MEASURED_CHORD_VERTICAL} = {_measChordVertical.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_MEASURED_CHORD_VERTICAL} = {_measChordVertical.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -646,7 +646,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -662,10 +662,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _radiusHorizontal))
 			{
 				_radiusHorizontal = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_RADIUS_HORIZONTAL} = {_radiusHorizontal.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_RADIUS_HORIZONTAL} = {_radiusHorizontal.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -673,7 +673,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -689,10 +689,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _radiusVertical))
 			{
 				_radiusVertical = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_RADIUS_VERTICAL} = {_radiusVertical.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_RADIUS_VERTICAL} = {_radiusVertical.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -700,7 +700,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -716,10 +716,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _designSpeed))
 			{
 				_designSpeed = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_DESIGN_SPEED} = {_designSpeed.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_DESIGN_SPEED} = {_designSpeed.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -727,7 +727,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -743,10 +743,10 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (!Values.IsEqual(value, _twist))
 			{
 				_twist = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
-					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_TWIST} = {_twist.ToString(_dataManager.NumberFormat)} WHERE Id = {_id}";
+					argCommand.CommandText = $@"UPDATE {_tableName} SET {DbTableStructure.SISVPR_DOUBLE_TWIST} = {_twist.ToString(databaseContext.NumberFormat)} WHERE Id = {_id}";
 					argCommand.ExecuteNonQuery();
 				}
 				finally
@@ -754,7 +754,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -790,7 +790,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (changed)
 			{
 				_hRef = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
 					// Side is stored as the enum's integer value, which FromReader converts back.
@@ -802,7 +802,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -822,7 +822,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (changed)
 			{
 				_status = value;
-				DbCommand argCommand = _dataManager.DbManager.Open(true);
+				DbCommand argCommand = databaseContext.DbManager.Open(true);
 				try
 				{
 					// The status integer is written as is, so it has to keep the same bit layout
@@ -835,7 +835,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 					if (argCommand != null)
 						((IDisposable)argCommand).Dispose();
 				}
-				_dataManager.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 		get
@@ -911,14 +911,14 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			jobId = identifiable.Id;
 		}
 
-		DbCommand argCommand = _dataManager.DbManager.Open(true);
+		DbCommand argCommand = databaseContext.DbManager.Open(true);
 		try
 		{
 			// Name and code go in as parameters. The numbers are written as text using the
 			// context's NumberFormat, so that format decides what SQLite parses. The side goes in
 			// as its integer value, and the status as the value computed above.
 			argCommand.CommandText =
-				$@"INSERT INTO {_tableName} ({DbTableStructure.SISVPR_ISVPRJOB_FK}, {DbTableStructure.SISVPR_NAME}, {DbTableStructure.SISVPR_CODE}, {DbTableStructure.SISVPR_DOUBLE_CHAINAGE}, {DbTableStructure.SISVPR_DOUBLE_GLOBAL_CHAINAGE}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_E}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_N}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_EL}, {DbTableStructure.SISVPR_DOUBLE_CENTER_E}, {DbTableStructure.SISVPR_DOUBLE_CENTER_N}, {DbTableStructure.SISVPR_DOUBLE_ELEVATION}, {DbTableStructure.SISVPR_DOUBLE_DELTA_LATERAL_POSITION}, {DbTableStructure.SISVPR_DOUBLE_DELTA_HEIGHT_POSITION}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_GAUGE}, {DbTableStructure.SISVPR_DOUBLE_MEASURED_GAUGE}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CANT}, {DbTableStructure.SISVPR_DOUBLE_MEASURED_CANT}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CHORD_HORIZONTAL}, {DbTableStructure.SISVPR_DOUBLE_MEASURED_CHORD_HORIZONTAL}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CHORD_VERTICAL}, {DbTableStructure.SISVPR_DOUBLE_MEASURED_CHORD_VERTICAL}, {DbTableStructure.SISVPR_DOUBLE_RADIUS_HORIZONTAL}, {DbTableStructure.SISVPR_DOUBLE_RADIUS_VERTICAL}, {DbTableStructure.SISVPR_DOUBLE_DESIGN_SPEED}, {DbTableStructure.SISVPR_DOUBLE_TWIST}, {DbTableStructure.SISVPR_INT_SIDE}, {DbTableStructure.SISVPR_INT_STATUS}) VALUES ({jobId}, @NAME, @CODE, {pChainage.ToString(_dataManager.NumberFormat)}, {pGlobalChainage.ToString(_dataManager.NumberFormat)}, {pRefEast.ToString(_dataManager.NumberFormat)}, {pRefNorth.ToString(_dataManager.NumberFormat)}, {pRefElevation.ToString(_dataManager.NumberFormat)}, {pEast.ToString(_dataManager.NumberFormat)}, {pNorth.ToString(_dataManager.NumberFormat)}, {pElevation.ToString(_dataManager.NumberFormat)}, {deltaLateral.ToString(_dataManager.NumberFormat)}, {deltaHeight.ToString(_dataManager.NumberFormat)}, {pRefGauge.ToString(_dataManager.NumberFormat)}, {pMeasGauge.ToString(_dataManager.NumberFormat)}, {pRefCant.ToString(_dataManager.NumberFormat)}, {pMeasCant.ToString(_dataManager.NumberFormat)}, {pRefChordHorizontal.ToString(_dataManager.NumberFormat)}, {pMeasChordHorizontal.ToString(_dataManager.NumberFormat)}, {pRefChordVertical.ToString(_dataManager.NumberFormat)}, {pMeasChordVertical.ToString(_dataManager.NumberFormat)}, {radiusHorizontal.ToString(_dataManager.NumberFormat)}, {radiusVertical.ToString(_dataManager.NumberFormat)}, {designSpeed.ToString(_dataManager.NumberFormat)}, {twist.ToString(_dataManager.NumberFormat)}, {Convert.ToInt32(_hRef)}, {_status})";
+				$@"INSERT INTO {_tableName} ({DbTableStructure.SISVPR_ISVPRJOB_FK}, {DbTableStructure.SISVPR_NAME}, {DbTableStructure.SISVPR_CODE}, {DbTableStructure.SISVPR_DOUBLE_CHAINAGE}, {DbTableStructure.SISVPR_DOUBLE_GLOBAL_CHAINAGE}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_E}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_N}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_EL}, {DbTableStructure.SISVPR_DOUBLE_CENTER_E}, {DbTableStructure.SISVPR_DOUBLE_CENTER_N}, {DbTableStructure.SISVPR_DOUBLE_ELEVATION}, {DbTableStructure.SISVPR_DOUBLE_DELTA_LATERAL_POSITION}, {DbTableStructure.SISVPR_DOUBLE_DELTA_HEIGHT_POSITION}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_GAUGE}, {DbTableStructure.SISVPR_DOUBLE_MEASURED_GAUGE}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CANT}, {DbTableStructure.SISVPR_DOUBLE_MEASURED_CANT}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CHORD_HORIZONTAL}, {DbTableStructure.SISVPR_DOUBLE_MEASURED_CHORD_HORIZONTAL}, {DbTableStructure.SISVPR_DOUBLE_REFERENCE_CHORD_VERTICAL}, {DbTableStructure.SISVPR_DOUBLE_MEASURED_CHORD_VERTICAL}, {DbTableStructure.SISVPR_DOUBLE_RADIUS_HORIZONTAL}, {DbTableStructure.SISVPR_DOUBLE_RADIUS_VERTICAL}, {DbTableStructure.SISVPR_DOUBLE_DESIGN_SPEED}, {DbTableStructure.SISVPR_DOUBLE_TWIST}, {DbTableStructure.SISVPR_INT_SIDE}, {DbTableStructure.SISVPR_INT_STATUS}) VALUES ({jobId}, @NAME, @CODE, {pChainage.ToString(databaseContext.NumberFormat)}, {pGlobalChainage.ToString(databaseContext.NumberFormat)}, {pRefEast.ToString(databaseContext.NumberFormat)}, {pRefNorth.ToString(databaseContext.NumberFormat)}, {pRefElevation.ToString(databaseContext.NumberFormat)}, {pEast.ToString(databaseContext.NumberFormat)}, {pNorth.ToString(databaseContext.NumberFormat)}, {pElevation.ToString(databaseContext.NumberFormat)}, {deltaLateral.ToString(databaseContext.NumberFormat)}, {deltaHeight.ToString(databaseContext.NumberFormat)}, {pRefGauge.ToString(databaseContext.NumberFormat)}, {pMeasGauge.ToString(databaseContext.NumberFormat)}, {pRefCant.ToString(databaseContext.NumberFormat)}, {pMeasCant.ToString(databaseContext.NumberFormat)}, {pRefChordHorizontal.ToString(databaseContext.NumberFormat)}, {pMeasChordHorizontal.ToString(databaseContext.NumberFormat)}, {pRefChordVertical.ToString(databaseContext.NumberFormat)}, {pMeasChordVertical.ToString(databaseContext.NumberFormat)}, {radiusHorizontal.ToString(databaseContext.NumberFormat)}, {radiusVertical.ToString(databaseContext.NumberFormat)}, {designSpeed.ToString(databaseContext.NumberFormat)}, {twist.ToString(databaseContext.NumberFormat)}, {Convert.ToInt32(_hRef)}, {_status})";
 			argCommand.Parameters.Add(new SQLiteParameter("@NAME", _name));
 			argCommand.Parameters.Add(new SQLiteParameter("@CODE", _code));
 			//Hier noch gerade die Autoincrement id holen.
@@ -935,7 +935,7 @@ internal class RailQualityRecord : AlneLor.Data.QualityReport.IsvProRailRecord, 
 			if (argCommand != null)
 				((IDisposable)argCommand).Dispose();
 		}
-		_dataManager.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 	public override bool Equals(object obj)

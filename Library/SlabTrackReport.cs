@@ -10,7 +10,7 @@ using AlneLor.Data.Undo.Ado;
 
 internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 {
-	private DatabaseContext kvSrc;
+	private DatabaseContext databaseContext;
 
 	#region Variables
 
@@ -126,11 +126,11 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 	/// </summary>
 	public SlabTrackReport(bool nUseUndoStack, DatabaseContext kd) : base()
 	{
-		kvSrc = kd;
+		databaseContext = kd;
 		recordUndo = nUseUndoStack;
 
 		if (nUseUndoStack)
-			undoStack = new DbUndoStack(kvSrc.DbManager);
+			undoStack = new DbUndoStack(databaseContext.DbManager);
 
 		InitDbAttributes();
 	}
@@ -358,7 +358,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				// Each change opens its own command and closes the manager afterwards, so every
 				// setter call is saved at once.
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET Name=:nName WHERE Id=" + id.ToString();
@@ -370,7 +370,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -390,7 +390,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				dataSource = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET DataSource=:nDataSource WHERE Id=" + id.ToString();
@@ -402,7 +402,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -418,7 +418,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (refLine == null)
 			{
 				if (refLineId != 0)
-					refLine = kvSrc.Factory.GetReferenceTrack(refLineId);
+					refLine = databaseContext.Factory.GetReferenceTrack(refLineId);
 			}
 
 			return refLine;
@@ -436,7 +436,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 				refLine = value;
 				refLineId = src.Id;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET RefLine=" + refLineId.ToString() + " WHERE Id=" + id.ToString();
@@ -447,7 +447,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -464,7 +464,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				company = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET Company=:nCompany WHERE Id=" + id.ToString();
@@ -476,7 +476,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -493,7 +493,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				slabTrackConstructionType = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET SlabTrackConstructionType=:nSlabTrackConstructionType WHERE Id=" + id.ToString();
@@ -505,7 +505,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -522,7 +522,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				description = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET Description=:nDescription WHERE Id=" + id.ToString();
@@ -534,7 +534,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -551,7 +551,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				instrument = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET Instrument=:nInstrument WHERE Id=" + id.ToString();
@@ -563,7 +563,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -580,7 +580,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				measureDate = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET MeasureDate=:nMeasureDate WHERE Id=" + id.ToString();
@@ -592,7 +592,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -609,7 +609,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				measuredBy = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET MeasuredBy=:nMeasuredBy WHERE Id=" + id.ToString();
@@ -621,7 +621,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -638,7 +638,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				acceptedDate = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET AcceptedDate=:nAcceptedDate WHERE Id=" + id.ToString();
@@ -650,7 +650,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -667,7 +667,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				acceptedBy = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET AcceptedBy=:nAcceptedBy WHERE Id=" + id.ToString();
@@ -679,7 +679,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -694,14 +694,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, zeroChainage))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ZeroChainage=" + zeroChainage.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ZeroChainage=" + zeroChainage.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				zeroChainage = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ZeroChainage=" + zeroChainage.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ZeroChainage=" + zeroChainage.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 
 					dbCmd.ExecuteNonQuery();
 				}
@@ -710,7 +710,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -727,7 +727,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				railwayLine = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET RailwayLine=:nRailwayLine WHERE Id=" + id.ToString();
@@ -739,7 +739,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -756,7 +756,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				railwayDirection = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET RailwayDirection=:nRailwayDirection WHERE Id=" + id.ToString();
@@ -768,7 +768,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -787,7 +787,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				reportType = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET ReportType=" + Convert.ToInt32(reportType).ToString() + " WHERE Id=" + id.ToString();
@@ -798,7 +798,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -811,14 +811,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, minSleeperDistance))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET MinSleeperDistance=" + minSleeperDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET MinSleeperDistance=" + minSleeperDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				minSleeperDistance = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET MinSleeperDistance=" + minSleeperDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET MinSleeperDistance=" + minSleeperDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -826,7 +826,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -839,14 +839,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, maxSleeperDistance))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET MaxSleeperDistance=" + maxSleeperDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET MaxSleeperDistance=" + maxSleeperDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				maxSleeperDistance = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET MaxSleeperDistance=" + maxSleeperDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET MaxSleeperDistance=" + maxSleeperDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -854,7 +854,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -867,14 +867,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceSleeperDistance))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceSleeperDistance=" + toleranceSleeperDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceSleeperDistance=" + toleranceSleeperDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceSleeperDistance = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceSleeperDistance=" + toleranceSleeperDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceSleeperDistance=" + toleranceSleeperDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -882,7 +882,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -895,14 +895,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, minMeasPointDistance))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET MinMeasPointDistance=" + minMeasPointDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET MinMeasPointDistance=" + minMeasPointDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				minMeasPointDistance = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET MinMeasPointDistance=" + minMeasPointDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET MinMeasPointDistance=" + minMeasPointDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -910,7 +910,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -923,14 +923,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, maxMeasPointDistance))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET MaxMeasPointDistance=" + maxMeasPointDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET MaxMeasPointDistance=" + maxMeasPointDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				maxMeasPointDistance = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET MaxMeasPointDistance=" + maxMeasPointDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET MaxMeasPointDistance=" + maxMeasPointDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -938,7 +938,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -951,14 +951,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceMeasPointDistance))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceMeasPointDistance=" + toleranceMeasPointDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceMeasPointDistance=" + toleranceMeasPointDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceMeasPointDistance = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceMeasPointDistance=" + toleranceMeasPointDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceMeasPointDistance=" + toleranceMeasPointDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -966,7 +966,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -983,7 +983,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				calculationStartType = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET CalculationStartType=" + Convert.ToInt32(calculationStartType).ToString() + " WHERE Id=" + id.ToString();
@@ -994,7 +994,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1007,14 +1007,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, calculationStartChainage))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET CalculationStartChainage=" + calculationStartChainage.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET CalculationStartChainage=" + calculationStartChainage.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				calculationStartChainage = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET CalculationStartChainage=" + calculationStartChainage.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET CalculationStartChainage=" + calculationStartChainage.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1022,7 +1022,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1039,7 +1039,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				calculationStartPointName = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET CalculationStartPointName=:nCalculationStartPointName WHERE Id=" + id.ToString();
@@ -1051,7 +1051,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1068,7 +1068,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				calculationEndType = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET CalculationEndType=" + Convert.ToInt32(calculationEndType).ToString() + " WHERE Id=" + id.ToString();
@@ -1079,7 +1079,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1092,14 +1092,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, calculationEndChainage))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET CalculationEndChainage=" + calculationEndChainage.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET CalculationEndChainage=" + calculationEndChainage.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				calculationEndChainage = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET CalculationEndChainage=" + calculationEndChainage.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET CalculationEndChainage=" + calculationEndChainage.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1107,7 +1107,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1124,7 +1124,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				calculationEndPointName = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET CalculationEndPointName=:nCalculationEndPointName WHERE Id=" + id.ToString();
@@ -1136,7 +1136,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1153,7 +1153,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				signOfDifferences = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET SignOfDifferences=" + Convert.ToInt32(signOfDifferences).ToString() + " WHERE Id=" + id.ToString();
@@ -1164,7 +1164,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1181,7 +1181,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				decPlacesCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET DecPlacesCount=" + decPlacesCount.ToString() + " WHERE Id=" + id.ToString();
@@ -1192,7 +1192,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1209,7 +1209,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				gaugeErrorDistribution = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET GaugeErrorDistribution=" + Convert.ToInt32(gaugeErrorDistribution).ToString() + " WHERE Id=" + id.ToString();
@@ -1220,7 +1220,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1233,14 +1233,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceDeltaHeightMin))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaHeightMin=" + toleranceDeltaHeightMin.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaHeightMin=" + toleranceDeltaHeightMin.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceDeltaHeightMin = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaHeightMin=" + toleranceDeltaHeightMin.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaHeightMin=" + toleranceDeltaHeightMin.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1248,7 +1248,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1261,14 +1261,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceDeltaLateralMin))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaLateralMin=" + toleranceDeltaLateralMin.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaLateralMin=" + toleranceDeltaLateralMin.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceDeltaLateralMin = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaLateralMin=" + toleranceDeltaLateralMin.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaLateralMin=" + toleranceDeltaLateralMin.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1276,7 +1276,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1289,14 +1289,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceDeltaHeightMax))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaHeightMax=" + toleranceDeltaHeightMax.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaHeightMax=" + toleranceDeltaHeightMax.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceDeltaHeightMax = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaHeightMax=" + toleranceDeltaHeightMax.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaHeightMax=" + toleranceDeltaHeightMax.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 
 					dbCmd.ExecuteNonQuery();
 				}
@@ -1305,7 +1305,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1318,14 +1318,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceDeltaLateralMax))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaLateralMax=" + toleranceDeltaLateralMax.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaLateralMax=" + toleranceDeltaLateralMax.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceDeltaLateralMax = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaLateralMax=" + toleranceDeltaLateralMax.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaLateralMax=" + toleranceDeltaLateralMax.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1333,7 +1333,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1346,14 +1346,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceDeltaCantMin))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaCantMin=" + toleranceDeltaCantMin.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaCantMin=" + toleranceDeltaCantMin.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceDeltaCantMin = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaCantMin=" + toleranceDeltaCantMin.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaCantMin=" + toleranceDeltaCantMin.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1361,7 +1361,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1374,14 +1374,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceDeltaGaugeMin))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaGaugeMin=" + toleranceDeltaGaugeMin.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaGaugeMin=" + toleranceDeltaGaugeMin.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceDeltaGaugeMin = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaGaugeMin=" + toleranceDeltaGaugeMin.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaGaugeMin=" + toleranceDeltaGaugeMin.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1389,7 +1389,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1402,14 +1402,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceDeltaCantMax))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaCantMax=" + toleranceDeltaCantMax.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaCantMax=" + toleranceDeltaCantMax.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceDeltaCantMax = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaCantMax=" + toleranceDeltaCantMax.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaCantMax=" + toleranceDeltaCantMax.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1417,7 +1417,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1430,14 +1430,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceDeltaGaugeMax))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaGaugeMax=" + toleranceDeltaGaugeMax.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceDeltaGaugeMax=" + toleranceDeltaGaugeMax.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceDeltaGaugeMax = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaGaugeMax=" + toleranceDeltaGaugeMax.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceDeltaGaugeMax=" + toleranceDeltaGaugeMax.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1445,7 +1445,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1458,14 +1458,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceTwist))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceTwist=" + toleranceTwist.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceTwist=" + toleranceTwist.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceTwist = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceTwist=" + toleranceTwist.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceTwist=" + toleranceTwist.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1473,7 +1473,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1486,14 +1486,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceGaugeChange))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceGaugeChange=" + toleranceGaugeChange.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceGaugeChange=" + toleranceGaugeChange.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceGaugeChange = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceGaugeChange=" + toleranceGaugeChange.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceGaugeChange=" + toleranceGaugeChange.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1501,7 +1501,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1514,14 +1514,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceVertShortWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceVertShortWave=" + toleranceVertShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceVertShortWave=" + toleranceVertShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceVertShortWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceVertShortWave=" + toleranceVertShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceVertShortWave=" + toleranceVertShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1529,7 +1529,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1542,14 +1542,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceVertLongWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceVertLongWave=" + toleranceVertLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceVertLongWave=" + toleranceVertLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceVertLongWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceVertLongWave=" + toleranceVertLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceVertLongWave=" + toleranceVertLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1557,7 +1557,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1570,14 +1570,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceHorShortWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceHorShortWave=" + toleranceHorShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceHorShortWave=" + toleranceHorShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceHorShortWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceHorShortWave=" + toleranceHorShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceHorShortWave=" + toleranceHorShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 
 					dbCmd.ExecuteNonQuery();
 				}
@@ -1586,7 +1586,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1599,14 +1599,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, toleranceHorLongWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET ToleranceHorLongWave=" + toleranceHorLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET ToleranceHorLongWave=" + toleranceHorLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				toleranceHorLongWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceHorLongWave=" + toleranceHorLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET ToleranceHorLongWave=" + toleranceHorLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1614,7 +1614,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1627,14 +1627,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceDeltaHeight))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceDeltaHeight=" + usedPercentToleranceDeltaHeight.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceDeltaHeight=" + usedPercentToleranceDeltaHeight.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceDeltaHeight = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceDeltaHeight=" + usedPercentToleranceDeltaHeight.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceDeltaHeight=" + usedPercentToleranceDeltaHeight.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 
 					dbCmd.ExecuteNonQuery();
 				}
@@ -1643,7 +1643,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1656,14 +1656,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceDeltaLateral))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceDeltaLateral=" + usedPercentToleranceDeltaLateral.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceDeltaLateral=" + usedPercentToleranceDeltaLateral.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceDeltaLateral = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceDeltaLateral=" + usedPercentToleranceDeltaLateral.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceDeltaLateral=" + usedPercentToleranceDeltaLateral.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1671,7 +1671,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1684,14 +1684,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceDeltaCant))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceDeltaCant=" + usedPercentToleranceDeltaCant.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceDeltaCant=" + usedPercentToleranceDeltaCant.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceDeltaCant = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceDeltaCant=" + usedPercentToleranceDeltaCant.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceDeltaCant=" + usedPercentToleranceDeltaCant.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1699,7 +1699,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1712,14 +1712,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceDeltaGauge))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceDeltaGauge=" + usedPercentToleranceDeltaGauge.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceDeltaGauge=" + usedPercentToleranceDeltaGauge.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceDeltaGauge = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceDeltaGauge=" + usedPercentToleranceDeltaGauge.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceDeltaGauge=" + usedPercentToleranceDeltaGauge.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1727,7 +1727,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1740,14 +1740,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceTwist))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceTwist=" + usedPercentToleranceTwist.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceTwist=" + usedPercentToleranceTwist.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceTwist = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceTwist=" + usedPercentToleranceTwist.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceTwist=" + usedPercentToleranceTwist.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1755,7 +1755,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1768,14 +1768,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceGaugeChange))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceGaugeChange=" + usedPercentToleranceGaugeChange.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceGaugeChange=" + usedPercentToleranceGaugeChange.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceGaugeChange = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceGaugeChange=" + usedPercentToleranceGaugeChange.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceGaugeChange=" + usedPercentToleranceGaugeChange.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1783,7 +1783,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1796,14 +1796,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceVertShortWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceVertShortWave=" + usedPercentToleranceVertShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceVertShortWave=" + usedPercentToleranceVertShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceVertShortWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceVertShortWave=" + usedPercentToleranceVertShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceVertShortWave=" + usedPercentToleranceVertShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1811,7 +1811,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1824,14 +1824,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceVertLongWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceVertLongWave=" + usedPercentToleranceVertLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceVertLongWave=" + usedPercentToleranceVertLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceVertLongWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceVertLongWave=" + usedPercentToleranceVertLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceVertLongWave=" + usedPercentToleranceVertLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1839,7 +1839,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1852,14 +1852,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceHorShortWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceHorShortWave=" + usedPercentToleranceHorShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceHorShortWave=" + usedPercentToleranceHorShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceHorShortWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceHorShortWave=" + usedPercentToleranceHorShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceHorShortWave=" + usedPercentToleranceHorShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1867,7 +1867,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1880,14 +1880,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, usedPercentToleranceHorLongWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceHorLongWave=" + usedPercentToleranceHorLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET UsedPercentToleranceHorLongWave=" + usedPercentToleranceHorLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				usedPercentToleranceHorLongWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceHorLongWave=" + usedPercentToleranceHorLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET UsedPercentToleranceHorLongWave=" + usedPercentToleranceHorLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1895,7 +1895,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1908,14 +1908,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, distToProofPointVertShortWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET DistToProofPointVertShortWave=" + distToProofPointVertShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET DistToProofPointVertShortWave=" + distToProofPointVertShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				distToProofPointVertShortWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET DistToProofPointVertShortWave=" + distToProofPointVertShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET DistToProofPointVertShortWave=" + distToProofPointVertShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1923,7 +1923,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1936,14 +1936,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, distToProofPointVertLongWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET DistToProofPointVertLongWave=" + distToProofPointVertLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET DistToProofPointVertLongWave=" + distToProofPointVertLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				distToProofPointVertLongWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET DistToProofPointVertLongWave=" + distToProofPointVertLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET DistToProofPointVertLongWave=" + distToProofPointVertLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1951,7 +1951,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1964,14 +1964,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, distToProofPointHorShortWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET DistToProofPointHorShortWave=" + distToProofPointHorShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET DistToProofPointHorShortWave=" + distToProofPointHorShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				distToProofPointHorShortWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET DistToProofPointHorShortWave=" + distToProofPointHorShortWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET DistToProofPointHorShortWave=" + distToProofPointHorShortWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -1979,7 +1979,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1992,14 +1992,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, distToProofPointHorLongWave))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET DistToProofPointHorLongWave=" + distToProofPointHorLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET DistToProofPointHorLongWave=" + distToProofPointHorLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				distToProofPointHorLongWave = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET DistToProofPointHorLongWave=" + distToProofPointHorLongWave.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET DistToProofPointHorLongWave=" + distToProofPointHorLongWave.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -2007,7 +2007,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2038,7 +2038,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				twistCalcMethod = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TwistCalcMethod=" + Convert.ToInt32(twistCalcMethod).ToString() + " WHERE Id=" + id.ToString();
@@ -2049,7 +2049,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2062,14 +2062,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, twistCalcFixDistance))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET TwistCalcFixDistance=" + twistCalcFixDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET TwistCalcFixDistance=" + twistCalcFixDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				twistCalcFixDistance = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET TwistCalcFixDistance=" + twistCalcFixDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET TwistCalcFixDistance=" + twistCalcFixDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -2077,7 +2077,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2108,7 +2108,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				gaugeChangeCalcMethod = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET GaugeChangeCalcMethod=" + Convert.ToInt32(gaugeChangeCalcMethod).ToString() + " WHERE Id=" + id.ToString();
@@ -2119,7 +2119,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2132,14 +2132,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, gaugeChangeCalcFixDistance))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET GaugeChangeCalcFixDistance=" + gaugeChangeCalcFixDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET GaugeChangeCalcFixDistance=" + gaugeChangeCalcFixDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				gaugeChangeCalcFixDistance = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET GaugeChangeCalcFixDistance=" + gaugeChangeCalcFixDistance.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET GaugeChangeCalcFixDistance=" + gaugeChangeCalcFixDistance.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -2147,7 +2147,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2164,7 +2164,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				maxIterationsCorrectionList = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET MaxIterationsCorrectionList=" + maxIterationsCorrectionList.ToString() + " WHERE Id=" + id.ToString();
@@ -2175,7 +2175,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2188,14 +2188,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, lateralCorrectionMinValue))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET LateralCorrectionMinValue=" + lateralCorrectionMinValue.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET LateralCorrectionMinValue=" + lateralCorrectionMinValue.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				lateralCorrectionMinValue = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET LateralCorrectionMinValue=" + lateralCorrectionMinValue.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET LateralCorrectionMinValue=" + lateralCorrectionMinValue.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -2203,7 +2203,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2216,14 +2216,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, lateralCorrectionMaxValue))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET LateralCorrectionMaxValue=" + lateralCorrectionMaxValue.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET LateralCorrectionMaxValue=" + lateralCorrectionMaxValue.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				lateralCorrectionMaxValue = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET LateralCorrectionMaxValue=" + lateralCorrectionMaxValue.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET LateralCorrectionMaxValue=" + lateralCorrectionMaxValue.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -2231,7 +2231,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2244,14 +2244,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, heightCorrectionMinValue))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET HeightCorrectionMinValue=" + heightCorrectionMinValue.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET HeightCorrectionMinValue=" + heightCorrectionMinValue.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				heightCorrectionMinValue = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET HeightCorrectionMinValue=" + heightCorrectionMinValue.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET HeightCorrectionMinValue=" + heightCorrectionMinValue.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 
 					dbCmd.ExecuteNonQuery();
 				}
@@ -2260,7 +2260,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2273,14 +2273,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, heightCorrectionMaxValue))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET HeightCorrectionMaxValue=" + heightCorrectionMaxValue.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET HeightCorrectionMaxValue=" + heightCorrectionMaxValue.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				heightCorrectionMaxValue = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET HeightCorrectionMaxValue=" + heightCorrectionMaxValue.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET HeightCorrectionMaxValue=" + heightCorrectionMaxValue.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -2288,7 +2288,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2301,14 +2301,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, lateralCorrectionStepSize))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET LateralCorrectionStepSize=" + lateralCorrectionStepSize.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET LateralCorrectionStepSize=" + lateralCorrectionStepSize.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				lateralCorrectionStepSize = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET LateralCorrectionStepSize=" + lateralCorrectionStepSize.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET LateralCorrectionStepSize=" + lateralCorrectionStepSize.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -2316,7 +2316,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2329,14 +2329,14 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (!Values.IsEqual(value, heightCorrectionStepSize))
 			{
 				if (recordUndo)
-					undoStack.PushBack("UPDATE " + className + " SET HeightCorrectionStepSize=" + heightCorrectionStepSize.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString());
+					undoStack.PushBack("UPDATE " + className + " SET HeightCorrectionStepSize=" + heightCorrectionStepSize.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString());
 
 				heightCorrectionStepSize = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
-					dbCmd.CommandText = "UPDATE " + className + " SET HeightCorrectionStepSize=" + heightCorrectionStepSize.ToString(kvSrc.NumberFormat) + " WHERE Id=" + id.ToString();
+					dbCmd.CommandText = "UPDATE " + className + " SET HeightCorrectionStepSize=" + heightCorrectionStepSize.ToString(databaseContext.NumberFormat) + " WHERE Id=" + id.ToString();
 					dbCmd.ExecuteNonQuery();
 				}
 				finally
@@ -2344,7 +2344,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2377,7 +2377,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				fileNameLogoImageFile = string.IsNullOrEmpty(value) ? "" : value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET FileNameLogoImageFile=:nFileNameLogoImageFile WHERE Id=" + id.ToString();
@@ -2389,7 +2389,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2406,7 +2406,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedDeltaLateralCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedDeltaLateralCount=" + tolExceedDeltaLateralCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2417,7 +2417,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2434,7 +2434,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedHorShortWaveCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedHorShortWaveCount=" + tolExceedHorShortWaveCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2446,7 +2446,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2463,7 +2463,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedHorLongWaveCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedHorLongWaveCount=" + tolExceedHorLongWaveCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2474,7 +2474,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2491,7 +2491,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedGaugeDiffCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedGaugeDiffCount=" + tolExceedGaugeDiffCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2502,7 +2502,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2519,7 +2519,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedGaugeChangeCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedGaugeChangeCount=" + tolExceedGaugeChangeCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2531,7 +2531,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2548,7 +2548,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedDeltaHeightCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedDeltaHeightCount=" + tolExceedDeltaHeightCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2560,7 +2560,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2577,7 +2577,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedVertShortWaveCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedVertShortWaveCount=" + tolExceedVertShortWaveCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2588,7 +2588,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2605,7 +2605,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedVertLongWaveCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedVertLongWaveCount=" + tolExceedVertLongWaveCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2617,7 +2617,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2634,7 +2634,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedDeltaCantCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedDeltaCantCount=" + tolExceedDeltaCantCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2645,7 +2645,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2662,7 +2662,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 				tolExceedTwistCount = value;
 
-				DbCommand dbCmd = kvSrc.DbManager.Open(true);
+				DbCommand dbCmd = databaseContext.DbManager.Open(true);
 				try
 				{
 					dbCmd.CommandText = "UPDATE " + className + " SET TolExceedTwistCount=" + tolExceedTwistCount.ToString() + " WHERE Id=" + id.ToString();
@@ -2673,7 +2673,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					if (dbCmd != null)
 						dbCmd.Dispose();
 				}
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -2688,7 +2688,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 	/// </summary>
 	public override void Delete()
 	{
-		DbCommand dbCmd = kvSrc.DbManager.Open(true);
+		DbCommand dbCmd = databaseContext.DbManager.Open(true);
 		try
 		{
 			dbCmd.CommandText = "DELETE FROM SlabTrackRil2018Record WHERE SourceId=" + id.ToString() + "; ";
@@ -2701,7 +2701,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (dbCmd != null)
 				dbCmd.Dispose();
 		}
-		kvSrc.DbManager.Close();
+		databaseContext.DbManager.Close();
 
 		id = 0;
 	}
@@ -2712,22 +2712,22 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 	/// </summary>
 	public override void DeleteRecords(int nId)
 	{
-		using (DbCommand dbCmd = kvSrc.DbManager.Open(true))
+		using (DbCommand dbCmd = databaseContext.DbManager.Open(true))
 		{
 			dbCmd.CommandText = "DELETE FROM SlabTrackRil2018Record WHERE SourceId=" + id.ToString() + " AND Id=" + nId.ToString() + ";";
 			dbCmd.ExecuteNonQuery();
 		}
-		kvSrc.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 	public override void DeleteRecordsAll()
 	{
-		using (DbCommand dbCmd = kvSrc.DbManager.Open(true))
+		using (DbCommand dbCmd = databaseContext.DbManager.Open(true))
 		{
 			dbCmd.CommandText = "DELETE FROM SlabTrackRil2018Record WHERE SourceId=" + id.ToString() + ";";
 			dbCmd.ExecuteNonQuery();
 		}
-		kvSrc.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 	/// <summary>
@@ -2863,30 +2863,30 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 		// previous state.
 		properties = GetProperties();
 
-		using (DbCommand dbCmd = kvSrc.DbManager.Open(true))
+		using (DbCommand dbCmd = databaseContext.DbManager.Open(true))
 		{
 			// The value list must follow GetTablePrefix column by column. Numbers are written
-			// through kvSrc.NumberFormat so that the decimal separator in the SQL text matches the
+			// through databaseContext.NumberFormat so that the decimal separator in the SQL text matches the
 			// one the context uses. Free text goes through named parameters.
 			dbCmd.CommandText = "INSERT INTO " + className + " (" + GetTablePrefix() + ") VALUES ('" +
-				refLineId.ToString() + "', '" + zeroChainage.ToString(kvSrc.NumberFormat) + "', '" + Convert.ToInt32(reportType).ToString() + "', '" + minSleeperDistance.ToString(kvSrc.NumberFormat) + "', '" +
-				maxSleeperDistance.ToString(kvSrc.NumberFormat) + "', '" + toleranceSleeperDistance.ToString(kvSrc.NumberFormat) + "', '" + minMeasPointDistance.ToString(kvSrc.NumberFormat) + "', '" + maxMeasPointDistance.ToString(kvSrc.NumberFormat) + "', '" +
-				toleranceMeasPointDistance.ToString(kvSrc.NumberFormat) + "', '" + Convert.ToInt32(calculationStartType).ToString() + "', '" + calculationStartChainage.ToString(kvSrc.NumberFormat) + "', :nCalculationStartPointName, '" +
-				Convert.ToInt32(calculationEndType).ToString() + "', '" + calculationEndChainage.ToString(kvSrc.NumberFormat) + "', :nCalculationEndPointName, '" + Convert.ToInt32(signOfDifferences).ToString() + "', '" + decPlacesCount.ToString() + "', '" +
-				Convert.ToInt32(gaugeErrorDistribution).ToString() + "', '" + toleranceDeltaHeightMin.ToString(kvSrc.NumberFormat) + "', '" + toleranceDeltaHeightMax.ToString(kvSrc.NumberFormat) + "', '" +
-				toleranceDeltaLateralMin.ToString(kvSrc.NumberFormat) + "', '" + toleranceDeltaLateralMax.ToString(kvSrc.NumberFormat) + "', '" + toleranceDeltaCantMin.ToString(kvSrc.NumberFormat) + "', '" +
-				toleranceDeltaCantMax.ToString(kvSrc.NumberFormat) + "', '" + toleranceDeltaGaugeMin.ToString(kvSrc.NumberFormat) + "', '" + toleranceDeltaGaugeMax.ToString(kvSrc.NumberFormat) + "', '" +
-				toleranceTwist.ToString(kvSrc.NumberFormat) + "', '" + toleranceGaugeChange.ToString(kvSrc.NumberFormat) + "', '" + toleranceVertShortWave.ToString(kvSrc.NumberFormat) + "', '" +
-				toleranceVertLongWave.ToString(kvSrc.NumberFormat) + "', '" + toleranceHorShortWave.ToString(kvSrc.NumberFormat) + "', '" +
-				toleranceHorLongWave.ToString(kvSrc.NumberFormat) + "', '" + usedPercentToleranceDeltaHeight.ToString(kvSrc.NumberFormat) + "', '" + usedPercentToleranceDeltaLateral.ToString(kvSrc.NumberFormat) +
-				"', '" + usedPercentToleranceDeltaCant.ToString(kvSrc.NumberFormat) + "', '" + usedPercentToleranceDeltaGauge.ToString(kvSrc.NumberFormat) + "', '" +
-				usedPercentToleranceTwist.ToString(kvSrc.NumberFormat) + "', '" + usedPercentToleranceGaugeChange.ToString(kvSrc.NumberFormat) + "', '" + usedPercentToleranceVertShortWave.ToString(kvSrc.NumberFormat) + "', '" +
-				usedPercentToleranceVertLongWave.ToString(kvSrc.NumberFormat) + "', '" + usedPercentToleranceHorShortWave.ToString(kvSrc.NumberFormat) + "', '" + usedPercentToleranceHorLongWave.ToString(kvSrc.NumberFormat) + "', '" +
-				distToProofPointVertShortWave.ToString(kvSrc.NumberFormat) + "', '" + distToProofPointVertLongWave.ToString(kvSrc.NumberFormat) + "', '" + distToProofPointHorShortWave.ToString(kvSrc.NumberFormat) + "', '" + distToProofPointHorLongWave.ToString(kvSrc.NumberFormat) + "', '" +
-				Convert.ToInt32(twistCalcMethod).ToString() + "', '" + twistCalcFixDistance.ToString(kvSrc.NumberFormat) + "', '" + Convert.ToInt32(gaugeChangeCalcMethod).ToString() + "', '" +
-				gaugeChangeCalcFixDistance.ToString(kvSrc.NumberFormat) + "', '" + maxIterationsCorrectionList.ToString() + "', '" +
-				lateralCorrectionMinValue.ToString(kvSrc.NumberFormat) + "', '" + lateralCorrectionMaxValue.ToString(kvSrc.NumberFormat) + "', '" + lateralCorrectionStepSize.ToString(kvSrc.NumberFormat) + "', '" +
-				heightCorrectionMinValue.ToString(kvSrc.NumberFormat) + "', '" + heightCorrectionMaxValue.ToString(kvSrc.NumberFormat) + "', '" + heightCorrectionStepSize.ToString(kvSrc.NumberFormat) + "', :nFileNameLogoImageFile, '" +
+				refLineId.ToString() + "', '" + zeroChainage.ToString(databaseContext.NumberFormat) + "', '" + Convert.ToInt32(reportType).ToString() + "', '" + minSleeperDistance.ToString(databaseContext.NumberFormat) + "', '" +
+				maxSleeperDistance.ToString(databaseContext.NumberFormat) + "', '" + toleranceSleeperDistance.ToString(databaseContext.NumberFormat) + "', '" + minMeasPointDistance.ToString(databaseContext.NumberFormat) + "', '" + maxMeasPointDistance.ToString(databaseContext.NumberFormat) + "', '" +
+				toleranceMeasPointDistance.ToString(databaseContext.NumberFormat) + "', '" + Convert.ToInt32(calculationStartType).ToString() + "', '" + calculationStartChainage.ToString(databaseContext.NumberFormat) + "', :nCalculationStartPointName, '" +
+				Convert.ToInt32(calculationEndType).ToString() + "', '" + calculationEndChainage.ToString(databaseContext.NumberFormat) + "', :nCalculationEndPointName, '" + Convert.ToInt32(signOfDifferences).ToString() + "', '" + decPlacesCount.ToString() + "', '" +
+				Convert.ToInt32(gaugeErrorDistribution).ToString() + "', '" + toleranceDeltaHeightMin.ToString(databaseContext.NumberFormat) + "', '" + toleranceDeltaHeightMax.ToString(databaseContext.NumberFormat) + "', '" +
+				toleranceDeltaLateralMin.ToString(databaseContext.NumberFormat) + "', '" + toleranceDeltaLateralMax.ToString(databaseContext.NumberFormat) + "', '" + toleranceDeltaCantMin.ToString(databaseContext.NumberFormat) + "', '" +
+				toleranceDeltaCantMax.ToString(databaseContext.NumberFormat) + "', '" + toleranceDeltaGaugeMin.ToString(databaseContext.NumberFormat) + "', '" + toleranceDeltaGaugeMax.ToString(databaseContext.NumberFormat) + "', '" +
+				toleranceTwist.ToString(databaseContext.NumberFormat) + "', '" + toleranceGaugeChange.ToString(databaseContext.NumberFormat) + "', '" + toleranceVertShortWave.ToString(databaseContext.NumberFormat) + "', '" +
+				toleranceVertLongWave.ToString(databaseContext.NumberFormat) + "', '" + toleranceHorShortWave.ToString(databaseContext.NumberFormat) + "', '" +
+				toleranceHorLongWave.ToString(databaseContext.NumberFormat) + "', '" + usedPercentToleranceDeltaHeight.ToString(databaseContext.NumberFormat) + "', '" + usedPercentToleranceDeltaLateral.ToString(databaseContext.NumberFormat) +
+				"', '" + usedPercentToleranceDeltaCant.ToString(databaseContext.NumberFormat) + "', '" + usedPercentToleranceDeltaGauge.ToString(databaseContext.NumberFormat) + "', '" +
+				usedPercentToleranceTwist.ToString(databaseContext.NumberFormat) + "', '" + usedPercentToleranceGaugeChange.ToString(databaseContext.NumberFormat) + "', '" + usedPercentToleranceVertShortWave.ToString(databaseContext.NumberFormat) + "', '" +
+				usedPercentToleranceVertLongWave.ToString(databaseContext.NumberFormat) + "', '" + usedPercentToleranceHorShortWave.ToString(databaseContext.NumberFormat) + "', '" + usedPercentToleranceHorLongWave.ToString(databaseContext.NumberFormat) + "', '" +
+				distToProofPointVertShortWave.ToString(databaseContext.NumberFormat) + "', '" + distToProofPointVertLongWave.ToString(databaseContext.NumberFormat) + "', '" + distToProofPointHorShortWave.ToString(databaseContext.NumberFormat) + "', '" + distToProofPointHorLongWave.ToString(databaseContext.NumberFormat) + "', '" +
+				Convert.ToInt32(twistCalcMethod).ToString() + "', '" + twistCalcFixDistance.ToString(databaseContext.NumberFormat) + "', '" + Convert.ToInt32(gaugeChangeCalcMethod).ToString() + "', '" +
+				gaugeChangeCalcFixDistance.ToString(databaseContext.NumberFormat) + "', '" + maxIterationsCorrectionList.ToString() + "', '" +
+				lateralCorrectionMinValue.ToString(databaseContext.NumberFormat) + "', '" + lateralCorrectionMaxValue.ToString(databaseContext.NumberFormat) + "', '" + lateralCorrectionStepSize.ToString(databaseContext.NumberFormat) + "', '" +
+				heightCorrectionMinValue.ToString(databaseContext.NumberFormat) + "', '" + heightCorrectionMaxValue.ToString(databaseContext.NumberFormat) + "', '" + heightCorrectionStepSize.ToString(databaseContext.NumberFormat) + "', :nFileNameLogoImageFile, '" +
 				tolExceedDeltaLateralCount.ToString() + "', '" + tolExceedHorShortWaveCount.ToString() + "', '" + tolExceedHorLongWaveCount.ToString() + "', '" + tolExceedGaugeDiffCount.ToString() + "', '" + tolExceedGaugeChangeCount.ToString() + "', '" +
 				tolExceedDeltaHeightCount.ToString() + "', '" + tolExceedVertShortWaveCount.ToString() + "', '" + tolExceedVertLongWaveCount.ToString() + "', '" + tolExceedDeltaCantCount.ToString() + "', '" +
 				tolExceedTwistCount.ToString() + "', '" + properties.ToString() +
@@ -2915,7 +2915,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			dbCmd.CommandText = "SELECT MAX(Id) FROM " + className + ";";
 			id = Convert.ToInt32(dbCmd.ExecuteScalar());
 		}
-		kvSrc.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 	/// <summary>
@@ -2925,7 +2925,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 	{
 		List<SlabTrackRil2018Record> list = new List<SlabTrackRil2018Record>();
 
-		using (DbCommand dbCmd = kvSrc.DbManager.Open(true))
+		using (DbCommand dbCmd = databaseContext.DbManager.Open(true))
 		{
 			dbCmd.CommandText = "SELECT " + SlabTrackPointRecord.GetColumnList() + " FROM SlabTrackRil2018Record WHERE SourceId=" + id.ToString() + " AND Id=" + nId.ToString() + ";";
 			int i = 0;
@@ -2936,18 +2936,18 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 					while (reader.Read())
 					{
 						++i;
-						list.Add((SlabTrackRil2018Record)SlabTrackPointRecord.FromReader(reader, kvSrc, recordUndo));
+						list.Add((SlabTrackRil2018Record)SlabTrackPointRecord.FromReader(reader, databaseContext, recordUndo));
 					}
 				}
 			}
 			catch (Exception ex)
 			{
-				kvSrc.DbManager.RollBack = true;
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.RollBack = true;
+				databaseContext.DbManager.Close();
 				throw new Exception(string.Format("Exception after {0} reads : {1}", i, ex.ToString()), ex);
 			}
 		}
-		kvSrc.DbManager.Close();
+		databaseContext.DbManager.Close();
 
 		return list;
 	}
@@ -2956,7 +2956,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 	{
 		List<SlabTrackRil2018Record> list = new List<SlabTrackRil2018Record>();
 
-		using (DbCommand dbCmd = kvSrc.DbManager.Open(true))
+		using (DbCommand dbCmd = databaseContext.DbManager.Open(true))
 		{
 			dbCmd.CommandText = "SELECT " + SlabTrackPointRecord.GetColumnList() + " FROM SlabTrackRil2018Record WHERE SourceId=" + id.ToString() + ";";
 			try
@@ -2965,18 +2965,18 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 				{
 					while (reader.Read())
 					{
-						list.Add((SlabTrackRil2018Record)SlabTrackPointRecord.FromReader(reader, kvSrc, recordUndo));
+						list.Add((SlabTrackRil2018Record)SlabTrackPointRecord.FromReader(reader, databaseContext, recordUndo));
 					}
 				}
 			}
 			catch (Exception)
 			{
-				kvSrc.DbManager.RollBack = true;
-				kvSrc.DbManager.Close();
+				databaseContext.DbManager.RollBack = true;
+				databaseContext.DbManager.Close();
 				throw;
 			}
 		}
-		kvSrc.DbManager.Close();
+		databaseContext.DbManager.Close();
 
 		return list;
 	}
@@ -3029,7 +3029,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 
 		properties = nValue;
 
-		DbCommand dbCmd = kvSrc.DbManager.Open(true);
+		DbCommand dbCmd = databaseContext.DbManager.Open(true);
 		try
 		{
 			dbCmd.CommandText = "UPDATE " + className + " SET Properties=" + properties.ToString() + " WHERE Id=" + id.ToString();
@@ -3040,7 +3040,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 			if (dbCmd != null)
 				dbCmd.Dispose();
 		}
-		kvSrc.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 	private bool getProperty(int nValue, int nBit)
@@ -3090,7 +3090,7 @@ internal class SlabTrackReport : SlabTrackRil2018, IIdentifiable
 		foreach (SlabTrackRil2018Record curRecord in nRecords)
 		{
 			// Each copy gets the same undo setting and database context as this report.
-			SlabTrackPointRecord nRecord = new SlabTrackPointRecord(recordUndo, kvSrc);
+			SlabTrackPointRecord nRecord = new SlabTrackPointRecord(recordUndo, databaseContext);
 			nRecord.Init(this, curRecord);
 		}
 	}

@@ -16,7 +16,7 @@ using System.Text;
 /// </summary>
 internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IIdentifiable, IEquatable<AlneLor.Data.Monitoring.MonitorTrackJob>
 {
-   private DatabaseContext prParameters;
+   private DatabaseContext databaseContext;
    protected bool isReadOnly;
    private int mMonId;
    private const string TableName = "mon_job";
@@ -55,7 +55,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
    /// </summary>
    public SqlMonitorTrackJob(DatabaseContext parms, bool readOnly)
    {
-      prParameters = parms;
+      databaseContext = parms;
       isReadOnly = readOnly;
    }
 
@@ -130,7 +130,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          {
             // Stored in cleaned form, so reading Name back can differ from the value that was set.
             mName = DataChecker.CreateValidName(value);
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                // The name goes in as a parameter so any characters in it stay part of the value.
@@ -142,7 +142,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
       }
    }
@@ -160,12 +160,12 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mPointRaster))
          {
             mPointRaster = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                // NumberFormat keeps the decimal point independent of the user's culture, so the
                // text parses as a number in SQLite.
-               cmd.CommandText = "UPDATE " + TableName + " SET PointRaster=" + mPointRaster.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET PointRaster=" + mPointRaster.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
@@ -174,7 +174,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             }
             // Closed after the command is disposed, so each setter is one short open, write and
             // close cycle.
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -193,17 +193,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mStartChainage))
          {
             mStartChainage = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET StartChainage=" + mStartChainage.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET StartChainage=" + mStartChainage.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -222,17 +222,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mEndChainage))
          {
             mEndChainage = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET EndChainage=" + mEndChainage.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET EndChainage=" + mEndChainage.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -251,17 +251,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceDQMin))
          {
             mToleranceDQMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDQMin=" + mToleranceDQMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDQMin=" + mToleranceDQMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -280,17 +280,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceDQMax))
          {
             mToleranceDQMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDQMax=" + mToleranceDQMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDQMax=" + mToleranceDQMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -309,17 +309,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceDHMin))
          {
             mToleranceDHMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDHMin=" + mToleranceDHMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDHMin=" + mToleranceDHMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -338,17 +338,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceDHMax))
          {
             mToleranceDHMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDHMax=" + mToleranceDHMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDHMax=" + mToleranceDHMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -367,17 +367,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceDCantMin))
          {
             mToleranceDCantMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDCantMin=" + mToleranceDCantMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDCantMin=" + mToleranceDCantMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -396,17 +396,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceDCantMax))
          {
             mToleranceDCantMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDCantMax=" + mToleranceDCantMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDCantMax=" + mToleranceDCantMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -425,17 +425,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceDGaugeMin))
          {
             mToleranceDGaugeMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDGaugeMin=" + mToleranceDGaugeMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDGaugeMin=" + mToleranceDGaugeMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -454,17 +454,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceDGaugeMax))
          {
             mToleranceDGaugeMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDGaugeMax=" + mToleranceDGaugeMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceDGaugeMax=" + mToleranceDGaugeMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -561,17 +561,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceWarnDQMin))
          {
             mToleranceWarnDQMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDQMin=" + mToleranceWarnDQMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDQMin=" + mToleranceWarnDQMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -590,17 +590,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceWarnDQMax))
          {
             mToleranceWarnDQMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDQMax=" + mToleranceWarnDQMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDQMax=" + mToleranceWarnDQMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -619,17 +619,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceWarnDHMin))
          {
             mToleranceWarnDHMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDHMin=" + mToleranceWarnDHMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDHMin=" + mToleranceWarnDHMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -648,17 +648,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceWarnDHMax))
          {
             mToleranceWarnDHMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDHMax=" + mToleranceWarnDHMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDHMax=" + mToleranceWarnDHMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -677,17 +677,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceWarnDCantMin))
          {
             mToleranceWarnDCantMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDCantMin=" + mToleranceWarnDCantMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDCantMin=" + mToleranceWarnDCantMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -706,17 +706,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceWarnDCantMax))
          {
             mToleranceWarnDCantMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDCantMax=" + mToleranceWarnDCantMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDCantMax=" + mToleranceWarnDCantMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -735,17 +735,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceWarnDGaugeMin))
          {
             mToleranceWarnDGaugeMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDGaugeMin=" + mToleranceWarnDGaugeMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDGaugeMin=" + mToleranceWarnDGaugeMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -764,17 +764,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mToleranceWarnDGaugeMax))
          {
             mToleranceWarnDGaugeMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDGaugeMax=" + mToleranceWarnDGaugeMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET ToleranceWarnDGaugeMax=" + mToleranceWarnDGaugeMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -958,17 +958,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mRasterDQMin))
          {
             mRasterDQMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET RasterDQMin=" + mRasterDQMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET RasterDQMin=" + mRasterDQMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -987,17 +987,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mRasterDQMax))
          {
             mRasterDQMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET RasterDQMax=" + mRasterDQMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET RasterDQMax=" + mRasterDQMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1016,17 +1016,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mRasterDHMin))
          {
             mRasterDHMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET RasterDHMin=" + mRasterDHMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET RasterDHMin=" + mRasterDHMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1045,17 +1045,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mRasterDHMax))
          {
             mRasterDHMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET RasterDHMax=" + mRasterDHMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET RasterDHMax=" + mRasterDHMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1074,17 +1074,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mRasterDCantMin))
          {
             mRasterDCantMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET RasterDCantMin=" + mRasterDCantMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET RasterDCantMin=" + mRasterDCantMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1103,17 +1103,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mRasterDCantMax))
          {
             mRasterDCantMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET RasterDCantMax=" + mRasterDCantMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET RasterDCantMax=" + mRasterDCantMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1132,17 +1132,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mRasterDGaugeMin))
          {
             mRasterDGaugeMin = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET RasterDGaugeMin=" + mRasterDGaugeMin.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET RasterDGaugeMin=" + mRasterDGaugeMin.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1161,17 +1161,17 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (!Values.IsEqual(value, mRasterDGaugeMax))
          {
             mRasterDGaugeMax = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
-               cmd.CommandText = "UPDATE " + TableName + " SET RasterDGaugeMax=" + mRasterDGaugeMax.ToString(prParameters.NumberFormat) + " WHERE MonId=" + mMonId;
+               cmd.CommandText = "UPDATE " + TableName + " SET RasterDGaugeMax=" + mRasterDGaugeMax.ToString(databaseContext.NumberFormat) + " WHERE MonId=" + mMonId;
                cmd.ExecuteNonQuery();
             }
             finally
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1192,7 +1192,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (value != mHeaderSection)
          {
             mHeaderSection = DataChecker.CreateValidName(value);
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                cmd.CommandText = "UPDATE " + TableName + " SET HeaderSection=@HeaderSection WHERE MonId=" + mMonId;
@@ -1203,7 +1203,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1222,7 +1222,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (value != mHeaderProject)
          {
             mHeaderProject = DataChecker.CreateValidName(value);
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                cmd.CommandText = "UPDATE " + TableName + " SET HeaderProject=@HeaderProject WHERE MonId=" + mMonId;
@@ -1233,7 +1233,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1252,7 +1252,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (value != mHeaderTrack)
          {
             mHeaderTrack = DataChecker.CreateValidName(value);
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                cmd.CommandText = "UPDATE " + TableName + " SET HeaderTrack=@HeaderTrack WHERE MonId=" + mMonId;
@@ -1263,7 +1263,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1370,7 +1370,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (value != mTrackPosition)
          {
             mTrackPosition = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                // Enums are stored as their integer value. FromReader maps them back with
@@ -1382,7 +1382,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1400,7 +1400,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          int id = mRefTrackId;
          if (id > 0 && mMonitorTrackReference == null)
          {
-            mMonitorTrackReference = SqlMonitorTrack.GetById(mRefTrackId, prParameters, isReadOnly);
+            mMonitorTrackReference = SqlMonitorTrack.GetById(mRefTrackId, databaseContext, isReadOnly);
          }
 
          return mMonitorTrackReference;
@@ -1420,7 +1420,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          int newDummy = mRefTrackId;
          if (dummy != newDummy)
          {
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                cmd.CommandText = "UPDATE " + TableName + " SET RefTrackId=" + mRefTrackId.ToString() + " WHERE MonId=" + mMonId;
@@ -1430,7 +1430,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1447,7 +1447,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          int id = mRefPointsId;
          if (id > 0 && mRefPointListRef == null)
          {
-            mRefPointListRef = StoredRefPointList.FindById(mRefPointsId, prParameters, isReadOnly);
+            mRefPointListRef = StoredRefPointList.FindById(mRefPointsId, databaseContext, isReadOnly);
          }
 
          return mRefPointListRef;
@@ -1467,7 +1467,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          int newDummy = mRefPointsId;
          if (dummy != newDummy)
          {
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                cmd.CommandText = "UPDATE " + TableName + " SET RefPointsId=" + mRefPointsId.ToString() + " WHERE MonId=" + mMonId;
@@ -1477,7 +1477,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
       }
 
@@ -1495,7 +1495,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (mInterpolationMethod != value)
          {
             mInterpolationMethod = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                // Stored as an int, like TrackPosition. Existing rows depend on the enum's numeric
@@ -1507,7 +1507,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1534,7 +1534,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          // The reference track becomes a fresh row with no owning job, so deleting the source job
          // does not remove it. It is assigned only after it exists, so RefTrackId gets its real
          // id.
-         SqlMonitorTrack refTrack = new SqlMonitorTrack(prParameters, isReadOnly);
+         SqlMonitorTrack refTrack = new SqlMonitorTrack(databaseContext, isReadOnly);
          refTrack.Init(null, job.ReferenceTrack);
          ReferenceTrack = refTrack;
       }
@@ -1543,7 +1543,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
       // Tracks reads them back from the database each time.
       foreach (MonitorTrack givenTrack in job.Tracks)
       {
-         SqlMonitorTrack track = new SqlMonitorTrack(prParameters, isReadOnly);
+         SqlMonitorTrack track = new SqlMonitorTrack(databaseContext, isReadOnly);
          track.Init(this, givenTrack);
       }
 
@@ -1633,27 +1633,27 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
       mHeaderSection = HeaderSection;
       // The column list from GetColumns and the VALUES order below must stay aligned one to one.
       // Adding a column means changing both places and the ordinals in FromReader.
-      DbCommand cmd = prParameters.DbManager.Open(true);
+      DbCommand cmd = databaseContext.DbManager.Open(true);
       try
       {
          // MonId is given as NULL so SQLite assigns the row id. Numbers are formatted with
          // NumberFormat so the decimal separator is one SQLite accepts whatever the current
          // culture. Text values go in as parameters.
          cmd.CommandText = "INSERT INTO " + TableName + "(" + GetColumns() + ") VALUES (NULL,@Name," +
-               mPointRaster.ToString(prParameters.NumberFormat) + "," + mStartChainage.ToString(prParameters.NumberFormat) + "," +
-               mEndChainage.ToString(prParameters.NumberFormat) + "," + mToleranceDQMin.ToString(prParameters.NumberFormat) + "," +
-               mToleranceDQMax.ToString(prParameters.NumberFormat) + "," + mToleranceDHMin.ToString(prParameters.NumberFormat) + "," +
-               mToleranceDHMax.ToString(prParameters.NumberFormat) + "," + mToleranceDCantMin.ToString(prParameters.NumberFormat) + "," +
-               mToleranceDCantMax.ToString(prParameters.NumberFormat) + "," + mToleranceDGaugeMin.ToString(prParameters.NumberFormat) + "," +
-               mToleranceDGaugeMax.ToString(prParameters.NumberFormat) + "," + mToleranceWarnDQMin.ToString(prParameters.NumberFormat) + "," +
-               mToleranceWarnDQMax.ToString(prParameters.NumberFormat) + "," + mToleranceWarnDHMin.ToString(prParameters.NumberFormat) + "," +
-               mToleranceWarnDHMax.ToString(prParameters.NumberFormat) + "," + mToleranceWarnDCantMin.ToString(prParameters.NumberFormat) + "," +
-               mToleranceWarnDCantMax.ToString(prParameters.NumberFormat) + "," + mToleranceWarnDGaugeMin.ToString(prParameters.NumberFormat) + "," +
-               mToleranceWarnDGaugeMax.ToString(prParameters.NumberFormat) + "," + mRasterDQMin.ToString(prParameters.NumberFormat) + "," +
-               mRasterDQMax.ToString(prParameters.NumberFormat) + "," + mRasterDHMin.ToString(prParameters.NumberFormat) + "," +
-               mRasterDHMax.ToString(prParameters.NumberFormat) + "," + mRasterDCantMin.ToString(prParameters.NumberFormat) + "," +
-               mRasterDCantMax.ToString(prParameters.NumberFormat) + "," + mRasterDGaugeMin.ToString(prParameters.NumberFormat) + "," +
-               mRasterDGaugeMax.ToString(prParameters.NumberFormat) + ",@HeaderProject,@HeaderTrack,@HeaderSection," +
+               mPointRaster.ToString(databaseContext.NumberFormat) + "," + mStartChainage.ToString(databaseContext.NumberFormat) + "," +
+               mEndChainage.ToString(databaseContext.NumberFormat) + "," + mToleranceDQMin.ToString(databaseContext.NumberFormat) + "," +
+               mToleranceDQMax.ToString(databaseContext.NumberFormat) + "," + mToleranceDHMin.ToString(databaseContext.NumberFormat) + "," +
+               mToleranceDHMax.ToString(databaseContext.NumberFormat) + "," + mToleranceDCantMin.ToString(databaseContext.NumberFormat) + "," +
+               mToleranceDCantMax.ToString(databaseContext.NumberFormat) + "," + mToleranceDGaugeMin.ToString(databaseContext.NumberFormat) + "," +
+               mToleranceDGaugeMax.ToString(databaseContext.NumberFormat) + "," + mToleranceWarnDQMin.ToString(databaseContext.NumberFormat) + "," +
+               mToleranceWarnDQMax.ToString(databaseContext.NumberFormat) + "," + mToleranceWarnDHMin.ToString(databaseContext.NumberFormat) + "," +
+               mToleranceWarnDHMax.ToString(databaseContext.NumberFormat) + "," + mToleranceWarnDCantMin.ToString(databaseContext.NumberFormat) + "," +
+               mToleranceWarnDCantMax.ToString(databaseContext.NumberFormat) + "," + mToleranceWarnDGaugeMin.ToString(databaseContext.NumberFormat) + "," +
+               mToleranceWarnDGaugeMax.ToString(databaseContext.NumberFormat) + "," + mRasterDQMin.ToString(databaseContext.NumberFormat) + "," +
+               mRasterDQMax.ToString(databaseContext.NumberFormat) + "," + mRasterDHMin.ToString(databaseContext.NumberFormat) + "," +
+               mRasterDHMax.ToString(databaseContext.NumberFormat) + "," + mRasterDCantMin.ToString(databaseContext.NumberFormat) + "," +
+               mRasterDCantMax.ToString(databaseContext.NumberFormat) + "," + mRasterDGaugeMin.ToString(databaseContext.NumberFormat) + "," +
+               mRasterDGaugeMax.ToString(databaseContext.NumberFormat) + ",@HeaderProject,@HeaderTrack,@HeaderSection," +
                Convert.ToInt32(mTrackPosition).ToString() + "," + mRefTrackId.ToString() + "," + mRefPointsId.ToString() + "," +
                Convert.ToInt32(mInterpolationMethod).ToString() + "," + mColorScheme.ToString() + "," + mOptions.ToString() + ")";
          cmd.Parameters.Add(new SQLiteParameter("@Name", mName));
@@ -1672,7 +1672,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
       {
          cmd?.Dispose();
       }
-      prParameters.DbManager.Close();
+      databaseContext.DbManager.Close();
    }
 
    /// <summary>
@@ -1684,7 +1684,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
       get
       {
          List<MonitorTrack> tracks = new List<MonitorTrack>();
-         DbCommand cmd = prParameters.DbManager.Open(true);
+         DbCommand cmd = databaseContext.DbManager.Open(true);
          try
          {
             cmd.CommandText = "SELECT " + SqlMonitorTrack.Columns() + " FROM mon_tracks WHERE MonId=" + mMonId;
@@ -1692,21 +1692,21 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                while (reader.Read())
                {
-                  tracks.Add(SqlMonitorTrack.FromReader(reader, prParameters, isReadOnly));
+                  tracks.Add(SqlMonitorTrack.FromReader(reader, databaseContext, isReadOnly));
                }
             }
          }
          catch (Exception)
          {
-            prParameters.DbManager.RollBack = true;
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.RollBack = true;
+            databaseContext.DbManager.Close();
             throw;
          }
          finally
          {
             cmd?.Dispose();
          }
-         prParameters.DbManager.Close();
+         databaseContext.DbManager.Close();
          return tracks;
       }
 
@@ -1732,7 +1732,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (dummy != value)
          {
             mOptions = value;
-            DbCommand cmd = prParameters.DbManager.Open(true);
+            DbCommand cmd = databaseContext.DbManager.Open(true);
             try
             {
                cmd.CommandText = "UPDATE " + TableName + " SET Options=" + mOptions.ToString() + " WHERE MonId=" + mMonId;
@@ -1742,7 +1742,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
             {
                cmd?.Dispose();
             }
-            prParameters.DbManager.Close();
+            databaseContext.DbManager.Close();
          }
 
       }
@@ -1892,7 +1892,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          if (refPoints != null && refPoints.IsHidden)
             refPoints.Delete();
 
-         DbCommand cmd = prParameters.DbManager.Open(true);
+         DbCommand cmd = databaseContext.DbManager.Open(true);
          try
          {
             cmd.CommandText = "DELETE FROM " + TableName + " WHERE MonId=" + mMonId.ToString() + InUseFunction;
@@ -1910,7 +1910,7 @@ internal class SqlMonitorTrackJob : AlneLor.Data.Monitoring.MonitorTrackJob, IId
          {
             cmd?.Dispose();
          }
-         prParameters.DbManager.Close();
+         databaseContext.DbManager.Close();
          // After deletion the id is 0, so a second Delete does nothing. Equals and GetHashCode
          // then see this job as unsaved.
          mMonId = 0;

@@ -13,7 +13,7 @@ internal class SqliteAxis : Axis
 {
   public SqliteAxis(bool isDesignLayer, DatabaseContext callerDataFactory)
   {
-    this.m_DataFactory = callerDataFactory;
+    this.context = callerDataFactory;
     this.m_IsDesignLayer = isDesignLayer;
     this.m_TableName = StringTable.pao(145017);
   }
@@ -29,7 +29,7 @@ internal class SqliteAxis : Axis
 
   private void LoadAxis(int axisIndex)
   {
-    using (DbCommand command = this.m_DataFactory.DbManager.Open(true))
+    using (DbCommand command = this.context.DbManager.Open(true))
     {
       // The index is an int, so concatenating it into the SQL text cannot inject anything beyond
       // digits.
@@ -44,7 +44,7 @@ internal class SqliteAxis : Axis
         }
       }
     }
-    this.m_DataFactory.DbManager.Close();
+    this.context.DbManager.Close();
   }
 
   public override string Name
@@ -59,7 +59,7 @@ internal class SqliteAxis : Axis
       if (!(value != this.m_Name))
         return;
       this.m_Name = value;
-      DbCommand command = this.m_DataFactory.DbManager.Open(true);
+      DbCommand command = this.context.DbManager.Open(true);
       try
       {
         command.CommandText = StringTable.pao(145043) + this.m_TableName + StringTable.pao(145067) + this.m_AxisIndex.ToString();
@@ -72,7 +72,7 @@ internal class SqliteAxis : Axis
         if (command != null)
           command.Dispose();
       }
-      this.m_DataFactory.DbManager.Close();
+      this.context.DbManager.Close();
     }
   }
 
@@ -87,7 +87,7 @@ internal class SqliteAxis : Axis
       if (value == this.m_Checked)
         return;
       this.m_Checked = value;
-      DbCommand command = this.m_DataFactory.DbManager.Open(true);
+      DbCommand command = this.context.DbManager.Open(true);
       try
       {
         // The flag is stored as the integers 0 or 1, matching LoadAxis, which reads it back with
@@ -100,7 +100,7 @@ internal class SqliteAxis : Axis
         if (command != null)
           command.Dispose();
       }
-      this.m_DataFactory.DbManager.Close();
+      this.context.DbManager.Close();
     }
   }
 
@@ -113,7 +113,7 @@ internal class SqliteAxis : Axis
     get
     {
       List<AxisElement> objList = new List<AxisElement>();
-      DbCommand command = this.m_DataFactory.DbManager.Open(true);
+      DbCommand command = this.context.DbManager.Open(true);
       try
       {
         command.CommandText = StringTable.pao(145132) + this.m_AxisIndex.ToString() + StringTable.pao(182589);
@@ -124,7 +124,7 @@ internal class SqliteAxis : Axis
             ErrorStatus status = (ErrorStatus) reader.GetInt32(14);
             RampType rampType = (RampType) reader.GetInt32(15);
             AxisType axisType = (AxisType) reader.GetInt32(16);
-            objList.Add(new DbAxisElement(reader.GetInt32(0), reader.GetInt32(1), reader.GetInt32(2), reader.GetDouble(3), reader.GetDouble(4), reader.GetDouble(5), reader.GetDouble(6), reader.GetDouble(7), reader.GetDouble(8), reader.GetDouble(9), reader.GetDouble(10), reader.GetDouble(11), reader.GetDouble(12), reader.GetDouble(13), status, rampType, axisType, this.m_IsDesignLayer, this.m_DataFactory));
+            objList.Add(new DbAxisElement(reader.GetInt32(0), reader.GetInt32(1), reader.GetInt32(2), reader.GetDouble(3), reader.GetDouble(4), reader.GetDouble(5), reader.GetDouble(6), reader.GetDouble(7), reader.GetDouble(8), reader.GetDouble(9), reader.GetDouble(10), reader.GetDouble(11), reader.GetDouble(12), reader.GetDouble(13), status, rampType, axisType, this.m_IsDesignLayer, this.context));
           }
         }
       }
@@ -132,8 +132,8 @@ internal class SqliteAxis : Axis
       {
         // On failure the transaction is marked for rollback before the connection is closed, and
         // the exception is rethrown.
-        this.m_DataFactory.DbManager.RollBack = true;
-        this.m_DataFactory.DbManager.Close();
+        this.context.DbManager.RollBack = true;
+        this.context.DbManager.Close();
         throw;
       }
       finally
@@ -141,7 +141,7 @@ internal class SqliteAxis : Axis
         if (command != null)
           command.Dispose();
       }
-      this.m_DataFactory.DbManager.Close();
+      this.context.DbManager.Close();
       return objList;
     }
   }
@@ -158,7 +158,7 @@ internal class SqliteAxis : Axis
 
   private void InsertAxis(string name, bool checkedOk)
   {
-    using (DbCommand command = this.m_DataFactory.DbManager.Open(true))
+    using (DbCommand command = this.context.DbManager.Open(true))
     {
       command.CommandText = StringTable.pao(182607) + this.m_TableName + StringTable.pao(182594) + Convert.ToInt32(checkedOk).ToString() + StringTable.pao(182628);
       command.Parameters.Add(new SQLiteParameter(StringTable.pao(182626), name));
@@ -174,7 +174,7 @@ internal class SqliteAxis : Axis
         this.m_Checked = checkedOk;
       }
     }
-    this.m_DataFactory.DbManager.Close();
+    this.context.DbManager.Close();
   }
 
   public int RecordId
@@ -191,7 +191,7 @@ internal class SqliteAxis : Axis
   /// </summary>
   public override void Delete()
   {
-    using (DbCommand command = this.m_DataFactory.DbManager.Open(true))
+    using (DbCommand command = this.context.DbManager.Open(true))
     {
       command.CommandText = StringTable.pao(182660) + this.m_AxisIndex.ToString() + StringTable.pao(182696);
       command.ExecuteNonQuery();
@@ -200,11 +200,11 @@ internal class SqliteAxis : Axis
       this.m_AxisIndex = 0;
       this.m_Name = "";
     }
-    this.m_DataFactory.DbManager.Close();
+    this.context.DbManager.Close();
   }
 
   private int m_AxisIndex;
-  private DatabaseContext m_DataFactory;
+  private DatabaseContext context;
   private string m_TableName;
   private bool m_IsDesignLayer;
 }

@@ -17,7 +17,7 @@ internal class SqliteThirdRailData : ThirdRailData
     /// <summary>
     /// Database context
     /// </summary>
-    private readonly DatabaseContext pr;
+    private readonly DatabaseContext databaseContext;
     /// <summary>
     /// ProjectType
     /// </summary>
@@ -30,9 +30,9 @@ internal class SqliteThirdRailData : ThirdRailData
     /// <summary>
     /// Creation
     /// </summary>
-    public SqliteThirdRailData(AlneLor.ProjectType prt, bool undoEnabled, DatabaseContext pr) : base()
+    public SqliteThirdRailData(AlneLor.ProjectType prt, bool undoEnabled, DatabaseContext databaseContext) : base()
     {
-        this.pr = pr;
+        this.databaseContext = databaseContext;
         this.undoEnabled = undoEnabled;
         this.prt = prt;
     }
@@ -44,7 +44,7 @@ internal class SqliteThirdRailData : ThirdRailData
     public override ThirdRailProject CreateThirdRailProject()
     {
         // The project is created empty; it needs Init before it gets a database row and an id.
-        return new SqliteThirdRailProject(undoEnabled, pr);
+        return new SqliteThirdRailProject(undoEnabled, databaseContext);
     }
     /// <summary>
     /// Creates a profile record
@@ -52,7 +52,7 @@ internal class SqliteThirdRailData : ThirdRailData
     /// <returns></returns>
     public override ThirdRailRecord CreateThirdRailRecord()
     {
-        return new ThirdRailStakeoutEntry(undoEnabled, pr);
+        return new ThirdRailStakeoutEntry(undoEnabled, databaseContext);
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ internal class SqliteThirdRailData : ThirdRailData
                 case Data:
                     // Execute query
 
-                    using (DbCommand command = pr.DbManager.Open(true))
+                    using (DbCommand command = databaseContext.DbManager.Open(true))
                     {
                         try
                         {
@@ -84,7 +84,7 @@ internal class SqliteThirdRailData : ThirdRailData
                                 while (rdr.Read())
                                 {
                                     readRes.Add(new SqliteThirdRailProject(rdr.GetInt32(0), rdr.GetString(1), rdr.GetDouble(2), 
-                                        rdr.GetInt32(3), undoEnabled, pr));
+                                        rdr.GetInt32(3), undoEnabled, databaseContext));
                                 }
                             }
                         }
@@ -92,14 +92,14 @@ internal class SqliteThirdRailData : ThirdRailData
                         {
                             // On failure the transaction is flagged for rollback and closed before
                             // the exception is rethrown, so the manager is never left open.
-                            pr.DbManager.RollBack = true;
-                            pr.DbManager.Close();
+                            databaseContext.DbManager.RollBack = true;
+                            databaseContext.DbManager.Close();
                             throw;
                         }
                     }
                     // Close is only reached on success, because the catch block rethrows after its
                     // own Close.
-                    pr.DbManager.Close();
+                    databaseContext.DbManager.Close();
                     break;
             }
             // Return result

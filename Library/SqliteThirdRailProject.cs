@@ -23,7 +23,7 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
     /// <summary>
     /// Database context
     /// </summary>
-    private readonly DatabaseContext prt;
+    private readonly DatabaseContext databaseContext;
     /// <summary>
     /// Undoable or not
     /// </summary>
@@ -54,17 +54,17 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
     /// <summary>
     /// Creation by nothing
     /// </summary>
-    public SqliteThirdRailProject(bool undoEnabled, DatabaseContext prt) : base()
+    public SqliteThirdRailProject(bool undoEnabled, DatabaseContext databaseContext) : base()
     {
         // Contents
-        this.prt = prt;
+        this.databaseContext = databaseContext;
         // The undo stack exists only when undo is enabled; every PushBack is guarded by this flag.
         this.undoEnabled = undoEnabled;
         undoStack = null;
         if (this.undoEnabled)
         {
             // Data manipulations
-            undoStack = new DbUndoStack(this.prt.DbManager);
+            undoStack = new DbUndoStack(this.databaseContext.DbManager);
         }
         // Set fields
         SetEmpty();
@@ -73,20 +73,20 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
     /// <summary>
     /// Creation by values
     /// </summary>
-    /// <param name="prt">Database context</param>
+    /// <param name="databaseContext">Database context</param>
     /// <param name="undoEnabled"></param>
-    public SqliteThirdRailProject(int id, string name, double baseChainage, int heightReference, bool undoEnabled, DatabaseContext prt) : base()
+    public SqliteThirdRailProject(int id, string name, double baseChainage, int heightReference, bool undoEnabled, DatabaseContext databaseContext) : base()
     {
         // The table name is set first, because the statements of the members are built from it.
         tableName = "ProjectsTrs";
         // Contents
-        this.prt = prt;
+        this.databaseContext = databaseContext;
         this.undoEnabled = undoEnabled;
         undoStack = null;
         if (this.undoEnabled)
         {
             // Data manipulations
-            undoStack = new DbUndoStack(this.prt.DbManager);
+            undoStack = new DbUndoStack(this.databaseContext.DbManager);
         }
         // Set fields
         this.id = id;
@@ -113,11 +113,11 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
         this.baseChainageValue = baseChainage;
         // A new project always starts with height reference 0.
         flags = GetHeightReference();
-        using (DbCommand command = prt.DbManager.Open(true))
+        using (DbCommand command = databaseContext.DbManager.Open(true))
         {
             // Create nameless record
             command.CommandText = "INSERT INTO " + tableName + " (Name, BaseChainage, HeightReference) VALUES (@Name, "
-                + baseChainageValue.ToString(prt.NumberFormat) + ", " + flags.ToString() + ");";
+                + baseChainageValue.ToString(databaseContext.NumberFormat) + ", " + flags.ToString() + ");";
             // Write out the defaults
             command.Parameters.Add(new SQLiteParameter("@Name", this.projectName));
             // The insert and the last_insert_rowid query run on the same open command, so the
@@ -128,7 +128,7 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
             id = Convert.ToInt32(command.ExecuteScalar());
         }
 
-        prt.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
 
     /// <summary>
@@ -153,14 +153,14 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
                 projectName = value;
                 // Database
                 {
-                    using (DbCommand command = prt.DbManager.Open(true))
+                    using (DbCommand command = databaseContext.DbManager.Open(true))
                     {
                         command.CommandText = "UPDATE " + tableName + " SET Name=@Name WHERE ID=" + id.ToString();
                         command.Parameters.Add(new SQLiteParameter("@Name", projectName));
                         command.ExecuteNonQuery();
                     }
 
-                    prt.DbManager.Close();
+                    databaseContext.DbManager.Close();
                 }
             }
 
@@ -184,22 +184,22 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
                 {
                     // The old value is formatted with the context's NumberFormat, so it is written
                     // with the same decimal separator as the update.
-                    undoStack.PushBack("UPDATE " + tableName + " SET BaseChainage=" + baseChainageValue.ToString(prt.NumberFormat) + " WHERE ID=" + id.ToString());
+                    undoStack.PushBack("UPDATE " + tableName + " SET BaseChainage=" + baseChainageValue.ToString(databaseContext.NumberFormat) + " WHERE ID=" + id.ToString());
                 }
                 // Set
                 baseChainageValue = value;
                 // Database
                 {
-                    using (DbCommand command = prt.DbManager.Open(true))
+                    using (DbCommand command = databaseContext.DbManager.Open(true))
                     {
                         // Record chainages are stored relative to the base, so changing the base
                         // shifts every record's absolute chainage without rewriting the record
                         // rows.
-                        command.CommandText = "UPDATE " + tableName + " SET BaseChainage=" + baseChainageValue.ToString(prt.NumberFormat) + " WHERE ID=" + id.ToString();
+                        command.CommandText = "UPDATE " + tableName + " SET BaseChainage=" + baseChainageValue.ToString(databaseContext.NumberFormat) + " WHERE ID=" + id.ToString();
                         command.ExecuteNonQuery();
                     }
 
-                    prt.DbManager.Close();
+                    databaseContext.DbManager.Close();
                 }
             }
 
@@ -219,7 +219,7 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
     /// </summary>
     public override void Delete()
     {
-        using (DbCommand command = prt.DbManager.Open(true))
+        using (DbCommand command = databaseContext.DbManager.Open(true))
         {
             // Delete realted records
             command.CommandText = "DELETE FROM ThirdRails WHERE ProjectTrsID=" + id.ToString() + ";";
@@ -229,7 +229,7 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
             command.ExecuteNonQuery();
         }
 
-        prt.DbManager.Close();
+        databaseContext.DbManager.Close();
         // Unset
         id = 0;
     }
@@ -238,14 +238,14 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
     /// </summary>
     public override void DeleteRecords()
     {
-        using (DbCommand command = prt.DbManager.Open(true))
+        using (DbCommand command = databaseContext.DbManager.Open(true))
         {
             // Delete realted records
             command.CommandText = "DELETE FROM ThirdRails WHERE ProjectTrsID=" + id.ToString() + ";";
             command.ExecuteNonQuery();
         }
 
-        prt.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
 
     // Accessors
@@ -259,7 +259,7 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
         {
             List<ThirdRailRecord> readRes = new List<ThirdRailRecord>();
 
-            using (DbCommand command = prt.DbManager.Open(true))
+            using (DbCommand command = databaseContext.DbManager.Open(true))
             {
                 try
                 {
@@ -289,19 +289,19 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
                                 dt,//timestamp,
                                 (ulong)rdr.GetInt64(13),//ts,
                                 rdr.GetInt32(14),//manual,
-                                undoEnabled, prt
+                                undoEnabled, databaseContext
                                 ));
                         }
                     }
                 }
                 catch (System.Exception)
                 {
-                    prt.DbManager.RollBack = true;
-                    prt.DbManager.Close();
+                    databaseContext.DbManager.RollBack = true;
+                    databaseContext.DbManager.Close();
                     throw;
                 }
             }
-            prt.DbManager.Close();
+            databaseContext.DbManager.Close();
 
             // Return result
             return readRes;
@@ -357,13 +357,13 @@ internal class SqliteThirdRailProject : ThirdRailProject, IIdentifiable
             flags = v;
             // Database
             {
-                using (DbCommand command = prt.DbManager.Open(true))
+                using (DbCommand command = databaseContext.DbManager.Open(true))
                 {
                     command.CommandText = "UPDATE " + tableName + " SET HeightReference=" + flags.ToString() + " WHERE ID=" + id.ToString();
                     command.ExecuteNonQuery();
                 }
 
-                prt.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }

@@ -7,7 +7,7 @@ using System.Text;
 /// </summary>
 internal class StationRecord : AlneLor.Data.Cylenix.Totalstation, IIdentifiable
 {
-    private DatabaseContext isc;
+    private DatabaseContext databaseContext;
 
     private int id;
     private string strSerial = "";
@@ -25,13 +25,13 @@ internal class StationRecord : AlneLor.Data.Cylenix.Totalstation, IIdentifiable
     private double indexError = 1e+08;
     private string strNextServiceTime = "";
 
-    public StationRecord(DatabaseContext isc)
+    public StationRecord(DatabaseContext databaseContext)
     {
-        this.isc = isc;
+        this.databaseContext = databaseContext;
     }
 
     public StationRecord(int id, string strSerial, string strDeviceName, string strFirmware, string strNextServiceTimeString, double z, double h,
-        double j, double n, int state, DatabaseContext isc) : this(isc)
+        double j, double n, int state, DatabaseContext databaseContext) : this(databaseContext)
     {
         this.id = id;
         this.strSerial = strSerial;
@@ -55,14 +55,14 @@ internal class StationRecord : AlneLor.Data.Cylenix.Totalstation, IIdentifiable
                 if (id > 0)
                 {
                     // The stored row is renamed by id first, so the upsert below keeps that row and its id.
-                    using (var cmd = isc.DbManager.Open(true))
+                    using (var cmd = databaseContext.DbManager.Open(true))
                     {
                         cmd.CommandText = "UPDATE " + strTable + " SET serial=@serial WHERE id=@id";
                         cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@serial", value));
                         cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@id", id));
                         cmd.ExecuteNonQuery();
                     }
-                    isc.DbManager.Close();
+                    databaseContext.DbManager.Close();
                 }
                 strSerial = value;
                 UpdateThisData();
@@ -178,12 +178,12 @@ internal class StationRecord : AlneLor.Data.Cylenix.Totalstation, IIdentifiable
                 // must already exist (id > 0) for it to hit anything.
                 state = value;
                 //DBに保存
-                using (var cmd = isc.DbManager.Open(true))
+                using (var cmd = databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + strTable + " SET state=" + state.ToString() + " WHERE id=" + id.ToString();
                     cmd.ExecuteNonQuery();
                 }
-                isc.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -237,19 +237,19 @@ internal class StationRecord : AlneLor.Data.Cylenix.Totalstation, IIdentifiable
         this.indexError = n;
         this.state = GetState();
         object obj = null;
-        using (var cmd = isc.DbManager.Open(true))
+        using (var cmd = databaseContext.DbManager.Open(true))
         {
-            // Numbers are written with isc.NumberFormat so the decimal separator is valid in SQL.
+            // Numbers are written with databaseContext.NumberFormat so the decimal separator is valid in SQL.
             // A match needs the stored doubles to equal these literals exactly.
             cmd.CommandText = "SELECT id FROM " + strTable + " WHERE serial=@serial AND devicename=@device AND firmware=@firm AND nextservice=@nextservice AND z="
-                + z.ToString(isc.NumberFormat) + " AND h=" + h.ToString(isc.NumberFormat) + " AND j=" + j.ToString(isc.NumberFormat) + " AND n=" + n.ToString(isc.NumberFormat);
+                + z.ToString(databaseContext.NumberFormat) + " AND h=" + h.ToString(databaseContext.NumberFormat) + " AND j=" + j.ToString(databaseContext.NumberFormat) + " AND n=" + n.ToString(databaseContext.NumberFormat);
             cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@serial", strSerial));
             cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@device", strDeviceName));
             cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@firm", strFirmware));
             cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@nextservice", strNextServiceTime));
             obj = cmd.ExecuteScalar();
         }
-        isc.DbManager.Close();
+        databaseContext.DbManager.Close();
         // No row has all these values (for example, just after a setter changed one of them), so
         // the row is written afresh.
         if (obj is System.DBNull || obj == null)
@@ -262,14 +262,14 @@ internal class StationRecord : AlneLor.Data.Cylenix.Totalstation, IIdentifiable
 
     private void InitDB()
     {
-        using (var cmd = isc.DbManager.Open(true))
+        using (var cmd = databaseContext.DbManager.Open(true))
         {
 
             // REPLACE keyed on the id found for the same serial overwrites that row in place and
             // keeps its id. A serial with no row gets NULL there, so a new id is assigned. The
             // values must follow the column order of GetTableName.
             cmd.CommandText = "INSERT OR REPLACE " + "INTO " + strTable + " (" + GetTableName() + ") VALUES ((select ID FROM Totalstation WHERE SERIAL=@serial), @serial, @device, @firm, @nextservice, '"
-                                    + trunnionAxisHeight.ToString(isc.NumberFormat) + "','" + adapterHeight.ToString(isc.NumberFormat) + "','" + collimationError.ToString(isc.NumberFormat) + "','" + indexError.ToString(isc.NumberFormat) +
+                                    + trunnionAxisHeight.ToString(databaseContext.NumberFormat) + "','" + adapterHeight.ToString(databaseContext.NumberFormat) + "','" + collimationError.ToString(databaseContext.NumberFormat) + "','" + indexError.ToString(databaseContext.NumberFormat) +
                                     "','" + state.ToString() + "')";
             cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@serial", strSerial));
             cmd.Parameters.Add(new System.Data.SQLite.SQLiteParameter("@device", strDeviceName));
@@ -285,7 +285,7 @@ internal class StationRecord : AlneLor.Data.Cylenix.Totalstation, IIdentifiable
                 this.id = System.Convert.ToInt32(cmd.ExecuteScalar());
             }
         }
-        isc.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
 
 

@@ -14,7 +14,7 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
   protected int resultLineId;
   protected int stationId;
   protected string lineName;
-  private DatabaseContext m_Sql;
+  private DatabaseContext context;
   protected string name;
   protected double east;
   protected double north;
@@ -31,14 +31,14 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
   /// </summary>
   public StoredLinePoint(bool DoUndoStack, DatabaseContext Sql)
   {
-    m_Sql = Sql;
+    context = Sql;
     // Init runs before the other constructors copy their values, so they overwrite its defaults.
     // tableName must be set here before any SQL is built.
     Init();
     undoEnabled = DoUndoStack;
     undoStack = null;
     if ( undoEnabled == true)
-      undoStack = new DbUndoStack(m_Sql.DbManager);
+      undoStack = new DbUndoStack(context.DbManager);
   }
   /// <summary>
   ///  Constructs a linepoint from a database result.
@@ -100,7 +100,7 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
   /// </summary>
   private void GetInfoFromDb(int Id)
   {
-    using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+    using (DbCommand Cmd = context.DbManager.Open(true))
     {
       // Column order here fixes the reader indexes below. Index 4 (StationName) is read by
       // nothing, and HA_Meas, VA_Meas and SlopeDistCalc hold east, north and elevation. Reorder
@@ -162,7 +162,7 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
     }
     // Close is called after the using block has disposed the command, matching the Open(true)
     // above. Every method in this class follows this Open/dispose/Close order.
-    m_Sql.DbManager.Close();
+    context.DbManager.Close();
   }//Initialization
 
 
@@ -175,7 +175,7 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
                             double EastCorr, double NorthCorr, double ElevationCorr, double Azimut,
                             bool Corrected, int LineId, bool Deleted, bool Used)
   {
-    using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+    using (DbCommand Cmd = context.DbManager.Open(true))
     {
       // Reset first, so a LinePoint that is not a DbLinePoint is stored with station 0, empty
       // names and LinePoint_Id 0.
@@ -210,17 +210,17 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
           "Azimuth,Corrected,Line_Id,LinePoint_Id)" +
         "VALUES (@Name,@Code,@LineName," + Convert.ToInt32(Used).ToString() + "," + resultLineId.ToString() + "," +
           stationId.ToString() + "," +
-          InternalChainage.ToString(m_Sql.NumberFormat) + "," +
-          GlobalChainage.ToString(m_Sql.NumberFormat) + "," +
+          InternalChainage.ToString(context.NumberFormat) + "," +
+          GlobalChainage.ToString(context.NumberFormat) + "," +
           Convert.ToInt32(Deleted).ToString() + "," +
-          EdmDistance.ToString(m_Sql.NumberFormat) + "," +
-          East.ToString(m_Sql.NumberFormat) + "," +
-          North.ToString(m_Sql.NumberFormat) + "," +
-          Elevation.ToString(m_Sql.NumberFormat) + "," +
-          EastCorr.ToString(m_Sql.NumberFormat) + "," +
-          NorthCorr.ToString(m_Sql.NumberFormat) + "," +
-          ElevationCorr.ToString(m_Sql.NumberFormat) + "," +
-          Azimut.ToString(m_Sql.NumberFormat) + "," +
+          EdmDistance.ToString(context.NumberFormat) + "," +
+          East.ToString(context.NumberFormat) + "," +
+          North.ToString(context.NumberFormat) + "," +
+          Elevation.ToString(context.NumberFormat) + "," +
+          EastCorr.ToString(context.NumberFormat) + "," +
+          NorthCorr.ToString(context.NumberFormat) + "," +
+          ElevationCorr.ToString(context.NumberFormat) + "," +
+          Azimut.ToString(context.NumberFormat) + "," +
           Convert.ToInt32(Corrected).ToString() + "," +
           LineId.ToString() + "," +
           LplId.ToString() + ");";
@@ -255,7 +255,7 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
         m_LineId = LineId;
       }
     }
-    m_Sql.DbManager.Close();
+    context.DbManager.Close();
   }//Init
 
   /// <summary>
@@ -269,7 +269,7 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       // returned as null, and stays cached.
       if (m_Station == null)
       {
-        m_Station = DbStation.FindById(stationId, m_Sql);
+        m_Station = DbStation.FindById(stationId, context);
       }
       if (m_Station.IsValid)
       {
@@ -326,20 +326,20 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
         int LplId = recordId;
         // The undo entry is a complete SQL statement tied to this record's CylenixId. If recordId is
         // 0 when the setter runs, the statement matches no row.
-        undoStack.PushBack("UPDATE " + tableName + " SET InternalChainage = " + m_InternalChainage.ToString(m_Sql.NumberFormat) +
+        undoStack.PushBack("UPDATE " + tableName + " SET InternalChainage = " + m_InternalChainage.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + LplId.ToString());
       }
       m_InternalChainage = value;
       // The field is already changed before the UPDATE runs. If the write throws, memory and the
       // database disagree.
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
-          "UPDATE " + tableName + " SET InternalChainage = " + m_InternalChainage.ToString(m_Sql.NumberFormat) +
+          "UPDATE " + tableName + " SET InternalChainage = " + m_InternalChainage.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property InternalChainage
 
@@ -358,18 +358,18 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       if (undoEnabled)
       {
         int LplId = recordId;
-        undoStack.PushBack("UPDATE " + tableName + " SET GlobalChainage = " + m_GlobalChainage.ToString(m_Sql.NumberFormat) +
+        undoStack.PushBack("UPDATE " + tableName + " SET GlobalChainage = " + m_GlobalChainage.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + LplId.ToString());
       }
       m_GlobalChainage = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
-          "UPDATE " + tableName + " SET GlobalChainage = " + m_GlobalChainage.ToString(m_Sql.NumberFormat) +
+          "UPDATE " + tableName + " SET GlobalChainage = " + m_GlobalChainage.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property GlobalChainage
 
@@ -388,18 +388,18 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       if (undoEnabled)
       {
         int LplId = recordId;
-        undoStack.PushBack("UPDATE " + tableName + " SET EdmDistance = " + m_EdmDistance.ToString(m_Sql.NumberFormat) +
+        undoStack.PushBack("UPDATE " + tableName + " SET EdmDistance = " + m_EdmDistance.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + LplId.ToString());
       }
       m_EdmDistance = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
-          "UPDATE " + tableName + " SET EdmDistance = " + m_EdmDistance.ToString(m_Sql.NumberFormat) +
+          "UPDATE " + tableName + " SET EdmDistance = " + m_EdmDistance.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property EdmDistance
 
@@ -422,13 +422,13 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
           " WHERE CylenixId = " + recordId.ToString()); 
       }
       m_Deleted = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText = "UPDATE " + tableName + " SET Deleted = " + Convert.ToInt32(m_Deleted).ToString() +
           " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property Deleted
 
@@ -448,19 +448,19 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
         // North is stored in the VA_Meas column. The undo entry and the update must name the same
         // column as GetInfoFromDb.
         undoStack.PushBack("UPDATE " + tableName + " SET VA_Meas = " +
-          north.ToString(m_Sql.NumberFormat) +
+          north.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + recordId.ToString());
       }
       north = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
                   "UPDATE " + tableName + " SET VA_Meas = " +
-                  north.ToString(m_Sql.NumberFormat) +
+                  north.ToString(context.NumberFormat) +
                   " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property North
 
@@ -479,19 +479,19 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       {
         // East is stored in the HA_Meas column.
         undoStack.PushBack("UPDATE " + tableName + " SET HA_Meas = " +
-          east.ToString(m_Sql.NumberFormat) +
+          east.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + recordId.ToString());
       }
       east = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
                   "UPDATE " + tableName + " SET HA_Meas = " +
-                  east.ToString(m_Sql.NumberFormat) +
+                  east.ToString(context.NumberFormat) +
                   " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property East
 
@@ -510,19 +510,19 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       {
         // Elevation is stored in the SlopeDistCalc column.
         undoStack.PushBack("UPDATE " + tableName + " SET SlopeDistCalc = " +
-          elevation.ToString(m_Sql.NumberFormat) +
+          elevation.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + recordId.ToString());
       }
       elevation = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
                   "UPDATE " + tableName + " SET SlopeDistCalc = " +
-                  elevation.ToString(m_Sql.NumberFormat) +
+                  elevation.ToString(context.NumberFormat) +
                   " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property Elevation
 
@@ -540,19 +540,19 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       if (undoEnabled)
       {
         undoStack.PushBack("UPDATE " + tableName + " SET EastCorrection = " +
-          m_EastCorr.ToString(m_Sql.NumberFormat) +
+          m_EastCorr.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + recordId.ToString());
       }
       m_EastCorr = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
                   "UPDATE " + tableName + " SET EastCorrection = " +
-                  m_EastCorr.ToString(m_Sql.NumberFormat) +
+                  m_EastCorr.ToString(context.NumberFormat) +
                   " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property EastCorrected
 
@@ -570,19 +570,19 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       if (undoEnabled)
       {
         undoStack.PushBack("UPDATE " + tableName + " SET NorthCorrection = " +
-          m_NorthCorr.ToString(m_Sql.NumberFormat) +
+          m_NorthCorr.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + recordId.ToString());
       }
       m_NorthCorr = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
                   "UPDATE " + tableName + " SET NorthCorrection = " +
-                  m_NorthCorr.ToString(m_Sql.NumberFormat) +
+                  m_NorthCorr.ToString(context.NumberFormat) +
                   " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
 
     }
   }//Property NorthCorrected
@@ -602,19 +602,19 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       {
         int LplId = recordId;
         undoStack.PushBack("UPDATE " + tableName + " SET ElevationCorrection = " +
-          m_ElevationCorr.ToString(m_Sql.NumberFormat) +
+          m_ElevationCorr.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + LplId.ToString());
       }
       m_ElevationCorr = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
                   "UPDATE " + tableName + " SET ElevationCorrection = " +
-                  m_ElevationCorr.ToString(m_Sql.NumberFormat) +
+                  m_ElevationCorr.ToString(context.NumberFormat) +
                   " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property ElevationCorrected
 
@@ -632,19 +632,19 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       if (undoEnabled)
       {
         undoStack.PushBack("UPDATE " + tableName + " SET Azimuth = " +
-          m_Azimuth.ToString(m_Sql.NumberFormat) +
+          m_Azimuth.ToString(context.NumberFormat) +
           " WHERE CylenixId = " + recordId.ToString());
       }
       m_Azimuth = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
                   "UPDATE " + tableName + " SET Azimuth = " +
-                  m_Azimuth.ToString(m_Sql.NumberFormat) +
+                  m_Azimuth.ToString(context.NumberFormat) +
                   " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property Azimuth
 
@@ -666,14 +666,14 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
           + " WHERE CylenixId = " + recordId.ToString());
       }
       m_LineId = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText =
           "UPDATE " + tableName + " SET Line_Id = " + m_LineId.ToString() +
           " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property Line_Id
 
@@ -693,14 +693,14 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
           + " WHERE CylenixId = " + recordId.ToString());
       }
       m_Corrected = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText = 
           "UPDATE " + tableName + " SET Corrected = " + Convert.ToInt32(m_Corrected).ToString() +
           " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property Corrected
 
@@ -720,13 +720,13 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
           + " WHERE CylenixId = " + recordId.ToString());
       }
       m_Used = value;
-      using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+      using (DbCommand Cmd = context.DbManager.Open(true))
       {
         Cmd.CommandText = "UPDATE " + tableName + " SET Used = " + Convert.ToInt32(m_Used).ToString()
             + " WHERE CylenixId = " + recordId.ToString();
         Cmd.ExecuteNonQuery();
       }
-      m_Sql.DbManager.Close();
+      context.DbManager.Close();
     }
   }//Property Used    
 
@@ -742,7 +742,7 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       // this returns null.
       if (measurePoint == null)
       {
-        measurePoint = DbLinePoint.LoadById(measurePointId, m_Sql, undoEnabled);
+        measurePoint = DbLinePoint.LoadById(measurePointId, context, undoEnabled);
       }
       if (measurePoint.IsSaved)
         return measurePoint;
@@ -757,7 +757,7 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
   {
     // The row is removed by CylenixId, and recordId is reset to 0 only when the delete succeeds, so
     // IsSaved then reports false.
-    using (DbCommand Cmd = m_Sql.DbManager.Open(true))
+    using (DbCommand Cmd = context.DbManager.Open(true))
     {
       try
       {
@@ -769,12 +769,12 @@ internal class StoredLinePoint : ResultLinePoint, IPointWeight
       {
         // On failure the manager is marked for rollback and closed here, before the exception is
         // rethrown. The Close after the using block is then skipped.
-        m_Sql.DbManager.RollBack = true;
-        m_Sql.DbManager.Close();
+        context.DbManager.RollBack = true;
+        context.DbManager.Close();
         throw;
       }
     }
-    m_Sql.DbManager.Close();
+    context.DbManager.Close();
   }//Delete
 
   /// <summary>

@@ -14,7 +14,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
 {
     #region Fields
     protected int pointId;
-    private DatabaseContext ResultDBRefs;
+    private DatabaseContext databaseContext;
     protected string nameValue;
     protected string codeValue;
     protected string lineLabel;
@@ -37,7 +37,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
     /// </summary>
     public StoredTopoPoint(DatabaseContext rdbr)
     {
-        ResultDBRefs = rdbr;
+        databaseContext = rdbr;
     }
     /// <summary>
     /// Builds a point from values already stored, so nothing is written here. The argument order
@@ -46,7 +46,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
     public StoredTopoPoint(int line_id, int point_id, string line_name, string code, string point_name, double chainage, double glob_chainage, double east, double north, double elevation, double delta_l, double delta_h, DateTime timestamp, int points, DatabaseContext rdbr)
     {
         tableName = EtablesConstants.T_RESULT_LINE;
-        ResultDBRefs = rdbr;
+        databaseContext = rdbr;
 
         // pointId takes the first argument. FromReader passes column 0, the row id, here.
         this.pointId = line_id;
@@ -81,7 +81,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
                 this.lineLabel = value;
                 // The field is changed before the write. If the UPDATE throws, the object keeps
                 // the new value even though the row does not.
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
                     dbcmd.CommandText = "UPDATE " + tableName + " SET line_name=@LineName WHERE id=" + pointId.ToString();
@@ -92,7 +92,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -107,7 +107,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             if (value != this.codeValue)
             {
                 this.codeValue = value;
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
                     dbcmd.CommandText = "UPDATE " + tableName + " SET code=@Code WHERE id=" + pointId.ToString();
@@ -118,7 +118,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -139,19 +139,19 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, deltaLateralValue))
             {
                 deltaLateralValue = value;
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
                     // The value is formatted into the SQL text rather than passed as a parameter,
                     // so it relies on NumberFormat producing a literal that SQLite can parse.
-                    dbcmd.CommandText = "UPDATE " + tableName + " SET delta_l=" + deltaLateralValue.ToString(ResultDBRefs.NumberFormat) + " WHERE id=" + pointId.ToString();
+                    dbcmd.CommandText = "UPDATE " + tableName + " SET delta_l=" + deltaLateralValue.ToString(databaseContext.NumberFormat) + " WHERE id=" + pointId.ToString();
                     dbcmd.ExecuteNonQuery();
                 }
                 finally
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -166,17 +166,17 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, deltaElevationValue))
             {
                 deltaElevationValue = value;
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
-                    dbcmd.CommandText = "UPDATE " + tableName + " SET delta_h=" + deltaElevationValue.ToString(ResultDBRefs.NumberFormat) + " WHERE id=" + pointId.ToString();
+                    dbcmd.CommandText = "UPDATE " + tableName + " SET delta_h=" + deltaElevationValue.ToString(databaseContext.NumberFormat) + " WHERE id=" + pointId.ToString();
                     dbcmd.ExecuteNonQuery();
                 }
                 finally
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -200,15 +200,15 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
         {
             tlp_id = identifiable.Id;
         }
-        System.Data.Common.DbCommand dbcmd = ResultDBRefs.DbManager.Open(true);
+        System.Data.Common.DbCommand dbcmd = databaseContext.DbManager.Open(true);
         try
         {
             // The column list from GetTableName and the values here must stay in the same order.
             // Numbers are written into the SQL text with the context's NumberFormat rather than
             // the current culture. The three strings go in as parameters.
             dbcmd.CommandText = "INSERT INTO " + tableName + " (" + GetTableName() + ") VALUES(" + tlp_id.ToString() + ", @Line, @Code, @Point,"
-                + aChainage.ToString(ResultDBRefs.NumberFormat) + "," + aGlobChainage.ToString(ResultDBRefs.NumberFormat) + "," + aEast.ToString(ResultDBRefs.NumberFormat) + "," + aNorth.ToString(ResultDBRefs.NumberFormat) + "," + aElevation.ToString(ResultDBRefs.NumberFormat)
-                + "," + aDeltaL.ToString(ResultDBRefs.NumberFormat) + "," + aDeltaH.ToString(ResultDBRefs.NumberFormat) + "," + TimestampConverter.ToLongDB(t).ToString()
+                + aChainage.ToString(databaseContext.NumberFormat) + "," + aGlobChainage.ToString(databaseContext.NumberFormat) + "," + aEast.ToString(databaseContext.NumberFormat) + "," + aNorth.ToString(databaseContext.NumberFormat) + "," + aElevation.ToString(databaseContext.NumberFormat)
+                + "," + aDeltaL.ToString(databaseContext.NumberFormat) + "," + aDeltaH.ToString(databaseContext.NumberFormat) + "," + TimestampConverter.ToLongDB(t).ToString()
                 + "," + sequence.ToString() + ")";
             dbcmd.Parameters.Add(new SQLiteParameter("@Line", n));
             dbcmd.Parameters.Add(new SQLiteParameter("@Code", c));
@@ -236,7 +236,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
                 deltaElevationValue = aDeltaH;
                 dateValue = t;
             }
-            ResultDBRefs.DbManager.Close();
+            databaseContext.DbManager.Close();
         }
         finally
         {
@@ -249,7 +249,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
     /// </summary>
     public override void Delete()
     {
-        using (System.Data.Common.DbCommand dbcmd = ResultDBRefs.DbManager.Open(true))
+        using (System.Data.Common.DbCommand dbcmd = databaseContext.DbManager.Open(true))
         {
             try
             {
@@ -259,13 +259,13 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             }
             catch (Exception)
             {
-                ResultDBRefs.DbManager.RollBack = true;
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.RollBack = true;
+                databaseContext.DbManager.Close();
                 throw;
             }
         }
         // Reached only on success, since the catch block closes and rethrows.
-        ResultDBRefs.DbManager.Close();
+        databaseContext.DbManager.Close();
     }
     public override string Name
     {
@@ -278,7 +278,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             if (value != nameValue)
             {
                 nameValue = value;
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
                     dbcmd.CommandText = "UPDATE " + tableName + " SET point_name=@PointName WHERE id=" + pointId.ToString();
@@ -289,7 +289,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -304,17 +304,17 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, chainageValue))
             {
                 chainageValue = value;
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
-                    dbcmd.CommandText = "UPDATE " + tableName + " SET chainage=" + chainageValue.ToString(ResultDBRefs.NumberFormat) + " WHERE id=" + pointId.ToString();
+                    dbcmd.CommandText = "UPDATE " + tableName + " SET chainage=" + chainageValue.ToString(databaseContext.NumberFormat) + " WHERE id=" + pointId.ToString();
                     dbcmd.ExecuteNonQuery();
                 }
                 finally
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -329,17 +329,17 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, globalChainageValue))
             {
                 globalChainageValue = value;
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
-                    dbcmd.CommandText = "UPDATE " + tableName + " SET glob_chainage=" + globalChainageValue.ToString(ResultDBRefs.NumberFormat) + " WHERE id=" + pointId.ToString();
+                    dbcmd.CommandText = "UPDATE " + tableName + " SET glob_chainage=" + globalChainageValue.ToString(databaseContext.NumberFormat) + " WHERE id=" + pointId.ToString();
                     dbcmd.ExecuteNonQuery();
                 }
                 finally
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -354,17 +354,17 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, eastValue))
             {
                 eastValue = value;
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
-                    dbcmd.CommandText = "UPDATE " + tableName + " SET east=" + eastValue.ToString(ResultDBRefs.NumberFormat) + " WHERE id=" + pointId.ToString();
+                    dbcmd.CommandText = "UPDATE " + tableName + " SET east=" + eastValue.ToString(databaseContext.NumberFormat) + " WHERE id=" + pointId.ToString();
                     dbcmd.ExecuteNonQuery();
                 }
                 finally
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -379,17 +379,17 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, northValue))
             {
                 northValue = value;
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
-                    dbcmd.CommandText = "UPDATE " + tableName + " SET north=" + northValue.ToString(ResultDBRefs.NumberFormat) + " WHERE id=" + pointId.ToString();
+                    dbcmd.CommandText = "UPDATE " + tableName + " SET north=" + northValue.ToString(databaseContext.NumberFormat) + " WHERE id=" + pointId.ToString();
                     dbcmd.ExecuteNonQuery();
                 }
                 finally
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }
@@ -404,17 +404,17 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
             if (!AlneLor.TalvoDor.Constants.Values.IsEqual(value, elevationValue))
             {
                 elevationValue = value;
-                System.Data.Common.DbCommand dbcmd = this.ResultDBRefs.DbManager.Open(true);
+                System.Data.Common.DbCommand dbcmd = this.databaseContext.DbManager.Open(true);
                 try
                 {
-                    dbcmd.CommandText = "UPDATE " + tableName + " SET elevation=" + elevationValue.ToString(ResultDBRefs.NumberFormat) + " WHERE id=" + pointId.ToString();
+                    dbcmd.CommandText = "UPDATE " + tableName + " SET elevation=" + elevationValue.ToString(databaseContext.NumberFormat) + " WHERE id=" + pointId.ToString();
                     dbcmd.ExecuteNonQuery();
                 }
                 finally
                 {
                     dbcmd?.Dispose();
                 }
-                ResultDBRefs.DbManager.Close();
+                databaseContext.DbManager.Close();
             }
         }
     }

@@ -79,7 +79,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
     /// <summary>
     /// database provider
     /// </summary>
-    private DatabaseContext fd;
+    private DatabaseContext databaseContext;
 
     /// <summary>
     /// table and column names, one per stored field
@@ -118,12 +118,12 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
     /// default constructor
     /// </summary>
     /// <param name="f_undo">use undo</param>
-    /// <param name="fd">database provider</param>
-    public StoredVerticalAlignment2(Boolean f_undo, DatabaseContext fd)
+    /// <param name="databaseContext">database provider</param>
+    public StoredVerticalAlignment2(Boolean f_undo, DatabaseContext databaseContext)
     {
         // The context has to be stored before the undo stack is built, because the stack is built
         // from its DbManager.
-        this.fd = fd;
+        this.databaseContext = databaseContext;
         init();
         // The undo stack exists only when undo is enabled. Every undo push elsewhere is guarded by
         // undoEnabled for that reason.
@@ -131,7 +131,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
 
         if (this.undoEnabled)
         {
-            this.undoStack = new DbUndoStack(this.fd.DbManager);
+            this.undoStack = new DbUndoStack(this.databaseContext.DbManager);
         }
     }
 
@@ -140,9 +140,9 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
     /// </summary>
     /// <param name="id">identifier</param>
     /// <param name="f_undo">use undo</param>
-    /// <param name="fd">database provider</param>
+    /// <param name="databaseContext">database provider</param>
     public StoredVerticalAlignment2(int id,
-        Boolean f_undo, DatabaseContext fd) : this(f_undo, fd)
+        Boolean f_undo, DatabaseContext databaseContext) : this(f_undo, databaseContext)
     {
         // If no row has this id, the fields keep the defaults set by init, so recordId stays 0 and
         // IsSaved is false.
@@ -157,8 +157,8 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
         double chainage, double elevation, double radius, double camber,
         VertAlignRoundingType rt, VertAlignRoundingMethod rm,
         double crs, double sl, double tll, double cre,
-        double sr, double tlr, Boolean f_undo, DatabaseContext fd)
-        : this(f_undo, fd)
+        double sr, double tlr, Boolean f_undo, DatabaseContext databaseContext)
+        : this(f_undo, databaseContext)
     {
         this.recordId = id;
         this.ParentId = vert_align_id;
@@ -185,7 +185,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
     {
         // Every database access opens a command and then calls Close once the command is disposed.
         // Each method keeps that pairing.
-        using (var cmd = this.fd.DbManager.Open(true))
+        using (var cmd = this.databaseContext.DbManager.Open(true))
         {
             cmd.CommandText = "SELECT " + vert_align_id_name +
                 ", " + position_name + ", " + chainage_name + ", " +
@@ -224,7 +224,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 } //if
             } // using rd
         } // using cmd
-        this.fd.DbManager.Close();
+        this.databaseContext.DbManager.Close();
     } // void open
 
     /// <summary>
@@ -300,7 +300,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
             this.ParentId = ((StoredVerticalAlignment)va).Key;
         }
 
-        using (var cmd = this.fd.DbManager.Open(true))
+        using (var cmd = this.databaseContext.DbManager.Open(true))
         {
             cmd.CommandText = "SELECT MAX(" + position_name + ") FROM " + this.TableName +
                 " WHERE " + vert_align_id_name + "=" + this.ParentId.ToString();
@@ -336,17 +336,17 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 ", " + chainage_rounding_end_name + ", " +
                 slope_right_name + ", " + tangent_length_right_name +
                 ") VALUES (" + this.ParentId.ToString() + ", " +
-                this.SortOrder.ToString() + ", " + chainage.ToString(this.fd.NumberFormat) + ", " +
-                elevation.ToString(this.fd.NumberFormat) + ", " + radius.ToString(this.fd.NumberFormat) + ", " +
-                (100000000.0).ToString(this.fd.NumberFormat) + ", " +
+                this.SortOrder.ToString() + ", " + chainage.ToString(this.databaseContext.NumberFormat) + ", " +
+                elevation.ToString(this.databaseContext.NumberFormat) + ", " + radius.ToString(this.databaseContext.NumberFormat) + ", " +
+                (100000000.0).ToString(this.databaseContext.NumberFormat) + ", " +
                 ((int)VertAlignRoundingType.NONE).ToString() + ", " +
                 ((int)VertAlignRoundingMethod.NONE).ToString() + ", " +
-                (100000000.0).ToString(this.fd.NumberFormat) + ", " +
-                (100000000.0).ToString(this.fd.NumberFormat) + ", " +
-                (100000000.0).ToString(this.fd.NumberFormat) + ", " +
-                (100000000.0).ToString(this.fd.NumberFormat) + ", " +
-                (100000000.0).ToString(this.fd.NumberFormat) + ", " +
-                (100000000.0).ToString(this.fd.NumberFormat) + ")";
+                (100000000.0).ToString(this.databaseContext.NumberFormat) + ", " +
+                (100000000.0).ToString(this.databaseContext.NumberFormat) + ", " +
+                (100000000.0).ToString(this.databaseContext.NumberFormat) + ", " +
+                (100000000.0).ToString(this.databaseContext.NumberFormat) + ", " +
+                (100000000.0).ToString(this.databaseContext.NumberFormat) + ", " +
+                (100000000.0).ToString(this.databaseContext.NumberFormat) + ")";
             // ExecuteNonQuery returns the number of affected rows, so a non-zero value here means
             // the insert succeeded.
             Int64 errors = cmd.ExecuteNonQuery();
@@ -383,7 +383,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 this.tangent_length_right = 100000000.0;
             }
         }   // using cmd
-        this.fd.DbManager.Close();
+        this.databaseContext.DbManager.Close();
     } // void init
 
     private void init(VerticalAlignment va, int position,
@@ -398,7 +398,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
             this.ParentId = ((StoredVerticalAlignment)va).Key;
         }
 
-        using (var cmd = this.fd.DbManager.Open(true))
+        using (var cmd = this.databaseContext.DbManager.Open(true))
         {
             cmd.CommandText = "SELECT MAX(" + position_name + ") FROM " + this.TableName +
                 " WHERE " + vert_align_id_name + "=" + this.ParentId.ToString();
@@ -428,17 +428,17 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 ", " + chainage_rounding_end_name + ", " +
                 slope_right_name + ", " + tangent_length_right_name +
                 ") VALUES (" + this.ParentId.ToString() + ", " +
-                this.SortOrder.ToString() + ", " + chainage.ToString(this.fd.NumberFormat) + ", " +
-                elevation.ToString(this.fd.NumberFormat) + ", " + radius.ToString(this.fd.NumberFormat) +
-                ", " + camber.ToString(this.fd.NumberFormat) +
+                this.SortOrder.ToString() + ", " + chainage.ToString(this.databaseContext.NumberFormat) + ", " +
+                elevation.ToString(this.databaseContext.NumberFormat) + ", " + radius.ToString(this.databaseContext.NumberFormat) +
+                ", " + camber.ToString(this.databaseContext.NumberFormat) +
                 ", " + ((int)rt).ToString() +
                 ", " + ((int)rm).ToString() +
-                ", " + crs.ToString(this.fd.NumberFormat) +
-                ", " + sl.ToString(this.fd.NumberFormat) +
-                ", " + tll.ToString(this.fd.NumberFormat) +
-                ", " + cre.ToString(this.fd.NumberFormat) +
-                ", " + sr.ToString(this.fd.NumberFormat) +
-                ", " + tlr.ToString(this.fd.NumberFormat) + ")";
+                ", " + crs.ToString(this.databaseContext.NumberFormat) +
+                ", " + sl.ToString(this.databaseContext.NumberFormat) +
+                ", " + tll.ToString(this.databaseContext.NumberFormat) +
+                ", " + cre.ToString(this.databaseContext.NumberFormat) +
+                ", " + sr.ToString(this.databaseContext.NumberFormat) +
+                ", " + tlr.ToString(this.databaseContext.NumberFormat) + ")";
             Int64 errors = cmd.ExecuteNonQuery();
 
             if (errors != 0)
@@ -467,7 +467,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 this.tangent_length_right = tlr;
             }
         } // using cmd
-        this.fd.DbManager.Close();
+        this.databaseContext.DbManager.Close();
     } // void init
 
     /// <summary>
@@ -486,21 +486,21 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + chainage_name + "=" +
-                        this.chainage.ToString(this.fd.NumberFormat) +
+                        this.chainage.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.chainage = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + chainage_name + "=" +
-                        this.chainage.ToString(this.fd.NumberFormat) +
+                        this.chainage.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
 
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // chainage
@@ -519,21 +519,21 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + radius_name + "=" +
-                        this.radius.ToString(this.fd.NumberFormat) +
+                        this.radius.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.radius = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + radius_name + "=" +
-                        this.radius.ToString(this.fd.NumberFormat) +
+                        this.radius.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
 
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // radius
@@ -552,20 +552,20 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + elevation_name + "=" +
-                        this.elevation.ToString(this.fd.NumberFormat) +
+                        this.elevation.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.elevation = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + elevation_name + "=" +
-                        this.elevation.ToString(this.fd.NumberFormat) +
+                        this.elevation.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // elevation
@@ -584,20 +584,20 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + camber_name + "=" +
-                        this.camber.ToString(this.fd.NumberFormat) +
+                        this.camber.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.camber = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + camber_name + "=" +
-                        this.camber.ToString(this.fd.NumberFormat) +
+                        this.camber.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // camber
@@ -622,7 +622,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 }
                 this.rounding_type = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + rounding_type_name + "=" +
@@ -630,7 +630,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // RoundingType
@@ -649,20 +649,20 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + chainage_rounding_start_name + "=" +
-                        this.chainage_rounding_start.ToString(this.fd.NumberFormat) +
+                        this.chainage_rounding_start.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.chainage_rounding_start = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + chainage_rounding_start_name + "=" +
-                        this.chainage_rounding_start.ToString(this.fd.NumberFormat) +
+                        this.chainage_rounding_start.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // ChainageRoundingStart
@@ -681,20 +681,20 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + slope_left_name + "=" +
-                        this.slope_left.ToString(this.fd.NumberFormat) +
+                        this.slope_left.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.slope_left = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + slope_left_name + "=" +
-                        this.slope_left.ToString(this.fd.NumberFormat) +
+                        this.slope_left.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // SlopeLeft
@@ -713,20 +713,20 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + tangent_length_left_name + "=" +
-                        this.tangent_length_left.ToString(this.fd.NumberFormat) +
+                        this.tangent_length_left.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.tangent_length_left = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + tangent_length_left_name + "=" +
-                        this.tangent_length_left.ToString(this.fd.NumberFormat) +
+                        this.tangent_length_left.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // TangentLengthLeft
@@ -745,20 +745,20 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + chainage_rounding_end_name + "=" +
-                        this.chainage_rounding_end.ToString(this.fd.NumberFormat) +
+                        this.chainage_rounding_end.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.chainage_rounding_end = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + chainage_rounding_end_name + "=" +
-                        this.chainage_rounding_end.ToString(this.fd.NumberFormat) +
+                        this.chainage_rounding_end.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // ChainageRoundingEnd
@@ -777,20 +777,20 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + slope_right_name + "=" +
-                        this.slope_right.ToString(this.fd.NumberFormat) +
+                        this.slope_right.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.slope_right = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + slope_right_name + "=" +
-                        this.slope_right.ToString(this.fd.NumberFormat) +
+                        this.slope_right.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // SlopeRight
@@ -809,20 +809,20 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 {
                     undoStack.PushBack("UPDATE " + this.TableName +
                         " SET " + tangent_length_right_name + "=" +
-                        this.tangent_length_right.ToString(this.fd.NumberFormat) +
+                        this.tangent_length_right.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString());
                 }
                 this.tangent_length_right = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + tangent_length_right_name + "=" +
-                        this.tangent_length_right.ToString(this.fd.NumberFormat) +
+                        this.tangent_length_right.ToString(this.databaseContext.NumberFormat) +
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // TangentLengthRight
@@ -846,7 +846,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 }
                 this.rounding_method = value;
 
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + rounding_method_name + "=" +
@@ -854,7 +854,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // rounding_method
@@ -874,7 +874,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
             if (newPosition != oldPosition)
             {
                 this.SortOrder = value;
-                using (var cmd = this.fd.DbManager.Open(true))
+                using (var cmd = this.databaseContext.DbManager.Open(true))
                 {
                     cmd.CommandText = "UPDATE " + this.TableName +
                         " SET " + position_name + "=" +
@@ -882,7 +882,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                         " WHERE " + id_name + "=" + this.recordId.ToString();
                     cmd.ExecuteNonQuery();
                 } // using cmd
-                this.fd.DbManager.Close();
+                this.databaseContext.DbManager.Close();
             }
         } // set
     } // position
@@ -893,7 +893,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
     /// <param name="pos"></param>
     private void UpdatePosition(int pos)
     {
-        using (var cmd = this.fd.DbManager.Open(true))
+        using (var cmd = this.databaseContext.DbManager.Open(true))
         {
             // Every later sibling is read into a dictionary first, because the command cannot be
             // reused for updates while the reader is open.
@@ -928,7 +928,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 cmd.ExecuteNonQuery();
             }
         } // using cmd
-        this.fd.DbManager.Close();
+        this.databaseContext.DbManager.Close();
     } // void UpdatePositions
 
     /// <summary>
@@ -937,7 +937,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
     /// <param name="pos"></param>
     private void update_positions(int pos)
     {
-        using (var cmd = this.fd.DbManager.Open(true))
+        using (var cmd = this.databaseContext.DbManager.Open(true))
         {
             cmd.CommandText = "SELECT " + id_name + "," + position_name +
                 " FROM " + this.TableName + " WHERE " + vert_align_id_name + "=" +
@@ -971,7 +971,7 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
                 cmd.ExecuteNonQuery();
             }
         } // using cmd
-        this.fd.DbManager.Close();
+        this.databaseContext.DbManager.Close();
     } // void update_positions
 
     /// <summary>
@@ -981,13 +981,13 @@ internal class StoredVerticalAlignment2 : VerticalAlignmentElement
     {
         // The deleted row itself gets no undo step. Only the renumbering of the following elements
         // is recorded.
-        using (var cmd = this.fd.DbManager.Open(true))
+        using (var cmd = this.databaseContext.DbManager.Open(true))
         {
             cmd.CommandText = "DELETE FROM " + this.TableName +
                 " WHERE " + id_name + "=" + this.recordId.ToString();
             cmd.ExecuteNonQuery();
         } // using cmd
-        this.fd.DbManager.Close();
+        this.databaseContext.DbManager.Close();
 
         // Closes the gap left by the deleted element. SortOrder is still the old position at this
         // point, because init runs afterwards.

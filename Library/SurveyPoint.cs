@@ -24,7 +24,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 	#region Fields
 	protected int PointId;
 	private int m_DeletedFlags;
-	private DatabaseContext m_AdoInfo;
+	private DatabaseContext databaseContext;
 	private BackSightRecord m_BackSight;
 	private PointProjectionSystem m_ProjectionSystem;
 	private Trolley m_Trolley;
@@ -65,9 +65,9 @@ internal class SurveyPoint : Platform, IIdentifiable
 	/// </summary>
 	public SurveyPoint(DatabaseContext adoInfo)
 	{
-		m_AdoInfo = adoInfo;
+		databaseContext = adoInfo;
 		RecordUndo = true;
-		UndoStack = new DbUndoStack(m_AdoInfo.DbManager);
+		UndoStack = new DbUndoStack(databaseContext.DbManager);
 
 		InitializeDefaults();
 	}
@@ -179,12 +179,12 @@ internal class SurveyPoint : Platform, IIdentifiable
 		// unless m_Deleted was set beforehand.
 		m_DeletedFlags = SaveDeletedFlag();
 
-		DbCommand command = m_AdoInfo.DbManager.Open(true);
+		DbCommand command = databaseContext.DbManager.Open(true);
 		try
 		{
 			// Doubles are formatted with the context's number format so that the decimal separator
 			// inside the SQL text matches what the database parses.
-			IFormatProvider numbers = m_AdoInfo.NumberFormat;
+			IFormatProvider numbers = databaseContext.NumberFormat;
 			string[] values =
 			{
 				chainage.ToString(numbers),
@@ -238,7 +238,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 			}
 		}
 		finally { if (command != null) command.Dispose(); }
-		m_AdoInfo.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 
 	/// <summary>
@@ -270,7 +270,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Name=@_Name WHERE _ID={PointId}", new SQLiteParameter("@_Name", _Name));
 				_Name = DataChecker.CreateValidPointName(value);
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
 					command.CommandText = $"UPDATE {TableName} SET _Name=@_Name WHERE _ID={PointId}";
@@ -279,7 +279,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -298,17 +298,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_Chainage))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ch_L={m_Chainage.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ch_L={m_Chainage.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_Chainage = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Ch_L={m_Chainage.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Ch_L={m_Chainage.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -324,17 +324,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_GlobalChainage))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ch_G={m_GlobalChainage.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ch_G={m_GlobalChainage.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_GlobalChainage = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Ch_G={m_GlobalChainage.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Ch_G={m_GlobalChainage.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -350,17 +350,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_Cant))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ca0={m_Cant.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ca0={m_Cant.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_Cant = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Ca0={m_Cant.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Ca0={m_Cant.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -376,17 +376,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_Gauge))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Sp={m_Gauge.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Sp={m_Gauge.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_Gauge = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Sp={m_Gauge.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Sp={m_Gauge.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -402,17 +402,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_Lateral))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ofs={m_Lateral.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ofs={m_Lateral.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_Lateral = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Ofs={m_Lateral.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Ofs={m_Lateral.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -428,17 +428,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_Height))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Hs={m_Height.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Hs={m_Height.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_Height = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Hs={m_Height.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Hs={m_Height.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -454,17 +454,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_DeltaLateral))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ofs_d={m_DeltaLateral.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ofs_d={m_DeltaLateral.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_DeltaLateral = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Ofs_d={m_DeltaLateral.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Ofs_d={m_DeltaLateral.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -480,17 +480,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_DeltaCant))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ca1={m_DeltaCant.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Ca1={m_DeltaCant.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_DeltaCant = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Ca1={m_DeltaCant.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Ca1={m_DeltaCant.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -506,17 +506,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_DeltaHeight))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Hs_d={m_DeltaHeight.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Hs_d={m_DeltaHeight.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_DeltaHeight = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Hs_d={m_DeltaHeight.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Hs_d={m_DeltaHeight.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -532,17 +532,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_East))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _E={m_East.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _E={m_East.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_East = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _E={m_East.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _E={m_East.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -558,17 +558,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_North))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _N={m_North.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _N={m_North.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_North = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _N={m_North.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _N={m_North.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -584,17 +584,17 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (!value.IsEqual(m_Elevation))
 			{
 				// Save undo info
-				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Z={m_Elevation.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}");
+				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Z={m_Elevation.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}");
 				m_Elevation = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
-					command.CommandText = $"UPDATE {TableName} SET _Z={m_Elevation.ToString(m_AdoInfo.NumberFormat)} WHERE _ID={PointId}";
+					command.CommandText = $"UPDATE {TableName} SET _Z={m_Elevation.ToString(databaseContext.NumberFormat)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -606,7 +606,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 		{
 			// This loads by BackSightId even when the id is 0. A record that is not stored is
 			// reported as null rather than returned.
-			if (m_BackSight == null) m_BackSight = BackSightRecord.LoadById(BackSightId, m_AdoInfo, RecordUndo);
+			if (m_BackSight == null) m_BackSight = BackSightRecord.LoadById(BackSightId, databaseContext, RecordUndo);
 			if (m_BackSight.IsStored) return m_BackSight;
 			return null;
 		}
@@ -621,14 +621,14 @@ internal class SurveyPoint : Platform, IIdentifiable
 				m_BackSight = backSight;
 				BackSightId = m_BackSight.RecordId;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
 					command.CommandText = $"UPDATE {TableName} SET _BsId={BackSightId.ToString()} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -642,7 +642,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 			{
 				// An id of 0 means no orientation is linked, so the getter returns null without a
 				// lookup. Trolley, tribrach and calibration below follow the same rule.
-				if (TrolleyOrientationId != 0) m_TrolleyOri = m_AdoInfo.Factory.GetTrolleyOrientation(TrolleyOrientationId);
+				if (TrolleyOrientationId != 0) m_TrolleyOri = databaseContext.Factory.GetTrolleyOrientation(TrolleyOrientationId);
 			}
 			return m_TrolleyOri;
 		}
@@ -657,14 +657,14 @@ internal class SurveyPoint : Platform, IIdentifiable
 				TrolleyOrientationId = to.Id;
 				m_TrolleyOri = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
 					command.CommandText = $"UPDATE {TableName} SET _OTid={TrolleyOrientationId.ToString()} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -675,7 +675,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 		{
 			if (m_TrolleyCalibration == null)
 			{
-				if (TrolleyCalibrationId != 0) m_TrolleyCalibration = m_AdoInfo.Factory.GetTrolleyCalibration(TrolleyCalibrationId);
+				if (TrolleyCalibrationId != 0) m_TrolleyCalibration = databaseContext.Factory.GetTrolleyCalibration(TrolleyCalibrationId);
 			}
 			return m_TrolleyCalibration;
 		}
@@ -688,14 +688,14 @@ internal class SurveyPoint : Platform, IIdentifiable
 				TrolleyCalibrationId = tc.Id;
 				m_TrolleyCalibration = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
 					command.CommandText = $"UPDATE {TableName} SET _CalT={TrolleyCalibrationId.ToString()} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -705,7 +705,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 		get
 		{
 			if (m_Trolley == null)
-				if (TrolleyId != 0) m_Trolley = m_AdoInfo.Factory.GetTrolley(TrolleyId);
+				if (TrolleyId != 0) m_Trolley = databaseContext.Factory.GetTrolley(TrolleyId);
 			return m_Trolley;
 		}
 		set
@@ -717,14 +717,14 @@ internal class SurveyPoint : Platform, IIdentifiable
 				TrolleyId = trolley.Id;
 				m_Trolley = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
 					command.CommandText = $"UPDATE {TableName} SET _TrId={TrolleyId.ToString()} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -734,7 +734,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 		get
 		{
 			if (m_Tribrach == null)
-				if (m_TribrachId != 0) m_Tribrach = m_AdoInfo.Factory.GetTribrach(m_TribrachId);
+				if (m_TribrachId != 0) m_Tribrach = databaseContext.Factory.GetTribrach(m_TribrachId);
 			return m_Tribrach;
 		}
 		set
@@ -746,14 +746,14 @@ internal class SurveyPoint : Platform, IIdentifiable
 				m_TribrachId = tribrach.Id;
 				m_Tribrach = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
 					command.CommandText = $"UPDATE {TableName} SET _TbId={m_TribrachId.ToString()} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -772,14 +772,14 @@ internal class SurveyPoint : Platform, IIdentifiable
 				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _PrjTy={Convert.ToInt32(m_ProjectionSystem)} WHERE _ID={PointId}");
 				m_ProjectionSystem = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
 					command.CommandText = $"UPDATE {TableName} SET _PrjTy={Convert.ToInt32(m_ProjectionSystem)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -798,14 +798,14 @@ internal class SurveyPoint : Platform, IIdentifiable
 				if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Side={Convert.ToInt32(m_Side)} WHERE _ID={PointId}");
 				m_Side = value;
 
-				DbCommand command = m_AdoInfo.DbManager.Open(true);
+				DbCommand command = databaseContext.DbManager.Open(true);
 				try
 				{
 					command.CommandText = $"UPDATE {TableName} SET _Side={Convert.ToInt32(m_Side)} WHERE _ID={PointId}";
 					command.ExecuteNonQuery();
 				}
 				finally { if (command != null) command.Dispose(); }
-				m_AdoInfo.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -858,14 +858,14 @@ internal class SurveyPoint : Platform, IIdentifiable
 			if (RecordUndo) UndoStack.PushBack($"UPDATE {TableName} SET _Deleted={m_DeletedFlags.ToString()} WHERE _ID={PointId}");
 			m_DeletedFlags = a_FlagValue;
 
-			DbCommand command = m_AdoInfo.DbManager.Open(true);
+			DbCommand command = databaseContext.DbManager.Open(true);
 			try
 			{
 				command.CommandText = $"UPDATE {TableName} SET _Deleted={m_DeletedFlags.ToString()} WHERE _ID={PointId}";
 				command.ExecuteNonQuery();
 			}
 			finally { if (command != null) command.Dispose(); }
-			m_AdoInfo.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 
@@ -887,7 +887,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 	public override bool Delete()
 	{
 		bool b_Result = true;
-		using (DbCommand command = m_AdoInfo.DbManager.Open(true))
+		using (DbCommand command = databaseContext.DbManager.Open(true))
 		{
 			try
 			{
@@ -906,7 +906,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 				throw;
 			}
 		}
-		m_AdoInfo.DbManager.Close();
+		databaseContext.DbManager.Close();
 		return b_Result;
 	}
 
@@ -955,7 +955,7 @@ internal class SurveyPoint : Platform, IIdentifiable
 		SurveyPoint clone = null;
 		if (!Deleted)
 		{
-			clone = new SurveyPoint(m_AdoInfo);
+			clone = new SurveyPoint(databaseContext);
 			BackSight bs = null;
 			if (BackSight != null) bs = BackSight.Clone();
 			clone.Init(job, Name, Chainage, GlobalChainage, Lateral, Cant, Gauge, Height, DeltaLateral, DeltaCant, DeltaHeight, East, North, Elevation, ProjectionSystem, PlatformSide, Trolley, Tribrach, TrolleyOri, TrolleyCalibration, bs);
@@ -977,28 +977,28 @@ internal class SurveyPoint : Platform, IIdentifiable
 			TrolleyOrientation SrcOri = null;
 			if (SrcSurvey.TrolleyOri != null)
 			{
-				SrcOri = m_AdoInfo.Factory.GetTrolleyOrientation();
+				SrcOri = databaseContext.Factory.GetTrolleyOrientation();
 				SrcOri.Init(SrcSurvey.TrolleyOri);
 			}
 
 			Trolley SrcTrolley = null;
 			if (SrcSurvey.Trolley != null)
 			{
-				SrcTrolley = m_AdoInfo.Factory.GetTrolley();
+				SrcTrolley = databaseContext.Factory.GetTrolley();
 				SrcTrolley.Init(SrcSurvey.Trolley);
 			}
 
 			Tribrach SrcTribrach = null;
 			if (SrcSurvey.Tribrach != null)
 			{
-				SrcTribrach = m_AdoInfo.Factory.GetTribrach();
+				SrcTribrach = databaseContext.Factory.GetTribrach();
 				SrcTribrach.Init(SrcSurvey.Tribrach);
 			}
 
 			BackSight SrcBackSight = null;
 			if (SrcSurvey.BackSight != null)
 			{
-				SrcBackSight = new BackSightRecord(m_AdoInfo);
+				SrcBackSight = new BackSightRecord(databaseContext);
 				// The copied back sight is given no station setup.
 				SrcBackSight.Init((BasicStationSetup)null, SrcSurvey.BackSight);
 			}

@@ -15,7 +15,7 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 	// internal variables
 	private int m_Id; // as part of the key
 	private int m_Corridor; // as part of the key
-	private readonly DatabaseContext m_Project;
+	private readonly DatabaseContext context;
 
 	/// <summary>
 	/// undoStack is non-null only when undoEnabled is true. Every PushBack call is guarded by this
@@ -47,12 +47,12 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 	/// </summary>
 	public ThirdRailStakeoutEntry(bool trackUndoRedo, DatabaseContext p)
 	{
-		m_Project = p;
+		context = p;
 		undoEnabled = trackUndoRedo;
 		undoStack = null;
 		if (undoEnabled)
 		{
-			undoStack = new DbUndoStack(m_Project.DbManager);
+			undoStack = new DbUndoStack(context.DbManager);
 		}
 
 		SetDefaultValues();
@@ -81,12 +81,12 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 												DatabaseContext p)
 	{
 		m_TableName = "CORRIDOR_POINT";
-		m_Project = p;
+		context = p;
 		undoEnabled = manual;
 		undoStack = null;
 		if (undoEnabled)
 		{
-			undoStack = new DbUndoStack(m_Project.DbManager);
+			undoStack = new DbUndoStack(context.DbManager);
 		}
 
 		m_Corridor = corridor;
@@ -160,20 +160,20 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 		m_Anchor = GetManual();
 
 		var stime = m_Timestamp.ToDB();
-		using (var comm = m_Project.DbManager.Open(true))
+		using (var comm = context.DbManager.Open(true))
 		{
 			// Numbers are formatted with the project NumberFormat so the decimal separator written
 			// into the SQL text stays the same for every value.
 			comm.CommandText = StringTable.pao(7306) + m_TableName + StringTable.pao(7325) + m_Corridor
-												+ StringTable.pao(7374) + m_Chainage.ToString(m_Project.NumberFormat)
-												+ StringTable.pao(7372) + m_Lateral.ToString(m_Project.NumberFormat)
-												+ StringTable.pao(7374) + m_Height.ToString(m_Project.NumberFormat)
-												+ StringTable.pao(7374) + m_Gauge.ToString(m_Project.NumberFormat)
-												+ StringTable.pao(7374) + m_Cant.ToString(m_Project.NumberFormat)
-												+ StringTable.pao(7374) + m_DeltaLateralFactor.ToString(m_Project.NumberFormat)
-												+ StringTable.pao(7374) + m_DeltaLateralOffset.ToString(m_Project.NumberFormat)
-												+ StringTable.pao(7374) + m_DeltaHeightFactor.ToString(m_Project.NumberFormat)
-												+ StringTable.pao(7374) + m_DeltaHeightOffset.ToString(m_Project.NumberFormat)
+												+ StringTable.pao(7374) + m_Chainage.ToString(context.NumberFormat)
+												+ StringTable.pao(7372) + m_Lateral.ToString(context.NumberFormat)
+												+ StringTable.pao(7374) + m_Height.ToString(context.NumberFormat)
+												+ StringTable.pao(7374) + m_Gauge.ToString(context.NumberFormat)
+												+ StringTable.pao(7374) + m_Cant.ToString(context.NumberFormat)
+												+ StringTable.pao(7374) + m_DeltaLateralFactor.ToString(context.NumberFormat)
+												+ StringTable.pao(7374) + m_DeltaLateralOffset.ToString(context.NumberFormat)
+												+ StringTable.pao(7374) + m_DeltaHeightFactor.ToString(context.NumberFormat)
+												+ StringTable.pao(7374) + m_DeltaHeightOffset.ToString(context.NumberFormat)
 												+ StringTable.pao(7374) + stime
 												+ StringTable.pao(7374) + (long)m_TS
 												+ StringTable.pao(7374) + m_Anchor
@@ -196,7 +196,7 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 
 		// Every Open(true) in this class is followed by Close after the using block. Keep that
 		// pairing when adding writes.
-		m_Project.DbManager.Close();
+		context.DbManager.Close();
 	}
 
 	public override double Chainage => m_Chainage;
@@ -220,14 +220,14 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			}
 
 			m_Code = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
 				comm.CommandText = "update " + m_TableName + " set code=@newVal where Id=" + m_Id;
 				comm.Parameters.Add(new SQLiteParameter("@newVal", m_Code));
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -247,17 +247,17 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			{
 				// The old height is formatted here before m_Height is replaced. Moving the
 				// assignment above this line would record the new value as the undo.
-				undoStack.PushBack("update " + m_TableName + " set height=" + m_Height.ToString(m_Project.NumberFormat) + " where Id=" + m_Id);
+				undoStack.PushBack("update " + m_TableName + " set height=" + m_Height.ToString(context.NumberFormat) + " where Id=" + m_Id);
 			}
 
 			m_Height = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
-				comm.CommandText = "update " + m_TableName + " set height=" + m_Height.ToString(m_Project.NumberFormat) + " where Id=" + m_Id;
+				comm.CommandText = "update " + m_TableName + " set height=" + m_Height.ToString(context.NumberFormat) + " where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -273,17 +273,17 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			
 			if (undoEnabled)
 			{
-				undoStack.PushBack("update " + m_TableName + " set lateral=" + m_Lateral.ToString(m_Project.NumberFormat) + " where Id=" + m_Id);
+				undoStack.PushBack("update " + m_TableName + " set lateral=" + m_Lateral.ToString(context.NumberFormat) + " where Id=" + m_Id);
 			}
 
 			m_Lateral = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
-				comm.CommandText = "update " + m_TableName + " set lateral=" + m_Lateral.ToString(m_Project.NumberFormat) + " where Id=" + m_Id;
+				comm.CommandText = "update " + m_TableName + " set lateral=" + m_Lateral.ToString(context.NumberFormat) + " where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -299,17 +299,17 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			
 			if (undoEnabled)
 			{
-				undoStack.PushBack("update " + m_TableName + " set gauge=" + m_Gauge.ToString(m_Project.NumberFormat) + " where Id=" + m_Id);
+				undoStack.PushBack("update " + m_TableName + " set gauge=" + m_Gauge.ToString(context.NumberFormat) + " where Id=" + m_Id);
 			}
 
 			m_Gauge = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
-				comm.CommandText = "update " + m_TableName + " set gauge=" + m_Gauge.ToString(m_Project.NumberFormat) + " where Id=" + m_Id;
+				comm.CommandText = "update " + m_TableName + " set gauge=" + m_Gauge.ToString(context.NumberFormat) + " where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -325,17 +325,17 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			
 			if (undoEnabled)
 			{
-				undoStack.PushBack("update " + m_TableName + " set cant=" + m_Cant.ToString(m_Project.NumberFormat) + " where Id=" + m_Id);
+				undoStack.PushBack("update " + m_TableName + " set cant=" + m_Cant.ToString(context.NumberFormat) + " where Id=" + m_Id);
 			}
 
 			m_Cant = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
-				comm.CommandText = "update " + m_TableName + " set cant=" + m_Cant.ToString(m_Project.NumberFormat) + " where Id=" + m_Id;
+				comm.CommandText = "update " + m_TableName + " set cant=" + m_Cant.ToString(context.NumberFormat) + " where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -351,17 +351,17 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			
 			if (undoEnabled)
 			{
-				undoStack.PushBack("update " + m_TableName + " set deltalateralfactor=" + m_DeltaLateralFactor.ToString(m_Project.NumberFormat) + " where Id=" + m_Id);
+				undoStack.PushBack("update " + m_TableName + " set deltalateralfactor=" + m_DeltaLateralFactor.ToString(context.NumberFormat) + " where Id=" + m_Id);
 			}
 
 			m_DeltaLateralFactor = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
-				comm.CommandText = "update " + m_TableName + " set deltalateralfactor=" + m_DeltaLateralFactor.ToString(m_Project.NumberFormat) + " where Id=" + m_Id;
+				comm.CommandText = "update " + m_TableName + " set deltalateralfactor=" + m_DeltaLateralFactor.ToString(context.NumberFormat) + " where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -377,17 +377,17 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			
 			if (undoEnabled)
 			{
-				undoStack.PushBack("update " + m_TableName + " set deltalateraloffset=" + m_DeltaLateralOffset.ToString(m_Project.NumberFormat) + " where Id=" + m_Id);
+				undoStack.PushBack("update " + m_TableName + " set deltalateraloffset=" + m_DeltaLateralOffset.ToString(context.NumberFormat) + " where Id=" + m_Id);
 			}
 
 			m_DeltaLateralOffset = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
-				comm.CommandText = "update " + m_TableName + " set deltalateraloffset=" + m_DeltaLateralOffset.ToString(m_Project.NumberFormat) + " where Id=" + m_Id;
+				comm.CommandText = "update " + m_TableName + " set deltalateraloffset=" + m_DeltaLateralOffset.ToString(context.NumberFormat) + " where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -403,17 +403,17 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			
 			if (undoEnabled)
 			{
-				undoStack.PushBack("update " + m_TableName + " set deltaheightfactor=" + m_DeltaHeightFactor.ToString(m_Project.NumberFormat) + " where Id=" + m_Id);
+				undoStack.PushBack("update " + m_TableName + " set deltaheightfactor=" + m_DeltaHeightFactor.ToString(context.NumberFormat) + " where Id=" + m_Id);
 			}
 
 			m_DeltaHeightFactor = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
-				comm.CommandText = "update " + m_TableName + " set deltaheightfactor=" + m_DeltaHeightFactor.ToString(m_Project.NumberFormat) + " where Id=" + m_Id;
+				comm.CommandText = "update " + m_TableName + " set deltaheightfactor=" + m_DeltaHeightFactor.ToString(context.NumberFormat) + " where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -429,17 +429,17 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			
 			if (undoEnabled)
 			{
-				undoStack.PushBack("update " + m_TableName + " set deltaheightoffset=" + m_DeltaHeightOffset.ToString(m_Project.NumberFormat) + " where Id=" + m_Id);
+				undoStack.PushBack("update " + m_TableName + " set deltaheightoffset=" + m_DeltaHeightOffset.ToString(context.NumberFormat) + " where Id=" + m_Id);
 			}
 
 			m_DeltaHeightOffset = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
-				comm.CommandText = "update " + m_TableName + " set deltaheightoffset=" + m_DeltaHeightOffset.ToString(m_Project.NumberFormat) + " where Id=" + m_Id;
+				comm.CommandText = "update " + m_TableName + " set deltaheightoffset=" + m_DeltaHeightOffset.ToString(context.NumberFormat) + " where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -465,13 +465,13 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 
 			m_Timestamp = value;
 			ts2 = m_Timestamp.ToDB();
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
 				comm.CommandText = "update " + m_TableName + " set timestamp=" + ts2 + "where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -495,13 +495,13 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 			}
 
 			m_TS = value;
-			using (var comm = m_Project.DbManager.Open(true))
+			using (var comm = context.DbManager.Open(true))
 			{
 				comm.CommandText = "update " + m_TableName + " set ts=" + (long)m_TS + " where Id=" + m_Id;
 				comm.ExecuteNonQuery();
 			}
 
-			m_Project.DbManager.Close();
+			context.DbManager.Close();
 		}
 	}
 
@@ -564,13 +564,13 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 	/// </summary>
 	public override void Delete()
 	{
-		using (var comm = m_Project.DbManager.Open(true))
+		using (var comm = context.DbManager.Open(true))
 		{
 			comm.CommandText = "delete from " + m_TableName + " where Id=" + m_Id;
 			comm.ExecuteNonQuery();
 		}
 
-		m_Project.DbManager.Close();
+		context.DbManager.Close();
 		m_Id = 0;
 	}
 
@@ -615,13 +615,13 @@ internal class ThirdRailStakeoutEntry : ThirdRailRecord, IIdentifiable
 		}
 
 		m_Anchor = val;
-		using (var comm = m_Project.DbManager.Open(true))
+		using (var comm = context.DbManager.Open(true))
 		{
 			comm.CommandText = "update " + m_TableName + " set " + " anchor=" + m_Anchor + " where Id=" + m_Id;
 			comm.ExecuteNonQuery();
 		}
 
-		m_Project.DbManager.Close();
+		context.DbManager.Close();
 	}
 
 	private bool IsBitSet(int val, int bit)

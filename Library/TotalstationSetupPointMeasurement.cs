@@ -18,7 +18,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 {
     private string Table = SetupPointTable.LocalTable;
 
-    private DatabaseContext mCylenixIms;
+    private DatabaseContext context;
 
     /// <summary>
     /// Despite its name, this holds the cache flag given to the constructor and is passed on when
@@ -48,7 +48,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
     public TotalstationSetupPointMeasurement( DatabaseContext a_cylenixIms, bool a_useCache )
     {
-        mCylenixIms = a_cylenixIms;
+        context = a_cylenixIms;
         isLoaded = a_useCache;
     }
 
@@ -86,7 +86,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             {
                 mName = DataChecker.CreateValidPointName( value );
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
                     dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.Name}=@parameter WHERE {SetupPointTable.Id}={mId}";
                     // Name and code go in as parameters because they are free text; numbers and
@@ -96,7 +96,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
                 }
 
                 // Close is called after the command is disposed, pairing with the Open call above.
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -110,14 +110,14 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             {
                 mCode = DataChecker.CreateValidCode( value );
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
                     dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.Code}=@parameter WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.Parameters.Add( new SQLiteParameter( "parameter", mCode ) );
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -129,7 +129,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             // Loaded on first access only when an id is known; an id of 0 means no observation and
             // the getter returns null.
             if( mObservation == null && mObservationId > 0 )
-                mObservation = ObservationRecord.FindById( mObservationId, mCylenixIms, isLoaded );
+                mObservation = ObservationRecord.FindById( mObservationId, context, isLoaded );
             return mObservation;
         }
 
@@ -142,13 +142,13 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
                 // reads as null.
                 mObservationId = ( mObservation as IIdentifiable )?.Id ?? 0;
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
                     dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.ObservationId}={mObservationId} WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -163,15 +163,15 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             {
                 mEast = value;
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
                     // NumberFormat fixes the decimal separator; a culture using a comma would
                     // split the value into two SQL tokens.
-                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.East}=" + mEast.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.East}=" + mEast.ToString( context.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -185,13 +185,13 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             {
                 mNorth = value;
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.North}=" + mNorth.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.North}=" + mNorth.ToString( context.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -205,13 +205,13 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             {
                 mElevation = value;
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.Elevation}=" + mElevation.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.Elevation}=" + mElevation.ToString( context.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -225,13 +225,13 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             {
                 mRefEast = value;
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.RefEast}=" + mRefEast.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.RefEast}=" + mRefEast.ToString( context.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -245,13 +245,13 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             {
                 mRefNorth = value;
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.RefNorth}=" + mRefNorth.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.RefNorth}=" + mRefNorth.ToString( context.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -265,13 +265,13 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             {
                 mRefElevation = value;
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
-                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.RefElevation}=" + mRefElevation.ToString( mCylenixIms.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
+                    dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.RefElevation}=" + mRefElevation.ToString( context.NumberFormat ) + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -285,13 +285,13 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             {
                 mPointType = value;
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
                     dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.PointType}=" + Convert.ToInt32( mPointType ).ToString() + $" WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -302,7 +302,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
         {
             // The target is loaded lazily by id through the factory; id 0 means no target.
             if( mTarget == null && mTargetId > 0 )
-                mTarget = mCylenixIms.Factory.GetTarget( mTargetId );
+                mTarget = context.Factory.GetTarget( mTargetId );
 
             return mTarget;
         }
@@ -314,13 +314,13 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
                 mTarget = value;
                 mTargetId = ( mTarget as IIdentifiable )?.Id ?? 0;
 
-                using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+                using( DbCommand dbCommand = context.DbManager.Open( true ) )
                 {
                     dbCommand.CommandText = $"UPDATE {Table} SET {SetupPointTable.TargetId}={mTargetId} WHERE {SetupPointTable.Id}={mId}";
                     dbCommand.ExecuteNonQuery();
                 }
 
-                mCylenixIms.DbManager.Close();
+                context.DbManager.Close();
             }
         }
     }
@@ -338,13 +338,13 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
                 mObservationId = 0;
             }
 
-            using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+            using( DbCommand dbCommand = context.DbManager.Open( true ) )
             {
                 dbCommand.CommandText = $"DELETE FROM {Table} WHERE {SetupPointTable.Id}={mId}";
                 dbCommand.ExecuteNonQuery();
             }
 
-            mCylenixIms.DbManager.Close();
+            context.DbManager.Close();
             mId = 0;
         }
     }
@@ -382,14 +382,14 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
 
         if( a_point.Observation != null )
         {
-            observation = new SingleObservationAdapter( mCylenixIms, isLoaded );
+            observation = new SingleObservationAdapter( context, isLoaded );
             observation.Init( a_point.Observation );
         }
 
         Target measuredTarget = null;
         if( a_point.Target != null )
         {
-            measuredTarget = mCylenixIms.Factory.GetTarget();
+            measuredTarget = context.Factory.GetTarget();
             measuredTarget.Init( a_point.Target );
         }
 
@@ -434,11 +434,11 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
         else
             mObservationId = 0;
 
-        using( DbCommand dbCommand = mCylenixIms.DbManager.Open( true ) )
+        using( DbCommand dbCommand = context.DbManager.Open( true ) )
         {
             // The values must stay in the same order as the columns listed here; ReadPoint reads
             // the GetColumnPrefix order instead.
-            dbCommand.CommandText = "INSERT INTO " + Table + " (" + $"{SetupPointTable.SetupId}, {SetupPointTable.East}, {SetupPointTable.North}, {SetupPointTable.Elevation}, {SetupPointTable.RefEast}, {SetupPointTable.RefNorth}, {SetupPointTable.RefElevation}, {SetupPointTable.MeasuredRefEast}, {SetupPointTable.MeasuredRefNorth}, {SetupPointTable.MeasuredRefElevation}, {SetupPointTable.TargetId}, {SetupPointTable.ObservationId}, {SetupPointTable.PointType}, {SetupPointTable.E}, {SetupPointTable.Name}, {SetupPointTable.Code}" + ") VALUES (" + setupId.ToString() +  "," + mEast.ToString( mCylenixIms.NumberFormat ) + "," + mNorth.ToString( mCylenixIms.NumberFormat ) + "," + mElevation.ToString( mCylenixIms.NumberFormat) + "," + mRefEast.ToString( mCylenixIms.NumberFormat ) + "," + mRefNorth.ToString( mCylenixIms.NumberFormat ) + "," + mRefElevation.ToString( mCylenixIms.NumberFormat ) + "," + mMeasuredRefEast.ToString( mCylenixIms.NumberFormat ) + "," + mMeasuredRefNorth.ToString( mCylenixIms.NumberFormat ) + "," + mMeasuredRefElevation.ToString( mCylenixIms.NumberFormat) + "," + mTargetId.ToString() + "," + mObservationId.ToString() + "," + Convert.ToInt32( mPointType ).ToString() + "," + mSetupId.ToString() + ",@name" + ",@code" + ")";
+            dbCommand.CommandText = "INSERT INTO " + Table + " (" + $"{SetupPointTable.SetupId}, {SetupPointTable.East}, {SetupPointTable.North}, {SetupPointTable.Elevation}, {SetupPointTable.RefEast}, {SetupPointTable.RefNorth}, {SetupPointTable.RefElevation}, {SetupPointTable.MeasuredRefEast}, {SetupPointTable.MeasuredRefNorth}, {SetupPointTable.MeasuredRefElevation}, {SetupPointTable.TargetId}, {SetupPointTable.ObservationId}, {SetupPointTable.PointType}, {SetupPointTable.E}, {SetupPointTable.Name}, {SetupPointTable.Code}" + ") VALUES (" + setupId.ToString() +  "," + mEast.ToString( context.NumberFormat ) + "," + mNorth.ToString( context.NumberFormat ) + "," + mElevation.ToString( context.NumberFormat) + "," + mRefEast.ToString( context.NumberFormat ) + "," + mRefNorth.ToString( context.NumberFormat ) + "," + mRefElevation.ToString( context.NumberFormat ) + "," + mMeasuredRefEast.ToString( context.NumberFormat ) + "," + mMeasuredRefNorth.ToString( context.NumberFormat ) + "," + mMeasuredRefElevation.ToString( context.NumberFormat) + "," + mTargetId.ToString() + "," + mObservationId.ToString() + "," + Convert.ToInt32( mPointType ).ToString() + "," + mSetupId.ToString() + ",@name" + ",@code" + ")";
             dbCommand.Parameters.Add( new SQLiteParameter( "name", mName ) );
             dbCommand.Parameters.Add( new SQLiteParameter( "code", mCode ) );
 
@@ -453,7 +453,7 @@ internal class TotalstationSetupPointMeasurement : TotalstationSetupMeasurementP
             }
         }
 
-        mCylenixIms.DbManager.Close();
+        context.DbManager.Close();
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ internal class TrackPoint
     private int mnId;
     private string mvrTableName = "trafo_result_point";
     private int mnTrafoJobId = -1;
-    private DatabaseContext mrGcmdDatabase;
+    private DatabaseContext context;
     private int mnrTransactionId;
     private string mvrName;
     private string mvrCode;
@@ -84,7 +84,7 @@ internal class TrackPoint
     public TrackPoint(DatabaseContext abSql, bool abInitAndLock)
     {
         // Only the database is kept here. The lock flag is passed in but not stored.
-        mrGcmdDatabase = abSql;
+        context = abSql;
     }
 
     /// <summary>
@@ -622,7 +622,7 @@ if (abTrafoJob != null)
 }
 
 // insert to database
-using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+using (var loCmd = context.DbManager.Open(true))
 {
     // The column list and the VALUES list are matched by position. A column added to one list must
     // be added to the other at the same place, or values land in the wrong columns.
@@ -690,52 +690,52 @@ using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
         $"@code," +
         $"@comment," +
         $"@chord_name," +
-        $"{mvrMeasuredCant.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredCantRef.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredDeltaHeight.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredLateral.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredRefLateral.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrLinePointEast.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrLinePointNorth.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrLinePointElevation.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredPointEast.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredPointNorth.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredPointElevation.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredPointLeftEast.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredPointLeftNorth.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredPointLeftElevation.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredPointRightEast.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredPointRightNorth.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasuredPointRightElevation.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefPointEast.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefPointNorth.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefPointElevation.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefPointLeftEast.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefPointLeftNorth.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefPointLeftElevation.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefPointRightEast.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefPointRightNorth.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefPointRightElevation.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrChainageOnAxis.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrChainageGlobalKmLine.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrChainageInternalKmLine.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrMeasGauge.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRefGauge.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrGaugeExtensionLeft.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrGaugeExtensionRight.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRailInclinationLeft.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRailInclinationRight.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrDeltaLateralLeft.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrDeltaLateralRight.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrDeltaHeightLeft.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrDeltaHeightRight.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrDeltaHeightHorAlign.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRadiusHorAlign.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrHorDirection.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrSlopePercent.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrRadiusVertAlign.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrLateralCanted.ToString(mrGcmdDatabase.NumberFormat)}," +
-        $"{mvrDeltaHeightCanted.ToString(mrGcmdDatabase.NumberFormat)}," +
+        $"{mvrMeasuredCant.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredCantRef.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredDeltaHeight.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredLateral.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredRefLateral.ToString(context.NumberFormat)}," +
+        $"{mvrLinePointEast.ToString(context.NumberFormat)}," +
+        $"{mvrLinePointNorth.ToString(context.NumberFormat)}," +
+        $"{mvrLinePointElevation.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredPointEast.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredPointNorth.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredPointElevation.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredPointLeftEast.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredPointLeftNorth.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredPointLeftElevation.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredPointRightEast.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredPointRightNorth.ToString(context.NumberFormat)}," +
+        $"{mvrMeasuredPointRightElevation.ToString(context.NumberFormat)}," +
+        $"{mvrRefPointEast.ToString(context.NumberFormat)}," +
+        $"{mvrRefPointNorth.ToString(context.NumberFormat)}," +
+        $"{mvrRefPointElevation.ToString(context.NumberFormat)}," +
+        $"{mvrRefPointLeftEast.ToString(context.NumberFormat)}," +
+        $"{mvrRefPointLeftNorth.ToString(context.NumberFormat)}," +
+        $"{mvrRefPointLeftElevation.ToString(context.NumberFormat)}," +
+        $"{mvrRefPointRightEast.ToString(context.NumberFormat)}," +
+        $"{mvrRefPointRightNorth.ToString(context.NumberFormat)}," +
+        $"{mvrRefPointRightElevation.ToString(context.NumberFormat)}," +
+        $"{mvrChainageOnAxis.ToString(context.NumberFormat)}," +
+        $"{mvrChainageGlobalKmLine.ToString(context.NumberFormat)}," +
+        $"{mvrChainageInternalKmLine.ToString(context.NumberFormat)}," +
+        $"{mvrMeasGauge.ToString(context.NumberFormat)}," +
+        $"{mvrRefGauge.ToString(context.NumberFormat)}," +
+        $"{mvrGaugeExtensionLeft.ToString(context.NumberFormat)}," +
+        $"{mvrGaugeExtensionRight.ToString(context.NumberFormat)}," +
+        $"{mvrRailInclinationLeft.ToString(context.NumberFormat)}," +
+        $"{mvrRailInclinationRight.ToString(context.NumberFormat)}," +
+        $"{mvrDeltaLateralLeft.ToString(context.NumberFormat)}," +
+        $"{mvrDeltaLateralRight.ToString(context.NumberFormat)}," +
+        $"{mvrDeltaHeightLeft.ToString(context.NumberFormat)}," +
+        $"{mvrDeltaHeightRight.ToString(context.NumberFormat)}," +
+        $"{mvrDeltaHeightHorAlign.ToString(context.NumberFormat)}," +
+        $"{mvrRadiusHorAlign.ToString(context.NumberFormat)}," +
+        $"{mvrHorDirection.ToString(context.NumberFormat)}," +
+        $"{mvrSlopePercent.ToString(context.NumberFormat)}," +
+        $"{mvrRadiusVertAlign.ToString(context.NumberFormat)}," +
+        $"{mvrLateralCanted.ToString(context.NumberFormat)}," +
+        $"{mvrDeltaHeightCanted.ToString(context.NumberFormat)}," +
         $"{Convert.ToInt32(mvrPointType)}," +
         $"{Convert.ToInt32(mvrMeasuredHeightRefSide)}," +
         $"{Convert.ToInt32(mvrMeasuredHorRefSide)}," +
@@ -768,7 +768,7 @@ using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
 }
 // Close is called after the using block in every writer here, so each Open(true) is paired with
 // one Close. Keep that pairing when adding new writers.
-mrGcmdDatabase.DbManager.Close();
+context.DbManager.Close();
 }
 
 /// <summary>
@@ -778,14 +778,14 @@ public override void Delete()
 {
 // The delete removes at most one row because id is the row key. When the id is 0, no row is
 // affected.
-using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+using (var loCmd = context.DbManager.Open(true))
 {
 // delete from database
 loCmd.CommandText =
 $"DELETE FROM {mvrTableName} WHERE id = {mnId} ;";
 loCmd.ExecuteNonQuery();
 }
-mrGcmdDatabase.DbManager.Close();
+context.DbManager.Close();
 // The id is cleared after the delete, so later setters on this object run an UPDATE with id 0 and
 // change nothing. Equals and GetHashCode also see 0 from then on.
 mnId = 0;
@@ -808,13 +808,13 @@ if (mvrName != value)
 mvrName = value;
 
 // update database
-using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+using (var loCmd = context.DbManager.Open(true))
 {
 loCmd.CommandText = $"UPDATE {mvrTableName} SET name = @name WHERE id = {mnId};";
 loCmd.Parameters.Add(new SQLiteParameter("@name", mvrName));
 loCmd.ExecuteNonQuery();
 }
-mrGcmdDatabase.DbManager.Close();
+context.DbManager.Close();
 }
 }
 }
@@ -833,13 +833,13 @@ if (mvrCode != value)
 mvrCode = DataChecker.CreateValidCode(value);
 
 // update database
-using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+using (var loCmd = context.DbManager.Open(true))
 {
 loCmd.CommandText = $"UPDATE {mvrTableName} SET code = @code WHERE id = {mnId};";
 loCmd.Parameters.Add(new SQLiteParameter("@code", mvrCode));
 loCmd.ExecuteNonQuery();
 }
-mrGcmdDatabase.DbManager.Close();
+context.DbManager.Close();
 }
 }
 }
@@ -859,13 +859,13 @@ if (mvrComment != value)
 mvrComment = value;
 
 // update database
-using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+using (var loCmd = context.DbManager.Open(true))
 {
 loCmd.CommandText = $"UPDATE {mvrTableName} SET comment = @comment WHERE id = {mnId};";
 loCmd.Parameters.Add(new SQLiteParameter("@comment", mvrComment));
 loCmd.ExecuteNonQuery();
 }
-mrGcmdDatabase.DbManager.Close();
+context.DbManager.Close();
 }
 }
 }
@@ -884,13 +884,13 @@ if (mvrChordName != value)
 mvrChordName = value;
 
 // update database
-using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+using (var loCmd = context.DbManager.Open(true))
 {
 loCmd.CommandText = $"UPDATE {mvrTableName} SET chord_name = @chord_name WHERE id = {mnId};";
 loCmd.Parameters.Add(new SQLiteParameter("@chord_name", mvrChordName));
 loCmd.ExecuteNonQuery();
 }
-mrGcmdDatabase.DbManager.Close();
+context.DbManager.Close();
 }
 }
 }
@@ -910,14 +910,14 @@ set
          mvrMeasuredCant = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_cant = {mvrMeasuredCant.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_cant = {mvrMeasuredCant.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
     }
 }
@@ -938,14 +938,14 @@ set
          mvrMeasuredCantRef = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_cant_ref = {mvrMeasuredCantRef.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_cant_ref = {mvrMeasuredCantRef.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
     }
 }
@@ -965,14 +965,14 @@ set
          mvrMeasuredDeltaHeight = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_delta_height = {mvrMeasuredDeltaHeight.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_delta_height = {mvrMeasuredDeltaHeight.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
     }
@@ -996,14 +996,14 @@ set
          mvrMeasuredHeightRefSide = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
              $"SET measured_height_ref_side = {Convert.ToInt32(mvrMeasuredHeightRefSide)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1026,14 +1026,14 @@ set
          mvrMeasuredHorRefSide = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
              $"SET measured_hor_ref_side = {Convert.ToInt32(mvrMeasuredHorRefSide)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1056,14 +1056,14 @@ set
          mvrMeasuredLateral = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_lateral = {mvrMeasuredLateral.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_lateral = {mvrMeasuredLateral.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1087,14 +1087,14 @@ set
          mvrMeasuredRefLateral = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_ref_lateral = {mvrMeasuredRefLateral.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_ref_lateral = {mvrMeasuredRefLateral.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1117,14 +1117,14 @@ set
          mvrLinePointEast = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET line_point_east = {mvrLinePointEast.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET line_point_east = {mvrLinePointEast.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1147,14 +1147,14 @@ set
          mvrLinePointNorth = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET line_point_north = {mvrLinePointNorth.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET line_point_north = {mvrLinePointNorth.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1178,14 +1178,14 @@ set
          mvrLinePointElevation = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET line_point_elevation = {mvrLinePointElevation.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET line_point_elevation = {mvrLinePointElevation.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1208,14 +1208,14 @@ set
          mvrMeasuredPointEast = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_point_east = {mvrMeasuredPointEast.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_point_east = {mvrMeasuredPointEast.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1238,14 +1238,14 @@ set
          mvrMeasuredPointNorth = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_point_north = {mvrMeasuredPointNorth.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_point_north = {mvrMeasuredPointNorth.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1268,14 +1268,14 @@ set
          mvrMeasuredPointElevation = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_point_elevation = {mvrMeasuredPointElevation.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_point_elevation = {mvrMeasuredPointElevation.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1298,14 +1298,14 @@ set
          mvrMeasuredPointLeftEast = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_point_left_east = {mvrMeasuredPointLeftEast.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_point_left_east = {mvrMeasuredPointLeftEast.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1328,14 +1328,14 @@ set
          mvrMeasuredPointLeftNorth = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_point_left_north = {mvrMeasuredPointLeftNorth.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_point_left_north = {mvrMeasuredPointLeftNorth.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 }
 }
@@ -1358,14 +1358,14 @@ set
          mvrMeasuredPointLeftElevation = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_point_left_elevation = {mvrMeasuredPointLeftElevation.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_point_left_elevation = {mvrMeasuredPointLeftElevation.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1389,14 +1389,14 @@ set
          mvrMeasuredPointRightEast = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_point_right_east = {mvrMeasuredPointRightEast.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_point_right_east = {mvrMeasuredPointRightEast.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1420,14 +1420,14 @@ set
          mvrMeasuredPointRightNorth = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_point_right_north = {mvrMeasuredPointRightNorth.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_point_right_north = {mvrMeasuredPointRightNorth.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1451,14 +1451,14 @@ set
          mvrMeasuredPointRightElevation = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET measured_point_right_elevation = {mvrMeasuredPointRightElevation.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET measured_point_right_elevation = {mvrMeasuredPointRightElevation.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1482,14 +1482,14 @@ set
          mvrRefPointEast = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_point_east = {mvrRefPointEast.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_point_east = {mvrRefPointEast.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1513,14 +1513,14 @@ set
          mvrRefPointNorth = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_point_north = {mvrRefPointNorth.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_point_north = {mvrRefPointNorth.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1544,14 +1544,14 @@ set
          mvrRefPointElevation = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_point_elevation = {mvrRefPointElevation.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_point_elevation = {mvrRefPointElevation.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1575,14 +1575,14 @@ set
          mvrRefPointLeftEast = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_point_left_east = {mvrRefPointLeftEast.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_point_left_east = {mvrRefPointLeftEast.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1606,14 +1606,14 @@ set
          mvrRefPointLeftNorth = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_point_left_north = {mvrRefPointLeftNorth.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_point_left_north = {mvrRefPointLeftNorth.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1637,14 +1637,14 @@ set
          mvrRefPointLeftElevation = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_point_left_elevation = {mvrRefPointLeftElevation.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_point_left_elevation = {mvrRefPointLeftElevation.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1668,14 +1668,14 @@ set
          mvrRefPointRightEast = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_point_right_east = {mvrRefPointRightEast.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_point_right_east = {mvrRefPointRightEast.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1699,14 +1699,14 @@ set
          mvrRefPointRightNorth = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_point_right_north = {mvrRefPointRightNorth.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_point_right_north = {mvrRefPointRightNorth.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1730,14 +1730,14 @@ set
          mvrRefPointRightElevation = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_point_right_elevation = {mvrRefPointRightElevation.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_point_right_elevation = {mvrRefPointRightElevation.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1758,14 +1758,14 @@ set
          mvrChainageOnAxis = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET chainage_on_axis = {mvrChainageOnAxis.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET chainage_on_axis = {mvrChainageOnAxis.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1789,14 +1789,14 @@ set
          mvrChainageGlobalKmLine = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET chainage_global_kmline = {mvrChainageGlobalKmLine.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET chainage_global_kmline = {mvrChainageGlobalKmLine.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1819,14 +1819,14 @@ set
          mvrChainageInternalKmLine = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET chainage_internal_kmline = {mvrChainageInternalKmLine.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET chainage_internal_kmline = {mvrChainageInternalKmLine.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1850,14 +1850,14 @@ set
          mvrPointType = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
              $"SET point_type = {Convert.ToInt32(mvrPointType)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1878,14 +1878,14 @@ set
          mvrMeasGauge = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET meas_gauge = {mvrMeasGauge.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET meas_gauge = {mvrMeasGauge.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1909,14 +1909,14 @@ set
          mvrRefGauge = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET ref_gauge = {mvrRefGauge.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET ref_gauge = {mvrRefGauge.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1940,14 +1940,14 @@ set
          mvrGaugeExtensionLeft = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET gauge_extension_left = {mvrGaugeExtensionLeft.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET gauge_extension_left = {mvrGaugeExtensionLeft.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1971,14 +1971,14 @@ set
          mvrGaugeExtensionRight = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET gauge_extension_right = {mvrGaugeExtensionRight.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET gauge_extension_right = {mvrGaugeExtensionRight.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -1999,14 +1999,14 @@ set
          mvrRailInclinationLeft = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET rail_inclination_left = {mvrRailInclinationLeft.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET rail_inclination_left = {mvrRailInclinationLeft.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2030,14 +2030,14 @@ set
          mvrRailInclinationRight = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET rail_inclination_right = {mvrRailInclinationRight.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET rail_inclination_right = {mvrRailInclinationRight.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2057,14 +2057,14 @@ set
          mvrDeltaLateralLeft = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET delta_lateral_left = {mvrDeltaLateralLeft.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET delta_lateral_left = {mvrDeltaLateralLeft.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2085,14 +2085,14 @@ set
          mvrDeltaLateralRight = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET delta_lateral_right = {mvrDeltaLateralRight.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET delta_lateral_right = {mvrDeltaLateralRight.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2113,14 +2113,14 @@ set
          mvrDeltaHeightLeft = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET delta_height_left = {mvrDeltaHeightLeft.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET delta_height_left = {mvrDeltaHeightLeft.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2141,14 +2141,14 @@ set
          mvrDeltaHeightRight = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET delta_height_right = {mvrDeltaHeightRight.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET delta_height_right = {mvrDeltaHeightRight.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2172,14 +2172,14 @@ set
          mvrDeltaHeightHorAlign = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET delta_height_hor_align = {mvrDeltaHeightHorAlign.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET delta_height_hor_align = {mvrDeltaHeightHorAlign.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2203,14 +2203,14 @@ set
          mvrRadiusHorAlign = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET radius_hor_align = {mvrRadiusHorAlign.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET radius_hor_align = {mvrRadiusHorAlign.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2234,14 +2234,14 @@ set
          mvrHorDirection = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET hor_direction = {mvrHorDirection.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET hor_direction = {mvrHorDirection.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2265,14 +2265,14 @@ set
          mvrSlopePercent = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET slope_percent = {mvrSlopePercent.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET slope_percent = {mvrSlopePercent.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2296,14 +2296,14 @@ set
          mvrRadiusVertAlign = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET radius_vert_align = {mvrRadiusVertAlign.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET radius_vert_align = {mvrRadiusVertAlign.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2324,14 +2324,14 @@ set
          mvrLateralCanted = value;
 
          // update database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET lateral_canted = {mvrLateralCanted.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET lateral_canted = {mvrLateralCanted.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }
@@ -2355,14 +2355,14 @@ set
         mvrDeltaHeightCanted = value;
 
         // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
-             $"SET delta_height_canted = {mvrDeltaHeightCanted.ToString(mrGcmdDatabase.NumberFormat)} " +
+             $"SET delta_height_canted = {mvrDeltaHeightCanted.ToString(context.NumberFormat)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
     }
@@ -2386,14 +2386,14 @@ set
          mvrTimestamp = value;
 
          // write to database
-         using (var loCmd = mrGcmdDatabase.DbManager.Open(true))
+         using (var loCmd = context.DbManager.Open(true))
          {
              loCmd.CommandText = $"UPDATE {mvrTableName} " +
              $"SET timestamp = {TimestampConverter.ToLongDB(mvrTimestamp)} " +
              $"WHERE id = {mnId};";
              loCmd.ExecuteNonQuery();
          }
-         mrGcmdDatabase.DbManager.Close();
+         context.DbManager.Close();
      }
 
 }

@@ -16,7 +16,7 @@ using AlneLor.TalvoDor.Constants;
 /// </summary>
 class TrackSection : Ril8838100, IIdentifiable {
 
-    private DatabaseContext mSqlite;
+    private DatabaseContext context;
     private bool mIsJr;
     private int mId;
     private int mSplineTrackIndex;
@@ -32,7 +32,7 @@ class TrackSection : Ril8838100, IIdentifiable {
     private Ril8838100GaugeTrackType mGaugeTrackType;
 
     public TrackSection(DatabaseContext parent, bool isJr) {
-        mSqlite = parent;
+        context = parent;
         mIsJr = isJr;
     }
 
@@ -58,7 +58,7 @@ class TrackSection : Ril8838100, IIdentifiable {
             // The stored and returned name is the cleaned form, so reading Name back can differ
             // from the value assigned, and assigning the same raw value again still writes.
             mDbName = DataChecker.CreateValidName(value);
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
                     $"update {mName} set Name = @Name where Id = {mId}";
@@ -69,7 +69,7 @@ class TrackSection : Ril8838100, IIdentifiable {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -80,17 +80,17 @@ class TrackSection : Ril8838100, IIdentifiable {
             // value costs no database round trip.
             if (value.IsEqual(mStartChainage)) return;
             mStartChainage = value;
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
-                    $"update {mName} set StartChainage = {mStartChainage.ToString(mSqlite.NumberFormat)} where Id = {mId}";
+                    $"update {mName} set StartChainage = {mStartChainage.ToString(context.NumberFormat)} where Id = {mId}";
                 connection.ExecuteNonQuery();
             }
             finally {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -99,17 +99,17 @@ class TrackSection : Ril8838100, IIdentifiable {
         set {
             if (value.IsEqual(mEndChainage)) return;
             mEndChainage = value;
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
-                    $"update {mName} set EndChainage = {mEndChainage.ToString(mSqlite.NumberFormat)} where Id = {mId}";
+                    $"update {mName} set EndChainage = {mEndChainage.ToString(context.NumberFormat)} where Id = {mId}";
                 connection.ExecuteNonQuery();
             }
             finally {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -118,17 +118,17 @@ class TrackSection : Ril8838100, IIdentifiable {
         set {
             if (value.IsEqual(mSleeperDistance)) return;
             mSleeperDistance = value;
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
-                    $"update {mName} set SleeperDistance = {mSleeperDistance.ToString(mSqlite.NumberFormat)} where Id = {mId}";
+                    $"update {mName} set SleeperDistance = {mSleeperDistance.ToString(context.NumberFormat)} where Id = {mId}";
                 connection.ExecuteNonQuery();
             }
             finally {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -137,17 +137,17 @@ class TrackSection : Ril8838100, IIdentifiable {
         set {
             if (value.IsEqual(mDesignSpeed)) return;
             mDesignSpeed = value;
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
-                    $"update {mName} set DesignSpeed = {mDesignSpeed.ToString(mSqlite.NumberFormat)} where Id = {mId}";
+                    $"update {mName} set DesignSpeed = {mDesignSpeed.ToString(context.NumberFormat)} where Id = {mId}";
                 connection.ExecuteNonQuery();
             }
             finally {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -156,17 +156,17 @@ class TrackSection : Ril8838100, IIdentifiable {
         set {
             if (value.IsEqual(mRadius)) return;
             mRadius = value;
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
-                    $"update {mName} set Radius = {mRadius.ToString(mSqlite.NumberFormat)} where Id = {mId}";
+                    $"update {mName} set Radius = {mRadius.ToString(context.NumberFormat)} where Id = {mId}";
                 connection.ExecuteNonQuery();
             }
             finally {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -175,7 +175,7 @@ class TrackSection : Ril8838100, IIdentifiable {
         set {
             if (value == mGaugeTrackType) return;
             mGaugeTrackType = value;
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
                     $"update {mName} set GaugeTrackType = {Convert.ToInt32(mGaugeTrackType)} where Id = {mId}";
@@ -185,7 +185,7 @@ class TrackSection : Ril8838100, IIdentifiable {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -206,29 +206,29 @@ class TrackSection : Ril8838100, IIdentifiable {
     /// </summary>
     public override List<SplineTrack> GetTrackList() {
         var retVal = new List<SplineTrack>();
-        var connection = mSqlite.DbManager.Open(true);
+        var connection = context.DbManager.Open(true);
         try {
             connection.CommandText =
                 $"select * from {StoredSplineTrack.ColumnList()} where RailInspectionId = {mId} " +
                 $"and TrackType = {Convert.ToInt32(ToggleState.Ws8)}";
             using (var reader = connection.ExecuteReader()) {
                 while (reader.Read()) {
-                    retVal.Add((SplineTrack)StoredSplineTrack.FromReader(reader, mSqlite, mIsJr));
+                    retVal.Add((SplineTrack)StoredSplineTrack.FromReader(reader, context, mIsJr));
                 }
             }
         }
         catch (Exception) {
             // Marks the transaction for rollback before closing so a failed read does not commit
             // partial work, then rethrows to the caller.
-            mSqlite.DbManager.RollBack = true;
-            mSqlite.DbManager.Close();
+            context.DbManager.RollBack = true;
+            context.DbManager.Close();
             throw;
         }
         finally {
             connection?.Dispose();
         }
 
-        mSqlite.DbManager.Close();
+        context.DbManager.Close();
         return retVal;
     }
 
@@ -237,7 +237,7 @@ class TrackSection : Ril8838100, IIdentifiable {
     /// </summary>
     public override void ClearTracks() {
         if (mId > 0) {
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
                     $"delete from {StoredSplineTrack.ColumnList()} where RailInspectionId = {mId} and TrackType = {Convert.ToInt32(ToggleState.Ws8)}";
@@ -247,7 +247,7 @@ class TrackSection : Ril8838100, IIdentifiable {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -256,7 +256,7 @@ class TrackSection : Ril8838100, IIdentifiable {
         set {
             if (value == mDataSource) return;
             mDataSource = DataChecker.CreateValidName(value);
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
                     $"update {mName} set DataSource = @DataSource where Id = {mId}";
@@ -267,7 +267,7 @@ class TrackSection : Ril8838100, IIdentifiable {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 
@@ -288,7 +288,7 @@ class TrackSection : Ril8838100, IIdentifiable {
     /// </summary>
     public override void Delete() {
         if (mId > 0) {
-            using (var connection = mSqlite.DbManager.Open(true)) {
+            using (var connection = context.DbManager.Open(true)) {
                 connection.CommandText =
                     $"delete from {StoredSplineTrack.ColumnList()} where RailInspectionId = {mId} and TrackType = {Convert.ToInt32(ToggleState.Ws8)}";
                 connection.ExecuteNonQuery();
@@ -296,7 +296,7 @@ class TrackSection : Ril8838100, IIdentifiable {
                 connection.ExecuteNonQuery();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
             mId = 0;
         }
     }
@@ -328,15 +328,15 @@ class TrackSection : Ril8838100, IIdentifiable {
         mGaugeTrackType = gaugeTrackType;
         mSplineTrackIndex = splineTrackIndex;
 
-        var connection = mSqlite.DbManager.Open(true);
+        var connection = context.DbManager.Open(true);
         try {
             // Values are written in the column order of GetTableName without Id, so the two lists
             // and FromReader's column indices must change together.
             connection.CommandText =
                 $"insert into {mName} (Name, DataSource, SleeperDistance, StartChainage, EndChainage, DesignSpeed, Radius, GaugeTrackType, SplineTrackIndex) values (" +
-                $"@Name, @DataSource, {mSleeperDistance.ToString(mSqlite.NumberFormat)}, " +
-                $"{mStartChainage.ToString(mSqlite.NumberFormat)}, {mEndChainage.ToString(mSqlite.NumberFormat)}, {mDesignSpeed.ToString(mSqlite.NumberFormat)}, " +
-                $"{mRadius.ToString(mSqlite.NumberFormat)}, {Convert.ToInt32(mGaugeTrackType)}, {splineTrackIndex})";
+                $"@Name, @DataSource, {mSleeperDistance.ToString(context.NumberFormat)}, " +
+                $"{mStartChainage.ToString(context.NumberFormat)}, {mEndChainage.ToString(context.NumberFormat)}, {mDesignSpeed.ToString(context.NumberFormat)}, " +
+                $"{mRadius.ToString(context.NumberFormat)}, {Convert.ToInt32(mGaugeTrackType)}, {splineTrackIndex})";
             connection.Parameters.Add(new SQLiteParameter("@Name", mDbName));
             connection.Parameters.Add(new SQLiteParameter("@DataSource", this.mDataSource));
             connection.ExecuteNonQuery();
@@ -350,7 +350,7 @@ class TrackSection : Ril8838100, IIdentifiable {
             connection?.Dispose();
         }
 
-        mSqlite.DbManager.Close();
+        context.DbManager.Close();
     }
 
     /// <summary>
@@ -362,7 +362,7 @@ class TrackSection : Ril8838100, IIdentifiable {
         set {
             if (value == mSplineTrackIndex) return;
             mSplineTrackIndex = value;
-            var connection = mSqlite.DbManager.Open(true);
+            var connection = context.DbManager.Open(true);
             try {
                 connection.CommandText =
                     $"update {mName} set SplineTrackIndex = {mSplineTrackIndex} where Id = {mId}";
@@ -372,7 +372,7 @@ class TrackSection : Ril8838100, IIdentifiable {
                 connection?.Dispose();
             }
 
-            mSqlite.DbManager.Close();
+            context.DbManager.Close();
         }
     }
 

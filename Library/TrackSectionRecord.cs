@@ -10,7 +10,7 @@ using System.Text;
 
 internal partial class TrackSectionRecord : TucRecord, IIdentifiable
 {
-  private DatabaseContext mDictationDb;
+  private DatabaseContext context;
   protected bool undoEnabled;
   protected DbUndoStack undoStack;
   private int mId;
@@ -57,11 +57,11 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
   /// </summary>
   public TrackSectionRecord(DatabaseContext aDictationDb, bool aUndoEnabled)
   {
-    mDictationDb = aDictationDb;
+    context = aDictationDb;
     undoEnabled = aUndoEnabled;
 
     if (aUndoEnabled) {
-      undoStack = new DbUndoStack(mDictationDb.DbManager);
+      undoStack = new DbUndoStack(context.DbManager);
     }
 
     Init();
@@ -177,7 +177,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET chainage = " + mChainage.ToString(mDictationDb.NumberFormat) +
+                             " SET chainage = " + mChainage.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
@@ -185,14 +185,14 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
 
         // Each change opens and closes the database on its own, so setting several properties
         // means one round trip per property.
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                 " SET chainage = " + mChainage.ToString(mDictationDb.NumberFormat) +
+                                 " SET chainage = " + mChainage.ToString(context.NumberFormat) +
                                  " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -207,20 +207,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET globalChainage = " + mGlobalChainage.ToString(mDictationDb.NumberFormat) +
+                             " SET globalChainage = " + mGlobalChainage.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mGlobalChainage = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                 " SET globalChainage = " + mGlobalChainage.ToString(mDictationDb.NumberFormat) +
+                                 " SET globalChainage = " + mGlobalChainage.ToString(context.NumberFormat) +
                                  " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -249,7 +249,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
         // caller passed in.
         mName = DataChecker.CreateValidPointName(value);
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
                                   " SET name = @value" +
                                   " WHERE id = " + mId.ToString();
@@ -257,7 +257,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -281,7 +281,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
         // Like the name, the code is stored in its checked form.
         mCode = DataChecker.CreateValidCode(value);
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
                                   " SET code = @value" +
                                   " WHERE id = " + mId.ToString();
@@ -289,7 +289,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -313,7 +313,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
 
         mElemTypeInfo = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
                                   " SET elemTypeInfo = @value" +
                                   " WHERE id = " + mId.ToString();
@@ -321,7 +321,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -343,7 +343,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
 
         mElemTypeHor = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
                                   " SET elemTypeHor = @value" +
                                   " WHERE id = " + mId.ToString();
@@ -351,7 +351,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -373,7 +373,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
 
         mElemTypeVert = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
                                   " SET elemTypeVert = @value" +
                                   " WHERE id = " + mId.ToString();
@@ -381,7 +381,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -397,20 +397,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET trackEast = " + mTrackEast.ToString(mDictationDb.NumberFormat) +
+                             " SET trackEast = " + mTrackEast.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mTrackEast = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET trackEast = " + mTrackEast.ToString(mDictationDb.NumberFormat) +
+                                  " SET trackEast = " + mTrackEast.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -425,20 +425,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET trackNorth = " + mTrackNorth.ToString(mDictationDb.NumberFormat) +
+                             " SET trackNorth = " + mTrackNorth.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mTrackNorth = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET trackNorth = " + mTrackNorth.ToString(mDictationDb.NumberFormat) +
+                                  " SET trackNorth = " + mTrackNorth.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -453,20 +453,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET trackElevation = " + mTrackElevation.ToString(mDictationDb.NumberFormat) +
+                             " SET trackElevation = " + mTrackElevation.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mTrackElevation = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET trackElevation = " + mTrackElevation.ToString(mDictationDb.NumberFormat) +
+                                  " SET trackElevation = " + mTrackElevation.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -481,20 +481,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET trackCant = " + mTrackCant.ToString(mDictationDb.NumberFormat) +
+                             " SET trackCant = " + mTrackCant.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mTrackCant = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET trackCant = " + mTrackCant.ToString(mDictationDb.NumberFormat) +
+                                  " SET trackCant = " + mTrackCant.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -509,20 +509,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET measEast = " + mMeasEast.ToString(mDictationDb.NumberFormat) +
+                             " SET measEast = " + mMeasEast.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mMeasEast = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET measEast = " + mMeasEast.ToString(mDictationDb.NumberFormat) +
+                                  " SET measEast = " + mMeasEast.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -537,20 +537,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET measNorth = " + mMeasNorth.ToString(mDictationDb.NumberFormat) +
+                             " SET measNorth = " + mMeasNorth.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mMeasNorth = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET measNorth = " + mMeasNorth.ToString(mDictationDb.NumberFormat) +
+                                  " SET measNorth = " + mMeasNorth.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -565,20 +565,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET measElevationLeft = " + mMeasElevationLeft.ToString(mDictationDb.NumberFormat) +
+                             " SET measElevationLeft = " + mMeasElevationLeft.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mMeasElevationLeft = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET measElevationLeft = " + mMeasElevationLeft.ToString(mDictationDb.NumberFormat) +
+                                  " SET measElevationLeft = " + mMeasElevationLeft.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -593,20 +593,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET measElevationRight = " + mMeasElevationRight.ToString(mDictationDb.NumberFormat) +
+                             " SET measElevationRight = " + mMeasElevationRight.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mMeasElevationRight = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET measElevationRight = " + mMeasElevationRight.ToString(mDictationDb.NumberFormat) +
+                                  " SET measElevationRight = " + mMeasElevationRight.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -621,20 +621,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET measCant = " + mMeasCant.ToString(mDictationDb.NumberFormat) +
+                             " SET measCant = " + mMeasCant.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mMeasCant = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET measCant = " + mMeasCant.ToString(mDictationDb.NumberFormat) +
+                                  " SET measCant = " + mMeasCant.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -649,20 +649,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET lateral = " + mLateral.ToString(mDictationDb.NumberFormat) +
+                             " SET lateral = " + mLateral.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mLateral = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET lateral = " + mLateral.ToString(mDictationDb.NumberFormat) +
+                                  " SET lateral = " + mLateral.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -677,20 +677,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET deltaElevationLeft = " + mDeltaElevationLeft.ToString(mDictationDb.NumberFormat) +
+                             " SET deltaElevationLeft = " + mDeltaElevationLeft.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mDeltaElevationLeft = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET deltaElevationLeft = " + mDeltaElevationLeft.ToString(mDictationDb.NumberFormat) +
+                                  " SET deltaElevationLeft = " + mDeltaElevationLeft.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -705,20 +705,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET deltaElevationRight = " + mDeltaElevationRight.ToString(mDictationDb.NumberFormat) +
+                             " SET deltaElevationRight = " + mDeltaElevationRight.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mDeltaElevationRight = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET deltaElevationRight = " + mDeltaElevationRight.ToString(mDictationDb.NumberFormat) +
+                                  " SET deltaElevationRight = " + mDeltaElevationRight.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -733,20 +733,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET twist2_5m = " + mTwist2_5m.ToString(mDictationDb.NumberFormat) +
+                             " SET twist2_5m = " + mTwist2_5m.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mTwist2_5m = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET twist2_5m = " + mTwist2_5m.ToString(mDictationDb.NumberFormat) +
+                                  " SET twist2_5m = " + mTwist2_5m.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -761,20 +761,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET twist3m = " + mTwist3m.ToString(mDictationDb.NumberFormat) +
+                             " SET twist3m = " + mTwist3m.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mTwist3m = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET twist3m = " + mTwist3m.ToString(mDictationDb.NumberFormat) +
+                                  " SET twist3m = " + mTwist3m.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -789,20 +789,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET twist5m = " + mTwist5m.ToString(mDictationDb.NumberFormat) +
+                             " SET twist5m = " + mTwist5m.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mTwist5m = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET twist5m = " + mTwist5m.ToString(mDictationDb.NumberFormat) +
+                                  " SET twist5m = " + mTwist5m.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -817,20 +817,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET twist10m = " + mTwist10m.ToString(mDictationDb.NumberFormat) +
+                             " SET twist10m = " + mTwist10m.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mTwist10m = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET twist10m = " + mTwist10m.ToString(mDictationDb.NumberFormat) +
+                                  " SET twist10m = " + mTwist10m.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -845,20 +845,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET measHorVersine10m = " + mMeasHorVersine10m.ToString(mDictationDb.NumberFormat) +
+                             " SET measHorVersine10m = " + mMeasHorVersine10m.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mMeasHorVersine10m = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET measHorVersine10m = " + mMeasHorVersine10m.ToString(mDictationDb.NumberFormat) +
+                                  " SET measHorVersine10m = " + mMeasHorVersine10m.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -873,20 +873,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET designedHorVersine10m = " + mDesignedHorVersine10m.ToString(mDictationDb.NumberFormat) +
+                             " SET designedHorVersine10m = " + mDesignedHorVersine10m.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mDesignedHorVersine10m = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET designedHorVersine10m = " + mDesignedHorVersine10m.ToString(mDictationDb.NumberFormat) +
+                                  " SET designedHorVersine10m = " + mDesignedHorVersine10m.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -901,20 +901,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET measHorVersine20m = " + mMeasHorVersine20m.ToString(mDictationDb.NumberFormat) +
+                             " SET measHorVersine20m = " + mMeasHorVersine20m.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mMeasHorVersine20m = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET measHorVersine20m = " + mMeasHorVersine20m.ToString(mDictationDb.NumberFormat) +
+                                  " SET measHorVersine20m = " + mMeasHorVersine20m.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -929,20 +929,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET designedHorVersine20m = " + mDesignedHorVersine20m.ToString(mDictationDb.NumberFormat) +
+                             " SET designedHorVersine20m = " + mDesignedHorVersine20m.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mDesignedHorVersine20m = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET designedHorVersine20m = " + mDesignedHorVersine20m.ToString(mDictationDb.NumberFormat) +
+                                  " SET designedHorVersine20m = " + mDesignedHorVersine20m.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -957,20 +957,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET diffToPrevHorVersine = " + mDiffToPrevHorVersine.ToString(mDictationDb.NumberFormat) +
+                             " SET diffToPrevHorVersine = " + mDiffToPrevHorVersine.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mDiffToPrevHorVersine = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET diffToPrevHorVersine = " + mDiffToPrevHorVersine.ToString(mDictationDb.NumberFormat) +
+                                  " SET diffToPrevHorVersine = " + mDiffToPrevHorVersine.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -985,20 +985,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET measVertVersine = " + mMeasVertVersine.ToString(mDictationDb.NumberFormat) +
+                             " SET measVertVersine = " + mMeasVertVersine.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mMeasVertVersine = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET measVertVersine = " + mMeasVertVersine.ToString(mDictationDb.NumberFormat) +
+                                  " SET measVertVersine = " + mMeasVertVersine.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -1013,20 +1013,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET designedVertVersine = " + mDesignedVertVersine.ToString(mDictationDb.NumberFormat) +
+                             " SET designedVertVersine = " + mDesignedVertVersine.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mDesignedVertVersine = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET designedVertVersine = " + mDesignedVertVersine.ToString(mDictationDb.NumberFormat) +
+                                  " SET designedVertVersine = " + mDesignedVertVersine.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -1041,20 +1041,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET gauge = " + mGauge.ToString(mDictationDb.NumberFormat) +
+                             " SET gauge = " + mGauge.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mGauge = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET gauge = " + mGauge.ToString(mDictationDb.NumberFormat) +
+                                  " SET gauge = " + mGauge.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -1069,20 +1069,20 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       if (!lEqual) {
         if (undoEnabled) {
           undoStack.PushBack("UPDATE " + TableName +
-                             " SET averageGauge = " + mAverageGauge.ToString(mDictationDb.NumberFormat) +
+                             " SET averageGauge = " + mAverageGauge.ToString(context.NumberFormat) +
                              " WHERE id = " + mId.ToString());
         }
 
         mAverageGauge = value;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
-                                  " SET averageGauge = " + mAverageGauge.ToString(mDictationDb.NumberFormat) +
+                                  " SET averageGauge = " + mAverageGauge.ToString(context.NumberFormat) +
                                   " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (!lEqual)
     }
   }
@@ -1109,14 +1109,14 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
 
         mHRef = lHRef;
 
-        using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+        using (DbCommand lCommand = context.DbManager.Open(true)) {
           lCommand.CommandText = "UPDATE " + TableName +
                                  " SET hRef = " + Convert.ToInt32(mHRef) +
                                  " WHERE id = " + mId.ToString();
           lCommand.ExecuteNonQuery();
         } // using (DbCommand lCommand ...
 
-        mDictationDb.DbManager.Close();
+        context.DbManager.Close();
       } // if (lHRef != lOldHRef)
     }
   }
@@ -1288,7 +1288,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
     // Numbers are written into the SQL text with the database's NumberFormat. This keeps the
     // decimal separator the one SQLite expects, whatever the culture of the thread. The five text
     // values go in as parameters instead.
-    using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+    using (DbCommand lCommand = context.DbManager.Open(true)) {
       lCommand.CommandText = "INSERT INTO " + TableName +
                              " (" +
                              GetTableName() + "," +
@@ -1329,38 +1329,38 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
                              ")" +
                              " VALUES (" +
                              mRunId.ToString() + "," +
-                             mChainage.ToString(mDictationDb.NumberFormat) + "," +
-                             mGlobalChainage.ToString(mDictationDb.NumberFormat) + "," +
+                             mChainage.ToString(context.NumberFormat) + "," +
+                             mGlobalChainage.ToString(context.NumberFormat) + "," +
                              "@name," +
                              "@code," +
                              "@elemTypeInfo," +
                              "@elemTypeHor," +
                              "@elemTypeVert," +
-                             mTrackEast.ToString(mDictationDb.NumberFormat) + "," +
-                             mTrackNorth.ToString(mDictationDb.NumberFormat) + "," +
-                             mTrackElevation.ToString(mDictationDb.NumberFormat) + "," +
-                             mTrackCant.ToString(mDictationDb.NumberFormat) + "," +
-                             mMeasEast.ToString(mDictationDb.NumberFormat) + "," +
-                             mMeasNorth.ToString(mDictationDb.NumberFormat) + "," +
-                             mMeasElevationLeft.ToString(mDictationDb.NumberFormat) + "," +
-                             mMeasElevationRight.ToString(mDictationDb.NumberFormat) + "," +
-                             mMeasCant.ToString(mDictationDb.NumberFormat) + "," +
-                             mLateral.ToString(mDictationDb.NumberFormat) + "," +
-                             mDeltaElevationLeft.ToString(mDictationDb.NumberFormat) + "," +
-                             mDeltaElevationRight.ToString(mDictationDb.NumberFormat) + "," +
-                             mTwist2_5m.ToString(mDictationDb.NumberFormat) + "," +
-                             mTwist3m.ToString(mDictationDb.NumberFormat) + "," +
-                             mTwist5m.ToString(mDictationDb.NumberFormat) + "," +
-                             mTwist10m.ToString(mDictationDb.NumberFormat) + "," +
-                             mMeasHorVersine10m.ToString(mDictationDb.NumberFormat) + "," +
-                             mDesignedHorVersine10m.ToString(mDictationDb.NumberFormat) + "," +
-                             mMeasHorVersine20m.ToString(mDictationDb.NumberFormat) + "," +
-                             mDesignedHorVersine20m.ToString(mDictationDb.NumberFormat) + "," +
-                             mMeasVertVersine.ToString(mDictationDb.NumberFormat) + "," +
-                             mDesignedVertVersine.ToString(mDictationDb.NumberFormat) + "," +
-                             mDiffToPrevHorVersine.ToString(mDictationDb.NumberFormat) + "," +
-                             mGauge.ToString(mDictationDb.NumberFormat) + "," +
-                             mAverageGauge.ToString(mDictationDb.NumberFormat) + "," +
+                             mTrackEast.ToString(context.NumberFormat) + "," +
+                             mTrackNorth.ToString(context.NumberFormat) + "," +
+                             mTrackElevation.ToString(context.NumberFormat) + "," +
+                             mTrackCant.ToString(context.NumberFormat) + "," +
+                             mMeasEast.ToString(context.NumberFormat) + "," +
+                             mMeasNorth.ToString(context.NumberFormat) + "," +
+                             mMeasElevationLeft.ToString(context.NumberFormat) + "," +
+                             mMeasElevationRight.ToString(context.NumberFormat) + "," +
+                             mMeasCant.ToString(context.NumberFormat) + "," +
+                             mLateral.ToString(context.NumberFormat) + "," +
+                             mDeltaElevationLeft.ToString(context.NumberFormat) + "," +
+                             mDeltaElevationRight.ToString(context.NumberFormat) + "," +
+                             mTwist2_5m.ToString(context.NumberFormat) + "," +
+                             mTwist3m.ToString(context.NumberFormat) + "," +
+                             mTwist5m.ToString(context.NumberFormat) + "," +
+                             mTwist10m.ToString(context.NumberFormat) + "," +
+                             mMeasHorVersine10m.ToString(context.NumberFormat) + "," +
+                             mDesignedHorVersine10m.ToString(context.NumberFormat) + "," +
+                             mMeasHorVersine20m.ToString(context.NumberFormat) + "," +
+                             mDesignedHorVersine20m.ToString(context.NumberFormat) + "," +
+                             mMeasVertVersine.ToString(context.NumberFormat) + "," +
+                             mDesignedVertVersine.ToString(context.NumberFormat) + "," +
+                             mDiffToPrevHorVersine.ToString(context.NumberFormat) + "," +
+                             mGauge.ToString(context.NumberFormat) + "," +
+                             mAverageGauge.ToString(context.NumberFormat) + "," +
                              Convert.ToInt32(mHRef).ToString() + "," +
                              mFlags.ToString() +
                              ")";
@@ -1379,7 +1379,7 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
       mId = Convert.ToInt32(lCommand.ExecuteScalar());
     } // using (DbCommand lCommand ...
 
-    mDictationDb.DbManager.Close();
+    context.DbManager.Close();
   }
 
 
@@ -1416,14 +1416,14 @@ internal partial class TrackSectionRecord : TucRecord, IIdentifiable
 
       mFlags = aFlags;
 
-      using (DbCommand lCommand = mDictationDb.DbManager.Open(true)) {
+      using (DbCommand lCommand = context.DbManager.Open(true)) {
         lCommand.CommandText = "UPDATE " + TableName +
                                " SET flags = " + mFlags.ToString() +
                                " WHERE id = " + mId.ToString();
         lCommand.ExecuteNonQuery();
       } // using (DbCommand lCommand ...
 
-      mDictationDb.DbManager.Close();
+      context.DbManager.Close();
     } // if (lFlags != lOldFlags)
   }
 

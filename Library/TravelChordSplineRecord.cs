@@ -17,11 +17,11 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 	public TravelChordSplineRecord(bool isUndoable, DatabaseContext db)
 	: base()
 	{
-		m_control = db;
+		databaseContext = db;
 		UndoEnabled = isUndoable;
 		if(isUndoable)
 		{
-			UndoStack = new AlneLor.Data.Undo.Ado.DbUndoStack(m_control.DbManager);
+			UndoStack = new AlneLor.Data.Undo.Ado.DbUndoStack(databaseContext.DbManager);
 		}
 		InitInstance();
 	}
@@ -66,11 +66,11 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 		// This constructor replaces the table name set by the field initializer; the parameterless
 		// constructor keeps the initializer's value.
 		DB_TABLE = StringTable.pao(38267);
-		m_control = db;
+		databaseContext = db;
 		UndoEnabled = isUndoable;
 		if(isUndoable)
 		{
-			UndoStack = new AlneLor.Data.Undo.Ado.DbUndoStack(m_control.DbManager);
+			UndoStack = new AlneLor.Data.Undo.Ado.DbUndoStack(databaseContext.DbManager);
 		}
 		
 		m_id = id;
@@ -157,7 +157,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 		
 		// The insert and the id read-back share one open transaction, so the SELECT below sees the
 		// row just written.
-		System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+		System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 		try
 		{
 			oComm.CommandText
@@ -207,24 +207,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 		{
 			oComm.Dispose();
 		}
-		m_control.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 	#region IRecord メンバ
 	public override void ClearRecords()
 	{
-		using(var oComm = this.m_control.DbManager.Open(true))
+		using(var oComm = this.databaseContext.DbManager.Open(true))
 		{
 			oComm.CommandText
 			= StringTable.pao(38343) + m_id + ";";
 			oComm.ExecuteNonQuery();
 		}
-		m_control.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 	public override void Delete()
 	{
 		// The spline and reference point list are deleted before this record's own statements run,
 		// and each of those may open and close the connection itself.
-		var oComm = m_control.DbManager.Open(true);
+		var oComm = databaseContext.DbManager.Open(true);
 		try
 		{
 			DeleteSpline();
@@ -246,7 +246,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 		{
 			oComm.Dispose();
 		}
-		m_control.DbManager.Close();
+		databaseContext.DbManager.Close();
 		// Resetting the id to 0 marks this object as no longer backed by a row.
 		m_id = 0;
 	}
@@ -277,7 +277,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			// assigned value.
 			m_name = AlneLor.Data.Helper.DataChecker.CreateValidName(value);
 			
-			System.Data.Common.DbCommand oComm = this.m_control.DbManager.Open(true);
+			System.Data.Common.DbCommand oComm = this.databaseContext.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -289,7 +289,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			{
 				oComm.Dispose();
 			}
-			this.m_control.DbManager.Close();
+			this.databaseContext.DbManager.Close();
 		}
 	}
 	public override void Init
@@ -346,7 +346,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			{
 				if(m_ref_tr_id != 0)
 				{
-					m_refTrack = m_control.Factory.GetReferenceTrack(m_ref_tr_id);
+					m_refTrack = databaseContext.Factory.GetReferenceTrack(m_ref_tr_id);
 				}
 			}
 			return m_refTrack;
@@ -377,7 +377,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			
 			m_ref_tr_id = tmp.Id;
 			
-			System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+			System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -389,7 +389,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			{
 				oComm.Dispose();
 			}
-			m_control.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 	public override SplineTrack Spline
@@ -401,7 +401,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				// Lazy load uses id > 0, unlike the other links which test != 0.
 				if(m_spline_id > 0)
 				{
-					m_spline = StoredSplineTrack.FindById(m_spline_id, m_control, UndoEnabled);
+					m_spline = StoredSplineTrack.FindById(m_spline_id, databaseContext, UndoEnabled);
 				}
 			}
 			return m_spline;
@@ -434,7 +434,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			
 			// No undo entry is pushed for this link, because the old spline has already been
 			// deleted and cannot be restored by an id update.
-			System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+			System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -446,7 +446,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			{
 				oComm.Dispose();
 			}
-			m_control.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 	public override RefPointList RefpointList
@@ -457,7 +457,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			{
 				if(m_ref_pl_id != 0)
 				{
-					m_refPointList = StoredRefPointList.FindById(m_ref_pl_id, m_control, UndoEnabled);
+					m_refPointList = StoredRefPointList.FindById(m_ref_pl_id, databaseContext, UndoEnabled);
 				}
 			}
 			return m_refPointList;
@@ -477,7 +477,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				if(m_ref_pl_id != 0)
 				{
 					m_ref_pl_id = 0;
-					System.Data.Common.DbCommand oClear = m_control.DbManager.Open(withTransaction: true);
+					System.Data.Common.DbCommand oClear = databaseContext.DbManager.Open(withTransaction: true);
 					try
 					{
 						oClear.CommandText
@@ -489,7 +489,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 					{
 						oClear.Dispose();
 					}
-					m_control.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 				return;
 			}
@@ -517,7 +517,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			
 			m_ref_pl_id = tmp.Id;
 			
-			System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+			System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -529,7 +529,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			{
 				oComm.Dispose();
 			}
-			m_control.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 	}
 	public override List<TravelChordRecordSpline> TravelChordRecords
@@ -540,7 +540,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			= new List<TravelChordRecordSpline>();
 			
 			System.Data.Common.DbCommand oComm
-			= m_control.DbManager.Open(true);
+			= databaseContext.DbManager.Open(true);
 			try
 			{
 				oComm.CommandText
@@ -552,7 +552,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 					{
 						// Each row is built by ChordPointRecord and cast; a row of another record
 						// type would throw InvalidCastException here.
-						ret.Add((TravelChordRecordSpline)ChordPointRecord.FromReader(oReader, m_control, UndoEnabled));
+						ret.Add((TravelChordRecordSpline)ChordPointRecord.FromReader(oReader, databaseContext, UndoEnabled));
 					}
 				}
 			}
@@ -560,15 +560,15 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 			{
 				// On a read failure the shared transaction is marked for rollback and closed
 				// before rethrowing; the normal Close after finally is then skipped.
-				this.m_control.DbManager.RollBack = true;
-				this.m_control.DbManager.Close();
+				this.databaseContext.DbManager.RollBack = true;
+				this.databaseContext.DbManager.Close();
 				throw;
 			}
 			finally
 			{
 				oComm.Dispose();
 			}
-			m_control.DbManager.Close();
+			databaseContext.DbManager.Close();
 			return ret;
 		}
 	}
@@ -593,26 +593,26 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 					// culture.
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET shortHorLen = "
-						+ m_shortHorLen.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_shortHorLen.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				// The field is updated before the write; if the UPDATE throws, the object and the
 				// row disagree.
 				m_shortHorLen = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET shortHorLen = "
-					+ m_shortHorLen.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_shortHorLen.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -630,24 +630,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET longHorLen = "
-						+ m_longHorLen.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_longHorLen.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_longHorLen = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET longHorLen = "
-					+ m_longHorLen.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_longHorLen.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -665,24 +665,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET shortHorRatio = "
-						+ m_shortHorRatio.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_shortHorRatio.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_shortHorRatio = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET shortHorRatio = "
-					+ m_shortHorRatio.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_shortHorRatio.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -700,24 +700,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET shortHorRatio2 = "
-						+ m_shortHorRatio2.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_shortHorRatio2.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_shortHorRatio2 = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET shortHorRatio2 = "
-					+ m_shortHorRatio2.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_shortHorRatio2.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -735,24 +735,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET longHorRatio = "
-						+ m_longHorRatio.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_longHorRatio.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_longHorRatio = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET longHorRatio = "
-					+ m_longHorRatio.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_longHorRatio.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -770,24 +770,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET longHorRatio2 = "
-						+ m_longHorRatio2.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_longHorRatio2.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_longHorRatio2 = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET longHorRatio2 = "
-					+ m_longHorRatio2.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_longHorRatio2.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -805,24 +805,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET shortVertLen = "
-						+ m_shortVertLen.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_shortVertLen.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_shortVertLen = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET shortVertLen = "
-					+ m_shortVertLen.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_shortVertLen.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -840,24 +840,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET longVertLen = "
-						+ m_longVertLen.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_longVertLen.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_longVertLen = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET longVertLen = "
-					+ m_longVertLen.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_longVertLen.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -875,24 +875,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET shortVertRatio = "
-						+ m_shortVertRatio.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_shortVertRatio.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_shortVertRatio = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET shortVertRatio = "
-					+ m_shortVertRatio.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_shortVertRatio.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -910,24 +910,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET shortVertRatio2 = "
-						+ m_shortVertRatio2.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_shortVertRatio2.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_shortVertRatio2 = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET shortVertRatio2 = "
-					+ m_shortVertRatio2.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_shortVertRatio2.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -945,24 +945,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET longVertRatio = "
-						+ m_longVertRatio.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_longVertRatio.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_longVertRatio = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET longVertRatio = "
-					+ m_longVertRatio.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_longVertRatio.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -980,24 +980,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET longVertRatio2 = "
-						+ m_longVertRatio2.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_longVertRatio2.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_longVertRatio2 = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET longVertRatio2 = "
-					+ m_longVertRatio2.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_longVertRatio2.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1015,24 +1015,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET twistRange = "
-						+ m_twistRangeLength.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_twistRangeLength.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_twistRangeLength = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET twistRange = "
-					+ m_twistRangeLength.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_twistRangeLength.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1050,24 +1050,24 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET twist2Range = "
-						+ m_twist2RangeLength.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_twist2RangeLength.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_twist2RangeLength = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET twist2Range = "
-					+ m_twist2RangeLength.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_twist2RangeLength.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
@@ -1100,7 +1100,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 		}
 		m_flag = value;
 		
-		System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+		System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 		try
 		{
 			oComm.CommandText
@@ -1112,7 +1112,7 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 		{
 			oComm.Dispose();
 		}
-		m_control.DbManager.Close();
+		databaseContext.DbManager.Close();
 	}
 	/// <summary>
 	/// Tests bit index of flags; for example flags 5 and index 2 gives 5 &amp; 4 = 4, so true.
@@ -1216,30 +1216,30 @@ internal class TravelChordSplineRecord : TravelChordSpline, IIdentifiable
 				{
 					UndoStack.PushBack(
 						"UPDATE " + DB_TABLE + " SET gvb = "
-						+ m_gaugeVariationBase.ToString(m_control.NumberFormat) + " WHERE id = " + m_id
+						+ m_gaugeVariationBase.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id
 					);
 				}
 				m_gaugeVariationBase = value;
 				
-				System.Data.Common.DbCommand oComm = m_control.DbManager.Open(true);
+				System.Data.Common.DbCommand oComm = databaseContext.DbManager.Open(true);
 				try
 				{
 					oComm.CommandText
 					= "UPDATE " + DB_TABLE + " SET gvb = "
-					+ m_gaugeVariationBase.ToString(m_control.NumberFormat) + " WHERE id = " + m_id;
+					+ m_gaugeVariationBase.ToString(databaseContext.NumberFormat) + " WHERE id = " + m_id;
 					oComm.ExecuteNonQuery();
 				}
 				finally
 				{
 					oComm.Dispose();
 				}
-				m_control.DbManager.Close();
+				databaseContext.DbManager.Close();
 			}
 		}
 	}
 	private int m_id;
 	private string m_name;
-	private DatabaseContext m_control;
+	private DatabaseContext databaseContext;
 	protected bool UndoEnabled;
 	protected AlneLor.Data.Undo.Ado.DbUndoStack UndoStack;
 	private int m_spline_id;

@@ -11,7 +11,7 @@ using AlneLor.TalvoDor.Constants;
 /// </summary>
 internal class TribrachRecord : AlneLor.Data.Cylenix.Tribrach, IIdentifiable {
 
-	private DatabaseContext dbp;
+	private DatabaseContext databaseContext;
 	private int _Id;
 	private int versionInt;
 	private double _OrientationFactorPolynomA;
@@ -26,7 +26,7 @@ internal class TribrachRecord : AlneLor.Data.Cylenix.Tribrach, IIdentifiable {
 	private string tableName = StringTable.Get(107313);
 
 	public TribrachRecord(DatabaseContext db) {
-		this.dbp = db;
+		this.databaseContext = db;
 	}
 
 	/// <summary>
@@ -175,16 +175,16 @@ internal class TribrachRecord : AlneLor.Data.Cylenix.Tribrach, IIdentifiable {
 		this._OrientationFactorPolynomC = OrientationFactorPolynomC;
 		this.versionInt = this.CreateVersion();
 		object id = null;
-		using (DbCommand dbCommand = this.dbp.DbManager.Open(true)) {
+		using (DbCommand dbCommand = this.databaseContext.DbManager.Open(true)) {
 			// Numbers are written into the SQL text with the context's NumberFormat, so the lookup
 			// matches only if stored values print to the same text; the version is not part of the
 			// match.
-			dbCommand.CommandText = StringTable.Get(107369) + this.tableName + StringTable.Get(107385) + Convert.ToInt32((object)this._TribrachType) + StringTable.Get(107404) + this._Iho.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107392) + this._Ihu.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107412) + this._DeltaLateral.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107433) + this._DeltaHeight.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107454) + this._DeltaChainage.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107443) + this._OrientationFactorPolynomA.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107464) + this._OrientationFactorPolynomB.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107485) + this._OrientationFactorPolynomC.ToString((IFormatProvider)this.dbp.NumberFormat);
+			dbCommand.CommandText = StringTable.Get(107369) + this.tableName + StringTable.Get(107385) + Convert.ToInt32((object)this._TribrachType) + StringTable.Get(107404) + this._Iho.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107392) + this._Ihu.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107412) + this._DeltaLateral.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107433) + this._DeltaHeight.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107454) + this._DeltaChainage.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107443) + this._OrientationFactorPolynomA.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107464) + this._OrientationFactorPolynomB.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107485) + this._OrientationFactorPolynomC.ToString((IFormatProvider)this.databaseContext.NumberFormat);
 			id = dbCommand.ExecuteScalar();
 		}
 		// The connection is closed before Create opens its own, so the lookup and the insert run
 		// as two separate opens.
-		this.dbp.DbManager.Close();
+		this.databaseContext.DbManager.Close();
 		// Both null (no row returned) and DBNull (a NULL column) count as no match and lead to an
 		// insert.
 		if (!(id is DBNull) && id != null) {
@@ -198,14 +198,14 @@ internal class TribrachRecord : AlneLor.Data.Cylenix.Tribrach, IIdentifiable {
 	/// inserted, the id keeps the value Init gave it.
 	/// </summary>
 	private void Create() {
-		using (DbCommand dbCommand = this.dbp.DbManager.Open(true)) {
-			dbCommand.CommandText = StringTable.Get(107474) + this.tableName + StringTable.Get(107493) + GetTableName() + StringTable.Get(107491) + Convert.ToInt32((object)this._TribrachType) + StringTable.Get(107506) + this._Iho.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107506) + this._Ihu.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107506) + this._DeltaLateral.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107506) + this._DeltaHeight.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107506) + this._DeltaChainage.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107506) + this._OrientationFactorPolynomA.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107506) + this._OrientationFactorPolynomB.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107506) + this._OrientationFactorPolynomC.ToString((IFormatProvider)this.dbp.NumberFormat) + StringTable.Get(107506) + this.versionInt + StringTable.Get(107504);
+		using (DbCommand dbCommand = this.databaseContext.DbManager.Open(true)) {
+			dbCommand.CommandText = StringTable.Get(107474) + this.tableName + StringTable.Get(107493) + GetTableName() + StringTable.Get(107491) + Convert.ToInt32((object)this._TribrachType) + StringTable.Get(107506) + this._Iho.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107506) + this._Ihu.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107506) + this._DeltaLateral.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107506) + this._DeltaHeight.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107506) + this._DeltaChainage.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107506) + this._OrientationFactorPolynomA.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107506) + this._OrientationFactorPolynomB.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107506) + this._OrientationFactorPolynomC.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107506) + this.versionInt + StringTable.Get(107504);
 			if (dbCommand.ExecuteNonQuery() != 0) {
 				dbCommand.CommandText = StringTable.Get(107020) + this.tableName + StringTable.Get(107030);
 				this._Id = Convert.ToInt32(dbCommand.ExecuteScalar());
 			}
 		}
-		this.dbp.DbManager.Close();
+		this.databaseContext.DbManager.Close();
 	}
 	/// <summary>
 	/// Init reads its arguments back into the same fields, so Save only reruns the lookup-or-insert

@@ -12,7 +12,7 @@ using AlneLor.TalvoDor.Constants;
 /// </summary>
 internal class TrolleyRecord : AlneLor.Data.Cylenix.Trolley, IIdentifiable {
 
-	private DatabaseContext dbpp;
+	private DatabaseContext databaseContext;
 	private int _Id;
 	private string _Name;
 	private double _FixSideHorOffset;
@@ -38,7 +38,7 @@ internal class TrolleyRecord : AlneLor.Data.Cylenix.Trolley, IIdentifiable {
 	/// </summary>
 	public TrolleyRecord(DatabaseContext db) {
 		this.Clear();
-		this.dbpp = db;
+		this.databaseContext = db;
 	}
 
 	/// <summary>
@@ -46,7 +46,7 @@ internal class TrolleyRecord : AlneLor.Data.Cylenix.Trolley, IIdentifiable {
 	/// offsets come lateral, height, station; FromReader depends on this order.
 	/// </summary>
 	public TrolleyRecord(int Id, string Name, double FixSideHorOffset, double FixSideVertOffset, double MovingSideHorOffset, double MovingSideVertOffset, double CenterHorOffset, double CenterVertOffset, double JointDist, double TrolleyGauge, TrolleyTribrach Tribrach, double OrientationFactPolynomA, double OrientationFactPolynomB, double OrientationFactPolynomC, double DeltaRightAdapterLateralOffset, double DeltaRightAdapterHeightOffset, double DeltaRightAdapterStationOffset, double version, DatabaseContext db) {
-		this.dbpp = db;
+		this.databaseContext = db;
 		this._Id = Id;
 		this._Name = Name;
 		this._FixSideHorOffset = FixSideHorOffset;
@@ -256,16 +256,16 @@ internal class TrolleyRecord : AlneLor.Data.Cylenix.Trolley, IIdentifiable {
 	/// </summary>
 	public override void Init(string Name, double FixSideHorOffset, double FixSideVertOffset, double MovingSideHorOffset, double MovingSideVertOffset, double CenterHorOffset, double CenterVertOffset, double JointDist, double TrolleyGauge, TrolleyTribrach Tribrach, double OrientationFactPolynomA, double OrientationFactPolynomB, double OrientationFactPolynomC, double DeltaRightAdapterLateralOffset, double DeltaRightAdapterHeightOffset, double DeltaRightAdapterStationOffset, double version) {
 		object id = null;
-		using (DbCommand dbCommand = this.dbpp.DbManager.Open(true)) {
+		using (DbCommand dbCommand = this.databaseContext.DbManager.Open(true)) {
 			DbCommand dbCommand2 = dbCommand;
 			// All numbers go into the SQL text formatted with the context's NumberFormat, while
 			// the name alone is passed as a parameter; the version is not part of the match.
-			string commandText = StringTable.Get(107117) + FixSideHorOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107156) + FixSideVertOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107175) + MovingSideHorOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107194) + MovingSideVertOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107213) + CenterHorOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107201) + CenterVertOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107221) + JointDist.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107240) + TrolleyGauge.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107261) + Convert.ToInt32((object)Tribrach) + StringTable.Get(107249) + OrientationFactPolynomA.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107781) + OrientationFactPolynomB.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107801) + OrientationFactPolynomC.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107822) + DeltaRightAdapterLateralOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107809) + DeltaRightAdapterHeightOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107828) + DeltaRightAdapterStationOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107847);
+			string commandText = StringTable.Get(107117) + FixSideHorOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107156) + FixSideVertOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107175) + MovingSideHorOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107194) + MovingSideVertOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107213) + CenterHorOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107201) + CenterVertOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107221) + JointDist.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107240) + TrolleyGauge.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107261) + Convert.ToInt32((object)Tribrach) + StringTable.Get(107249) + OrientationFactPolynomA.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107781) + OrientationFactPolynomB.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107801) + OrientationFactPolynomC.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107822) + DeltaRightAdapterLateralOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107809) + DeltaRightAdapterHeightOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107828) + DeltaRightAdapterStationOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107847);
 			dbCommand2.CommandText = commandText;
 			dbCommand2.Parameters.Add((object)new SQLiteParameter(StringTable.Get(107845), (object)Name));
 			id = dbCommand.ExecuteScalar();
 		}
-		this.dbpp.DbManager.Close();
+		this.databaseContext.DbManager.Close();
 		// Both null (no row) and DBNull count as no match and lead to an insert.
 		if (!(id is DBNull) && id != null) {
 			this._Id = Convert.ToInt32(id);
@@ -320,9 +320,9 @@ internal class TrolleyRecord : AlneLor.Data.Cylenix.Trolley, IIdentifiable {
 	/// save it stays -1 and IsPersisted stays false.
 	/// </summary>
 	private void Create(string Name, double FixSideHorOffset, double FixSideVertOffset, double MovingSideHorOffset, double MovingSideVertOffset, double CenterHorOffset, double CenterVertOffset, double JointDist, double TrolleyGauge, TrolleyTribrach Tribrach, double OrientationFactPolynomA, double OrientationFactPolynomB, double OrientationFactPolynomC, double DeltaRightAdapterLateralOffset, double DeltaRightAdapterHeightOffset, double DeltaRightAdapterStationOffset, double version) {
-		using (DbCommand dbCommand = this.dbpp.DbManager.Open(true)) {
+		using (DbCommand dbCommand = this.databaseContext.DbManager.Open(true)) {
 			DbCommand dbCommand2 = dbCommand;
-			dbCommand2.CommandText = StringTable.Get(107866) + GetTableName() + StringTable.Get(107877) + FixSideHorOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + FixSideVertOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + MovingSideHorOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + MovingSideVertOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + CenterHorOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + CenterVertOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + JointDist.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + TrolleyGauge.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + Convert.ToInt32((object)Tribrach) + StringTable.Get(107913) + OrientationFactPolynomA.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + OrientationFactPolynomB.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + OrientationFactPolynomC.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + DeltaRightAdapterLateralOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + DeltaRightAdapterHeightOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + DeltaRightAdapterStationOffset.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107913) + version.ToString((IFormatProvider)this.dbpp.NumberFormat) + StringTable.Get(107911);
+			dbCommand2.CommandText = StringTable.Get(107866) + GetTableName() + StringTable.Get(107877) + FixSideHorOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + FixSideVertOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + MovingSideHorOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + MovingSideVertOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + CenterHorOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + CenterVertOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + JointDist.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + TrolleyGauge.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + Convert.ToInt32((object)Tribrach) + StringTable.Get(107913) + OrientationFactPolynomA.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + OrientationFactPolynomB.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + OrientationFactPolynomC.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + DeltaRightAdapterLateralOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + DeltaRightAdapterHeightOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + DeltaRightAdapterStationOffset.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107913) + version.ToString((IFormatProvider)this.databaseContext.NumberFormat) + StringTable.Get(107911);
 			dbCommand2.Parameters.Add((object)new SQLiteParameter(StringTable.Get(107907), (object)DataChecker.CreateValidPointName(Name)));
 			if (dbCommand.ExecuteNonQuery() != 0) {
 				// The new id is read back on the same command and connection right after the
@@ -331,7 +331,7 @@ internal class TrolleyRecord : AlneLor.Data.Cylenix.Trolley, IIdentifiable {
 				this._Id = Convert.ToInt32(dbCommand.ExecuteScalar());
 			}
 		}
-		this.dbpp.DbManager.Close();
+		this.databaseContext.DbManager.Close();
 	}
 
 	public int Id => this._Id;

@@ -45,7 +45,7 @@ namespace AlneLor.Data.Provider
         /// <summary>
         /// Stays null until Open passes the version check; IsOpen reports false while it is null.
         /// </summary>
-        private DatabaseContext m_DbClasses;
+        private DatabaseContext databaseContext;
         //---------------------------------------------------------------------
 
         ///------ Methods & Functions --------------------------------------------
@@ -65,7 +65,7 @@ namespace AlneLor.Data.Provider
             m_Connection = null;
             m_Transaction = null;
             m_Transactions = 0;
-            m_DbClasses = null;
+            databaseContext = null;
             //---------------------------------------------------------------
 
             //---- Settings parameters -----------------------------------
@@ -143,7 +143,7 @@ namespace AlneLor.Data.Provider
                 {
                     CheckTables();
 
-                    m_DbClasses = new DatabaseContext(m_DbManager, m_Nfi, _OpenConfiguration);
+                    databaseContext = new DatabaseContext(m_DbManager, m_Nfi, _OpenConfiguration);
                 }
 
                 if (nVersionCheck != 0)
@@ -176,7 +176,7 @@ namespace AlneLor.Data.Provider
             if (m_Connection != null)
             {
                 // Dropping the context first makes IsOpen report false during and after teardown.
-                m_DbClasses = null;
+                databaseContext = null;
 
                 if (m_DbManager != null && m_DbManager.IsOpen)
                 {
@@ -234,9 +234,9 @@ namespace AlneLor.Data.Provider
 
                 // A rolled-back transaction leaves cached objects out of step with the file, so
                 // they are cleaned up.
-                if (m_DbManager.LastTransactionOk == false && m_DbClasses != null)
+                if (m_DbManager.LastTransactionOk == false && databaseContext != null)
                 {
-                    m_DbClasses.Factory.Reset();
+                    databaseContext.Factory.Reset();
                 }
             }
 
@@ -259,7 +259,7 @@ namespace AlneLor.Data.Provider
 
                 if (m_DbManager.LastTransactionOk == false)
                 {
-                    m_DbClasses.Factory.Reset();
+                    databaseContext.Factory.Reset();
                 }
             }
 
@@ -279,7 +279,7 @@ namespace AlneLor.Data.Provider
             // Created once per factory; a repository that already exists is kept.
             if (m_CylenixRecData == null && bCreateDb == true)
             {
-                m_CylenixRecData = new DbRecordData(_OpenConfiguration.DeleteData, EnableUndo, m_DbClasses);
+                m_CylenixRecData = new DbRecordData(_OpenConfiguration.DeleteData, EnableUndo, databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -289,7 +289,7 @@ namespace AlneLor.Data.Provider
 
             if (m_GeoData == null && bCreateDb == true)
             {
-                m_GeoData = new DatabaseGeoData(EnableUndo, m_DbClasses, _OpenConfiguration);
+                m_GeoData = new DatabaseGeoData(EnableUndo, databaseContext, _OpenConfiguration);
             }
         }
         //------------------------------------------------------------------------
@@ -299,7 +299,7 @@ namespace AlneLor.Data.Provider
 
             if (m_CylenixData == null && bCreateDb == true)
             {
-                m_CylenixData = new CylenixDataRepository(m_DbClasses);
+                m_CylenixData = new CylenixDataRepository(databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -309,7 +309,7 @@ namespace AlneLor.Data.Provider
 
             if (m_VorsysData == null && bCreateDb == true)
             {
-                m_VorsysData = new SqliteVorsysData(m_DbClasses);
+                m_VorsysData = new SqliteVorsysData(databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -319,7 +319,7 @@ namespace AlneLor.Data.Provider
 
             if (_CylenixImsData == null && bCreateDb == true)
             {
-                _CylenixImsData = new CylenixImsDataFactory(Settings, EnableUndo, m_DbClasses);
+                _CylenixImsData = new CylenixImsDataFactory(Settings, EnableUndo, databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -329,7 +329,7 @@ namespace AlneLor.Data.Provider
 
             if (m_CylenixTampData == null && bCreateDb == true)
             {
-                m_CylenixTampData = new DatabaseTampData(EnableUndo, m_DbClasses);
+                m_CylenixTampData = new DatabaseTampData(EnableUndo, databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -339,7 +339,7 @@ namespace AlneLor.Data.Provider
 
             if (m_QualityReportData == null && bCreateDb == true)
             {
-                m_QualityReportData = new DbQualityReportData(EnableUndo, m_DbClasses);
+                m_QualityReportData = new DbQualityReportData(EnableUndo, databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -349,7 +349,7 @@ namespace AlneLor.Data.Provider
 
             if (m_ThirdRailData == null && bCreateDb == true)
             {
-                m_ThirdRailData = new SqliteThirdRailData(_OpenConfiguration.ProjectType, EnableUndo, m_DbClasses);
+                m_ThirdRailData = new SqliteThirdRailData(_OpenConfiguration.ProjectType, EnableUndo, databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -359,7 +359,7 @@ namespace AlneLor.Data.Provider
 
             if (_SpecialData == null && bCreateDb == true)
             {
-                _SpecialData = new PsrSpecialData(_OpenConfiguration.ProjectType, EnableUndo, m_DbClasses);
+                _SpecialData = new PsrSpecialData(_OpenConfiguration.ProjectType, EnableUndo, databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -369,7 +369,7 @@ namespace AlneLor.Data.Provider
 
             if (_MonitoringData == null && bCreateDb == true)
             {
-                _MonitoringData = new DbMonitoringData(m_DbClasses, EnableUndo);
+                _MonitoringData = new DbMonitoringData(databaseContext, EnableUndo);
             }
         }
         //------------------------------------------------------------------------
@@ -379,7 +379,7 @@ namespace AlneLor.Data.Provider
 
             if (_TransformationData == null && bCreateDb == true)
             {
-                _TransformationData = new DbTrafoData(m_DbClasses,EnableUndo);
+                _TransformationData = new DbTrafoData(databaseContext,EnableUndo);
             }
         }
 
@@ -389,7 +389,7 @@ namespace AlneLor.Data.Provider
             bool bCreateDb = CreateProvider();
             if (_stakeoutBookData == null && bCreateDb == true)
             {
-                _stakeoutBookData = new StakeoutBookData2(m_DbClasses);
+                _stakeoutBookData = new StakeoutBookData2(databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -399,7 +399,7 @@ namespace AlneLor.Data.Provider
 
             if (m_TrackSurveyData == null && bCreateDb == true)
             {
-                m_TrackSurveyData = new TrackSurveyData2(m_DbClasses);
+                m_TrackSurveyData = new TrackSurveyData2(databaseContext);
             }
         }
 
@@ -497,7 +497,7 @@ namespace AlneLor.Data.Provider
 
             if (_ProjectHistory == null && bCreateDb == true)
             {
-                _ProjectHistory = new DbProjectHistory(m_DbClasses);
+                _ProjectHistory = new DbProjectHistory(databaseContext);
             }
         }
         //------------------------------------------------------------------------
@@ -524,7 +524,7 @@ namespace AlneLor.Data.Provider
             {
                 // True only after Open has built the data context.
                 if (m_DbManager != null && m_Connection != null)
-                    return m_DbClasses != null;
+                    return databaseContext != null;
                 else
                     return false;
             }

@@ -34,7 +34,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 		/// Supplies the connection, the number format and the factory for linked records. Every
 		/// query below opens through it and closes again once the command is disposed.
 		/// </summary>
-		private DatabaseContext _databaseAdoController;
+		private DatabaseContext databaseContext;
 
 		protected string m_TableName;
 
@@ -53,14 +53,14 @@ namespace AlneLor.Data.CylenixRec.Ado
 					m_Name = value;
 					// Open is called once per changed property. Setting several values in a row
 					// means one connection and one UPDATE each.
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
 						dbCommand.CommandText = "UPDATE " + m_TableName + " SET Name=@Name WHERE Id=" + m_Id;
 						// Text values go in as parameters, so quotes in a name need no escaping.
 						dbCommand.Parameters.Add(new SQLiteParameter("@Name", m_Name));
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -76,13 +76,13 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (value != m_Code)
 				{
 					m_Code = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
 						dbCommand.CommandText = "UPDATE " + m_TableName + " SET Code=@Code WHERE Id=" + m_Id;
 						dbCommand.Parameters.Add(new SQLiteParameter("@Code", m_Code));
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -98,14 +98,14 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (value != m_Deleted)
 				{
 					m_Deleted = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
 						// SQLite has no boolean column here, so the flag is stored as 0 or 1 and
 						// read back with Convert.ToBoolean.
 						dbCommand.CommandText = "UPDATE " + m_TableName + " SET Deleted=" + Convert.ToInt32(m_Deleted) + " WHERE Id=" + m_Id;
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -123,15 +123,15 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (!Values.IsEqual(value, m_HorCircle))
 				{
 					m_HorCircle = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
 						// Doubles are formatted with the context's NumberFormat rather than the
 						// current culture. This keeps the decimal separator valid in the SQL text
 						// whatever the machine locale is.
-						dbCommand.CommandText = "UPDATE " + m_TableName + " SET HorCircle=" + m_HorCircle.ToString(_databaseAdoController.NumberFormat) + " WHERE Id=" + m_Id;
+						dbCommand.CommandText = "UPDATE " + m_TableName + " SET HorCircle=" + m_HorCircle.ToString(databaseContext.NumberFormat) + " WHERE Id=" + m_Id;
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -147,12 +147,12 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (!Values.IsEqual(value, m_VertCircle))
 				{
 					m_VertCircle = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
-						dbCommand.CommandText = "UPDATE " + m_TableName + " SET VerCircle=" + m_VertCircle.ToString(_databaseAdoController.NumberFormat) + " WHERE Id=" + m_Id;
+						dbCommand.CommandText = "UPDATE " + m_TableName + " SET VerCircle=" + m_VertCircle.ToString(databaseContext.NumberFormat) + " WHERE Id=" + m_Id;
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -168,12 +168,12 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (!Values.IsEqual(value, m_EdmDist))
 				{
 					m_EdmDist = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
-						dbCommand.CommandText = "UPDATE " + m_TableName + " SET EdmDist=" + m_EdmDist.ToString(_databaseAdoController.NumberFormat) + " WHERE Id=" + m_Id;
+						dbCommand.CommandText = "UPDATE " + m_TableName + " SET EdmDist=" + m_EdmDist.ToString(databaseContext.NumberFormat) + " WHERE Id=" + m_Id;
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -186,7 +186,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 				// here. An id of 0 means no link and yields null.
 				if (m_TargetId != 0)
 				{
-					return _databaseAdoController.Factory.GetTarget(m_TargetId);
+					return databaseContext.Factory.GetTarget(m_TargetId);
 				}
 				return null;
 			}
@@ -198,7 +198,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 			{
 				if (m_TrolleyOriId != 0)
 				{
-					return _databaseAdoController.Factory.GetTrolleyOrientation(m_TrolleyOriId);
+					return databaseContext.Factory.GetTrolleyOrientation(m_TrolleyOriId);
 				}
 				return null;
 			}
@@ -210,7 +210,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 			{
 				if (m_TrolleyId != 0)
 				{
-					return _databaseAdoController.Factory.GetTrolley(m_TrolleyId);
+					return databaseContext.Factory.GetTrolley(m_TrolleyId);
 				}
 				return null;
 			}
@@ -225,7 +225,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 				// change to the weather id would not refresh the cache.
 				if (_weather == null && m_WeatherId > 0)
 				{
-					_weather = _databaseAdoController.Factory.GetWeather(m_WeatherId);
+					_weather = databaseContext.Factory.GetWeather(m_WeatherId);
 				}
 				return _weather;
 			}
@@ -242,12 +242,12 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (!Values.IsEqual(value, m_Inclination))
 				{
 					m_Inclination = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
-						dbCommand.CommandText = "UPDATE " + m_TableName + " SET Inclination=" + m_Inclination.ToString(_databaseAdoController.NumberFormat) + " WHERE Id=" + m_Id;
+						dbCommand.CommandText = "UPDATE " + m_TableName + " SET Inclination=" + m_Inclination.ToString(databaseContext.NumberFormat) + " WHERE Id=" + m_Id;
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -263,12 +263,12 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (!Values.IsEqual(value, m_Gauge))
 				{
 					m_Gauge = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
-						dbCommand.CommandText = "UPDATE " + m_TableName + " SET Gauge=" + m_Gauge.ToString(_databaseAdoController.NumberFormat) + " WHERE Id=" + m_Id;
+						dbCommand.CommandText = "UPDATE " + m_TableName + " SET Gauge=" + m_Gauge.ToString(databaseContext.NumberFormat) + " WHERE Id=" + m_Id;
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -284,12 +284,12 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (!Values.IsEqual(value, m_TrueChainage))
 				{
 					m_TrueChainage = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
-						dbCommand.CommandText = "UPDATE " + m_TableName + " SET TrueChainage=" + m_TrueChainage.ToString(_databaseAdoController.NumberFormat) + " WHERE Id=" + m_Id;
+						dbCommand.CommandText = "UPDATE " + m_TableName + " SET TrueChainage=" + m_TrueChainage.ToString(databaseContext.NumberFormat) + " WHERE Id=" + m_Id;
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -305,12 +305,12 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (!Values.IsEqual(value, m_GlobalChainage))
 				{
 					m_GlobalChainage = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
-						dbCommand.CommandText = "UPDATE " + m_TableName + " SET GlobalChainage=" + m_GlobalChainage.ToString(_databaseAdoController.NumberFormat) + " WHERE Id=" + m_Id;
+						dbCommand.CommandText = "UPDATE " + m_TableName + " SET GlobalChainage=" + m_GlobalChainage.ToString(databaseContext.NumberFormat) + " WHERE Id=" + m_Id;
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -326,13 +326,13 @@ namespace AlneLor.Data.CylenixRec.Ado
 				if (value != m_LineName)
 				{
 					m_LineName = value;
-					using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
 						dbCommand.CommandText = "UPDATE " + m_TableName + " SET LineName=@LineName WHERE Id=" + m_Id;
 						dbCommand.Parameters.Add(new SQLiteParameter("@LineName", m_LineName));
 						dbCommand.ExecuteNonQuery();
 					}
-					_databaseAdoController.DbManager.Close();
+					databaseContext.DbManager.Close();
 				}
 			}
 		}
@@ -347,7 +347,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 
 		internal DbSensorMeasurePoint(DatabaseContext manager)
 		{
-			_databaseAdoController = manager;
+			databaseContext = manager;
 			// Defaults are set first, so every constructor starts from the same placeholder state
 			// before loading or assigning fields.
 			Init();
@@ -392,7 +392,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 		/// </summary>
 		private void Setup(int id)
 		{
-			using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+			using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 			{
 				dbCommand.CommandText = "SELECT * FROM " + m_TableName + " WHERE Id=" + id + ";";
 				using (DbDataReader dbDataReader = dbCommand.ExecuteReader())
@@ -420,7 +420,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 					}
 				}
 			}
-			_databaseAdoController.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 
 		/// <summary>
@@ -429,7 +429,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 		/// </summary>
 		public override void Init(Station station, Weather weather, Trolley trolley, TrolleyOrientation trolleyOri, Target target, Alignment alignment, string name, string code, string measLine, DateTime timestamp, bool deleted, double edmDistance, double horCircle, double vertCircle, double truechainage, double globalChainage, double inclination, double gauge)
 		{
-			using (DbCommand dbCommand = _databaseAdoController.DbManager.Open(true))
+			using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 			{
 				int weatherId = 0;
 				int trolleyId = 0;
@@ -466,7 +466,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 				// The timestamp is stored in the converter's database form and is not kept on this
 				// object.
 				string timestampText = TimestampConverter.ToDB(timestamp);
-				dbCommand.CommandText = "INSERT INTO " + m_TableName + "(GaTriaId, Timestamp, Deleted, EdmDist, HorCircle, VertCircle, Inclination, Gauge, TrueChainage, GlobalChainage, WeatherId, TrolleyId, TrolleyOrientationId, TargetId, AlignmentId, Name, Code, LineName)VALUES(" + stationId + ", " + timestampText + ", " + Convert.ToInt32(deleted) + ", " + edmDistance.ToString(_databaseAdoController.NumberFormat) + ", " + horCircle.ToString(_databaseAdoController.NumberFormat) + ", " + vertCircle.ToString(_databaseAdoController.NumberFormat) + ", " + inclination.ToString(_databaseAdoController.NumberFormat) + ", " + gauge.ToString(_databaseAdoController.NumberFormat) + ", " + truechainage.ToString(_databaseAdoController.NumberFormat) + ", " + globalChainage.ToString(_databaseAdoController.NumberFormat) + ", " + weatherId + ", " + trolleyId + ", " + trolleyOriId + ", " + targetId + ", " + alignmentId + ", @Name, @Code, @LineName);";
+				dbCommand.CommandText = "INSERT INTO " + m_TableName + "(GaTriaId, Timestamp, Deleted, EdmDist, HorCircle, VertCircle, Inclination, Gauge, TrueChainage, GlobalChainage, WeatherId, TrolleyId, TrolleyOrientationId, TargetId, AlignmentId, Name, Code, LineName)VALUES(" + stationId + ", " + timestampText + ", " + Convert.ToInt32(deleted) + ", " + edmDistance.ToString(databaseContext.NumberFormat) + ", " + horCircle.ToString(databaseContext.NumberFormat) + ", " + vertCircle.ToString(databaseContext.NumberFormat) + ", " + inclination.ToString(databaseContext.NumberFormat) + ", " + gauge.ToString(databaseContext.NumberFormat) + ", " + truechainage.ToString(databaseContext.NumberFormat) + ", " + globalChainage.ToString(databaseContext.NumberFormat) + ", " + weatherId + ", " + trolleyId + ", " + trolleyOriId + ", " + targetId + ", " + alignmentId + ", @Name, @Code, @LineName);";
 				dbCommand.Parameters.Add(new SQLiteParameter("@Name", name));
 				dbCommand.Parameters.Add(new SQLiteParameter("@Code", code));
 				dbCommand.Parameters.Add(new SQLiteParameter("@LineName", measLine));
@@ -494,7 +494,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 					m_GlobalChainage = globalChainage;
 				}
 			}
-			_databaseAdoController.DbManager.Close();
+			databaseContext.DbManager.Close();
 		}
 
 		private void Init()

@@ -15,12 +15,12 @@ namespace AlneLor.Data.TrackSurvey.Ado
 	{
 		#region Attributes
 
-		private DatabaseContext MyStorage;
+		private DatabaseContext context;
 		private readonly TableAuxPoint m_oTable;
 
 		protected DbManager DbManager
 		{
-			get { return MyStorage.DbManager; }
+			get { return context.DbManager; }
 		}
 		public virtual TableAuxPoint Table
 		{
@@ -148,7 +148,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
 		/// </summary>
 		internal DbBasicAuxPoint(DatabaseContext dbStorage)
 		{
-			MyStorage = dbStorage;
+			context = dbStorage;
 			Id = DbMisc.DefaultId;
 		}
 
@@ -183,7 +183,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
 		{
 			// The fields are filled only through LoadFromReader, which runs for the row matching
 			// the given id.
-			Table.ReadEntryById(MyStorage.DbManager, id, LoadFromReader);
+			Table.ReadEntryById(context.DbManager, id, LoadFromReader);
 		}
 
 		internal void LoadFromReader(DbDataReader dataReader)
@@ -205,11 +205,11 @@ namespace AlneLor.Data.TrackSurvey.Ado
 			VerticalAngle = reader.GetOptional(TableAuxPoint.EColumns.V, Double.NaN);
 			m_oSurveySetup = reader.GetObject(
 				TableAuxPoint.EColumns.SurveySetup,
-				id=>StoredTotalstationSetup.FromId(MyStorage, id));
+				id=>StoredTotalstationSetup.FromId(context, id));
 			m_oReportSetup = reader.GetObject(TableAuxPoint.EColumns.ReportSetup,
-											  id => DbReportSetup.FromId(MyStorage, id));
+											  id => DbReportSetup.FromId(context, id));
 			m_oTarget = reader.GetObject(TableAuxPoint.EColumns.Target,
-										 id => new DbTarget(id, MyStorage));
+										 id => new DbTarget(id, context));
 			// On load the deviation becomes NaN when the column is empty, yet a fresh instance
 			// starts at Double.Epsilon. The two initial states differ, and the insert writes null
 			// for this column.
@@ -259,7 +259,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
 			// values while Id stays at the default.
 			try
 			{
-				using (DbCommand oCommand = MyStorage.DbManager.Open(true))
+				using (DbCommand oCommand = context.DbManager.Open(true))
 				{
 					// The insert returns the new row id through ExecuteScalar as a long, narrowed to
 					// int here; ids beyond int range would not fit.
@@ -271,13 +271,13 @@ namespace AlneLor.Data.TrackSurvey.Ado
 			}
 			catch (Exception)
 			{
-				MyStorage.DbManager.RollBack = true;
+				context.DbManager.RollBack = true;
 				throw;
 			}
 			finally
 			{
 				// Close runs in the finally block, so it is reached even when the insert throws.
-				MyStorage.DbManager.Close();
+				context.DbManager.Close();
 			}
 		}
 
@@ -364,7 +364,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
 
 		public void Delete()
 		{
-			DbCommand cmd = MyStorage.DbManager.Open(true);
+			DbCommand cmd = context.DbManager.Open(true);
 
 			try
 			{
@@ -374,7 +374,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
 			{
 				if (cmd != null)
 					cmd.Dispose();
-				MyStorage.DbManager.Close();
+				context.DbManager.Close();
 			}
 			// Id is reset only if the delete succeeded, so the object no longer refers to the
 			// removed row.

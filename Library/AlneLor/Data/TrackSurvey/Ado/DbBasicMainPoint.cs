@@ -14,7 +14,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
     public class DbBasicMainPoint : IIdentifiable
     {
         private readonly TableMainPoint m_oTable;
-        private DatabaseContext m_oRoot;
+        private DatabaseContext context;
         
         private int     m_iId;
 
@@ -55,7 +55,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
 
         public virtual TableMainPoint Table => m_oTable;
         
-        protected DbManager DbManager => m_oRoot.DbManager;
+        protected DbManager DbManager => context.DbManager;
         
         public int Id
         {
@@ -217,7 +217,7 @@ namespace AlneLor.Data.TrackSurvey.Ado
         /// </summary>
         internal DbBasicMainPoint( DatabaseContext root )
         {
-            m_oRoot = root;
+            context = root;
             Id = DbMisc.DefaultId;
         }
 
@@ -616,16 +616,16 @@ namespace AlneLor.Data.TrackSurvey.Ado
         }
 
         private StoredTotalstationSetup SelectTotalstationSetup( int id ) 
-            => StoredTotalstationSetup.FromId( m_oRoot, id );
+            => StoredTotalstationSetup.FromId( context, id );
 
         private DbReportSetup SelectReportSetup( int id ) 
-            => DbReportSetup.FromId( m_oRoot, id );
+            => DbReportSetup.FromId( context, id );
         
         /// <summary>
         /// A target is built directly from its id, whereas both setups are looked up through
         /// FromId.
         /// </summary>
         private DbTarget SelectTarget( int id )
-            => new DbTarget( id, m_oRoot );
+            => new DbTarget( id, context );
     }
 }
