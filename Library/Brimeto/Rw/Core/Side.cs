@@ -15,7 +15,7 @@ namespace Brimeto.Rw.Core
       LEFT = Left,
       RIGHT = Right,
       NONE = Undefined,
-      // names of the older core that 018 uses
+      // names of the older core that the IO files use
       Center = Middle,
       LeftRail = Left,
       RightRail = Right,

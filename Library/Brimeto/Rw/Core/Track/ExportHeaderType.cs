@@ -24,7 +24,7 @@ namespace Brimeto.Rw.Core.Track
       Chainage = 15,
       HeightReferenceRail = 16,
       PositionReferenceRail = 17,
-      // names of the older core that 018 uses
+      // names of the older core that the IO files use
       LeftPointEasting = EastingLeft,
       LeftPointNorthing = NorthingLeft,
       LeftPointElevation = ElevationLeft,

@@ -8,7 +8,7 @@ namespace Brimeto.Rw.Core.Track
       Default = 0,
       Germany = 1,
       Scandinavia = 2,
-      // name of the older core that 018 uses: the station as it is, without a country format
+      // name of the older core that the IO files use: the station as it is, without a country format
       Auto = Default,
    }
 }

@@ -21,7 +21,7 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
       RailmovableOuter = 12,
       Trackcenter = 13,
       Trackaxis = 14,
-      // names of the older core that 015 uses, on the values they stand for
+      // names of the older core that the Cylenix core exports use, on the values they stand for
       Track = Trackaxis,
       LeftRailHead = RailleftInner,
       LeftRailCenter = RailleftCenter,
@@ -33,7 +33,7 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
       PPCPRO = RailrightInner,
       PPCPRO_H = RailrightCenter,
       Standard = 15,
-      // name of the older core that 018 uses: lateral offset from the track axis
+      // name of the older core that the IO files use: lateral offset from the track axis
       Horizontal = Trackaxis,
    }
 }

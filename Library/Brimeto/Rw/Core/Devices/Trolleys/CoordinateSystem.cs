@@ -15,12 +15,12 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
       PerpendicularChainage = 6,
       Worldcoordinates = 7,
       Tracking = 8,
-      // names of the older core that 015 uses, on the systems they stand for
+      // names of the older core that the Cylenix core exports use, on the systems they stand for
       TRACK_HORZVERT = PerpendicularChainage,
       TRACK_LEFTRIGHT = CantedChainage,
       TRACK = PerpendicularChainage,
       TOTAL_STATION = Tracking,
-      // name of the older core that 018 uses
+      // name of the older core that the IO files use
       Track = PerpendicularChainage,
    }
 }

@@ -7,11 +7,11 @@ namespace Brimeto.Rw.Core.Devices.Trolleys
    {
       Unknown = 0,
       TrackTop = 1,
-      // names of the older core that 015 uses
+      // names of the older core that the Cylenix core exports use
       Line = TrackTop,
       VERTICALE = TrackTop,
       Standard = 2,
-      // name of the older core that 018 uses: height above the track top
+      // name of the older core that the IO files use: height above the track top
       Height = TrackTop,
    }
 }

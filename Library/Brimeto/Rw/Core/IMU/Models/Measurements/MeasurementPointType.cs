@@ -39,7 +39,7 @@ namespace Brimeto.Rw.Core.IMU.Models.Measurements
       MeasurementGapStop = 20,
       LeftExternalRailJointOrFixingScrew = 21,
       RightExternalRailJointOrFixingScrew = 22,
-      // names 018 uses: the unset type, and the synchronization points of the trolley and IMU
+      // names the IO files use: the unset type, and the synchronization points of the trolley and IMU
       // clocks (north and south passes with either antenna)
       Unknown = Invalid,
       SyncNorth = 23,

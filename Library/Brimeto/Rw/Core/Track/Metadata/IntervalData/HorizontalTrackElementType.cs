@@ -86,7 +86,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         Transition = Clothoid,
         SimpleCircle = 102,
 
-        // Names 008 gives the element types (main points and reference rails); the types without a
+        // Names the JalneLin alignments give the element types (main points and reference rails); the types without a
         // band code of their own get new numbers.
         STRAIGHT = StraightLine,
         CIRCULAR_ARC = CircularArc,
@@ -114,7 +114,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         TurnoutReverse = 106,
         Crossing = 107,
 
-        // names of the older core that 018 uses; Begin marks a second start of chainage in a band
+        // names of the older core that the IO files use; Begin marks a second start of chainage in a band
         StationEquation = ChainageJump,
         Begin = 108
     }

@@ -11,7 +11,7 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         CIRCLE = Circle,
         TRANSITION = Parabola,
         UNROUNDED = Circle,
-        // names of the older core that 018 uses
+        // names of the older core that the IO files use
         Parabolic = Parabola,
         CircularArc = Circle
     }
