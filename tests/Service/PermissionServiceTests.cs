@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Pipes;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -42,6 +43,10 @@ namespace Tests.Service
         {
             Factory.Abort();
             Service.ServiceHost?.Close();
+            // Mono's named-pipe listener keeps waiting for a client after Close, and aborting that wait when the
+            // test domain unloads can crash the runtime: one client lets the wait end.
+            using (var pipe = new NamedPipeClientStream(".", Endpoints.Address.LocalPath.Substring(1)))
+                pipe.Connect(5000);
             Directory.Delete(DataDir, true);
         }
     }
