@@ -44,9 +44,11 @@ namespace Tests.Service
             Factory.Abort();
             Service.ServiceHost?.Close();
             // Mono's named-pipe listener keeps waiting for a client after Close, and aborting that wait when the
-            // test domain unloads can crash the runtime: one client lets the wait end.
-            using (var pipe = new NamedPipeClientStream(".", Endpoints.Address.LocalPath.Substring(1)))
-                pipe.Connect(5000);
+            // test domain unloads can crash the runtime: one client lets the wait end. WCF on .NET Framework names its
+            // pipe otherwise and stops listening on Close.
+            if (Type.GetType("Mono.Runtime") != null)
+                using (var pipe = new NamedPipeClientStream(".", Endpoints.Address.LocalPath.Substring(1)))
+                    pipe.Connect(5000);
             Directory.Delete(DataDir, true);
         }
     }
