@@ -79,8 +79,8 @@ namespace TortaDex
 			Achse = someAlignment.Achse;
 		}
 		/// <summary>
-		/// Builds the stretch table from the axis elements. An axis with fewer than two elements
-		/// yields an empty result, and then reading the last entry below throws.
+		/// Builds the stretch table from the axis elements. An axis with fewer than two elements,
+		/// or with only clothoids and circles, yields an empty table.
 		/// </summary>
 		private Bezugsschienenbereiche[]  GetBezugsschienenbereiche()// ascertain relation rail areas
 		{
@@ -226,7 +226,7 @@ namespace TortaDex
 			
 			// If the last stretch is undecided, the last decided side before it is copied forward
 			// to the end. Left is used if there is none.
-			CTrasse.Direction oldErg= backResult[backResult.Length-1].Bezugsschiene; // If no relation rail could be ascertained test backwards
+			CTrasse.Direction oldErg= backResult.Length > 0 ? backResult[backResult.Length-1].Bezugsschiene : CTrasse.Direction.Left; // If no relation rail could be ascertained test backwards
 			int counter=backResult.Length-1;
 			bool keinErgebnis = false;
 			if(oldErg == CTrasse.Direction.Right_AND_Left)

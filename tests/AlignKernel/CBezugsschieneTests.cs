@@ -22,5 +22,19 @@ namespace Tests.AlignKernel
 
             Assert.Equal(CTrasse.Direction.Left, rails.GetLageBezugsschienenstrang(150.0));
         }
+
+        [Fact]
+        public void AnAxisOfOneArcGivesAnEmptyStretchTable()
+        {
+            // one left arc 0–100 and no cant: no stretch is made, and without cant no side can be
+            // found, which the class reports with its own error
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "0 1000 2000 0 1 100 -300 -300\n100 1000 2100 0 9 0 0 0\n");
+            CTrasse axis = new CTrasse(file);
+
+            CBezugsschiene rails = new CBezugsschiene(axis, false, axis, CTrasse.CALC_STATION_MODE.PUNKTGENAU);
+
+            Assert.Throws<CylenixException>(() => rails.GetLageBezugsschienenstrang(50.0));
+        }
     }
 }
