@@ -59,9 +59,8 @@ public static class GeodeticXPINVOKE
     }
     public static void geoSetGeodataPath(string pathToGeodata) { }
     public static void delete_IGeodeticXRFTransformer(HandleRef self) { }
-    public static int IGeodeticXRFTransformer_Transform(HandleRef self, out double fromTime, double fromX, double fromY, double fromZ, out double toTime, out double toX, out double toY, out double toZ)
+    public static int IGeodeticXRFTransformer_Transform(HandleRef self, ref double fromTime, double fromX, double fromY, double fromZ, out double toTime, out double toX, out double toY, out double toZ)
     {
-        fromTime = 0;
         toTime = 0;
         toX = 0;
         toY = 0;

@@ -38,11 +38,12 @@ public class IGeodeticXRFTransformer : IDisposable {
   }
 
   /// <summary>
-  /// fromTime and toTime are both out parameters filled by native code; the caller supplies only
-  /// the position. The native int result is cast to geoErrorCode without any check.
+  /// The caller supplies the source epoch in fromTime, passed to native code by reference, with the
+  /// position; toTime and the target position are filled by native code. The native int result is
+  /// cast to geoErrorCode without any check.
   /// </summary>
-  public virtual geoErrorCode Transform(out double fromTime, double fromX, double fromY, double fromZ, out double toTime, out double toX, out double toY, out double toZ) {
-    geoErrorCode ret = (geoErrorCode)GeodeticXPINVOKE.IGeodeticXRFTransformer_Transform(swigCPtr, out fromTime, fromX, fromY, fromZ, out toTime, out toX, out toY, out toZ);
+  public virtual geoErrorCode Transform(ref double fromTime, double fromX, double fromY, double fromZ, out double toTime, out double toX, out double toY, out double toZ) {
+    geoErrorCode ret = (geoErrorCode)GeodeticXPINVOKE.IGeodeticXRFTransformer_Transform(swigCPtr, ref fromTime, fromX, fromY, fromZ, out toTime, out toX, out toY, out toZ);
     return ret;
   }
 
