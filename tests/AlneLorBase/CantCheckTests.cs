@@ -52,5 +52,13 @@ namespace Tests.AlneLorBase
             Assert.Equal(-10, error.ErrorCode);
             Assert.Equal(0, error.LineIndex);
         }
+
+        [Fact]
+        public void ToStringWritesEachValueAsOneField()
+        {
+            var element = new AlneLor.Data.Common.GO.MemCantElement(12.5, -0.75, 0.0125, 0.75, 0.0, 80.0, RampType.LINEAR, ErrorStatus.Normal);
+            Assert.Equal(new[] { "12.50", "-0.7500", "0.0125", "0.7500", "0.0000", "0", "1" },
+                element.ToString().Split(',').Select(f => f.Trim()).ToArray());
+        }
     }
 }

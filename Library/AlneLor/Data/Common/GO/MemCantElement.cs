@@ -112,14 +112,13 @@ namespace AlneLor.Data.Common.GO
         /// </summary>
         public override string ToString()
         {
-            // Each decimal point is replaced by a comma, so one number can spread over two
-            // comma-separated fields. Design speed is not written, and the ramp type and status go
-            // out as integer enum values.
-            return string.Format("{0},{1},{2},{3},{4},{5},{6}", Format.lockLeft(_chainage, 2, 7).Replace(".", ","),
-                                                                       Format.lockLeft(_leftOffset, 4, 7).Replace(".", ","),
-                                                                       Format.lockLeft(_leftCant, 4, 8).Replace(".", ","),
-                                                                       Format.lockLeft(_rightOffset, 4, 7).Replace(".", ","),
-                                                                       Format.lockLeft(_rightCant, 4, 8).Replace(".", ","),
+            // The numbers keep their decimal points, so each one is a single field. Design speed is
+            // not written, and the ramp type and status go out as integer enum values.
+            return string.Format("{0},{1},{2},{3},{4},{5},{6}", Format.lockLeft(_chainage, 2, 7),
+                                                                       Format.lockLeft(_leftOffset, 4, 7),
+                                                                       Format.lockLeft(_leftCant, 4, 8),
+                                                                       Format.lockLeft(_rightOffset, 4, 7),
+                                                                       Format.lockLeft(_rightCant, 4, 8),
                                                                        Convert.ToInt32(_rampType),
                                                                        Convert.ToInt32(_status));
         }
