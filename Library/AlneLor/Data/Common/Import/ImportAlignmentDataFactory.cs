@@ -99,8 +99,8 @@ namespace AlneLor.Data.Common.Import
 					// each axis in m_CantTupelList.
 					ok = ImportCant ( fromDataFactory, force);
 					ImportAxis(fromDataFactory, force);
-					// Child elements with HasParent are only initialised when their parent was
-					// mapped first. This depends on the order of the source lists.
+					// An axis or vertical alignment with HasParent takes the copy of its parent,
+					// importing the parent first when it is not mapped yet.
 					ImportVerticalAligments(fromDataFactory, force);
 					ImportRefPoints(fromDataFactory, force);
 					// Main points have no content check and no force. Every call creates a new
@@ -173,7 +173,7 @@ namespace AlneLor.Data.Common.Import
 
 				if (fromAxis.HasParent)
 				{
-					Axis aAxis = m_AxisTupelList.Find(fromAxis);
+					Axis aAxis = m_AxisTupelList.Find(fromAxis.Parent) ?? ImportAxis(fromAxis.Parent, false);
 					if (aAxis != null)
 					{
 						tmp.Init(AlignmentName.GetUniqueAxisName(fromAxis.Name, m_ToDataFactory, false), aAxis);
@@ -437,7 +437,7 @@ namespace AlneLor.Data.Common.Import
 
 				if (fromVA.HasParent)
 				{
-					VerticalAlignment tmpVA = m_VertAligTupelList.Find(fromVA);
+					VerticalAlignment tmpVA = m_VertAligTupelList.Find(fromVA.Parent) ?? ImportVerticalAligments(fromVA.Parent, false);
 					if (tmpVA != null)
 					{
 						tmp.Init(AlignmentName.GetUniqueVerticalAlignmentName(fromVA.Name, m_ToDataFactory, false), tmpVA);
