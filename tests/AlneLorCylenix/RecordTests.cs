@@ -104,6 +104,20 @@ namespace Tests.AlneLorCylenix
             }
         }
 
+        [Fact]
+        public void SensorPointVerticalCircleIsUpdated()
+        {
+            using (var db = new TestDatabase(Schema))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                var point = (AlneLor.Data.CylenixRec.Ado.DbSensorMeasurePoint)data.MeasureData.CreateSensorMeasurePoint();
+                point.Init(null, null, null, null, null, null, "P1", "C", "M1", Time, false, 4, 1, 2, 10.5, 110.5, 0.01, 1.435);
+                point.VerCircle = 1.5;
+
+                Assert.Equal(1.5, new AlneLor.Data.CylenixRec.Ado.DbSensorMeasurePoint(point.Id, db.Context).VerCircle);
+            }
+        }
+
         [Theory]
         [InlineData("J1", true)]
         [InlineData("O'Neil", true)]

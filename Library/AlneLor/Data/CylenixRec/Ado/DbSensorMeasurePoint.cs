@@ -149,7 +149,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 					m_VertCircle = value;
 					using (DbCommand dbCommand = databaseContext.DbManager.Open(true))
 					{
-						dbCommand.CommandText = "UPDATE " + m_TableName + " SET VerCircle=" + m_VertCircle.ToString(databaseContext.NumberFormat) + " WHERE Id=" + m_Id;
+						dbCommand.CommandText = "UPDATE " + m_TableName + " SET VertCircle=" + m_VertCircle.ToString(databaseContext.NumberFormat) + " WHERE Id=" + m_Id;
 						dbCommand.ExecuteNonQuery();
 					}
 					databaseContext.DbManager.Close();
