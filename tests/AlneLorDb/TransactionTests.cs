@@ -73,6 +73,19 @@ namespace Tests.AlneLorDb
             Assert.Equal(expected, Values());
         }
 
+        [Fact]
+        public void EveryOpenedCommandIsGivenTheOpenTransaction()
+        {
+            using (DbCommand outer = _manager.Open())
+            using (DbCommand inner = _manager.Open())
+            {
+                Assert.NotNull(outer.Transaction);
+                Assert.Same(outer.Transaction, inner.Transaction);
+            }
+            _manager.Close();
+            _manager.Close();
+        }
+
         /// <summary>
         /// A provider holding a connection and manager as Open leaves them before the settings
         /// are read (the schema before that point is hidden).

@@ -56,7 +56,7 @@ namespace AlneLor.Data.Provider
         public DbCommand Open(bool withTransaction = true)
         {
             // Every call returns a new command, but only the first opens the connection and
-            // transaction.
+            // transaction; each command is given the open transaction.
             m_Transactions++;
             if (m_Transactions == 1)
             {
@@ -64,7 +64,9 @@ namespace AlneLor.Data.Provider
                 if (withTransaction == true) m_Transaction = m_Connection.BeginTransaction();
             }
 
-            return m_Connection.CreateCommand(); ;
+            DbCommand command = m_Connection.CreateCommand();
+            command.Transaction = m_Transaction;
+            return command;
         }
         //------------------------------------------------------------------------	
         public void Close()
