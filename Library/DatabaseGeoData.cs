@@ -336,7 +336,7 @@ internal class DatabaseGeoData : GeoData
         {
             // x is written with the context's number format, so the decimal separator in the SQL
             // text does not depend on the thread culture.
-            command.CommandText = "SELECT " + CantRecord.GetTableName() + " FROM CANT_ELEM WHERE CANT_ID = " + i.ToString() +
+            command.CommandText = "SELECT * FROM CANT_ELEM WHERE CANT_ID = " + i.ToString() +
                 " AND " + x.ToString(databaseContext.NumberFormat) + " BETWEEN START_POS AND END_POS ORDER BY ELEM_ID";
             using (DbDataReader reader = command.ExecuteReader())
             {
