@@ -321,9 +321,10 @@ internal class DbLinePoint : AlneLor.Data.CylenixRec.LineMeasurePoint , IPointWe
             string
                 dbTimestamp = TimestampConverter.ToDB(timestamp);
         
-            command.CommandText = "INSERT INTO " + TableName + " (" + GetTableName() + ", measureTimestamp, invalid, OBSER_2, NUM_DEVICE_POS, NUM_PJ, NUM_DIST, " +
-                             "NUM_T, NUM_PJ4, LOCAL_T, LOCAL_EAST, LOCAL_NORTH, LOCAL_ELEVATION, DELTA_LATERAL, DELTA_ELEVATION, " +
-                             "DELTA_CANT, OBSER_4, PROFILER_POINT, NUM_WEATHER, NUM_ALIGN, NUM_ALIGN_2, CODE, NAME, LINE_NAME) " +
+            command.CommandText = "INSERT INTO " + TableName + " (" + GetTableName() + ", measureTimestamp, invalid, OBSER_8, OBSER_11, OBSER_10, OLD_EDM_DIST, " +
+                             "OBSER_4, CODE_POINT, OLD_HOR_CIRCLE, OLD_STA_POINT, OLD_VERT_CIRC, LOCAL_T_2, LOCAL_T_3, T, T4, LOCAL_EAST, LOCAL_NORTH, LOCAL_ELEVATION, " +
+                             "DELTA_LATERAL, DELTA_ELEVATION, DELTA_CANT, OBSER_14, OBSER_7, OBSER_9, NUM_PJ, NUM_WEATHER, NUM_DEVICE_POS, NUM_ALIGN_2, PRO_EDM_DIST, " +
+                             "NUM_TROOR_TABLE, NUM_ALIGN, PROFILER_POINT, CODE, NAME, LINE_NAME) " +
                              "VALUES(" + stationId.ToString() + ", " + dbTimestamp + ", " + Convert.ToInt32(deleted).ToString() + ", " +
                              east.ToString(context.NumberFormat) + ", " +
                              north.ToString(context.NumberFormat) + ", " + elevation.ToString(context.NumberFormat) + ", " + edmDist.ToString(context.NumberFormat) + ", " +

@@ -29,7 +29,11 @@ namespace Tests.AlneLorCylenix
                 "east REAL, north REAL, elevation REAL, delta_l REAL, delta_h REAL, timestamp INTEGER, point_count INTEGER)",
             "CREATE TABLE resmeasline (id INTEGER PRIMARY KEY, resid INTEGER, statid INTEGER, sort INTEGER, lineId INTEGER, name TEXT, mnc REAL, mxc REAL, mnix INTEGER, " +
                 "mxi INTEGER, mnf INTEGER, mxf INTEGER, lmi INTEGER, lfl REAL, lew INTEGER, lff REAL, hmi INTEGER, hfl REAL, hew INTEGER, hff REAL)",
-            "CREATE TABLE MEAU_LIST (NUM_MEAU INTEGER PRIMARY KEY, NUM_ALIGN INTEGER)",
+            "CREATE TABLE MEAU_LIST (NUM_MEAU INTEGER PRIMARY KEY, MEAU_LIST INTEGER, NAME TEXT, CODE TEXT, LINE_NAME TEXT, measureTimestamp TEXT, invalid INTEGER, " +
+                "OBSER_8 REAL, OBSER_11 REAL, OBSER_10 REAL, OLD_EDM_DIST REAL, OBSER_4 REAL, CODE_POINT REAL, OLD_HOR_CIRCLE REAL, OLD_STA_POINT REAL, OLD_VERT_CIRC REAL, " +
+                "LOCAL_T_2 REAL, LOCAL_T_3 REAL, T REAL, T4 REAL, LOCAL_EAST REAL, LOCAL_NORTH REAL, LOCAL_ELEVATION REAL, DELTA_LATERAL REAL, DELTA_ELEVATION REAL, " +
+                "DELTA_CANT REAL, OBSER_14 REAL, OBSER_7 REAL, OBSER_9 INTEGER, NUM_PJ INTEGER, NUM_WEATHER INTEGER, NUM_DEVICE_POS INTEGER, NUM_ALIGN_2 INTEGER, " +
+                "PRO_EDM_DIST INTEGER, NUM_TROOR_TABLE INTEGER, PROFILER_POINT INTEGER, NUM_ALIGN INTEGER)",
             "CREATE TABLE SensorMeasurementPoints (Id INTEGER PRIMARY KEY, Name TEXT, Code TEXT, LineName TEXT, Deleted INTEGER, EdmDist REAL, HorCircle REAL, " +
                 "VertCircle REAL, Inclination REAL, Gauge REAL, TrueChainage REAL, GlobalChainage REAL, AlignmentId INTEGER, WeatherId INTEGER, TargetId INTEGER, " +
                 "TrolleyId INTEGER, TrolleyOrientationId INTEGER, GaTriaId INTEGER, Timestamp TEXT)",
@@ -115,6 +119,22 @@ namespace Tests.AlneLorCylenix
                 point.VerCircle = 1.5;
 
                 Assert.Equal(1.5, new AlneLor.Data.CylenixRec.Ado.DbSensorMeasurePoint(point.Id, db.Context).VerCircle);
+            }
+        }
+
+        [Fact]
+        public void LinePointIsStoredAndReadBack()
+        {
+            using (var db = new TestDatabase(Schema))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                var point = (DbLinePoint)data.MeasureData.CreateLineMeasurePoint();
+                point.Init(null, null, null, null, null, null, null, "P1", "C", "M1", Time, false, 1000.5, 2000.5, 300.25, 10, 1.1, 1.2, 0, 0, 0,
+                    10.5, 110.5, 0.01, 1.435, 1, 2, 3, 0.1, 0.2, 0.3, 0, 0, LinePointType.Normal);
+
+                DbLinePoint read = DbLinePoint.LoadById(point.Id, db.Context, false);
+                Assert.Equal("P1", read.Name);
+                Assert.Equal(new[] { 1000.5, 2000.5, 10.5, 110.5, 1.435 }, new[] { read.East, read.North, read.TrueChainage, read.GlobalChainage, read.Gauge });
             }
         }
 
