@@ -168,7 +168,7 @@ internal class DbMainPointList : MainPointList
                     {
                         // Points come back sorted by sp_value, so the list runs in increasing
                         // chainage.
-                        pCmd.CommandText = "SELECT mpp_id,mp_id,sp_value,flags,cant_type FROM lV2 WHERE mp_id = "
+                        pCmd.CommandText = "SELECT mpp_id,mp_id,sp_value,flags,cant_type,name,deleted FROM lV2 WHERE mp_id = "
                             + m_MpId.ToString()
                             + " ORDER BY SP_Value ASC";
 
@@ -213,7 +213,7 @@ internal class DbMainPointList : MainPointList
                     // 99.9995 but not 100.001. Only the first match is taken.
                     double upper = chainage + _ChainDiff;
                     double lower = chainage - _ChainDiff;
-                    pCmd.CommandText = "SELECT mpp_id,mp_id,sp_value,flags,cant_type FROM lV2 WHERE mp_id = "
+                    pCmd.CommandText = "SELECT mpp_id,mp_id,sp_value,flags,cant_type,name,deleted FROM lV2 WHERE mp_id = "
                         + m_MpId.ToString() + " AND sp_value < " 
                         + upper.ToString(context.NumberFormat) + " AND sp_value > " 
                         + lower.ToString(context.NumberFormat) + " LIMIT 1";
