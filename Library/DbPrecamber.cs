@@ -297,7 +297,7 @@ internal class DbPrecamber : Precamber, IIdentifiable
             {
                 try
                 {
-                    pCmd.CommandText = "SELECT pe_id, PE_STA, left, right, integ_length, MethodOfVCC_Interval FROM precamberElement WHERE fcinterval_id = "
+                    pCmd.CommandText = "SELECT pe_id, ci_id, PE_STA, integ_sta, integ_length, MIDSPAN, MethodOfVCC_Interval FROM precamberElement WHERE ci_id = "
                         + m_ciId.ToString() + " ORDER BY PE_ID ASC";
                     using (DbDataReader pDbReader = pCmd.ExecuteReader())
                     {
