@@ -85,9 +85,9 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
 
       try
       {
-        // This query reads the same TravelChords table as TravelChordList but uses the spline
-        // record's column list. Only the mapping differs between the two lists.
-        _dbCom.CommandText = "SELECT " + TravelChordSplineRecord.GetColumnList() + " FROM TravelChords ORDER BY Description";
+        // This query reads the table new spline records are inserted into, id first and then the
+        // spline record's column list, as FromReader expects.
+        _dbCom.CommandText = "SELECT id, " + TravelChordSplineRecord.GetColumnList() + " FROM " + StringTable.pao(38242) + " ORDER BY name";
 
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {
