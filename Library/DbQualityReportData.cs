@@ -44,9 +44,9 @@ class DbQualityReportData: AlneLor.Data.QualityReport.QualityReportData
 
       try
       {
-        // FromReader reads the columns that GetColumnList names, so the two must stay in step if a
-        // column is added or removed.
-        _dbCom.CommandText = "SELECT " + DbTravelChord.GetColumnList() + " FROM TravelChords ORDER BY Description";
+        // FromReader reads Id and then the columns that GetColumnList names, so the two must stay
+        // in step if a column is added or removed.
+        _dbCom.CommandText = "SELECT Id, " + DbTravelChord.GetColumnList() + " FROM TravelChord ORDER BY Name";
 
         using (DbDataReader _dr = _dbCom.ExecuteReader())
         {

@@ -72,6 +72,25 @@ namespace Tests.AlneLorReport
             }
         }
 
+        // A travel chord made by the container is stored and comes back through the container's list.
+        [Fact]
+        public void ATravelChordIsStoredAndListed()
+        {
+            using (var db = new TestDatabase(
+                "CREATE TABLE TravelChord (Id INTEGER PRIMARY KEY, Name TEXT, DataSourceString TEXT, ReferenceTrack INTEGER, " +
+                "ShortHorChordLength REAL, LongHorChordLength REAL, ShortHorChordRatio REAL, ShortHorChordRatio2 REAL, LongHorChordRatio REAL, " +
+                "LongHorChordRatio2 REAL, ShortVertChordLength REAL, LongVertChordLength REAL, ShortVertChordRatio REAL, ShortVertChordRatio2 REAL, " +
+                "LongVertChordRatio REAL, LongVertChordRatio2 REAL, TwistRatio REAL, TwistRatio2 REAL, SubLength REAL, Property INTEGER)"))
+            {
+                var data = new DbQualityReportData(false, db.Context);
+                data.CreateTravelChord().Init("TC 1");
+
+                TravelChord read = Assert.Single(data.TravelChordList);
+                Assert.Equal("TC 1", read.Name);
+                Assert.Equal(new[] { 10.0, 40.0 }, new[] { read.ShortHorChordLength, read.LongHorChordLength });
+            }
+        }
+
         // Where the lists' column lists are hidden (or, for Mks, empty in the code), the container
         // stops there: some lists rethrow, the Mks list swallows the refusal and is empty.
         [Fact]
