@@ -57,13 +57,13 @@ internal class ProfilerPointAdapter : AlneLor.Data.Vorsys.VorsysProfilerPoint, I
         set
         {
             // Only a SqlVorsysPoint can be linked, since only it carries a database id. Any other
-            // value, or null, writes 0 and so unlinks the point in the store, but the cache is
-            // left as it was, so a later read can still return the old point.
+            // value, or null, writes 0 and so unlinks the point in the store, and clears the cache
+            // with it.
             SqlVorsysPoint esmp = value as SqlVorsysPoint;
             int id = 0;
+            m_vorsysPoint = esmp;
             if (esmp != null)
             {
-                m_vorsysPoint = esmp;
                 id = m_vorsysPoint.Id;
             }
             m_store.Sequence = id;

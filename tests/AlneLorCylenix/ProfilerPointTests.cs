@@ -33,5 +33,19 @@ namespace Tests.AlneLorCylenix
                 db.Context.DbManager.Close();
             }
         }
+
+        // Unlinking the survey point of a profiler point also drops the point it held, so a later
+        // read (or Delete) no longer reaches it.
+        [Fact]
+        public void AnUnlinkedSurveyPointIsNoLongerReturned()
+        {
+            using (var db = new TestDatabase())
+            {
+                var point = new ProfilerPointAdapter(new ProfilerPoint(db.Context, false), db.Context, false);
+                point.Measurepoint = new SqlVorsysPoint(AlneLor.VorsysPointType.UNKNOWN, db.Context);
+                point.Measurepoint = null;
+                Assert.Null(point.Measurepoint);
+            }
+        }
     }
 }
