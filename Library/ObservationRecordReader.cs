@@ -25,7 +25,7 @@ internal class ObservationRecordReader
             Note = XmlValues.GetNodeValue(element[StringTable.Get(111198)]),
             IsDeleted = XmlValues.GetNodeValue(element[StringTable.Get(111215)], false),
             Circle = XmlValues.GetObservation(element, StringTable.Get(111207)),
-            Grid = XmlValues.GetPoint(element, element.Name)
+            Grid = XmlValues.GetPoint(element, "P")
         };
     }
 

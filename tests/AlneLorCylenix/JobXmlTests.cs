@@ -90,5 +90,15 @@ namespace Tests.AlneLorCylenix
             list.Sort(new GaugeCalibResultTimeComparer());
             Assert.Same(early, list[0]);
         }
+
+        // a point record's grid position is read from its coordinate child "P", as the job's
+        // backsight and reference point records keep theirs
+        [Fact]
+        public void ObservationRecordReadsItsGridFromTheCoordinateChild()
+        {
+            XmlDocument doc = Doc("<PointRecord><P><East>10.5</East><North>20.25</North><Elevation>3</Elevation></P></PointRecord>");
+            var grid = ObservationRecordReader.ReadObservationRecord(doc.DocumentElement).Grid;
+            Assert.Equal(new[] { 10.5, 20.25, 3 }, new[] { grid.East, grid.North, grid.Elevation });
+        }
     }
 }
