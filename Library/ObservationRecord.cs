@@ -559,11 +559,10 @@ class ObservationRecord : Observation, IIdentifiable {
   /// <returns>Liste der Spaltennamen.</returns>
   public static string GetTableName() {
     // Despite the name, this returns the column list. The order matches the reader indices in
-    // FromReader. The angle and distance columns pass through SQL Round, which without a second
-    // argument rounds to whole numbers, so FindById only delivers integer-rounded values.
-    return "id, Setzung_FK, ImuType, Round(Rohwertrichtung), " +
-           "Round(Rohwertvertikalwinkel), Round(RichtungI), " +
-           "Round(VertikalwinkelI), Round(SchraegeStrecke), SensorRichtung, " +
+    // FromReader.
+    return "id, Setzung_FK, ImuType, RichtungI, " +
+           "VertikalwinkelI, SchraegeStrecke, " +
+           "Rohwertrichtung, Rohwertvertikalwinkel, SensorRichtung, " +
            "SensorLage, Zeitstempel, messwertstatus ";
   }
 
