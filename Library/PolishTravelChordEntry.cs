@@ -733,7 +733,7 @@ this.id.ToString();
 tableName +
 @" " +
 GetTableName() +
-@" VALUES(" +
+@" VALUES(NULL," +
 jobId.ToString() +
 @"," +
 this.chainage.ToString( this.context.NumberFormat ) + @"," + this.globalChainage.ToString( this.context.NumberFormat ) + @"," + this.refCant.ToString( this.context.NumberFormat ) + @"," + this.measCant.ToString( this.context.NumberFormat ) + @"," + this.refGauge.ToString( this.context.NumberFormat ) + @"," + this.measGauge.ToString( this.context.NumberFormat ) + @"," + this.hzVersaineLeftMeas.ToString( this.context.NumberFormat ) + @"," + this.hzVersaineLeftDesign.ToString( this.context.NumberFormat ) + @"," + this.hzVersaineRightMeas.ToString( this.context.NumberFormat ) + @"," + this.hzVersaineRightDesign.ToString( this.context.NumberFormat ) + @"," + this.vtVersaineLeftMeas.ToString( this.context.NumberFormat ) + @"," + this.vtVersaineLeftDesign.ToString( this.context.NumberFormat ) + @"," + this.vtVersaineRightMeas.ToString( this.context.NumberFormat ) + @"," + this.vtVersaineRightDesign.ToString( this.context.NumberFormat ) + @"," + this.twist.ToString( this.context.NumberFormat ) + @"," + this.gradient.ToString( this.context.NumberFormat ) + @"," + reserved.ToString() +
@@ -744,7 +744,8 @@ this.kmIndex.ToString() +
 @",@fan,@fdc" +
 @")";
 
-            // Code and Remark go through parameters, and all numeric values are inlined.
+            // ID is left to the database (NULL), the job id goes to ChainageIndex. Code and Remark
+            // go through parameters, and all numeric values are inlined.
             command.Parameters.Add( new SQLiteParameter(@"@fan", this.code) );
             command.Parameters.Add( new SQLiteParameter(@"@fdc", this.label) );
 
