@@ -877,12 +877,12 @@ id.ToString();
         // A null reader gives null instead of throwing.
         if ( reader.IsNotNull() )
         {
-            // Column 21 is turned into a Side with Enum.ToObject. This does not check that the
-            // number is a defined member, so any stored integer is accepted.
+            // Column 19 (SideReference) is turned into a Side with Enum.ToObject. This does not
+            // check that the number is a defined member, so any stored integer is accepted.
             AlneLor.Side side =
-                (AlneLor.Side)Enum.ToObject(typeof(AlneLor.Side), reader.GetInt32(21));
+                (AlneLor.Side)Enum.ToObject(typeof(AlneLor.Side), reader.GetInt32(19));
 
-            return new PolishTravelChordEntry(reader.GetInt32(0), reader.GetInt32(1), reader.GetDouble(2), reader.GetDouble(3), reader.GetString(4), reader.GetDouble(5), reader.GetDouble(6), reader.GetDouble(7), reader.GetDouble(8), reader.GetDouble(9), reader.GetDouble(10), reader.GetDouble(11), reader.GetDouble(12), reader.GetDouble(13), reader.GetDouble(14), reader.GetDouble(15), reader.GetDouble(16), reader.GetDouble(17), reader.GetDouble(18), reader.GetInt32(19), reader.GetString(20), side, reader.GetInt32(22), context, isReadOnly);
+            return new PolishTravelChordEntry(reader.GetInt32(0), reader.GetInt32(1), reader.GetDouble(2), reader.GetDouble(3), reader.GetString(21), reader.GetDouble(4), reader.GetDouble(5), reader.GetDouble(6), reader.GetDouble(7), reader.GetDouble(8), reader.GetDouble(9), reader.GetDouble(10), reader.GetDouble(11), reader.GetDouble(12), reader.GetDouble(13), reader.GetDouble(14), reader.GetDouble(15), reader.GetDouble(16), reader.GetDouble(17), reader.GetInt32(20), reader.GetString(22), side, reader.GetInt32(18), context, isReadOnly);
         }
         return null;
     }

@@ -91,6 +91,30 @@ namespace Tests.AlneLorReport
             }
         }
 
+        // A stored Polish chord row read through FromReader in the order of GetTableName, as the
+        // job's record list selects it, gets each value from its own column.
+        [Fact]
+        public void APolishChordRowIsReadFromItsOwnColumns()
+        {
+            string columns = PolishTravelChordEntry.GetTableName().Trim('(', ')');
+            using (var db = new TestDatabase("CREATE TABLE chords (" + columns + ")",
+                "INSERT INTO chords VALUES (7, 3, 100.5, 1100.5, 0.1, 0.11, 1.435, 1.437, 1.1, 2.2, 3.3, 4.4, 5.5, 6.6, 7.7, 8.8, 0.5, 0.002, 0, 2, 0, 'C', 'R')"))
+            {
+                var cmd = db.Context.DbManager.Open(false);
+                cmd.CommandText = "SELECT " + columns + " FROM chords";
+                using (var r = cmd.ExecuteReader())
+                {
+                    Assert.True(r.Read());
+                    PolishTravelChordEntry e = PolishTravelChordEntry.FromReader(r, db.Context, false);
+                    Assert.Equal(new[] { 100.5, 1100.5, 0.1, 0.11, 1.435, 1.437, 1.1, 3.3, 8.8, 0.5, 0.002 }, new[] { e.Chainage, e.GlobalChainage, e.RefCant,
+                        e.MeasCant, e.RefGauge, e.MeasGauge, e.HorizontalVersaineLeftMeas, e.HorizontalVersaineRightMeas, e.VerticalVersaineRightDesign, e.Twist, e.Gradient });
+                    Assert.Equal(new[] { "C", "R" }, new[] { e.Code, e.Label });
+                    Assert.Equal(Side.RIGHT, e.HRef);
+                }
+                db.Context.DbManager.Close();
+            }
+        }
+
         // Where the lists' column lists are hidden (or, for Mks, empty in the code), the container
         // stops there: some lists rethrow, the Mks list swallows the refusal and is empty.
         [Fact]
