@@ -731,9 +731,9 @@ this.id.ToString();
             command.CommandText =
 @"INSERT INTO " +
 tableName +
-@" " +
+@" (" +
 GetTableName() +
-@" VALUES(NULL," +
+@") VALUES(NULL," +
 jobId.ToString() +
 @"," +
 this.chainage.ToString( this.context.NumberFormat ) + @"," + this.globalChainage.ToString( this.context.NumberFormat ) + @"," + this.refCant.ToString( this.context.NumberFormat ) + @"," + this.measCant.ToString( this.context.NumberFormat ) + @"," + this.refGauge.ToString( this.context.NumberFormat ) + @"," + this.measGauge.ToString( this.context.NumberFormat ) + @"," + this.hzVersaineLeftMeas.ToString( this.context.NumberFormat ) + @"," + this.hzVersaineLeftDesign.ToString( this.context.NumberFormat ) + @"," + this.hzVersaineRightMeas.ToString( this.context.NumberFormat ) + @"," + this.hzVersaineRightDesign.ToString( this.context.NumberFormat ) + @"," + this.vtVersaineLeftMeas.ToString( this.context.NumberFormat ) + @"," + this.vtVersaineLeftDesign.ToString( this.context.NumberFormat ) + @"," + this.vtVersaineRightMeas.ToString( this.context.NumberFormat ) + @"," + this.vtVersaineRightDesign.ToString( this.context.NumberFormat ) + @"," + this.twist.ToString( this.context.NumberFormat ) + @"," + this.gradient.ToString( this.context.NumberFormat ) + @"," + reserved.ToString() +
@@ -810,7 +810,7 @@ this.tableName;
     public static string GetTableName()
     {
         return
-@"(ID,ChainageIndex,"
+@"ID,ChainageIndex,"
 + @"SideChainage,GlobalCuiDist,"
 + @"RefGlobalCant,MeasGlobalCant,"
 + @"RefGauge,MeasGauge,"
@@ -820,7 +820,7 @@ this.tableName;
 + @"MeasVtVSPartRight,DesignVtVSPartRight,"
 + @"MeasTwist,MeasGlobalGradRemoved,"
 + @"KMIndex,SideReference,RindexWhole,"
-+ @"Code,Remark" + @")";
++ @"Code,Remark";
     }
     public static PolishTravelChordEntry FindById( int id, DatabaseContext context, bool isReadOnly )
     {

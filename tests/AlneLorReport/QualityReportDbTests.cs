@@ -91,17 +91,20 @@ namespace Tests.AlneLorReport
             }
         }
 
-        // A stored Polish chord row read through FromReader in the order of GetTableName, as the
-        // job's record list selects it, gets each value from its own column.
+        // A stored Polish chord row selected with GetTableName and read through FromReader, as the
+        // job's record list does, gets each value from its own column.
         [Fact]
         public void APolishChordRowIsReadFromItsOwnColumns()
         {
-            string columns = PolishTravelChordEntry.GetTableName().Trim('(', ')');
-            using (var db = new TestDatabase("CREATE TABLE chords (" + columns + ")",
+            using (var db = new TestDatabase(
+                "CREATE TABLE chords (ID INTEGER PRIMARY KEY, ChainageIndex INTEGER, SideChainage REAL, GlobalCuiDist REAL, RefGlobalCant REAL, MeasGlobalCant REAL, " +
+                "RefGauge REAL, MeasGauge REAL, MeasHzVSPartLeft REAL, DesignHzVSPartLeft REAL, MeasHzVSPartRight REAL, DesignHzVSPartRight REAL, MeasVtVSPartLeft REAL, " +
+                "DesignVtVSPartLeft REAL, MeasVtVSPartRight REAL, DesignVtVSPartRight REAL, MeasTwist REAL, MeasGlobalGradRemoved REAL, KMIndex INTEGER, " +
+                "SideReference INTEGER, RindexWhole INTEGER, Code TEXT, Remark TEXT)",
                 "INSERT INTO chords VALUES (7, 3, 100.5, 1100.5, 0.1, 0.11, 1.435, 1.437, 1.1, 2.2, 3.3, 4.4, 5.5, 6.6, 7.7, 8.8, 0.5, 0.002, 0, 2, 0, 'C', 'R')"))
             {
                 var cmd = db.Context.DbManager.Open(false);
-                cmd.CommandText = "SELECT " + columns + " FROM chords";
+                cmd.CommandText = "SELECT " + PolishTravelChordEntry.GetTableName() + " FROM chords";
                 using (var r = cmd.ExecuteReader())
                 {
                     Assert.True(r.Read());
