@@ -628,9 +628,10 @@ class StoredGnssMeasurement : GnssMeasurement, IIdentifiable
         {
             // Numbers are formatted with the project's NumberFormat so the decimal separator in
             // the SQL text does not depend on the current culture. is_deleted takes the field's
-            // current value, which is 0 for an instance made by the public constructor.
+            // current value, which is 0 for an instance made by the public constructor. project_id
+            // is 0, as the measurement knows no project.
             command.CommandText = "INSERT INTO [" + tableName + "] ([project_id], [name], [east], [north], [elevation], [chainage], [global_chainage], [delta_lat], [delta_h], [lat], [lon], [ellipsodial_h], [solution_type], [hdop], [vdop], [pdop], [gdop], [epoch], [sat_cnt], [hp], [vp],[gf_east_stdef],[gr_north_stdef],[gr_elevation_stdef],[el_latitude_stdef],[el_longitude_stdef],[el_ellipsoidal_height_stdef],[hdop_stdef],[vdop_stdef],[pdop_stdef],[gdop_stdef],[hp_stdef],[vp_stdef],[antenna_id], [timestamp], [is_deleted]) VALUES (" +
-                GetTableName() + ", @name, " + east.ToString(proj.NumberFormat) +
+                "0, @name, " + east.ToString(proj.NumberFormat) +
                 ", " + north.ToString(proj.NumberFormat) + ", " + elevation.ToString(proj.NumberFormat) + ", " + chainage.ToString(proj.NumberFormat) + ", " + chainageG.ToString(proj.NumberFormat) +
                 ", " + deltaLat.ToString(proj.NumberFormat) + ", " + deltaHeight.ToString(proj.NumberFormat) + ", " + lat.ToString(proj.NumberFormat) +
                 ", " + lon.ToString(proj.NumberFormat) + ", " + ellipsodialHeight.ToString(proj.NumberFormat) +
