@@ -631,7 +631,7 @@ internal class SqliteJob : Job, IIdentifiable
                 try
                 {
                     cmd.CommandText = "select " + DbMastField.SelectColumns() + " from ajoinmeas where ametasurveyid=" + recordId +
-                                      " and ameasa.ameasid=" + m1Id + " and ameasb.ameasid=" + m2Id + " and aisadded=" +
+                                      " and ameasaid=" + m1Id + " and ameasbid=" + m2Id + " and aisadded=" +
                                       Convert.ToInt32(false);
                     using (var rd = cmd.ExecuteReader())
                     {
@@ -696,8 +696,8 @@ internal class SqliteJob : Job, IIdentifiable
                         m2Id = rd2.GetInt32(0);
                     }
                 }
-                cmd.CommandText = "select " + DbMastField.SelectColumns() + " from ajoinmeas where ametasurveyid=" + recordId + " and ameasa.ameasid=" + m1Id
-                                                   + " and ameasb.ameasid=" + m2Id + " and aisadded=" + Convert.ToInt32(false);
+                cmd.CommandText = "select " + DbMastField.SelectColumns() + " from ajoinmeas where ametasurveyid=" + recordId + " and ameasaid=" + m1Id
+                                                   + " and ameasbid=" + m2Id + " and aisadded=" + Convert.ToInt32(false);
                 using (var rd = cmd.ExecuteReader())
                 {
                     if (rd.Read())
@@ -739,7 +739,7 @@ internal class SqliteJob : Job, IIdentifiable
             var cmd = context.DbManager.Open(true);
             try
             {
-                cmd.CommandText = "select ameasid from ajoinmeas where ametasurveyid=" + recordId + " and ajoinmeasid=" +
+                cmd.CommandText = "select ameasaid from ajoinmeas where ametasurveyid=" + recordId + " and ajoinmeasid=" +
                                   index;
                 using (var rd1 = cmd.ExecuteReader())
                 {
@@ -748,7 +748,7 @@ internal class SqliteJob : Job, IIdentifiable
                         m1Id = rd1.GetInt32(0);
                     }
                 }
-                cmd.CommandText = "select ameasid from ajoinmeas where ametasurveyid=" + recordId + " and ajoinmeasid=" + index;
+                cmd.CommandText = "select ameasbid from ajoinmeas where ametasurveyid=" + recordId + " and ajoinmeasid=" + index;
                 using (var rd2 = cmd.ExecuteReader())
                 {
                     if (rd2.Read())
@@ -759,8 +759,8 @@ internal class SqliteJob : Job, IIdentifiable
                 if (m1Id != 0 && m2Id != 0)
                 {
                     cmd.CommandText = "select " + DbMastField.SelectColumns() + " from ajoinmeas" +
-                                      " where ametasurveyid=" + recordId + " and ameasa.ameasid=" + m1Id +
-                                      " and ameasb.ameasid=" + m2Id + " and aisadded=" + Convert.ToInt32(false);
+                                      " where ametasurveyid=" + recordId + " and ameasaid=" + m1Id +
+                                      " and ameasbid=" + m2Id + " and aisadded=" + Convert.ToInt32(false);
                     using (var rd = cmd.ExecuteReader())
                     {
                         if (rd.Read())
@@ -805,7 +805,7 @@ internal class SqliteJob : Job, IIdentifiable
                 if (!string.IsNullOrEmpty(name))
                 {
                     cmd.CommandText = "select " + DbMastField.SelectColumns() + " from ajoinmeas where ametasurveyid=" +
-                                      recordId + " and aisadded=" + Convert.ToInt32(false) + " and (ameasa.aname=@name or ameasb.aname=@name)";
+                                      recordId + " and aisadded=" + Convert.ToInt32(false) + " and (ameasaid in (select ameasid from ameas where aname=@name) or ameasbid in (select ameasid from ameas where aname=@name))";
                     cmd.Parameters.Add(new SQLiteParameter("@name", name));
                     using (var rd = cmd.ExecuteReader())
                     {

@@ -53,6 +53,26 @@ namespace Tests.AlneLorCylenix
             }
         }
 
+        // A field is found by the names of its masts, or by its id, through the mast ids it holds.
+        [Fact]
+        public void MastFieldIsFoundByTheNamesOfItsMasts()
+        {
+            using (var db = new TestDatabase(JobTable, FieldTable, "CREATE TABLE ameas (ameasid INTEGER PRIMARY KEY, ametasurveyid INTEGER, aname TEXT)"))
+            {
+                var vorsys = new SqliteVorsysData(db.Context);
+                Job job = vorsys.CreateJob("North", "job-guid", false);
+                vorsys.CreateMastField().Init(job, "M1-M2", "field-guid", null, null, new GlobalChainagePoint("", 100, 200, 30, 10, 1010),
+                    new GlobalChainagePoint("", 160, 200, 31, 70, 1070), 5, 0.5, 0.7, 123.4, true, 60, 1.0001, 0.002, 0.003, 0.004,
+                    null, null, null, null, null, null, null);
+                db.Scalar("INSERT INTO ameas VALUES (1, 1, 'M1'), (2, 1, 'M2')");
+                db.Scalar("UPDATE ajoinmeas SET ameasaid = 1, ameasbid = 2");
+
+                Assert.Equal("M1-M2", job.GetMastField("M1", "M2").Name);
+                Assert.Equal("M1-M2", job.GetMastField("M2").Name);
+                Assert.Equal("M1-M2", job.GetMastField(1d).Name);
+            }
+        }
+
         [Fact]
         public void RenamedJobIsRenamedInItsOwnRow()
         {
