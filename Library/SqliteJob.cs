@@ -244,7 +244,7 @@ internal class SqliteJob : Job, IIdentifiable
             {
                 using (var cmd = context.DbManager.Open(true))
                 {
-                    cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurementid=" + recordId;
+                    cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurveyid=" + recordId;
                     try
                     {
                         using (var rd = cmd.ExecuteReader())
@@ -278,7 +278,7 @@ internal class SqliteJob : Job, IIdentifiable
         {
             using (var cmd = context.DbManager.Open(true))
             {
-                cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurementid=" + recordId + " and aobjectcodeid="
+                cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurveyid=" + recordId + " and aobjectcodeid="
                                                    + Convert.ToInt32(pointType);
                 try
                 {
@@ -314,7 +314,7 @@ internal class SqliteJob : Job, IIdentifiable
             {
                 using (var cmd = context.DbManager.Open(true))
                 {
-                    cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurementid=" + recordId + " and aobjectcodeid="
+                    cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurveyid=" + recordId + " and aobjectcodeid="
                                                        + Convert.ToInt32(VorsysPointType.CODED);
                     try
                     {
@@ -351,7 +351,7 @@ internal class SqliteJob : Job, IIdentifiable
             {
                 using (var cmd = context.DbManager.Open(true))
                 {
-                    cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurementid=" + recordId + " and (aobjectcodeid="
+                    cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurveyid=" + recordId + " and (aobjectcodeid="
                                                        + Convert.ToInt32(VorsysPointType.LINE) + " or aobjectcodeid=" + Convert.ToInt32(VorsysPointType.CONTINOUS) + ")";
                     try
                     {
@@ -385,7 +385,7 @@ internal class SqliteJob : Job, IIdentifiable
             {
                 using (var cmd = context.DbManager.Open(true))
                 {
-                    cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurementid=" + recordId + " and aobjectcodeid="
+                    cmd.CommandText = "select " + SqlVorsysPoint.SelectColumns() + " from avorsyspoint where ametasurveyid=" + recordId + " and aobjectcodeid="
                                                        + Convert.ToInt32(VorsysPointType.PLATFORM);
                     try
                     {
