@@ -227,6 +227,7 @@ internal class StoredTopoPoint : ResultLineTopoPoint, IIdentifiable
                 pointId = obj is System.DBNull ? 0 : Convert.ToInt32(obj);
                 nameValue = n;
                 codeValue = c;
+                lineLabel = p;
                 chainageValue = aChainage;
                 globalChainageValue = aGlobChainage;
                 eastValue = aEast;

@@ -156,6 +156,18 @@ namespace Tests.AlneLorCylenix
         }
 
         [Fact]
+        public void TopoPointKeepsItsLineNameAfterInit()
+        {
+            using (var db = new TestDatabase(Schema))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                ResultLineTopoPoint point = data.ResultData.CreateResultLineTopoPoint();
+                point.Init(data.ResultData.CreateResultLine("L1", RecMeasDataSource.REC), "P1", "C", "M1", 10, 110, 1, 2, 3, 0.1, 0.2, Time);
+                Assert.Equal("M1", point.LineName);
+            }
+        }
+
+        [Fact]
         public void ResultLineKeepsItsPointsUntilDeleted()
         {
             using (var db = new TestDatabase(Schema))
