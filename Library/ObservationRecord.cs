@@ -190,11 +190,10 @@ class ObservationRecord : Observation, IIdentifiable {
       // Values are put into the SQL text. db.NumberFormat fixes the decimal separator so the text
       // stays a valid number regardless of the system culture. Enums are written as their int
       // value, and the timestamp as the long from ToLongDB. The order must match the column list
-      // written before them.
-      c.CommandText = "INSERT INTO " + table + StringTable.pao(106217) +
-                      "Setzung_FK, ImuType, RichtungI, VertikalwinkelI, SchraegeStrecke, Rohwertrichtung, " +
-                      "Rohwertvertikalwinkel, SensorRichtung, SensorLage, Zeitstempel, Messwertstatus" +
-                      StringTable.pao(106215) + this.deviceId.ToString() +
+      // from GetTableName, whose id is left to the database (NULL).
+      c.CommandText = "INSERT INTO " + table + StringTable.pao(106217) + GetTableName() +
+                      StringTable.pao(106215) + "NULL" +
+                      StringTable.pao(106230) + this.deviceId.ToString() +
                       StringTable.pao(106230) + Convert.ToInt32(this.imuType).ToString() +
                       StringTable.pao(106230) + this.hz.ToString(db.NumberFormat) +
                       StringTable.pao(106230) + this.v.ToString(db.NumberFormat) +
