@@ -35,5 +35,23 @@ namespace Tests.RenlaRexCylenix
                 Assert.Equal(valid, reader.CheckHashes());
             }
         }
+
+        [Fact]
+        public void ReadsTheEntriesOfALogWithoutTimestampsOrHashes()
+        {
+            File.WriteAllText(_file, string.Join(Environment.NewLine,
+                "# Log",
+                "# Session Log Version: 2, Name: trolley, Hashes: 0",
+                "hello",
+                "world",
+                ""));
+            using (var reader = new LogReader(_file))
+            {
+                Assert.True(reader.IsLog);
+                Assert.Equal(2, reader.Count);
+                Assert.Equal(new[] { "world" }, reader.Entries[1].Lines);
+                Assert.Equal(DateTime.MaxValue, reader.Entries[1].Timestamp);
+            }
+        }
     }
 }

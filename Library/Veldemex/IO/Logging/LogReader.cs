@@ -238,7 +238,7 @@ namespace Veldemex.IO.Logging
         private bool ParseDataSplit(string body_text)
         {
             bool success = false;
-            if (TimestampsEnabled || HashesEnabled)
+            if (!TimestampsEnabled && !HashesEnabled)
             {
                 success = true;
             }
