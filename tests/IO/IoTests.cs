@@ -227,6 +227,14 @@ namespace Tests.IO
         }
 
         [Fact]
+        public void TrackWriterLocalStationColumn()
+        {
+            string[] lines = WriteTrackCsv(StraightTrack(), 25).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string[][] rows = lines.Skip(2).Select(l => l.Split(';')).ToArray();
+            Assert.Equal(new[] { "0.0000", "25.0000", "50.0000", "75.0000", "100.0000" }, rows.Select(r => r[14]));
+        }
+
+        [Fact]
         public void ScanSectionRoundTrip()
         {
             var track = StraightTrack();

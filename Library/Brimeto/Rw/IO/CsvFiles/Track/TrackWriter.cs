@@ -103,7 +103,7 @@ namespace Brimeto.Rw.IO.CsvFiles.Track
                  new DoubleExportColumn<ITrackInfo>("Cant", small, nf, (x) => x.GetSignedCant()),
                  new DoubleExportColumn<ITrackInfo>("Gauge", small, nf, (x) => x.Gauge),
                  new GlobalStationExportColumn<ITrackInfo>("Global Station", large, nf, GlobalStationFormat.Auto,(x)=>x.GlobalStation),
-                 new StringExportColumn<ITrackInfo>("Local Station",(x)=>   ((int)globalStationFormat).ToString()),
+                 new DoubleExportColumn<ITrackInfo>("Local Station", large, nf, (x) => x.LocalStation),
                  new GlobalStationExportColumn<ITrackInfo>("Real Length", large, nf, globalStationFormat,(x)=>x.GlobalStation),
                  new StringExportColumn<ITrackInfo>("OFF", (x) => ""),
                  new StringExportColumn<ITrackInfo>("? MoveDir", (x) => "" + 1),
