@@ -91,6 +91,29 @@ namespace Tests.StationTransforms
             Assert.Equal(0, new Vector3D(local, back).Length(), 9);
         }
 
+        [Fact]
+        public void HelmertSigmasOfThePlaneFitUseTwoEquationsPerPointLessFour()
+        {
+            StationSetup setup = Setup(new Helmert4PTransformation(), 4, false);
+            setup.Backsights.First().ReferencePoint = new Point3D(1040.01, 2030, 102);
+
+            ITransformationParameters result = setup.CalculateTransformationParameters(null);
+
+            // The normal matrix of the rows (1, 0, x, -y) and (0, 1, y, x) inverts in closed form;
+            // the variance factor is the squared residual sum over 2n - 4.
+            double n = 4, sx = 0, sy = 0, s = 0;
+            foreach (var backsight in setup.Backsights)
+            {
+                Point3D m = backsight.MeasuredPoint;
+                sx += m.X;
+                sy += m.Y;
+                s += m.X * m.X + m.Y * m.Y;
+            }
+            double variance = result.MeanErrorRate * result.MeanErrorRate / (2 * n - 4);
+            Assert.Equal(1.0, result.SigmaX / Math.Sqrt(variance / (n - (sx * sx + sy * sy) / s)), 9);
+            Assert.Equal(1.0, result.SigmaScale / Math.Sqrt(variance / (s - (sx * sx + sy * sy) / n)), 9);
+        }
+
         [Theory]
         [InlineData(false, 1, DimensionsForPoint.AllComponents)]
         [InlineData(true, 2, DimensionsForPoint.Height)]

@@ -81,7 +81,7 @@ namespace Brimeto.Rw.StationSetup.Transformations.Helmert4P
             Matrix Q_residuals = new Matrix(coefmatrices.ToArray());
             Matrix Qddot = (Q_residuals.Transpose() * Q_residuals).Invert();
             helmert4PTransformationParameters.MeanErrorRate = Math.Sqrt(sqrSum);
-            sqrSum = sqrSum / (3 * backsights.Count - 7);
+            sqrSum = sqrSum / (2 * backsights.Count - 4);
             helmert4PTransformationParameters.SigmaX = Math.Sqrt(sqrSum * Qddot[0, 0]);
             helmert4PTransformationParameters.SigmaY = Math.Sqrt(sqrSum * Qddot[1, 1]);
             helmert4PTransformationParameters.SigmaScale = Math.Sqrt(sqrSum * Qddot[2, 2]);
