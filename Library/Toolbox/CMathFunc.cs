@@ -114,12 +114,12 @@ namespace Toolbox
 			{
 				char c = Convert.ToChar(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
 				char[] sep = {c};
-				// The digits are read as a whole number, so 3.25 gives 25 and 3.05 gives 5,
-				// because the leading zero is lost.
+				// The digits are read behind a zero and the separator, so 3.25 gives 0.25 and 3.05
+				// gives 0.05, keeping the leading zero.
 				string[] ret = value.ToString().Split(sep);
 				if(ret.Length>1)
 				{ 
-					return Convert.ToDouble(ret[1]); 
+					return Convert.ToDouble("0" + c + ret[1]); 
 				}
 				else
 				{ 
@@ -146,7 +146,7 @@ namespace Toolbox
 				string[] ret = value.ToString(FormatWithSeparator(Separator)).Split(sep);
 				if(ret.Length>1)
 				{ 
-					return Convert.ToDouble(ret[1]); 
+					return Convert.ToDouble("0" + c + ret[1], FormatWithSeparator(Separator)); 
 				}
 				else
 				{ 

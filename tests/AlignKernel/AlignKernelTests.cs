@@ -251,6 +251,28 @@ namespace Tests.AlignKernel
             }
         }
 
+        [Theory]
+        [InlineData(3.05, ".", 0.05)]
+        [InlineData(3.5, ".", 0.5)]
+        [InlineData(12.007, ",", 0.007)]
+        public void DecimalPlacesKeepTheLeadingZeros(double value, string separator, double expected)
+        {
+            CultureInfo old = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                Assert.Equal(expected, Toolbox.CMathFunc.DecimalPlaces(value, separator), 12);
+                if (separator == ".")
+                {
+                    Assert.Equal(expected, Toolbox.CMathFunc.DecimalPlaces(value), 12);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = old;
+            }
+        }
+
         public static IEnumerable<object[]> MalformedBands()
         {
             // horizontal: 7 fields instead of 8
