@@ -1525,14 +1525,13 @@ namespace AlneLor.Data.CylenixRec.Import
                     break;
                 }
                 // A profile point attaches to the station's line point with the same timestamp,
-                // searching from the newest. If there is none, a new line point without a station
-                // is created for it. This path dereferences station, so a profile point needs a
-                // station read before it.
+                // searching from the newest. If there is none, or no station has been read yet, a
+                // new line point without a station is created for it.
                 case PointClassification.PROFILE:
                 {
                     bool createLinePoint = true;
                     LineMeasurePoint linePoint = null;
-                    List<LineMeasurePoint> lineMeasurePoints = station.LineMeasurePoints;
+                    List<LineMeasurePoint> lineMeasurePoints = station != null ? station.LineMeasurePoints : new List<LineMeasurePoint>();
                     for (int i = lineMeasurePoints.Count - 1; i >= 0; i--)
                     {
                         linePoint = lineMeasurePoints[i];
