@@ -651,9 +651,9 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
     {
       using (var commandDel = databaseContext.DbManager.Open(true))
       {
-        string idColName = SetupTable.GetColName(TableTotalstationSetup.EColumns.Id);
+        string tableName = SetupTable.GetTableName();
         string idJobColName = SetupTable.GetColName(TableTotalstationSetup.EColumns.IdJob);
-        commandDel.CommandText = "DELETE FROM " + idColName + " WHERE " + idJobColName + " NOT in (SELECT " + idJobColName + " from " + idColName + ")";
+        commandDel.CommandText = "DELETE FROM " + tableName + " WHERE " + idJobColName + " NOT in (SELECT " + TableJob.IdColumnName + " from " + TableJob.TableNameStatic + ")";
         commandDel.ExecuteNonQuery();
       }
     }

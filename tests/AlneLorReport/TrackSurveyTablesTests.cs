@@ -52,5 +52,25 @@ namespace Tests.AlneLorReport
                 }
             }
         }
+
+        // The table-wide cleanup that every setup delete and a job's compaction run: a setup whose
+        // job is gone is removed, one whose job stands is kept. The totalstation table carries the
+        // totalstationsetup column the first cleanup statement reads.
+        [Fact]
+        public void ClearAllRemovesTheSetupsOfJobsThatAreGone()
+        {
+            using (var db = new Tests.AlneLorDb.TestDatabase(
+                "CREATE TABLE tblJob (Id INTEGER PRIMARY KEY, Name TEXT)",
+                "CREATE TABLE TotalstationSetup (Id INTEGER PRIMARY KEY, IdJob INT, Name TEXT)",
+                "CREATE TABLE Totalstation (id INTEGER PRIMARY KEY, serial TEXT, totalstationsetup INT)",
+                "INSERT INTO tblJob VALUES (1, 'J1')",
+                "INSERT INTO TotalstationSetup VALUES (1, 1, 'S1'), (2, 9, 'S2')",
+                "INSERT INTO Totalstation VALUES (1, 'T1', 1), (2, 'T2', 2)"))
+            {
+                StoredTotalstationSetup.ClearAll(db.Context);
+
+                Assert.Equal("S1", db.Scalar("SELECT group_concat(Name) FROM TotalstationSetup"));
+            }
+        }
     }
 }
