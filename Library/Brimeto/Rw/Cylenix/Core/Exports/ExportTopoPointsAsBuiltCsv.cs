@@ -162,9 +162,8 @@ namespace Brimeto.Rw.Cylenix.Core.Exports
             // Cant is the only column passed DISTANCE_SMALL, matching the index-12 unit placed in
             // its header.
             Row.Add(this._DistanceConverter(Cant, 3, DISTANCE_SCALE.DISTANCE_SMALL));           // Measured cant [mm]  // 7
-            // This mapping is the reverse of the Position column: Side.Left writes the index-10
-            // word and every other value writes the index-9 word.
-            Row.Add(CantedRail == Side.Left ? this._Translations[10] : this._Translations[9]);  // Superelevated Rail // 8
+            // Mapped as the Position column: any value other than Side.Left writes the index-10 word.
+            Row.Add(CantedRail == Side.Left ? this._Translations[9] : this._Translations[10]);  // Superelevated Rail // 8
             this._CSVFile.Add(Row);
         }
 
