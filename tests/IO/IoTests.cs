@@ -21,6 +21,7 @@ using Brimeto.Rw.Core.Units;
 using Brimeto.Rw.Core.VectorMath;
 using Brimeto.Rw.IO.BinaryStreams.Sections;
 using Brimeto.Rw.IO.CsvFiles.CylenixRecJobFiles;
+using Brimeto.Rw.IO.CsvFiles.PosPac;
 using Brimeto.Rw.IO.CsvFiles.PtsScanPoints;
 using Brimeto.Rw.IO.CsvFiles.ReferencePoints;
 using Brimeto.Rw.IO.CsvFiles.Track;
@@ -266,6 +267,15 @@ namespace Tests.IO
             Assert.Equal(2, points.Count);
             Assert.Throws<InvalidDataException>(() =>
                 ReferencePointsReader.ReadReferencePoints(new MemoryStream(Encoding.UTF8.GetBytes(text + "A1;1;2;3\n"))));
+        }
+
+        [Fact]
+        public void Mx9TrajectoryLongitudeIsEastingAndLatitudeNorthing()
+        {
+            // header, then time, eleven unused fields, heading, latitude, longitude, height
+            var text = "header\n100\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t90\t47.5\t11.25\t500\n";
+            var item = new Mx9TrajectoryReader(new MemoryStream(Encoding.UTF8.GetBytes(text))).ReadItems(0.1).Single();
+            Assert.Equal(new Point3D(11.25, 47.5, 500), item.Point);
         }
 
         [Fact]

@@ -47,7 +47,7 @@ namespace Brimeto.Rw.IO.CsvFiles.PosPac
 			// 1.5708.
 			double headingRad = Angle.FromDeg(heading).Rad;
 
-			return new Mx9TrajectoryItem(time, lat, lon, height, headingRad);
+			return new Mx9TrajectoryItem(time, lon, lat, height, headingRad);
 		}
 		public Mx9TrajectoryReader(Stream stream): base(stream)
 		{
