@@ -140,6 +140,14 @@ namespace Brimeto.Rw.Core.Devices.IMU.Workflows
                 globalReferencePoints.Add(kv.Key, kv.Value);
             }
 
+            // The selected points take their new global coordinate by id, so the recalculation
+            // runs through the new coordinates.
+            for (int i = 0; i < localDistantReferencePoints.Count; i++)
+            {
+                var drp = localDistantReferencePoints[i];
+                localDistantReferencePoints[i] = new DistantReferencePoint(drp.Id, drp.IMUData, drp.LocalOffsetRight, drp.LocalOffsetForward, drp.LocalOffsetUp, globalReferencePoints[drp.Id], drp.InclinationValue);
+            }
+
             var result = await CalculateTrajectoryAsync(localDistantReferencePoints, progressCallback, ct).ConfigureAwait(false);
             if (ct.IsCancellationRequested)
                 return;
