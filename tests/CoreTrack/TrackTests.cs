@@ -83,6 +83,18 @@ namespace Tests.CoreTrack
             Assert.Equal(annotations, Assert.Single(copy.Metadata.GenericItems));
         }
 
+        // Metadata carried onto other chainages keeps a direction change with its value.
+        [Fact]
+        public void CarriedMetadataKeepsItsDirectionChange()
+        {
+            var metadata = new TrackMetadata(null, new IntervalMetadataItemBase[] { new HorizontalDirectionChangeElement(40, 0.01) }, null);
+            var carried = new TrackMetadata(metadata, s => s + 1000);
+
+            var element = Assert.IsType<HorizontalDirectionChangeElement>(Assert.Single(carried.IntervalItems));
+            Assert.Equal(1040, element.LocalStartChainage);
+            Assert.Equal(0.01, element.DirectionChange);
+        }
+
         [Theory]
         [InlineData(-5)] // before the begin
         [InlineData(130)] // beyond the end of the arc

@@ -51,5 +51,10 @@ namespace Brimeto.Rw.Core.Track.Metadata.IntervalData
         {
             return TrackMetadataSerializer.SerializeDirectionChange(this);
         }
+
+        internal override IntervalMetadataItemBase Clone()
+        {
+            return new HorizontalDirectionChangeElement(this.LocalStartChainage, this.directionChange);
+        }
     }
 }
