@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using Brimeto.Rw.Core.VectorMath;
@@ -11,10 +12,10 @@ namespace Brimeto.Rw.Core.PatternMatching.Objects {
       private readonly Bounds2D boundsLeft;
       private readonly Bounds2D boundsRight;
       private RailInclinationRatio railInclination;
-      private readonly IDictionary<RailInclinationRatio, Point2D[]> leftHalfOfLeftCache = new Dictionary<RailInclinationRatio, Point2D[]>();
-      private readonly IDictionary<RailInclinationRatio, Point2D[]> leftHalfOfRightCache = new Dictionary<RailInclinationRatio, Point2D[]>();
-      private readonly IDictionary<RailInclinationRatio, Point2D[]> rightHalfOfLeftCache = new Dictionary<RailInclinationRatio, Point2D[]>();
-      private readonly IDictionary<RailInclinationRatio, Point2D[]> rightHalfOfRightCache = new Dictionary<RailInclinationRatio, Point2D[]>();
+      private readonly IDictionary<RailInclinationRatio, Point2D[]> leftHalfOfLeftCache = new ConcurrentDictionary<RailInclinationRatio, Point2D[]>();
+      private readonly IDictionary<RailInclinationRatio, Point2D[]> leftHalfOfRightCache = new ConcurrentDictionary<RailInclinationRatio, Point2D[]>();
+      private readonly IDictionary<RailInclinationRatio, Point2D[]> rightHalfOfLeftCache = new ConcurrentDictionary<RailInclinationRatio, Point2D[]>();
+      private readonly IDictionary<RailInclinationRatio, Point2D[]> rightHalfOfRightCache = new ConcurrentDictionary<RailInclinationRatio, Point2D[]>();
       private readonly object cacheLock = new object();
 
       public RailGeometry(string name, IList<Point2D> pointsLeft) {
