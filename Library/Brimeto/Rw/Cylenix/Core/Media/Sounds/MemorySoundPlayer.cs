@@ -20,9 +20,9 @@ namespace Brimeto.Rw.Cylenix.Core.Media.Sounds
 
         protected override bool PlaySound()
         {
-            // With SND_MEMORY the byte array is the whole sound file. _Memory keeps it referenced
-            // while this player lives.
-            return SoundPlayer.PlaySound(_Memory, System.IntPtr.Zero, (PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_MEMORY | PlaySoundFlags.SND_NOSTOP));
+            // With SND_MEMORY the byte array is the whole sound file. It is pinned only for the
+            // call, so the sound plays synchronously, on the background thread that Play starts.
+            return SoundPlayer.PlaySound(_Memory, System.IntPtr.Zero, (PlaySoundFlags.SND_SYNC | PlaySoundFlags.SND_MEMORY | PlaySoundFlags.SND_NOSTOP));
         }
 
         public static MemorySoundPlayer FromBytes(byte[] Memory)
