@@ -109,6 +109,18 @@ namespace Tests.AlneLorCylenix
         }
 
         [Fact]
+        public void SensorPointKeepsItsLineNameAfterInit()
+        {
+            using (var db = new TestDatabase(Schema))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                var point = (AlneLor.Data.CylenixRec.Ado.DbSensorMeasurePoint)data.MeasureData.CreateSensorMeasurePoint();
+                point.Init(null, null, null, null, null, null, "P1", "C", "M1", Time, false, 4, 1, 2, 10.5, 110.5, 0.01, 1.435);
+                Assert.Equal("M1", point.LineName);
+            }
+        }
+
+        [Fact]
         public void SensorPointVerticalCircleIsUpdated()
         {
             using (var db = new TestDatabase(Schema))

@@ -480,6 +480,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 					m_Id = Convert.ToInt32(dbCommand.ExecuteScalar());
 					m_Name = name;
 					m_Code = code;
+					m_LineName = measLine;
 					m_EdmDist = edmDistance;
 					m_HorCircle = horCircle;
 					m_VertCircle = vertCircle;
@@ -487,6 +488,7 @@ namespace AlneLor.Data.CylenixRec.Ado
 					m_TargetId = targetId;
 					m_TrolleyId = trolleyId;
 					m_TrolleyOriId = trolleyOriId;
+					m_AlignmentId = alignmentId;
 					m_Deleted = deleted;
 					m_Gauge = gauge;
 					m_Inclination = inclination;
