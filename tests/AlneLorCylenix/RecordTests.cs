@@ -63,6 +63,28 @@ namespace Tests.AlneLorCylenix
             }
         }
 
+        [Fact]
+        public void StationCountsAndNamesAllItsMeasureLines()
+        {
+            using (var db = new TestDatabase(Schema.Concat(new[]
+            {
+                "CREATE TABLE rec_point_measure_line (id INTEGER PRIMARY KEY, station_id INTEGER)",
+                "CREATE TABLE rec_point_measure_line_dim_view (id INTEGER PRIMARY KEY, number TEXT, deleted INTEGER)",
+            }).ToArray()))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                Station station = data.MeasureData.CreateStation();
+                station.Init(data.MeasureData.CreateJob("J1", RecMeasDataSource.REC), "S1", "C1", Time, 1.5, ResectionType.STANDARD, true, ScaleFactorType.FIXED,
+                    0.9996, 1.0002, 0.25, 1000.5, 2000.5, 300.25, 300.5, null, false);
+                int id = ((AlneLor.Data.CylenixRec.Ado.DbStation)station).Id;
+                db.Scalar("INSERT INTO rec_point_measure_line VALUES (1, " + id + "), (2, " + id + ")");
+                db.Scalar("INSERT INTO rec_point_measure_line_dim_view VALUES (1, 'L1', 0), (2, 'L2', 0)");
+
+                Assert.Equal(2, station.MeasureLineCount);
+                Assert.Equal(new[] { "L1", "L2" }, station.MeasureLineNames);
+            }
+        }
+
         /// <summary>
         /// The Rec measure XML import makes its job through DbRecordData; its element names are
         /// hidden, so it finds no station and reports the file as failed.

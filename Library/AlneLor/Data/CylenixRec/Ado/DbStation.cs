@@ -1233,11 +1233,11 @@ namespace AlneLor.Data.CylenixRec.Ado
                 {
                     int cnt = 0;
 
-                    // This counts the rows the reader returns, not the value it holds. A "select
-                    // count(*)" yields a single row, so cnt ends up as 1 for any station.
+                    // A "select count(*)" yields a single row, and its value is the number of
+                    // lines.
                     while (dbReader.Read() == true)
                     {
-                        cnt = cnt + 1;
+                        cnt = Convert.ToInt32(dbReader[0]);
                     }
 
                     m_MeasureLineCount = cnt;
