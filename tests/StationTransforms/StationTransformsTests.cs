@@ -114,6 +114,25 @@ namespace Tests.StationTransforms
             Assert.Equal(1.0, result.SigmaScale / Math.Sqrt(variance / (s - (sx * sx + sy * sy) / n)), 9);
         }
 
+        [Fact]
+        public void HelmertSigmasOfThePlaneFitLeaveOutHeightOnlyBacksights()
+        {
+            StationSetup setup = Setup(new Helmert4PTransformation(), 4, false);
+            setup.Backsights.First().ReferencePoint = new Point3D(1040.01, 2030, 102);
+            ITransformationParameters plane = setup.CalculateTransformationParameters(null);
+
+            // A levelled benchmark whose horizontal position is only approximate.
+            var benchmark = new Brimeto.Rw.StationSetup.Backsight("H") { ReferencePoint = new Point3D(1025, 1990, 101), Dimensions = DimensionsForPoint.LevelHeight };
+            benchmark.Observations.Add(new Observation(DateTime.Now, 1, Face.Face_1, 20, Angle.FromRad(0.3), Angle.FromRad(1.55)));
+            setup.Backsights.Add(benchmark);
+            ITransformationParameters result = setup.CalculateTransformationParameters(null);
+
+            Assert.Equal(plane.MeanErrorRate, result.MeanErrorRate, 9);
+            Assert.Equal(plane.SigmaX, result.SigmaX, 9);
+            Assert.Equal(plane.SigmaScale, result.SigmaScale, 9);
+            Assert.Equal(plane.SigmaRotZ.Rad, result.SigmaRotZ.Rad, 9);
+        }
+
         [Theory]
         [InlineData(false, 1, DimensionsForPoint.AllComponents)]
         [InlineData(true, 2, DimensionsForPoint.Height)]

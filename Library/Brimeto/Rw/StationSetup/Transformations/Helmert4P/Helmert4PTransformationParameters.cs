@@ -72,8 +72,9 @@ namespace Brimeto.Rw.StationSetup.Transformations.Helmert4P
             {
                 Point3D mpt = helmert4PTransformationParameters.Transform(fix.MeasuredPoint);
                 Vector3D residual = new Vector3D(mpt, fix.ReferencePoint);
-                sqrSum = sqrSum + residual.X * residual.X + residual.Y * residual.Y;
                 helmert4PTransformationParameters._residuals.Add(new Residual(fix, mpt, pt0));
+                if (fix.Dimensions != DimensionsForPoint.Horizontal && fix.Dimensions != DimensionsForPoint.AllComponents) continue;
+                sqrSum = sqrSum + residual.X * residual.X + residual.Y * residual.Y;
                 coefmatrices.Add(new[] { 1.0, 0.0, +(fix.MeasuredPoint.X), -(fix.MeasuredPoint.Y) });
                 coefmatrices.Add(new[] { 0.0, 1.0, +(fix.MeasuredPoint.Y), +(fix.MeasuredPoint.X) });
             }
@@ -81,7 +82,7 @@ namespace Brimeto.Rw.StationSetup.Transformations.Helmert4P
             Matrix Q_residuals = new Matrix(coefmatrices.ToArray());
             Matrix Qddot = (Q_residuals.Transpose() * Q_residuals).Invert();
             helmert4PTransformationParameters.MeanErrorRate = Math.Sqrt(sqrSum);
-            sqrSum = sqrSum / (2 * backsights.Count - 4);
+            sqrSum = sqrSum / (2 * doublets2D.Count - 4);
             helmert4PTransformationParameters.SigmaX = Math.Sqrt(sqrSum * Qddot[0, 0]);
             helmert4PTransformationParameters.SigmaY = Math.Sqrt(sqrSum * Qddot[1, 1]);
             helmert4PTransformationParameters.SigmaScale = Math.Sqrt(sqrSum * Qddot[2, 2]);
