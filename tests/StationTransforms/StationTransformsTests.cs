@@ -148,6 +148,16 @@ namespace Tests.StationTransforms
         }
 
         [Fact]
+        public void SightingsEitherSideOfNorthAverageToNorth()
+        {
+            var backsight = new Brimeto.Rw.StationSetup.Backsight("P");
+            backsight.Observations.Add(new Observation(new DateTime(2020, 1, 1, 12, 0, 0), 1, Face.Face_1, 50.0, Angle.FromRad(0.002), Angle.FromRad(1.5)));
+            backsight.Observations.Add(new Observation(new DateTime(2020, 1, 1, 12, 0, 2), 1, Face.Face_1, 50.0, Angle.FromRad(2 * Math.PI - 0.004), Angle.FromRad(1.5)));
+
+            Assert.Equal(-0.001, Angle.SignedInnerAngle(Angle.Zero, backsight.AverageObservation.Hz).Rad, 9);
+        }
+
+        [Fact]
         public void TwoFacesAverageToFaceOneAndGiveTheIndexError()
         {
             var backsight = new Brimeto.Rw.StationSetup.Backsight("P");

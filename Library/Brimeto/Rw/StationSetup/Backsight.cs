@@ -138,7 +138,7 @@ namespace Brimeto.Rw.StationSetup
 											0,
 											Face.Unknown,
 											averagedpoints.Average(p => (double)p.Distance),
-											Angle.FromRad(averagedpoints.Average(p => p.Azimuth.Rad)),
+											Angle.FromRad(System.Math.Atan2(averagedpoints.Sum(p => System.Math.Sin(p.Azimuth.Rad)), averagedpoints.Sum(p => System.Math.Cos(p.Azimuth.Rad)))).Normalize(),
 											Angle.FromRad(averagedpoints.Average(p => p.Zenith.Rad))
 										);
 			}
