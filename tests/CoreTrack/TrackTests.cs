@@ -95,6 +95,17 @@ namespace Tests.CoreTrack
             Assert.Equal(0.01, element.DirectionChange);
         }
 
+        // Metadata carried onto other chainages moves its image annotations with the point ones.
+        [Fact]
+        public void CarriedMetadataMovesItsImageAnnotations()
+        {
+            var annotations = new TrackAnnotationMetadata(new TrackAnnotation[] { new TrackPointAnnotation(40, "km 1.04", "KM"), new TrackImageAnnotation(60, "switch.jpg", false, "W1") });
+            var carried = new TrackMetadata(new TrackMetadata(null, null, new GenericMetadata[] { annotations }), s => s + 1000);
+
+            var moved = Assert.IsType<TrackAnnotationMetadata>(Assert.Single(carried.GenericItems));
+            Assert.Equal(new TrackAnnotation[] { new TrackPointAnnotation(1040, "km 1.04", "KM"), new TrackImageAnnotation(1060, "switch.jpg", false, "W1") }, moved.Annotations);
+        }
+
         [Theory]
         [InlineData(-5)] // before the begin
         [InlineData(130)] // beyond the end of the arc

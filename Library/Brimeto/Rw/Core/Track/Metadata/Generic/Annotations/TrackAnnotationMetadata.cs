@@ -76,13 +76,17 @@ namespace Brimeto.Rw.Core.Track.Metadata.Generic.Annotations
 
         private static TrackAnnotation ApplyScale(TrackAnnotation annotation, Func<double, double> scale)
         {
-            // Only point annotations can be rescaled.
+            // Only point and image annotations can be rescaled.
             if (annotation is TrackPointAnnotation castAnnotation)
             {
                 return new TrackPointAnnotation(scale(castAnnotation.LocalStation), castAnnotation.Name, castAnnotation.Code);
             }
-            // Image annotations and any other kind throw here, so Transform stops partway.
-            // Elements already rescaled stay rescaled.
+            if (annotation is TrackImageAnnotation imageAnnotation)
+            {
+                return new TrackImageAnnotation(scale(imageAnnotation.LocalStation), imageAnnotation.ImageFileName, imageAnnotation.Type == TrackAnnotationType.CameraAutomaticPhoto, imageAnnotation.Code);
+            }
+            // Any other kind throws here, so Transform stops partway. Elements already rescaled
+            // stay rescaled.
             throw new NotSupportedException(annotation.Type.ToString());
         }
 
