@@ -36,6 +36,19 @@ namespace Tests.RenlaRexCylenix
             }
         }
 
+        [Theory]
+        [InlineData("")]
+        [InlineData("# Log")]
+        public void AFileTooShortForAHeaderIsNoLog(string text)
+        {
+            File.WriteAllText(_file, text);
+            using (var reader = new LogReader(_file))
+            {
+                Assert.False(reader.IsLog);
+                Assert.Equal(0, reader.Count);
+            }
+        }
+
         [Fact]
         public void ReadsTheEntriesOfALogWithoutTimestampsOrHashes()
         {

@@ -43,8 +43,8 @@ namespace Veldemex.IO.Logging
                 // split header from body
                 string[] lines = File.ReadAllLines(filename);
                 // The header is read from the second line only, so a file with fewer than two
-                // lines throws IndexOutOfRangeException here.
-                m_HasValidHeader = ParseHeader(lines[1]);
+                // lines has no valid header.
+                m_HasValidHeader = lines.Length > 1 && ParseHeader(lines[1]);
                 ParseBody(lines);
                 break;
             }
