@@ -78,7 +78,8 @@ namespace OBVALIA
         /// <summary>
         /// Lines whose first field is not an integer are skipped, so header or blank lines are
         /// tolerated. After one bad field, isCorrect stays false and no later row is added. A data
-        /// row with fewer than 9 fields throws, and so does a repeated speed.
+        /// row of 8 fields is read in the repair layout, without a cant value; one with fewer than
+        /// 8 fields throws, and so does a repeated speed.
         /// </summary>
         private static bool ReadThresholdsValue(string path, Dictionary<int, ThresholdElement> thresholdDictionary)
         {
@@ -117,14 +118,19 @@ namespace OBVALIA
                             element.GradientThreshold = Int32.Parse(values[6]);
                         else
                             isCorrect = false;
-                        if (CheckIfCorrectFormat(values[7], TypeCode.Int32))
-                            element.RelativeCantThreshold = Int32.Parse(values[7]);
-                        else
-                            isCorrect = false;
+                        // An 8-field row is the repair layout: no cant value, and the quality
+                        // indicator is the last field.
+                        if (values.Length != 8)
+                        {
+                            if (CheckIfCorrectFormat(values[7], TypeCode.Int32))
+                                element.RelativeCantThreshold = Int32.Parse(values[7]);
+                            else
+                                isCorrect = false;
+                        }
                         // This parse uses the current culture, so the file's decimal separator
                         // must match the machine settings.
-                        if (CheckIfCorrectFormat(values[8], TypeCode.Double))
-                            element.JIndicatorThreshold = double.Parse(values[8]);
+                        if (CheckIfCorrectFormat(values[values.Length == 8 ? 7 : 8], TypeCode.Double))
+                            element.JIndicatorThreshold = double.Parse(values[values.Length == 8 ? 7 : 8]);
                         else
                             isCorrect = false;
 

@@ -57,6 +57,23 @@ namespace Tests.Obvalia
         }
 
         [Fact]
+        public void RepairThresholdFileInTheRepairLayoutIsRead()
+        {
+            // A major repair file beside the program, in the 8-field layout of the built-in repair table.
+            string file = AppDomain.CurrentDomain.BaseDirectory + "MajorRepair.txt";
+            File.WriteAllLines(file, new[] { "speed,vertical,horizontal,twist,widening,narrowing,gradient,indicator", "200,3,2,3,2,2,1,1", "80,11,8,7,4,4,1,2" });
+            try
+            {
+                var element = new ThresholdValuesGenerator(3).CalculateThresholdValuesBasedOnSpeed(80);
+                Assert.Equal(new object[] { 11, null, 2.0 }, new object[] { element.VerticalWavinessThreshold, element.RelativeCantThreshold, element.JIndicatorThreshold });
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void UnknownThresholdClassFails()
         {
             Assert.Throws<InvalidOperationException>(() => new ThresholdValuesGenerator(4).CalculateThresholdValuesBasedOnSpeed(100));
