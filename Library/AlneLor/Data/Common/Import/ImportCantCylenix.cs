@@ -192,13 +192,15 @@ namespace AlneLor.Data.Common.Import
             }
             catch
             {
-               // A caught exception ends the loop, but the elements read so far are kept. If any
-               // exist, the method still returns true even though the error code is set.
+               // A caught exception ends the loop and, like the early returns, removes the partly
+               // filled Cant from GeoData and fails.
                m_ErrorLineNumb = lineCounter;
                if (isLineInValid)
                   m_ErrorCode = -6;
                else
                   m_ErrorCode = -7;
+               DeleteCant();
+               return false;
             }
          }
 
