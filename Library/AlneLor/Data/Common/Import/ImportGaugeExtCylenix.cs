@@ -146,13 +146,21 @@ namespace AlneLor.Data.Common.Import
             }
             catch
             {
-               // Elements created before the exception are kept. If there are any, the method
-               // returns true even though the error code is set.
+               // Like a wrong token count, the exception removes the partly filled GaugeExt from
+               // GeoData and fails.
                m_ErrorLineNumb = lineCounter;
                if (isLineInValid)
                   m_ErrorCode = -6;
                else
                   m_ErrorCode = -7;
+               try
+               {
+                  m_GaugeExt.Delete();
+               }
+               catch
+               { }
+               m_GaugeExt = null;
+               return false;
             }
          }
 
