@@ -127,10 +127,10 @@ namespace OBVALIA
                             else
                                 isCorrect = false;
                         }
-                        // This parse uses the current culture, so the file's decimal separator
-                        // must match the machine settings.
+                        // As in the built-in tables, the decimal separator is '.' whatever the
+                        // machine settings, since ',' separates the fields.
                         if (CheckIfCorrectFormat(values[values.Length == 8 ? 7 : 8], TypeCode.Double))
-                            element.JIndicatorThreshold = double.Parse(values[values.Length == 8 ? 7 : 8]);
+                            element.JIndicatorThreshold = double.Parse(values[values.Length == 8 ? 7 : 8], CultureInfo.InvariantCulture);
                         else
                             isCorrect = false;
 
@@ -156,7 +156,7 @@ namespace OBVALIA
             if (typecode.Equals(TypeCode.Double))
             {
                 double result;
-                isCorrect = double.TryParse(element, out result);
+                isCorrect = double.TryParse(element, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
             }
             return isCorrect;
         }

@@ -74,6 +74,25 @@ namespace Tests.Obvalia
         }
 
         [Fact]
+        public void ThresholdFileDecimalsAreReadOnAMachineWithADecimalComma()
+        {
+            string file = AppDomain.CurrentDomain.BaseDirectory + "MajorRepair.txt";
+            File.WriteAllLines(file, new[] { "200,3,2,3,2,2,1,0.9", "80,11,8,7,4,4,1,2.4" });
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("pl-PL");
+            try
+            {
+                var element = new ThresholdValuesGenerator(3).CalculateThresholdValuesBasedOnSpeed(80);
+                Assert.Equal(new object[] { 11, 2.4 }, new object[] { element.VerticalWavinessThreshold, element.JIndicatorThreshold });
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void UnknownThresholdClassFails()
         {
             Assert.Throws<InvalidOperationException>(() => new ThresholdValuesGenerator(4).CalculateThresholdValuesBasedOnSpeed(100));
