@@ -722,7 +722,7 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
             {
                 // Result points come from a separate table from measure points; ClearResultPoints
                 // deletes from that same table.
-                command.CommandText = "SELECT " + TrackPoint.GetTableName() + @" FROM " + context.pur + "." + ok.Twt + @" WHERE xOFD_TRAFOJOBID = " + id.ToString();
+                command.CommandText = "SELECT * FROM " + context.pur + "." + ok.Twt + @" WHERE trafo_job_id = " + id.ToString();
                 using( var reader = command.ExecuteReader() )
                 {
                     while( reader.Read() )
