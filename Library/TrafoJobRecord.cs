@@ -771,7 +771,7 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
         var command = context.DbManager.Open( true );
         try
         {
-            command.CommandText = @"DELETE FROM " + context.pur + "." + ok.Twt + @" WHERE xOFD_TRAFOJOBID = " + id.ToString() + @" ";
+            command.CommandText = @"DELETE FROM " + context.pur + "." + ok.Twt + @" WHERE trafo_job_id = " + id.ToString() + @" ";
             command.ExecuteNonQuery();
         }
         finally

@@ -79,5 +79,27 @@ namespace Tests.AlneLorDb
                 Assert.Empty(other.TrafoResultPointList);
             }
         }
+
+        // Clearing a job's result points removes its stored points and keeps those of other jobs.
+        [Fact]
+        public void ClearingResultPointsRemovesOnlyTheJobsPoints()
+        {
+            using (var db = new TestDatabase(JobTable, ResultPointTable))
+            {
+                var data = new DbTrafoData(db.Context, false);
+                TrafoJob job = data.CreateTrafoJob();
+                job.Init("J1", 0.5);
+                TrafoJob other = data.CreateTrafoJob();
+                other.Init("J2", 0.5);
+                foreach (TrafoJob owner in new[] { job, other })
+                    data.CreateTrafoResultPoint().Init(owner, "P1", "K1", "rail", "chord", 12.5, 1012.5, 12.5, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15,
+                        16, 17, 18, 19, 20, 21, 0.01, 0.012, 1.435, 1.436, 0.001, 0.002, 0.03, 0.04, 0.05, 0.06, 0.07, 0.08, 0.09, 0.1, 500, 45, 8000, 0.11, 0.12,
+                        0.021, 0.022, 0.5, RwPointType.TopoPoint, Side.LEFT, Side.RIGHT, new DateTime(2024, 5, 6, 7, 8, 9));
+
+                job.ClearResultPoints();
+                Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM trafo_result_point"));
+                Assert.Equal((long)((IIdentifiable)other).Id, db.Scalar("SELECT trafo_job_id FROM trafo_result_point"));
+            }
+        }
     }
 }
