@@ -686,9 +686,9 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
             var command = context.DbManager.Open( true );
             try
             {
-                // Measure points are linked to the job only through xOFD_TRAFOJOBID, so a job with
+                // Measure points are linked to the job only through jobId, so a job with
                 // id 0 returns an empty list.
-                command.CommandText = "SELECT " + StoredMeasurePoint.GetSelectSql() + @" FROM " + context.pur + "." + ok.Tws + @" WHERE xOFD_TRAFOJOBID = " + id.ToString();
+                command.CommandText = "SELECT " + StoredMeasurePoint.GetSelectSql() + @" FROM " + context.pur + "." + ok.Tws + @" WHERE jobId = " + id.ToString();
                 using( var reader = command.ExecuteReader() )
                 {
                     while( reader.Read() )
@@ -755,7 +755,7 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
         var command = context.DbManager.Open( true );
         try
         {
-            command.CommandText = @"DELETE FROM " + context.pur + "." + ok.Tws + @" WHERE xOFD_TRAFOJOBID = " + id.ToString() + @" ";
+            command.CommandText = @"DELETE FROM " + context.pur + "." + ok.Tws + @" WHERE jobId = " + id.ToString() + @" ";
             command.ExecuteNonQuery();
         }
         finally
@@ -957,9 +957,9 @@ internal class TrafoJobRecord : TrafoJob, IIdentifiable
             // Rows are matched by job, timestamp and point type. Every measure point sharing those
             // three values is deleted together.
             command.CommandText = "DELETE FROM " + context.pur + "." + ok.Tws
-                + " WHERE xOFD_TRAFOJOBID = " + Convert.ToInt32( id ).ToString()
-                + @" AND xOFD_TIMESTAMP = " + TimestampConverter.ToLongDB( point.Timestamp )
-                + @" AND xOFD_POINTTYPE = " + Convert.ToInt32( point.PointType ).ToString();
+                + " WHERE jobId = " + Convert.ToInt32( id ).ToString()
+                + @" AND timestamp = " + TimestampConverter.ToLongDB( point.Timestamp )
+                + @" AND pointtype = " + Convert.ToInt32( point.PointType ).ToString();
             command.Parameters.Add( new SQLiteParameter( "@NA", point.Name ) );
             command.ExecuteNonQuery();
         }

@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using AlneLor;
 using AlneLor.Data.Transformation;
+using AlneLor.Data.Transformation.Mem;
 using Xunit;
 
 namespace Tests.AlneLorDb
@@ -99,6 +101,34 @@ namespace Tests.AlneLorDb
                 job.ClearResultPoints();
                 Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM trafo_result_point"));
                 Assert.Equal((long)((IIdentifiable)other).Id, db.Scalar("SELECT trafo_job_id FROM trafo_result_point"));
+            }
+        }
+
+        // A job lists its stored measure points, deletes those of a result point's time and type,
+        // and takes the rest with it when deleted; another job's point stays.
+        [Fact]
+        public void AJobListsDeletesAndClearsItsMeasurePoints()
+        {
+            using (var db = new TestDatabase(JobTable, ResultPointTable, "CREATE TABLE TrafoMeasurePoint (id INTEGER PRIMARY KEY, jobId INTEGER, name TEXT, " +
+                "code TEXT, comment TEXT, chordName TEXT, chainage REAL, globalChainage REAL, east REAL, north REAL, elevation REAL, measGauge REAL, measCant REAL, " +
+                "railInclinationLeft REAL, railInclinationRight REAL, trolleyOrientation INTEGER, pointtype INTEGER, timestamp INTEGER, sortorder INTEGER)"))
+            {
+                var data = new DbTrafoData(db.Context, false);
+                TrafoJob job = data.CreateTrafoJob();
+                job.Init("J1", 0.5);
+                TrafoJob other = data.CreateTrafoJob();
+                other.Init("J2", 0.5);
+                var stamp = new DateTime(2024, 5, 6, 7, 8, 9);
+                data.CreateTrafoMeasurePoint().Init(job, "P1", "K1", "rail", "chord", 12.5, 1012.5, 100.25, 200.5, 30.125, 1.435, 0.01, 0.001, -0.002, null, RwPointType.TopoPoint, stamp);
+                data.CreateTrafoMeasurePoint().Init(job, "P2", "K1", "rail", "chord", 13.5, 1013.5, 101.25, 201.5, 30.125, 1.435, 0.01, 0.001, -0.002, null, RwPointType.TopoPoint, stamp.AddSeconds(1));
+                data.CreateTrafoMeasurePoint().Init(other, "P3", "K1", "rail", "chord", 12.5, 1012.5, 100.25, 200.5, 30.125, 1.435, 0.01, 0.001, -0.002, null, RwPointType.TopoPoint, stamp);
+
+                Assert.Equal(new[] { "P1", "P2" }, job.TrafoMeasurePointList.Select(p => p.Name));
+                job.DeleteMeasurePoint(new MemTrafoResultPoint { Timestamp = stamp, PointType = RwPointType.TopoPoint });
+                Assert.Equal("P2", Assert.Single(job.TrafoMeasurePointList).Name);
+                job.Delete();
+                Assert.Equal("P3", db.Scalar("SELECT name FROM TrafoMeasurePoint"));
+                Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM TrafoMeasurePoint"));
             }
         }
     }
