@@ -494,7 +494,7 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
     int misc)
   {
     DbCommand cmd = command;
-    cmd.CommandText = SetupTable.DefaultInsertQuery;
+    cmd.CommandText = SetupTable.DefaultInsertQuery + " SELECT last_insert_rowid();";
     // The Id parameter is bound as null so that the database assigns the key.
     TableBase<TableTotalstationSetup.EColumns>.AddStringParameter(command, TableTotalstationSetup.EColumns.Id, null);
     TableBase<TableTotalstationSetup.EColumns>.AddObjectParameter(command, TableTotalstationSetup.EColumns.IdJob, job);

@@ -8,6 +8,10 @@ namespace Tests.AlneLorReport
 {
     public class TrackSurveyTablesTests
     {
+        private const string SetupTable = "CREATE TABLE TotalstationSetup (Id INTEGER PRIMARY KEY, IdJob INT, Name TEXT, Code TEXT, TimeStamp INT, " +
+            "EastValue REAL, NorthValue REAL, ElevationValue REAL, Scale REAL, ScaleType INT, TachyHeight REAL, TotalStation TEXT, Weather INT, " +
+            "StationType INT, Orientation REAL, ProjectionScale REAL, IsDeleted INT, Misc INT)";
+
         private static List<string> Tables(SQLiteCommand command)
         {
             var names = new List<string>();
@@ -70,6 +74,19 @@ namespace Tests.AlneLorReport
                 StoredTotalstationSetup.ClearAll(db.Context);
 
                 Assert.Equal("S1", db.Scalar("SELECT group_concat(Name) FROM TotalstationSetup"));
+            }
+        }
+
+        // A new setup takes the id of the row it inserted.
+        [Fact]
+        public void ANewSetupTakesTheIdOfItsRow()
+        {
+            using (var db = new Tests.AlneLorDb.TestDatabase(SetupTable))
+            {
+                var setup = new StoredTotalstationSetup(db.Context);
+                setup.Init("S1", null, "", "", 1, 2, 3, 1, default(AlneLor.Data.TrackSurvey.Enums.EScaleType), 0, 0, 1, null, null, default(ResectionType));
+
+                Assert.Equal(db.Scalar("SELECT Id FROM TotalstationSetup WHERE Name = 'S1'"), (long)setup.Id);
             }
         }
     }
