@@ -729,7 +729,7 @@ internal class StoredTotalstationSetup : TotalstationSetup, ISetup, IIdentifiabl
         string tableName = BacksightCore.GetTableName();
         string idColName = "Id";
         command.CommandText = "SELECT * from " + tableName + whereId + "(Select " + idColName + " From "
-          + tableName + " ORDER BY epoch DESC Limit 0,1)";
+          + tableName + " WHERE setup_id = @machineId ORDER BY epoch DESC Limit 0,1)";
         command.Parameters.Add(new SQLiteParameter("@machineId", Id));
         using (DbDataReader reader = command.ExecuteReader())
         {

@@ -89,5 +89,24 @@ namespace Tests.AlneLorReport
                 Assert.Equal(db.Scalar("SELECT Id FROM TotalstationSetup WHERE Name = 'S1'"), (long)setup.Id);
             }
         }
+
+        // Each setup reads its own backsights: a newer backsight of another setup is not its own.
+        [Fact]
+        public void ASetupReadsItsOwnBacksight()
+        {
+            using (var db = new Tests.AlneLorDb.TestDatabase(SetupTable,
+                "CREATE TABLE cylenix_backsight (id INTEGER PRIMARY KEY, setup_id INT, typ INT, name TEXT, code TEXT, east REAL, north REAL, " +
+                "elevation REAL, point_dim INT, target_id INT, property INT, epoch INT)"))
+            {
+                var first = new StoredTotalstationSetup(db.Context);
+                first.Init("S1", null, "", "", 1, 2, 3, 1, default(AlneLor.Data.TrackSurvey.Enums.EScaleType), 0, 0, 1, null, null, default(ResectionType));
+                var second = new StoredTotalstationSetup(db.Context);
+                second.Init("S2", null, "", "", 1, 2, 3, 1, default(AlneLor.Data.TrackSurvey.Enums.EScaleType), 0, 0, 1, null, null, default(ResectionType));
+                db.Scalar("INSERT INTO cylenix_backsight VALUES (1, " + first.Id + ", 0, 'B1', '', 10, 20, 30, 0, 0, 0, 100), " +
+                    "(2, " + second.Id + ", 0, 'B2', '', 10, 20, 30, 0, 0, 0, 200)");
+
+                Assert.Equal("B1", Assert.Single(first.GetBacksights()).Name);
+            }
+        }
     }
 }
