@@ -1526,7 +1526,7 @@ internal class SqliteJob : Job, IIdentifiable
                             var interpolated = new MemVorsysPoint();
                             // A grid point uses the grid chainage as both its chainage and its
                             // global chainage, and it has no job.
-                            interpolated.Init(null, null, pointType, name, gridChainage, gridChainage, code, interpolatedGauge, -lateral, -elevation, -interpolatedDeltaCant, undefinedValue, undefinedValue, undefinedValue, undefinedValue, undefinedValue, undefinedValue, undefinedValue, interpolatedCant, undefinedValue, date, trolleyOri, trolleyCalibration, target2);
+                            interpolated.Init(null, null, pointType, name, gridChainage, gridChainage, code, interpolatedGauge, -lateral, -elevation, interpolatedDeltaCant, undefinedValue, undefinedValue, undefinedValue, undefinedValue, undefinedValue, undefinedValue, undefinedValue, interpolatedCant, undefinedValue, date, trolleyOri, trolleyCalibration, target2);
                             gridPoints.Add(interpolated);
                         }
                     }

@@ -105,6 +105,39 @@ namespace Tests.AlneLorCylenix
             }
         }
 
+        // A job whose measured points and masts are given, so the grid is made from them alone.
+        private sealed class JobWithPoints : SqliteJob
+        {
+            private readonly List<VorsysPoint> _points;
+
+            public JobWithPoints(List<VorsysPoint> points, DatabaseContext context) : base(1, "Job", "", 0, 0, false, context)
+            {
+                _points = points;
+            }
+
+            public override List<VorsysPoint> MeasPoints => _points;
+            public override List<Mast> Masts => new List<Mast>();
+        }
+
+        // Between points with cant deltas 2 and 6, the grid point halfway keeps the sign: 4.
+        [Fact]
+        public void GridPointBetweenTwoPointsInterpolatesTheirCantDelta()
+        {
+            using (var db = new TestDatabase())
+            {
+                var points = new List<VorsysPoint>
+                {
+                    new MemVorsysPoint { PointType = VorsysPointType.LINE, Chainage = 10, DeltaCant = 2 },
+                    new MemVorsysPoint { PointType = VorsysPointType.LINE, Chainage = 14, DeltaCant = 6 },
+                };
+
+                VorsysPoint grid = new JobWithPoints(points, db.Context).GenerateFitToGridPointList(4).Single();
+
+                Assert.Equal(12, grid.Chainage);
+                Assert.Equal(4, grid.DeltaCant, 9);
+            }
+        }
+
         [Theory]
         [InlineData(new[] { 5d, 8, 3, 8, 6 }, new[] { 8d, 6 })]
         [InlineData(new[] { 1d, 2, 3 }, new[] { 3d })]
