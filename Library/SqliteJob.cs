@@ -1318,8 +1318,14 @@ internal class SqliteJob : Job, IIdentifiable
                         cmd.CommandText = "delete from ameas where ametasurveyid=" + recordId + " and ameasid=" + b2;
                         cmd.ExecuteNonQuery();
                     }
-                    cmd.CommandText = "update aprofilerpoint set ajoinmeasid=ajoinmeasid where ametasurveyid=" + recordId
-                                                           + " and ajoinmeasid=" + id;
+                    // The field joins this job with its mapped masts, and its profiler points follow it.
+                    cmd.CommandText = "update ajoinmeas set ametasurveyid=@job, ameasaid=@a, ameasbid=@b where ajoinmeasid=@id";
+                    cmd.Parameters.Add(new SQLiteParameter("@job", recordId));
+                    cmd.Parameters.Add(new SQLiteParameter("@a", a));
+                    cmd.Parameters.Add(new SQLiteParameter("@b", b2));
+                    cmd.Parameters.Add(new SQLiteParameter("@id", id));
+                    cmd.ExecuteNonQuery();
+                    cmd.CommandText = "update aprofilerpoint set ametasurveyid=@job where ajoinmeasid=@id";
                     cmd.ExecuteNonQuery();
                 }
                 catch (Exception)

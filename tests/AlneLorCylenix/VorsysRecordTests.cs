@@ -110,7 +110,7 @@ namespace Tests.AlneLorCylenix
         {
             private readonly List<VorsysPoint> _points;
 
-            public JobWithPoints(List<VorsysPoint> points, DatabaseContext context) : base(1, "Job", "", 0, 0, false, context)
+            public JobWithPoints(int id, List<VorsysPoint> points, DatabaseContext context) : base(id, "Job", "", 0, 0, false, context)
             {
                 _points = points;
             }
@@ -131,10 +131,33 @@ namespace Tests.AlneLorCylenix
                     new MemVorsysPoint { PointType = VorsysPointType.LINE, Chainage = 14, DeltaCant = 6 },
                 };
 
-                VorsysPoint grid = new JobWithPoints(points, db.Context).GenerateFitToGridPointList(4).Single();
+                VorsysPoint grid = new JobWithPoints(1, points, db.Context).GenerateFitToGridPointList(4).Single();
 
                 Assert.Equal(12, grid.Chainage);
                 Assert.Equal(4, grid.DeltaCant, 9);
+            }
+        }
+
+        // A field appended to another job moves there with its profiler points.
+        [Fact]
+        public void AppendedMastFieldJoinsTheJobWithItsProfilerPoints()
+        {
+            using (var db = new TestDatabase(JobTable, FieldTable, "CREATE TABLE aprofilerpoint (aprofilerpointid INTEGER PRIMARY KEY, ametasurveyid INTEGER, ajoinmeasid INTEGER)"))
+            {
+                var vorsys = new SqliteVorsysData(db.Context);
+                Job source = vorsys.CreateJob("North", "job-guid", false);
+                var target = (SqliteJob)vorsys.CreateJob("South", "job-guid-2", false);
+                MastField field = vorsys.CreateMastField();
+                field.Init(source, "M1-M2", "field-guid", null, null, new GlobalChainagePoint("", 100, 200, 30, 10, 1010),
+                    new GlobalChainagePoint("", 160, 200, 31, 70, 1070), 5, 0.5, 0.7, 123.4, true, 60, 1.0001, 0.002, 0.003, 0.004,
+                    null, null, null, null, null, null, null);
+                db.Scalar("INSERT INTO aprofilerpoint VALUES (1, " + ((IIdentifiable)source).Id + ", " + ((IIdentifiable)field).Id + ")");
+
+                new JobWithPoints(target.Id, new List<VorsysPoint>(), db.Context).AppendMastField(field);
+
+                Assert.Equal("M1-M2", target.MastFields.Single().Name);
+                Assert.Empty(source.MastFields);
+                Assert.Equal((long)target.Id, db.Scalar("SELECT ametasurveyid FROM aprofilerpoint"));
             }
         }
 
