@@ -86,6 +86,29 @@ namespace Tests.AlneLorDb
             _manager.Close();
         }
 
+        // An open that fails, here on a folder not yet made, leaves the manager closed, so the
+        // next open opens the connection and its command runs.
+        [Fact]
+        public void AnOpenThatFailsIsTriedAgainByTheNextOpen()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "alndb-" + Guid.NewGuid().ToString("N"));
+            var manager = new DbManager();
+            manager.Connection = new SQLiteConnection("Data Source=" + Path.Combine(dir, "p.sqlite") + ";Version=3");
+
+            Assert.ThrowsAny<DbException>(() => manager.Open());
+            Assert.False(manager.IsOpen);
+
+            Directory.CreateDirectory(dir);
+            using (DbCommand cmd = manager.Open())
+            {
+                cmd.CommandText = "CREATE TABLE t (v INTEGER)";
+                cmd.ExecuteNonQuery();
+            }
+            manager.Close();
+            SQLiteConnection.ClearAllPools();
+            Directory.Delete(dir, true);
+        }
+
         /// <summary>
         /// A provider holding a connection and manager as Open leaves them before the settings
         /// are read (the schema before that point is hidden).

@@ -60,8 +60,18 @@ namespace AlneLor.Data.Provider
             m_Transactions++;
             if (m_Transactions == 1)
             {
-                m_Connection.Open();
-                if (withTransaction == true) m_Transaction = m_Connection.BeginTransaction();
+                try
+                {
+                    m_Connection.Open();
+                    if (withTransaction == true) m_Transaction = m_Connection.BeginTransaction();
+                }
+                catch
+                {
+                    // A failed open leaves the manager closed, so the next Open tries again.
+                    if (m_Connection != null) m_Connection.Close();
+                    m_Transactions = 0;
+                    throw;
+                }
             }
 
             DbCommand command = m_Connection.CreateCommand();
