@@ -86,6 +86,39 @@ namespace Tests.AlneLorDb
             _manager.Close();
         }
 
+        // A commit that fails, here while another connection still reads the file, still ends
+        // the transaction and closes the connection, so the next open and close commit.
+        [Fact]
+        public void ACommitThatFailsStillClosesTheManager()
+        {
+            Execute("INSERT INTO t VALUES (0)");
+            var manager = new DbManager();
+            manager.Connection = new SQLiteConnection("Data Source=" + _file + ";Version=3;Default Timeout=1");
+            using (DbCommand cmd = manager.Open())
+            {
+                cmd.CommandText = "INSERT INTO t VALUES (1)";
+                cmd.ExecuteNonQuery();
+            }
+            using (var reader = new SQLiteConnection("Data Source=" + _file + ";Version=3"))
+            {
+                reader.Open();
+                using (var read = new SQLiteCommand("SELECT v FROM t", reader))
+                using (SQLiteDataReader rows = read.ExecuteReader())
+                {
+                    Assert.ThrowsAny<DbException>(() => manager.Close());
+                }
+            }
+            Assert.False(manager.IsOpen);
+
+            using (DbCommand cmd = manager.Open())
+            {
+                cmd.CommandText = "INSERT INTO t VALUES (3)";
+                cmd.ExecuteNonQuery();
+            }
+            manager.Close();
+            Assert.Equal("0,3", Values());
+        }
+
         // An open that fails, here on a folder not yet made, leaves the manager closed, so the
         // next open opens the connection and its command runs.
         [Fact]

@@ -93,32 +93,43 @@ namespace AlneLor.Data.Provider
                 m_Transactions = (m_Transactions <= 1) ? m_Transactions : 1;
             }
 
-            // Commit or rollback happens only at depth 1; deeper closes only count down.
-            if (m_Transactions == 1)
-            {
-                if (m_Transaction != null)
-                {
-                    if (m_bRollBack)
-                    {
-                        m_Transaction.Rollback();
-                        m_bFinalizeOk = false;
-                    }
-                    else
-                    {
-                        m_Transaction.Commit();
-                        m_bFinalizeOk = true;
-                    }
-                    // The rollback request applies to one transaction only.
-                    m_bRollBack = false;
-
-                    m_Transaction.Dispose();
-                    m_Transaction = null;
-                }
-
-                if (m_Connection != null) m_Connection.Close();
-            }
-
+            // Commit or rollback happens only when the depth drops from 1 to 0; deeper closes
+            // only count down.
             m_Transactions--;
+            if (m_Transactions == 0)
+            {
+                try
+                {
+                    if (m_Transaction != null)
+                    {
+                        if (m_bRollBack)
+                        {
+                            m_Transaction.Rollback();
+                            m_bFinalizeOk = false;
+                        }
+                        else
+                        {
+                            m_Transaction.Commit();
+                            m_bFinalizeOk = true;
+                        }
+                    }
+                }
+                finally
+                {
+                    // A commit or rollback that throws still ends the transaction and closes the
+                    // connection, so the next Open starts afresh.
+                    if (m_Transaction != null)
+                    {
+                        // The rollback request applies to one transaction only.
+                        m_bRollBack = false;
+
+                        m_Transaction.Dispose();
+                        m_Transaction = null;
+                    }
+
+                    if (m_Connection != null) m_Connection.Close();
+                }
+            }
 
             // Extra closes leave the depth at zero.
             if (m_Transactions < 0) m_Transactions = 0;
