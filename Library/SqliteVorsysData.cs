@@ -179,18 +179,27 @@ class SqliteVorsysData : VorsysData
 		{
 			using (DbCommand dbCommand = context.DbManager.Open(true))
 			{
-				// Child mast fields and masts are deleted before the job row, all inside one open
-				// command.
-				foreach (MastField mastField in sqliteJob.MastFields)
+				try
 				{
-					mastField.Delete();
+					// Child mast fields and masts are deleted before the job row, all inside one open
+					// command.
+					foreach (MastField mastField in sqliteJob.MastFields)
+					{
+						mastField.Delete();
+					}
+					foreach (Mast mast in sqliteJob.Masts)
+					{
+						mast.Delete();
+					}
+					dbCommand.CommandText = StringTable.pao(22396) + sqliteJob.Id + StringTable.pao(22400);
+					dbCommand.ExecuteNonQuery();
 				}
-				foreach (Mast mast in sqliteJob.Masts)
+				catch (Exception)
 				{
-					mast.Delete();
+					context.DbManager.RollBack = true;
+					context.DbManager.Close();
+					throw;
 				}
-				dbCommand.CommandText = StringTable.pao(22396) + sqliteJob.Id + StringTable.pao(22400);
-				dbCommand.ExecuteNonQuery();
 			}
 			context.DbManager.Close();
 			return true;

@@ -73,6 +73,26 @@ namespace Tests.AlneLorCylenix
             }
         }
 
+        // A job delete that fails part way, here at the hidden mast query after the mast field
+        // is deleted, rolls back and closes the manager, so the field is still there.
+        [Fact]
+        public void AJobDeleteThatFailsRollsBackAndClosesTheManager()
+        {
+            using (var db = new TestDatabase(JobTable, FieldTable))
+            {
+                var vorsys = new SqliteVorsysData(db.Context);
+                Job job = vorsys.CreateJob("North", "job-guid", false);
+                vorsys.CreateMastField().Init(job, "M1-M2", "field-guid", null, null, new GlobalChainagePoint("", 100, 200, 30, 10, 1010),
+                    new GlobalChainagePoint("", 160, 200, 31, 70, 1070), 5, 0.5, 0.7, 123.4, true, 60, 1.0001, 0.002, 0.003, 0.004,
+                    null, null, null, null, null, null, null);
+
+                Assert.Throws<SQLiteException>(() => vorsys.Delete(job));
+
+                Assert.False(db.Context.DbManager.IsOpen);
+                Assert.Equal("M1-M2", job.MastFields.Single().Name);
+            }
+        }
+
         [Fact]
         public void RenamedJobIsRenamedInItsOwnRow()
         {
