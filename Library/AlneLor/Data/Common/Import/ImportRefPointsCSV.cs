@@ -173,6 +173,8 @@ namespace AlneLor.Data.Common.Import
 						if ( sameRpl != null)
 						{
 							this.refPointList				= sameRpl;
+							// The existing list is shared, so Dispose must not delete it.
+							isUsed							= true;
 							// An identical list is returned instead of a new one, so no RefPoint
 							// is written and errorCode keeps the value the reader set, for example
 							// -8.
@@ -779,7 +781,8 @@ namespace AlneLor.Data.Common.Import
 		public void Dispose()
 		{
 			// Only with hide set, and only when RefPointData was never read, is the list deleted
-			// on Dispose, even if it was passed in or reused.
+			// on Dispose, even if it was passed in; an identical existing list that was reused is
+			// kept.
 			if (hide)
 			{
 				if (!isUsed)
