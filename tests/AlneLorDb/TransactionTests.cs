@@ -148,9 +148,9 @@ namespace Tests.AlneLorDb
         /// </summary>
         private class ConnectedProvider : SqLiteProvider
         {
-            public ConnectedProvider(string file)
+            public ConnectedProvider(string file, string options = "")
             {
-                m_Connection = new SQLiteConnection("Data Source=" + file + ";Version=3");
+                m_Connection = new SQLiteConnection("Data Source=" + file + ";Version=3" + options);
                 m_DbManager = new DbManager();
                 m_DbManager.Connection = m_Connection;
             }
@@ -178,6 +178,27 @@ namespace Tests.AlneLorDb
                 Assert.Equal("", Values());
             }
             Assert.Equal("1,2", Values());
+        }
+
+        // A group whose open fails, here while another connection writes the file, is not
+        // counted, so the next group opens its own transaction and commits at its end.
+        [Fact]
+        public void AGroupUpdateWhoseOpenFailsIsNotCounted()
+        {
+            var provider = new ConnectedProvider(_file, ";Default Timeout=1");
+            using (var writer = new SQLiteConnection("Data Source=" + _file + ";Version=3"))
+            {
+                writer.Open();
+                using (SQLiteTransaction write = writer.BeginTransaction())
+                    Assert.ThrowsAny<DbException>(() => new GroupUpdate(provider));
+            }
+
+            using (new GroupUpdate(provider))
+            {
+                provider.Insert(1);
+                Assert.Equal("", Values());
+            }
+            Assert.Equal("1", Values());
         }
 
         [Fact]

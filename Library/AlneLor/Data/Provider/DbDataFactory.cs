@@ -208,8 +208,7 @@ namespace AlneLor.Data.Provider
         //------------------------------------------------------------------------
         internal override void BeginGroupUpdate()
         {
-            m_Transactions++;
-            if (m_Transactions == 1)
+            if (m_Transactions == 0)
             {
                 // With no manager or connection the count still rises, so EndGroupUpdate stays
                 // balanced.
@@ -220,6 +219,9 @@ namespace AlneLor.Data.Provider
                 }
 
             }
+            // Counted only once the open has not thrown, so a failed open leaves no group behind
+            // and the next Begin opens again.
+            m_Transactions++;
 
         }
         //------------------------------------------------------------------------
