@@ -201,6 +201,33 @@ namespace Tests.AlneLorDb
             Assert.Equal("1", Values());
         }
 
+        // A group whose commit fails, here while another connection still reads the file, still
+        // ends, so the next group opens its own transaction and commits at its end.
+        [Fact]
+        public void AGroupUpdateWhoseCommitFailsStillEnds()
+        {
+            Execute("INSERT INTO t VALUES (0)");
+            var provider = new ConnectedProvider(_file, ";Default Timeout=1");
+            using (var reader = new SQLiteConnection("Data Source=" + _file + ";Version=3"))
+            {
+                reader.Open();
+                using (var read = new SQLiteCommand("SELECT v FROM t", reader))
+                using (SQLiteDataReader rows = read.ExecuteReader())
+                {
+                    var group = new GroupUpdate(provider);
+                    provider.Insert(1);
+                    Assert.ThrowsAny<DbException>(() => group.Dispose());
+                }
+            }
+
+            using (new GroupUpdate(provider))
+            {
+                provider.Insert(2);
+                Assert.Equal("0", Values());
+            }
+            Assert.Equal("0,2", Values());
+        }
+
         [Fact]
         public void UndoStackRunsItsStatementsNewestFirst()
         {

@@ -227,8 +227,10 @@ namespace AlneLor.Data.Provider
         //------------------------------------------------------------------------
         internal override void EndGroupUpdate()
         {
-            // Only the outermost end finishes the transaction; inner ends just count down.
-            if (m_Transactions == 1 && m_DbManager != null)
+            // Only the outermost end finishes the transaction; inner ends just count down. The
+            // count drops first, so a commit that throws still ends the group.
+            m_Transactions--;
+            if (m_Transactions == 0 && m_DbManager != null)
             {
                 // Forcing the close finishes the transaction even if DbManager was opened more
                 // often than this class counted.
@@ -242,8 +244,6 @@ namespace AlneLor.Data.Provider
                 }
             }
 
-            m_Transactions--;
-
             // Extra End calls without a matching Begin leave the depth at zero instead of
             // negative.
             if (m_Transactions < 0)
@@ -252,7 +252,8 @@ namespace AlneLor.Data.Provider
         //------------------------------------------------------------------------
         internal override void EndGroupUpdate(bool rollback)
         {
-            if (m_Transactions == 1)
+            m_Transactions--;
+            if (m_Transactions == 0)
             {
                 // The flag is read once by Close and reset there, so it affects only this
                 // transaction.
@@ -264,8 +265,6 @@ namespace AlneLor.Data.Provider
                     databaseContext.Factory.Reset();
                 }
             }
-
-            m_Transactions--;
 
             if (m_Transactions < 0)
                 m_Transactions = 0;
