@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.IO;
 using AlneLor.Data;
 using AlneLor.Data.Provider;
+using AlneLor.Data.TrackSurvey.Ado.Tables;
 using AlneLor.Data.Undo.Ado;
 using Xunit;
 
@@ -140,6 +141,33 @@ namespace Tests.AlneLorDb
             manager.Close();
             SQLiteConnection.ClearAllPools();
             Directory.Delete(dir, true);
+        }
+
+        // A read whose open fails, here while another connection writes the file, asks for a
+        // rollback with no transaction open; the next transaction, a write, still commits.
+        [Fact]
+        public void ARollBackAskedForByAFailedOpenIsNotCarriedIntoTheNextTransaction()
+        {
+            using (var db = new TestDatabase("CREATE TABLE TableWeather ('Id' INTEGER, 'Misc' INTEGER)", "INSERT INTO TableWeather VALUES (1, 5)"))
+            {
+                string file = (string)db.Scalar("SELECT file FROM pragma_database_list WHERE name = 'main'");
+                db.Context.DbManager.Connection = new SQLiteConnection("Data Source=" + file + ";Version=3;Default Timeout=1");
+                var table = new TableWeather();
+                using (var writer = new SQLiteConnection("Data Source=" + file + ";Version=3"))
+                {
+                    writer.Open();
+                    using (SQLiteTransaction write = writer.BeginTransaction())
+                        Assert.ThrowsAny<DbException>(() => table.ReadAllEntries(db.Context, (c, r) => r.GetInt32(0)));
+                }
+
+                table.UpdateReferenceIfChanged(new Entry { Id = 5 }, null, 1, TableWeather.EColumns.Misc, db.Context.DbManager);
+                Assert.IsType<DBNull>(db.Scalar("SELECT Misc FROM TableWeather WHERE Id = 1"));
+            }
+        }
+
+        private sealed class Entry : IIdentifiable
+        {
+            public int Id { get; set; }
         }
 
         /// <summary>

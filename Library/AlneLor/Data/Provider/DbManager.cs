@@ -60,6 +60,9 @@ namespace AlneLor.Data.Provider
             m_Transactions++;
             if (m_Transactions == 1)
             {
+                // A rollback asked for while no transaction was open, as by a caller whose Open
+                // failed, belongs to none, so the new transaction starts without it.
+                m_bRollBack = false;
                 try
                 {
                     m_Connection.Open();
