@@ -55,6 +55,14 @@ namespace Tests.AlneLorDb
             }
         }
 
+        // Stores result point P1 of the given job, with distinct values in its columns.
+        private static void StoreResultPoint(DbTrafoData data, TrafoJob owner, DateTime stamp)
+        {
+            data.CreateTrafoResultPoint().Init(owner, "P1", "K1", "rail", "chord", 12.5, 1012.5, 12.5, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15,
+                16, 17, 18, 19, 20, 21, 0.01, 0.012, 1.435, 1.436, 0.001, 0.002, 0.03, 0.04, 0.05, 0.06, 0.07, 0.08, 0.09, 0.1, 500, 45, 8000, 0.11, 0.12,
+                0.021, 0.022, 0.5, RwPointType.TopoPoint, Side.LEFT, Side.RIGHT, stamp);
+        }
+
         // A result point stored for a job comes back in the job's result point list, only there.
         [Fact]
         public void AJobListsItsStoredResultPoints()
@@ -67,9 +75,7 @@ namespace Tests.AlneLorDb
                 TrafoJob other = data.CreateTrafoJob();
                 other.Init("J2", 0.5);
                 var stamp = new DateTime(2024, 5, 6, 7, 8, 9);
-                data.CreateTrafoResultPoint().Init(job, "P1", "K1", "rail", "chord", 12.5, 1012.5, 12.5, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15,
-                    16, 17, 18, 19, 20, 21, 0.01, 0.012, 1.435, 1.436, 0.001, 0.002, 0.03, 0.04, 0.05, 0.06, 0.07, 0.08, 0.09, 0.1, 500, 45, 8000, 0.11, 0.12,
-                    0.021, 0.022, 0.5, RwPointType.TopoPoint, Side.LEFT, Side.RIGHT, stamp);
+                StoreResultPoint(data, job, stamp);
 
                 TrafoResultPoint read = Assert.Single(job.TrafoResultPointList);
                 Assert.Equal("P1", read.Name);
@@ -94,9 +100,7 @@ namespace Tests.AlneLorDb
                 TrafoJob other = data.CreateTrafoJob();
                 other.Init("J2", 0.5);
                 foreach (TrafoJob owner in new[] { job, other })
-                    data.CreateTrafoResultPoint().Init(owner, "P1", "K1", "rail", "chord", 12.5, 1012.5, 12.5, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15,
-                        16, 17, 18, 19, 20, 21, 0.01, 0.012, 1.435, 1.436, 0.001, 0.002, 0.03, 0.04, 0.05, 0.06, 0.07, 0.08, 0.09, 0.1, 500, 45, 8000, 0.11, 0.12,
-                        0.021, 0.022, 0.5, RwPointType.TopoPoint, Side.LEFT, Side.RIGHT, new DateTime(2024, 5, 6, 7, 8, 9));
+                    StoreResultPoint(data, owner, new DateTime(2024, 5, 6, 7, 8, 9));
 
                 job.ClearResultPoints();
                 Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM trafo_result_point"));
