@@ -1615,7 +1615,7 @@ internal class SqliteJob : Job, IIdentifiable
         }
 
         return new SqliteJob(rd.GetInt32(0), rd.GetString(1), rd.GetString(2), rd.GetInt32(5),
-                                 rd.GetInt32(6), Convert.ToBoolean(rd.GetInt32(7)), databaseContext);
+                                 rd.GetInt32(6), Convert.ToBoolean(rd.GetInt32(7)), databaseContext) { transform = forceTransform };
     }
 
     /// <summary>
