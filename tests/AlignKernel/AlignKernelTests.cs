@@ -123,6 +123,18 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
+        public void ProofAxisRootTestRejectsAGaugeExpansionBandThatStartsAfterTheAxis()
+        {
+            // the axis starts at 0, the gauge expansion band only at 50
+            CTrasse trasse = new CTrasse(Data("axis.tdt"), Data("gradient.hdt"), Data("cant.udt"), TempFile("50.000 0.000 0.000\n260.000 0.000 0.000\n"));
+            CCylenixCheckRoute check = new CCylenixCheckRoute(trasse, trasse);
+
+            ProofeAxisException error = Assert.Throws<ProofeAxisException>(() => check.RootTest(trasse, trasse));
+
+            Assert.Equal("200808002", error.Code);
+        }
+
+        [Fact]
         public void CantMainPointsWithAClosingTypeSevenEntry()
         {
             CTrasse trasse = new CTrasse();

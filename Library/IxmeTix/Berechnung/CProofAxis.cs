@@ -1146,7 +1146,7 @@ namespace IxmeTix.Berechnung
                 // Gauge expansion is checked only when both of its range values are present; it
                 // uses the same margins as gradient and cant, against the axis or the chainage
                 // line depending on gaugeExpanZuKmtr.
-                if ((axisParameters.BeginGaugeExpansion != double.NaN) && (axisParameters.EndGaugeExpansion != double.NaN))
+                if (!double.IsNaN(axisParameters.BeginGaugeExpansion) && !double.IsNaN(axisParameters.EndGaugeExpansion))
                 {
                     if (gaugeExpanZuKmtr == false)
                     {
@@ -1206,9 +1206,9 @@ namespace IxmeTix.Berechnung
                         maxParameters.BeginChainage = Kilometrierungslinie.K[0].station;
                         maxParameters.EndChaninage = Kilometrierungslinie.K[Kilometrierungslinie.K.Count - 1].station;
                     }
-                    // When the selected line has no gradient or cant elements, those bounds keep
-                    // whatever AxisMaxParameters starts with, and CheckCommonAreas compares
-                    // against those values.
+                    // When the selected line has no gradient, cant or gauge expansion elements,
+                    // those bounds keep whatever AxisMaxParameters starts with, and
+                    // CheckCommonAreas compares against those values.
                     if (gradBezugZuKmtr == false)
                     {
                         if (Trasse.H.Count > 0)
@@ -1239,6 +1239,22 @@ namespace IxmeTix.Berechnung
                         {
                             maxParameters.BeginSuperElevation = Kilometrierungslinie.U[0].station;
                             maxParameters.EndSuperElevation = Kilometrierungslinie.U[Kilometrierungslinie.U.Count - 1].station; 
+                        }
+                    }
+                    if (gaugeExpanZuKmtr == false)
+                    {
+                        if (Trasse.A.Count > 0)
+                        {
+                            maxParameters.BeginGaugeExpansion = Trasse.A[0].station;
+                            maxParameters.EndGaugeExpansion = Trasse.A[Trasse.A.Count - 1].station;
+                        }
+                    }
+                    else
+                    {
+                        if (Kilometrierungslinie.A.Count > 0)
+                        {
+                            maxParameters.BeginGaugeExpansion = Kilometrierungslinie.A[0].station;
+                            maxParameters.EndGaugeExpansion = Kilometrierungslinie.A[Kilometrierungslinie.A.Count - 1].station;
                         }
                     }
                     return maxParameters;
