@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using AlneLor;
@@ -82,6 +83,27 @@ namespace Tests.AlneLorCylenix
 
                 Assert.Equal(2, station.MeasureLineCount);
                 Assert.Equal(new[] { "L1", "L2" }, station.MeasureLineNames);
+            }
+        }
+
+        [Fact]
+        public void StationIsFoundByItsNameAndUser()
+        {
+            using (var db = new TestDatabase(Schema.Concat(new[] { "CREATE TABLE rec_station_name_app_dim_view (station_id INTEGER, sg_user TEXT)" }).ToArray()))
+            {
+                var data = new DbRecordData(false, false, db.Context);
+                Job job = data.MeasureData.CreateJob("J1", RecMeasDataSource.REC);
+                var ids = new List<int>();
+                foreach (string name in new[] { "S1", "S2" })
+                {
+                    Station station = data.MeasureData.CreateStation();
+                    station.Init(job, name, "C1", Time, 1.5, ResectionType.STANDARD, true, ScaleFactorType.FIXED, 0.9996, 1.0002, 0.25, 1000.5, 2000.5, 300.25, 300.5, null, false);
+                    ids.Add(((AlneLor.Data.CylenixRec.Ado.DbStation)station).Id);
+                }
+                db.Scalar("INSERT INTO rec_station_name_app_dim_view VALUES (" + ids[0] + ", 'ann'), (" + ids[1] + ", 'ann'), (" + ids[1] + ", 'bob')");
+
+                Assert.Equal(ids[1], AlneLor.Data.CylenixRec.Ado.DbStation.FindByName("S2", "ann", db.Context).Id);
+                Assert.Null(AlneLor.Data.CylenixRec.Ado.DbStation.FindByName("S1", "bob", db.Context));
             }
         }
 

@@ -1703,11 +1703,13 @@ namespace AlneLor.Data.CylenixRec.Ado
 
             try
             {
-                // The lookup filters on the sg_user column with the name argument, and userName is
-                // passed on only to FindByRowId.
-                dbCmd.CommandText = "select station_id from rec_station_name_app_dim_view where sg_user = :sg_user";
+                // The lookup filters on the sg_user column with userName and on the station's own
+                // name in rec_station.
+                dbCmd.CommandText = "select station_id from rec_station_name_app_dim_view where sg_user = :sg_user "
+                    + "and station_id in (select id from rec_station where nam = :nam)";
 
-                dbCmd.Parameters.Add(new SQLiteParameter("sg_user", name));
+                dbCmd.Parameters.Add(new SQLiteParameter("sg_user", userName));
+                dbCmd.Parameters.Add(new SQLiteParameter("nam", name));
 
                 // A missing row makes ExecuteScalar return null, which Convert.ToInt32 turns into
                 // 0, so the result is null.
