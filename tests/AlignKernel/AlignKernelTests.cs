@@ -123,6 +123,20 @@ namespace Tests.AlignKernel
         }
 
         [Fact]
+        public void ProofAxisGivenOnlyItsTolerancesStillReportsAZeroLengthElement()
+        {
+            // a straight of length 0 at 100, before the clothoid
+            string axis = TempFile(File.ReadAllText(Data("axis.tdt")).Replace("100.000 1000.000000 2100.000000",
+                "100.000 1000.000000 2100.000000 0.000000000 0 0.000 0.000 0.000\n100.000 1000.000000 2100.000000"));
+            CTrasse trasse = new CTrasse(axis);
+            CProofAxis check = new CProofAxis(false, false, false, false, false, trasse, trasse, 0.0005, 1.5708E-06);
+
+            check.RootTest();
+
+            Assert.Contains(check.ListOfShortElements, e => e.GeometryElement == CProofAxis.GeometryElement.Axis && e.Element == 1);
+        }
+
+        [Fact]
         public void ProofAxisRootTestRejectsAGaugeExpansionBandThatStartsAfterTheAxis()
         {
             // the axis starts at 0, the gauge expansion band only at 50

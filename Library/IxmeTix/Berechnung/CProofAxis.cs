@@ -444,10 +444,9 @@ namespace IxmeTix.Berechnung
             this.BerSenkZurUe = BerSenkZurUe;
             this.trasse = UsedTrasse;
             this.kilometrierungslinie = KilometerLine;
-            // This overload does not set MinimalElementLength, so the field keeps its default
-            // value of 0.
             this.tolerance = Tolerance;
             this.AngleTolerance = AngleTolerance;
+            this.MinimalElementLength = 0.0001;
             listOfLinescissors = new List<LinescissorsParameters>();
 
         }
@@ -531,11 +530,11 @@ namespace IxmeTix.Berechnung
             this.GaugeExpanZuKmtr = GaugeExpanZuKmtr;
             this.trasse = UsedTrasse;
             this.kilometrierungslinie = KilometerLine;
-            // This overload also leaves MinimalElementLength at 0. Note that the order of
-            // GaugeExpanZuKmtr and BerSenkZurUe in its parameter list differs from the overload
-            // with eight parameters.
+            // Note that the order of GaugeExpanZuKmtr and BerSenkZurUe in its parameter list
+            // differs from the overload with eight parameters.
             this.tolerance = Tolerance;
             this.AngleTolerance = AngleTolerance;
+            this.MinimalElementLength = 0.0001;
             listOfLinescissors = new List<LinescissorsParameters>();
 
         }
