@@ -1028,20 +1028,20 @@ internal class SqliteJob : Job, IIdentifiable
             var cmd = context.DbManager.Open(true);
             try
             {
-                ReleaseMeasSpline();
-                foreach (var field in MastFields)
-                {
-                    field.Delete();
-                }
-
-                foreach (var mast in Masts)
-                {
-                    mast.Delete();
-                }
-
-                // If any statement fails, RollBack is set before the connection is closed.
+                // If any step fails, RollBack is set before the connection is closed.
                 try
                 {
+                    ReleaseMeasSpline();
+                    foreach (var field in MastFields)
+                    {
+                        field.Delete();
+                    }
+
+                    foreach (var mast in Masts)
+                    {
+                        mast.Delete();
+                    }
+
                     cmd.CommandText = "delete from avorsyspoint where ametasurveyid=" + recordId + ";";
                     cmd.ExecuteNonQuery();
                     cmd.CommandText = "delete from aprofilerpoint where ametasurveyid=" + recordId + ";";

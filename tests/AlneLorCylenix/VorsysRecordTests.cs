@@ -90,6 +90,11 @@ namespace Tests.AlneLorCylenix
 
                 Assert.False(db.Context.DbManager.IsOpen);
                 Assert.Equal("M1-M2", job.MastFields.Single().Name);
+
+                Assert.Throws<SQLiteException>(() => job.Delete());
+
+                Assert.False(db.Context.DbManager.IsOpen);
+                Assert.Equal("M1-M2", job.MastFields.Single().Name);
             }
         }
 
